@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using ElmeVex.Base;
+
+namespace ChFormat
+{
+    /// <summary>
+    /// Value 3 equals Numbers | SatPositions2, so flags combine bitwise.
+    /// </summary>
+    public enum EShowNumbers { None = 0, Numbers = 1, SatPositions2 = 2, SatPositionsAndNumbers = 3 };
+}

@@ -1,0 +1,122 @@
+using System;
+using BaseEngineCP;
+using BaseEngine;
+using BaseTypes;
+
+using CPC.Engines;
+
+namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
+{
+    public enum EUIPlayerType
+    {
+        InEngine = 0,
+        MediaPlayerPlusTS,   // media player with surface!
+        MediaPlayerPlusHLS,
+        Chromecast,
+        ExternalPlayer
+    }
+
+
+    public abstract class Manager : IEnginePlusImpOwner
+    {
+        EngineWrapper.ProgEngine.MeldaTraGraph _MeldaTraEngine;
+        public IEnginePlatformApi _EnginePlatformApi;
+        IVideoPanelOfPlayer _LastIVideoPanelOfPlayer;        
+
+        public abstract void CreatePlayer(EUIPlayerType uitype);
+
+        public IEnginePlusImpBase _m { get; set; }
+
+        public Manager(EngineWrapper.ProgEngine.MeldaTraGraph en, IEnginePlatformApi api)
+        {
+            _MeldaTraEngine = en;
+            _EnginePlatformApi = api;
+            _m = new InEngine(en, api);
+        }
+
+        public virtual void OnStopChannel()
+        {
+            _m.BeforeSetChannel(10, null);
+            _m.PlayUrl(-1, null, true);
+        }
+
+        private static EUIPlayerType GetPlayerType(EChannelPlaybackModeTag mode)
+        {
+            switch (mode)
+            {
+                case EChannelPlaybackModeTag.InetTS:
+                    return EUIPlayerType.MediaPlayerPlusTS;
+#if !CPC_WITHOUT_HLS
+                case EChannelPlaybackModeTag.InetHLS:
+                    return EUIPlayerType.MediaPlayerPlusHLS;
+#endif
+                case EChannelPlaybackModeTag.Chromecast:
+                    return EUIPlayerType.Chromecast;
+                case EChannelPlaybackModeTag.ExternalPlayerTS:
+                    return EUIPlayerType.ExternalPlayer;
+            }
+            return EUIPlayerType.InEngine;
+        }
+
+        private bool SetPlayerType(EUIPlayerType uitype)
+        {
+            bool b = _m == null || _m.GetUIPlayerType() != uitype;
+            if (b)
+            {
+                if(_m != null) _m.Destroy();
+                CreatePlayer(uitype);
+            }
+            return b;
+        }
+
+        public virtual void SetVideoPanelInterface(IVideoPanelOfPlayer ipi)
+        {
+            _LastIVideoPanelOfPlayer = ipi;
+            if (_m != null) _m.SetVideoPanelInterface(ipi);
+        }
+
+        public virtual void BeforeSetChannel(EChannelPlaybackModeTag mode, int setChannelID, Channel ch)
+        {
+            EUIPlayerType utype = GetPlayerType(mode);
+            SetPlayerType(utype);
+            _m.BeforeSetChannel(setChannelID, ch);
+        }
+
+        public virtual void ChangePlaybackMode(int setChID, EChannelPlaybackModeTag mode)
+        {
+            EUIPlayerType utype = GetPlayerType(mode);
+            if (SetPlayerType(utype))
+            {
+                Log.g_EngineLog.WriteLine("ChangePlaybackMode to " + mode.ToString());
+                if (_m != null)
+                {
+                    if (_LastIVideoPanelOfPlayer != null)
+                        _m.SetVideoPanelInterface(_LastIVideoPanelOfPlayer);
+
+                    _m.BeforeSetChannel(setChID, CurrentChannelStore.Engine_GetCurrentChannel());
+                }
+            }
+        }
+
+        public void EnginePlusImpOwner_SetState(bool sameThread, ENetworkConnectionStatus state, int buffering)
+        {
+            if (state == ENetworkConnectionStatus.Playback || state == ENetworkConnectionStatus.Buffering)
+            {
+                GraphStatusCPC status = GraphStatusCPC.g_CurrentStatus;
+                if (status.IsPlaybackOrBuffering)
+                {
+                    _m.SetBufferingStateIfNeed(state == ENetworkConnectionStatus.Buffering);
+                    if (status.GraphID.IsCurrent || status.GraphID.Equals(_MeldaTraEngine.ID))
+                    {
+                        if (sameThread)
+                            status.SetState(state, buffering);
+                        else
+                            CPC.CpcApi.Owner.Threads_UIRun(()=> {
+                                  status.SetState(state, buffering);
+                            });
+                    }
+                }
+            }
+        }
+    }
+}

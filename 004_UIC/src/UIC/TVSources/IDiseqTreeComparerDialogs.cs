@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Providers;
+
+namespace UIC.TVSources
+{
+    /// <summary>
+    /// Dialogs the source tree comparison needs: confirming channel removal, reporting added or
+    /// updated sources, and showing download progress.
+    /// </summary>
+    public interface IDiseqTreeComparerDialogs
+    {
+        bool IDiseqTreeComparerDialogs_RemoveChannelsConfirmation(string msg);
+        void IDiseqTreeComparerDialogs_TvSourcesSomeSourcesAddOrUpdate2(string msg, List<Provider> listForScanner);
+        void IDiseqTreeComparerDialogs_ShowDownloadingProgressForm(List<ExchangeHub.Task> list);
+    }
+}

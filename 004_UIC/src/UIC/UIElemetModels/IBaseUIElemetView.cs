@@ -1,0 +1,11 @@
+namespace UIC.UIElemetModels
+{
+	/// <summary>
+	/// Base view for UI elements: visibility and skin refresh.
+	/// </summary>
+	public interface IBaseUIElemetView
+	{
+		void SetVisible(bool en);
+		void OnSkinChanged();
+	}	
+}

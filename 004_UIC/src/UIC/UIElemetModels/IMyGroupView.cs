@@ -1,0 +1,11 @@
+namespace UIC.UIElemetModels
+{
+	/// <summary>
+	/// View wrapping a group that can be cleared.
+	/// </summary>
+	public interface IMyGroupView
+	{
+		IGroup IMyGroupView_GetGroup();
+		void IMyGroupView_RemoveAll();
+	}
+}

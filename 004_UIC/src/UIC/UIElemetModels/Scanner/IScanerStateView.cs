@@ -1,0 +1,10 @@
+namespace UIC.UIElemetModels.Scanner
+{
+    public interface IScanerStateView
+    {
+        /// <summary>
+        /// step is an integer stage of the scan.
+        /// </summary>
+        void SetValue(int step);
+    }
+}

@@ -1,0 +1,13 @@
+namespace UIC.UIManager
+{
+    /// <summary>
+    /// Values start at 1, so the default value zero is not a named mode.
+    /// </summary>
+    public enum EAppMainWindowFullScreenMode
+    {
+        Normal = 1,
+        Fullscreen = 2, 
+        TvWindow = 3,
+        Maximization = 4,  
+    }
+}

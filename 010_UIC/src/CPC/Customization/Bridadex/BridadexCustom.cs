@@ -1,0 +1,13 @@
+namespace CPC.Customization.Bridadex
+{
+    /// <summary>
+    /// Edition with no overrides: it behaves exactly like BaseCustom.
+    /// </summary>
+    class BridadexCustom:BaseCustom
+    {
+        public BridadexCustom()
+        {
+
+        }
+    }
+}

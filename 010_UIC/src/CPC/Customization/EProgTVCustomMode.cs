@@ -1,0 +1,7 @@
+namespace CPC.Customization
+{
+    public enum EProgTVCustomMode
+    {
+        GalnoTor,
+    }
+}

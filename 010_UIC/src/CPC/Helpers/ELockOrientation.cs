@@ -1,0 +1,9 @@
+namespace CPC.Helpers
+{
+    public enum ELockOrientation
+    {
+        None,
+        Portrait,
+        Landscape,
+    }
+}

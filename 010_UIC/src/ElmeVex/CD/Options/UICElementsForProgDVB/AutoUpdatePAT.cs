@@ -1,0 +1,54 @@
+using System.Text;
+using UIC.UIElementModels.CheckBox;
+using UIC.DialogPanels;
+
+namespace ElmeVex.CD.Options.UICElementsForProgDVB
+{
+	/// <summary>
+	/// Checkbox for m_bPlayTimePatParser. The caption and the value name use the same key,
+	/// "Scanner_PAT".
+	/// </summary>
+	class AutoUpdatePAT: BaseModel
+	{
+		#region Constructor
+
+		public AutoUpdatePAT(UIC.DialogPanels.BaseDlgPanel context): base(context)
+		{
+		}
+
+		#endregion
+    /// <summary>
+    /// Stores only a changed state and then asks for the graph to reopen. An unchanged box returns
+    /// Nothing.
+    /// </summary>
+    public override EApplyDialogResult OnOK()
+    {
+      var new_val = (bool)this.GetValueFromUI();
+      if (CPC.Engines.Settings.EnginesSettings.DVBEngine.m_bPlayTimePatParser == new_val)
+        return EApplyDialogResult.Nothing;
+      else
+      {
+        CPC.Engines.Settings.EnginesSettings.DVBEngine.m_bPlayTimePatParser = new_val;
+        return EApplyDialogResult.ReopenGraph;
+      }
+    }
+ 
+
+    protected override bool GetValue()
+    {
+      return CPC.Engines.Settings.EnginesSettings.DVBEngine.m_bPlayTimePatParser;
+    }
+
+    protected override string GetValueName()
+    {
+      return "Scanner_PAT";
+    }
+
+    protected override string GetCaption()
+    {
+      return IxroTor.Tools.PLoc.P.GetString("Scanner_PAT");
+    }
+
+
+  }
+}

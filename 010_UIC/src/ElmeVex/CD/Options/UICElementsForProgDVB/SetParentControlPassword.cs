@@ -1,0 +1,29 @@
+using System.Text;
+using UIC.UIElementModels.Button;
+using ElmeVex.CD.UICWrapper;
+using UIC.DialogPanels;
+
+namespace ElmeVex.CD.Options.UICElementsForProgDVB
+{
+  /// <summary>
+  /// Button with an empty second text that opens the parental control dialog.
+  /// </summary>
+  class SetParentControlPassword : UIC.UIElementModels.ButtonModel
+  {
+
+		public SetParentControlPassword(UIC.DialogPanels.BaseDlgPanel context)
+      : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("Set password"),"")
+		{ }
+
+    /// <summary>
+    /// Opens the dialog with default init params. The button stores nothing itself.
+    /// </summary>
+    public override void OnClick()
+    {
+      UicDialogsManager._m.ShowDialog(UIC.LeftSide.ELeftSideMode.ParentControl, UIC.RightSide.ERightSideMode.ReParentControl, new DlgPanelInitParams());
+    }
+
+
+
+  }
+}

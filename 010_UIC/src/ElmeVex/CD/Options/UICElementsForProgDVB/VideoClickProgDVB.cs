@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UIC.Actions;
+using UIC.DialogPanels;
+using UIC.Ini;
+using UIC.ToolsUIC;
+using UIC.UIElementModels;
+using UIC.UIElementModels.ComboBox;
+using UIC.Views;
+
+namespace ElmeVex.CD.Options.UICElementsForProgDVB
+{
+    internal class VideoClickProgDVB : UIC.UIElementModels.ComboBox.BaseModel
+    {
+        #region Construction
+        /// <summary>
+        /// OnOK and the popup both iterate this array, so only these three actions can be offered
+        /// or saved.
+        /// </summary>
+        EAction[] _Modes = { EAction.NoAction, EAction.OpenMainMenu, EAction.EHP };
+        public VideoClickProgDVB(BaseDlgPanel context):base(context){ CreateView(context); }
+        #endregion
+        #region Override
+        protected override string GetValue()
+        {
+            return ShortClick.GetCaption(ProgDVBOptions._m.UI.m_ProgDVBVideoClick);
+        }
+
+        protected override string GetValueName()
+        {
+            return "VideoClick";
+        }
+
+        protected override string GetCaption()
+        {
+            return CPC.Loc.g.GetString("Short click");
+        }
+
+        public override EApplyDialogResult OnOK()
+        {
+            string sClick = GetValueFromUI();
+            // Text that matches no caption leaves the setting untouched and returns NoChange.
+            foreach (EAction m in _Modes)
+            {
+                if (sClick == ShortClick.GetCaption(m))
+                {
+                    if (ProgDVBOptions._m.UI.m_ProgDVBVideoClick != m)
+                    {
+                        ProgDVBOptions._m.UI.m_ProgDVBVideoClick = m;
+                        return EApplyDialogResult.Apply;
+                    }
+                    break;
+                }
+            }
+            return EApplyDialogResult.NoChange;
+        }
+
+        public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)
+        {
+            foreach (EAction m in _Modes)
+            {
+                string s = ShortClick.GetCaption(m);
+
+                // The selection comes from the text shown in the UI, not from the stored setting.
+                if (s == currentValue) current = list.Count;
+                list.Add(ShortClick.GetCaption(m));
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using CPC.Providers;
+using ProgDVB;
+using UIC.Scan;
+
+namespace ElmeVex.CD
+{
+    public class ProgDVBCpcOwner:UIC.CpcOwnerInUIC
+    {
+        public ProgDVBCpcOwner():base(true) {}
+      
+        public override bool GetChannelListStateIsAllChannels()
+        {
+            // Always reports that the channel list is not in the all-channels state.
+            return false;
+        }
+        public override void DoScanProviders(List<Provider> providers)
+        {
+           // Scanning is delegated to the main form's action list.
+           MainForm._m.ActionList_Scanner(providers);
+        }
+
+    };
+}

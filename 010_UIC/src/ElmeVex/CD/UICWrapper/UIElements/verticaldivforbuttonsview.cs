@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+using UIC;
+using UIC.UIElementModels;
+
+namespace ElmeVex.CD.UICWrapper.UIElements
+{
+    class VerticalDivForButtonsView
+    {
+        GroupBox _View= new GroupBox();
+        /// <summary>
+        /// Only places an empty group box at the top of the parent as a divider.
+        /// </summary>
+        public VerticalDivForButtonsView(Control parent)
+        {
+            HelperFunctions.SetTopOfControl(parent, _View);
+        }
+    }
+}

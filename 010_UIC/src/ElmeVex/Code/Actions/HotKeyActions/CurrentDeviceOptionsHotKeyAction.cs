@@ -1,0 +1,25 @@
+using CPC.Loc;
+using IxroTor.Tools;
+using ElmeVex.Code;
+using ElmeVex.MiscForms.General;
+using ElmeVex.MiscForms.OnRange;
+using ElmeVex.MiscForms.RecordFaildForms;
+using ElmeVex.UiEpg;
+using ElmeVex.Utils;
+using UIC.Actions.MenuHotKeysActions;
+using UIC.MenuModels;
+
+namespace ElmeVex.Code.Actions.HotKeyActions
+{
+    /// <summary>
+    /// Adds no behaviour of its own; everything comes from the base action.
+    /// </summary>
+    public class CurrentDeviceOptionsHotKeyAction : UicCurrentDeviceOptionsHotKeyAction
+    {
+        public CurrentDeviceOptionsHotKeyAction()
+            : base()
+        {
+        }
+    }
+
+}

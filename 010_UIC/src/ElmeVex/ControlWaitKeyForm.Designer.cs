@@ -1,0 +1,69 @@
+namespace ElmeVex
+{
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+
+
+    public partial class ControlWaitKeyForm
+    {   /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlWaitKeyForm));
+            this.CanButton = new System.Windows.Forms.Button();
+            this.Okbutton1 = new System.Windows.Forms.Button();
+            this.label1 = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // CanButton
+            // 
+            this.CanButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            resources.ApplyResources(this.CanButton, "CanButton");
+            this.CanButton.Name = "CanButton";
+            this.CanButton.UseVisualStyleBackColor = true;
+            // 
+            // Okbutton1
+            // 
+            resources.ApplyResources(this.Okbutton1, "Okbutton1");
+            this.Okbutton1.Name = "Okbutton1";
+            this.Okbutton1.UseVisualStyleBackColor = true;
+            this.Okbutton1.Click += new System.EventHandler(this.Okbutton1_Click);
+            // 
+            // label1
+            // 
+            resources.ApplyResources(this.label1, "label1");
+            this.label1.Name = "label1";
+            // 
+            // ControlWaitKeyForm
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.Okbutton1);
+            this.Controls.Add(this.CanButton);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "ControlWaitKeyForm";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.Mouse);
+            this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.Mouse);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.ControlWaitKeyForm_FormClosed);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using CPC.Actions;
+
+namespace ElmeVex
+{
+    /// <summary>
+    /// Lets helper code bind an action to an OSD window and refresh it.
+    /// </summary>
+    public interface IOSDWindowPropertiresForHelper
+    {
+        BaseAction GetAction();
+        void SetAction(BaseAction action);
+        void UpdateImformation();
+        bool IsVisible();
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Windows.Forms;
+
+using CPC.Main;
+
+using ChList;
+using CPC.Config;
+using ElmeVex.PEWrapper;
+
+
+namespace ElmeVex.MainFormParts
+{
+    //----------------------------------------------------------------
+    internal class MouseCursorVisibleManager
+    {
+        /// <summary>
+        /// Countdown in ticks of the hide timer, seconds going by the name; any reset starts it
+        /// again.
+        /// </summary>
+        internal const int DELAY_FOR_HIDE_CURSOR_S = 3;
+        internal int m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+
+        /// <summary>
+        /// Tracks our own Show and Hide calls, because Cursor.Show and Cursor.Hide are counted and
+        /// unmatched calls would unbalance them.
+        /// </summary>
+        internal bool IsMouseCursorVisble = true;
+
+        //----
+        public MouseCursorVisibleManager()
+        {
+            ChTreeGuiControl.AnyMouseWheel += ChTreeGuiControl_MouseWheel;
+        }
+        
+        //-------------------------
+        private void ChTreeGuiControl_MouseWheel(object sender, EventArgs e)
+        {
+            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+        }
+        //--------------------------------
+        public void Hide()
+        {
+            if (IsMouseCursorVisble == true)
+            {
+                Cursor.Hide();
+                IsMouseCursorVisble = false;
+            }
+        }
+        //--------------------------
+        public void Show2()
+        {
+            // Showing also restarts the idle countdown, so the cursor stays up for the full delay.
+            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+            if (IsMouseCursorVisble == false)
+            {
+                Cursor.Show();
+                IsMouseCursorVisble = true;
+            }
+        }
+        //---------------------------
+        public void ResetHideCounder()
+        {
+            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+        }
+        //-------------------------------
+        public void OnHideTimer()
+        {
+            // Stops at zero so the counter never goes negative.
+            if (m_HideMouseCouner > 0)
+                m_HideMouseCouner--;
+        }
+        //-------------------------------
+        public bool IsHideByCounter
+        {
+            get
+            {
+                // True once the countdown reaches zero; the caller decides when to hide.
+                return m_HideMouseCouner <= 0;
+            }
+        }
+    }//end of class
+}

@@ -1,0 +1,126 @@
+using System;
+using System.Windows.Forms;
+using DaldeRix.Skins;
+using ChList;
+using CPC.Loc;
+using CPC.UI;
+using ElmeVex.PEWrapper;
+using BaseTypes.ChannelsTreeFormat;
+using CPC.UI.MenuPanels;
+using UIC.MenuPanels;
+
+namespace ElmeVex.Menu
+{
+    /// <summary>
+    /// Fills the Group by, Sort by and Renumber submenus from the current channel tree each time
+    /// one opens, and applies the chosen item to that tree.
+    /// </summary>
+    internal class ProgTVMenuHelper
+    {
+        MainForm m_MainForm;
+        internal ProgTVMenuHelper(MainForm mf)
+        {
+            m_MainForm = mf;
+        }
+        #region GroupBy
+        internal void GroupByDropDownOpening(object sender, EventArgs e)
+        {
+            SkinToolStripMenuItem mi = (SkinToolStripMenuItem)sender;
+            // Items are rebuilt on every opening, so the submenu always reflects the tree that is
+            // current now.
+            mi.DropDownItems.Clear();
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree != null)
+            {                
+                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
+                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootGroupBy, initParam, GroupByClick);
+            }
+            // One item or fewer is treated as nothing to group by, so the submenu shows a single
+            // disabled "None" entry instead of being empty.
+            if (mi.DropDownItems.Count <= 1)
+            {
+                mi.DropDownItems.Clear();
+                SkinToolStripMenuItem item = MenuBaseFunctions.CreateAndSetup();
+                item.Text = g.GetString("None");
+                item.Enabled = false;
+                mi.DropDownItems.Add(item);
+            }
+        }
+
+        private void GroupByClick(object sender, EventArgs e)
+        {
+            // The tree is looked up again on click because the current tree may have changed since
+            // the menu was built.
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree == null) 
+                return;
+            // Items without a MenuPanelItem tag are ignored; the tag's PublicParam carries the
+            // group type.
+            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            if (info != null)
+            {
+                linkedTree.Regroup((EGroupType)info.PublicParam);
+            }
+        }
+        #endregion
+
+        #region SortBy
+
+        internal void SortByDropDownOpening(object sender, EventArgs e)
+        {
+            SkinToolStripMenuItem mi = (SkinToolStripMenuItem)sender;
+            mi.DropDownItems.Clear();
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree != null)
+            {
+                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
+                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootSortBy, initParam, SortByClick);
+            }
+        }
+
+        private void SortByClick(object sender, EventArgs e)
+        {
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree == null)
+                return;
+            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            if (info != null)
+            {
+                // PublicParam is cast straight to ESortType, so RootSortBy items must carry that
+                // type.
+                linkedTree.Sort2((ESortType)info.PublicParam);
+            }
+        }
+
+        #endregion
+
+
+        #region Renumber
+
+        internal void NumberByDropDownOpening(object sender, EventArgs e)
+        {
+            SkinToolStripMenuItem mi = (SkinToolStripMenuItem)sender;
+            mi.DropDownItems.Clear();
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree != null)
+            {
+                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
+                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootRenumberBy, initParam, NumberByClick);
+            }
+        }
+
+        private void NumberByClick(object sender, EventArgs e)
+        {
+            ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
+            if (linkedTree == null)
+                return;
+            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            if (info != null)
+            {
+                // For renumbering, PublicParam must implement IGetRenumberMode or the cast throws.
+                linkedTree.RenumberChannels(((IGetRenumberMode)info.PublicParam).GetRenumberMode());
+            }
+        }
+        #endregion
+    }
+}

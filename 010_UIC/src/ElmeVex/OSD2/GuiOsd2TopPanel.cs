@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+using UIC.Main;
+
+namespace ElmeVex.OSD2
+{
+}

@@ -1,0 +1,21 @@
+using System.Text;
+
+namespace ElmeVex
+{
+    class OSDWindowHelper_OSDEpgForm : OSDWindowHelper
+    {
+        public override string GetCaption()
+        {
+            return GlobalResources.Strings.GetString("OSDEPG");
+        }
+
+        /// <summary>
+        /// A new form is created on every call.
+        /// </summary>
+        public override bool CreateForm()
+        {
+            m_Form = new OSDEpgForm();
+            return true;
+        }
+    }
+}

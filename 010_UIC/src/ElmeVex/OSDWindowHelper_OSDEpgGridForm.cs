@@ -1,0 +1,33 @@
+using CPC.Actions;
+
+namespace ElmeVex
+{
+    /// <summary>
+    /// Registers the grid guide overlay as "OSDEPGGrid".
+    /// </summary>
+    public class OSDWindowHelper_OSDEpgGridForm : OSDWindowHelper
+    {
+        public override string GetName()
+        {
+            return "OSDEPGGrid";
+        }
+
+        public override bool CreateForm()
+        {
+            this.m_Form = new OSDEpgGridForm();
+            return true;
+        }
+
+        /// <summary>
+        /// These are exactly the five keys that OSDEpgGridForm.SendRcKey forwards to the render.
+        /// </summary>
+        public override bool IsNeedThisKey(BaseAction.EOsdKeys key)
+        {
+            return  key == BaseAction.EOsdKeys.OSD_Accept ||
+                    key == BaseAction.EOsdKeys.OSD_Left ||
+                    key == BaseAction.EOsdKeys.OSD_Right ||
+                    key == BaseAction.EOsdKeys.OSD_Up ||
+                    key == BaseAction.EOsdKeys.OSD_Down;
+        }
+    }
+}

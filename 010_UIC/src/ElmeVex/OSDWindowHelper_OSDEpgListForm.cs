@@ -1,0 +1,34 @@
+using CPC.Actions;
+
+namespace ElmeVex
+{
+    /// <summary>
+    /// Registers the list guide overlay as "OSDEPGList", and it claims the same key set as the grid
+    /// helper.
+    /// </summary>
+    public class OSDWindowHelper_OSDEpgListForm : OSDWindowHelper
+    {
+        public override string GetName()
+        {
+            return "OSDEPGList";
+        }
+
+        public override bool CreateForm()
+        {
+            this.m_Form = new OSDEpgListForm();
+            return true;
+        }
+
+        /// <summary>
+        /// Only accept and the four arrows are claimed.
+        /// </summary>
+        public override bool IsNeedThisKey(BaseAction.EOsdKeys key)
+        {
+            return  key == BaseAction.EOsdKeys.OSD_Accept ||
+                    key == BaseAction.EOsdKeys.OSD_Left ||
+                    key == BaseAction.EOsdKeys.OSD_Right ||
+                    key == BaseAction.EOsdKeys.OSD_Up ||
+                    key == BaseAction.EOsdKeys.OSD_Down;
+        }
+    }
+}

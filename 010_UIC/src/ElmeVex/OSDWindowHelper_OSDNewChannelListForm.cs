@@ -1,0 +1,51 @@
+using CPC.Actions;
+using System.Windows.Forms;
+
+namespace ElmeVex
+{
+	/// <summary>
+	/// OSDWindowHelper for
+	/// class OSDNewChannelListForm
+	/// </summary>
+	class OSDWindowHelper_OSDNewChannelListForm : OSDWindowHelper
+	{
+		public override string GetName()
+		{
+			// Fixed lookup name, independent of the form class name.
+			return "OSDChannelList";
+		}
+
+		public override bool CreateForm()
+		{
+			m_Form = new OSDNewChannelListForm();
+
+			return true;
+		}
+
+		public override bool IsNeedThisKey(BaseAction.EOsdKeys key)
+		{
+			switch (key)
+			{
+				case BaseAction.EOsdKeys.Right:
+				case BaseAction.EOsdKeys.Left:
+				case BaseAction.EOsdKeys.Down:
+				case BaseAction.EOsdKeys.Up:
+				case BaseAction.EOsdKeys.Ok:
+				case BaseAction.EOsdKeys.Key0:
+				case BaseAction.EOsdKeys.Key1:
+				case BaseAction.EOsdKeys.Key2:
+				case BaseAction.EOsdKeys.Key3:
+				case BaseAction.EOsdKeys.Key4:
+				case BaseAction.EOsdKeys.Key5:
+				case BaseAction.EOsdKeys.Key6:
+				case BaseAction.EOsdKeys.Key7:
+				case BaseAction.EOsdKeys.Key8:
+				case BaseAction.EOsdKeys.Key9:
+				return true;
+			}
+			// Every other key is declined; a new key the overlay should take needs its own case
+			// here.
+			return false;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+namespace ElmeVex
+{
+    class OSDWindowHelper_OSDNewMainDialogForm : OSDWindowHelper
+    {
+        public override string GetName() { return "OSDMainMenu"; }
+
+        public override bool CreateForm()
+        {
+            m_Form = new ElmeVex.OSDNewMainDialogForm();
+            return true;
+        }
+
+        /// <summary>
+        /// The digit test compares the enum's integer values, so it relies on NUM0 through NUM9
+        /// being consecutive members.
+        /// </summary>
+        public override bool IsNeedThisKey(CPC.Actions.BaseAction.EOsdKeys key)
+        {
+            // если юзер нажал кнопку курсоров или цифры, то значит нужно показать если скрыто
+            return key == CPC.Actions.BaseAction.EOsdKeys.UP ||
+                key == CPC.Actions.BaseAction.EOsdKeys.DOWN ||
+                key == CPC.Actions.BaseAction.EOsdKeys.LEFT ||
+                key == CPC.Actions.BaseAction.EOsdKeys.RIGHT ||
+                key == CPC.Actions.BaseAction.EOsdKeys.ENTER ||
+                ((int)key >= (int)CPC.Actions.BaseAction.EOsdKeys.NUM0 && (int)key <= (int)CPC.Actions.BaseAction.EOsdKeys.NUM9);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using BaseEngineCP;
+using System.Windows.Forms;
+using CPC.Loc;
+using BaseEngine;
+using ProgDvbNet .Actions;
+
+namespace ElmeVex.bc
+  {
+  public class ActionFunctions
+    {
+    /// <summary>
+    /// The subtitle flag decides which graph track is set; the item is also recorded as the current
+    /// stream first.
+    /// </summary>
+    static public void SetCurrentStream( StreamItem item)
+      {
+      PritaRio.AudioTypes.SetCurrentStream( item);
+      //-----------------
+      if( item.IsSubtitles)
+        {
+        EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID( GraphID.Current()).Graph_SetSubtitlesTrack( item);
+        }
+      else
+        {
+        EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID( GraphID.Current()).Graph_SetAudioTrack( item);
+        }
+      }
+    static public void SetVolume2( int v, bool mute)
+      {
+      CPC.CpcEnginesOptions.Mute = mute;
+      CPC.CpcEnginesOptions.Volume = v;
+      // When muted the engine gets volume 0, but the stored volume keeps its value for unmuting.
+      IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc( CPC.CpcEnginesOptions.Mute ? 0 : CPC.CpcEnginesOptions.Volume);
+      }
+    }
+  }

@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using System.Security.Permissions;
+
+namespace IxroTor;
+
+/// <summary>
+/// This is a read-only flag, so the implementer alone decides whether the theme link colour
+/// applies.
+/// </summary>
+public interface IThemeLinkText
+{
+    bool UseThemeLinkColor { get; }
+}

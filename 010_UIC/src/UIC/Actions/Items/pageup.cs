@@ -1,0 +1,79 @@
+using System.Text;
+using UIC.PlatformDepended;
+using CPC.Loc;
+using CPC.Engines;
+using BaseEngine;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using System.Windows.Forms;
+using Scheduler;
+using UIC.MenuModels;
+using UIC.AppWindows;
+using UIC.MenuPanels;
+using UIC;
+using UIC.RightSide;
+using CPC.PlatformDepended;
+using CPC.Scheduler;
+using CPC.Engines.MultiChannel;
+using CPC.API.Models;
+using CPC.Engines.Storage;
+
+namespace UIC.Actions.Items
+{
+    /// <summary>
+    /// Cursor action bound to the OS PageUp key. Execute does nothing, so the movement relies on
+    /// the key binding being read elsewhere.
+    /// </summary>
+    public class PageUp : BaseAction
+    {
+        /// <summary>
+        /// Static copies of the bound keys, shared by all instances and readable without one. The
+        /// last SetBindUserKey call wins.
+        /// </summary>
+        public static MyKeycode StaticKeyUser;
+        public static MyKeycode StaticKeyOS;
+
+        public PageUp()
+        {
+            SetBindUserKey(MyKeycode.Unknown, MyKeycode.PageUp, "");
+        }
+
+        /// <summary>
+        /// Stores the keys before passing them to the base class, so the statics always match the
+        /// latest binding.
+        /// </summary>
+        public override void SetBindUserKey(MyKeycode useKey, MyKeycode osKey, string rcKey)
+        {
+            StaticKeyOS = osKey;
+            StaticKeyUser = useKey;
+
+            base.SetBindUserKey(useKey, osKey, rcKey);
+        }
+
+        public override string GetCaption()
+        {
+            return g.GetString("Action_PageUp");
+        }
+
+        public override EAction GetID()
+        {
+            return EAction.PageUp;
+        }
+
+        public override EActionType GetActionType()
+        {
+            return EActionType.Cursor;
+        }
+
+
+        public override string GetECommandString()
+        {
+            return "Up10x";
+        }
+
+
+        public override void Execute(ExecuteParam prm)
+        {
+        }
+    }
+}

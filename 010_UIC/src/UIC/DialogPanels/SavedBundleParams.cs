@@ -1,0 +1,55 @@
+using BaseCustomControls;
+using System.Windows.Forms;
+using UIC.UIElementModels;
+using CPC.BaseTypes;
+using PlatformDepended.API;
+using UIC.DialogPanels;
+using UIC.AppWindows;
+using UIC.LeftSide;
+
+namespace UIC.DialogPanels
+{
+	/// <summary>
+	/// Saves and restores the open panel's mode across state bundles. The init params are not
+	/// written into the bundle; they are kept in one static field shared by all windows.
+	/// </summary>
+	internal class SavedBundleParams
+	{
+		private static DlgPanelInitParams _SavedInitPeram;
+		public static void SaveInstanceState(MyBundle state, ELeftSideMode MenuPanelMode, DlgPanelInitParams p)
+		{
+			state.PutInt("MenuPanelMode", (int)MenuPanelMode);
+			if (p != null)
+			{
+				// Only the most recent non-null params are kept. A save with null p leaves the
+				// earlier params in place.
+				_SavedInitPeram = p;
+				if (MenuPanelMode == ELeftSideMode.Menu)
+				{
+					// MenuMode is written only for the Menu panel, because only that panel is
+					// built from it.
+					state.PutInt("MenuMode", (int)p.MenuMode);
+				}
+			}
+		}
+		public static ELeftSideMode RestoreInstanceState(MyBundle state, ref DlgPanelInitParams imps)
+		{
+			// An empty bundle restores AboutMe.
+			ELeftSideMode menuMode = (ELeftSideMode)state.GetInt("MenuPanelMode", (int)ELeftSideMode.AboutMe);
+			if (_SavedInitPeram != null)
+				imps = _SavedInitPeram;
+
+			// When nothing was saved and the caller passes null imps, this line throws for the
+			// Menu mode. When saved params exist, the MenuMode stored in the bundle overwrites
+			// their menu mode.
+			if (menuMode == ELeftSideMode.Menu)
+			{
+				imps.MenuMode = (EMenuMode)state.GetInt("MenuMode", (int)EMenuMode.AdvancedOptionsMenu);
+			}
+
+			return menuMode;
+		}
+
+
+	}
+}

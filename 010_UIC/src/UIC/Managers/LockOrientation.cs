@@ -1,0 +1,75 @@
+using UIC.PlatformDepended;
+
+namespace UIC.Managers
+{
+    /// <summary>
+    /// Keeps the saved orientation lock (_Mode) apart from the one in effect now (_CurrenMode),
+    /// which may be overridden temporarily.
+    /// </summary>
+    public class LockOrientation
+    {
+        private static CPC.Helpers.ELockOrientation _CurrenMode, _Mode;
+
+        public static void SetModeAndSAve(CPC.Helpers.ELockOrientation m)
+        {
+            // Compares with the current mode, so choosing a value equal to a temporary override
+            // does not save it.
+            if (_CurrenMode == m) return;
+            SetCurrentMode(m);
+            _Mode = m;
+            Options.OsIni.WriteInt("Controls", "LockOrientation", (int)m);
+        }
+
+        /// <summary>
+        /// Changes only the active lock and does not persist it or change SettingsMode.
+        /// </summary>
+        public static void SetMode2(CPC.Helpers.ELockOrientation m)
+        {
+            if (_CurrenMode == m) return;
+            _CurrenMode = m;
+            API.DisplayPlatformApi.ApplyLockOrientation(_CurrenMode);
+        }
+
+        public static void LoadSettings()
+        {
+            int i = Options.OsIni.ReadInt("Controls", "LockOrientation", (int)CPC.Customization.Manager.Current.GetDefaultLockOrientation());
+            _Mode = (CPC.Helpers.ELockOrientation)i;
+            _CurrenMode = (CPC.Helpers.ELockOrientation)i;
+            // Apply checks for a null platform API, unlike the other methods, so loading can
+            // happen before the display API exists.
+            Apply();
+        }
+
+        public static void Apply()
+        {
+            if (API.DisplayPlatformApi != null)
+            {
+                API.DisplayPlatformApi.ApplyLockOrientation(_CurrenMode);
+            }
+        }
+
+        public static CPC.Helpers.ELockOrientation CurrentMode
+        {
+            get { return _CurrenMode; }
+        }
+
+        public static CPC.Helpers.ELockOrientation SettingsMode
+        {
+            get { return _Mode; }
+        }
+
+        public static void SetCurrentMode(CPC.Helpers.ELockOrientation m)
+        {
+            CPC.Helpers.ELockOrientation old = _CurrenMode;
+            // None means dropping the temporary override and going back to the saved mode.
+            if (m == CPC.Helpers.ELockOrientation.None)
+                _CurrenMode = _Mode;
+            else
+                _CurrenMode = m;
+            if (old != _CurrenMode)
+            {
+                API.DisplayPlatformApi.ApplyLockOrientation(_CurrenMode);
+            }
+        }
+    }
+}

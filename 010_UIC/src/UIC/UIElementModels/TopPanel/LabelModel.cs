@@ -1,0 +1,11 @@
+namespace UIC.UIElementModels.TopPanel
+{
+	/////////////////////////////////////////
+	class LabelModel
+	{
+		/////////////////////////////////////////
+		public LabelModel()
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace CPC.Customization
+{
+    /// <summary>
+    /// Values are fixed ints used by EngineInitParams.CustomMode.
+    /// </summary>
+    public enum EEngineCustomMode
+    {
+        None = 0,
+        Velrenor = 1,
+        Evlano = 2,
+        Elravik = 3,
+        AnyCustom = 4,
+    }
+}

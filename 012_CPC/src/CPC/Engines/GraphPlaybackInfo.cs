@@ -1,0 +1,110 @@
+#define TIMING2
+using System;
+using ElmeVex;
+
+using BaseTypes;
+using BaseEngine;
+
+
+
+
+namespace CPC.Engines
+{
+    //-----------------------------------------------------------------------------
+    public class GraphPlaybackInfo
+    {
+        public ETunerTypes TunerType;
+        public SignalInfo Signal = new SignalInfo();
+        public Boolean bIsPaused;
+        public Boolean bIsCrypted2;
+        public Boolean bNoKey;
+
+        public Boolean IsMoreOneStream;
+        public EEnginePlayBackMode EnginePlayBackMode;
+        public Boolean bIsTS;
+        
+		
+        public EVideoFormatType VideoType = EVideoFormatType.NONE;
+
+        //--------------------
+        public GraphPlaybackInfo()
+        {
+            // A value of -1 means unknown, so a fresh info is not taken to mean no signal or zero
+            // quality.
+            Signal.m_bSignalLockedOrMinus = -1;
+            Signal.m_bSignalPresentOrMinus = -1;
+            Signal.m_QualityOrMinus = -1;
+        }
+        //--------------------
+        public static GraphPlaybackInfo LastVaule { get { return _LastVaule; } }
+        //--------------------
+        public static void ResetLastValue()
+        {
+            _LastVaule = null;
+        }
+
+        //--------------------
+        //        static
+        //--------------------
+        private static GraphPlaybackInfo _LastVaule = null;
+        //---------------------
+        public delegate void OnSomeStateChangedHandler();
+
+        private static Object csOnSomeStateChanged = 1;
+        //------------------
+        private static event OnSomeStateChangedHandler OnSomeStateChanged = null;
+        //------------------
+        public static void OnSomeStateChanged_AddEvent(OnSomeStateChangedHandler p)
+        {
+            lock (csOnSomeStateChanged) { OnSomeStateChanged += p; }
+        }
+        public static void OnSomeStateChanged_RemoveEvent(OnSomeStateChangedHandler p)
+        {
+            lock (csOnSomeStateChanged) { OnSomeStateChanged -= p; }
+        }
+
+        //------------------
+        public delegate void UpdateStatusHandler(GraphPlaybackInfo state);
+        public static event UpdateStatusHandler UpdateStatus = null;
+
+        //-------------------------
+        public static GraphPlaybackInfo UpdateStaticByTimer()
+        {
+            GraphPlaybackInfo curr = null;
+
+            // When there is no current graph, the previous snapshot is kept and no event fires.
+            Graph graph = Main.GetCurrentGraphForRedisign();
+            if (graph != null)
+            {
+                curr = graph.XtvGraph_GetGraphPlaybackInfo(false);
+                if (UpdateStatus != null)
+                {
+                    // UpdateStatus receives every poll, including a null result, before the
+                    // snapshot is replaced.
+                    UpdateStatus(curr);
+                }
+
+                // Listeners are told only when the snapshot appears or disappears, or when the
+                // stream-count or playback-mode fields differ. Signal or crypto changes alone do
+                // not raise this event.
+                bool b = (curr == null || _LastVaule == null
+                               || curr.IsMoreOneStream != _LastVaule.IsMoreOneStream || !(curr.EnginePlayBackMode == _LastVaule.EnginePlayBackMode));
+
+                _LastVaule = curr;
+
+                if (b)
+                {
+                    lock (csOnSomeStateChanged)
+                    {
+                        if (OnSomeStateChanged != null)
+                        {
+                            OnSomeStateChanged();
+                        }
+                    }
+                }
+            }
+            return curr;
+        }//
+
+    }//
+}
