@@ -4,11 +4,13 @@ using BaseTypes;
 
 namespace BaseEngine
 {
+#if DUPLICATE // built from 006_BaseTypes
 	/// <summary>
 	/// Unnumbered members continue from PT_Clip: PT_ClipOverNetModule is 3 and
 	/// PT_ChannelWithoutTimeShift is 4.
 	/// </summary>
 	public enum EPlaybackType { PT_File=1, PT_Channel=0, PT_Clip=2, PT_ClipOverNetModule, PT_ChannelWithoutTimeShift };
+#endif
 
 	/// <summary>
 	/// Normal starts at 0 after None = -1, value 4 is skipped, and Background2 and
@@ -16,7 +18,9 @@ namespace BaseEngine
 	/// </summary>
 	public enum ESetChildChannelMode { None = -1, Normal, OnlyTestForChild, Child, BackgroundRecord, AddBlankGraph = 5, Background2, ApplyDynamicUrlValue }
 
+#if DUPLICATE // built from 006_BaseTypes
 	public enum ERecordResult { AccessError = -2, Error = -1, OK = 0 }
+#endif
 
 
 	public class BlindScannerStepParams

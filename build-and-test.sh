@@ -1,0 +1,9 @@
+#!/bin/bash
+# Builds the program and its tests, then runs the tests under Mono and Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build ElmeVex.csproj -c Release -nologo -v q
+dotnet build tests/ElmeVex.Tests.csproj -c Release -nologo -v q
+RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+xvfb-run -a mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -parallel none
