@@ -315,7 +315,7 @@ namespace ElmeVex
 					{
 						// The first column also reserves one image width per indent level plus
 						// one. For example, a 16-pixel image with IndentCount 1 adds 32 pixels.
-						newVal = newVal + ElmeVex.CC.ProgDvb.m_ChannelTreeImageList.ImageSize.Width * (item.IndentCount+1);
+						newVal = newVal + GlobalResources.m_ChannelTreeImageList.ImageSize.Width * (item.IndentCount+1);
 					}
 					else
 						newVal = newVal + smallImages.ImageSize.Width * (item.IndentCount+1);
@@ -977,7 +977,7 @@ namespace ElmeVex
 				}
 				if (m_epgStorage != null)
 					m_epgStorage.Lock();
-				channelList.SmallImageList = ElmeVex.CC.ProgDvb.m_ChannelTreeImageList;
+				channelList.SmallImageList = GlobalResources.m_ChannelTreeImageList;
 				ChannelStorageUpdated();
 				curTimeTimer.Start();
 			}

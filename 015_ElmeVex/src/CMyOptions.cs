@@ -29,8 +29,8 @@ namespace ElmeVex
         public void Load()
         {
             SetDefault();
-            m_APSettings.Load(MeldaTra_Ini);
-            UI.Load(MeldaTra_Ini);
+            m_APSettings.Load(ProgDVB_Ini);
+            UI.Load(ProgDVB_Ini);
             m_DisableScreenSaverMode = (EDisableScreenSaverMode)m_ini.ReadInt("Options", "DisableScreenSaver", (int)m_DisableScreenSaverMode);
             // Both this key and DisableArchiveForTimeshiftScale below write the same static flag,
             // so when both keys are present the later read wins.
@@ -57,7 +57,7 @@ namespace ElmeVex
         }
         /// <summary>
         /// UI is saved before the Options keys, and the file is written to disk only by the final
-        /// MeldaTra_Ini.Save call.
+        /// ProgDVB_Ini.Save call.
         /// </summary>
         public void Save()
         {
@@ -74,14 +74,14 @@ namespace ElmeVex
             m_ini.WriteString("Options", "SchedulerPassword", API.Owner.Crypt_EncodeString(m_SchedulerPassword));
             m_ini.WriteInt("Options", "NitMode", (int)m_NitMode);
             m_Snapshot.Save(m_ini);
-            MeldaTra_Ini.Save();
+            ProgDVB_Ini.Save();
         }
         /// <summary>
         /// This writes only into the in-memory ini; it reaches disk on the next Save.
         /// </summary>
         public void SaveOldStyleIptvIDGeneration()
         {
-            MeldaTra_Ini.WriteBool("Options", "UsingUrlForIptvIDGen", BaseTypes.ChannelID.g_bOldStyleIptvIDGeneration);
+            ProgDVB_Ini.WriteBool("Options", "UsingUrlForIptvIDGen", BaseTypes.ChannelID.g_bOldStyleIptvIDGeneration);
         }
         public void SetDefault()
         {
@@ -178,22 +178,22 @@ namespace ElmeVex
             {
                 // When the key is missing, uploading is allowed unless the program runs in appx
                 // mode.
-                return MeldaTra_Ini.ReadBool("Options", "UploadOnlineChannels", !_m.m_bAppxMode);
+                return ProgDVB_Ini.ReadBool("Options", "UploadOnlineChannels", !_m.m_bAppxMode);
             }
             set
             {
-                MeldaTra_Ini.WriteBool("Options", "UploadOnlineChannels", value);
+                ProgDVB_Ini.WriteBool("Options", "UploadOnlineChannels", value);
             }
         }
         public bool bConfigNoGraphMode
         {
             get
             {
-                return MeldaTra_Ini.ReadBool("Options", "NoGraphMode", false);
+                return ProgDVB_Ini.ReadBool("Options", "NoGraphMode", false);
             }
             set
             {
-                MeldaTra_Ini.WriteBool("Options", "NoGraphMode", value);
+                ProgDVB_Ini.WriteBool("Options", "NoGraphMode", value);
             }
         }
 
@@ -240,7 +240,7 @@ namespace ElmeVex
         /// Lazily opened on first use; note that Load, Save and the property setters reach the file
         /// through m_ini directly, so they assume this getter has run first.
         /// </summary>
-        public static NetIniFile MeldaTra_Ini
+        public static NetIniFile ProgDVB_Ini
         {
             get
             {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using MeldaTraEngine;
+using MinoBex;
 
 namespace ElmeVex
 {

@@ -14,7 +14,7 @@ namespace ElmeVex
     /// channel cache below.
     /// </summary>
     public class EpgHelper : EPG.UI.IEpgRenderBackAPI,
-                                        IComparer<MinoBex.EPGStreamManager.NewEpgEventParams>
+                                        IComparer<BaseTypes.NewEpgEventParams>
     {
             public static string             m_IniSection = "EPGFormParams";
             public static EpgDataStorage     MainStorage = new EpgDataStorage();
@@ -28,13 +28,13 @@ namespace ElmeVex
             /// Maps a raw event source to its channel, including null for sources with no channel,
             /// so a failed lookup is not repeated. Emptied on every channel change.
             /// </summary>
-            private static SortedDictionary<MinoBex.EPGStreamManager.NewEpgEventParams, BaseTypes.Channel> g_StaticChannelsIDCache = new SortedDictionary<MinoBex.EPGStreamManager.NewEpgEventParams, BaseTypes.Channel>(_m);
+            private static SortedDictionary<BaseTypes.NewEpgEventParams, BaseTypes.Channel> g_StaticChannelsIDCache = new SortedDictionary<BaseTypes.NewEpgEventParams, BaseTypes.Channel>(_m);
 
             /// <summary>
             /// Orders by ChannelID, then NID_SourceID, then TID. No other field is part of the key,
             /// so sources that differ only in m_bIsStateText or FromEIT share one cache entry.
             /// </summary>
-            public int Compare(MinoBex.EPGStreamManager.NewEpgEventParams x, MinoBex.EPGStreamManager.NewEpgEventParams y)
+            public int Compare(BaseTypes.NewEpgEventParams x, BaseTypes.NewEpgEventParams y)
             {
                 int r = x.ChannelID.CompareIDes(y.ChannelID);
                 if (r != 0)
@@ -66,7 +66,7 @@ namespace ElmeVex
                         MainStorage.CurrentChannelID2 = id;
                 }
             }
-            public static void              AddNewEvent(MinoBex.EPGStreamManager.NewEpgEventParams rawID, BaseTypes.EpgEvent ev)
+            public static void              AddNewEvent(BaseTypes.NewEpgEventParams rawID, EPG.Data.EpgEvent ev)
             {
                 BaseTypes.Channel c = null;
                 // A hit can be a cached null, which takes the no-channel path below without a new
@@ -103,7 +103,7 @@ namespace ElmeVex
             /// A null tree yields params holding only the storage, with no number mode flags and an
             /// empty node list.
             /// </summary>
-            public static EPGChannelListHelperParams     MakeEPGChannelListHelperParams(ElmeVex.ChList.ChannelTree tree)
+            public static EPGChannelListHelperParams     MakeEPGChannelListHelperParams(global::ChList.ChannelTree tree)
             {
                 EPGChannelListHelperParams ret = new EPGChannelListHelperParams();
                 ret.Storage = MainStorage;
@@ -193,7 +193,7 @@ namespace ElmeVex
                 // it back.
                 MainStorage.MainBaseDefaultLanguage.SetLanguageID3(ini.ReadString("EPG", "DefaultLanguage", "eng"));
                 MinoBex.EPGStreamManager.SetCallbackFunc(AddNewEvent);
-                ElmeVex.ChList.EpgChannelsRelations.OnEpgAliasUpdated += new ElmeVex.ChList.EpgChannelsRelations.EpgAliasUpdatedEventHandler(MainStorage.OnEpgAliasUpdated);
+                global::EPG.EpgChannelsRelations.OnEpgAliasUpdated += new global::EPG.EpgChannelsRelations.EpgAliasUpdatedEventHandler(MainStorage.OnEpgAliasUpdated);
                 ElmeVex.COSDManager osdManager = ElmeVex.COSDManager.manager;
                 osdManager.ShowEpgDialog += _m.ShowOsdDialog;
             }
@@ -226,7 +226,7 @@ namespace ElmeVex
             }
 
             //XmlTV import
-            public static void               ImportItems(List<EPG.Data.EpgChannel> epgList, string realUrl, string alias, ElmeVex.Providers.Provider prov)
+            public static void               ImportItems(List<EPG.Data.EpgChannel> epgList, string realUrl, string alias, global::Providers.Provider prov)
             {
                 // A null or empty list imports nothing and does not run alias linking.
                 if (epgList != null && epgList.Count > 0)
@@ -236,9 +236,9 @@ namespace ElmeVex
                     {
                         // Linking runs before the IDs are rewritten so that the rewrite uses the
                         // fresh links.
-                        ElmeVex.ChList.ChannelList._m.m_EpgChannelsRelations.AutoLinkEpgAlieas(null, true, BaseTypes.EChangesSourceType.SourceDownloader, prov); //link channels
+                        global::ChList.ChannelList._m.m_EpgChannelsRelations.AutoLinkEpgAlieas(null, true, BaseTypes.EChangesSourceType.SourceDownloader, prov); //link channels
                         bool fIsConverted;
-                        epgList = ElmeVex.ChList.ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList(epgList, realUrl, alias, out fIsConverted, prov);
+                        epgList = global::ChList.ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList(epgList, realUrl, alias, out fIsConverted, prov);
                     }
                     MainStorage.ImportList(epgList);
                 }
@@ -310,7 +310,7 @@ namespace ElmeVex
             }
             public bool                                                      IEpgRenderBackAPI_GetArchiveBounds(BaseTypes.ChannelID id, ref DateTime utcBegin, ref DateTime utcEnd)
             {
-                ElmeVex.Providers.Provider p = ElmeVex.Providers.ProvidersManager._m.FindProviderForDeviceID(id.m_DevID);
+                global::Providers.Provider p = global::Providers.ProvidersManager._m.FindProviderForDeviceID(id.m_DevID);
                 // Without a provider for the device, the bounds are left unchanged.
                 if (p == null)
                     return false;

@@ -8,7 +8,7 @@ using System.Threading;
 
 namespace ElmeVex
 {
-	public class EpgStorage:ElmeVex.ChList.ChannelList.IEpgChannelStateRequest
+	public class EpgStorage:global::ChList.ChannelList.IEpgChannelStateRequest
 	{
 		public static string m_IniSection = "EPG";
 		public static EpgStorage _m = new EpgStorage();
@@ -620,19 +620,19 @@ namespace ElmeVex
 			{
 				if (nid>=0)
 				{
-					ch = ElmeVex.ChList.ChannelList._m.FindChannelWithoutFreqForAtscEpg(channel_id,nid,tid);
+					ch = global::ChList.ChannelList._m.FindChannelWithoutFreqForAtscEpg(channel_id,nid,tid);
 				}
 				else
 				{
-					ch = ElmeVex.ChList.ChannelList._m.FindChannel(channel_id);
+					ch = global::ChList.ChannelList._m.FindChannel(channel_id);
 				}
 			}
 			else
 			{
-				ch = ElmeVex.ChList.ChannelList._m.FindChannel(channel_id);
+				ch = global::ChList.ChannelList._m.FindChannel(channel_id);
 				// A lookup without frequency is tried only when the exact match fails and tid is
 				// non-negative.
-				if (ch==null && tid>=0) ch = ElmeVex.ChList.ChannelList._m.FindChannelWithoutFreq(channel_id,nid,tid);
+				if (ch==null && tid>=0) ch = global::ChList.ChannelList._m.FindChannelWithoutFreq(channel_id,nid,tid);
 			}
 			if (ch!=null) channel_id = ch.m_ID;
 			return ch;

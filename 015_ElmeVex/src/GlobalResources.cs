@@ -19,7 +19,7 @@ namespace ElmeVex
             {
                 if (m__AboutEngine == null)
                 {
-                    m__AboutEngine = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetAboutEngineInfo2();
+                    m__AboutEngine = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetAboutEngineInfo2();
                 }
                 return m__AboutEngine;
             }
@@ -67,6 +67,7 @@ namespace ElmeVex
     }//class
 
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/ChannelLogosManagerBC.cs
     public class ChannelLogosManagerBC : Tools.ChannelLogosManager
     {
         public ChannelLogosManagerBC() { }
@@ -82,7 +83,7 @@ namespace ElmeVex
                 // the logo base lookup is tried with the URL as the name.
                 if (name.IndexOf("://") > 0)
                 {
-                    NoPCL.PclFile fn = ExchangeHub.LogosDownloader.GetLocalFileNameForHttp(ExchangeHub.LogosDownloader.EType.ChLogo, name);
+                    NoPCL.PclFile fn = global::ExchangeHub.LogosDownloader.GetLocalFileNameForHttp(global::ExchangeHub.LogosDownloader.EType.ChLogo, name);
                     if (fn != null && fn.IsExists())
                     {
                         return System.Drawing.Image.FromFile(fn.GetLongFileName());
@@ -132,9 +133,9 @@ namespace ElmeVex
             // Logging is kept separate so that a logging failure never loses the image.
             try
             {
-                if (ExchangeHub.TaskManager._m.m_Log != null && ExchangeHub.TaskManager._m.m_Log.IsLogEnabled)
+                if (global::ExchangeHub.TaskManager._m.m_Log != null && global::ExchangeHub.TaskManager._m.m_Log.IsLogEnabled)
                 {
-                    ExchangeHub.TaskManager._m.m_Log.WriteLine(string.Format("ChLogo {0}({1}) -{2}", ch.m_Caption, fn_s == null ? "" : fn_s, img == null ? "null" : "OK"));
+                    global::ExchangeHub.TaskManager._m.m_Log.WriteLine(string.Format("ChLogo {0}({1}) -{2}", ch.m_Caption, fn_s == null ? "" : fn_s, img == null ? "null" : "OK"));
                 }
             }
             catch { }
@@ -147,4 +148,5 @@ namespace ElmeVex
             base.GetImageList2(ch, list, out current);
         }
     }//class
+#endif
 }

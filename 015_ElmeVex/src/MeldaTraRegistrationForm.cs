@@ -3,9 +3,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using MeldaTraEngine;
-using MeldaTraEngine.Dialogs;
-using ERegistrationState = MeldaTraEngine.Dialogs.ERegistrationState;
+using MinoBex;
+using MinoBex.Dialogs;
+using ERegistrationState = MinoBex.ERegistrationState;
 
 namespace ElmeVex
 {
@@ -175,7 +175,7 @@ namespace ElmeVex
             {
                 // Warns only when the engine reports unregistered and no key was accepted in this
                 // dialog; with no registration object nothing is shown.
-                if (GlobalResources.m_AboutEngine.m_RegistrationState == MeldaTraEngine.ERegistrationState._Unregistered)
+                if (GlobalResources.m_AboutEngine.m_RegistrationState == MinoBex.ERegistrationState._Unregistered)
                     if (m_IsKeyAcepted == false)
                     {
                         string key = Loc.GetString("Registration_Key_Canceled");

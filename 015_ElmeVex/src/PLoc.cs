@@ -41,7 +41,7 @@ namespace ElmeVex
 		/// unknown key comes back as "##" plus the key, so untranslated text is visible in the
 		/// interface.
 		/// </summary>
-		public override string GetString(string s)
+		public new string GetString(string s)
 		{
 			string r;
 			if (m_Map.TryGetValue(s, out r))

@@ -41,12 +41,12 @@ namespace NetSchedulerService
 
         public void StartNotNetworkDevices(List<DevDllNameID> list)
         {
-            EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(list);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(list);
         }
 
         public List<DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted)
         {
-            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? EModuleListType.ONLY_STARTED : EModuleListType.ONLY_NOT_STARTED);
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? EModuleListType.ONLY_STARTED : EModuleListType.ONLY_NOT_STARTED);
         }
         public AdditionStreamUrlCollection GetAdditionStreamUrlCollection(BaseEngine.GraphID id)
         {

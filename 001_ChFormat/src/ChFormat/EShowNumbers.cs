@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using ElmeVex.Base;
 
 namespace ChFormat
 {

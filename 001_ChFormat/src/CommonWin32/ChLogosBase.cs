@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Tools;
-using WSystem;
 
 namespace CommonWin32
 {

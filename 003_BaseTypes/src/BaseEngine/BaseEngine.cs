@@ -83,7 +83,7 @@ namespace BaseEngine
 	/// <summary>
     /// Class holds url of tuner that support multiplexed streams like DTS-HD.
     /// </summary>
-    public class SubChannelUrl 
+    public class AdditionStreamUrl 
     {
         /// <summary> internal ID </summary>
 		public ushort m_ID;
@@ -144,13 +144,13 @@ namespace BaseEngine
 		public int m_Level;
 
 		/// <summary> type of sub link, NET tuner && M3U only</summary>
-		public ESubChannelUrlLinkType m_LinkType;
+		public EAdditionStreamUrlType m_LinkType;
 
 		/// <summary> list of subchannel descendants, NET tuner && M3U only</summary>
-		public List<SubChannelUrl> m_Childs;
+		public List<AdditionStreamUrl> m_Childs;
 
         /// <summary> the ownrer (parent) object. NULL is the root item, NET tuner && M3U only </summary>
-        public SubChannelUrl m_Owner;
+        public AdditionStreamUrl m_Owner;
 
         /// <summary> store additional gui link (i.e. Bounded array organisation of GUI items). Not use Plugin. </summary>
 		public int m_GuiTag;

@@ -25,7 +25,7 @@ namespace BaseEngine
 		public bool m_bNotHttpRedirect = false;
 		public bool m_bIsTsTransport = false;
 
-		public Graph m_GraphID = null;
+		public GraphID m_GraphID = GraphID.Invalid();
 		public Channel m_Channel = null;
 
 		/// <summary>

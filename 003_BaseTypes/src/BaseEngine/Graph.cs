@@ -10,7 +10,7 @@ namespace BaseEngine
 	/// Base with no-op defaults: every query returns null or false, so a provider that does not
 	/// override a method reports no channel, no record support and no recording.
 	/// </summary>
-	public class Graph
+	public partial class Graph
 	{
 		/// <summary>
 		/// Null until a manual recording starts; callers must check for null.

@@ -6,16 +6,16 @@ namespace BaseEngine
     /// <summary>
     /// Class holds subchannels.
     /// </summary>
-	public class SubChannelsUrlCollection
+	public class AdditionStreamUrlCollection
 	{
 		/// <summary>  list of subchannels - because of the possible tree structure, this is the list of the top level items </summary>
-		public List<SubChannelUrl> m_SubChannels;
+		public List<AdditionStreamUrl> m_SubChannels;
 
 		/// <summary>  NET tuner && M3U only:
 		/// the current (selected) item. The item must not has childs, so it isn't NULL only if
 		/// IsMoreOneItemPressent() = false
 		/// </summary>
-		public SubChannelUrl m_Current;
+		public AdditionStreamUrl m_Current;
 
 		/// <summary> the url of the M3U file </summary>
 		public string m_M3uUrl;
@@ -34,7 +34,7 @@ namespace BaseEngine
 
 		/// <summary> true, if in the tree has one or more items </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		private bool IsMoreOneItemPressent(SubChannelUrl obj)
+		private bool IsMoreOneItemPressent(AdditionStreamUrl obj)
 		{
 			// Follows single-child chains downward; a chain with no branching counts as one item,
 			// however deep it is.
@@ -50,11 +50,11 @@ namespace BaseEngine
 		/// The list starts empty, never null, so IsMoreOneItemPressent can read Count without
 		/// checking.
 		/// </summary>
-		public SubChannelsUrlCollection()
+		public AdditionStreamUrlCollection()
 		{
 			m_Current = null;
 			m_M3uUrl = null;
-			m_SubChannels = new List<SubChannelUrl>();
+			m_SubChannels = new List<AdditionStreamUrl>();
 		}
 
 		/** build links as the tree from all sub channels in the flat list, which levels already defined
@@ -70,7 +70,7 @@ namespace BaseEngine
 		 * }
 		 * \enddot
 		 * \brief
-		 *  after	MakeTree(List<SubChannelUrl> nodes)
+		 *  after	MakeTree(List<AdditionStreamUrl> nodes)
 		 *
 		 *  list of sub channels, root item is m_SubChannels[0], m_Owner = null
 		 *	root item is A0, the flat List include the results and the head - A0 <br/>
@@ -83,14 +83,14 @@ namespace BaseEngine
 		 *			A5 ---------------
 		 *				A6 ------
 		 *
-		 * Every item has children - List<SubChannelUrl> m_Childs.
+		 * Every item has children - List<AdditionStreamUrl> m_Childs.
 		 * All children, exclude one, have m_Childs = null.
-		 * If item has children, it has field - SubChannelUrl m_Owner (link to parent).
+		 * If item has children, it has field - AdditionStreamUrl m_Owner (link to parent).
 		 * For root item m_Owner = null.
 		 *  \see m_Level, m_LinkType, m_AdditionLink, m_SubChannels, m_Current, m_M3uUrl
 		 * \return a modified list so that it contains correct links to children and parents
 		 */
-		public static void MakeTree(List<SubChannelUrl> nodes )
+		public static void MakeTree(List<AdditionStreamUrl> nodes )
 		{
 			// Works in place: descendants are moved out of the flat list into their parent's
 			// m_Childs. The list shrinks, so Count is read on every pass. Levels must already be
@@ -100,7 +100,7 @@ namespace BaseEngine
 				int level = nodes[i].m_Level;
 				if (level < nodes[i + 1].m_Level)
 				{
-					nodes[i].m_Childs = new List<SubChannelUrl>();
+					nodes[i].m_Childs = new List<AdditionStreamUrl>();
 					// Takes every following item deeper than this one, for example levels
 					// 0,1,2,1,0 give the first item three children. Entries of equal or lower
 					// level stop the run.

@@ -5,7 +5,7 @@ using BaseEngine.DeviceInfo;
 namespace BaseTypes
 {
     [StructLayout(LayoutKind.Explicit)]
-    public struct DeviceID
+    public partial struct DeviceID
     {
         [FieldOffset(0)]
         public uint All;
@@ -233,7 +233,7 @@ namespace BaseTypes
     }
 
     [StructLayout(LayoutKind.Explicit)]
-    public struct ChannelID
+    public partial struct ChannelID
     {
         /// <summary>
         /// Explicit offsets: device id at 0, SID at 8 and transponder at 16. Bytes 4-7 and 10-15

@@ -674,6 +674,10 @@ namespace BaseTypes
         {
             return m_LanguageID.UIntValue;
         }
+        public bool IsSameID(ChannelLngStream s)
+        {
+            return m_Pid == s.m_Pid && m_StreamType == s.m_StreamType;
+        }
     }
     public class AdditionLink
     {

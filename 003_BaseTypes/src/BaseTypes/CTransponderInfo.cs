@@ -25,9 +25,7 @@ namespace BaseTypes
             m_GroupName = "";
             // m_DeviceID is written field by field without being created first, so it must be a
             // struct. The same holds for m_S2Ext below.
-            m_DeviceID.m_DllID = 0;
-            m_DeviceID.m_SubID = 0;
-            m_DeviceID.m_Type = ETunerTypes.TUNER_ERROR;
+            m_DeviceID = DeviceID.Empty();
             m_FEC = EFecValues.FEC_AUTO;
             // Unlike the name fields, which start as empty strings, the stream address starts as
             // null, so readers must check it for null.

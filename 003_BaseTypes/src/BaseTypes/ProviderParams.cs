@@ -2,6 +2,7 @@ using System;
 
 namespace BaseTypes
 {
+#if DUPLICATE // built from BaseEngine.ProviderParams in 003_BaseTypes/src/BaseTypes/BaseTypes.3.cs, BaseEngine.TimeShiftStatus in 003_BaseTypes/src/BaseEngine/BaseEngine.cs
 	public class ProviderParams
 	{
 		public struct DiseqDevice
@@ -122,7 +123,9 @@ namespace BaseTypes
 			return 0;
 		}
 	}
+#endif
 
+#if DUPLICATE // built from BaseEngine.ProviderParams in 003_BaseTypes/src/BaseTypes/BaseTypes.3.cs, BaseEngine.TimeShiftStatus in 003_BaseTypes/src/BaseEngine/BaseEngine.cs
 	public class TimeShiftStatus
 	{
 		public DateTime			m_UtcRecordTime;
@@ -152,7 +155,9 @@ namespace BaseTypes
 			m_Generation			= 0;
 		}
 	}
+#endif
 
+#if DUPLICATE // built from 003_BaseTypes/src/BaseEngine/BlindScannerParamsStoreIntImplement.cs
 	public class BlindScannerStepParams
 	{
 		public ProviderParams	m_DiseqTreeItem;
@@ -174,4 +179,5 @@ namespace BaseTypes
 		public ERollOffValues	m_ResultRollOff;
 		public EPilotValues		m_ResultPilot;
 	}
+#endif
 }

@@ -25,7 +25,7 @@ namespace CPC
 
             bool IsAc3PossibleForProgEngine();
 
-            BaseEngineCP.IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps();
+            CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps();
 
             Engines.EnginesSettings.EAc3PlaybackWay GetDefaultAc3Way();
 

@@ -14,15 +14,15 @@ namespace CPC
 	/// Static translation table for the interface, loaded from key=value language files with
 	/// English as the second lookup.
 	/// </summary>
-	public class Loc
+	public partial class Loc
 	{
-		static string DEFAULT_LANG="English.txt";
-		static SortedDictionary<string, string> m_Map=new SortedDictionary<string, string>();
+		public static string DEFAULT_LANG="English.txt";
+		protected static SortedDictionary<string, string> m_Map=new SortedDictionary<string, string>();
 		/// <summary>
 		/// Null until needed; when the selected language is English it is the same instance as
 		/// m_Map.
 		/// </summary>
-		static SortedDictionary<string, string> m_DefaultMap=null;
+		protected static SortedDictionary<string, string> m_DefaultMap=null;
 		
 		//Языки и соответсвующие им идентификаторы
 		class RegionInfo

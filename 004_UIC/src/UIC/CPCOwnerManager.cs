@@ -259,7 +259,7 @@ namespace UIC
         {
             return CPC.CpcApi.Owner.GetMainWinHandleForEngineStart();
         }
-        public virtual BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(EngineWrapper.ProgEngine.MeldaTraGraph en, BaseEngineCP.IEnginePlatformApi api)
+        public virtual BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api)
         {
             return new Engines.UIPlayerForProgEngineManager(en, api);
         }

@@ -9,7 +9,7 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 namespace UIC

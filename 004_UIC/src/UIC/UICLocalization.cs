@@ -1,6 +1,6 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Tools;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using System;
 using System.Globalization;
 using BaseTypes;

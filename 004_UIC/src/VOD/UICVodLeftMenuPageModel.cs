@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC;
 using UIC.LeftMenuPages;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

@@ -3,14 +3,14 @@ using BaseTypes;
 using ChList;
 using CPC;
 using CPC.Customization;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using ExchangeHub;
 using NoPCL;
 using NoPCLImp;
 using UIC;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 
 //////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////

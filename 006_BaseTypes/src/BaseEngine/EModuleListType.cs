@@ -27,5 +27,9 @@ public enum EModuleListType
   /// </summary>
   ProgDvbModule_OfCurrentChannel = 7,
   Visualization = 8,
+  /// <summary>Started devices except network sources</summary>
+  StartedNotNet = 9,
+  /// <summary>All devices except network sources</summary>
+  FullListNotNet = 10,
 }
 } //BaseEngine

@@ -1,5 +1,6 @@
 namespace BaseEngineCP
 {
+#if DUPLICATE // built from 012_CPC/src/BaseEngine/EngineConsts.cs
 public enum EPlaybackMode
 {
   TVChannel = 0,
@@ -11,4 +12,5 @@ public enum EPlaybackMode
   /// </summary>
   None =4
 }
+#endif
 }

@@ -3,6 +3,7 @@ namespace BaseEngineCP
 using System.Collections.Generic;
 using BaseEngine;
 
+#if DUPLICATE // built from 012_CPC/src/BaseEngine/IEqualizerImplementation.cs
 /// <summary>Управляет фильтром-еквалайзером</summary>
 public interface IEqualizerImplementation
 {
@@ -31,4 +32,5 @@ public interface IEqualizerImplementation
   void AgcEnable(bool en);
   bool IsSpectrumPossible();
 }
+#endif
 }//namespace

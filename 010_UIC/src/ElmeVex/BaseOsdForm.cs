@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using CPC.Actions;
-using CPC.Loc;
+using static CPC.Loc;
 using CommonWin32;
 using DaldeRix.Skins;
 using System.IO;

@@ -3,10 +3,11 @@ using System.Collections;
 using System.IO;
 using ElmeVex.Actions;
 using IniFiles;
-using MeldaTraEngine;
+using MinoBex;
 
 namespace ElmeVex
 {
+#if DUPLICATE // built from 015_ElmeVex/src/actions.cs
 	class SchedulerEvent
 	{
 		public SchedulerEvent(DateTime tm, string cmd, string param)
@@ -57,6 +58,7 @@ namespace ElmeVex
             return true;
         }
 	}
+#endif
 
 
 

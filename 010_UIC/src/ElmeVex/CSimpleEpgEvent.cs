@@ -1,5 +1,5 @@
 using System;
-using ProgDvbNet.EPG.Data;
+using EPG.Data;
 using BaseTypes;
 
 namespace ElmeVex

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
 using DaldeRix.Skins;
-using MeldaTraEngine;
+using MinoBex;
 
-using CGraphDescription = MeldaTraEngine.CGraphDescription;
-using CVideoWindow = MeldaTraEngine.CVideoWindow; 
+using CGraphDescription = MinoBex.CGraphDescription;
+using CVideoWindow = MinoBex.CVideoWindow; 
 
 namespace ElmeVex
 {

@@ -30,7 +30,7 @@ namespace ElmeVex
                 //это загрузка локальной базы логотипов
                 if (name.IndexOf("://") > 0)
                 {
-                    var f=ExchangeHub.LogosDownloader.GetLocalFileNameForHttp( ExchangeHub.LogosDownloader.EType.ICONS_CH_DIR, name);
+                    var f=global::ExchangeHub.LogosDownloader.GetLocalFileNameForHttp( global::ExchangeHub.LogosDownloader.EType.ICONS_CH_DIR, name);
                     if(f!=null && f.IsExists())
                         return Image.FromFile(f.GetLongFileName());
                 }
@@ -94,9 +94,9 @@ namespace ElmeVex
             // already found.
             try
             {
-                if (ExchangeHub.TaskManager._m.m_Log != null && ExchangeHub.TaskManager._m.m_Log.IsLogEnabled)
+                if (global::ExchangeHub.TaskManager._m.m_Log != null && global::ExchangeHub.TaskManager._m.m_Log.IsLogEnabled)
                 {
-                    ExchangeHub.TaskManager._m.m_Log.WriteLine(string.Format("ChLogo {0}({1}) -{2}", ch.m_Caption, str == null ? "" : str, ret == null ? "null" : "OK"));
+                    global::ExchangeHub.TaskManager._m.m_Log.WriteLine(string.Format("ChLogo {0}({1}) -{2}", ch.m_Caption, str == null ? "" : str, ret == null ? "null" : "OK"));
                 }
             }
             catch { }

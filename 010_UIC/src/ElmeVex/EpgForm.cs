@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using EPG.UI;
 using EPG.Data;
 using EPG.UIForms;
-using ElmeVex.ChList;
+using ChList;
 using ElmeVex.Actions;
 using ElmeVex.bc;
 
@@ -662,7 +662,7 @@ namespace ElmeVex
 			    ||  ReminderToolStripMenuItem7 == sender )  
 			{
 				EPG.Data.EpgChannel epg_channel = EpgRender.GetCurrentEpgChannel();
-				BaseTypes.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
+				EPG.Data.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
 
 				if( epg_channel != null && epg_event != null && m_schedulerFunctions )
 				{
@@ -683,7 +683,7 @@ namespace ElmeVex
 			else
 			{
 				EPG.Data.EpgChannel epg_channel = EpgRender.GetCurrentEpgChannel();
-				BaseTypes.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
+				EPG.Data.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
 
 				if( epg_channel != null && epg_event != null && m_schedulerFunctions )
 				{
@@ -778,7 +778,7 @@ namespace ElmeVex
 
 		private void NowButton_Click(object sender, EventArgs e)
 		{
-			Channel cur = MeldaTraEngine.Engine.GetCurrentChannel();
+			Channel cur = MinoBex.Engine.GetCurrentChannel();
 			if (EpgRender != null)
 				EpgRender.Goto(cur != null ? cur.m_ID : new ChannelID(), DateTime.UtcNow);
 		}
@@ -870,7 +870,7 @@ namespace ElmeVex
 			CreateLanguagePopup();
 		}
 		
-		private void SelectionChangedProc( EPG.UI.BaseEpgRender render, BaseTypes.EpgEvent ev )
+		private void SelectionChangedProc( EPG.UI.BaseEpgRender render, EPG.Data.EpgEvent ev )
 		{
 			recordButton.Enabled = ( ev != null );
 		}
@@ -1060,7 +1060,7 @@ namespace ElmeVex
 			if( m_evScheduler != null )
 			{
 				EPG.Data.EpgChannel ch = null;
-				BaseTypes.EpgEvent ev = null;
+				EPG.Data.EpgEvent ev = null;
 
 				// The storage is locked while its event list is walked.
 				lock( EpgHelper.MainStorage )
@@ -1069,7 +1069,7 @@ namespace ElmeVex
 
 					if( ch != null )
 					{
-						foreach( BaseTypes.EpgEvent item in ch.EpgEvents )
+						foreach( EPG.Data.EpgEvent item in ch.EpgEvents )
 						{
 							// This picks the first event that overlaps the scheduled interval. For
 							// a scheduled slot 20:00 to 21:00, an event from 19:30 to 20:15
@@ -1110,7 +1110,7 @@ namespace ElmeVex
 		private void ToSchedulerButton_Click(object sender, System.EventArgs e)
 		{
 			Win.Scheduler.STimeInterval ti = new Win.Scheduler.STimeInterval();
-			BaseTypes.EpgEvent ev = EpgRender.GetCurrentEpgEvent();
+			EPG.Data.EpgEvent ev = EpgRender.GetCurrentEpgEvent();
 			EPG.Data.EpgChannel ch = EpgRender.GetCurrentEpgChannel();
 
 			if( ev != null && ev != null )
@@ -1123,11 +1123,11 @@ namespace ElmeVex
 			if( m_fromScheduler )
 			{
 				m_toScheduler = true;
-				ElmeVex.NotModalForms.Sheduler.Show( this.Owner );
+				ElmeVex.NotModalForms.Scheduler.Show( this.Owner );
 			}
 			else
 			{
-				ElmeVex.NotModalForms.Sheduler.Show( this.Owner );
+				ElmeVex.NotModalForms.Scheduler.Show( this.Owner );
 			}
 		}
 

@@ -5,7 +5,7 @@ using ProgDVB;
 using IxroTor.Tools;
 using UIC.Actions;
 using UIC.OSD;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace ElmeVex
 {

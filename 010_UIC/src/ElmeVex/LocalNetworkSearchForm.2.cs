@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using CPC.Loc;
+using static CPC.Loc;
 using ElmeVex;
 using ElmeVex.CD.UICWrapper;
 using ElmeVex.PEWrapper;

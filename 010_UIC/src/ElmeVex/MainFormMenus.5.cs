@@ -116,7 +116,7 @@ namespace ElmeVex
                     // date differs from today's UTC date, and again at each date change after
                     // that.
                     var dt = DateTime.UtcNow.Date;
-                    foreach (BaseTypes.EpgEvent ev in list)
+                    foreach (EPG.Data.EpgEvent ev in list)
                     {
                         var dtxt = ev.GetDefaultEpgText(EpgHelper.MainStorage.MainBaseDefaultLanguage);
                         String info = dtxt.Caption + " " + dtxt.Description;
@@ -280,7 +280,7 @@ namespace ElmeVex
                 // device and provider list can change.
                 m_ProvidersOptionsMenus.OnShowMenu(deviceOptionsToolStripMenuItem, cAMInterfaceToolStripMenuItem, toolStripMenuItem18, m_MainForm);
                 // Options are disabled while any recording is running.
-                aduioAndVideoSettinsgToolStripMenuItem.Enabled = !MinoBex.CRecord.IsAnyRecording();
+                aduioAndVideoSettinsgToolStripMenuItem.Enabled = !MinoBex.Record.API.IsAnyRecording();
             }
         }
         class HelpMenu : Base

@@ -26,7 +26,7 @@ namespace ElmeVex
         private SkinLabel ImageLabel;
         private SkinLabel EpgStateBackSkinLabel1;
 
-        private ElmeVex.BaseTypes.Channel m_Channel = null;
+        private BaseTypes.Channel m_Channel = null;
         private bool m_bComplited = false;
 
         private System.ComponentModel.IContainer components = null;
@@ -49,7 +49,7 @@ namespace ElmeVex
             ImageLabel.Cursor = Cursors.WaitCursor;
 
 
-            m_Channel = ElmeVex.ChList.ChannelList._m.FindChannel(chID);
+            m_Channel = global::ChList.ChannelList._m.FindChannel(chID);
 
             EpgStateBackSkinLabel1.Visible = false;
 

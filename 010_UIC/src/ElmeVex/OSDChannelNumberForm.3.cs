@@ -7,7 +7,7 @@ namespace ElmeVex
 	using System.Windows.Forms;
 	using MinoBex;
 	using ElmeVex.Actions;
-	using ElmeVex.ChList;
+	using ChList;
 
 	public class OSDChannelNumberForm : BaseOsdForm , IComparer
 	{

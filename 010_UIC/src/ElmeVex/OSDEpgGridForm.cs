@@ -88,7 +88,7 @@ namespace ElmeVex
             int[] zoomarray = { 60, 100, 200, 300, 500 };
             this.GridEpgRender2.SetZoom(zoomarray[zoom]);
 
-            BaseTypes.Channel chcur = ElmeVex.BaseEngine.CurrentGraph.GetCurrentChannel();
+            BaseTypes.Channel chcur = BaseEngine.CurrentGraph.GetCurrentChannel();
             // With no current channel, an empty ChannelID is passed. The start time is UTC.
             this.GridEpgRender2.Goto(chcur == null ? new ChannelID() : chcur.m_ID, DateTime.UtcNow);
 

@@ -24,14 +24,14 @@ namespace ElmeVex
 		{
 			// The helper params are built from the channel tree current at load time; LoadData and
 			// Init both depend on this running first.
-			m_EPGChannelListHelperParams = ElmeVex.EpgCD.EpgHelper.MakeEPGChannelListHelperParams(ChList.ChannelList._m.GetCurrentTree());
+			m_EPGChannelListHelperParams = ElmeVex.EpgHelper.MakeEPGChannelListHelperParams(ChList.ChannelList._m.GetCurrentTree());
 
 			// The image list may already be set by the constructor; it is assigned only when empty
 			// so an existing one is kept.
 			if (EpgListRender.ChannelTypesImageList == null || EpgListRender.ChannelTypesImageList.Images.Count == 0)
 				EpgListRender.ChannelTypesImageList = ElmeVex.GlobalResources.m_ChannelTreeImageList;
 
-			EpgListRender.Init(m_EPGChannelListHelperParams, ElmeVex.EpgCD.EpgHelper._m);
+			EpgListRender.Init(m_EPGChannelListHelperParams, ElmeVex.EpgHelper._m);
 
 			LoadData();
 
@@ -63,7 +63,7 @@ namespace ElmeVex
 		/// Raised by the EPG storage, possibly often; only sets a flag so bursts of changes cause
 		/// one redraw per timer tick.
 		/// </summary>
-		private void OnUpdateEpgEvent(EPG.Data.EpgDataStorage storage, ElmeVex.EPG.Data.EpgDataChangedEventArgs e)
+		private void OnUpdateEpgEvent(EPG.Data.EpgDataStorage storage, EPG.Data.EpgDataChangedEventArgs e)
 		{
 			m_bNewDataPressent = true;
 		}
@@ -197,7 +197,7 @@ namespace ElmeVex
             this.skinLabel1.BackColor = System.Drawing.Color.DeepSkyBlue;
             this.skinLabel1.Dock = System.Windows.Forms.DockStyle.Top;
             this.skinLabel1.Font = new System.Drawing.Font("Microsoft Sans Serif", 10.25F, System.Drawing.FontStyle.Bold);
-            this.skinLabel1.ImageOpacity = ((DaldeRix.Skins.TransparencyModes)(0));
+            this.skinLabel1.ImageOpacity = ((DaldeRix.Skins.ImageOpacity)(0));
             this.skinLabel1.ImageStretch = DaldeRix.Skins.ImageStretchType.NoStretch;
             this.skinLabel1.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.skinLabel1.Location = new System.Drawing.Point(0, 0);

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
-using ElmeVex.ChList; 
+using ChList; 
 using ElmeVex.Actions; 
 using ProgDvbNet.WinFormTools;
 using DaldeRix.Skins;

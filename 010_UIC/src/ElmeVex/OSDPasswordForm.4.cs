@@ -9,6 +9,7 @@ using MinoBex;
 
 namespace ElmeVex
 {
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDPasswordForm.cs, 010_UIC/src/ElmeVex/OSDWindowHelper_OSDNewSmallMainDialogForm.cs
     internal class OSDPasswordForm : OSDBaseForm
     {
         private IContainer components = null;
@@ -176,6 +177,7 @@ namespace ElmeVex
             this.PerformLayout();
         }
     }
+#endif
 
     class OSDWindowHelper_OSDPasswordForm : OSDWindowHelper
     {
@@ -188,6 +190,7 @@ namespace ElmeVex
             return true;
         }
     }
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDPasswordForm.cs, 010_UIC/src/ElmeVex/OSDWindowHelper_OSDNewSmallMainDialogForm.cs
     class OSDWindowHelper_OSDNewSmallMainDialogForm : OSDWindowHelper
     {
         public override string GetName() { return "OSDNewSmallMainDialogForm"; }
@@ -197,4 +200,5 @@ namespace ElmeVex
             return true;
         }
     }
+#endif
 }

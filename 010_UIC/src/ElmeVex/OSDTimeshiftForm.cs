@@ -7,6 +7,7 @@ using CPC.Engines;
 
 namespace ElmeVex
 {
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDTimeshiftForm.2.cs
 	public class OSDTimeshiftForm : ElmeVex.BaseOsdForm
 	{
         private DaldeRix.Skins.TimeshiftTrackBar timeshiftTrackBar1;
@@ -137,6 +138,7 @@ namespace ElmeVex
 		}
 		#endregion
 	}
+#endif
 
     class OSDWindowHelper_OSDTimeshiftForm : OSDWindowHelper
     {
@@ -148,7 +150,7 @@ namespace ElmeVex
             {
                 m_Form = new OSDTimeshiftForm();
             }
-            else if(UIApi._m.ActionList_GetMainWindowMode() == ElmeVex.Actions.EMainFormMode.Normal)
+            else if(UIApi._m.ActionList_GetMainWindowMode() == EMainFormMode.Normal)
             {
                 return false;
             }

@@ -3,22 +3,26 @@ using System.Threading;
 using Gui;
 using System.Windows.Forms;
 using System.Drawing;
-using MeldaTraEngine;
+using MinoBex;
 using Win;
 
 namespace ElmeVex
 {
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDNewMainDialogForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_NewMain; }
         public override bool CreateForm() { m_Form = new OSDNewMainDialogForm(); return true; }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDNewChannelListForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_NewChannelList; }
         public override bool CreateForm() { m_Form = new OSDNewChannelListForm(); return true; }
     }
+#endif
 
     public class OSDChannelCaptionForm : OSDCaptionForm 
     {
@@ -574,6 +578,7 @@ namespace ElmeVex
         private DaldeRix.Skins.SkinLabel TransponderInformationLabel;
     }
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_ChannelCaption : OSDWindowHelper
     {
         /// <summary>
@@ -625,16 +630,21 @@ namespace ElmeVex
        public override String GetName() { return MeldaTraResources.Names.OSD_ChannelCaption; }
        public override bool CreateForm() { m_Form = new OSDChannelCaptionForm(); return true; }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_VolumeForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_Volume; }
         public override bool CreateForm() { m_Form = new OSDVolumeForm(); return true; }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDRecordStatisticForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_RecordStatistic; }
         public override bool CreateForm() { m_Form = new OSDRecordStatisticForm(); return true; }
     }
+#endif
 }

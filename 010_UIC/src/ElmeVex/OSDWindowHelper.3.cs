@@ -58,6 +58,7 @@ namespace ElmeVex
             get { return m_IsFormCreated; }
         }
     }
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDWindowHelper_OSDMainDialogForm.cs
     class OSDWindowHelper_OSDMainDialogForm : OSDWindowHelper
     {
         public override string GetName()
@@ -75,4 +76,5 @@ namespace ElmeVex
             return true;
         }
     }
+#endif
 }

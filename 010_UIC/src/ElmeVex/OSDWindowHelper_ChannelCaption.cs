@@ -151,12 +151,12 @@ namespace ElmeVex
 
         bool _bInited = false;
 
-        private void G_MultiChannelManagerBase_OnUpdateCurrentGraph2(ElmeVex.BaseEngine.GraphDescription graphDescr, bool isNew)
+        private void G_MultiChannelManagerBase_OnUpdateCurrentGraph2(BaseEngine.GraphDescription graphDescr, bool isNew)
         {
             // External, EPGtime and Embedded graphs show no caption and cancel any pending show.
-            OnChangeChannel(!(graphDescr.m_Type == ElmeVex.BaseEngine.GraphDescription.EType.External
-                || graphDescr.m_Type == ElmeVex.BaseEngine.GraphDescription.EType.EPGtime
-                || graphDescr.m_Type == ElmeVex.BaseEngine.GraphDescription.EType.Embedded)
+            OnChangeChannel(!(graphDescr.m_Type == BaseEngine.GraphDescription.EType.External
+                || graphDescr.m_Type == BaseEngine.GraphDescription.EType.EPGtime
+                || graphDescr.m_Type == BaseEngine.GraphDescription.EType.Embedded)
                 );
         }
 

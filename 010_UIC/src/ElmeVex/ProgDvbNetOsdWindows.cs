@@ -10,7 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using CPC.Windows;
 using CPC.Actions;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using CPC.Widgets;
 using CPC.State;
@@ -534,6 +534,7 @@ namespace ElmeVex
         #endregion
     }
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDWindowHelper_OSDExitConfirmationForm.cs
     class OSDWindowHelper_OSDExitConfirmationForm : OSDWindowHelper
     {
         public override string GetName()
@@ -547,4 +548,5 @@ namespace ElmeVex
             return true;
         }
     }
+#endif
 }

@@ -47,17 +47,17 @@ namespace ElmeVex
             AfterInitializeComponent();
             m_RecordProcessID = id;
 
-            this.Text = IxroTor.Tools.PLoc.P.GetString("MF_MM_Service_Clip params");
-            FileNameLabel1.Text = IxroTor.Tools.PLoc.P.GetString("Info_FileName");
-            StartTimeLabel1.Text = IxroTor.Tools.PLoc.P.GetString("From");
-            groupBox2.Text = IxroTor.Tools.PLoc.P.GetString("Clip");
+            this.Text = ElmeVex.PLoc.P.GetString("MF_MM_Service_Clip params");
+            FileNameLabel1.Text = ElmeVex.PLoc.P.GetString("Info_FileName");
+            StartTimeLabel1.Text = ElmeVex.PLoc.P.GetString("From");
+            groupBox2.Text = ElmeVex.PLoc.P.GetString("Clip");
             EnableStopAftercheckBox1.Text = CPC.Loc.g.GetString("Enable");
-            IxroTor.Tools.PLoc.SetAutoSizeFromRight(EndClipTimelabel2, EndDate, CPC.Loc.g.GetString("Scanner_Blind_ToAddr"));
-            IxroTor.Tools.PLoc.SetAutoSizeFromRight(Durationlabel1, DurationTime, CPC.Loc.g.GetString("Duration"));
-            DaysLabel2.Text = IxroTor.Tools.PLoc.P.GetString("Days");
-            EpgEventlabel1.Text = IxroTor.Tools.PLoc.P.GetString("Stop after");
+            ElmeVex.PLoc.SetAutoSizeFromRight(EndClipTimelabel2, EndDate, CPC.Loc.g.GetString("Scanner_Blind_ToAddr"));
+            ElmeVex.PLoc.SetAutoSizeFromRight(Durationlabel1, DurationTime, CPC.Loc.g.GetString("Duration"));
+            DaysLabel2.Text = ElmeVex.PLoc.P.GetString("Days");
+            EpgEventlabel1.Text = ElmeVex.PLoc.P.GetString("Stop after");
             FinalizationActionLabel5.Text = CPC.Loc.g.GetString("After that");
-            CancelButton1.Text = IxroTor.Tools.PLoc.P.GetString("Stop recording and remove file");
+            CancelButton1.Text = ElmeVex.PLoc.P.GetString("Stop recording and remove file");
             StopButton1.Text = CPC.Loc.g.GetString("Stop");
             OKbutton1.Text = CPC.Loc.g.GetString("Button_OK");
             Closebutton1.Text = CPC.Loc.g.GetString("Button_Cancel");
@@ -244,7 +244,7 @@ namespace ElmeVex
         /// <summary>Asks the user to erase the file.</summary>
         private void CancelButton1_Click(object sender, EventArgs e)
         {
-            if (DialogResult.OK == MessageBox.Show(this, IxroTor.Tools.PLoc.P.GetString("DoYouWishToDeleteFileOnDiskAlso"),
+            if (DialogResult.OK == MessageBox.Show(this, ElmeVex.PLoc.P.GetString("DoYouWishToDeleteFileOnDiskAlso"),
                 CPC.Loc.g.GetString("Caption_Confirmation"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
             {
                 // The record process id is passed as a string to the CancelRecord action, together

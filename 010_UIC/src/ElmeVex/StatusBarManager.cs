@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BaseEngine;
-using ProgDvbNet.Tools;
+using Tools;
 using BaseTypes;
 using ProgDvbNet.Tools.PosView;
 using Tools;

@@ -40,7 +40,7 @@ namespace ElmeVex
             if (lastVersion != null && text != null && text.Count > 0)
             {
                 UIC.DialogPanels.DlgPanelInitParams init = new UIC.DialogPanels.DlgPanelInitParams();
-                ExchangeHub.AppUpdate.VersionParams fpp = new ExchangeHub.AppUpdate.VersionParams();
+                global::ExchangeHub.AppUpdate.VersionParams fpp = new global::ExchangeHub.AppUpdate.VersionParams();
                 init.ObjectParam = fpp;
                 fpp.LastVersionOnSite = lastVersion;
                 fpp.Comments = text;

@@ -21,12 +21,12 @@ using System.Drawing;
 using ProgDvbNet.Management;
 using System.Resources;
 using CPC.Engines;
-using ProgDvbNet.Tools;
+using Tools;
 using IxroTor.Tools;
 
 namespace ElmeVex
 {
-    class UIApiImplementation : IUIApi, IKMPreview
+    partial class UIApiImplementation : IUIApi, IKMPreview
     {
         private MainForm _MainForm;
         public UIApiImplementation(MainForm mainForm)

@@ -4,6 +4,7 @@ using System.Security.Permissions;
 
 namespace IxroTor;
 
+#if DUPLICATE // built from 010_UIC/src/IxroTor/IThemeLinkText.cs
 /// <summary>
 /// This is a read-only flag, so the implementer alone decides whether the theme link colour
 /// applies.
@@ -12,3 +13,4 @@ public interface IThemeLinkText
 {
     bool UseThemeLinkColor { get; }
 }
+#endif

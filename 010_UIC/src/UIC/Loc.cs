@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 
 namespace UIC

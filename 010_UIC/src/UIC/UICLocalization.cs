@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseTypes;
 
 namespace UIC

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.BaseTypes;
+using BaseTypes;
 
 namespace BaseEngine
 {

@@ -1,4 +1,4 @@
-using CPC.BaseTypes;
+using BaseTypes;
 
 namespace BaseEngine
 {

@@ -5,7 +5,7 @@ using System.Linq;
 namespace BaseTypes
 {
     //whole info about any stream
-    public class Channel : IDisposable
+    public partial class Channel : IDisposable
     {
         // Mandatory fields ------------------
         public ChannelID m_ID;
@@ -701,12 +701,12 @@ namespace BaseTypes
             return s.Substring(0, 7) == "noname " || s.Substring(0, 7) == "no name";
         }
 
-        public bool IsFlag(Channel.EChFlags flag)
+        public bool IsFlag(EChFlags flag)
         {
             return (m_Flags & flag) != 0;
         }
 
-        public void SetFlag(Channel.EChFlags flag, bool v)
+        public void SetFlag(EChFlags flag, bool v)
         {
             m_Flags = (m_Flags & ~flag) | (v ? flag : 0);
         }

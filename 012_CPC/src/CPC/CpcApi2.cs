@@ -21,7 +21,7 @@ using Providers.Devices;
 using BaseEngineCP;
 using ChList.Import.M3uFormat;
 using CPC.Record;
-using Providers.Devices.NetProviders;
+using static Providers.Devices.NetProviders;
 using BaseEngine;
 using CPC.AioDiseqcMenu.Types;
 using Updater;
@@ -155,7 +155,7 @@ namespace CPC
             void System_TryRunAceStreamEngine();
             IntPtr GetMainWinHandleForEngineStart();
             IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(
-                ProgDvbGraph en, IEnginePlatformApi api);
+                CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api);
 
             void OnFinishFilePlayback(GraphID graphID);
             void AddCustomMetaProviders(List<MetaProvider> list);

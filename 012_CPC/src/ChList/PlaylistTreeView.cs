@@ -13,7 +13,7 @@ namespace ChList
   {
     public PlaylistTreeView()
     {
-      m_Parameters = new ChannelsTreeFormat.TreeParams();
+      m_Parameters = new ChList.Tree.ChListTreeParameters();
       m_Parameters.m_bCompactStyle = true;
 
       m_NameForSave3 = PLAY_FILE_NAME;

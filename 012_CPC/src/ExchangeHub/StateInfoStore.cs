@@ -1,6 +1,6 @@
 namespace ExchangeHub
 {
-    using CPC.Loc;
+    using static CPC.Loc;
     using EPG.Data;
     using System;
     using System.Collections.Generic;

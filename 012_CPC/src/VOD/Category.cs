@@ -12,9 +12,9 @@ namespace VOD
             Category = g;
         }
         //----------------------------------------------------------
-        public static RequestPath.VodNode CreateNode(VodCategory g)
+        public static VodNode CreateNode(VodCategory g)
         {
-            return new RequestPath.VodNode(g.ID, new VodCategoryFolder(g), null);
+            return new VodNode(g.ID, new VodCategoryFolder(g), null);
         }
         //----------------------------------------------------------
         public override string GetCaption()
@@ -36,6 +36,8 @@ namespace VOD
         public string ID;
         public string Alias2;
         public bool IsAdult;
+        /// <summary>Depth of the genre in the genre tree (0: top).</summary>
+        public int Level;
 
         //------------------------------------------------------
         public VodGenre2(string id, string caption)
@@ -75,6 +77,12 @@ namespace VOD
                 g_AllCaption = TALSALIA.Loc.g.GetString("VOD_All");
             }
             return new VodGenre2(AllID, g_AllCaption);
+        }
+        public static VodGenre2 All2(int level)
+        {
+            var g = All();
+            g.Level = level;
+            return g;
         }
 
         //------------------------------------------------------

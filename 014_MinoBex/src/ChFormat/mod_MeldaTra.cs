@@ -18,6 +18,7 @@ namespace ChFormat
 
     };
 
+#if DUPLICATE // built from 001_ChFormat/src/ChFormat/EShowNumbers.cs
     public enum EShowNumbers
     {
         None = 0,
@@ -25,6 +26,7 @@ namespace ChFormat
         SatPositions2 = 2,
         SatPositionsAndNumbers = 3
     }
+#endif
 }
 
 

@@ -380,7 +380,7 @@ namespace ElmeVex.Actions
                 case ELetterBox.LBM_16_10:
                     // SuperZoom is only offered when the renderer reports the VRC_SupperZoom
                     // capability; otherwise the cycle wraps from 16:10 straight back to none.
-                    if ((EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null) & EVideoRenderCaps.VRC_SupperZoom) != EVideoRenderCaps.VRC_SupperZoom)
+                    if ((CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null) & EVideoRenderCaps.VRC_SupperZoom) != EVideoRenderCaps.VRC_SupperZoom)
                         eSetLetterBox = ELetterBox.LBM_NONE;
                     else
                         eSetLetterBox = ELetterBox.LBM_SuperZoom;

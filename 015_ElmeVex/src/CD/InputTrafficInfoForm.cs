@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MeldaTraEngine;
+using MinoBex;
 using ElmeVex.bc;
 using ElmeVex.Win;
 

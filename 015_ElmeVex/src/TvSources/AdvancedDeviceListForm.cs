@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using MeldaTraEngine;
+using MinoBex;
 using IniFiles;
 using ElmeVex.Diseq;
 using GlobalResources;

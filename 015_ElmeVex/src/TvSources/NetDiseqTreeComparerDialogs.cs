@@ -29,7 +29,7 @@ namespace ElmeVex.TvSources
             msg = Loc.GetString("TvSourcesSomeSourcesAddOrUpdate") + "\n" + msg;
             return DialogResult.Yes == MessageBox.Show(Owner, msg, Loc.GetString("Confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
         }
-        public void IDiseqTreeComparerDialogs_ShowDownloadingProgressForm(List<ExchangeHub.Task> list)
+        public void IDiseqTreeComparerDialogs_ShowDownloadingProgressForm(List<global::ExchangeHub.Task> list)
         {
             DownloadingProgressForm.MyShowDialog(Owner, list, false);
         }

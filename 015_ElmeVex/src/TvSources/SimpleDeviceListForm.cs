@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ProPlugin;
-using MeldaTraEngine;
+using MinoBex;
 using ElmeVex.Diseq;
 using ElmeVex.bc;
 

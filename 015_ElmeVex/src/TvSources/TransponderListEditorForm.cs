@@ -5,7 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
-using MeldaTraEngine;
+using MinoBex;
+using CTransponderInfo = BaseTypes.CTransponderInfo;
 using ElmeVex;
 
 

@@ -160,7 +160,7 @@ namespace ElmeVex
             {
                 // A recording postpones the prompt. m_LastEvent is not reset, so the prompt shows
                 // on the first tick after the recording ends.
-                if (MinoBex.CRecord.IsAnyRecording()) return;
+                if (MinoBex.Record.API.IsAnyRecording()) return;
                 DoSleepEventMsg(); //!! пока что хардкода
             }
         }

@@ -3,8 +3,9 @@ using System.Text;
 
 using CPC;
 using CPC.Actions;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.CpcApi;
+using MyKeycode = UIC.Actions.MyKeycode;
 
 
 namespace CPC.Actions

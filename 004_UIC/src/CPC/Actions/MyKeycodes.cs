@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -1,4 +1,5 @@
 using System.Text;
+using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -4,6 +4,7 @@ using BaseTypes;
 
 using CPC;
 using CPC.Actions;
+using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -1,10 +1,10 @@
 using CPC.BWrapper;
 using CPC.Helpers;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.PEWrapper;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Providers;
-using CPC.Tools;
+using Tools;
 using CPC.UIWrapper;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;

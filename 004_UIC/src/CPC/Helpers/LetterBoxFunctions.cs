@@ -15,7 +15,7 @@ namespace CPC.Helpers
             if (Customization.GlobalCPC.CpcPlatform == Customization.ECpcPlatform.Android ||
                 Customization.GlobalCPC.CpcPlatform == Customization.ECpcPlatform.NetWork)
             {
-                var v = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null);
+                var v = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null);
                 if ((v & EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled) == EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled)
                 {
                     return new ELetterBox[] { ELetterBox.None, ELetterBox.Alt16_9, ELetterBox.Alt16_10, ELetterBox.Alt4_3 , ELetterBox.SuperZoom };

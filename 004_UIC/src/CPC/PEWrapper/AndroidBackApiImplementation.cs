@@ -7,7 +7,6 @@ using CPC.CpcApi;
 using UIC;
 using ProvidersEngine;
 using CPC.Engines;
-using UIC.CfgTools;
 using UIC.BaseTypes;
 
 namespace CPC.PEWrapper
@@ -46,7 +45,7 @@ namespace CPC.PEWrapper
       {
         try
         {
-          var eng = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+          var eng = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
           if (eng != null)
             eng.StartDevices(list);
         }
@@ -74,7 +73,7 @@ namespace CPC.PEWrapper
       {
         try
         {
-          r = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? BaseEngine.EModuleListType.Started : BaseEngine.EModuleListType.AllLoaded);
+          r = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? BaseEngine.EModuleListType.Started : BaseEngine.EModuleListType.AllLoaded);
         }
         catch (Exception exp)
         {
@@ -144,10 +143,10 @@ namespace CPC.PEWrapper
       return new List<string>() { EnginesSettings.Record.RecordPath };
     }
 
-    public UIC.NoPCL.PclFolder GetRecordDirectoryAndAsk()
+    public NoPCL.PclFolder GetRecordDirectoryAndAsk()
     {
       Helpers.MyFolders.CheckAndCreateRecordPath();
-      return UIC.NoPCL.API.Owner.Folder_FromPath(EnginesSettings.Record.RecordPath);
+      return NoPCL.API.Owner.Folder_FromPath(EnginesSettings.Record.RecordPath);
     }
 
     public Dictionary<string, string> GetMediaStoreApiFiles()

@@ -1,4 +1,3 @@
-using UIC.EpgFilters;
 using UIC.UIElemetModels;
 
 namespace CPC.UI

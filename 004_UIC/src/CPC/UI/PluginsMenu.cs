@@ -38,7 +38,7 @@ namespace CPC.UI
         /// </summary>
         public static void AddRootPluginMenuIfNeed(List<MenuPanelItem> list)
         {
-            var e = Engines.Main.Engines.Current as MeldaTraEngine;
+            var e = Engines.Main.Engines.Current as CPC.Engines.ProgEngine.MeldaTraEngine2;
             if (e != null)
             {
                 var m = e.Plugins_GetMenu();
@@ -89,7 +89,7 @@ namespace CPC.UI
             }
             else
             {
-                var e = Engines.Main.Engines.Current as MeldaTraEngine;
+                var e = Engines.Main.Engines.Current as CPC.Engines.ProgEngine.MeldaTraEngine2;
                 if (e != null)
                 {
                     e.Plugins_SendMenuCmd(item.m_ID);

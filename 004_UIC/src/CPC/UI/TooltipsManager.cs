@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Text;
 
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 using BaseTypes;
 using Providers;

@@ -1,5 +1,4 @@
 using UIC.Actions;
-using UIC.Types;
 
 namespace UIC.AppWindows
 {

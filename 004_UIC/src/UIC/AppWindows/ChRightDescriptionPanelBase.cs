@@ -3,8 +3,6 @@ using NoPCL;
 using CPC.Localization;
 
 using UIC.UIElementModels;
-using UIC.UIAnimations;
-using UIC.Types;
 using UIC.Actions;
 using UIC.AppWindows;
 

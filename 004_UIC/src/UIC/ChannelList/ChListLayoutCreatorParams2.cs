@@ -1,7 +1,7 @@
 using ChList;
 using ChList.Tree;
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using Tools.ChLogos;

@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.UIElementModels.List;
 using System.Collections.Generic;
 using CPC;
@@ -10,7 +10,7 @@ using VOD;
 using System;
 using System.Threading.Tasks;
 using System.Threading;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.ChannelList
 {

@@ -484,7 +484,7 @@ namespace UIC.Customization
 						true);
 				capt = L.g.GetString("LetterBox");
 				if (ch.m_LetterBox != BaseTypes.ELetterBox.None)
-					capt += " " + Tools.LetterBoxFunctions.ToLocString(ch.m_LetterBox);
+					capt += " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
 			}
 		}
 

@@ -2,7 +2,7 @@ namespace UIC.Customization
 {
     using CPC;
     using CPC.Customization;
-    using CPC.Loc;
+    using static CPC.Loc;
     using UIC.Drawings;
     using UIC.Helpers;
     using UIC.LeftSide;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UIC.Epg.ProgTime;
 using EPG.Data;
 using CPC.Scheduler;
 using CPC.TV;

@@ -1,19 +1,7 @@
-using BaseTypes;
-using CPC.Customization;
-using CPC.CustomUI.CommonData;
-using UIC.AppWindows;
-using UIC.Schedule;
-using UIC.Services.EpgNotificationsService;
-using static UIC.UIElementModels.ListHC.ListItemGroupModelAdapter;
-using UIC.UIElementModels;
-using UIC.UIElementModels.BaseListKeyImp;
-using UIC.UIElementModels.List;
-using UIC.UIElementModels.ListHC;
-using UIC.UIElementModels.TopButtons;
-using UIC.UIElementModels.RAM;
 using UIC.Helpers;
+using static UIC.UIElementModels.BaseListKeyImp;
 
-namespace UIC.Epg
+namespace UIC.RightSide.UicEpg
 {
     /// <summary>
     /// A view that shows the EPG list; the model drives selection, refresh and the description

@@ -6,7 +6,6 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 using UIC.UIElementModels.TopPanel;
 using UIC.Layouts;
-using UIC.Types;
 using UIC.AppWindows;
 using static CPC.Customization.BaseCustom;
 

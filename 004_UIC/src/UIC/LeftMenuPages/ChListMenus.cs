@@ -2,14 +2,13 @@ using ChList;
 using ChList.Storage;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Settings;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.Helpers;
-using UIC.PlatformDepended.API;
-using UIC.PlatformDepended.VLC;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 
 namespace UIC.LeftMenuPages

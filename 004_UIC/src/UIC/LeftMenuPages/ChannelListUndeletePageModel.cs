@@ -1,15 +1,15 @@
 using ChList;
 using ChList.Tree;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Settings;
 using System.Collections.Generic;
 using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages.ChListModel;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {

@@ -3,7 +3,7 @@ using UIC.Epg;
 using UIC.MenuModels;
 using UIC.UIElementModels;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {

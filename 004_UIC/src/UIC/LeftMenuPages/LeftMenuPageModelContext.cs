@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 
-using CPC.Loc;
+using static CPC.Loc;
 
 using CPC.Customization;
 using CPC.Customization.Features;
@@ -14,7 +14,7 @@ using ChList;
 using BaseTypes;
 using CPC.Engines.Settings;
 using NoPCL;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.MultiChannel;
 using CPC;
 using CPC.Engines;

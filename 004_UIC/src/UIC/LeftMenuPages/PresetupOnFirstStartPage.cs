@@ -1,8 +1,8 @@
 using BaseTypes;
 using CPC;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Settings;
 using System;
 using System.Threading;
@@ -15,7 +15,7 @@ using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.Folder;
 using static UIC.LeftMenuPages.LeftMenuPageModelContext;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.LeftMenuPages
 {

@@ -4,7 +4,7 @@ using ChList.Storage;
 using CPC.Customization;
 using CPC.Engines.Storage;
 using CPC.ParserEvents;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Settings;
 using Providers;
 using Providers.Devices;
@@ -13,14 +13,13 @@ using System.Threading.Tasks;
 using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages.ChListModel;
-using UIC.PlatformDepended.API;
-using UIC.PlatformDepended.VLC;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.TVSources;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {

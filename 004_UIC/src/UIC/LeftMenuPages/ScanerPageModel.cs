@@ -7,18 +7,17 @@ using Providers;
 using ChList;
 using CPC.Scanner;
 using UIC.UIElementModels;
-using UIC.UIElementModels.UIElementModelsViewCreator;
+using static UIC.UIElementModels.UIElementModelsViewCreator;
 using UIC.UIElementModels.Scanner;
 using UIC.MultiChannel;
 using UIC.TVSources;
 using UIC.MenuModels;
 using UIC.AppWindows;
-using UIC.Tools;
 using UIC.Helpers;
 using CPC;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.LeftMenuPages
 {
@@ -59,7 +58,7 @@ namespace UIC.LeftMenuPages
         bool _bIsNetworkMode; bool _bIsWorking; BaseListKeyImp _BaseListKeyImp;
         System.Threading.Timer _Timer;
         ChannelsScannerProcessor _ScannerProcessor;
-        ChannelsScannerParams _Params;
+        ScannerParams _Params;
         /// <summary>
         /// Serialises access to the scanner processor between the timer thread and UI code.
         /// </summary>
@@ -94,7 +93,7 @@ namespace UIC.LeftMenuPages
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ChannelsScannerParams(imps.Provider);
+                _Params = new ScannerParams(imps.Provider);
             }
             else
             {
@@ -110,7 +109,7 @@ namespace UIC.LeftMenuPages
 
                     Provider fp = ProvidersManager._m.FindProviderForDeviceID(ldevid);
 
-                    _Params = new ChannelsScannerParams(fp);
+                    _Params = new ScannerParams(fp);
                 }
                 else _Params = null;
             }                

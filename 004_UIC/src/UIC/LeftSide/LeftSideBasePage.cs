@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide.ChListModel;
-using UIC.LeftSide.MenuPage;
 using UIC.LeftSide.OtherPages;
 using UIC.Managers;
 using UIC.MenuModels;

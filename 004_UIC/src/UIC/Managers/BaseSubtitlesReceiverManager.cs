@@ -1,10 +1,10 @@
 using CPC;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using System;
 using System.Timers;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.Managers
 {

@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.UIC.MenuModels;
 using CPC.VideoWindows;
 

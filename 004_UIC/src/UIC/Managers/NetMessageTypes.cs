@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using CPC.PopupDialogs;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Managers;
 using CPC.UIElementModels;
 using CPC.VideoWindows;
@@ -24,7 +24,7 @@ namespace UIC.Managers {
     public class SleepTimerMessageBox : BaseDlgPanel {
 
         UIC.UIElementModels.LabelModel _Text;
-        Timer _Timer = new Timer(500);
+        System.Timers.Timer _Timer = new System.Timers.Timer(500);
         string _FormatText;
         DlgPanelInitParams _Params;
 

@@ -1,6 +1,6 @@
 using CPC.ChList;
 using CPC.DvbProvider;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.PEWrapper;
 using CPC.Providers;
 using CPC.Providers.LocalFiles;

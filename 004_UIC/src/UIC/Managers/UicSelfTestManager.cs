@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BaseTypes;
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Escape;
@@ -11,15 +11,9 @@ using UIC.DialogPanels;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using UIC.LogUtils;
 using UIC.MenuModels;
-using UIC.MetroElements;
-using UIC.MetroElements.Windows;
 using UIC.PopupDialogs;
 using UIC.RightSide;
-using UIC.UIElements;
-using UIC.UIElements.Controlls;
-using UIC.UIElements.Helpers;
 
 namespace UIC.Managers
 {

@@ -3,11 +3,11 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using NoPCL;
 using System.Collections.Generic;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.Managers
 {

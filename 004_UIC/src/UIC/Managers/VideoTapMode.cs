@@ -3,7 +3,7 @@ using CPC.Customization;
 using CPC.Engines;
 using System;
 using CPC.Runtime;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.DialogPanels;

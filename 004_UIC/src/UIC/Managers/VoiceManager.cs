@@ -1,11 +1,11 @@
 using CPC;
 using CPC.Customization;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using System;
 using CPC.Engines;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels.SearchPanel;
 

@@ -1,5 +1,5 @@
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseTypes;
 using Tools;
 using NoPCL;

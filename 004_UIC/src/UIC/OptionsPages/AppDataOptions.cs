@@ -1,12 +1,11 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.LeftSide;
-using UIC.Specific;
 using UIC.UIElementModels;
 using UIC.UIElementModels.Folder;
 using CPC.Customization;
-using CPC.NoPCL;
-using CPC.PlatformDepended;
+using NoPCL;
+using static CPC.PlatformDepended;
 using System.IO;
 using Tools;
 using CPC.CustomPopups;

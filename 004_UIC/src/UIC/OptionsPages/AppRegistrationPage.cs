@@ -1,9 +1,9 @@
 using CPC.Engines.ProgEngine;
-using CPC.EPG;
+using EPG;
 using CPC.Helpers;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Options;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.UI;
 using CPC.Utils;
 using System;

@@ -1,9 +1,8 @@
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;
-using UIC.RightSide.RightPageViewer;
 using UIC.UIElementModels;
 
 namespace UIC.OptionsPages

@@ -5,7 +5,7 @@ using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.Folder;
 using UIC.OptionsPages.Helpers;
 using CPC.Customization;
-using CPC.Loc;
+using static CPC.Loc;
 using ChList;
 using Tools.ChLogos;
 

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using CPC.Customization;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using System.Text;
 using UIC.LeftSide;

@@ -9,8 +9,8 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 
 using BaseEngine;
-using CPC.PlatformDepended;
-using CPC.Loc;
+using static CPC.PlatformDepended;
+using static CPC.Loc;
 using static UIC.OptionsPages.Helpers.Helpers2;
 
 using UIC.LeftSide;
@@ -18,9 +18,7 @@ using UIC.PlatformDepended;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.EditBox;
 using UIC.UIElementModels.NumberUpDownPanel;
-using UIC.UIElementModels.RadioButtonBoolPanel;
 using UIC.RightSide;
 using UIC.TopMenu;
 using UIC.OptionsPages.Helpers;

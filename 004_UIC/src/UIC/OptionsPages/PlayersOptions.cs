@@ -9,6 +9,7 @@ using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
+using CheckBox = UIC.UIElementModels.CheckBox;
 
 namespace UIC.OptionsPages
 {

@@ -2,13 +2,11 @@ using BaseEngine;
 using CPC;
 using CPC.Customization;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using System.Collections.Generic;
 using System.Text;
-using UIC.EpgGridPlaylistSimpleItems;
 using UIC.LeftSide;
-using UIC.Models;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

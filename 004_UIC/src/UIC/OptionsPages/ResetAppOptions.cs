@@ -1,5 +1,5 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;

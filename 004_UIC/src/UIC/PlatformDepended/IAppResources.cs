@@ -2,7 +2,7 @@ using System;
 using UIC.Actions;
 using BaseTypes;
 using CPC.Helpers;
-using CPC.Loc;
+using static CPC.Loc;
 using System.IO;
 
 

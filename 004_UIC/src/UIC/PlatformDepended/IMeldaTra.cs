@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using UIC.OSD.Screen;
 using UIC.UIElementModels;
 using UIC.UIElementModels.SearchPanel;
 

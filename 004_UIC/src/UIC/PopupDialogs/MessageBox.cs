@@ -1,6 +1,6 @@
 using System.Text;
 using UIC.DialogPanels;
-using CPC.Loc;
+using static CPC.Loc;
 using BaseEngine;
 using UIC.LeftSide;
 using UIC.PlatformDepended;

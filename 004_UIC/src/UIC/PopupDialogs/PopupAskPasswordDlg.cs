@@ -1,5 +1,5 @@
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using Layout;
 using LayoutHelpers;
 using NoPCL;

@@ -1,8 +1,7 @@
 using UIC.UIElementModels;
-using UIC.Tools;
 
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Managers;
 using NoPCL;
 

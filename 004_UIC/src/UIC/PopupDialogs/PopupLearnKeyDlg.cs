@@ -1,5 +1,5 @@
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using Layout;
 using LayoutHelpers;
 using UIC.Actions;

@@ -1,5 +1,5 @@
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using UIC.LeftSide;
 

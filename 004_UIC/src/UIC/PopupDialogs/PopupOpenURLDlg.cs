@@ -1,10 +1,10 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using Layout;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 namespace UIC.PopupDialogs

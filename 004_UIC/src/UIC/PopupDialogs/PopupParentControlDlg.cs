@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using ChList;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using Layout;
 using LayoutHelpers;
 using NoPCL;

@@ -4,14 +4,8 @@ using Providers;
 using Providers.Devices;
 using BaseTypes;
 using ProvidersEngine;
-using UIC.UIElemetModels.DigitText;
-using UIC.UIElemetModels.NumberUpDownPanel;
-using UIC.UIElemetModels.TextBox;
-using UIC.UIElemetModels.TextUpDownPanel;
-using UIC.UIElemetModels.RadioButtons;
 using UIC.UIElemetModels.ComboBox;
 using UIC.UIElemetModels.CheckBox;
-using UIC.Colors.Comboboxes;
 
 namespace UIC.TVSources
 {

@@ -1,5 +1,5 @@
 using CPC.Customization;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using UIC.LeftSide;
 using UIC.TVSources.Helpers;

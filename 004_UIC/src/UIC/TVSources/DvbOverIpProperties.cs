@@ -1,5 +1,5 @@
 using CPC.Engines.Storage;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using UIC.LeftSide;
 using UIC.RightSide;

@@ -1,4 +1,4 @@
-namespace UIC.TVSources
+namespace UIC.DialogPanels.TVSourcesDlgPanel
 {
     /// <summary>
     /// A TV source menu item view; SetTextColor switches it to the error colour.

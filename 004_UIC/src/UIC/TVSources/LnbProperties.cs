@@ -8,8 +8,7 @@ using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels;
-using UIC.LeftMenuPages.TVSources.ProvidersDlg.DVB;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
 using CPC.Customization;
 

@@ -1,10 +1,9 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using static UIC.AppWindows.AppWindow;
 using Providers;
-using UIC.AppElements;
 using UIC.RightSide;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.TextBox;

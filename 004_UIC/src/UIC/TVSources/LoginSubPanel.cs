@@ -1,11 +1,6 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using Providers;
-using UIC.UIElemetModels.DigitText;
-using UIC.UIElemetModels.NumberUpDownPanel;
-using UIC.UIElemetModels.TextBox;
-using UIC.UIElemetModels.TextUpDownPanel;
-using UIC.UIElemetModels.RadioButtons;
 using UIC.UIElemetModels.ComboBox;
 using UIC.UIElemetModels.CheckBox;
 

@@ -1,12 +1,11 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
-using UIC.AppElements;
 using UIC.RightSide;
 using Providers.OTTBase;
 using UIC.TVSources.PelroFen;

@@ -2,7 +2,6 @@ using Providers;
 using System;
 using System.Text;
 using Tools;
-using UIC.Creation;
 using UIC.LeftSide;
 using UIC.TVSources;
 using UIC.UIElementModels;

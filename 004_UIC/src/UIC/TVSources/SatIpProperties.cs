@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
-using UIC.AppElements;
 using UIC.RightSide;
 using Providers.Satellite.TranspondersBase;
 using UIC.UIElementModels.ComboBox;

@@ -4,7 +4,7 @@ using UIC.LeftSide;
 using UIC.UIElementModels;
 using Providers.Satellite.Objects;
 using Providers.Satellite.TranspondersBase;
-using CPC.Loc;
+using static CPC.Loc;
 
 
 namespace UIC.TVSources

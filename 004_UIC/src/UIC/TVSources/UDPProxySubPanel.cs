@@ -3,11 +3,6 @@ using UIC.UIElemetModels;
 using Providers;
 using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElemetModels.DigitText;
-using UIC.UIElemetModels.NumberUpDownPanel;
-using UIC.UIElemetModels.RadioButtons;
-using UIC.UIElemetModels.TextBox;
-using UIC.UIElemetModels.TextUpDownPanel;
 
 namespace UIC.TVSources
 {

@@ -1,4 +1,3 @@
-using UIC.Creation;
 using UIC.LeftSide;
 using UIC.TVSources;
 using UIC.UIElementModels;

@@ -5,14 +5,12 @@ using ChList.Tree;
 using CPC;
 using BaseTypes;
 using ChannelSearch;
-using UIC.Tools;
 using EPG;
-using UIC.Controls.LongList;
 using EPG.Data;
 using Tools;
 using ChList.Data;
 using ChList.Helpers;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.LongList;
 using UIC.UIElementModels;
 using UIC.PopupDialogs;
@@ -109,7 +107,7 @@ namespace UIC.UIChList {
 			if (td != null && !string.IsNullOrEmpty(td.m_Description))
 				return td.m_Description;
 
-			if (GlobalCPC.CpcPlatform != GlobalCPC.ECpcPlatform.Mobile && ch.ChannelType == EChannelType.TV)
+			if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Mobile && ch.ChannelType == EChannelType.TV)
 				return "";
 
 			if (td != null && !string.IsNullOrEmpty(td.m_WebSite))

@@ -9,12 +9,11 @@ using UIC.UIElementModels.SearchPanel;
 using BaseTypes;
 using ChList;
 using ChList.Tree;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EPG;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Actions;
 using UIC.Helpers;
-using UIC.UIElementModels.VOD;
 using VOD;
 
 namespace UIC.UIElementModels

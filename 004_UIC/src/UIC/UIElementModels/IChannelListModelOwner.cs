@@ -1,4 +1,4 @@
-using UIC.UIElementModels.BaseListKeyImp;
+using static UIC.UIElementModels.BaseListKeyImp;
 using UIC.UIElementModels.List;
 
 namespace UIC.UIElementModels

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Width presets passed to SetMinWidthID of element models.

@@ -1,6 +1,6 @@
 using UIC.Actions;
 
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Clears other bindings that conflict with a new key binding.

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Container view that can hold, show, hide and clear child elements.

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Grid exposing its left and right child groups.

@@ -1,6 +1,6 @@
 using System;
 
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Text label with visibility, error colour, click and margin.

@@ -1,7 +1,7 @@
 using UIC.LeftMenuPages;
 
 
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// Menu panel view that can report its visibility.

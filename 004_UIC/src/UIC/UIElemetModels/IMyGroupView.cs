@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
 	/// <summary>
 	/// View wrapping a group that can be cleared.

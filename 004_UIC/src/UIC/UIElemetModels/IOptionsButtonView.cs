@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     /// <summary>
     /// Contract a platform implements to drive one option button; each member carries the interface

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     /// <summary>
     /// Progress bar on an options screen; the caller sets the maximum and the current value.

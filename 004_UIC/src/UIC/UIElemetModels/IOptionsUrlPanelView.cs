@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     /// <summary>
     /// Single-line editor on an options screen; members carry the interface name as a prefix.

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     public interface ISatPositionItemView
     {

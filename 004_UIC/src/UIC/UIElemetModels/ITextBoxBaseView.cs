@@ -1,6 +1,6 @@
 using NoPCL;
 
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     /// <summary>
     /// Text box shared by option screens; SetMinWidthID takes the same width parameter as the other

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using VOD;
 
-namespace UIC.UIElemetModels
+namespace UIC.UIElementModels
 {
     /// <summary>
     /// List view for a video library collection, driven by its model.

@@ -1,4 +1,4 @@
-namespace UIC.UIManager
+namespace UIC.PlatformDepended
 {
     /// <summary>
     /// Values start at 1, so the default value zero is not a named mode.
@@ -9,5 +9,11 @@ namespace UIC.UIManager
         Fullscreen = 2, 
         TvWindow = 3,
         Maximization = 4,  
+        // other spellings callers use
+        FullScreen = Fullscreen,
+        UIAppFullscreen = Fullscreen,
+        TVOnFullScreen = TvWindow,
+        Window = Normal,
+        WindowFull = Maximization,
     }
 }

@@ -3,7 +3,7 @@ using UIC.UIElemetModels;
 using UIC.Actions;
 using CPC.UI;
 using UIC.OptionsElements;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.UIManager;
 

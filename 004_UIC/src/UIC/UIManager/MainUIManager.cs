@@ -3,11 +3,11 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.UI;
 using CPC.UI.MenuPanels;
 using NoPCL;
-using PlatformDepended;
+using UIC.PlatformDepended;
 using System;
 using System.Text;
 using UIC.Actions;
@@ -18,6 +18,7 @@ using UIC.Managers;
 using UIC.OSD;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels.TopButtons;
+using IBackButton = UIC.UIElementModels.TopButtons.IBackButton;
 
 namespace UIC.UIManager
 {
@@ -943,7 +944,7 @@ namespace UIC.UIManager
                         {
                             if (args.bIsDown)
                             {
-                                PlatformDepended.UiSounds.PlayDown();
+                                PlatformDepended.API.UiSounds.PlayDown();
 
                                 // Options.bNextChannelByUpKey swaps the direction, so Down means
                                 // previous channel by default and next channel when the option is
@@ -966,7 +967,7 @@ namespace UIC.UIManager
                         {
                             if (args.bIsDown)
                             {
-                                PlatformDepended.UiSounds.PlayUp();
+                                PlatformDepended.API.UiSounds.PlayUp();
 
                                 ActionsManager._m.Execute(Options.bNextChannelByUpKey ? EAction.PrevInCh : EAction.NextInCh);
 
@@ -987,9 +988,9 @@ namespace UIC.UIManager
                             if (args.bIsDown)
                             {
                                 if (kUpdated == MyKeycode.DpadLeft)
-                                    PlatformDepended.UiSounds.PlayLeft();
+                                    PlatformDepended.API.UiSounds.PlayLeft();
                                 else
-                                    PlatformDepended.UiSounds.PlayRight();
+                                    PlatformDepended.API.UiSounds.PlayRight();
 
                                 ActionsManager._m.DoFirstLeftRight(kUpdated);
 

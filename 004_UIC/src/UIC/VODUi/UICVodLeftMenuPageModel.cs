@@ -1,6 +1,6 @@
 using BaseEngine;
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -11,28 +11,25 @@ using UIC.MenuModels;
 using UIC.OptionsElements;
 using UIC.PlatformDepended;
 using UIC.RightSide;
-using UIC.TvSources;
 using UIC.AppWindows;
 using BaseEngine;
 using ProvidersEngine;
 using NoPCL;
 using System.IO;
 using UIC.Managers;
-using UIC.Options;
+using static UIC.Options;
 using CPC;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Helpers;
 using CPC.UI;
 using System.IO.Compression;
 using UIC.Engines;
 using BaseTypes;
-using UIC.AppWindows.MenuHistory;
-using UIC.SearchPages;
+using static UIC.AppWindows.MenuHistory;
 using DtoHub.SearchChannelsCommon;
-using UIC.ProviderWizard;
 using ChannelListsEngine;
-using UIC.ToolBar;
+using InputTypeManager = UIC.Managers.InputTypeManager;
 
 namespace CPC.Customization
     {

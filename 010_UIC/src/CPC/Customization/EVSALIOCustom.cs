@@ -1,9 +1,8 @@
 using ChList;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.PlatformDepended.BrowserControlHandling;
 using UIC;
-using UIC.Options.FirstTvSources;
-using static GlobalCPC;
+using static CPC.Customization.GlobalCPC;
 
 namespace CPC.Customization
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using CPC;
 using CPC.UI;
 using CPC.Profiles;
-using UIC.Options;
+using static UIC.Options;
 using ExchangeHub;
 using ChList;
 using BaseTypes;

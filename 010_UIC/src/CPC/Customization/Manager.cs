@@ -1,7 +1,6 @@
 using ChannelListsEngine;
 using System.Collections.Generic;
 using UIC.Customization;
-using UIC.MusicUI;
 
 namespace CPC.Customization
     {

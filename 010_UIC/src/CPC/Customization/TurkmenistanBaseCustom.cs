@@ -11,9 +11,8 @@ using Providers;
 using CPC.UI.Dialogs;
 using ProvidersEngine;
 using UIC;
-using UIC.Providers.UpdateList;
 using BaseTypes;
-using UIC.Options;
+using static UIC.Options;
 using UIC.OptionsElements;
 using UIC.LeftSide;
 

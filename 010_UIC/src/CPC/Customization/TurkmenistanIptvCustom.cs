@@ -8,9 +8,9 @@ using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;
 
-using UIC.Options;
+using static UIC.Options;
 using CPC.UI;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EPG.Data;
 
 namespace CPC.Customization

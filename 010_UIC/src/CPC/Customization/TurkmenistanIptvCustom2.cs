@@ -7,7 +7,7 @@ using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;
 
-using UIC.Options;
+using static UIC.Options;
 using UIC.LeftSide;
 
 using ChList;

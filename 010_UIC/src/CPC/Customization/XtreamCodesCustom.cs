@@ -1,11 +1,10 @@
 using System;
 using BaseTypes;
 using CPC.PEWrapper;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.PopupDialogs;
 using ProvidersEngine;
-using UIC.Options.FirstTvSources;
-using static GlobalCPC;
+using static CPC.Customization.GlobalCPC;
 using static UIC.Options.To;
 using UIC;
 using CPC.Engines.Settings;

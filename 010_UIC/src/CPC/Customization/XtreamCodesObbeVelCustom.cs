@@ -6,7 +6,7 @@ using static UIC.Options.To;
 using static UIC.Options.ToMy;
 using UIC.PopupDialogs;
 using static UIC.Options.To.RSyncro;
-using static GlobalCPC;
+using static CPC.Customization.GlobalCPC;
 using CPC.PEWrapper;
 using UIC.OptionsElements;
 using CPC.Engines.Settings;
@@ -15,10 +15,8 @@ using EngineInterfaces.MediaPositions;
 using UIC;
 using CPC.PlatformDepended.BrowserControlHandling;
 using BrowserControlEngine;
-using UIC.Options.FirstTvSources;
 using ProvidersEngine.Impexp.ImportTvSource;
-using UIC.Options.FirstTvSources.BaseProvidersType;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace CPC.Customization
 {

@@ -1,5 +1,5 @@
 using BaseEngine;
-using Loc;
+using static CPC.Loc;
 
 namespace CPC.Helpers
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using BaseEngine;
 using BaseTypes;
-using Loc;
+using static CPC.Loc;
 using Tools;
 
 namespace CPC.Helpers

@@ -26,12 +26,12 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("ActionSetChannelList");
+			return ElmeVex.PLoc.P.GetString ("ActionSetChannelList");
 		}
 
 		public override string GetParamHint ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("ActionHintSetChannelList");
+			return ElmeVex.PLoc.P.GetString ("ActionHintSetChannelList");
 		}
 		public override EParamType GetParamType ()
 		{

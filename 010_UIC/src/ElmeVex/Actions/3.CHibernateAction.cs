@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace ElmeVex.Actions
 {
@@ -30,7 +30,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("ActionHibernate");
+			return ElmeVex.PLoc.P.GetString ("ActionHibernate");
 		}
 		public override bool IsSchedulerAction ()
 		{

@@ -1,5 +1,5 @@
 using BaseEngine;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using IxroTor.Tools;
 using ElmeVex;
 using System.Runtime.CompilerServices;

@@ -25,7 +25,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelNew");
+			return ElmeVex.PLoc.P.GetString("ActionChangeChannelNew");
 		}
 	}
 	class CChBackgroundAction2 : CChAction
@@ -45,7 +45,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelBg");
+			return ElmeVex.PLoc.P.GetString("ActionChangeChannelBg");
 		}
 	}
 	class CChBackgroundRecordAction : CChAction
@@ -64,7 +64,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelRecordBg");
+			return ElmeVex.PLoc.P.GetString("ActionChangeChannelRecordBg");
 		}
 
 	}
@@ -90,11 +90,11 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return IxroTor.Tools.PLoc.P.GetString("ActionSetChannelList");
+			return ElmeVex.PLoc.P.GetString("ActionSetChannelList");
 		}
 		public override String GetParamHint()
 		{
-			return IxroTor.Tools.PLoc.P.GetString("ActionHintSetChannelList");
+			return ElmeVex.PLoc.P.GetString("ActionHintSetChannelList");
 		}
 		public override EParamType GetParamType()
 		{

@@ -5,13 +5,14 @@ using CommonWin32;
 using CPC;
 using CPC.Actions;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using EngineWrapper;
 using EngineWrapper.ProgEngine;
 using PritaRio;
 
 namespace ElmeVex.Actions
 {
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     /// <summary>
     /// Volume-up action, bound to the VOL+ remote key and the user and OSD volume-up keys.
     /// </summary>
@@ -59,7 +60,9 @@ namespace ElmeVex.Actions
             }
         }
     };
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     /// <summary>
     /// Volume-down action, the mirror of CVolumeUpAction with the step subtracted.
     /// </summary>
@@ -103,7 +106,9 @@ namespace ElmeVex.Actions
             }
         }
     };
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     /// <summary>
     /// Cycles the letterbox framing: None, 4:3, 16:9, 2.35, then FullScrean only if the renderer
     /// supports it, then back to None.
@@ -176,6 +181,7 @@ namespace ElmeVex.Actions
             UIApi.m_pOsdManager.Actions_RefreshSmallMenuIfOpened(this);
         }
     }
+#endif
 
     /// <summary>
     /// Steps through the channel's streams as a cycle: off, first, second, and so on, then off
@@ -282,6 +288,7 @@ namespace ElmeVex.Actions
         }
     };
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/KeyActions.cs (CAction version for CActionList)
     /// <summary>
     /// The OK key opens either the channel list or the main menu, chosen by the UI option; any
     /// other option value leaves BoolResult untouched.
@@ -327,6 +334,7 @@ namespace ElmeVex.Actions
             return EOsdKeys.Osd_Enter;
         }
     };
+#endif
 
 
     /// <summary>

@@ -8,7 +8,7 @@ using IxroTor.Tools;
 using UIC;
 using UIC.Actions;
 using UIC.OSD;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace ElmeVex.Actions
 {
@@ -34,7 +34,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("Action3D");
+			return ElmeVex.PLoc.P.GetString ("Action3D");
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("ActionChangeAudio");
+			return ElmeVex.PLoc.P.GetString ("ActionChangeAudio");
 		}
 
 		public override void Execute (ExecuteParam prm)

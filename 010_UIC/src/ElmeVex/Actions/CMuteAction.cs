@@ -6,7 +6,7 @@ using CPC.Scanner;
 using CPC.DB;
 using CPC.Devices;
 using CPC.EPG;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace ElmeVex.Actions
 {

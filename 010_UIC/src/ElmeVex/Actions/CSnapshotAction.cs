@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using PLoc;
+using static ElmeVex.PLoc;
 using UIC.Actions;
 using UIC.OSD;
 using CPC;

@@ -28,7 +28,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return IxroTor.Tools.PLoc.P.GetString ("ActionSubtitleOnOff");
+			return ElmeVex.PLoc.P.GetString ("ActionSubtitleOnOff");
 		}
 
 		/// <summary>

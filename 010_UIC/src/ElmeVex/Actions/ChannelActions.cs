@@ -2,7 +2,7 @@ using System.Text;
 using UIC.Actions;
 using ProgDvbNet.Forms;
 using System.Windows.Forms;
-using ProgDvbNet.Tools;
+using Tools;
 using ProgDvbNet.CPC;
 using IxroTor.Tools;
 using ProgDvbNet.Controller;

@@ -1,5 +1,5 @@
 using System.Text;
-using PLoc;
+using static ElmeVex.PLoc;
 using UIC;
 using UIC.Actions;
 

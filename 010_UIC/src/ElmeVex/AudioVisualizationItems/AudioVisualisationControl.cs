@@ -39,7 +39,7 @@ namespace ElmeVex.AudioVisualizationItems
 
             // When radio visualisation is off, no renderer is created and the control paints only
             // its background.
-            if (bc.UIC.OptionsElements.AudioVisualizationOptions.bProgDVBRadioVisible)
+            if (global::UIC.OptionsElements.AudioVisualizationOptions.bProgDVBRadioVisible)
             {
                 // инициализация визуализатора
                 _Render = AudioVisualizationFactory.Create(false);
@@ -55,7 +55,7 @@ namespace ElmeVex.AudioVisualizationItems
         {
             // Creates a new renderer on every apply, so a change in options also takes effect
             // while the visualiser is already running.
-            if (bc.UIC.OptionsElements.AudioVisualizationOptions.bProgDVBRadioVisible)
+            if (global::UIC.OptionsElements.AudioVisualizationOptions.bProgDVBRadioVisible)
             {
                 // инициализация визуализатора
                 _Render = AudioVisualizationFactory.Create(false);

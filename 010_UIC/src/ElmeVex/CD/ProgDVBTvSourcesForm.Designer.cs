@@ -60,7 +60,7 @@ namespace ElmeVex.CD
 
 		private void ProgDVBOptionsForm_Shown(object sender, EventArgs e)
 		{
-			this.splitContainer1.SplitterDistance = IxroTor.Tools.DialogPositionStore._m.ReadDipParam(this, "Split", this.splitContainer1.SplitterDistance);
+			this.splitContainer1.SplitterDistance = ElmeVex.bc.DialogPositionStore._m.ReadDipParam(this, "Split", this.splitContainer1.SplitterDistance);
 		}
 
 		protected override void OnShown(EventArgs e)
@@ -72,7 +72,7 @@ namespace ElmeVex.CD
 		private void ProgDVBOptionsForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			UIC.DialogPanels.OptionsDlgPanels.Helpers.VideoRendererIDSource.g_IGetVideoRendererID = null;
-			IxroTor.Tools.DialogPositionStore._m.WriteDipParam(this, "Split", this.splitContainer1.SplitterDistance);
+			ElmeVex.bc.DialogPositionStore._m.WriteDipParam(this, "Split", this.splitContainer1.SplitterDistance);
 		}
 
 		private void OkButton_Click(object sender, EventArgs e)

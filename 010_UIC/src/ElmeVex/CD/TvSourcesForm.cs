@@ -148,7 +148,7 @@ namespace ElmeVex.CD
             // Expected as five comma-separated fields, where fields 2 and 3 are width and height;
             // "0,0,800,600,0" gives 800x600. Anything malformed or outside 300..5000 by 200..5000
             // keeps the designer size.
-            string value = IxroTor.Tools.IxroTorOptions.Ini.ReadString("DialogsDip", this.Name, "");
+            string value = ElmeVex.CMyOptions.ProgDVB_Ini.ReadString("DialogsDip", this.Name, "");
             if (string.IsNullOrEmpty(value))
                 return;
 

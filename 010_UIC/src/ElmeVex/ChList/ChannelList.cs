@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using MeldaTraEngine;
+using MinoBex;
 using IniFiles;
 using System.Collections.Specialized;
 using ElmeVex.ScanDialogs;

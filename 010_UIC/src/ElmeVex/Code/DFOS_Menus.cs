@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DaldeRix.Skins;
 
 using ElmeVex.Menu;
-using Providers.MenuTree;
+using static Providers.MenuTree;
 
 namespace ElmeVex.Code
 {
@@ -89,11 +89,11 @@ namespace ElmeVex.Code
 				{
 					case UIC.MenuModels.UicMenuItem.EMenuLogos.ColorSircle:
 						destMenu.ImageScaling = ToolStripItemImageScaling.None;
-						destMenu.Image = IxroTor.Tools.GlobalResources.m_ChannelTreeImageList.Images[1];
+						destMenu.Image = ElmeVex.GlobalResources.m_ChannelTreeImageList.Images[1];
 						break;
 					case UIC.MenuModels.UicMenuItem.EMenuLogos.Remark:
 						destMenu.ImageScaling = ToolStripItemImageScaling.None;
-						destMenu.Image = IxroTor.Tools.GlobalResources.m_ChannelTreeImageList.Images[3];
+						destMenu.Image = ElmeVex.GlobalResources.m_ChannelTreeImageList.Images[3];
 						break;
 					case UIC.MenuModels.UicMenuItem.EMenuLogos.WhiteSircle:
 						destMenu.Text = "◯ " + destMenu.Text;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using IniFiles;
-using MeldaTraEngine;
+using MinoBex;
 using ElmeVex.ChFormat;
 using ElmeVex.Diseq.Dialogs;
 

@@ -13,6 +13,7 @@ using IPTV;
 
 namespace ElmeVex.Diseq
 {
+#if DUPLICATE // built from 016_ElmeVex/src/ElmeVex/Diseq/EObjID.cs
     internal enum EObjID
     {
         Base = 0,
@@ -22,6 +23,7 @@ namespace ElmeVex.Diseq
         Manager,
         Tuner,
     }
+#endif
 
     internal enum EObjectFindMode
     {

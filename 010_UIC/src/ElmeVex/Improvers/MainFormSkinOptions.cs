@@ -75,7 +75,7 @@ namespace ElmeVex.Improvers
     {
       // Only the file name part of the stored value is kept, so any folder in the setting is
       // dropped.
-      _SkinName = Path.GetFileName(IxroTorOptions.Ini.ReadString("MainTVWindow", "Skin", "Skin1.xskinz"));
+      _SkinName = Path.GetFileName(ElmeVex.CMyOptions.ProgDVB_Ini.ReadString("MainTVWindow", "Skin", "Skin1.xskinz"));
       // "Default" and "No skin" in any case both mean no skin, the same as an empty name.
       if (_SkinName.ToLower() == "default") _SkinName = "";
       if (_SkinName.ToLower() == "no skin") _SkinName = "";
@@ -153,7 +153,7 @@ namespace ElmeVex.Improvers
     {
       _SkinName = name;
       // An empty name is stored as "No skin", which Init maps back to empty.
-      IxroTorOptions.Ini.WriteString("MainTVWindow", "Skin", _SkinName == "" ? "No skin" : _SkinName);
+      ElmeVex.CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", _SkinName == "" ? "No skin" : _SkinName);
 
       if (IsProgTVType(name))
       {
@@ -166,7 +166,7 @@ namespace ElmeVex.Improvers
     /// </summary>
     private static string GetSkinsFolder()
     {
-      return Path.Combine(new[] { Path.Combine(ProgDVBOptions.GetMyRootPath(), "Skins") });
+      return Path.Combine(new[] { Path.Combine(CMyOptions.GetMyRootPath(), "Skins") });
     }
 
     /// <summary>

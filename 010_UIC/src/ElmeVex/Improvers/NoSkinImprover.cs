@@ -21,7 +21,7 @@ namespace ElmeVex.Improvers
             // so they match the new sizes.
             base.UpdateAfterLoadSkin(mainForm);
             
-            double k = ScaleUI.NoSkinKoof;
+            double k = UiScale.NoSkinKoof;
             #region
             ResizeImageSkinButton(mainForm.NavigationPauseButton, k);
             ResizeImageSkinButton(mainForm.NavigationStopButton, k);
@@ -48,7 +48,7 @@ namespace ElmeVex.Improvers
             // The 16 px channel icons are scaled and clamped to 8..128. This overrides the
             // 32-based size set by the base class.
             mainForm.ChannelTreeImageList.Images.Clear();
-            int sz = (int)Math.Round(16 * ScaleUI.NoSkinKoof);
+            int sz = (int)Math.Round(16 * UiScale.NoSkinKoof);
             if (sz < 8) sz = 8;
             if (sz > 128) sz = 128;
             

@@ -16,7 +16,7 @@ namespace ElmeVex.Improvers
 {
     /// <summary>
     /// Base adjustments for the unskinned look: scales fonts, panels, buttons and icons by
-    /// ScaleUI.NoSkinKoof and loads theme-dependent pictures.
+    /// UiScale.NoSkinKoof and loads theme-dependent pictures.
     /// </summary>
     class NoSkinImproverBase : ImproverBase
     {
@@ -53,7 +53,7 @@ namespace ElmeVex.Improvers
 
          public override void UpdateContextMenu(SkinContextMenuStrip menu)
         {
-            menu.Font = ScaleUI.ScaleFont(menu.Font, ScaleUI.NoSkinKoof);
+            menu.Font = UiScale.ScaleFont(menu.Font, UiScale.NoSkinKoof);
             base.UpdateContextMenu(menu);
         }
 
@@ -90,23 +90,23 @@ namespace ElmeVex.Improvers
 
                 // Fonts are scaled only when needResize is set, because each call multiplies the
                 // current font again and repeated calls would compound.
-                double k = ScaleUI.NoSkinKoof;
+                double k = UiScale.NoSkinKoof;
 
-                p.ChannelCompactStyle.Selected.Caption.Font = ScaleUI.ScaleFont(p.ChannelCompactStyle.Selected.Caption.Font, k);
-                p.ChannelCompactStyle.Unselected.Caption.Font = ScaleUI.ScaleFont(p.ChannelCompactStyle.Unselected.Caption.Font, k);
+                p.ChannelCompactStyle.Selected.Caption.Font = UiScale.ScaleFont(p.ChannelCompactStyle.Selected.Caption.Font, k);
+                p.ChannelCompactStyle.Unselected.Caption.Font = UiScale.ScaleFont(p.ChannelCompactStyle.Unselected.Caption.Font, k);
 
-                p.ChannelCompactStyle.Selected.Description.Font = ScaleUI.ScaleFont(p.ChannelCompactStyle.Selected.Description.Font, k);
-                p.ChannelCompactStyle.Unselected.Description.Font = ScaleUI.ScaleFont(p.ChannelCompactStyle.Unselected.Description.Font, k);
+                p.ChannelCompactStyle.Selected.Description.Font = UiScale.ScaleFont(p.ChannelCompactStyle.Selected.Description.Font, k);
+                p.ChannelCompactStyle.Unselected.Description.Font = UiScale.ScaleFont(p.ChannelCompactStyle.Unselected.Description.Font, k);
 
 
-                p.ChannelLargeStyle.Selected.Caption.Font = ScaleUI.ScaleFont(p.ChannelLargeStyle.Selected.Caption.Font, k);
-                p.ChannelLargeStyle.Unselected.Caption.Font = ScaleUI.ScaleFont(p.ChannelLargeStyle.Unselected.Caption.Font, k);
+                p.ChannelLargeStyle.Selected.Caption.Font = UiScale.ScaleFont(p.ChannelLargeStyle.Selected.Caption.Font, k);
+                p.ChannelLargeStyle.Unselected.Caption.Font = UiScale.ScaleFont(p.ChannelLargeStyle.Unselected.Caption.Font, k);
 
-                p.ChannelLargeStyle.Selected.Description.Font = ScaleUI.ScaleFont(p.ChannelLargeStyle.Selected.Description.Font, k);
-                p.ChannelLargeStyle.Unselected.Description.Font = ScaleUI.ScaleFont(p.ChannelLargeStyle.Unselected.Description.Font, k);
+                p.ChannelLargeStyle.Selected.Description.Font = UiScale.ScaleFont(p.ChannelLargeStyle.Selected.Description.Font, k);
+                p.ChannelLargeStyle.Unselected.Description.Font = UiScale.ScaleFont(p.ChannelLargeStyle.Unselected.Description.Font, k);
 
-                p.FolderStyle.Selected.Font = ScaleUI.ScaleFont(p.FolderStyle.Selected.Font, k);
-                p.FolderStyle.Unselected.Font = ScaleUI.ScaleFont(p.FolderStyle.Unselected.Font, k);
+                p.FolderStyle.Selected.Font = UiScale.ScaleFont(p.FolderStyle.Selected.Font, k);
+                p.FolderStyle.Unselected.Font = UiScale.ScaleFont(p.FolderStyle.Unselected.Font, k);
 
             }
 
@@ -122,17 +122,17 @@ namespace ElmeVex.Improvers
 
         static void ApplyScaleKoofForNoSkin(MainForm mainForm)
         {
-            double k = ScaleUI.NoSkinKoof;
+            double k = UiScale.NoSkinKoof;
 
 
-            mainForm.MainMenu.Font = ScaleUI.ScaleFont(mainForm.MainMenu.Font, k);
+            mainForm.MainMenu.Font = UiScale.ScaleFont(mainForm.MainMenu.Font, k);
             // Five pixels are added before scaling. Example: height 24 and k 1.5 give (24+5)*1.5 =
             // 43.5, truncated to 43. AutoSize is switched off so the menu keeps this height.
             mainForm.MainMenu.Height = (int)((mainForm.MainMenu.Height + 5) * k);
             mainForm.MainMenu.AutoSize = false;
 
             mainForm.m_ExtControlsPanel.m_ChannelListsNavigator.CurrentListLabel.Font = 
-                ScaleUI.ScaleFont(mainForm.m_ExtControlsPanel.m_ChannelListsNavigator.CurrentListLabel.Font, k);
+                UiScale.ScaleFont(mainForm.m_ExtControlsPanel.m_ChannelListsNavigator.CurrentListLabel.Font, k);
 
             mainForm.ToolBar.ImageScalingSize = new Size((int)(mainForm.ToolBar.ImageScalingSize.Width * k), (int)(mainForm.ToolBar.ImageScalingSize.Height * k));
             mainForm.ToolBar.Height = (int)(mainForm.ToolBar.Height * k);
@@ -148,7 +148,7 @@ namespace ElmeVex.Improvers
             // The text box height is read before and after the font change, and the panel grows by
             // the difference, so the box still fits when it resizes itself to the new font.
             int height = mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Height;
-            mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Font = ScaleUI.ScaleFont(mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Font, k);
+            mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Font = UiScale.ScaleFont(mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Font, k);
             int height2 = mainForm.m_QuickUrlPanelControl.QuickUrlTextBox.Height;
             delta = (height2 - height);
             mainForm.QuickUrlPanel.Height += delta;
@@ -207,7 +207,7 @@ namespace ElmeVex.Improvers
             mainForm.EqualizerskinButton.Left = mainForm.NavigationStatusDlgButton.Width + pw;
 
 
-            mainForm.NavigationTimeLabel.Font = ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, k);
+            mainForm.NavigationTimeLabel.Font = UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, k);
             // The width is estimated by multiplying the current label width by k; the label's
             // actual width is not measured after the font change.
             int labelW = (int)(mainForm.NavigationTimeLabel.Width * k);
@@ -227,8 +227,8 @@ namespace ElmeVex.Improvers
             mainForm.NavigationTimeLabel.TextAlign = ContentAlignment.MiddleRight;
 
 
-            ElmeVex.VideoPanels.PanelsSkinParams.CaptionsFont = ScaleUI.ScaleFont(ElmeVex.VideoPanels.PanelsSkinParams.CaptionsFont, k);
-            ElmeVex.VideoPanels.PanelsSkinParams.DescriptionFont = ScaleUI.ScaleFont(ElmeVex.VideoPanels.PanelsSkinParams.DescriptionFont, k);
+            ElmeVex.VideoPanels.PanelsSkinParams.CaptionsFont = UiScale.ScaleFont(ElmeVex.VideoPanels.PanelsSkinParams.CaptionsFont, k);
+            ElmeVex.VideoPanels.PanelsSkinParams.DescriptionFont = UiScale.ScaleFont(ElmeVex.VideoPanels.PanelsSkinParams.DescriptionFont, k);
             mainForm.StatusBarPanel.Height = (int)(mainForm.StatusBarPanel.Height * k);
 
             mainForm.StatusBar_ChannelStatus.ImageStretch = ImageStretchType.OneToOne;
@@ -240,7 +240,7 @@ namespace ElmeVex.Improvers
                 // Labels docked Fill take their size from the dock, so only the others are
                 // resized; the font of every label is scaled.
                 if (l != null && l.Dock != DockStyle.Fill) l.Size = new Size((int)(l.Width * k), (int)(l.Height * k));
-                if (l != null) l.Font = ScaleUI.ScaleFont(l.Font, k);
+                if (l != null) l.Font = UiScale.ScaleFont(l.Font, k);
             }
 
             // Nominal 32 px icons are scaled and clamped to 1..256, which matches the ImageList

@@ -157,35 +157,35 @@ namespace ElmeVex.Improvers
                     // reset below.
                     mainForm.NavigationTimeLabel.Left += 10;
                     // Re-apply font Scaling for time label. It was increased in SkinUIC.LoadSkin(file).
-                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
+                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
                     break;
                 case "wmp 11":
-                    mainForm.MainMenu.DefaultMenuItem.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.MainMenu.DefaultMenuItem.Font, 1 / g_Koof);
+                    mainForm.MainMenu.DefaultMenuItem.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.MainMenu.DefaultMenuItem.Font, 1 / g_Koof);
                     // Re-apply font Scaling for time label. It was increased in SkinUIC.LoadSkin(file).
-                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
+                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
                     break;
                 case "glassy":
                 case "sunny":
                 case "windows 8":
                     // Re-apply font Scaling for time label. It was increased in SkinUIC.LoadSkin(file).
-                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
+                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
                     break;
                 case "groove style red":
                 case "groove style blue":
                 case "groove style orange":
                     // Re-apply font Scaling for time label. It was increased in SkinUIC.LoadSkin(file).
-                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
+                    mainForm.NavigationTimeLabel.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / g_Koof);
                     break;
                 case "winamp style":
                     // Re-apply font Scaling for time label. It was increased in SkinUIC.LoadSkin(file).
-                    if (g_Koof != 1.0) mainForm.NavigationTimeLabel.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / (g_Koof * 1.2));
+                    if (g_Koof != 1.0) mainForm.NavigationTimeLabel.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.NavigationTimeLabel.Font, 1 / (g_Koof * 1.2));
                     // The menu height is multiplied, not divided, by g_Koof; at 1.25 a 20 px menu
                     // becomes 25 px.
                     mainForm.MainMenu.Height = (int)(mainForm.MainMenu.Height * g_Koof);
-                    mainForm.StatusBar_NetworkTrafficStatistic.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.StatusBar_NetworkTrafficStatistic.Font, 1 / (g_Koof * 1.2));
+                    mainForm.StatusBar_NetworkTrafficStatistic.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.StatusBar_NetworkTrafficStatistic.Font, 1 / (g_Koof * 1.2));
                     // The caption font comes from skinTabPage1, not from the caption itself,
                     // scaled down by g_Koof.
-                    mainForm.StatusBar_ChannelCaption.Font = IxroTor.Tools.ScaleUI.ScaleFont(mainForm.skinTabPage1.Font, 1 / g_Koof);
+                    mainForm.StatusBar_ChannelCaption.Font = IxroTor.Tools.UiScale.ScaleFont(mainForm.skinTabPage1.Font, 1 / g_Koof);
                     break;
             }
             // GuiMyColors follows the File menu item's fore colour, so it picks up whatever the
@@ -300,7 +300,7 @@ namespace ElmeVex.Improvers
 
             // The icon size follows NoSkinKoof but never drops below 16 px. At a koof of 1.5 it is
             // 24; at 0.8 it stays 16.
-            int iconSize = (int)Math.Round(16 * IxroTor.Tools.ScaleUI.NoSkinKoof);
+            int iconSize = (int)Math.Round(16 * IxroTor.Tools.UiScale.NoSkinKoof);
             if (iconSize < 16) iconSize = 16;
 
             foreach (ToolStripItem item in menu.Items)

@@ -22,7 +22,7 @@ namespace ElmeVex.MainFormHelpers
         {
             var f = e.Data.GetFormats();
             var fn = e.Data.GetData(FORMAT_NAME) as string[];
-            UIC.Managers.OpenFilesManager.Do(new PEWrapper.DialogOwner(MainForm._m), fn);
+            UIC.Managers.OpenFilesManager.Do(new CPC.PEWrapper.DialogOwner(MainForm._m), fn);
         }
 
         void F_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)

@@ -122,7 +122,7 @@ namespace ElmeVex.MainFormParts
                 _MouseCursorVisibleManager.Show2();
             }
             // Edge-reveal logic is skipped altogether in the channel-list VOD mode.
-            if (!ProgDvbOptionsUI.bChannelListListVod)
+            if (!bc.Options.UIOptions.bChannelListListVod)
             {
                 Rectangle fr = m_MainForm.ClientRectangle;
                 // Panels are not revealed while the mouse is still where it was when full screen

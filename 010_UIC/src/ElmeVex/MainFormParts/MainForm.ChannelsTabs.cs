@@ -53,7 +53,7 @@ namespace ElmeVex.MainFormParts
 
             // Open non-modal windows are told about the switch after the tree value is updated, so
             // they see the newly selected list.
-            NotModalForms.NotModalFormManager._m.OnChannelListChanged();
+            NotModalFormManager._m.OnChannelListChanged();
         }
 
 		// Converts mouse pointer coords to the tab header clicked.

@@ -6,10 +6,10 @@ using ElmeVex.PEWrapper;
 using ElmeVex.Properties;
 
 using CPC.Main;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Config;
 using BaseTypes;
-using TM = CPC.Engines.TaskManager;
+using TM = global::ExchangeHub.TaskManager;
 using BaseEngine;
 using DaldeRix.Skins;
 

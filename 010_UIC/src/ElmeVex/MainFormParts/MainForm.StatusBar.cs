@@ -13,7 +13,7 @@ using CPC.Tuning.Qos;
 using CPC.Engines;
 using EPG;
 using EPG.Data;
-using TM = CPC.Engines.TaskManager;
+using TM = global::ExchangeHub.TaskManager;
 
 
 

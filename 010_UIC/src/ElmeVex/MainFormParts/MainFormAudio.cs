@@ -43,7 +43,7 @@ namespace ElmeVex.MainFormParts
             if (minimized)
             {
                 m_Minimize_AudioMuted = false;
-                if (ProgDVBOptions._m.m_bMuteOnMinimize && !CpcEnginesOptions.Mute)
+                if (CMyOptions._m.m_bMuteOnMinimize && !CpcEnginesOptions.Mute)
                 {
                     m_Minimize_AudioMuted = true;
                     m_Minimize_AudioMuted_V = CpcEnginesOptions.Volume100;
@@ -54,7 +54,7 @@ namespace ElmeVex.MainFormParts
             }
             else
             {
-                if (ProgDVBOptions._m.m_bMuteOnMinimize)
+                if (CMyOptions._m.m_bMuteOnMinimize)
                 {
                     // Restores only what this class muted; a user mute made before minimising
                     // stays.

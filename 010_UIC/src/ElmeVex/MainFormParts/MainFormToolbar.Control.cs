@@ -29,7 +29,7 @@ using IDict = CPC.Loc.IGetString;
 using System.Runtime.Remoting.Messaging;
 using ElmeVex.Code;
 using DaldeRix.Skins;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using DaldeRix.Skins.Channels;
 using ChList.Tree;
 using ElmeVex.PEWrapper;
@@ -186,7 +186,7 @@ namespace ElmeVex.MainFormParts
 
             // Find needs a channel tree to search; the same check beeps in ShowFindChannelDialog.
             m_MainForm.ToolButtonFind.Enabled = ctree != null; //длина дерева не меньше 1, иначе он будет null
-            m_MainForm.ToolButtonFind.Visible = ! bc.ProgDvbOptionsUI.bChannelListListVod;
+            m_MainForm.ToolButtonFind.Visible = ! bc.Options.UIOptions.bChannelListListVod;
 
             // IsPossibleRecord returns a number; any nonzero value counts as recordable.
             m_MainForm.ToolButtonRecord.Enabled = CPC.Engines.Record.IsPossibleRecord(GraphID.Current()) != 0;
@@ -417,7 +417,7 @@ namespace ElmeVex.MainFormParts
 
         internal void ToolButtonDiseq_Click(object sender, EventArgs e)
         {
-            TvSourcesManager._m.ShowDiseqPositionerDialog(new PEWrapper.DialogOwner(m_MainForm));
+            TvSourcesManager._m.ShowDiseqPositionerDialog(new CPC.PEWrapper.DialogOwner(m_MainForm));
         }
         
         internal void MosaicToolButton_Click(object sender, EventArgs e)

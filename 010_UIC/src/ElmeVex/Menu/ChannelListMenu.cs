@@ -1,10 +1,9 @@
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.UI;
 using CPC.UI.MenuPanels;
 using Dvb.PlatformWidget;
 using DaldeRix.Skins;
-using NotModalForms;
 using Providers;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -30,13 +30,13 @@ namespace ElmeVex.Menu
 
     private void ShowOfflineManual ()
     {
-      var name = String.Format ("{0}help.chm", MeldaTraOptions.GetMyRootPath ());
+      var name = String.Format ("{0}help.chm", CMyOptions.GetMyRootPath ());
       if (!String.IsNullOrEmpty (System.Threading.Thread.CurrentThread.CurrentCulture.Name))
       {
         // Culture name is appended directly to the root path, e.g. a culture "de-DE" looks for
         // "<root>de-DE\help.chm", so the root path must already end with a separator.
         var localFile = String.Format ("{0}{1}\\help.chm", 
-                          MeldaTraOptions.GetMyRootPath (), 
+                          CMyOptions.GetMyRootPath (), 
                           System.Threading.Thread.CurrentThread.CurrentCulture.Name);
         if (File.Exists (localFile))
           name = localFile;

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using DaldeRix.Skins;
 using ElmeVex.Improvers;
 using IxroTor.Tools;

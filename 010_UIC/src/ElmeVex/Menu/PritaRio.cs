@@ -8,7 +8,7 @@ using CPC.Code;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using CPC.Engines.Storage;
-using CPC.Loc;
+using static CPC.Loc;
 using DaldeRix.Skins.Channels;
 using ElmeVex.Actions;
 using ElmeVex.Code.Actions.HotKeyActions;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using DaldeRix.Skins;
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.UI;
 using ElmeVex.PEWrapper;
 using BaseTypes.ChannelsTreeFormat;

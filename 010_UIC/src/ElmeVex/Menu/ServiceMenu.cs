@@ -2,7 +2,7 @@ using BaseEngine;
 using BaseTypes;
 using CPC;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Scheduler;
 using CPC.UI;
 using CPC.UI.MenuPanels;

@@ -3,7 +3,7 @@ using System;
 using System.Windows.Forms;
 
 using CPC.CpcApi2;
-using CPC.Loc;
+using static CPC.Loc;
 
 using CPC.UI.MenuPanels;
 
@@ -83,7 +83,7 @@ namespace ElmeVex.Menu
 			if (pt != null)
 			{
 				var result = new DialogResultActionWithResult();
-				pt.ShowBasicDialog(new PEWrapper.DialogOwner(MainForm._m), result);
+				pt.ShowBasicDialog(new CPC.PEWrapper.DialogOwner(MainForm._m), result);
 
 				// The tree is saved and the comparer check runs only when the dialog reports a
 				// result, so a cancelled dialog leaves the sources untouched.

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Tools;
 using UIC;
 using UIC.Managers;
@@ -285,6 +285,7 @@ namespace ElmeVex.OSD2
         }
     }
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSD2/OSD2SubtitlesPanel.2.cs
     class OSD2SubtitlesPanel : BaseSubtitlesReceiverManager
     {
         System.Windows.Forms.Timer _ProgDVBTimer = new System.Windows.Forms.Timer();
@@ -352,4 +353,5 @@ namespace ElmeVex.OSD2
             base.OnDestroy();
         }
     }
+#endif
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Drawing;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC;
 using UIC.AppWindows;
 using ElmeVex.bc;

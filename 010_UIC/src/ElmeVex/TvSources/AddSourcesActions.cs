@@ -69,7 +69,7 @@ namespace ElmeVex.TvSources
 
     override public string GetCaption()
     {
-      return IxroTor.Tools.PLoc.P.GetString( "NewDeviceTree_Actions_AddSwitch" );
+      return ElmeVex.PLoc.P.GetString( "NewDeviceTree_Actions_AddSwitch" );
     }
 
     protected override bool IsGoodNodeReplace( TreeNode node )

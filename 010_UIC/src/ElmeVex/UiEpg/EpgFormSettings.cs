@@ -66,7 +66,7 @@ namespace ElmeVex.UiEpg
 		{
 			list.Clear();
 			// A missing or blank value leaves the list empty rather than holding one empty entry.
-			string s = IxroTorOptions.Ini.ReadString(m_Key, value_name, "").Trim();
+			string s = ElmeVex.CMyOptions.ProgDVB_Ini.ReadString(m_Key, value_name, "").Trim();
 			if (!string.IsNullOrEmpty(s))
 			{
 				string[] words = s.Split(FIND_DIV_CHAR);
@@ -79,7 +79,7 @@ namespace ElmeVex.UiEpg
 		/// </summary>
 		public void Save()
 		{
-			NetIniFile ini = IxroTorOptions.Ini;
+			NetIniFile ini = ElmeVex.CMyOptions.ProgDVB_Ini;
 			ini.WriteBool(m_Key, "FindMatchCase", m_FindMatchCase);
 			ini.WriteString(m_Key, "FindHistory", MakeStringFromList(m_FindHistory));
 			ini.WriteString(m_Key, "RecentFiles", MakeStringFromList(m_RecentFiles));
@@ -100,12 +100,12 @@ namespace ElmeVex.UiEpg
 		{
 			// Reads the stored layout without loading the rest, so a window can pick its renderer
 			// before the settings object exists.
-			return (ERender)IxroTorOptions.Ini.ReadInt(m_Key, "EpgRender", (int)m_DefaultRenderType);
+			return (ERender)ElmeVex.CMyOptions.ProgDVB_Ini.ReadInt(m_Key, "EpgRender", (int)m_DefaultRenderType);
 		}
 
 		public void Load()
 		{
-			NetIniFile ini = IxroTorOptions.Ini;
+			NetIniFile ini = ElmeVex.CMyOptions.ProgDVB_Ini;
 
 			m_FindMatchCase = ini.ReadBool(m_Key, "FindMatchCase", false);
 			LoadListFromString("FindHistory", m_FindHistory);
@@ -198,8 +198,8 @@ namespace ElmeVex.UiEpg
 		{
 			if (null != EpgRender)
 			{
-				EpgRender.GetSettingsForSave(IxroTorOptions.Ini);
-				IxroTorOptions.Ini.Save();
+				EpgRender.GetSettingsForSave(ElmeVex.CMyOptions.ProgDVB_Ini);
+				ElmeVex.CMyOptions.ProgDVB_Ini.Save();
 			}
 		}
 
@@ -207,7 +207,7 @@ namespace ElmeVex.UiEpg
 		{
 			if (null != EpgRender)
 			{
-				EpgRender.SetSettingForLoad(IxroTorOptions.Ini);
+				EpgRender.SetSettingForLoad(ElmeVex.CMyOptions.ProgDVB_Ini);
 			}
 		}
 

@@ -7,7 +7,7 @@ using BaseEngine;
 using IxroTor;
 using CPC;
 
-using PLoc = IxroTor.Tools.PLoc;
+using PLoc = ElmeVex.PLoc;
 
 
 namespace ElmeVex.UiEpg

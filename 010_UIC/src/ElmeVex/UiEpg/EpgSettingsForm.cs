@@ -9,7 +9,7 @@ using IxroTor.Dialogs;
 using ElmeVex.UiEpg.EpgRenderers;
 using System.Collections.Specialized;
 using UI.Skin;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace ElmeVex.UiEpg
 {

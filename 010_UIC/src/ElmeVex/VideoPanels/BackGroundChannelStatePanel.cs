@@ -24,11 +24,11 @@ using UIC.MenuModels;
 using UIC;
 using CPC;
 using CPC.Helpers;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Tools.Language;
 using CPC.Windows.Multilist;
 using BaseEngine;
-using CPC.Tools;
+using Tools;
 using IxroTor.Tools.Language;
 using IxroTor.UIC.Tools;
 using UIC.Engines;
@@ -253,9 +253,9 @@ namespace ElmeVex.VideoPanels
 
 		private void ShowPmsButtonIfNeed()
 		{
-			if (ProgDVBOptions._m.m_MediaServer != null && _CustomizationExt == null)
+			if (CMyOptions._m.m_MediaServer != null && _CustomizationExt == null)
 			{
-				PmsButton.Text = ProgDVBOptions._m.m_MediaServer.Name;
+				PmsButton.Text = CMyOptions._m.m_MediaServer.Name;
 			}
 			else
 			{
@@ -339,8 +339,8 @@ namespace ElmeVex.VideoPanels
 				graph.Select();
 
 			// Falls back to the current graph ID when this panel's graph no longer exists.
-			if (ProgDVBOptions._m.m_MediaServer != null)
-				CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(MainForm._m.Handle, EModuleListType.DynamicLoadableMediaServers, ProgDVBOptions._m.m_MediaServer.ID, graph == null ? BaseEngine.GraphID.Current() : graph.ID);
+			if (CMyOptions._m.m_MediaServer != null)
+				CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(MainForm._m.Handle, EModuleListType.DynamicLoadableMediaServers, CMyOptions._m.m_MediaServer.ID, graph == null ? BaseEngine.GraphID.Current() : graph.ID);
         }
 
         //-------------------------------------------------------------------------
@@ -348,7 +348,7 @@ namespace ElmeVex.VideoPanels
         {
             ShowPmsButtonIfNeed();
             // The button layout is recomputed on Load, before the preset runs.
-            Customization.__m.Preset.OnBackgroundRecordPanel  (this);
+            Customization._m.Preset.OnBackgroundRecordPanel  (this);
         }
 
 

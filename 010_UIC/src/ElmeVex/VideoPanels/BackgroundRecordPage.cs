@@ -162,13 +162,13 @@ namespace ElmeVex.VideoPanels
             int c;
             var coll = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.channel_engine_player, out c);
             // Cleared first so a value from an earlier scan cannot survive when no module matches.
-            ProgDVBOptions._m.m_MediaServer = null;
+            CMyOptions._m.m_MediaServer = null;
             for (int k = 0; k < coll.Count; k++)
             {
                 ModuleInfo mi = coll[k];
-                if( mi.IsProgStreamer() || (mi.IsMediaServer() && ProgDVBOptions._m.m_MediaServer == null) )
+                if( mi.IsProgStreamer() || (mi.IsMediaServer() && CMyOptions._m.m_MediaServer == null) )
                 {
-                    ProgDVBOptions._m.m_MediaServer = mi;
+                    CMyOptions._m.m_MediaServer = mi;
                 }
             }
             g_IsMediaServerDetected = true;

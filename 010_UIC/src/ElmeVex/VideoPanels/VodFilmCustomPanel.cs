@@ -134,7 +134,7 @@ namespace ElmeVex.VideoPanels
         {
 
             // Only a Yes answer deletes anything.
-            if (MessageBox.Show(ChannelListsNavigator.m_MainForm, IxroTor.Tools.PLoc.P.GetString("DoYouWishToDeleteFileOnDiskAlso"), CPC.Loc.g.GetString("Caption_Confirmation")
+            if (MessageBox.Show(ChannelListsNavigator.m_MainForm, ElmeVex.PLoc.P.GetString("DoYouWishToDeleteFileOnDiskAlso"), CPC.Loc.g.GetString("Caption_Confirmation")
                             , MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3) == DialogResult.Yes)
             {
                 var doDescription = true;

@@ -8,7 +8,7 @@ namespace ElmeVex.VideoPanels
   /// </summary>
   public class VodFilmPanel : DaldeRix.Skins.SkinUserControl
   {
-    private ElmeVex.VOD.VodFilm Film;
+    private VOD.VodFilm Film;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Label CaptionLabel1;
 

@@ -8,6 +8,7 @@ using DaldeRix.Skins;
 using VOD;
 using UIC;
 using UIC.RightSide.UicVOD;
+using UicVodManager = UIC.RightSide.UicVOD.UicVodManager;
 
 namespace ElmeVex.VideoPanels
 {
@@ -194,7 +195,7 @@ namespace ElmeVex.VideoPanels
                 // The minimum tile width is 450 scaled by the UI factor, or a sixth of the client
                 // width if that is larger. For example, with a factor of 1 and a width of 3000,
                 // the minimum becomes 500, so at most 6 tiles fit in a row.
-                g_MinFilmPanelWidth = (int)((Style == EStyle.ForYoutube ? 450 : 170) * IxroTor.Tools.ScaleUI.NoSkinKoof);
+                g_MinFilmPanelWidth = (int)((Style == EStyle.ForYoutube ? 450 : 170) * IxroTor.Tools.UiScale.NoSkinKoof);
                 int w2=VirtualClientWidth/6;
 				if(w2>g_MinFilmPanelWidth)
 					g_MinFilmPanelWidth=w2;
@@ -245,11 +246,11 @@ namespace ElmeVex.VideoPanels
 			switch (Style)
 			{
 				case EStyle.ORS:
-					return (int)(34.0*IxroTor.Tools.ScaleUI.NoSkinKoof);
+					return (int)(34.0*IxroTor.Tools.UiScale.NoSkinKoof);
 				case EStyle.ForYoutube:
-					return (int)(120 * IxroTor.Tools.ScaleUI.NoSkinKoof);
+					return (int)(120 * IxroTor.Tools.UiScale.NoSkinKoof);
 				case EStyle.VOD:
-					return (int)(60 * IxroTor.Tools.ScaleUI.NoSkinKoof);
+					return (int)(60 * IxroTor.Tools.UiScale.NoSkinKoof);
 				default:
 					return 50;
 			}

@@ -32,7 +32,7 @@ namespace ElmeVex.VideoPanels
         {
             // Returning false lets the cancel key fall through to other handling when the
             // channel-list on-demand mode is off.
-            if ( ! bc.ProgDvbOptionsUI.bChannelListListVod) return false;
+            if ( ! bc.Options.UIOptions.bChannelListListVod) return false;
 
             Manager._m.m_VodStatic.StartOrStop();
             return true;
@@ -60,14 +60,14 @@ namespace ElmeVex.VideoPanels
 
                 List<VOD.IVodSource> sourceList = new List<VOD.IVodSource>();
 
-                if (bc.ProgDvbOptionsUI.bChannelListListVod)
+                if (bc.Options.UIOptions.bChannelListListVod)
                 {
                     sourceList.Add(new VOD.VodSources.ChListVodSource());
                 }
                 else
                 {
                     //* merge all providers to one list
-                    sourceList = Providers.ProvidersManager._m.GetVodSourceList( bc.ProgDvbOptionsUI.bChannelListListVod );
+                    sourceList = Providers.ProvidersManager._m.GetVodSourceList( bc.Options.UIOptions.bChannelListListVod );
                 }
                 // With no sources no page is created, so IsVisible stays false and Show reports
                 // failure.

@@ -1,6 +1,6 @@
 using BaseEngineCP;
 using System.Windows.Forms;
-using CPC.Loc;
+using static CPC.Loc;
 using BaseEngine;
 using ProgDvbNet .Actions;
 
@@ -30,7 +30,7 @@ namespace ElmeVex.bc
       CPC.CpcEnginesOptions.Mute = mute;
       CPC.CpcEnginesOptions.Volume = v;
       // When muted the engine gets volume 0, but the stored volume keeps its value for unmuting.
-      IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc( CPC.CpcEnginesOptions.Mute ? 0 : CPC.CpcEnginesOptions.Volume);
+      CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc( CPC.CpcEnginesOptions.Mute ? 0 : CPC.CpcEnginesOptions.Volume);
       }
     }
   }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ElmeVex.Improvers;
-using ProgDVBOptions;
 using Tools;
 
 namespace ElmeVex.bc
@@ -58,11 +57,11 @@ namespace ElmeVex.bc
         }
         public void WriteAddtionFormParam(Form form, string name, string value)
         {
-            ProgDVBOptions.ProgDVBonly.WriteString(KEY_NAME, GetFormName(form) + "_" + name, value);
+            CMyOptions.ProgDVB_Ini.WriteString(KEY_NAME, GetFormName(form) + "_" + name, value);
         }
         public string ReadAddtionFormParam(Form form, string name, string def_value)
         {
-            return ProgDVBOptions.ProgDVBonly.ReadString(KEY_NAME, GetFormName(form) + "_" + name, def_value);
+            return CMyOptions.ProgDVB_Ini.ReadString(KEY_NAME, GetFormName(form) + "_" + name, def_value);
         }
         private void FromLine2(Form form, string line)
         {
@@ -125,13 +124,13 @@ namespace ElmeVex.bc
         private void OnShown(object sender, EventArgs e)
         {
             Form form = (Form)sender;
-            string line = ProgDVBonly.ReadString(KEY_NAME, GetFormName(form), "");
+            string line = CMyOptions.ProgDVB_Ini.ReadString(KEY_NAME, GetFormName(form), "");
             FromLine2(form, line);
         }
         private void OnClose(object sender, FormClosingEventArgs e)
         {
             Form form = (Form)sender;
-            ProgDVBonly.WriteString(KEY_NAME, GetFormName(form), MakeLine(form));
+            CMyOptions.ProgDVB_Ini.WriteString(KEY_NAME, GetFormName(form), MakeLine(form));
         }
         public static DialogPositionStore _m = null;
         private static string KEY_NAME = "Dialogs";

@@ -172,6 +172,9 @@ namespace IxroTor.Tools
             return (_userPercent / 100.0) * _systemFontFactor;
         }
 
+        /// <summary>Scale of the parts drawn without a skin: RelFontFactor of any control.</summary>
+        public static double NoSkinKoof { get { return RelFontFactor(null); } }
+
         /// <summary>
         /// Комбинированный фактор для размеров контролов и геометрии поверхностей.
         /// Включает RelFontFactor и текущий DPI окна.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CPC.Engines;
-using PInvoke;
 using UIC.Actions.Items;
 
 namespace UIC.Actions

@@ -9,7 +9,7 @@ using ChList.Storage;
 using ProvidersEngine;
 using Providers.Devices;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Tools;
 
 namespace UIC.Actions

@@ -1,9 +1,7 @@
 using System;
 using System.Text;
-using UIC.BaseElements;
 using UIC.MenuModels;
 using UIC.Managers;
-using UIC.BackgroundDrawing;
 using CPC.Engines;
 using CPC.Customization;
 using UIC.LeftSide;

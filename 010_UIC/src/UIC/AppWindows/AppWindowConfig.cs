@@ -233,7 +233,7 @@ namespace UIC.AppWindows
 
                                         // In screenshot mode the size is forced to 1920x1080 while
                                         // the stored position is kept.
-                                        if(CPC.Customization.GlobalCPC.ScreenShortMode != CPC.Customization.GlobalCPC.EScreenShortMode.None)
+                                        if(CPC.Customization.GlobalCPC.ScreenShortMode != CPC.Customization.GlobalCPC.EScreenShotMode.None)
                                         {
                                                 width = 1920.0;
                                                 height = 1080.0;

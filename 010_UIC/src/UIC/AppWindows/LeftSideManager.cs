@@ -1,5 +1,5 @@
 using System;
-using CPC.EPG;
+using EPG;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.OptionsElements;

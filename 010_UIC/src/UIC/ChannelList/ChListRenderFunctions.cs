@@ -124,7 +124,7 @@ namespace UIC.ChannelList
 
       // On platforms other than ZentevikTv, OSD channels without a description get no status text;
       // the website and folder fallbacks are not used for them.
-      if ( GlobalCPC.CpcPlatform != CPC.Customization.GlobalCPC.ECpcPlatform.ZentevikTv )
+      if ( GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ZentevikTv )
       if (ch.ChannelType == EChannelType.OSD)
         return "";
 

@@ -6,18 +6,15 @@ using System.Threading;
 using System.Threading.Tasks;
 using BaseTypes;
 using CPC;
-using UIC.PlatformDepended.API;
-using UIC.UIElementModels.Buttons;
+using static UIC.PlatformDepended.API;
 using UIC.AppWindows;
 using UIC.RightSide;
 using Tv;
-using UIC.UIModels;
 using UIC.UIElementModels;
 using UIC.Helpers;
 using UIC.Actions;
-using UIC.UICCommon;
 using ChList;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using RT.Languages;
 using RT.Registries;
@@ -25,7 +22,6 @@ using SystemInfo;
 using UIC.PlatformDepended;
 using VOD;
 using EPG;
-using UIC.RecordSchedule;
 namespace UIC.ChannelList
 {
 	public class ChannelListModel: BaseListModel, IListItemBaseModelClickReceiver {
@@ -528,7 +524,7 @@ namespace UIC.ChannelList
 				// The delayed pass applies the mark, focus and scroll after the view has laid out
 				// the new nodes: 500 ms on Android, 100 ms elsewhere.
 				Task.Run(() => {
-					if (Customization.GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.Android) Thread.Sleep(500);
+					if (Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android) Thread.Sleep(500);
 					else Thread.Sleep(100); // workaround for lags problem
 					Sync.UIRunAsync(() => { try {
 						_View.SetSpecialItemMark(marketIndex);

@@ -2,7 +2,7 @@ using System;
 using CPC.Managers;
 using CPC.Engines;
 using CPC.Extensions;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Enigma;
 using CPC.Streaming;

@@ -11,7 +11,7 @@ using BaseTypes;
 using Providers.Devices;
 using UIC.Managers;
 using ProvObtainer;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.MenuModels.PageMenus;
 using UIC.DialogPanels;
 using UIC.MenuModels;
@@ -498,7 +498,7 @@ namespace UIC.Customization
                 // to the list.
                 RationStr = CPC.Loc.g.GetString("LetterBox");
                 if (ch.m_LetterBox != BaseTypes.ELetterBox.NotSpecified)
-                    RationStr += " " + Tools.LetterBoxFunctions.ToLocString(ch.m_LetterBox);
+                    RationStr += " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
             }
         }
         void CreateView(UicMenuItemList list)

@@ -5,8 +5,7 @@ using CPC.Engines.Main;
 using CPC.Engines.Settings;
 using CPC.UiDeclarations;
 using Providers;
-using Providers.Devices.NetProviders;
-using UIC.LeftSide.MovieModes;
+using static Providers.Devices.NetProviders;
 using UIC.PlatformDepended;
 
 namespace UIC.Customization

@@ -12,16 +12,13 @@ using CPC.UserRequests;
 using CPC.Playback.PlaybackExtras;
 using CPC.Satellite;
 using CPC.Killmu;
-using UIC.Dialogs.Screensavers.Satellite;
 using NoPCL;
 using UIC.AppWindows;
 using UIC.PlatformDepended;
 using UIC.Helpers;
-using UIC.Painters;
 using CPC.Scheduler;
 using UIC.MultiChannel;
-using CPC.VOD;
-using UIC.Rectangles;
+using VOD;
 using CPC.Timeshift;
 using CPC.Satellite.SatelliteFinder;
 using BaseEngine;
@@ -34,13 +31,13 @@ using static BaseTypes.TypeUrlDecode;
 using PluginSupport;
 using CPC.PluginSupport;
 using CPC.Engines.Settings;
-using UIC.MenuModels.MenuItems;
 using CPC.Customization;
-using UIC.Helpers.Painters;
 using CPC.Providers.Midgets;
 using CPC.Providers.Midgets.WebcamUi;
 using CPC.Providers.Midgets.Settings;
 using CPC.Providers.Midgets.Settings.Ui;
+using EMenuMode = UIC.LeftSide.EMenuMode;
+using MenuPanelResult = UIC.LeftSide.MenuPanelResult;
 
 namespace UIC.DialogPanels
 {

@@ -2,7 +2,7 @@ using BaseCustomControls;
 using System.Windows.Forms;
 using UIC.UIElementModels;
 using CPC.BaseTypes;
-using PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.DialogPanels;
 using UIC.AppWindows;
 using UIC.LeftSide;

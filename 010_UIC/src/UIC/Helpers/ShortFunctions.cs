@@ -10,7 +10,6 @@ using ChList.Storage;
 using ChList;
 using EPG;
 using ExchangeHub;
-using ExchangeHub.Tasks;
 using NoPCL;
 using UIC.AppWindows;
 using UIC.DialogPanels;

@@ -26,9 +26,9 @@ namespace UIC.Layouts
 
             // Desktop platforms get real window buttons; other platforms can get at most a
             // picture-in-picture button.
-            if (GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.WinFormENG || GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.WinFormRUS || GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.Linux)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinFormENG || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinFormRUS || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Linux)
             {
-                if (GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.WinFormENG || GlobalCPC.CpcPlatform == BaseCustom.ECpcPlatform.Linux)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinFormENG || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Linux)
                 {
                     // The divider is half a button wide; the stored width also counts the gap,
                     // e.g. button 40 and gap 4 give 20 + 4 = 24.

@@ -1,9 +1,8 @@
 using System;
-using ChList.Node;
+using static ChList.Node;
 using ChList.Storage;
 using UIC.AppWindows;
 using UIC.DialogPanels;
-using UIC.UIElementModels.ListView;
 
 
 namespace UIC.LeftSide

@@ -3,7 +3,7 @@ using System.Threading;
 using Tools;
 using BaseTypes;
 using Common;
-using CPC.EPG;
+using EPG;
 using UIC.AppWindows;
 using UIC.Customization;
 using UIC.Helpers;
@@ -15,13 +15,12 @@ using CPC.CfgConstants;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Epg;
-using CPC.EPG;
+using EPG;
 using CPC.LocalSupport;
 using CPC.Providers.CatchUp.PrTV;
 using CPC.Scheduler;
 using CPC.UserAccounts;
 using ExtMath;
-using UIC.Managers.StatisticManager;
 
 namespace UIC.LifeCycle {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UIC.AppWindows;
-using UIC.AppWindows.MenuHistoryClasses;
-using CPC.EPG;
+using EPG;
 using UIC.Managers;
 using UIC.RightSide;
 

@@ -10,10 +10,9 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using CPC.Engines.Storage;
 using CPC.Log;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using DvbProviders;
 using ExchangeHub;
-using ExchangeHub.Tasks;
 using Providers;
 using ProvidersEngine;
 using UIC.AppWindows;
@@ -23,7 +22,6 @@ using UIC.Managers;
 using UIC.MultiChannel;
 using UIC.PlatformDepended;
 using UIC.PopupDialogs;
-using UIC.Tools;
 
 namespace UIC.LifeCycle
 {

@@ -4,7 +4,7 @@ using ChList;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using DaldeRix;
 using ProgDvb;
 using ProgDvbApp;
@@ -22,6 +22,7 @@ using UIC.MenuModels.PopupContextMenus;
 using UIC.MenuModels.TopMenus;
 using UIC.RightSide.UicVOD;
 using UIC.Teletext;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.MenuModels {
 	/// <summary>

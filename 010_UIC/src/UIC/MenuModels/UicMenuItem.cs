@@ -6,6 +6,7 @@ using UIC.Actions;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.LeftSide;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.MenuModels {
 	/// <summary>

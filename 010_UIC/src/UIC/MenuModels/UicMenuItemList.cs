@@ -3,9 +3,9 @@ using CPC.Engines;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.MenuModels.PopupContextMenus;
-using UIC.RightSide.UicSubMenuWindow;
 using UIC.RightSide;
 using UIC.Actions;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.MenuModels
 {

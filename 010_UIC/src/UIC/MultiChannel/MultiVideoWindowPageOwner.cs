@@ -3,7 +3,7 @@ using BaseTypes;
 namespace UIC.MultiChannel
 {
     using CPC.Engines;
-    using CPC.Loc;
+    using static CPC.Loc;
     using CPC.Logic;
     using CPC.PlatformDepended.API;
     using CPC.PlatformDepended.API.Video;
@@ -15,7 +15,7 @@ namespace UIC.MultiChannel
     using UIC.Helpers;
     using UIC.LeftSide.LeftPanel.LeftMenu;
     using UIC.MainInterface;
-    using UIC.PlatformDepended.API;
+    using static UIC.PlatformDepended.API;
     using UIC.UIElementModels;
     using UIC.UIElementModels.List;
 

@@ -3,7 +3,6 @@ using NoPCL;
 using System;
 using System.Collections.Generic;
 using UIC.AppWindows;
-using UIC.PlatformDepended.Debug;
 
 namespace UIC.MultiChannel
 {

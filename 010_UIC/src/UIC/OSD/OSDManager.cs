@@ -180,7 +180,7 @@ namespace UIC.OSD
             else
             {
                 bool oldPosition = OwnerAppWindow.DisplayState.bAllScreenMode && Managers.InputTypeManager.bTouchPressent;
-                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.EPlatform.AMS) oldPosition = false;
+                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.AMS) oldPosition = false;
                 // Both branches of the ternary give TvChannelInfo_WithToolbar, so oldPosition has
                 // no effect on the mode.
                 SetMode(new SetModeParams(oldPosition ? EMode.TvChannelInfo_WithToolbar : EMode.TvChannelInfo_WithToolbar, "OnManualShowInfoPanel", Managers.AnimationManager.EEffect.Normal)

@@ -4,7 +4,7 @@ using CPC.Engines;
 using CPC.Engines.Settings;
 using Ini;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.OptionsElements
 {

@@ -71,7 +71,7 @@ namespace UIC.OptionsElements
 				CpcEnginesCustomManager.Current.GetDefault_BoolValue(ECpcBool.CustomVideoOptionsManager_bUseOpenGL));
 
 			// Default is no overscan on the WinVLC platform and SD-only elsewhere.
-			_OverscanMode = (EOverscanMode)ini.ReadInt("Video", "Overscan", GlobalCPC.CpcPlatform == GlobalCPC.EPlatform.WinVLC ? 0 : 1);
+			_OverscanMode = (EOverscanMode)ini.ReadInt("Video", "Overscan", GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinVLC ? 0 : 1);
 		}
 	}
 }

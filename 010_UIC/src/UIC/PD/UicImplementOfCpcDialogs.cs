@@ -1,5 +1,5 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 
 namespace UIC.PD

@@ -2,7 +2,6 @@ using BaseTypes;
 using CPC.Engines.Settings;
 using UIC.AppWindows;
 using CPC.UiControls;
-using UIC.Model.Settings;
 using CPC.Helpers;
 using UIC.RightSide;
 using NoPCL;

@@ -3,9 +3,7 @@ using ChList;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.ChannelList;
-using UIC.MainForm;
 using UIC.MenuModels;
-using UIC.Menus;
 using UIC.RightSide;
 
 namespace UIC.PlatformDepended

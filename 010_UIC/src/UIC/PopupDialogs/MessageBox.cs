@@ -3,10 +3,10 @@ using UIC.PopupDialogs.DlgPanelsMetaParams;
 
 namespace UIC.PopupDialogs
 {
-	using CPC.Loc;
+	using static CPC.Loc;
 
 	using UIC.DialogPanels;
-	using UIC.PlatformDepended.API;
+	using static UIC.PlatformDepended.API;
 	using UIC.UIElementModels;
 
 	public class MessageBox:BaseDlgPanel

@@ -4,8 +4,7 @@ using BaseTypes;
 using CPC.Engines;
 using UIC.Actions.Items;
 using UIC.LifeCycle;
-using UIC.LiveProgram;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.PopupDialogs
 {

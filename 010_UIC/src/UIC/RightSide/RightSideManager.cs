@@ -5,7 +5,6 @@ using BaseTypes;
 using ChList;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
-using UIC.LeftSide.LeftSideStandartUimp;
 
 
 namespace UIC.RightSide

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 
-using UIC.Utils;
 
-using UIC.Tools;
 
 using BaseEngine;
 

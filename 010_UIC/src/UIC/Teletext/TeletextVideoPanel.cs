@@ -12,7 +12,6 @@ using BaseTypes;
 using UIC.UIElementModels.NumberUpDownPanel;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
-using UIC.LeftSide.LeftSideStandartUimp;
 
 using CPC.Customization;
 using NoPCL;
@@ -21,10 +20,9 @@ using static CPC.Engines.Main.Engines;
 using CPC;
 using BaseEngine.OpenWith;
 using UIC.RightSide;
-using UIC.PlatformDepended.API;
-using CPC.Loc;
+using static UIC.PlatformDepended.API;
+using static CPC.Loc;
 using ChList;
-using UIC.AppWindows.PrepareData;
 
 
 namespace UIC.Teletext

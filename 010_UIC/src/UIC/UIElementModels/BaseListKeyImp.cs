@@ -1,9 +1,8 @@
 using UIC.Actions;
 using UIC.AppWindows;
-using UIC.BaseWindow;
 using UIC.DialogPanels;
 using UIC.Helpers;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.UIElementModels
 {

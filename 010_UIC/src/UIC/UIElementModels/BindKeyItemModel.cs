@@ -1,6 +1,7 @@
 using UIC.Actions;
 using UIC.DialogPanels;
 using UIC.LeftSide;
+using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
 
 namespace UIC.UIElementModels
 {

@@ -3,7 +3,7 @@ using System;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 using System.Threading;
-using CPC.Loc;
+using static CPC.Loc;
 using ProvidersEngine;
 using Providers.Devices;
 using Providers;

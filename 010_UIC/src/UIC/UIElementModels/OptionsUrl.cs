@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels

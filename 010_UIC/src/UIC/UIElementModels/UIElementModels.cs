@@ -9,14 +9,13 @@ using UIC.RightSide;
 using UIC.DialogPanels;
 using UIC.MenuModels;
 using UIC.PopupDialogs;
-using UIC.PopupDialogs.Window;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using ExchangeHub;
 using Providers;
 using CPC;
 using CPC.Customization;
-using CPC.Loc;
-using UIC.Options;
+using static CPC.Loc;
+using static UIC.Options;
 
 using System.Threading;
 
@@ -27,25 +26,11 @@ using Thread = NoPCL.Thread_m;
 using NoPCL;
 using System.Security.Cryptography;
 using UIC.UIElementModels;
-using UIC.UIElementModels._StatusLine;
-using UIC.UIElementModels._MyGroup;
-using UIC.UIElementModels._MyHorisontalGrid;
-using UIC.UIElementModels._DivLine;
-using UIC.UIElementModels._MenuItem;
-using UIC.UIElementModels._CoverImage;
-using UIC.UIElementModels._VodCollection;
-using UIC.UIElementModels._VodCollection.Objects;
-using UIC.UIElementModels._TextBoxBase;
-using UIC.UIElementModels._TextBox;
-using UIC.UIElementModels._Label;
-using UIC.UIElementModels._OptionsProgressBar;
-using UIC.UIElementModels._Password;
-using UIC.UIElementModels._UrlPanel;
-using UIC.UIElementModels._SatPositionItem;
 using ci = CPC.Customization.GlobalCPC;
 using glob = CPC.Engines.GlobalProvEngine;
 using g = CPC.Loc.g;
 using PortInfo = Providers.TvSourceItem;
+using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
 namespace UIC.UIElementModels
 {
     internal class TvSourceItem : ButtonModel
@@ -802,10 +787,10 @@ namespace UIC.UIElementModels
         public string m_FileExtsList;
 
         public TextChangedEventHandler TextChanged;
-        public XmlTvSource _EpgAlias;
+        public ElmeVex.ExchangeHub.XmlTvSource _EpgAlias;
 
         public UrlPanelModel(BaseDlgPanel context, IGroup group, string caption, string value, string description,
-            string stateName, List<string> casesOrNull, XmlTvSource epgAlias, bool bPossibleSelectFile, string fileExtsList)
+            string stateName, List<string> casesOrNull, ElmeVex.ExchangeHub.XmlTvSource epgAlias, bool bPossibleSelectFile, string fileExtsList)
             : base(context)
         {
             _Cases = casesOrNull;

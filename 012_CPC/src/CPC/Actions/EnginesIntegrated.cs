@@ -294,7 +294,7 @@ namespace CPC.Actions
         {
             CpcEnginesOptions.Mute = mute;
             CpcEnginesOptions.Volume = v;
-            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc(CpcEnginesOptions.Mute ? 0 : CpcEnginesOptions.Volume);
+            CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc(CpcEnginesOptions.Mute ? 0 : CpcEnginesOptions.Volume);
         }
     }
 }

@@ -10,5 +10,6 @@ namespace CPC.Customization
         Evlano = 2,
         Elravik = 3,
         AnyCustom = 4,
+        Telvolor = 5,
     }
 }

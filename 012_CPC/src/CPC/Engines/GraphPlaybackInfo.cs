@@ -24,7 +24,7 @@ namespace CPC.Engines
         public Boolean bIsTS;
         
 		
-        public EVideoFormatType VideoType = EVideoFormatType.NONE;
+        public EVideoFormatType VideoType = EVideoFormatType.None;
 
         //--------------------
         public GraphPlaybackInfo()

@@ -7,9 +7,7 @@ using ElmeVex;
 using BaseTypes;
 using BaseEngine;
 using CPC.Customization;
-using CpcApi2;
 using CPC.Scheduler;
-using CPC.Providers;
 using NoPCL;
 
 namespace CPC.Engines
@@ -372,7 +370,7 @@ namespace CPC.Engines
     //--------------------------------------------------------------------------------
     //--------------------------------------------------------------------------------
     //--------------------------------------------------------------------------------
-    public class StaticEngineEvents
+    public partial class StaticEngineEvents
     {
         //================================
         //         static events
@@ -382,7 +380,7 @@ namespace CPC.Engines
         public static OnRemoteControlKeyHandler OnRemoteControl = null;
 
         //-----------------
-        public delegate void OnAddNewEventHandler(NewEpgEventParams rawID, EpgEvent ev);
+        public delegate void OnAddNewEventHandler(NewEpgEventParams rawID, EPG.Data.EpgEvent ev);
         public static OnAddNewEventHandler OnAddNewEvent = null;
         
 
@@ -414,7 +412,7 @@ namespace CPC.Engines
         public static RequestXmltvGuideHandler OnRequestXmltvGuide = null;
         
         //----------------------
-        public delegate List<Channel> GetChannelListHandler(ChannelsTreeFormat.ESubListType slt, Channel chForTransponder, List<String> folders);
+        public delegate List<Channel> GetChannelListHandler(BaseTypes.ChannelsTreeFormat.ESubListType slt, Channel chForTransponder, List<String> folders);
         public static GetChannelListHandler OnGetChannelList = null;
         
         //------------------------------
@@ -426,7 +424,7 @@ namespace CPC.Engines
         public static PatParserSidListReceiveHandler OnPatParserSidListReceive = null;
 
         //-----------------------------------
-        public delegate void MosaicImageReceiveHandler(Mosaic.EResult result, ChannelID ch, IntPtr bitmap);
+        public delegate void MosaicImageReceiveHandler(MinoBex.Mosaic.EResult result, ChannelID ch, IntPtr bitmap);
         public static MosaicImageReceiveHandler OnMosaicImageReceive = null;
 
         //------------------------------------

@@ -1,10 +1,8 @@
 using System;
-using CpcApi2;
 using BaseTypes;
 using BaseEngine;
 using CPC;
 using ElmeVex;
-using CPC.Forms;
 
 using UIC.Menus;
 using UIC.Engines.ProgEngine;
@@ -12,7 +10,6 @@ using UIC.Engines.ProgEngine.UIPlayerForProgEngine;
 using UIC.Engines.ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus;
 using CPC.Engines.MP;
 using CPC.Engines.ProgEngine;
-using CPC.Plugins.Mux;
 
 namespace CPC.Engines
 {
@@ -22,10 +19,10 @@ namespace CPC.Engines
     /// </summary>
     public class UIPlayerForProgEngineManager : UIPlayerForProgEngine.Manager, IMediaPlayerPlusOwner, IUIPlayerForProgEngineManager
     {
-        public ProgDvbGraph _Engine;
+        public MeldaTraGraph _Engine;
 
         //-------------------
-        public UIPlayerForProgEngineManager(ProgDvbGraph en, IEnginePlatformApi api)
+        public UIPlayerForProgEngineManager(MeldaTraGraph en, IEnginePlatformApi api)
             : base(en, api)
         {
             _Engine = en;

@@ -6,6 +6,7 @@ using NoPCL;
 using Tools;
 using BaseTypes;
 using ExchangeHub;
+using ChannelListLib;
 
 namespace ChList.Import
 {

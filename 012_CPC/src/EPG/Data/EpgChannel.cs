@@ -103,7 +103,7 @@ namespace EPG.Data
         internal EpgEvent unsafeGetCurrentEventByPCTime()
         {
             var Evs = Events;
-            int i = Evs.FindEventForTime(DateTime.UtcNow);
+            int i = Evs.unsafeFindEventForTime(DateTime.UtcNow);
             if (i < 0)
                 return null;
             return Evs[i];
@@ -111,7 +111,7 @@ namespace EPG.Data
         internal EpgEvent unsafeGetCurrentEventByChannelTime(DateTime utcTime)
         {
             var Evs = Events;
-            int i = Evs.FindEventForTime(utcTime);
+            int i = Evs.unsafeFindEventForTime(utcTime);
             if (i < 0)
                 return null;
             return Evs[i];
@@ -123,7 +123,7 @@ namespace EPG.Data
         public EpgEvent unsafeGetEventByOrder(EEventOrder order, DateTime utcTime)
         {
             var Evs = Events;
-            int i = Evs.FindEventForTime(utcTime);
+            int i = Evs.unsafeFindEventForTime(utcTime);
             if (i < 0)
                 return null;
             switch (order)

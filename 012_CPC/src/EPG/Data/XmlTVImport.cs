@@ -1,5 +1,4 @@
 using BaseTypes;
-using EPG.Tools;
 using ExchangeHub;
 using System;
 using System.Collections;
@@ -482,13 +481,13 @@ namespace EPG.Data {
         }
         private XmlTvChannel _lastTvChannel;
 
-        private class XmlTVEvent : IComparer<BaseTypes.EpgEvent> {
+        private class XmlTVEvent : IComparer<EPG.Data.EpgEvent> {
             public XmlTvChannel ParentChannel = null;
 
             /// <summary>
             /// Orders events by UTC start for BinarySearch in ApplyCurrentProgram.
             /// </summary>
-            public virtual int Compare (BaseTypes.EpgEvent x, BaseTypes.EpgEvent y) {
+            public virtual int Compare (EPG.Data.EpgEvent x, EPG.Data.EpgEvent y) {
                 return x.UtcTime.CompareTo (y.UtcTime);
             }
 
@@ -500,8 +499,8 @@ namespace EPG.Data {
             public XmlTVEvent(XmlTvChannel ch) {
                 ParentChannel = ch;
             }
-            public BaseTypes.EpgEvent GetEpgEvent() {
-                BaseTypes.EpgEvent ev = new BaseTypes.EpgEvent ();
+            public EPG.Data.EpgEvent GetEpgEvent() {
+                EPG.Data.EpgEvent ev = new EPG.Data.EpgEvent ();
                 // Negative or zero when the stop time is missing or invalid; FixTime replaces such
                 // durations.
                 ev.Duration = StopTime - StartTime;
@@ -524,7 +523,7 @@ namespace EPG.Data {
 
                 return ev;
             }
-            private void GetEpgEventAddLng(BaseTypes.EpgEvent ev, BaseTypes.LanguageID lngID) {
+            private void GetEpgEventAddLng(EPG.Data.EpgEvent ev, BaseTypes.LanguageID lngID) {
                 string title = Caption.GetValue (lngID);
                 if (title == null) {
                     title = string.Empty;
@@ -553,7 +552,7 @@ namespace EPG.Data {
             /// channel's last event.
             /// </summary>
             internal DateTime StopTime = DateTime.MinValue;
-            internal List<BaseTypes.EpgEvent> EpgEvents = new List<BaseTypes.EpgEvent>();
+            internal List<EPG.Data.EpgEvent> EpgEvents = new List<EPG.Data.EpgEvent>();
 
             public XmlTvChannel(string xmltvChannelID,ulong number) {
                 Channel = new ImportEpgChannel();
@@ -575,7 +574,7 @@ namespace EPG.Data {
         private void ApplyCurrentProgram() {
             if (_CurrentTvProgramme != null) {
                 if (_CurrentTvProgramme.StartTime != DateTime.MinValue) {
-                    BaseTypes.EpgEvent e1 = _CurrentTvProgramme.GetEpgEvent ();
+                    EPG.Data.EpgEvent e1 = _CurrentTvProgramme.GetEpgEvent ();
                     int idx = _CurrentTvProgramme.ParentChannel.EpgEvents.BinarySearch (e1, _CurrentTvProgramme);
                     if (idx < 0) {
                         idx = ~idx;
@@ -635,10 +634,10 @@ namespace EPG.Data {
         /// </summary>
         private void FixTime (XmlTvChannel channel) {
             for (int i = 0; i < channel.EpgEvents.Count; i++) {
-                BaseTypes.EpgEvent e = channel.EpgEvents[i];
+                EPG.Data.EpgEvent e = channel.EpgEvents[i];
                 if (e.Duration <= TimeSpan.Zero) {
                     if (i < channel.EpgEvents.Count - 1) {
-                        BaseTypes.EpgEvent next = channel.EpgEvents[i + 1];
+                        EPG.Data.EpgEvent next = channel.EpgEvents[i + 1];
                         e.Duration = next.UtcTime - e.UtcTime; //must be ok for real prog
                     }
                     else {

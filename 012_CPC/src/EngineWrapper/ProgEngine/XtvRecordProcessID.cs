@@ -26,14 +26,14 @@ namespace EngineWrapper.ProgEngine
         {
             // Without a playback graph, 0 goes to the platform as the graph number alongside the
             // recording number.
-            return EnginePlatformApiTALSALIAImp.g_DefaultEnginePlatformApi.GetRecordState(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetRecordState(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
         }
 
         public override bool Stop()
         {
             // Uses the same graph-number rule as GetStatus, so both calls address the same
             // recording.
-            EnginePlatformApiTALSALIAImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Record_ThStop(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Record_ThStop(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
             // Reports true whatever the platform stop call did.
             return true;
         }

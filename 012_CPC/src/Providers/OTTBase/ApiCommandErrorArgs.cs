@@ -10,6 +10,7 @@ namespace Providers.OTTBase
             CANCELED = 3,
             TEXT = 4,
             NoError = 5,
+            Warning = 6,
         }
 
         public EType Type = EType.NoError;

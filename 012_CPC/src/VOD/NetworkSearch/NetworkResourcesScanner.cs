@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using CPC.Loc;
+using static CPC.Loc;
 using VOD.VodSources.VodSources.VodDLNA;
 using VOD.VodSources.VodSources.VodSMB;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
 using ElmeVex;
-using ElmeVex.ChList;
+using ChList;
 using MinoBex;
 using EPG.UIForms;
 using ElmeVex.Diseq;
@@ -116,7 +116,7 @@ namespace ElmeVex.CD.EPG
                 // both lists, so they must stay aligned.
                 foreach (BaseTypes.Channel chInfo in sp.TransponderChannels)
                 {
-                    MinoBex.CTransponderInfo tp = new MinoBex.CTransponderInfo();
+                    BaseTypes.CTransponderInfo tp = new BaseTypes.CTransponderInfo();
                     tp.m_Frequency = chInfo.m_Frequency;
                     tp.m_SymbolRate = chInfo.m_SymbolRate;
                     tp.m_IsVertPol = chInfo.m_IsVertPol;
@@ -179,7 +179,7 @@ namespace ElmeVex.CD.EPG
         {
             return m_StepNumber;
         }
-        internal MinoBex.CTransponderInfo GetCurrentTransponder()
+        internal BaseTypes.CTransponderInfo GetCurrentTransponder()
         {
             if (CurrentEpgScanPoint == null)
                 return null;
@@ -189,7 +189,7 @@ namespace ElmeVex.CD.EPG
         {
             if (CurrentEpgScanPoint == null)
                 return "";
-            return ElmeVex.Providers.ProvidersManager.stGetProviderCaptionByDynamicListFilterItem(
+            return global::Providers.ProvidersManager.stGetProviderCaptionByDynamicListFilterItem(
                 new ChFormat.CDynamicListFilterItem()
                 {
                     m_DeviceID = CurrentEpgScanPoint.DiseqTreeItem.m_DeviceID,
@@ -306,7 +306,7 @@ namespace ElmeVex.CD.EPG
         {
             public Providers.Provider Provider;
             public CProviderParams DiseqTreeItem = new CProviderParams();
-            public List<MinoBex.CTransponderInfo> Transponders = new List<MinoBex.CTransponderInfo>();
+            public List<BaseTypes.CTransponderInfo> Transponders = new List<BaseTypes.CTransponderInfo>();
             public List<BaseTypes.Channel> TransponderChannels = new List<BaseTypes.Channel>();
         }
     }

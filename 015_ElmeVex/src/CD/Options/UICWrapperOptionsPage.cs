@@ -11,6 +11,7 @@ using Providers;
 using ElmeVex.CD.UICWrapper;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
+using UIC.UIElementModels;
 
 namespace ElmeVex.CD.Options
 {

@@ -506,13 +506,13 @@ namespace ElmeVex.CD.UICWrapper
         /// <summary>
         /// Both getters hand out the shared default engine platform instance rather than a new one.
         /// </summary>
-        public BaseEngineCP.IEnginePlatformApi GetEnginePlatformApi()
+        public CPC.Engines.ProgEngine.IEnginePlatformApi GetEnginePlatformApi()
         {
-            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
         }
         public BaseEngineCP.EngineScannerApi GetScannerAPI()
         {
-            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._ScannerAPI;
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._ScannerAPI;
         }
     }
 

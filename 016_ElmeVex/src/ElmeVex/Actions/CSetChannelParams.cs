@@ -1,6 +1,6 @@
 using System;
 using ChId = ProgDvbEngine.BaseTypes.ChannelID;
-using ElmeVex.ChList;
+using ChList;
 using MinoBex;
 
 namespace ElmeVex.Actions

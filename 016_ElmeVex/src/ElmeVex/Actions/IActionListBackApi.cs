@@ -2,9 +2,9 @@ using System;
 using ProgDvbNet.Win.Scheduler;
 using System.Drawing;
 using System.Windows.Forms;
-using ElmeVex.ChList;
+using ChList;
 using MinoBex;
-using ElmeVex.Providers;
+using Providers;
 
 
 namespace ElmeVex.Actions

@@ -11,6 +11,7 @@ using ElmeVex.bc;
 
 namespace ElmeVex.Actions
 {
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     /// <summary>
     /// Volume-down action bound to the VOL- remote key, the keyboard volume key and the mouse
     /// wheel; may instead act as a 10x down key inside an open dialog.
@@ -51,7 +52,9 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CZoomInAction : CAction
     {
         public CZoomInAction()
@@ -88,6 +91,8 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CZoomOutAction : CAction
     {
         public CZoomOutAction()
@@ -121,7 +126,9 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CZoomAction : CAction
     {
         public CZoomAction()
@@ -147,7 +154,9 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CRatioAction : CAction
     {
         public CRatioAction()
@@ -177,7 +186,9 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CLetterBoxAction : CAction
     {
         public CLetterBoxAction()
@@ -242,7 +253,9 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class C3DAction : CAction
     {
         public C3DAction()
@@ -292,6 +305,8 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class C3DSwapLRAction : CAction
     {
         public C3DSwapLRAction()
@@ -340,6 +355,8 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CParallaxPlusAction : CAction
     {
         public CParallaxPlusAction()
@@ -378,6 +395,8 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CParallaxMinusAction : CAction
     {
         public CParallaxMinusAction()
@@ -412,6 +431,8 @@ namespace ElmeVex.Actions
             return true;
         }
     }
+#endif
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CHistoryLastChannelAction : CAction
     {
         public CHistoryLastChannelAction()
@@ -439,7 +460,9 @@ namespace ElmeVex.Actions
             return (ChannelsHistory._m.DoLastChannel().IndexOf("!") < 0);
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CHistoryBackAction : CAction
     {
         public CHistoryBackAction()
@@ -466,7 +489,9 @@ namespace ElmeVex.Actions
             return ChannelsHistory._m.Back(1);
         }
     }
+#endif
 
+#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
     class CHistoryForwardAction : CAction
     {
         public CHistoryForwardAction()
@@ -493,6 +518,7 @@ namespace ElmeVex.Actions
             return ChannelsHistory._m.Forward(1);
         }
     }
+#endif
 
     /// <summary>
     /// Stops a recording and then deletes its files from disk. An empty parameter targets the

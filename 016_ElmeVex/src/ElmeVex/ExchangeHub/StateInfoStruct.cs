@@ -1,4 +1,5 @@
 using System;
+using ExchangeHub;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;

@@ -1,6 +1,5 @@
 using System;
 
-using CommonInterfaces;
 
 
 namespace ElmeVex.ExchangeHub
@@ -68,7 +67,7 @@ namespace ElmeVex.ExchangeHub
 		} // GetAlias
 
 		//__________________ load _____________________
-		public static XmlTvSource Load(CommonInterfaces.IniFiles.CIniFile ini, string key, int index)
+		public static XmlTvSource Load(global::IniFiles.CIniFile ini, string key, int index)
 		{
 			XmlTvSource t = new XmlTvSource();
 
@@ -89,7 +88,7 @@ namespace ElmeVex.ExchangeHub
 		} // Load
 
 
-		public void Save(CommonInterfaces.IniFiles.CIniFile ini, string key, int index)
+		public void Save(global::IniFiles.CIniFile ini, string key, int index)
 		{
 			string k = "XmlTvSource" + index.ToString();
 

@@ -1,5 +1,5 @@
 using IniFiles;
-using ProgDvbNet.Tools;
+using Tools;
 using Tools;
 
 namespace ElmeVex.PEWrapper

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using ElmeVex.ChList;
+using ChList;
 using BaseTypes = ProgDvbEngine.BaseTypes;
 using System.Drawing;
 

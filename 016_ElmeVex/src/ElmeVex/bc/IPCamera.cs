@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using ElmeVex.ChList;
-using ElmeVex.Providers;
+using ChList;
+using Providers;
 
 namespace ElmeVex.bc
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using BaseTypes;
 using ChFormat;
-using ElmeVex.ChList;
+using ChList;
 using OnlineTV;
 
 namespace ElmeVex.bc

@@ -18,7 +18,9 @@ namespace PritaRio.MultiChannel
         EnableOrSwitchWindow = 0,
         EnableOrDisable = 1,
         Disable = 2,
-        AddPipWindows = 3
+        AddPipWindows = 3,
+        NewRecord = 4,
+        SwitchViaPanel = 5
     }
 
 }

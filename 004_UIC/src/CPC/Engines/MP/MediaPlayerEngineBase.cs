@@ -118,7 +118,7 @@ namespace CPC.Engines.MP
       try
       {
         if (width > 0)
-          EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.DoVideoSize(_MediaPlayerImpOwner.IMediaPlayerImpOwner_GetGraphID(), width, height, _AutoRatio, notDoubleSetlayout);
+          CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.DoVideoSize(_MediaPlayerImpOwner.IMediaPlayerImpOwner_GetGraphID(), width, height, _AutoRatio, notDoubleSetlayout);
       }
       catch
       {

@@ -6,7 +6,7 @@ using BaseEngine;
 using BaseTypes;
 using Tools;
 using IpcProtocol;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.Actions.Items
 {

@@ -4,6 +4,7 @@ using System.Text;
 
 namespace UIC.Actions.MenuHotKeysActions
 {
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     /// <summary>
     /// Combined key flags for menu commands; KeyCode2String turns them into their display text.
     /// </summary>
@@ -62,7 +63,9 @@ namespace UIC.Actions.MenuHotKeysActions
 
         public static MyKeycode Help = MyKeycode.F1;
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     /// <summary>
     /// A menu command with its caption and hotkey; Execute returns false when there was nothing to
     /// do.
@@ -80,9 +83,11 @@ namespace UIC.Actions.MenuHotKeysActions
             Caption = caption;
         }
     }
+#endif
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class FindChannelInListMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public FindChannelInListMenuHotKeyAction() : base(CPC.Loc.g.GetString("Find channel"), Shortcuts.Find) { }
@@ -93,9 +98,11 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class DeleteChannelInListMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public DeleteChannelInListMenuHotKeyAction() : base(CPC.Loc.g.GetString("Delete"), Shortcuts.DeleteChannel) { }
@@ -105,9 +112,11 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
     
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class OpenFileMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public OpenFileMenuHotKeyAction() : base(CPC.Loc.g.GetString("Open file"), Shortcuts.OpenFile) { }
@@ -130,9 +139,11 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class OpenURLMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public OpenURLMenuHotKeyAction() : base(CPC.Loc.g.GetString("OpenURL"), Shortcuts.OpenURL) { }
@@ -143,9 +154,11 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class SchedulerMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public SchedulerMenuHotKeyAction() : base(CPC.Loc.g.GetString("Scheduler"), Shortcuts.Scheduler) { }
@@ -156,10 +169,12 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
     
     
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class UicRecordInfoMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public UicRecordInfoMenuHotKeyAction() : base("", Shortcuts.RecordInfo) { }
@@ -210,11 +225,13 @@ namespace UIC.Actions.MenuHotKeysActions
 
 
     }
+#endif
 
 
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class UpdateMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public UpdateMenuHotKeyAction() : base(CPC.Loc.g.GetString("Update"), Shortcuts.Update) { }
@@ -226,9 +243,11 @@ namespace UIC.Actions.MenuHotKeysActions
             return true;
         }
     }
+#endif
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class UicTVSourcesMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public UicTVSourcesMenuHotKeyAction() : base(CPC.Customization.Manager.Current.GetStringValue(CPC.Customization.BaseCustom.EString.TvSources), Shortcuts.SettingsTVSources) { }
@@ -277,10 +296,12 @@ namespace UIC.Actions.MenuHotKeysActions
                 proc();
         }
     }
+#endif
 
 
     //----------------------------------------------------------
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/MenuHotKeysActions/MenuHotKeysActions.cs
     public class UicOptionsMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public UicOptionsMenuHotKeyAction() : base(CPC.Loc.g.GetString("UI Options"), Shortcuts.SettingsOptions) { }
@@ -315,6 +336,7 @@ namespace UIC.Actions.MenuHotKeysActions
             return CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform || DisplayState.DisplayFormat2 >= ChList.EDisplayFormat2.FullHD;
         }
     }
+#endif
     
     //----------------------------------------------------------
 

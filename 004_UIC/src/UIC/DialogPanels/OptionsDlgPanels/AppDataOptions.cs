@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.PlatformDepended.Selectors;
 using System;
 using System.IO;

@@ -1,6 +1,6 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Text;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.PopupDialogs;

@@ -1,6 +1,6 @@
 using CPC.Engines.Main;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using System.Text;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using UIC.Actions;
 using UIC.PopupDialogs;

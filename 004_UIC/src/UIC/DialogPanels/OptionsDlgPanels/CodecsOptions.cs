@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

@@ -1,6 +1,6 @@
 using UIC.DialogPanels;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.NumberUpDownPanel;
@@ -42,8 +42,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
       UIElementModelsViewCreator c = cp.Creator;
 
-      UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.SingleClick);
-      UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.TooltipsGuide);
+      UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.SingleClick);
+      UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.TooltipsGuide);
       UIElementModelsViewCreator.Factory.CreateDivLiveView(c.RootGroup);
 
       // The history option is offered only when the customization does not already sort history by

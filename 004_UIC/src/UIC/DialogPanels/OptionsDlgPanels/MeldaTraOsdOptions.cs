@@ -1,7 +1,7 @@
 using BaseTypes;
 using CPC;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines.Settings;
 using UIC.UIElementModels;
 using CPC.Paths;
@@ -54,7 +54,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
       UIElementModelsViewCreator.Factory.CreateDivLiveView(c.RootGroup);
 
 
-      UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.OsdProgTVHint);
+      UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.OsdProgTVHint);
 
     }
 

@@ -12,7 +12,7 @@ using UIC.UIElementModels.CheckBox;
 
 using CPC;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.DialogPanels.OptionsDlgPanels
   {

@@ -5,7 +5,7 @@ using UIC.UIElementModels;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.Actions;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.MenuModels;
 
 namespace UIC.DialogPanels.Other

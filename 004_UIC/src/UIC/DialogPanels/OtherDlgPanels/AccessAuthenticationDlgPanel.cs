@@ -1,5 +1,5 @@
 using CPC.Customization;
-using CPC.Loc;
+using static CPC.Loc;
 using NoPCL;
 using Providers.Satellite.TranspondersBase;
 using System;

@@ -1,6 +1,6 @@
 using UIC.UIElementModels;
 using NoPCL;
-using CPC.Loc;
+using static CPC.Loc;
 using ChList;
 
 namespace UIC.DialogPanels.OtherDlgPanels

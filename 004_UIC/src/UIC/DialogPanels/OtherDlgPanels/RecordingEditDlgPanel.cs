@@ -1,5 +1,5 @@
 using BaseEngine;
-using CPC.Loc;
+using static CPC.Loc;
 using NoPCL;
 using System;
 

@@ -21,6 +21,7 @@ using UIC.MultiChannel;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.Scanner;
+using ChannelListModel = UIC.ChannelList.ChannelListModel;
 
 namespace UIC.DialogPanels.Scanner
 {
@@ -62,7 +63,7 @@ namespace UIC.DialogPanels.Scanner
         /// </summary>
         private System.Threading.Timer _Timer;
         private ChannelsScannerProcessor _ScannerProcessor;
-        private ChannelsScannerParams _Params;
+        private ScannerParams _Params;
         private LabelModel _TransponderInfo;
         private ScanerSignalLevelModel _SignalLevel;
         private ScanerSignalLevelModel _QualityLevel;
@@ -91,7 +92,7 @@ namespace UIC.DialogPanels.Scanner
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ChannelsScannerParams(imps.Provider);
+                _Params = new ScannerParams(imps.Provider);
             }
             else
             {
@@ -102,7 +103,7 @@ namespace UIC.DialogPanels.Scanner
                 {
                     var devID = new BaseTypes.DeviceID(u);
                     var Provider = ProvidersManager._m.FindProviderForDeviceID(devID);
-                    _Params = new ChannelsScannerParams(Provider);
+                    _Params = new ScannerParams(Provider);
                 }
                 else
                     UILog.Log("ChannelSearchPanel Error! no provider!");

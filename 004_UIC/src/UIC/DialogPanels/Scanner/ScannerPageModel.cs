@@ -3,9 +3,9 @@ using BaseTypes;
 using ChList;
 using CPC;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Math;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scanner;
 using Providers;
 using ProvidersEngine;
@@ -20,16 +20,16 @@ using UIC.ChannelList;
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg;
 using UIC.Helpers;
 using UIC.Layouts;
-using UIC.LeftPanel.LeftDialog;
 using UIC.MenuModels;
 using UIC.MultiChannel;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.Scanner;
-using UIC.UIElementModels.UIElementModelsViewCreator;
+using static UIC.UIElementModels.UIElementModelsViewCreator;
 using static CPC.Loc.g;
 using static UIC.AppWindows.LeftMenuPageOwnerApi;
+using ChannelListModel = UIC.ChannelList.ChannelListModel;
 
 namespace UIC.DialogPanels.Scanner
 {
@@ -47,7 +47,7 @@ namespace UIC.DialogPanels.Scanner
 		private bool _bIsNetworkMode;
 		private Timer _Timer;
 		private ChannelsScannerProcessor _ScannerProcessor;
-		private ChannelsScannerParams _Params;
+		private ScannerParams _Params;
 		private ScannerLayoutModel _MainLayout;
 		private LabelModel _TransponderInfo;
 		private ScanerSignalLevelModel _SignalLevel;
@@ -91,7 +91,7 @@ namespace UIC.DialogPanels.Scanner
 			if (cp.State == null)
 			{
 				_bFirstStart = true;
-				_Params = new ChannelsScannerParams(imps.Provider);
+				_Params = new ScannerParams(imps.Provider);
 			}
 			else
 			{
@@ -101,7 +101,7 @@ namespace UIC.DialogPanels.Scanner
 				{
 					DeviceID id = new DeviceID(val);
 					Provider provider = ProvidersManager._m.FindProviderForDeviceID(id);
-					_Params = new ChannelsScannerParams(provider);
+					_Params = new ScannerParams(provider);
 				}
 				else
 					UILog.Log("ChannelSearchPanel Error! no provider!");

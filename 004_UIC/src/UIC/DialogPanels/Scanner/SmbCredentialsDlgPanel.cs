@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using UIC.UIElementModels;
-using UIC.UIS.ModesEnum;
 
 namespace UIC.DialogPanels.Scanner
 {

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using CPC;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.List;
-using UIC.UIElementModels.UIElementModelsViewCreator;
+using static UIC.UIElementModels.UIElementModelsViewCreator;
 using VOD.VodSources.VodSources.VodSMB;
 
 namespace UIC.DialogPanels.Scanner

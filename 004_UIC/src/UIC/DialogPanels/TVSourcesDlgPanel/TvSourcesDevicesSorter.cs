@@ -4,7 +4,7 @@ using BaseEngine;
 using BaseTypes;
 using CPC.MRU;
 using CPC.PlatformAPI.GuiStyle;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.UIElements;
 using Providers;
 using Providers.Devices;

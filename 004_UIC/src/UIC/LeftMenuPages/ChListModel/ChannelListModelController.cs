@@ -4,7 +4,7 @@ using ChList;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.Actions.Items;
 using UIC.AppWindows;
 using UIC.Helpers;

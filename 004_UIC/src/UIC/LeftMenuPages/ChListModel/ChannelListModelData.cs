@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using ChList;
 using CPC.Engines;
 using UIC.AppWindows;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UIC.Helpers;
-using UIC.PlatformDepended.API.Images;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 

@@ -1,5 +1,4 @@
 using UIC.AppWindows;
-using UIC.MainActivityApi;
 
 namespace UIC.LeftSide.Caption
 {

@@ -3,9 +3,7 @@
 using System.Collections.Generic;
 
 using UIC.AppWindows;
-using UIC.Helpers.Images.Library;
-using UIC.LeftSide.Menu;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 #endregion

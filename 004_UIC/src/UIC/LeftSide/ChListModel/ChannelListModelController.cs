@@ -1,14 +1,13 @@
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Providers;
 using CPC.UI.UIChList;
 using NoPCL;
 using System;
 using UIC.AppWindows;
 using UIC.Helpers;
-using UIC.LeftSide.MenuPage;
 using UIC.Managers;
 using UIC.MenuModels;
 using UIC.MenuModels.PageMenus;

@@ -5,11 +5,9 @@ using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.EditBox;
 using UIC.UIElementModels.Folder;
-using UIC.UIElementModels.ImageButton;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.LeftSide.OtherPages
 {

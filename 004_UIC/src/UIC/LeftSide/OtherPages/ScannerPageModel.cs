@@ -5,18 +5,17 @@ using System.Threading;
 using ChList;
 using CPC;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scanner;
 using CPC.Scheduler;
 using Tools;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
-using UIC.LeftSide.ServicePages.Sheduler;
 using UIC.MenuModels;
 using UIC.MultiChannel;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
@@ -72,7 +71,7 @@ namespace UIC.LeftSide.OtherPages
         /// </summary>
         ChannelsScannerProcessor _ScannerProcessor;
 
-        ChannelsScannerParams _Params;
+        ScannerParams _Params;
 
         List<Node> _ResultList = new List<Node>();
 
@@ -107,7 +106,7 @@ namespace UIC.LeftSide.OtherPages
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ChannelsScannerParams(imps.Provider);
+                _Params = new ScannerParams(imps.Provider);
             }
             else
             {
@@ -118,7 +117,7 @@ namespace UIC.LeftSide.OtherPages
                     DeviceID deviceID = new DeviceID(u);
 
                     Provider p = ProvidersManager._m.FindProviderForDeviceID(deviceID);
-                    _Params = new ChannelsScannerParams(p);
+                    _Params = new ScannerParams(p);
                 }
                 else
                 {

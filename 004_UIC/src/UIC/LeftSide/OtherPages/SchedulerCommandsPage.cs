@@ -7,11 +7,10 @@ using CPC.Scheduler;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
-using UIC.LeftSide.ServicePages.Sheduler;
 using UIC.MenuModels;
 using UIC.Actions.Items;
 using UIC.MultiChannel;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

@@ -3,7 +3,7 @@ using ChList.Tree;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Menus.Abstract;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.MenuModels.ChListMenuSubs
 {

@@ -1,5 +1,5 @@
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using UIC.AppWindows;
 using UIC.DialogPanels;

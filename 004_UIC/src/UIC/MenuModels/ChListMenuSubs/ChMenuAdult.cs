@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using BaseTypes;
 
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Tuners;
 using CPC.Epg;
 

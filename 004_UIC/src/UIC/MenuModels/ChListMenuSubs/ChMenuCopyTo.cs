@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Epg;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Tuners;
 
 using UIC;

@@ -4,11 +4,11 @@ using System.Text;
 
 using CPC;
 using CPC.Epg;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using CPC.Tuners;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 
 using UIC;

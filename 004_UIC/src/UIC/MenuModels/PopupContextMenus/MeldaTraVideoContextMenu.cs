@@ -345,6 +345,7 @@ namespace UIC.MenuModels.PopupContextMenus
         }
     }
 
+#if DUPLICATE // built from 010_UIC/src/UIC/MenuModels/PopupContextMenus/TrayBarMenu.cs
     public class TrayBarMenu
     {
         /// <summary>
@@ -370,4 +371,5 @@ namespace UIC.MenuModels.PopupContextMenus
             return res;
         }
     }
+#endif
 }

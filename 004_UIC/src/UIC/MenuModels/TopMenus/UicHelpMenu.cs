@@ -1,5 +1,5 @@
 using static CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Helpers;
 
 using UIC.Actions;

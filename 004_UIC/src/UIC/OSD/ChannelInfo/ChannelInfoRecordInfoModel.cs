@@ -5,7 +5,7 @@ using BaseTypes;
 using UIC.ChannelList;
 using UIC.MultiChannel;
 using UIC.OSD.ChannelInfo;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Tools;
 using UIC.OSD.GuideInfo;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using BaseTypes;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.OSD.ChannelInfo;
 using Tools;

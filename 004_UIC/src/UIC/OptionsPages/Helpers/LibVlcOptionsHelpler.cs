@@ -4,8 +4,6 @@ using CPC.Engines.PlaybackModes;
 
 using UIC.LeftSide;
 using UIC.Managers;
-using UIC.UIControls;
-using UIC.UIControls.ComboBox;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;

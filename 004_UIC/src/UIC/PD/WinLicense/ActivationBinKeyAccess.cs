@@ -1,5 +1,5 @@
 using System.IO;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.PD.WinLicense
 {

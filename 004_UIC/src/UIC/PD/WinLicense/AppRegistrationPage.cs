@@ -3,9 +3,9 @@ using System;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.Helpers;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using CPC.Engines.ProgEngine;
 
 

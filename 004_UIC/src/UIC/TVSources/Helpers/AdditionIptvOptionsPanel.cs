@@ -1,5 +1,5 @@
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using Providers.Devices;
 using System;

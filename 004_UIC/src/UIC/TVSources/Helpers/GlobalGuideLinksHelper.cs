@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UIC.UIElementModels;
 using ExchangeHub;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.TVSources.Helpers
 {
@@ -26,7 +26,7 @@ namespace UIC.TVSources.Helpers
 			// Pads the stored list to at least three entries so three input panels always appear;
 			// longer lists keep all entries.
 			while (epgLinks.Count < 3)
-				epgLinks.Add(new XmlTvSource());
+				epgLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
 
 			for (int i = 0; i < epgLinks.Count; i++)
 			{
@@ -66,11 +66,11 @@ namespace UIC.TVSources.Helpers
 		/// <returns>bChanged</returns>
 		public bool SetParameters()
 		{
-			List<XmlTvSource> listTvSource = new List<XmlTvSource>();
+			List<ElmeVex.ExchangeHub.XmlTvSource> listTvSource = new List<ElmeVex.ExchangeHub.XmlTvSource>();
 			bool bChanged = false;
 			foreach (UrlPanelModel guideUrl in _GuideUrls)
 			{
-				XmlTvSource item = guideUrl._EpgAlias;
+				ElmeVex.ExchangeHub.XmlTvSource item = guideUrl._EpgAlias;
 				string v = guideUrl.GetValueFromUI();
 
 				string s = guideUrl.GetEpgAliasValueOrNull();
@@ -85,7 +85,7 @@ namespace UIC.TVSources.Helpers
 				else
 					if (!String.IsNullOrEmpty(v))
 				{
-					XmlTvSource tvSource = new XmlTvSource();
+					ElmeVex.ExchangeHub.XmlTvSource tvSource = new ElmeVex.ExchangeHub.XmlTvSource();
 
 					string alias = guideUrl.GetEpgAliasValueOrNull();
 					// With no alias given, the file name without extension becomes the alias, e.g.

@@ -2,7 +2,7 @@ using System;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TextBox;
 using Providers;
-using CPC.Loc;
+using static CPC.Loc;
 using Tools;
 using System.IO;
 

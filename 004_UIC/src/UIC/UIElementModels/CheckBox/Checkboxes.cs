@@ -20,9 +20,9 @@ using EPG.Data;
 
 using BaseTypes;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseEngine;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC;
 
 

@@ -3,9 +3,9 @@ using System.IO;
 using BaseTypes;
 using ChList;
 using ChList.Storage;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using CPC;
 using CPC.Customization;
 

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using Tools;
 using UIC.DialogPanels;

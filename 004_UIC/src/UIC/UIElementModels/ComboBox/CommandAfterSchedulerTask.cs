@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels;
 using System.Collections.Generic;
 using System.Text;

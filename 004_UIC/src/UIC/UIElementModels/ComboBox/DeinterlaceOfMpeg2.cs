@@ -1,5 +1,5 @@
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 
 namespace UIC.UIElementModels.ComboBox

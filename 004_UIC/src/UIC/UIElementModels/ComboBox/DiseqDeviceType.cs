@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using Providers.Satellite;
 using Providers.Satellite.Objects;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers.Satellite;
 using UIC.DialogPanels;
 using UIC.Editors;

@@ -1,5 +1,5 @@
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using System;
 using System.Collections.Generic;
 using UIC.DialogPanels;

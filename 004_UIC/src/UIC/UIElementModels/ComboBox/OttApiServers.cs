@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UIC.DialogPanels;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers.OTTBase;
 
 namespace UIC.UIElementModels.ComboBox

@@ -1,5 +1,5 @@
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels;
 using System.Collections.Generic;
 using System.Text;

@@ -1,5 +1,5 @@
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using Tools;
 using UIC.DialogPanels;

@@ -5,7 +5,7 @@ using UIC.UIElementModels.TopButtons;
 using CPC.Managers;
 using UIC.Actions;
 using UIC.Helpers;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Managers;
 using ChList;
 

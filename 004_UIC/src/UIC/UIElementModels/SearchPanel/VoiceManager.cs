@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.AppWindows;
 
@@ -63,7 +63,7 @@ namespace UIC.UIElementModels.SearchPanel {
 			{
 				if (VoiceToText.Request())
 				{
-					if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.GlobalCPC.ECpcPlatform.Mobile)
+					if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.ECpcPlatform.Mobile)
 						searchTextPanelModel.SetVoiceSearchModeForTextBox(true);
 				}
 				else
@@ -84,7 +84,7 @@ namespace UIC.UIElementModels.SearchPanel {
 		public void Stop()
 		{
 			VoiceToText.Request();
-			if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.GlobalCPC.ECpcPlatform.Mobile)
+			if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.ECpcPlatform.Mobile)
 				_SearchTextPanelModel.SetVoiceSearchModeForTextBox(false);
 			SetInProcess(false);
 		}
@@ -110,7 +110,7 @@ namespace UIC.UIElementModels.SearchPanel {
 							CPC.Engines.Audio._m.bMute = false;
 						});
 					SetInProcess(false);
-					if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.GlobalCPC.ECpcPlatform.Mobile)
+					if (CPC.Customization.GlobalCPC.CpcPlatform!=CPC.Customization.ECpcPlatform.Mobile)
 						CPC.PlatformDepended.Sync.UIRunAsync(()=> {
 							if (_SearchTextPanelModel != null)
 								_SearchTextPanelModel.SetVoiceSearchModeForTextBox(false);

@@ -7,15 +7,12 @@ using ChList;
 
 using UIC.AppWindows;
 using UIC.Actions;
-using UIC.UIElementModels.InfoPanel;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels.TopButtons;
 using UIC.OptionsElements;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
-using UIC.UIElementModels.PrgList.Progress;
-using UIC.UIElementModels.PrgList;
 
 namespace UIC.UIElementModels.TopButtons
 {

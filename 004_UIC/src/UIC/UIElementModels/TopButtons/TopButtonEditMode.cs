@@ -3,7 +3,7 @@ using UIC.AppWindows;
 using UIC.ChannelList;
 using DAL;
 using UIC.LeftSide;
-using CPC.Loc;
+using static CPC.Loc;
 
 
 namespace UIC.UIElementModels.TopButtons

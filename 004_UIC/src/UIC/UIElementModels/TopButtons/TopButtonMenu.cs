@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.LeftSide;
 using UIC.AppWindows;
 using UIC.RightSide;

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.CheckBox
+namespace UIC.UIElementModels.CheckBox
 {
     /// <summary>
     /// Check box panel; the value is a plain bool, with no third state.

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.ColorSelector
+namespace UIC.UIElementModels.ColorSelector
 {
     /// <summary>
     /// Colour picker; the colour is exchanged as one uint value.

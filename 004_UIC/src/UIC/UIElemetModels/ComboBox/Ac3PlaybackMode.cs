@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
-using UIC.UIElements.LeftMenuWidgets;
 using UIC.PopupDialogs;
 using UIC.Helpers;
 using CPC.Engines;

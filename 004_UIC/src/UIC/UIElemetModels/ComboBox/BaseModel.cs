@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.LeftMenuPages;
+using UIC.UIElementModels;
 
 namespace UIC.UIElemetModels.ComboBox
 {
@@ -172,7 +173,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 			OpenPopupMenuHelper(_View.GetValue(), list, ref current);
 
-			PlatformDepended.PlatformDialogs.ShowCustomListDlg(list, current, GetCaption(),
+			PlatformDepended.API.PlatformDialogs.ShowCustomListDlg(list, current, GetCaption(),
 				new PlatformDepended.IPlatformDialogs.SelectItemEventHandler(delegate(int index)
 				{
 					// The list is the same object filled by OpenPopupMenuHelper above, so index
@@ -227,7 +228,7 @@ namespace UIC.UIElemetModels.ComboBox
 	#region Dictionary models
 	internal class LetterBox : BaseModel
 	{
-		private BaseTypes.ELetterBox[] modes = Tools.LetterBoxFunctions.GetList();
+		private BaseTypes.ELetterBox[] modes = CPC.Helpers.LetterBoxFunctions.GetList();
 
 		public LetterBox(LeftMenuPageModelContext context)
 			: base(context)
@@ -237,7 +238,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 		protected override string GetValue()
 		{
-			return Tools.LetterBoxFunctions.ToLocString(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
+			return CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
 		}
 
 		protected override string GetValueName()
@@ -260,7 +261,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 			foreach (BaseTypes.ELetterBox r in modes)
 			{
-				if (s == Tools.LetterBoxFunctions.ToLocString(r))
+				if (s == CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(r))
 				{
 					if (CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode != r)
 					{
@@ -280,7 +281,7 @@ namespace UIC.UIElemetModels.ComboBox
 		{
 			foreach (BaseTypes.ELetterBox m in modes)
 			{
-				string name = Tools.LetterBoxFunctions.ToLocString(m);
+				string name = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(m);
 
 				// current takes the index the matching item will get once added, e.g. 2 when two
 				// items are already in the list.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using EPG;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

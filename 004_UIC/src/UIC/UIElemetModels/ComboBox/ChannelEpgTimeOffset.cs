@@ -5,7 +5,7 @@ using BaseTypes;
 using EPG;
 using ToolsCommonParams;
 using Tools;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

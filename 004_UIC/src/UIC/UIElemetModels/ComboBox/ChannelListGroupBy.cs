@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

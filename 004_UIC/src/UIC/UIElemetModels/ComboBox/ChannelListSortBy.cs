@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 using ChList.Tree;
 
 

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using BaseTypes;
 using ChList;
-using PlatformDepended;
+using UIC.PlatformDepended;
 using Tools;
 using UIC.LeftMenuPages;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 using Tools.ChLogos;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -1,5 +1,4 @@
 using UIC.LeftMenuPages;
-using UIC.UIElements.LeftMenuWidgets;
 using CPC.Engines.Settings;
 using CPC.Engines;
 using Platforms;

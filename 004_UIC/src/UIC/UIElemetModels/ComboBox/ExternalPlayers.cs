@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
-using UIC.UIElements.LeftMenuWidgets;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
-using UIC.UIElements.LeftMenuWidgets;
 using CPC.Engines.Settings;
 using CPC.Engines.ProgEngine;
 using CPC.Helpers;

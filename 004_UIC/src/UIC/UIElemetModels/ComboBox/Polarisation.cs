@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -2,8 +2,7 @@ using BaseTypes;
 using CPC;
 using Providers.Satellite;
 using UIC.LeftMenuPages;
-using UIC.LeftMenuPages.AddMenu;
-using UIC.UIElemetModels.VirtText;
+using UIC.UIElementModels;
 
 namespace UIC.UIElemetModels.ComboBox
 {

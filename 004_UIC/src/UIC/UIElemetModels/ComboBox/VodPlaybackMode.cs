@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
-using UIC.UIElements.LeftMenuWidgets;
 using CPC.Customization;
 using Platforms;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines.Settings;
 
 namespace UIC.UIElemetModels.ComboBox

@@ -1,6 +1,6 @@
 using System;
 
-namespace UIC.UIElemetModels.DateTimePicker
+namespace UIC.UIElementModels.DateTimePicker
 {
     public interface IDateTimePickerView
     {

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.DateTimePicker
+namespace UIC.UIElementModels.DateTimePicker
 {
     /// <summary>
     /// Selects which time field a number picker edits.

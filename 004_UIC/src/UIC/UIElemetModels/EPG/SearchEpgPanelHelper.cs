@@ -3,7 +3,6 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 using UIC.Managers;
 using UIC.UIElementModels.SearchPanel;
-using UIC.UIElementModels.Keyboards;
 
 
 namespace UIC.UIElemetModels.EPG

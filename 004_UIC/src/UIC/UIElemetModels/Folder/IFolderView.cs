@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.Folder
+namespace UIC.UIElementModels.Folder
 {
     /// <summary>
     /// Folder path field; the path is exchanged as a string.

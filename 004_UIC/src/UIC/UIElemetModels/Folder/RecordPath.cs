@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Options.UI;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;

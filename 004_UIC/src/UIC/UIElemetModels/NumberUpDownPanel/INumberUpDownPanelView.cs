@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.NumberUpDownPanel
+namespace UIC.UIElementModels.NumberUpDownPanel
 {
     /// <summary>
     /// Integer spinner editor on an options screen.

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.Scanner
+namespace UIC.UIElementModels.Scanner
 {
     /// <summary>
     /// Text label on the right side of the scanner screen.

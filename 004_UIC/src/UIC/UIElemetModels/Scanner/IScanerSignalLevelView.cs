@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.Scanner
+namespace UIC.UIElementModels.Scanner
 {
     public interface IScanerSignalLevelView
     {

@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.Scanner
+namespace UIC.UIElementModels.Scanner
 {
     /// <summary>
     /// Scanner screen split into a left and a right group.

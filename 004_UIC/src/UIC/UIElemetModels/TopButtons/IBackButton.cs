@@ -1,4 +1,4 @@
-namespace UIC.UIElemetModels.TopButtons
+namespace UIC.UIElementModels.TopButtons
 {
     public interface IBackButton
     {

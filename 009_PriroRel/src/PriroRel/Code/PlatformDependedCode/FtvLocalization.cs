@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Tools;
 
 namespace PriroRel.Code.PlatformDependedCode

@@ -38,7 +38,7 @@ namespace ElmeVex.CD.UICWrapper
 			{
 				return true;
 			}
-			public IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps()
+			public CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps()
 			{return 0;}
 			
 			

@@ -79,10 +79,10 @@ namespace ElmeVex.CD.UICWrapper
                 case UIC.LeftSide.ELeftSideMode.ECUXmlTvDownload:
                 // This stays empty unless BoolParam is set, and in that case the progress form
                 // gets an empty task list.
-                List<ExchangeHub.Task> updatingtasks = new List<ExchangeHub.Task>();
-                if(imps.BoolParam) ExchangeHub.TaskManager._m.CheckAll(ExchangeHub.Task.EForceMode.ForceStartAndUpdateEvenIfIsUpdating, 
+                List<global::ExchangeHub.Task> updatingtasks = new List<global::ExchangeHub.Task>();
+                if(imps.BoolParam) global::ExchangeHub.TaskManager._m.CheckAll(global::ExchangeHub.Task.EForceMode.ForceStartAndUpdateEvenIfIsUpdating, 
                                                                        updatingtasks,
-                                                                       ExchangeHub.UpdateProviderRequestParams.EIntervalMode.Default);
+                                                                       global::ExchangeHub.UpdateProviderRequestParams.EIntervalMode.Default);
                 DownloadingProgressForm.MyShowDialog(MainForm._m, updatingtasks, true);
                 dres = DialogResult.Ignore;
                 break;
@@ -96,7 +96,7 @@ namespace ElmeVex.CD.UICWrapper
                 else
                 {
                     IxroTor.Tools.MyMessageBox.Show(UIApi._m.ActionList_GetDialogParent(),
-                                           IxroTor.Tools.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version"),
+                                           ElmeVex.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version"),
                                            CPC.Loc.g.GetString("Information"),
                                            System.Windows.Forms.MessageBoxButtons.OK);
                 }
@@ -157,7 +157,7 @@ namespace ElmeVex.CD.UICWrapper
 
                 case UIC.LeftSide.ELeftSideMode.ECUProperties:
                 if (!NotModalFormManager.ShowPropertiesDialog(MainForm._m, MainForm._m.GetUIChannelTree()))
-                    IxroTor.Tools.GuiSounds.ErrorBeep();
+                    ElmeVex.GuiSounds.ErrorBeep();
                 // OK is returned even when the properties dialog could not be shown and only the
                 // error beep ran.
                 dres = DialogResult.OK;

@@ -6,7 +6,7 @@ using Providers;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 
-namespace ElmeVex.ChannelList.ChannelProperties
+namespace ElmeVex.ChannelProperties
 {
 	public class NotModalForm : NotModalFormBase
 	{

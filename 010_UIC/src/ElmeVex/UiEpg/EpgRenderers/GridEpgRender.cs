@@ -314,7 +314,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			base.Init(p);
 			// This overrides the unscaled 150 set in InitializeComponent, so it must run before
 			// GridPanel.Init. For example, a factor of 1.5 gives 225.
-			GridPanel.ChNamesWidth = UiScale.Round(150 * ScaleUI.NoSkinKoof);
+			GridPanel.ChNamesWidth = UiScale.Round(150 * UiScale.NoSkinKoof);
 			GridPanel.Init(this, p);
 		}	   
 
@@ -674,7 +674,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 						case RParams.EID.Grid_TimeScaleHeight:
 							// The skin value is scaled, and the fractional part is dropped by the
 							// cast. For example, 40 × 1.25 = 50 and 25 × 1.5 = 37.5 → 37.
-							GridPanel.TimeScaleHeight = (int)((int)p.Value * ScaleUI.NoSkinKoof);
+							GridPanel.TimeScaleHeight = (int)((int)p.Value * UiScale.NoSkinKoof);
 							break;
 
 						case RParams.EID.Grid_TimeScaleFont:

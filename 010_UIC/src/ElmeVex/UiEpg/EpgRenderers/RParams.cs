@@ -371,7 +371,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
                         // The stored point size is multiplied by a UI scale factor on load but
                         // written back unscaled by WriteValueToString. A saved preset therefore
                         // keeps the scaled size whenever the factor is not 1.
-                        float size = (float)(ParseToFloat(a[1].Trim()) * IxroTor.Tools.ScaleUI.NoSkinKoof);
+                        float size = (float)(ParseToFloat(a[1].Trim()) * IxroTor.Tools.UiScale.NoSkinKoof);
                         // A size of 1 point or less, a missing size part or an unknown font name
                         // gives a null font instead of an exception.
                         if (size > 1)

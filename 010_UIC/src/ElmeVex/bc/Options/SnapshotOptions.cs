@@ -1,7 +1,7 @@
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 
-using ProgDvbNet.Tools;
+using Tools;
 using ProgDvbNet.Win;
 
 namespace ElmeVex.bc.Options

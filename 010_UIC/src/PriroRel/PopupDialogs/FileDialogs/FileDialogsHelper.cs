@@ -1,5 +1,5 @@
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

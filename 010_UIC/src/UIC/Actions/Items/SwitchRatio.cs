@@ -1,6 +1,6 @@
 using System.Text;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.OSD;
 using Tools;
 using BaseTypes;

@@ -1,7 +1,7 @@
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.Actions.Items
 {

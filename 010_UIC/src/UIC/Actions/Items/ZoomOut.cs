@@ -3,7 +3,7 @@ using System.Text;
 using CPC.Engines;
 using UIC.OSD;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.Actions.Items
 {

@@ -3,7 +3,7 @@ using ChList;
 using ChList.Model;
 using CPC.Engines;
 using System.Windows.Forms;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines.Storage;
 using UIC.PlatformDepended;
 using UIC.AppWindows;

@@ -1,6 +1,6 @@
 using System.Text;
 using UIC.PlatformDepended;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using BaseEngine;
 using UIC.DialogPanels;
@@ -12,7 +12,7 @@ using UIC.AppWindows;
 using UIC.MenuPanels;
 using UIC;
 using UIC.RightSide;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scheduler;
 using CPC.Engines.MultiChannel;
 using CPC.API.Models;

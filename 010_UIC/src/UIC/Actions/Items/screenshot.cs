@@ -1,10 +1,10 @@
 using Scheduler;
 using System;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using CPC.Customization;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Engines.Storage;
@@ -135,7 +135,7 @@ namespace UIC.Actions.Items
 
             // The capture is always written as BMP first, named after the unique base name.
             string bmpFName = FName + ".bmp";
-            if (CPC.Customization.GlobalCPC.ScreenShortMode == CPC.Customization.EScreenShortMode.FullScreen)
+            if (CPC.Customization.GlobalCPC.ScreenShortMode == CPC.Customization.GlobalCPC.EScreenShotMode.FullScreen)
             {
                 CPC.PlatformDepended.Application.ScreenShot(bmpFName);
             }

@@ -1,5 +1,5 @@
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using UIC.AppWindows;
 

@@ -1,11 +1,11 @@
-using CPC.Loc;
+using static CPC.Loc;
 using Scheduler;
 using BaseEngine;
 using UIC.PlatformDepended;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using Tools;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EPG;
 using BaseTypes;
 using UIC.AppWindows;

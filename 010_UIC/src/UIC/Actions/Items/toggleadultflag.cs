@@ -1,13 +1,13 @@
 using System;
 using System.Text;
 using BaseTypes;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseEngine;
 using Scheduler;
 using CPC.Engines.Settings;
 using UIC.LeftSide;
 using UIC.DialogPanels;
-using CPC.Loc;
+using static CPC.Loc;
 using ChList;
 using UIC.AppWindows;
 using UIC.RightSide;

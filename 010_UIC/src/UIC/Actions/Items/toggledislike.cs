@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using UIC.PlatformDepended;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using ChList.Model;
 using CPC.Engines.Storage;

@@ -3,7 +3,7 @@ using System.Text;
 using UIC.Actions.Items;
 using BaseEngine;
 using CPC.Customization;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.Actions.MenuHotKeysActions
 {

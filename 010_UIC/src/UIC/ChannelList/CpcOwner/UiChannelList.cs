@@ -1,5 +1,5 @@
 using System;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using ProvidersEngine;
 using NoPCL;
 using BaseTypes;

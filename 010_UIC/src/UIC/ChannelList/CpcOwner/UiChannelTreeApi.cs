@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using ChList;
 using CPC.Customization;
 using CPC.Platforms;

@@ -147,8 +147,8 @@ namespace UIC.ChannelList.Search
     //----------------------------
     public bool IsNeedSearchOptionsButton()
     {
-      if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.ECpcPlatform.Dratetia ) return false;
-      if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.ECpcPlatform.ZentevikTv ) return false;
+      if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Dratetia ) return false;
+      if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ZentevikTv ) return false;
       return Managers.InputTypeManager.bRcPressent;
     }
 

@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using System.Timers;
@@ -6,7 +6,7 @@ using UIC.Actions;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.Managers;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.SearchPanel;
 using static UIC.ChannelList.Search.SearchState;
 

@@ -1,5 +1,5 @@
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using ChList;
 using UIC.ChannelList.CpcOwner;
 using UIC.Managers;
@@ -7,7 +7,7 @@ using UIC.UIElementModels.SearchPanel;
 using UIC.Helpers;
 using UIC.Actions;
 using UIC.UIElementModels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.TopButtons;
 using UIC.RightSide;
 using UIC.AppWindows;

@@ -5,7 +5,6 @@ using CPC;
 using UIC.AppWindows;
 using UIC.RightSide;
 using UIC.LeftSide;
-using UIC.Layouts.ToolBar;
 using UIC.DialogPanels;
 using UIC.Helpers;
 

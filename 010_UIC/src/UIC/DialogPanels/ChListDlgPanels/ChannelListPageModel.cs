@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using CPC.Customization;
 using UIC.UIElementModels;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using UIC.ChannelList;
 using UIC.Helpers;
-using UIC.PlatformDependentCode;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
@@ -18,8 +17,8 @@ using ChList.Tree;
 using CPC.Customization;
 using CPC.Engines.Settings;
 using CPC.Helpers;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using Providers;
 
 namespace UIC.DialogPanels.ChListDlgPanels
@@ -85,7 +84,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             // block appears only if the block is not empty.
             bool presentAtLeastOneElement = false;
 
-            if (GlobalCPC.CpcPlatform == CPC.Helpers.PlatformDescription.ECpcPlatform.PrgDvbTv)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.PrgDvbTv)
             {
                 if (!_Tree.Parameters.IsOnlyLocalFiles())
                 {

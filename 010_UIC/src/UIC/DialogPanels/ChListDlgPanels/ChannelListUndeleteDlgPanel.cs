@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using System.Text;
 using UIC.PopupDialogs;
 using ChList;
-using CPC.Loc;
+using static CPC.Loc;
 using ChList.Tree;
 using UIC.ChannelList;
 using System.Windows.Forms;
-using UIC.MyControls;
 using NoPCL;
 
 namespace UIC.DialogPanels.ChListDlgPanels

@@ -14,7 +14,7 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Helpers;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -4,14 +4,13 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.Label;
 using UIC.UIElementModels.NumberUpDownPanel;
 using UIC.RightSide;
 using UIC.TopMenu;

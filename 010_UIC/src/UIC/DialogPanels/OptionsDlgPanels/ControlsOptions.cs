@@ -7,7 +7,7 @@ using BaseTypes;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using NoPCL;
 using NoPCL.API;
@@ -15,18 +15,14 @@ using NoPCL.API;
 using Tools;
 
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.LeftSide;
-using UIC.LibVLCDotNet;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.Label;
 using UIC.UIElementModels.NumberUpDownPanel;
 using UIC.RightSide;
-using UIC.Scheduler;
-using UIC.SideBarEx;
 using UIC.TopMenu;
 
 

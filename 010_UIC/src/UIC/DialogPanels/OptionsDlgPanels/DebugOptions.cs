@@ -8,7 +8,7 @@ using BaseTypes;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using NoPCL;
 
@@ -19,11 +19,9 @@ using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.Label;
 using UIC.UIElementModels.NumberUpDownPanel;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
-using UIC.Sidebar;
 
 
 namespace UIC.DialogPanels.OptionsDlgPanels

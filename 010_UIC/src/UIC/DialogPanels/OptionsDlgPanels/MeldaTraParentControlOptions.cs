@@ -17,7 +17,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public MeldaTraParentControlOptions(ContextParams cp) : base(cp)
         {
             IUIElementsFactory f = UIElementModelsViewCreator.Factory;
-            f.CreateMeldaTraElement(this, EMeldaTraElements.SetParentPassword);
+            f.CreateProgDVBElement(this, EProgDVBElements.SetParentPassword);
             _MaxAgeControl = new UIElementModels.ComboBox.MaxAgeControlWithoutParentControl(this);
         }
 

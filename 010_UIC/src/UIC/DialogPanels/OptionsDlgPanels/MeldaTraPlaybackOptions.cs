@@ -43,13 +43,13 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             _ = new LabelModel(this, c.RootGroup, Loc.g.GetString("DemuxHint"));
             UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
 
-            _NoGraph = UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.ChWithoutPlayback);
+            _NoGraph = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.ChWithoutPlayback);
 
             UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
-            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.CloseChannelWhenFile);
-            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.DualTuner);
+            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.CloseChannelWhenFile);
+            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.DualTuner);
 
-            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.PipWindowSize);
+            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.PipWindowSize);
 
             if (CPC.Customization.GlobalCPC.IsLibVlcPossible)
             {

@@ -4,8 +4,8 @@ using BaseEngine;
 using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.ChList;
 using UIC.UIElementModels.CheckBox;
 

@@ -1,7 +1,7 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using ExchangeHub;
 using UIC.UIElementModels;
 

@@ -1,5 +1,5 @@
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Providers;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;

@@ -1,6 +1,6 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Providers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;

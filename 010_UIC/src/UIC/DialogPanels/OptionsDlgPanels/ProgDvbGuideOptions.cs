@@ -1,10 +1,9 @@
 using System;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
-using UIC.UIElementModels.Helpers;
 
 namespace UIC.DialogPanels.OptionsDlgPanels
 {

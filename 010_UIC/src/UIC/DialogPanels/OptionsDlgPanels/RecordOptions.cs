@@ -6,7 +6,7 @@ using UIC;
 using UIC.UIElementModels;
 
 using NoPCL;
-using CPC.Tools;
+using Tools;
 using CPC.Engines.Settings;
 using CPC.Customization;
 using CPC.Engines;

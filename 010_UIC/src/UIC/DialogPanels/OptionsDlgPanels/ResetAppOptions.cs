@@ -5,12 +5,12 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 
 using Helpers = UIC.DialogPanels.OptionsDlgPanels.Helpers;
-using CPC.Tools;
+using Tools;
 using ChList;
 using EPG;
 
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.DialogPanels.OptionsDlgPanels
 {

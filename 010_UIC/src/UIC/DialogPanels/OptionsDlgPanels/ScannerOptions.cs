@@ -14,14 +14,14 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             IUIElementsFactory f = UIElementModelsViewCreator.Factory;
 
-            f.CreateMeldaTraElement(this, EMeldaTraElements.UsingNIT);
-            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanDelay);
+            f.CreateProgDVBElement(this, EProgDVBElements.UsingNIT);
+            f.CreateProgDVBElement(this, EProgDVBElements.ScanDelay);
 
             f.CreateDivLiveView(cp.Creator.RootGroup);
 
-            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanWatchLabel);
-            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanPAT);
-            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanPMT);
+            f.CreateProgDVBElement(this, EProgDVBElements.ScanWatchLabel);
+            f.CreateProgDVBElement(this, EProgDVBElements.ScanPAT);
+            f.CreateProgDVBElement(this, EProgDVBElements.ScanPMT);
 
         }
 

@@ -20,7 +20,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         {
 
             UIElementModelsViewCreator c = cp.Creator;
-            _schMode = UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, EMeldaTraElements.SchMode);
+            _schMode = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.SchMode);
 
             // Login and password exist only on platforms 513, 516 and 517; on the others they stay
             // null, and OnScheChange skips them.

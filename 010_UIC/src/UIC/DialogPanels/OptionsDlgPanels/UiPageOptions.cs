@@ -1,7 +1,7 @@
 using CPC.Customization;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using NoPCL;
 using CPC;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.CheckBox;

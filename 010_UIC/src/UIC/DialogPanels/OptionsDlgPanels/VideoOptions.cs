@@ -2,7 +2,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Text;
 using System.Windows.Forms;
 using NoPCL;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.CheckBox;

@@ -1,9 +1,9 @@
 using UIC.Helpers;
 using UIC.Actions;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 
 namespace UIC.DialogPanels.Other

@@ -7,9 +7,9 @@ using UIC.LeftSide;
 using UIC.UIElementModels;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 using CPC.Engines.Settings;
 
@@ -156,7 +156,7 @@ namespace UIC.DialogPanels.Other
 			}
 			);
 
-			if (Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Site) == false && GlobalCPC.NewVersionNotification != GlobalCPC.ENewVersionNotifications.NoCheck)
+			if (Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Site) == false && GlobalCPC.NewVersionNotification != GlobalCPC.ENewVersionNotification.NoCheck)
 			{
 				// A result already known to the notifier is shown at once; otherwise the label
 				// stays hidden and a check task is queued, and NewVersionFounded shows it later.

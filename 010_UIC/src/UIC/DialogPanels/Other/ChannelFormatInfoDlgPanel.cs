@@ -7,7 +7,7 @@ using CPC.Engines;
 using CPC.Helpers;
 using CPC.Engines.Settings;
 using ChList;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseTypes;
 
 namespace UIC.DialogPanels.Other

@@ -5,9 +5,9 @@ using UIC.Actions;
 using UIC.MenuModels;
 using UIC.AppWindows;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 
 namespace UIC.DialogPanels.Other

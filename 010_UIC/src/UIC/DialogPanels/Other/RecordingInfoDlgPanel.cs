@@ -7,7 +7,7 @@ using UIC.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.Scanner;
 using BaseTypes;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using ChList;
 using UIC.DialogPanels;
@@ -16,7 +16,7 @@ using CPC.Engines;
 using CPC.Engines.MultiChannel;
 using Tools;
 using BaseEngine;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.DialogPanels.Other
 {

@@ -9,19 +9,19 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.Scanner;
 using BaseTypes;
 using BaseEngine;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using ChList;
 using UIC.DialogPanels;
 using CPC.Scanner;
 using CPC.Engines;
-using UIC.UIElementModels.EpgLists.Old;
 using UIC.UIElementModels.List;
 using UIC.ChannelList;
 using Providers;
 using UIC.MultiChannel;
 using UIC.MenuModels;
 using Tools;
+using ChannelListModel = UIC.ChannelList.ChannelListModel;
 
 namespace UIC.DialogPanels.Other
 {
@@ -60,7 +60,7 @@ namespace UIC.DialogPanels.Other
             {
                 _bFirstStart = true;
                 
-                _Params = new ChannelsScannerParams(imps.Provider);
+                _Params = new ScannerParams(imps.Provider);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace UIC.DialogPanels.Other
                 {
                     BaseTypes.DeviceID DevID = new BaseTypes.DeviceID(id);
                     Provider p = ProvidersManager._m.FindProviderForDeviceID(DevID);
-                    _Params = new ChannelsScannerParams(p);
+                    _Params = new ScannerParams(p);
                 }
                 else
                 {
@@ -681,7 +681,7 @@ namespace UIC.DialogPanels.Other
         /// </summary>
         Object _csScan = 1;
         ChannelsScannerProcessor _ScannerProcessor = null;
-        ChannelsScannerParams _Params = null;
+        ScannerParams _Params = null;
         Timer _Timer = null;
 
         ScannerLayoutModel _MainLayout;

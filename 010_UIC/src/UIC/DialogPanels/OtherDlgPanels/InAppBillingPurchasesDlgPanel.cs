@@ -5,10 +5,6 @@ using NoPCL;
 
 using UIC;
 using UIC.AppWindows;
-using UIC.Dialogs;
-using UIC.MVC;
-using UIC.UIAppContext;
-using UIC.ZoomLevelGlobal;
 using UIC.Managers;
 using UIC.LeftSide;
 using UIC.RightSide;
@@ -16,7 +12,7 @@ using UIC.Actions;
 using UIC.UIElementModels;
 
 using CPC.Playback2;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using UIC.PopupDialogs;
 

@@ -115,6 +115,21 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             return false;
         }
 
+        // проверяет наличие спутниковых DVB-тюнеров
+        public bool IsDvbSatellitePresent()
+        {
+            if (_Devices == null)
+                return false;
+
+            foreach (Providers.Devices.DeviceInfoWrapper d in _Devices)
+                if (!d.IsNetProvider && d.m_State != BaseEngine.DeviceInfo.EState.Disabled
+                    && !TvSourcesDevicesSorter.IsTsReader(d.m_ID.m_ID)
+                    && ((d.m_Info.m_Caps & BaseEngine.DeviceInfo.ECaps.SatTuner) != 0 || d.m_ID.m_TunerType == BaseTypes.ETunerType.OnHdsdmr))
+                    return true;
+
+            return false;
+        }
+
         // Запускается при любом изменении списка устройств.
         // needSetEngine=true - сначала передать состояние устройств в engine
         public void SyncDevicesWithEngine(bool needSetEngine, out bool needRefreshList)

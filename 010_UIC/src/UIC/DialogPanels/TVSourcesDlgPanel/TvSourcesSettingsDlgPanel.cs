@@ -14,11 +14,9 @@ using NoPCL;
 using UIC;
 using UIC.Actions;
 using UIC.Helpers;
-using UIC.IPTV;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.PlatformDepended;
-using UIC.Tuners;
 using UIC.PopupDialogs;
 
 using IDev.HTML;

@@ -3,7 +3,7 @@ using System.Text;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Managers;
 using System.IO;
 using UIC.Helpers;
@@ -11,7 +11,7 @@ using ExchangeHub.AppUpdate;
 using ExchangeHub;
 using UIC.LeftSide;
 using System.Threading.Tasks;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.DialogPanels.UpdateDlgPanels
 {

@@ -5,7 +5,7 @@ using System.Text;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Managers;
 using UIC.UIElementModels.CheckBox;
 using CPC.Engines.Storage;
@@ -14,7 +14,7 @@ using UIC.LeftSide;
 using System.Threading.Tasks;
 using ExchangeHub.AppUpdate;
 using ExchangeHub;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Customization;
 using UIC.Helpers;
 

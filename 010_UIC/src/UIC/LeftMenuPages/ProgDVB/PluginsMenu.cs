@@ -1,5 +1,6 @@
 using System.Text;
 using CPC.UI.MenuPanels;
+using UIC.MenuModels;
 
 
 namespace UIC.LeftMenuPages.ProgDVB

@@ -1,7 +1,7 @@
 using ChList;
 using ChList.Tree;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels.ComboBox;
 using UIC.DialogPanels;
 using ChList.Creator.Parameters;

@@ -3,7 +3,7 @@ using ChList.Helpers;
 using ChList.Tree;
 using UIC.AppWindows;
 using UIC.DialogPanels;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using ChList.Creator.Parameters;
 

@@ -8,7 +8,7 @@ using UIC.RightSide;
 using NoPCL;
 using UIC.MenuModels.PageMenus;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 
 namespace UIC.MenuModels.ChListMenuSubs

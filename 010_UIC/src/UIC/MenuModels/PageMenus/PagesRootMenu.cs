@@ -1,19 +1,16 @@
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.Actions.Items;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.MenuModels.TopMenus;
-using UIC.Petri;
 using UIC.PopupDialogs;
 using UIC.RightSide;
 using Providers;
 using ExchangeHub;
-using UIC.Actions.PrimitiveItems;
-using UIC.ElementsState;
 using CPC.OtherElements;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 using CPC.Customization;
 using System.Text;
@@ -23,7 +20,6 @@ using ChList;
 using UIC.MenuModels.ChListMenuSubs;
 using AppData.FavListManager;
 using BaseTypes;
-using UIC.Logic;
 
 namespace UIC.MenuModels.PageMenus
 {

@@ -13,8 +13,8 @@ using CPC.CPCPlayerClasses;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.PlatformIndependent;
 using ExchangeHub;
 using ElmeVex.Menu;
@@ -26,7 +26,6 @@ using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.Managers;
 using UIC.RightSide;
-using UIC.Tools;
 
 namespace UIC.MenuModels.PlaybackMenusSubs
 {
@@ -38,7 +37,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 	{   //*********LETTER BOX
 		public static void CreateLetterBox(UicMenuItemList list, ref int current)
 		{
-			ELetterBox[] listOfNames = LetterBoxFunctions.GetList();
+			ELetterBox[] listOfNames = CPC.Helpers.LetterBoxFunctions.GetList();
 			ELetterBox letterBox = 0;
 			Channel ch = CurrentChannelStore.UI_GetCurrent_Channel();
 			if (ch != null)
@@ -48,7 +47,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 
 			foreach (ELetterBox ltb in listOfNames)
 			{
-				string name = LetterBoxFunctions.ToLocString(ltb);
+				string name = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ltb);
 				// Read before the Add, so list.Count is the index the new item will get.
 				if (ltb == letterBox) current = list.Count;
 				list.Add(new UicMenuItem(list.OwnerAppWindow, name, OnLetterBoxClick, ltb));
@@ -264,7 +263,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 					s = CPC.Loc.g.GetString("LetterBox");
 					if (ch.m_LetterBox != ELetterBox.Unknow)
 					{
-						s = s + " " + LetterBoxFunctions.ToLocString(ch.m_LetterBox);
+						s = s + " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
 					}
 					list.Add(new UicMenuItem(list.OwnerAppWindow, EMenuMode.LetterBox, null));
 

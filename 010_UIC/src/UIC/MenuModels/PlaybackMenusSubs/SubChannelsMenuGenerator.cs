@@ -6,13 +6,12 @@ using BaseTypes;
 using CPC;
 using CPC.ConditionalAccess;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Xml;
 using ExchangeHub;
 using ElmeVex.Menu;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
-using UIC.Tools;
 using ProgDvbComponents = ChList.ChannelList; 
 
 namespace UIC.MenuModels.PlaybackMenusSubs

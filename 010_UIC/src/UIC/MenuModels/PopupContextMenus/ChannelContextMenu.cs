@@ -14,7 +14,7 @@ using CPC;
 using CPC.Customization;
 using CPC.MultiChannel;
 using ExchangeHub;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.MenuModels.TopMenus;
 using NoPCL;
 

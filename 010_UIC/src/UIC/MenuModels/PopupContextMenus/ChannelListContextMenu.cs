@@ -11,7 +11,7 @@ using Tools;
 using UIC.MultiChannel;
 using UIC.RightSide;
 using UIC.MenuModels.PageMenus;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.MenuModels.TopMenus;
 
 namespace UIC.MenuModels.PopupContextMenus

@@ -11,8 +11,6 @@ using UIC.LeftSide;
 using UIC.MenuModels.PageMenus;
 using UIC.MenuModels.PopupContextMenus;
 using UIC.RightSide;
-using UIC.RightSide.UicSubMenuWindow;
-using UIC.RightSide.UicTeleText;
 using UIC.RightSide.UicVOD;
 using BaseTypes;
 using CPC;

@@ -16,12 +16,9 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Storage;
 
-using UIC.AppStates;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.MenuModels.PopupContextMenus;
-using UIC.RightSide.UicTeleText;
-using UIC.RightSide.UicSubMenuWindow;
 using UIC.RightSide.UicVOD;
 using CPC.Engines.ProgEngine;
 

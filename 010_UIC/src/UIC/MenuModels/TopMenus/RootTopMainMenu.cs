@@ -7,7 +7,6 @@ using UIC.LeftSide;
 using UIC.MenuModels.PageMenus;
 using UIC.MenuModels.PopupContextMenus;
 using UIC.RightSide;
-using UIC.RightSide.UicSubMenuWindow;
 using UIC.RightSide.UicVOD;
 
 namespace UIC.MenuModels.TopMenus
@@ -72,7 +71,7 @@ namespace UIC.MenuModels.TopMenus
             {
                 if (!CPC.Customization.GlobalCPC.IsAnyIOSPlatform &&
                         CPC.Customization.GlobalCPC.CpcPlatform !=
-                            CPC.Customization.EnumCpcPlatform.OpenTV)
+                            CPC.Customization.ECpcPlatform.OpenTV)
                 {
                     // The app menu is left off iOS and OpenTV, and only shown when UseProgTVMenu
                     // is set; Help is shown instead when it is not.
@@ -84,7 +83,7 @@ namespace UIC.MenuModels.TopMenus
                             });
                 }
                 if (CPC.Customization.GlobalCPC.CpcPlatform !=
-                        CPC.Customization.EnumCpcPlatform.Win6Xwmp)
+                        CPC.Customization.ECpcPlatform.Win6Xwmp)
                 {
                     AddMenuToTop(list, CPC.Loc.g.GetString("File"), delegate()
                     {

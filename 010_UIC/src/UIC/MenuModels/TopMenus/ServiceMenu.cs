@@ -251,7 +251,7 @@ namespace UIC.MenuModels.TopMenus
 					foreach (EPG.Data.EpgEvent ev in items)
 					{
 						string info;
-						EPG.Data.EpgEventText txt = ev.GetDefaultEpgText(EPG.EpgInstance.MainStorage.MainBaseDefaultLanguage);
+						BaseTypes.EpgEventText txt = ev.GetDefaultEpgText(EPG.EpgInstance.MainStorage.MainBaseDefaultLanguage);
 
 						string txtd = txt.Caption + " " + txt.Description;
 						// Caption and description are cut to 80 characters on a word boundary

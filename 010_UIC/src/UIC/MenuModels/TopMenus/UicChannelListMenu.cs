@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ChList;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Providers;
 using UIC.AppWindows;
 using UIC.Managers;

@@ -48,7 +48,7 @@ namespace UIC.MenuModels.TopMenus
 
 			// iOS gets copy, paste, select all and New; other platforms get dislike and delete,
 			// and their Find item is not added here.
-			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.EPlatform.Ios)
+			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Ios)
 			{
 				ChListMenuSubsFunctions.AddCopyPasteSelectAll(list, node, lc);
 				list.AddSeparatorMark();

@@ -1,5 +1,5 @@
 using ChList;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.Managers;
@@ -32,7 +32,7 @@ namespace UIC.MenuModels.TopMenus
 			// Saving a playlist is offered everywhere except iOS and Android. It is disabled when
 			// the current tree cannot be exported to M3U.
 			if ((!CPC.Customization.GlobalCPC.IsAnyIOSPlatform) && 
-				!(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.EPlatform.Android))
+				!(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android))
 			{
 				list.AddSeparatorMark();
 				bool isenabled = ChList.Import.M3uFormat.IsGoodForExportToM3u(ChannelList._m.GetCurrentTree());
@@ -42,7 +42,7 @@ namespace UIC.MenuModels.TopMenus
 			// When the ProgTV menu is in use, PiP and Exit are left to it.
 			if (!MenuModels.TopMenus.ProgTVAppMenu.UseProgTVMenu)
 			{
-				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.EPlatform.Android && 
+				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android && 
 					PlatformDepended.API.OsPictureInPicture != null && 
 					PlatformDepended.API.OsPictureInPicture.IsPossible())
 				{

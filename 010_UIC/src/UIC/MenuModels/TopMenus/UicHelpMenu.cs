@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.Helpers;
 
@@ -6,7 +6,7 @@ namespace UIC.MenuModels.TopMenus
 {
 	public class UicHelpMenu
 	{
-		public static CPC.Loc PLoc = CPC.Loc.g;
+		public class PLoc : CPC.Loc { }
 
 		public virtual UicMenuItemList Create(AppWindow wnd)
 		{

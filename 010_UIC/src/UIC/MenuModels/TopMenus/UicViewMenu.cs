@@ -7,7 +7,7 @@ using CPC.CPCPlayerClasses;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.TunerControllers.Signal;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.PlatformIndependent;
 using CPC.Tuners.Demodulators;
 using CPC.Xml;
@@ -22,10 +22,7 @@ using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.MenuModels.PlaybackMenusSubs;
 using UIC.MenuModels.PopupContextMenus;
-using UIC.MenuModels.SingleTvChannelMenus;
-using UIC.Skins;
 using UIC.Managers;
-using UIC.I;
 
 namespace UIC.MenuModels.TopMenus
 {

@@ -1,7 +1,7 @@
 using BaseTypes;
 using CPC.Engine;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EPG.Data;
 using UIC.Actions.Items;
 using UIC.AppWindows;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scheduler;
 using Tools;
 using UIC.OSD.GuideInfo;

@@ -1,7 +1,7 @@
 using System;
 using CPC.Engines;
 using CPC.Helpers;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EpgInstance = EPG.EpgInstance;
 #if WPF
 using UTAUU = UIControls.WpfTypes;
@@ -22,7 +22,7 @@ using BaseCustom = CPC.Customization.BaseCustom;
 using UICStoreInfoProvider = UIC.OSD.GuideInfo.UICStoreInfoProvider;
 using ChannelInfoControls = UIC.OSD.GuideInfo.ChannelInfoControls;
 using SpecViewsCommon = UIC.OSD.GuideInfo.SpecViewsCommon;
-using IUICChannelInfoView = UIC.OSD.GuideInfo.IUICChannelInfoView;
+using IUICChannelInfoView = UIC.OSD.ChannelInfo.IUICChannelInfoView;
 using ChannelGuideInfo = UIC.OSD.GuideInfo.ChannelGuideInfo;
 using ChannelInfoModelBuiltInControls = UIC.OSD.GuideInfo.ChannelInfoModelBuiltInControls;
 using EChannelInfoSizeMode = UIC.OSD.GuideInfo.ChannelInfoSizeMode.EChannelInfoSizeMode;

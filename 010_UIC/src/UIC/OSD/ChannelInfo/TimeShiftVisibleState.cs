@@ -1,8 +1,6 @@
 using System;
 using UIC.AppWindows;
-using UIC.GUIDirections;
 using UIC.LeftSide;
-using UIC.MyApi;
 using CPC;
 using CPC.IconHelpers;
 using UIC.RightSide;

@@ -1,6 +1,6 @@
 using BaseTypes = ProgDvbNet.Types;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using ProgDvbNet.Engines;
 using CPC.Customization;
 using UIC.RightSide;
@@ -13,7 +13,7 @@ using CoreSkin;
 using Osd = ProgDvbNet.OsdObject.Osd;
 
 
-using CPC.Tools;
+using Tools;
 using UIC.OSD.GuideInfo;
 
 namespace UIC.OSD.ChannelInfo

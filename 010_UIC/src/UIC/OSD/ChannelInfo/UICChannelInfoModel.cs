@@ -1,7 +1,7 @@
 using System;
-using CPC.Tools;
+using Tools;
 using CPC.Helpers;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.OSD.GuideInfo;
 using CPC.StreamTranslate;
 using EPG.EpgProg;

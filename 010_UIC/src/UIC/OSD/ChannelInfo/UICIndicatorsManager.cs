@@ -1,14 +1,13 @@
 using CPC;
 using CPC.Engines;
 using CPC.Favorites;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Records;
 using CPC.Customization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UIC.AppWindows;
-using UIC.IconHelpers;
 using UIC.OSD.ChannelInfo.Indicators;
 using UIC.RightSide;
 using UIC.PlatformDepended;

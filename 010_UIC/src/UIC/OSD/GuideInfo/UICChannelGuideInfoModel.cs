@@ -4,14 +4,14 @@ using BaseTypes;
 using CPC.Customization;
 using CPC.Engine;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using EPG.Data;
 using UIC.Actions.Items;
 using UIC.AppWindows;
 using UIC.ChannelList;
 using UIC.MultiChannel;
-using UIC.OSD.Logos;
 using UIC.RightSide;
+using IUICChannelInfoView = UIC.OSD.ChannelInfo.IUICChannelInfoView;
 
 namespace UIC.OSD.GuideInfo
 {

@@ -1,13 +1,14 @@
 using System;
 using BaseTypes;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scheduler;
 using EPG;
 using EPG.Data;
 using Tools;
 using UIC.AppWindows;
 using UIC.MultiChannel;
+using IUICChannelInfoView = UIC.OSD.ChannelInfo.IUICChannelInfoView;
 
 namespace UIC.OSD.GuideInfo
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.OSD.Timeshift
 {

@@ -2,8 +2,7 @@ using CPC.Engines;
 using System;
 using System.Linq;
 using UIC.AppWindows;
-using UIC.Gui;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.OSD.Timeshift
 {

@@ -2,20 +2,18 @@ using System;
 using System.Text;
 
 using NoPCL;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.Engines.ProgEngine;
 using BaseEngine;
 using UIC.PopupDialogs;
 using CPC.Engines.ProgEngine;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Helpers;
-using UIC.PlatformDepended.WinUI;
 using UIC.AppWindows;
 
-using UIC.PlatformDepended.WinForms;
 using UIC.LeftSide;
 using UIC.RightSide;
 
@@ -156,7 +154,7 @@ namespace UIC.PD.WinLicense
 			p.m_Key = key;
 			var ret = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(p);
 			
-			if (ret == IEnginePlatformApi.EDialogResult.KeyInvalid)
+			if (ret == IEnginePlatformApi.EDialogResult.ParamsNotCorrect)
 			{
 				MessageBox.ShowErrorMessageBox(g.GetString("Registration_Invalid_Key"), OwnerAppWindow);
 				return false;

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 
 using BaseEngine;
-using CPC.Loc;
+using static CPC.Loc;
 
 using Tools;
 using System.IO;

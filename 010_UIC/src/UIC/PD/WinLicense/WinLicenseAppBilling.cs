@@ -2,8 +2,8 @@ using System;
 using System.Text;
 
 using UIC.Engines.ProgEngine;
-using CPC.PlatformDepended;
-using CPC.Loc;
+using static CPC.PlatformDepended;
+using static CPC.Loc;
 using UIC.AppWindows;
 using BaseEngine;
 using UIC.LeftSide;
@@ -167,7 +167,7 @@ namespace UIC.PD.WinLicense
 			r.m_Key = p.ResultKey;
 			r.m_Name = s.m_Name;
 			var res = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(r);
-			if (res == CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.KeyInvalid)
+			if (res == CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.ParamsNotCorrect)
 			{
 				OnlineActivation.SaveLastSettings(p, false);
 				MessageBox.ShowMessageBox(g.GetString("Caption_Error"), g.GetString("Registration_InvalidLicense"), null, AppWindowsManager.DefaultDialogWindow);
@@ -235,7 +235,7 @@ namespace UIC.PD.WinLicense
 					r.m_Name = name;
 					r.m_Key = p.ResultKey;
 					var res = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(r);
-					if (res == CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.KeyInvalid)
+					if (res == CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.ParamsNotCorrect)
 					{
 						MessageBox.ShowErrorMessageBox(g.GetString("Registration_Invalid_Key"), AppWindowsManager.DefaultDialogWindow);
 					}

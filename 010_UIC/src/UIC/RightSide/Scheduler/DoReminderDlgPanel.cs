@@ -1,10 +1,8 @@
 using System;
 using System.Threading;
 using CPC.Scheduler;
-using UIC.ChList;
-using UIC.ChList.Storage;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 
 namespace UIC.RightSide.Scheduler

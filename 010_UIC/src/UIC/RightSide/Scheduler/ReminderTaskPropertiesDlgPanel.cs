@@ -1,7 +1,5 @@
-using UIC.ChList;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
-using UIC.RightSide.RightSideBaseCommands;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.DateTimePicker;

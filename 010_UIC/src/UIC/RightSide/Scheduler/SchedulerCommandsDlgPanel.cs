@@ -5,8 +5,7 @@ using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.MenuModels;
 using UIC.MultiChannel;
-using UIC.PlatformDepended.API;
-using UIC.RightSide.RightSidePanels.LeftList;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 
@@ -67,7 +66,7 @@ namespace UIC.RightSide.Scheduler
 			it.m_UtcStartTime = DateTime.UtcNow;
 			var sp = CPC.Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
 			it.m_ChannelID = (sp != null && sp.Operation == CPC.Engines.SetChannelParams.EOperation.Play) ? sp.Channel.m_ID : new BaseTypes.ChannelID();
-			it.m_Type = CPC.Scheduler.EType.RecordTask;
+			it.m_Type = CPC.Scheduler.EType.Record;
 			DlgPanelInitParams ipl = new DlgPanelInitParams();
 			ipl.SchedulerItem = it;
 			// Marks the item as new so the editor adds it instead of updating it.

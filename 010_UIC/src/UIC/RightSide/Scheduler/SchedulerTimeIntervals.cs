@@ -5,7 +5,7 @@ using CPC.Scheduler;
 using EPG.Data;
 using ChList;
 using UIC.RightSide.UicEpg;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.RightSide.Scheduler
 {

@@ -9,9 +9,9 @@ using CPC.Customization;
 using UIC.RightSide;
 using UIC.OptionsElements;
 using UIC.UIElementModels.SearchPanel;
-using UIC.Models;
 using ChList;
 using UIC.RightSide.UicEpg;
+using TopButtonEpgPanelToTV = UIC.RightSide.UicEpg.TopButtonEpgPanelToTV;
 
 namespace UIC.RightSide.Scheduler
 {

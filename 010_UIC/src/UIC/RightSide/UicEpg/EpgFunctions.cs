@@ -5,7 +5,6 @@ using UIC.OptionsElements;
 using UIC.LeftSide;
 using UIC.DialogPanels;
 using Track.Actions;
-using UIC.Files;
 using UIC.RightSide.Scheduler;
 using CPC.Scheduler;
 
@@ -62,7 +61,7 @@ namespace UIC.RightSide.UicEpg
 				p.SchedulerItem = new SchedulerItem(CPC.Scheduler.EType.Reminder, ev.UtcTimeAsDT);
 				p.SchedulerItem.m_Duration = ev.DurationAsTS;
 				p.SchedulerItem.m_ChannelID = ch.OrigenalChannel.m_ID;
-				EPG.Data.EpgEventText text = ev.GetDefaultEpgText(lngID);
+				BaseTypes.EpgEventText text = ev.GetDefaultEpgText(lngID);
 				// Caption and description are joined with a space even if one is empty.
 				p.SchedulerItem.m_Name = text.Caption + " " + text.Description;
 			}
@@ -75,7 +74,7 @@ namespace UIC.RightSide.UicEpg
 		/// </summary>
 		public const int EpgShiftRadiusHours = 23;
 
-		public static string GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, EPG.Data.EpgEventText text)
+		public static string GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, BaseTypes.EpgEventText text)
 		{
 			string s = text.Description;
 

@@ -12,7 +12,7 @@ namespace UIC.RightSide.UicEpg
 	public class EpgEventItemModel : ListItemBaseModel
 	{
 		public EpgEvent _Event;
-		protected  EpgEventText _EventText;
+		protected  BaseTypes.EpgEventText _EventText;
 		public EpgListModel _ListModel;
 		public EpgChannel EpgChannel;
 
@@ -46,7 +46,7 @@ namespace UIC.RightSide.UicEpg
 			}
 		}
 
-		public static string GetEventCaptionForList(EpgEvent ev, EpgEventText text)
+		public static string GetEventCaptionForList(EpgEvent ev, BaseTypes.EpgEventText text)
 		{
 			if (ev.IsFakeEventForDayHeader)
 			{
@@ -63,7 +63,7 @@ namespace UIC.RightSide.UicEpg
 			string timeDur = string.Format("{0}  ({1:d2}:{2:d2})", time, tsdur.Hours, tsdur.Minutes);
 			return timeDur + "  " + text.Caption;
 		}
-		public static string GetEventCaptionForMultiChannelList(EpgEvent ev, EpgEventText text)
+		public static string GetEventCaptionForMultiChannelList(EpgEvent ev, BaseTypes.EpgEventText text)
 		{
 			if (ev.IsFakeEventForDayHeader)
 				return text.Caption;
@@ -101,7 +101,7 @@ namespace UIC.RightSide.UicEpg
 			}
 		}
 
-		public static string GetEventDescriptionForList(EpgEvent ev, EpgEventText text)
+		public static string GetEventDescriptionForList(EpgEvent ev, BaseTypes.EpgEventText text)
 		{
 			string s = text.Description.Trim();
 			// Appends the age rating; e.g. 16 gives " (16+)". Zero or less adds nothing.

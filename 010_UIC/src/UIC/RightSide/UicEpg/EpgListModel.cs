@@ -9,8 +9,8 @@ namespace UIC.RightSide.UicEpg
     using EPG.Data;
     using NoPCL;
     using CPC.Engines;
-    using CPC.Loc;
-    using CPC.PlatformDepended;
+    using static CPC.Loc;
+    using static CPC.PlatformDepended;
     using CPC.PlatformDepended.API;
     using CPC.Customization;
     using UIC.RightSide.UicEpg;
@@ -25,7 +25,7 @@ namespace UIC.RightSide.UicEpg
     using UIC.MenuModels.PageMenus;
     using UIC.OptionsElements;
     using UIC.PlatformDepended;
-    using UIC.PlatformDepended.API;
+    using static UIC.PlatformDepended.API;
     using UIC.PopupDialogs;
     using UIC.UIElementModels;
     using UIC.UIElementModels.List;
@@ -354,7 +354,7 @@ namespace UIC.RightSide.UicEpg
                 {
                     case EClickSource.KeyboardShortOK:
                     case EClickSource.ShortTouch:
-                        EPG.Data.EpgEventText text = this._MenuEvent.GetDefaultEpgText(this.LanguageID);
+                        BaseTypes.EpgEventText text = this._MenuEvent.GetDefaultEpgText(this.LanguageID);
                         string str = EpgFunctions.GetEventFullDesriptionForList(this._MenuEvent, text).Trim();
                         // Events that have started go to playback, with a description box first
                         // when any text exists. Future events open the short dialog menu.

@@ -8,11 +8,10 @@ using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using CPC.Addons.ApiSample;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.PlatformDepended.WinSamples;
-using UIC.CommandConsoleElements;
 using Track.RestoreFavorites;
 using System.Windows.Forms;
 

@@ -1,10 +1,10 @@
 using System.Text;
 using UIC.UIElementModels.TopButtons;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.SearchPanel;
 
 namespace UIC.RightSide.UicEpg

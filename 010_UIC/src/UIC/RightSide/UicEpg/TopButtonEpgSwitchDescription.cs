@@ -1,9 +1,9 @@
 using UIC.UIElementModels.TopButtons;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.OptionsElements;
 
 namespace UIC.RightSide.UicEpg

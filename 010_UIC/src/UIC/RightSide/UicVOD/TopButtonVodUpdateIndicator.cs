@@ -1,7 +1,6 @@
 using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
-using UIC.PlatformDepended.API;
-using UIC.Layouts.SearchLayoutModel;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.RightSide.UicVOD
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using NoPCL;
 
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 
 using UIC.AppWindows;
 using UIC.PlatformDepended;
@@ -12,15 +12,12 @@ using XmlStorage.XmlSettings;
 
 using UIC.UIElementModels;
 using UIC.DialogPanels;
-using UIC.LeftSide.LeftSideStandartUimp;
 using UIC.LeftSide;
-using CPC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static CPC.PlatformDepended;
+using static UIC.PlatformDepended.API;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using UIC.AppWindows.PrepareData;
 using static UIC.LeftSide.LeftSideStandartUimp.UimpVodFilesProcessor;
-using UIC.Navigation;
 using VOD;
 using CPC.PlatformDepended.API;
 
@@ -266,10 +263,10 @@ namespace UIC.RightSide.UicVOD
             }
         }
 
-        private void VodProcessor_FileDetailsReceived(VodNode film, ExchangeHub.ApiCommandErrorArgs args, ERequestDetailsTag tag)
+        private void VodProcessor_FileDetailsReceived(VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, ERequestDetailsTag tag)
         {
             // A cancelled request does not count as an error.
-            bool iserr = args.Type != ExchangeHub.ApiCommandErrorArgs.EType.Ok && args.Type != ExchangeHub.ApiCommandErrorArgs.EType.Canceled;
+            bool iserr = args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.CANCELED;
             SetAllFields(iserr, args.GetSomeText());
         }
 

@@ -82,7 +82,7 @@ namespace UIC.RightSide.UicVOD
             {
                 nextVodItem = VOD.VodCache._m.RequestNextOrPrevItem(findNode, next, out id);
             }
-            return (nextVodItem!= null && (nextVodItem.Item.PresentFlags & VOD.EItemPresentFlags.EPG_Local) != 0);
+            return (nextVodItem!= null && (nextVodItem.Item.PresentFlags & VOD.VodBaseItem.EPresentFlags.EPG_Local) != 0);
         } 
         #endregion
 
@@ -389,7 +389,7 @@ namespace UIC.RightSide.UicVOD
         /// genre in the path is put first, unless the path already ends at "All" or the list
         /// already holds one.
         /// </summary>
-        public System.Collections.Generic.List<VOD.VodGenre> GetGenresWithAllGenresIfNeed()
+        public System.Collections.Generic.List<VOD.VodGenre2> GetGenresWithAllGenresIfNeed()
         {
             var g = VodProcessor.GetLastGenres();
             if (g == null || g.Count == 0)
@@ -402,8 +402,8 @@ namespace UIC.RightSide.UicVOD
                 if (f.IsAll) return g;
             }
 
-            var ng = new System.Collections.Generic.List<VOD.VodGenre>();
-            ng.Add(VOD.VodGenre.All2(last.Level));
+            var ng = new System.Collections.Generic.List<VOD.VodGenre2>();
+            ng.Add(VOD.VodGenre2.All2(last.Level));
             ng.AddRange(g);
             return ng;
         }

@@ -4,7 +4,7 @@ using UIC.UIElementModels.TopButtons;
 using UIC.ChannelList.Search;
 using CPC.Customization;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.RightSide.UicVOD
 {
@@ -273,10 +273,10 @@ namespace UIC.RightSide.UicVOD
         /// On success the tag says which action waited for the details: clicks and descriptions run
         /// again, and a long press only refreshes the status line.
         /// </summary>
-        public void IVodProcessorOwner_FileDetailsReceived(VOD.VodNode film, ExchangeHub.ApiCommandErrorArgs args, VOD.ERequestDetailsTag tag)
+        public void IVodProcessorOwner_FileDetailsReceived(VOD.VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, VOD.ERequestDetailsTag tag)
         {
             SetMouseWait(false);
-            if (args.Type != ExchangeHub.ApiCommandErrorArgs.EType.NoException && args.Type != ExchangeHub.ApiCommandErrorArgs.EType.OnlyWarninig)
+            if (args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.Warning)
             {
                 ShowErrorResult(args.GetSomeText());
             }

@@ -6,12 +6,12 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 using ExchangeHub;
 using CPC.Customization;
-using UIC.PlatformDepended.API;
-using UIC.DataTransferController;
+using static UIC.PlatformDepended.API;
 using UIC.AppWindows;
 using UIC.Layouts;
 
 using UIC.RightSide.UicEpg;
+using TopButtonEpgPanelToTV = UIC.RightSide.UicEpg.TopButtonEpgPanelToTV;
 
 namespace UIC.RightSide.UicVOD
 {

@@ -4,7 +4,7 @@ using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.MenuModels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Actions;
 using VOD;
 
@@ -119,14 +119,14 @@ namespace UIC.RightSide.UicVOD
 
 			if (UicVodManager._m != null)
 			{
-				List<VodGenre> genres = UicVodManager._m.GetGenresWithAllGenresIfNeed();
+				List<VodGenre2> genres = UicVodManager._m.GetGenresWithAllGenresIfNeed();
 				if (genres != null && genres.Count > 0)
 				{
-					VodGenre LastGenre_inCurPath = UicVodManager._m.VodProcessor.GetLastGenreInPath();
+					VodGenre2 LastGenre_inCurPath = UicVodManager._m.VodProcessor.GetLastGenreInPath();
 					if (withSubMenu)
 					{
 						UicMenuItemList _genres = new UicMenuItemList(appWindow);
-						foreach (VodGenre _genre in genres)
+						foreach (VodGenre2 _genre in genres)
 						{
 							UicMenuItem uimi = _genres.AddProcItem(_genre.Caption, () => UicVodManager._m.VodProcessor.DoSelectGenre(_genre));
 							// Assumes a last genre in the current path is always present; a null
@@ -236,11 +236,11 @@ namespace UIC.RightSide.UicVOD
 				CPC.PlatformDepended.Sync.UIRunAsync(() =>
 				{
 					List<string> pars = new List<string>();
-					List<VodGenre> grs = UicVodManager._m.GetGenresWithAllGenresIfNeed();
-					VodGenre LastGenre_inCurPath = UicVodManager._m.VodProcessor.GetLastGenreInPath();
+					List<VodGenre2> grs = UicVodManager._m.GetGenresWithAllGenresIfNeed();
+					VodGenre2 LastGenre_inCurPath = UicVodManager._m.VodProcessor.GetLastGenreInPath();
 					// Stays -1 when no genre matches the current path, so no row is preselected.
 					int iSelIndex = -1;
-					foreach (VodGenre _genre in grs)
+					foreach (VodGenre2 _genre in grs)
 					{
 						if (LastGenre_inCurPath.ID == _genre.ID)
 							iSelIndex = pars.Count;

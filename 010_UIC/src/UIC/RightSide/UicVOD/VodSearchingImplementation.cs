@@ -17,7 +17,7 @@ namespace UIC.RightSide.UicVOD
 			{
 				return UicVodManager._m != null
 					&& (UicVodManager._m.VodProcessor != null)
-					&& UicVodManager._m.VodProcessor.GetSourceFlags().HasFlag(EPportalDataFlags.OnlineRequest);
+					&& UicVodManager._m.VodProcessor.GetSourceFlags().HasFlag(VOD.ESourceFlags.OnlineSearch);
 			}
 		}
 

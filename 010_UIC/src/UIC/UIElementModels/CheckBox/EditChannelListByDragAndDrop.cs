@@ -1,6 +1,6 @@
 using System.Text;
 
-using CPC.Loc;
+using static CPC.Loc;
 namespace UIC.UIElementModels.CheckBox
 {
 	class EditChannelListByDragAndDrop : BaseModel

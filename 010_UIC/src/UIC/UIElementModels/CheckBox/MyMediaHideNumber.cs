@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using Providers.LocalFiles;
 using System.Text;
 using UIC.DialogPanels;

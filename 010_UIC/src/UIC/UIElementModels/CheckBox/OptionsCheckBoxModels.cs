@@ -10,7 +10,7 @@ using CPC.Engines.Settings;
 using CPC.Engines.AP;
 using UIC.UIElementModels.NumberUpDownPanel;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.Managers;
 using UIC.AppWindows;
 using UIC.OptionsElements;

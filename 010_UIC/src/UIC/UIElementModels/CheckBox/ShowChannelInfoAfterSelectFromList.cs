@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Text;
 
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElementModels.CheckBox
 {

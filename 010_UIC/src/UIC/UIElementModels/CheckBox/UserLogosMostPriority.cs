@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Text;
 
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels.CheckBox;
 
 namespace UIC.UIElementModels.CheckBox

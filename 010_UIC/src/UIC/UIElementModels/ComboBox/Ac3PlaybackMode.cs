@@ -4,7 +4,7 @@ using System.Text;
 
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels.ComboBox

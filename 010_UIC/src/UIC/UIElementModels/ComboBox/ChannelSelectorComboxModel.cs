@@ -1,9 +1,8 @@
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.DialogTypes;
 
 namespace UIC.UIElementModels.ComboBox
 {

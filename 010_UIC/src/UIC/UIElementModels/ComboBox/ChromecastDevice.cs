@@ -4,8 +4,8 @@ using System.Text;
 
 using CPC.Engines;
 using CommonPCL;
-using CPC.PlatformDepended;
-using CPC.Loc;
+using static CPC.PlatformDepended;
+using static CPC.Loc;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels.ComboBox

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CPC.Engines.ProgEngine;
 using NoPCL;
-using UIC.Controls;
 using System;
 using System.Windows.Forms;
 

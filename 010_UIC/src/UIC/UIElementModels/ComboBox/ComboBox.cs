@@ -1,6 +1,6 @@
 using UIC.DialogPanels;
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using ChList;
 using ChList.Tree;

@@ -1,10 +1,9 @@
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
 using UIC.PopupDialogs;
-using UIC.UIElementModels.Button;
 using NoPCL;
 using System.Collections.Generic;
 using UIC.UIElementModels.NumberUpDownPanel;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
 using UIC.PopupDialogs;
 using UIC.DialogPanels;

@@ -1,7 +1,6 @@
-using UIC.UIElementsViewModels;
 using CPC.Scheduler;
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElementModels.ComboBox
 {
@@ -16,7 +15,7 @@ namespace UIC.UIElementModels.ComboBox
 		{
 			get { return _Value; }
 		}
-		private ESchedulerCommand[] commands = new ESchedulerCommand[] { ESchedulerCommand.None, ESchedulerCommand.PowerSaveMode, ESchedulerCommand.ExitApplication };
+		private ESchedulerCommand[] commands = new ESchedulerCommand[] { ESchedulerCommand.None, ESchedulerCommand.PowerOffSleep, ESchedulerCommand.Exit };
 
 		/// <summary>
 		/// v is the initial command shown, and group is the UI group the view is created in.

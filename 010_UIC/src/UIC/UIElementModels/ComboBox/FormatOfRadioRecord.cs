@@ -1,12 +1,11 @@
 using System.Text;
-using UIC.UIElementsViewModels;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 using CPC.Engines.ProgEngine;
 using BaseEngine;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Managers;
 
 

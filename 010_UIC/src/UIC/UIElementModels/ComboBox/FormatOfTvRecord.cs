@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UIC.UIElementsViewModels;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 using CPC.Engines.ProgEngine;
 using BaseEngine;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Managers;
 
 namespace UIC.UIElementModels.ComboBox

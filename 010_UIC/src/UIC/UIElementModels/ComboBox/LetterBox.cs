@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.Actions;
 using UIC.DialogPanels;
 using BaseTypes;
@@ -13,7 +13,7 @@ namespace UIC.UIElementModels.ComboBox
   /// </summary>
   class LetterBox : BaseModel
   {
-    private ELetterBox[] modes = Tools.LetterBoxFunctions.GetList();
+    private ELetterBox[] modes = CPC.Helpers.LetterBoxFunctions.GetList();
 
     public LetterBox(BaseDlgPanel context)
       : base(context)
@@ -23,7 +23,7 @@ namespace UIC.UIElementModels.ComboBox
 
     protected override string GetValue()
     {
-      return Tools.LetterBoxFunctions.ToLocString(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
+      return CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
     }
 
     protected override string GetValueName()
@@ -41,7 +41,7 @@ namespace UIC.UIElementModels.ComboBox
       String val = GetValueFromUI();
       foreach (ELetterBox mode in modes) 
       {
-        if (val == Tools.LetterBoxFunctions.ToLocString(mode))
+        if (val == CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(mode))
         {
           if ((CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode != mode))
           {
@@ -60,7 +60,7 @@ namespace UIC.UIElementModels.ComboBox
     {
       foreach (ELetterBox m in modes)
       {
-        string newVal = Tools.LetterBoxFunctions.ToLocString(m);
+        string newVal = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(m);
         // Index is taken before Add, so it points at the added item.
         if (newVal == cur) current = list.Count;
         list.Add(newVal);

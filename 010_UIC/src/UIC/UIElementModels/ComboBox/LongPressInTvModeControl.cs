@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using UIC.Actions;
 using UIC.DialogPanels;
-using UIC.UIElementsViewModels;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElementModels.ComboBox
 {

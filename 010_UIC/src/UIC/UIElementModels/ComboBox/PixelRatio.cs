@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.Actions;
 using UIC.DialogPanels;
 using BaseTypes;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using NoPCL;
 using UIC.DialogPanels;
 

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CPC.Loc;
-using UIC.PlatformDepended.API;
+using static CPC.Loc;
+using static UIC.PlatformDepended.API;
 using BaseEngine;
 using CPC.Engines.Source;
 using CPC.Engines.ProgEngine;
 using CPC.Helpers;
 using UIC.DialogPanels;
-using UIC.UIElementsViewModels;
 
 namespace UIC.UIElementModels.ComboBox
 {

@@ -1,10 +1,9 @@
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using UIC.Actions;
-using UIC.Controls;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
 

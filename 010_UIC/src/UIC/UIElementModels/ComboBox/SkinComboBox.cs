@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
 using UIC.PopupDialogs;

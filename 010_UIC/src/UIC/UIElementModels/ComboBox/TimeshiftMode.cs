@@ -1,6 +1,6 @@
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels.ComboBox

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CPC.Helpers;
-using CPC.Loc;
+using static CPC.Loc;
 using Tools;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.PlatformDepended.API;
 using CPC.Platform.API;
 using BaseTypes;
@@ -19,8 +19,9 @@ using Providers.Satellite;
 using CPC.Customization;
 using UIC.DialogPanels;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
-using UIC.PlatformDepended.IPlatformDialogs;
+using static UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.IPlatformDialogs;
+using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
 
 namespace UIC.UIElementModels.ComboBox
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CPC;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels.ComboBox

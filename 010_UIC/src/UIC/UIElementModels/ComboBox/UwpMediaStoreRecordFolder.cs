@@ -1,14 +1,13 @@
-using UIC.UIElementsViewModels;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
 using CPC.Engines.ProgEngine;
 using BaseEngine;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.Managers;
-using UIC.Pages;
 using UIC.LeftSide;
+using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
 
 namespace UIC.UIElementModels.ComboBox
 {

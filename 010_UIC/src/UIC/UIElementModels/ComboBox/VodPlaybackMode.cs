@@ -3,8 +3,8 @@ using System.Text;
 
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using UIC.DialogPanels;
 
 namespace UIC.UIElementModels.ComboBox

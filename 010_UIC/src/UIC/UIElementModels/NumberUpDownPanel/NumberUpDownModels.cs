@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using CPC;
 using UIC.DialogPanels;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.NumberUpDownPanel;
 
 namespace UIC.UIElementModels.NumberUpDownPanel

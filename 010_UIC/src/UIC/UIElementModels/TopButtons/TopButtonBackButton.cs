@@ -5,9 +5,9 @@ using UIC.AppWindows;
 using UIC.UIElementModels.List;
 using UIC.Managers;
 using UIC.Actions;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.ApiRemoteControl.Entities;
 using ApiRemoteControlHimself.Requests;
 

@@ -1,12 +1,11 @@
 using CPC.ApiRemoteControl.Entities;
 using UIC.AppWindows;
 using UIC.DialogPanels;
-using UIC.DlgVOD;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.Managers;
 using UIC.RightSide;
-using CPC.Loc;
+using static CPC.Loc;
 
 
 namespace UIC.UIElementModels.TopButtons

@@ -6,8 +6,8 @@ using UIC.RightSide;
 using UIC.Helpers;
 using UIC.Managers;
 using UIC.UIElementModels.List;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 
 namespace UIC.UIElementModels.TopButtons
 {

@@ -1,18 +1,17 @@
 using System.Text;
-using UIC.DlgVOD;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.RightSide;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using BaseTypes;
 using CPC;
 using UIC.Managers;
 using UIC.Helpers;
 using UIC.ChannelList;
 using UIC.UIElementModels.List;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.UIElementModels.TopButtons
 {

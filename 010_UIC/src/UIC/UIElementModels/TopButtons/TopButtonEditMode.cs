@@ -11,7 +11,7 @@ using ApiRemoteControlHimself.Helpers;
 using CPC.ApiRemoteControl.Debug;
 using CPC.ApiRemoteControl.Entities;
 using UIC.ChannelList;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.UIElementModels.TopButtons
 {

@@ -2,18 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NoPCL;
-using UIC.DlgVOD;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels.List;
 using UIC.Helpers;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.Managers;
 using UIC.ChannelList;
 using CPC.ApiRemoteControl;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.UIElementModels.TopButtons
 {

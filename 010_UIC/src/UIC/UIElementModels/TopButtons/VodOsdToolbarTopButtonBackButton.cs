@@ -4,9 +4,6 @@ using UIC.LeftSide;
 using UIC.Managers;
 using UIC.RightSide;
 using UIC.UIElementModels.List;
-using UIC.DlgVOD;
-using UIC.VideoPanel;
-using UIC.DialogPanels.Ext;
 
 namespace UIC.UIElementModels.TopButtons
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using BaseEngineCP;
+using BaseEngine;
 
 
 namespace CPC.Engines.AP
@@ -9,7 +9,7 @@ namespace CPC.Engines.AP
 	/// <summary>
 	/// Maps equalizer presets and bands onto AudioProcessorSettings.
 	/// </summary>
-	class AndroidEngineEqualizer : BaseEngineCP.IEqualizerImplementation
+	class AndroidEngineEqualizer : BaseEngine.IEqualizerImplementation
 	{
 		AudioProcessorSettings _Settings;
 		List<EqualizerPreset> _List = new List<EqualizerPreset>();

@@ -4,11 +4,11 @@ namespace CPC.Engines.MP
     using System.Collections.Generic;
     using BaseEngine;
     using BaseEngineCP;
+    using TimeShiftStatus = BaseEngine.TimeShiftStatus;
+    using IEqualizerImplementation = BaseEngine.IEqualizerImplementation;
     using BaseTypes;
     using CrossPlatformCpp;
-    using CrossPlatform;
     using CPC.Customization;
-    using Engine.Tools;
     using Tools;
     using EngineWrapper.ProgEngine;
 
@@ -168,7 +168,7 @@ namespace CPC.Engines.MP
                 // thread.
                 if (width > 0)
                 {
-                    EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.DoVideoSize(this._MediaPlayerImpOwner.IMediaPlayerImpOwner_GetGraphID(), width, height, _AutoRatio, notDoubleSetlayout);
+                    CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.DoVideoSize(this._MediaPlayerImpOwner.IMediaPlayerImpOwner_GetGraphID(), width, height, _AutoRatio, notDoubleSetlayout);
                 }
             }
             catch

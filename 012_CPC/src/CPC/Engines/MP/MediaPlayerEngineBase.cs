@@ -1,19 +1,18 @@
 using System;
 using System.Collections.Generic;
-using CPC.Engines.MP.MediaPlayerPlus;
 using CPC.Customization;
 using Tools;
-using BaseEngineCP;
+using BaseEngine;
 using NoPCL;
 
 namespace CPC.Engines.MP
 {
     /// <summary>
     /// Abstract engine that plays one stream through _PlayerImp and reports its state to the shared
-    /// GraphStatusCPC status. It owns a single graph, and most player calls are made under
+    /// GraphStatus status. It owns a single graph, and most player calls are made under
     /// lock(this) so surface callbacks and UI calls never reach _PlayerImp at the same time.
     /// </summary>
-    public abstract class MediaPlayerEngineBase : BaseEngineCP.BaseXtvGraph2, BaseEngineCP.IBaseEngine, BaseEngineCP.IMySurfaceEvents, BaseUIPlayerImplementation.IMediaPlayerImpOwner
+    public abstract class MediaPlayerEngineBase : BaseEngineCP.BaseXtvGraph2, BaseEngine.IBaseEngine, BaseEngine.IMySurfaceEvents, BaseUIPlayerImplementation.IMediaPlayerImpOwner
 	{
 		protected BaseUIPlayerImplementation _PlayerImp;
 
@@ -40,7 +39,7 @@ namespace CPC.Engines.MP
 			if (GlobalCPC.bScreenShortMode && state == BaseEngine.ENetworkConnectionStatus.NetError_NotSupported)
 				state = BaseEngine.ENetworkConnectionStatus.Playing;
 
-			var cs = GraphStatusCPC.g_CurrentStatus;
+			var cs = GraphStatus.g_CurrentStatus;
 
 			// Only the graph the global status currently follows may change it; events from any
 			// other graph are dropped. When called from another thread, the update is posted to
@@ -57,7 +56,7 @@ namespace CPC.Engines.MP
 
 		public void IMediaPlayerImpOwner_SetErrorFromProvider(string extra)
 		{
-			var cs = GraphStatusCPC.g_CurrentStatus;
+			var cs = GraphStatus.g_CurrentStatus;
 
 			// Same graph filter as SetState: a provider error only reaches the status if this
 			// graph is the current one.
@@ -89,7 +88,7 @@ namespace CPC.Engines.MP
 
 		private void ResetGlobalStatus()
 		{
-            var cs = GraphStatusCPC.g_CurrentStatus;
+            var cs = GraphStatus.g_CurrentStatus;
 
             // The status is reset only if it still belongs to this graph; a status already taken
             // by another graph is left alone.
@@ -107,7 +106,7 @@ namespace CPC.Engines.MP
 		#region ISurfaceHolderCallback
 		public void ISourceEvents_Init(MySurfaceWrapper s, string dbg)
 		{
-			Tools.Log.WriteLine("MP.SurfaceCreated " + dbg);
+			Log.WriteLine("MP.SurfaceCreated " + dbg);
 
 			lock (this)
 			{
@@ -137,12 +136,12 @@ namespace CPC.Engines.MP
 				// the event is logged and ignored.
 				if (!_PlayerImp.intIsInited())
 				{
-					Tools.Log.WriteLine("MP.Error! ISurfaceHolderCallback not disconnected!!!");
+					Log.WriteLine("MP.Error! ISurfaceHolderCallback not disconnected!!!");
 					return;
 				}
 
 				if (Tools.Log.bEnabledLogs)
-					Tools.Log.WriteLine(string.Format("MP.SurfaceChanged {0}x{1}", width, height));
+					Log.WriteLine(string.Format("MP.SurfaceChanged {0}x{1}", width, height));
 
 				// A width of 10 or less is treated as not yet a real layout, so the surface is
 				// only marked ready above that.
@@ -156,12 +155,12 @@ namespace CPC.Engines.MP
 			{
 				_PlayerImp.OnDestorySurface();
 			}
-			Tools.Log.WriteLine("MP.SurfaceDestroyed");
+			Log.WriteLine("MP.SurfaceDestroyed");
 		}
 
 		public void ISourceEvents_PossibleFirstFrame()
 		{
-			var cs = GraphStatusCPC.g_CurrentStatus;
+			var cs = GraphStatus.g_CurrentStatus;
 
 			// The first decoded frame moves a graph that is still preparing into Playing, even if
 			// the player sent no state event. Other states are left as they are.
@@ -169,7 +168,7 @@ namespace CPC.Engines.MP
 			{
 				if (cs.IsPreparing)
 				{
-					Tools.Log.WriteLine("sur: Play status by Width");
+					Log.WriteLine("sur: Play status by Width");
 					cs.SetState(BaseEngine.ENetworkConnectionStatus.Playing, 0);
 				}
 			}
@@ -177,12 +176,12 @@ namespace CPC.Engines.MP
 
 		#endregion
 
-		public bool Engine_Init(BaseEngineCP.EngineInitParams p, ref string err)
+		public bool Engine_Init(BaseEngine.EngineInitParams p, ref string err)
 		{
 			return true;
 		}
 
-		public override BaseEngineCP.IBaseEngine XtvGraph_GetEngine()
+		public override BaseEngine.IBaseEngine XtvGraph_GetEngine()
 		{
 			return this;
 		}
@@ -270,12 +269,12 @@ namespace CPC.Engines.MP
 			return TimeSpan.Zero;
 		}
 
-		public BaseEngineCP.BaseXtvGraph2 Engine_GetCurrentGraph2()
+		public BaseEngine.Graph Engine_GetCurrentGraph2()
 		{
 			return this;
 		}
 
-		public BaseEngineCP.BaseXtvGraph2 Engine_GetGraph(BaseEngine.GraphID grid)
+		public BaseEngine.Graph Engine_GetGraph(BaseEngine.GraphID grid)
 		{
             // Only this graph's own ID is matched; any other ID gives null.
             // Engine_GetGraphOrCurrent below returns this for any ID.
@@ -285,7 +284,7 @@ namespace CPC.Engines.MP
 			return this;
 		}
 
-		public BaseEngineCP.BaseXtvGraph2 Engine_GetGraphOrCurrent(BaseEngine.GraphID grid)
+		public BaseEngine.Graph Engine_GetGraphOrCurrent(BaseEngine.GraphID grid)
 		{
 			return this;
 		}
@@ -316,7 +315,7 @@ namespace CPC.Engines.MP
 			return true;
 		}
 
-		public BaseEngineCP.EngineScannerApi Engine_GetScannerAPI()
+		public BaseEngine.EngineScannerApi Engine_GetScannerAPI()
 		{
 			return null;
 		}
@@ -347,7 +346,7 @@ namespace CPC.Engines.MP
             return GetGraphDescriptionListForOneGraphEngine(_PlayerImp.intIsInited() || _bWaitSetChannel);
 		}
 
-        public override BaseEngineCP.GraphPlaybackInfo XtvGraph_GetGraphPlaybackInfo(bool force)
+        public override CPC.Engines.GraphPlaybackInfo XtvGraph_GetGraphPlaybackInfo(bool force)
         {
             return base.XtvGraph_GetGraphPlaybackInfo(force);
         }
@@ -426,14 +425,14 @@ namespace CPC.Engines.MP
 			return _PlayerImp.intAutoRatio;
 		}
 
-		public override void XtvGraph_SetVideoPanelInterface(BaseEngineCP.IVideoPanelOfPlayer ipi)
+		public override void XtvGraph_SetVideoPanelInterface(BaseEngine.IVideoPanelOfPlayer ipi)
 		{
             lock (this)
             {
                 _PlayerImp.intSetVideoPanelInterface(ipi);
             }
 		}
-		public override BaseEngineCP.IVideoPanelOfPlayer XtvGraph_GetVideoPanelInterface()
+		public override BaseEngine.IVideoPanelOfPlayer XtvGraph_GetVideoPanelInterface()
 		{
             lock (this)
             {
@@ -441,7 +440,7 @@ namespace CPC.Engines.MP
             }
 		}
 
-		public override BaseEngineCP.IEqualizerImplementation XtvGraph_GetEqualizer(bool force, out bool isPossibleNow)
+		public override BaseEngine.IEqualizerImplementation XtvGraph_GetEqualizer(bool force, out bool isPossibleNow)
 		{
             lock (this)
             {
@@ -459,14 +458,14 @@ namespace CPC.Engines.MP
             }
 		}
 
-        public override List<BaseEngineCP.StreamItem> Graph_GetAudioStreams(out int current)
+        public override List<BaseEngine.StreamItem> Graph_GetAudioStreams(out int current)
         {
             lock (this)
             {
                 return _PlayerImp.intGetTracks(null, true, out current);
             }
         }
-        public override List<BaseEngineCP.StreamItem> Graph_GetSubtitles(out int current)
+        public override List<BaseEngine.StreamItem> Graph_GetSubtitles(out int current)
         {
             lock (this)
             {
@@ -474,7 +473,7 @@ namespace CPC.Engines.MP
             }
         }
 
-        public override bool Graph_SetAudioTrack(BaseEngineCP.StreamItem item)
+        public override bool Graph_SetAudioTrack(BaseEngine.StreamItem item)
         {
             lock (this)
             {
@@ -482,7 +481,7 @@ namespace CPC.Engines.MP
             }
         }
 
-        public override bool Graph_SetSubtitlesTrack(BaseEngineCP.StreamItem item)
+        public override bool Graph_SetSubtitlesTrack(BaseEngine.StreamItem item)
         {
             lock (this)
             {

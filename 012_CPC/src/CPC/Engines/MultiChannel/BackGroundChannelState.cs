@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BaseEngine;
-using DrawBitmapDirect;
 
 namespace CPC.Engines.MultiChannel
 {

@@ -6,6 +6,7 @@ namespace CPC.Engines.MultiChannel
     using BaseTypes;
     using EngineWrapper;
     using CPC.Engines.Storage;
+    using PritaRio.MultiChannel;
 
     /// <summary>
     /// Base for the manager that keeps the engine's graph list (m_Graphs) and the graphs that
@@ -266,8 +267,8 @@ namespace CPC.Engines.MultiChannel
             // current.
             if (m_CurrentGraphID.Equals(updatedGraphID))
             {
-                if (GraphStatusCPC.g_CurrentStatus != null)
-                    GraphStatusCPC.g_CurrentStatus.ResetStatus(dsList.m_CurrentGraph);
+                if (GraphStatus.g_CurrentStatus != null)
+                    GraphStatus.g_CurrentStatus.ResetStatus(dsList.m_CurrentGraph);
             }
 
             Main.AddNewGraphsIfNeedAndSelectCurrent(dsList.m_List, dsList.m_CurrentGraph);

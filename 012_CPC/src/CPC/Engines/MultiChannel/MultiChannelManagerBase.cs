@@ -9,6 +9,7 @@ namespace CPC.Engines.MultiChannel
     using EngineWrapper.ProgEngine;
     using Tools;
     using CPC.Engines.Storage;
+    using PritaRio.MultiChannel;
 
     public interface IMultiChannelCreater
     {
@@ -52,18 +53,18 @@ namespace CPC.Engines.MultiChannel
 
         public virtual void InitEvents()
         {
-            MeldaTraEngine.OnAfterChannelOrFileChange += new MeldaTraEngine.OnAfterChannelOrFileChangeHandler(OnAfterChangeChannelProc);
+            CPC.Engines.ProgEngine.MeldaTraEngine2.OnAfterChannelOrFileChange += new CPC.Engines.ProgEngine.MeldaTraEngine2.OnAfterChannelOrFileChangeHandler(OnAfterChangeChannelProc);
             // DoneEvents must detach the same handlers. Otherwise the engine keeps calling
             // RefreshGraphList2 on an instance that is no longer used.
-            EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_AddEvent(this.RefreshGraphList2);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_AddEvent(this.RefreshGraphList2);
             ChannelsHistory._m.InitEvents();
         }
 
         public virtual void DoneEvents()
         {
             ChannelsHistory._m.DoneEvents();
-            MeldaTraEngine.OnAfterChannelOrFileChange -= new MeldaTraEngine.OnAfterChannelOrFileChangeHandler(OnAfterChangeChannelProc);
-            EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_RemoveEvent(this.RefreshGraphList2);
+            CPC.Engines.ProgEngine.MeldaTraEngine2.OnAfterChannelOrFileChange -= new CPC.Engines.ProgEngine.MeldaTraEngine2.OnAfterChannelOrFileChangeHandler(OnAfterChangeChannelProc);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_RemoveEvent(this.RefreshGraphList2);
         }
 
         protected override void UpdateTabControlWindowList(GraphID current)

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseEngine;
-using CPC.BaseTypes;
+using BaseTypes;
+using ProviderParams = BaseEngine.ProviderParams;
 using CPC.Engines.Settings;
 using CPC.Customization;
 using CPC.Engines;
@@ -51,7 +52,7 @@ namespace CPC.Engines.ProgEngine
         /// The graph is looked up again with the ID the platform returns, because that ID can
         /// differ from the requested one, for example Current() after a stop.
         /// </summary>
-        public virtual GraphID Engine_SetChannel(GraphID graphID, CPC.BaseTypes.Channel ch, List<ProviderParams> pp, DateTime utcStartTime, ESetChildChannelMode mode, BaseTypes.EChannelPlaybackModeTag forcePlaybackWay)
+        public virtual GraphID Engine_SetChannel(GraphID graphID, BaseTypes.Channel ch, List<ProviderParams> pp, DateTime utcStartTime, ESetChildChannelMode mode, BaseTypes.EChannelPlaybackModeTag forcePlaybackWay)
         {
             MeldaTraGraph graph = this._GraphList.GetByIDorCurrent(graphID);
             bool isChannelChanged;
@@ -287,7 +288,7 @@ namespace CPC.Engines.ProgEngine
 
         public void Engine_ApplySettings()
         {
-            MeldaTraEngineSettings.ApplySettingsAndCodecs();
+            ProgDvbEngineSettings.ApplySettingsAndCodecs();
         }
 
 
@@ -396,7 +397,7 @@ namespace CPC.Engines.ProgEngine
         public static string MeldaTraEngineName = "MeldaTra Engine";
 
         #region OnAfterChannelOrFileChange
-        public delegate void OnAfterChannelOrFileChangeHandler(GraphID graph, CPC.BaseTypes.Channel ch, string fname, bool is_file, bool isCurrentChannel);
+        public delegate void OnAfterChannelOrFileChangeHandler(GraphID graph, BaseTypes.Channel ch, string fname, bool is_file, bool isCurrentChannel);
         /// <summary>
         /// Static, so one handler list is shared by all engine instances.
         /// </summary>

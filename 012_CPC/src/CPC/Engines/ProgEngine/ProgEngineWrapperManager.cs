@@ -7,17 +7,14 @@ using PritaRio;
 using NoPCL;
 using BaseTypes;
 using BaseEngine;
+using ProviderParams = BaseEngine.ProviderParams;
+using TimeShiftStatus = BaseEngine.TimeShiftStatus;
 using CrossPlatformCpp;
 using Tools;
 using CPC;
 using CPC.Engines.Settings;
 using CPC.Engines.AP;
 using CPC.Engines.ProgEngine;
-using CPC.Providers;
-using CPC.Providers.OTTBase;
-using CPC.Providers.Transcoder;
-using CPC.ChList;
-using CPC.Skin;
 using CPC.Customization;
 
 namespace CPC.Engines.ProgEngine
@@ -102,7 +99,7 @@ namespace CPC.Engines.ProgEngine
 
     public abstract string EnAPI_Devices_GetList(EModuleListType typeofList);
     public abstract bool EnAPI_Devices_StartDevices(string devices);
-    public abstract int EnApi_Device_StaticCheckAttributes(DeviceID dev, DeviceInfo.EAttributes attr);
+    public abstract int EnApi_Device_StaticCheckAttributes(DeviceID dev, BaseEngine.DeviceInfo.EAttributes attr);
 
 
     //UIPLAYER
@@ -544,7 +541,7 @@ namespace CPC.Engines.ProgEngine
 		{
 			Channel ch = this.GetCurrentChannel();
 			// With no current channel the text is filed under a default channel ID.
-			CPC.EPG.EpgInstance.MainStorage.AfterChannelTextInfo(ch == null ? default(ChannelID) : ch.m_ID, text);
+			EPG.EpgInstance.MainStorage.AfterChannelTextInfo(ch == null ? default(ChannelID) : ch.m_ID, text);
 		}
 
 		void BackApi_NotSupportedChannel(String url, String typeOrNull, EngineBackApi.ENotSupportOperation operation, bool permanent)
@@ -743,7 +740,7 @@ namespace CPC.Engines.ProgEngine
         StaticEngineEvents.OnStartAceStream += new StaticEngineEvents.OnStartAceStreamHandler(CpcApi2.Owner.System_TryRunAceStreamEngine);
       }
       StaticEngineEvents.OnDVBDeviceBusy += OnDVBBusy;
-      StaticEngineEvents.OnAddNewEvent += CPC.EPG.EpgInstance.AddNewEvent2;
+      StaticEngineEvents.OnAddNewEvent += EPG.EpgInstance.AddNewEvent2;
     }
 
     public static void Done()
@@ -754,7 +751,7 @@ namespace CPC.Engines.ProgEngine
         StaticEngineEvents.OnStartAceStream -= new StaticEngineEvents.OnStartAceStreamHandler(CpcApi2.Owner.System_TryRunAceStreamEngine);
       }
       StaticEngineEvents.OnDVBDeviceBusy -= OnDVBBusy;
-      StaticEngineEvents.OnAddNewEvent -= CPC.EPG.EpgInstance.AddNewEvent2;
+      StaticEngineEvents.OnAddNewEvent -= EPG.EpgInstance.AddNewEvent2;
     }
 
     private static void OnDVBBusy()
@@ -783,7 +780,7 @@ namespace CPC.Engines.ProgEngine
       // added here again.
       if (!graphID.IsCurrent)
       {
-        engine.AddNewGraph(graph);
+        ((MeldaTraEngine2)engine).AddNewGraph(graph);
       }
       return graph;
     }

@@ -5,9 +5,7 @@ using System.Text;
 using Tools;
 using BaseEngineCP;
 using CPC.Engines.MP;
-using CPC.Engines.TVE;
 using CPC.Engines.MultiChannel;
-using CPC.Gui;
 using CPC.Customization;
 
 namespace CPC.Engines.Settings
@@ -456,7 +454,7 @@ namespace CPC.Engines.Settings
 
             // FFmpeg is offered only when the global flag is set and the platform reports the
             // FFmpeg codec capability bit.
-            if (GlobalCPC.IsFFMpegPossible && (EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_GetEngineCodecsCaps() & BaseEngineCP.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg) == BaseEngineCP.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg)
+            if (GlobalCPC.IsFFMpegPossible && (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_GetEngineCodecsCaps() & CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg) == CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg)
                 ret.Add(EWay.FFmpeg);
 
             if (GlobalCPC.IsMeldaTraEnginePossible)

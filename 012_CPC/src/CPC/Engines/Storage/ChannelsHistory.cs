@@ -558,11 +558,11 @@ namespace CPC.Engines.Storage
         /// </summary>
         public void InitEvents()
         {
-            BaseEngineCP.StaticProgEngineEvents.MediaPropertiesChanged_AddEvent(new BaseEngineCP.StaticProgEngineEvents.OnMediaPropertiesHandler(OnMediaProperties));
+            CPC.Engines.StaticEngineEvents.MediaPropertiesChanged_AddEvent(new CPC.Engines.StaticEngineEvents.OnMediaPropertiesHandler(OnMediaProperties));
         }
         public void DoneEvents()
         {
-            BaseEngineCP.StaticProgEngineEvents.MediaPropertiesChanged_RemoveEvent(new BaseEngineCP.StaticProgEngineEvents.OnMediaPropertiesHandler(OnMediaProperties));
+            CPC.Engines.StaticEngineEvents.MediaPropertiesChanged_RemoveEvent(new CPC.Engines.StaticEngineEvents.OnMediaPropertiesHandler(OnMediaProperties));
         }
 
         #region Statistic

@@ -1,7 +1,7 @@
-using TALSALIA.Codec;
 using PlatformDepended;
 using System.Collections.Generic;
 using System;
+using CPC.Engines.Settings;
 
 namespace TALSALIA.Engines.Settings
 {

@@ -17,6 +17,7 @@ using DaldeRix;
 using DaldeRix.Skins;
 using System.Globalization;
 using System.IO;
+using UIC.UIElementModels;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

@@ -6,6 +6,7 @@ using PriroRel;
 using UIC;
 using UIC.CommonUIElemetsFactory;
 using UIC.UIElemetModels.ColorSelector;
+using UIC.UIElementModels.ColorSelector;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -1,5 +1,6 @@
 using UIC.UIElemetModels;
 using System.Windows.Forms;
+using UIC.UIElementModels;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -11,6 +11,7 @@ using ProgDVB;
 using UIC.UIElemetModels.Scanner;
 using UIC.UIElemetModels.Folder;
 using CPC.UI;
+using UIC.UIElementModels;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using UIC.TVSources;
 using CPC.UI;
 using UIC;
+using ITvSourcesMenuPanelItemView = UIC.DialogPanels.TVSourcesDlgPanel.ITvSourcesMenuPanelItemView;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

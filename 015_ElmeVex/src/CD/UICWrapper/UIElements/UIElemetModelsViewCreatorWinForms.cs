@@ -21,6 +21,15 @@ using UIC.Actions;
 using UIC.LeftMenuPages;
 using CPC.Customization;
 using CPC.Actions;
+using UIC.UIElementModels;
+using UIC.UIElementModels.CheckBox;
+using UIC.UIElementModels.Folder;
+using UIC.UIElementModels.NumberUpDownPanel;
+using UIC.UIElementModels.DateTimePicker;
+using UIC.UIElementModels.Scanner;
+using ITvSourcesMenuPanelItemView = UIC.DialogPanels.TVSourcesDlgPanel.ITvSourcesMenuPanelItemView;
+using ChannelListModel = UIC.ChannelList.ChannelListModel;
+using IChannelListViewBeforeCreate = UIC.UIElementModels.IChannelListViewBeforeCreate;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

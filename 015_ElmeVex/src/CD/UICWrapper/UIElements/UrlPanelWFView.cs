@@ -9,6 +9,7 @@ using CPC.UI.UIElements;
 using CPC.UI.UIElements.MenuPanels;
 using DaldeRix.Skins;
 using CPC.UI;
+using UIC.UIElementModels;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -7,7 +7,7 @@ namespace ElmeVex.bc.ExchangeHub
     /// Parses a dotted version string into a list of integers so versions can be compared part by
     /// part, left to right.
     /// </summary>
-    class VersionInfo
+    public class VersionInfo
     {
         String _version;
         List<int> _versionNumbers = new List<int>();
@@ -83,6 +83,12 @@ namespace ElmeVex.bc.ExchangeHub
 
                 _versionNumbers.Add(number);
             }
+        }
+
+        /// <summary>-1, 0 or 1.</summary>
+        public int ComapareTo(VersionInfo v)
+        {
+            return this > v ? 1 : this < v ? -1 : 0;
         }
 
         public static bool IsEqual(VersionInfo first, VersionInfo second)

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BaseTypes;
 using ElmeVex;
-using ProgDvbNet.Tools;
+using Tools;
 using ProgDvbNet.Win;
 using Tools;
 

@@ -1,7 +1,7 @@
 using System.Text;
 using UIC.UIElementModels;
 using NoPCL;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.PlatformDepended;
 
 namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies

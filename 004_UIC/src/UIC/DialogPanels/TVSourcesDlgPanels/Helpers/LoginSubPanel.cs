@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
 {

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using NoPCL;
 using ProvidersEngine;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;

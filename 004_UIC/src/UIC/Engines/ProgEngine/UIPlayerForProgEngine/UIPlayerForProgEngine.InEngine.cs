@@ -10,15 +10,15 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
     /// </summary>
     public class InEngine : IEnginePlusImpBase
     {
-        IEnginePlatformApi _EnginePlatformApi;
+        CPC.Engines.ProgEngine.IEnginePlatformApi _EnginePlatformApi;
         /// <summary>
         /// Set by MediaPlayerPlus when it is created. It tells this player that the surface must be
         /// taken back from the media player on the next stop.
         /// </summary>
         public static bool bNeedStopChannelAfterMPPMode;
-        EngineWrapper.ProgEngine.MeldaTraGraph _MeldaTraGraph;
+        CPC.Engines.ProgEngine.MeldaTraGraph _MeldaTraGraph;
 
-        public InEngine(EngineWrapper.ProgEngine.MeldaTraGraph graph, IEnginePlatformApi api)
+        public InEngine(CPC.Engines.ProgEngine.MeldaTraGraph graph, CPC.Engines.ProgEngine.IEnginePlatformApi api)
         {
             this._EnginePlatformApi = api;
             _MeldaTraGraph = graph;
@@ -81,11 +81,11 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
 
         public IEqualizerImplementation Engine_GetEqualizer(bool force, out bool isPossibleNow, IEqualizerImplementation engineApi)
         {
-            IEnginePlatformApi.EAPState state = _EnginePlatformApi.EnAPI_AP_IsPressent();
-            isPossibleNow = state == IEnginePlatformApi.EAPState.Working;
+            CPC.Engines.ProgEngine.IEnginePlatformApi.EAPState state = _EnginePlatformApi.EnAPI_AP_IsPressent();
+            isPossibleNow = state == CPC.Engines.ProgEngine.IEnginePlatformApi.EAPState.Present;
             // The equalizer is reported as possible now only when the audio processor is Working.
             // null is returned only when it does not exist at all.
-            return state == IEnginePlatformApi.EAPState.NotExist ? null : engineApi;
+            return state == CPC.Engines.ProgEngine.IEnginePlatformApi.EAPState.None ? null : engineApi;
         }
 
         public void Destroy()

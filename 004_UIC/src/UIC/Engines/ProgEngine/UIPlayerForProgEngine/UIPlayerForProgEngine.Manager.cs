@@ -17,17 +17,18 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
     }
 
 
+#if DUPLICATE // built from 012_CPC/src/UIC/Engines/Manager.cs
     public abstract class Manager : IEnginePlusImpOwner
     {
-        EngineWrapper.ProgEngine.MeldaTraGraph _MeldaTraEngine;
-        public IEnginePlatformApi _EnginePlatformApi;
+        CPC.Engines.ProgEngine.MeldaTraGraph _MeldaTraEngine;
+        public CPC.Engines.ProgEngine.IEnginePlatformApi _EnginePlatformApi;
         IVideoPanelOfPlayer _LastIVideoPanelOfPlayer;        
 
         public abstract void CreatePlayer(EUIPlayerType uitype);
 
         public IEnginePlusImpBase _m { get; set; }
 
-        public Manager(EngineWrapper.ProgEngine.MeldaTraGraph en, IEnginePlatformApi api)
+        public Manager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api)
         {
             _MeldaTraEngine = en;
             _EnginePlatformApi = api;
@@ -119,4 +120,5 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             }
         }
     }
+#endif
 }

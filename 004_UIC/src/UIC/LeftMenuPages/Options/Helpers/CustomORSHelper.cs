@@ -1,14 +1,14 @@
 using CPC.CustomPopups;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Logs;
-using CPC.NoPCL;
+using NoPCL;
 using CPC.Parsers;
 using CPC.Parsers.Xml;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.SetMenus;
 using CPC.ToolExtantions;
-using CPC.Tools;
+using Tools;
 using NoPCL.API;
 
 namespace UIC.LeftMenuPages.Options.Helpers

@@ -1,8 +1,8 @@
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.OptionsElements;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 namespace UIC.OSD.ChannelInfo.Indicators {

@@ -1,7 +1,7 @@
 using System;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.PopupDialogs;

@@ -37,7 +37,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Tuner in every channel");
+            return ElmeVex.PLoc.P.GetString("Tuner in every channel");
         }
 
     }
@@ -75,7 +75,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Send DiSEq in every lock");
+            return ElmeVex.PLoc.P.GetString("Send DiSEq in every lock");
         }
 
     }
@@ -117,7 +117,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Disable CAM");
+            return ElmeVex.PLoc.P.GetString("Disable CAM");
         }
 
     }
@@ -176,7 +176,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption(int p)
         {
-            return IxroTor.Tools.PLoc.P.GetString("Min sybolrate");
+            return ElmeVex.PLoc.P.GetString("Min sybolrate");
         }
     }
 }

@@ -16,7 +16,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         CPC.Scanner.ENitMode[] _List = new CPC.Scanner.ENitMode[] { CPC.Scanner.ENitMode.NotUse,
                                                                     CPC.Scanner.ENitMode.AddToScanList,
                                                                     CPC.Scanner.ENitMode.NitOnly,
-                                                                    CPC.Scanner.ENitMode.OnlyNITInSpecial };
+                                                                    CPC.Scanner.ENitMode.UseOnlyNitInSpecialCase };
 
         public UsingNIT(UIC.DialogPanels.BaseDlgPanel context)
             : base(context)
@@ -39,7 +39,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Using NIT");
+            return ElmeVex.PLoc.P.GetString("Using NIT");
         }
 
 
@@ -79,13 +79,13 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             switch (m)
             {
                 case CPC.Scanner.ENitMode.NotUse:
-                    return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_NotUse");
+                    return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_NotUse");
                 case CPC.Scanner.ENitMode.AddToScanList:
-                    return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_AddToList");
+                    return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_AddToList");
                 case CPC.Scanner.ENitMode.NitOnly:
-                    return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNIT");
-                case CPC.Scanner.ENitMode.OnlyNITInSpecial:
-                    return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNITInSpecial");
+                    return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNIT");
+                case CPC.Scanner.ENitMode.UseOnlyNitInSpecialCase:
+                    return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNITInSpecial");
             }
             // Any mode without a case gets an empty caption, which OnOK can never match to a mode.
             return "";
@@ -140,7 +140,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption(int p)
         {
-            return IxroTor.Tools.PLoc.P.GetString("Delay after setting transponder");
+            return ElmeVex.PLoc.P.GetString("Delay after setting transponder");
         }
 
     }

@@ -27,7 +27,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     class VideoPostProcessorHint : UIC.UIElementModels.LabelModel
     {
         public VideoPostProcessorHint(UIC.DialogPanels.BaseDlgPanel context)
-            : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("VideoPostProcessorHint"), true, true, false)
+            : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("VideoPostProcessorHint"), true, true, false)
         {
         }
     }

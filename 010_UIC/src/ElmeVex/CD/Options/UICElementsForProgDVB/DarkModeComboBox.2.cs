@@ -1,5 +1,5 @@
 using ElmeVex.bc;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC;
 using System.Collections.Generic;
 using UIC.UIElementModels;
@@ -19,7 +19,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetValue()
         {
-            return GetCaption(ProgDVBOptions._m.UI.m_DarkModeToggle);
+            return GetCaption(CMyOptions._m.UI.m_DarkModeToggle);
         }
 
         protected override string GetValueName()
@@ -29,12 +29,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle");
+            return ElmeVex.PLoc.P.GetString("Dark mode toggle");
         }
 
         protected override string GetToolTip()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle_hint");
+            return ElmeVex.PLoc.P.GetString("Dark mode toggle_hint");
         }
         public override EApplyDialogResult OnOK()
         {
@@ -51,9 +51,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
             // Storing the value only when it differs lets an untouched combo report NoChanged and
             // avoids asking for a restart.
-            if (ProgDVBOptions._m.UI.m_DarkModeToggle == res)
+            if (CMyOptions._m.UI.m_DarkModeToggle == res)
                 return EApplyDialogResult.NoChanged;
-            ProgDVBOptions._m.UI.m_DarkModeToggle = res;
+            CMyOptions._m.UI.m_DarkModeToggle = res;
             // A new dark mode is reported as needing a refresh and an application restart.
             return EApplyDialogResult.ChangedNeedRefreshRestartApp;
         }
@@ -69,7 +69,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             };
             foreach (var m in modes)
             {
-                if (ProgDVBOptions._m.UI.m_DarkModeToggle == m)
+                if (CMyOptions._m.UI.m_DarkModeToggle == m)
                     current = list.Count;
                 list.Add(GetCaption(m));
             }

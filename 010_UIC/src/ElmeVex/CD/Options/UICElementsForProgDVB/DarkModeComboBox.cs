@@ -36,12 +36,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle");
+            return ElmeVex.PLoc.P.GetString("Dark mode toggle");
         }
 
         protected override string GetToolTip()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle_hint");
+            return ElmeVex.PLoc.P.GetString("Dark mode toggle_hint");
         }
 
         #endregion

@@ -59,7 +59,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return  IxroTor.Tools.PLoc.P.GetString("Recovery dialog");
+            return  ElmeVex.PLoc.P.GetString("Recovery dialog");
         }
         #endregion
     }
@@ -94,7 +94,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("restart application after");
+            return ElmeVex.PLoc.P.GetString("restart application after");
         }
         #endregion
     }

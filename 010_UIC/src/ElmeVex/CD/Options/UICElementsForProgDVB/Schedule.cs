@@ -7,7 +7,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     class WatchLabel : UIC.UIElementModels.LabelModel
     {
         public WatchLabel(UIC.DialogPanels.BaseDlgPanel context)
-            : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("During watching TV"), true, true, false)
+            : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("During watching TV"), true, true, false)
         {
         }
     }
@@ -44,7 +44,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Scanner_PMT");
+            return ElmeVex.PLoc.P.GetString("Scanner_PMT");
         }
     }
 
@@ -82,7 +82,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Scanner_PAT");
+            return ElmeVex.PLoc.P.GetString("Scanner_PAT");
         }
     }
 
@@ -121,7 +121,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("SchedulerMode");
+            return ElmeVex.PLoc.P.GetString("SchedulerMode");
         }
 
 
@@ -160,11 +160,11 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             switch (m)
             {
                 case CPC.Scheduler.ESchedulerMode._Nothing:
-                    return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_nothing");
+                    return ElmeVex.PLoc.P.GetString("Scheduler_Mode_nothing");
                 case CPC.Scheduler.ESchedulerMode.Microsoft:
-                    return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_Microsoft");
+                    return ElmeVex.PLoc.P.GetString("Scheduler_Mode_Microsoft");
                 case CPC.Scheduler.ESchedulerMode.ProgService:
-                    return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_ProgService");
+                    return ElmeVex.PLoc.P.GetString("Scheduler_Mode_ProgService");
             }
             // Unknown modes get an empty caption, which OnOK never matches.
             return "";

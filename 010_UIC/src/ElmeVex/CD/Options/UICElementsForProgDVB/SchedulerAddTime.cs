@@ -2,7 +2,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
     using System;
     using CPC.Scheduler;
-    using PLoc;
+    using static ElmeVex.PLoc;
     using UIC;
     using UIC.LeftMenuPages;
 

@@ -12,7 +12,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
   {
 
 		public SetParentControlPassword(UIC.DialogPanels.BaseDlgPanel context)
-      : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("Set password"),"")
+      : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("Set password"),"")
 		{ }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using UIC.LeftMenuPages;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElemetModels.NumberUpDownPanel;
 using CommonWin32.ProgDvbExtAPI.OSDSettings;
 using CPC.Engines;

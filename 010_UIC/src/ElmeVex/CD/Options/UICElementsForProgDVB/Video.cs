@@ -39,7 +39,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Viewing method");
+            return ElmeVex.PLoc.P.GetString("Viewing method");
         }
 
 
@@ -82,13 +82,13 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                     // PLoc.P.
                     return CPC.Loc.g.GetString("Source");
                 case BaseEngine.E3DViewingMethod._OnlyLeftChannel:
-                    return IxroTor.Tools.PLoc.P.GetString("Left Image only");
+                    return ElmeVex.PLoc.P.GetString("Left Image only");
                 case BaseEngine.E3DViewingMethod._Anaglyph:
-                    return IxroTor.Tools.PLoc.P.GetString("Anaglyph");
+                    return ElmeVex.PLoc.P.GetString("Anaglyph");
                 case BaseEngine.E3DViewingMethod._Interlace:
-                    return IxroTor.Tools.PLoc.P.GetString("Interlace");
+                    return ElmeVex.PLoc.P.GetString("Interlace");
                 case BaseEngine.E3DViewingMethod._NvidiaVision:
-                    return IxroTor.Tools.PLoc.P.GetString("NVIDIA 3D Vision");
+                    return ElmeVex.PLoc.P.GetString("NVIDIA 3D Vision");
             }
             return "";
         }
@@ -143,7 +143,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption(int p)
         {
-            return IxroTor.Tools.PLoc.P.GetString("Parallax");
+            return ElmeVex.PLoc.P.GetString("Parallax");
         }
     }
 
@@ -180,7 +180,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Action3DSwapLR");
+            return ElmeVex.PLoc.P.GetString("Action3DSwapLR");
         }
     }
 }

@@ -17,15 +17,15 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         public override UIC.DialogPanels.EApplyDialogResult OnOK()
         {
-            if (ProgDVBOptions._m.bConfigNoGraphMode2 == GetValueFromUI())
+            if (CMyOptions._m.bConfigNoGraphMode2 == GetValueFromUI())
                 return UIC.DialogPanels.EApplyDialogResult.NoChanged;
-            ProgDVBOptions._m.bConfigNoGraphMode2 = GetValueFromUI();
+            CMyOptions._m.bConfigNoGraphMode2 = GetValueFromUI();
             return UIC.DialogPanels.EApplyDialogResult.ChangedNeedRefreshRestartApp;
         }
 
         protected override bool GetValue()
         {
-            return ProgDVBOptions._m.bConfigNoGraphMode2;
+            return CMyOptions._m.bConfigNoGraphMode2;
         }
 
         protected override string GetValueName()
@@ -35,12 +35,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Open channels without playback");
+            return ElmeVex.PLoc.P.GetString("Open channels without playback");
         }
 
         protected override string GetToolTip()
         {
-            return IxroTor.Tools.PLoc.P.GetString("NoGraph hint");
+            return ElmeVex.PLoc.P.GetString("NoGraph hint");
         }
     }
 
@@ -77,7 +77,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Dual tuner");
+            return ElmeVex.PLoc.P.GetString("Dual tuner");
         }
     }
 
@@ -119,7 +119,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return IxroTor.Tools.PLoc.P.GetString("Close channel when file");
+            return ElmeVex.PLoc.P.GetString("Close channel when file");
         }
     }
 
@@ -138,9 +138,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         public override UIC.DialogPanels.EApplyDialogResult OnOK()
         {
-            if (ProgDVBOptions._m.MultiChannel.SmallWindowPercentSize != GetValueFromUI())
+            if (CMyOptions._m.MultiChannel.SmallWindowPercentSize != GetValueFromUI())
             {
-                ProgDVBOptions._m.MultiChannel.SmallWindowPercentSize = GetValueFromUI();                
+                CMyOptions._m.MultiChannel.SmallWindowPercentSize = GetValueFromUI();                
                 return UIC.DialogPanels.EApplyDialogResult.Changed;
             }
             return UIC.DialogPanels.EApplyDialogResult.NoChanged;
@@ -153,7 +153,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override int GetValue()
         {
-            return ProgDVBOptions._m.MultiChannel.SmallWindowPercentSize;
+            return CMyOptions._m.MultiChannel.SmallWindowPercentSize;
         }
 
         protected override int GetMaxValue()
@@ -173,7 +173,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption(int p)
         {
-            return IxroTor.Tools.PLoc.P.GetString("Small windows size");
+            return ElmeVex.PLoc.P.GetString("Small windows size");
         }
     }
 }

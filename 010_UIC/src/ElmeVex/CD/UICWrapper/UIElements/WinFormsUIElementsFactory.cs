@@ -20,6 +20,8 @@ using ElmeVex.CD.Options.UICElementsForProgDVB;
 using UIC.Actions;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.Scanner;
+using ChannelListModel = UIC.ChannelList.ChannelListModel;
+using LabelModel = UIC.UIElementModels.LabelModel;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.Code;
 using ElmeVex.MiscForms.General;

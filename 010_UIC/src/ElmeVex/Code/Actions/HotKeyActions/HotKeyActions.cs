@@ -36,13 +36,16 @@ namespace ElmeVex.Code.Actions.HotKeyActions
         }
     }
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/Code/Actions/HotKeyActions/<Type>.cs
     public class CurrentDeviceOptionsHotKeyAction : UicCurrentDeviceOptionsHotKeyAction
     {
         public CurrentDeviceOptionsHotKeyAction()
         {
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/Code/Actions/HotKeyActions/<Type>.cs
     public class CamMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public CamMenuHotKeyAction()
@@ -57,7 +60,9 @@ namespace ElmeVex.Code.Actions.HotKeyActions
             return true;
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/Code/Actions/HotKeyActions/<Type>.cs
     public class RecordInfoMenuHotKeyAction : UicRecordInfoMenuHotKeyAction
     {
         public RecordInfoMenuHotKeyAction()
@@ -73,7 +78,9 @@ namespace ElmeVex.Code.Actions.HotKeyActions
             }
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/Code/Actions/HotKeyActions/<Type>.cs
     public class UpdateAndScanGuideMenuHotKeyAction : BaseMenuHotKeyAction
     {
         public UpdateAndScanGuideMenuHotKeyAction()
@@ -98,4 +105,5 @@ namespace ElmeVex.Code.Actions.HotKeyActions
             return true;
         }
     }
+#endif
 }

@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.CD.TvSources;
 using ElmeVex.Code;

@@ -1,5 +1,5 @@
 using BaseTypes;
-using CPC.Loc;
+using static CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.Code;
 using ElmeVex.UiEpg;

@@ -60,13 +60,13 @@ namespace ProgXTV.Code.Customization.Bridadex
             }
 
             // select latest version
-            if (new VersionInfo(vp.LastVersionOnSite) > new VersionInfo(g_LastVersion.LastVersionOnSite))
+            if (new ElmeVex.bc.ExchangeHub.VersionInfo(vp.LastVersionOnSite) > new ElmeVex.bc.ExchangeHub.VersionInfo(g_LastVersion.LastVersionOnSite))
                 g_LastVersion = vp;
 
             if (g_Count == 0)
             {
-                VersionInfo nix = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
-                VersionInfo onsite = new VersionInfo(g_LastVersion.LastVersionOnSite);
+                ElmeVex.bc.ExchangeHub.VersionInfo nix = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
+                ElmeVex.bc.ExchangeHub.VersionInfo onsite = new ElmeVex.bc.ExchangeHub.VersionInfo(g_LastVersion.LastVersionOnSite);
                 if (!(nix.ComapareTo(onsite) < 0))
                 {
                     // уже были версии которые пользователь проигнорировал или отложил принятие решения
@@ -124,7 +124,7 @@ namespace ProgXTV.Code.Customization.Bridadex
             foreach (var s in text)
                 sb.AppendLine(s);
 
-            VersionInfo vi = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
+            ElmeVex.bc.ExchangeHub.VersionInfo vi = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
 
 
             //изначально джейсон

@@ -1,6 +1,6 @@
 using System.Text;
 using System.Windows.Forms;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels.ComboBox;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;

@@ -1,5 +1,5 @@
 using System;
-using CPC.Loc;
+using static CPC.Loc;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using UIC.UIElementModels.ComboBox;

@@ -1,12 +1,11 @@
 using UIC.DialogPanels.Other;
-using UIC.AppApiMetaData;
 using UIC.Actions;
 using UIC.Helpers;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines;
 using DisplayState = UIC.AppWindows.AppWindowsManager.DisplayState;
 using BaseTypes;

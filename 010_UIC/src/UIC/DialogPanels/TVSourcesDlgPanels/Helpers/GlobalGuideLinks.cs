@@ -4,7 +4,7 @@ using System.Text;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Managers;
 using CPC.Engines.Storage;
 using ExchangeHub;

@@ -5,7 +5,7 @@ using System.Text;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Managers;
 using CPC.Engines.Storage;
 using ExchangeHub;
@@ -26,9 +26,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
         {
             _Context = context;
 
-            List<XmlTvSource> list = TaskManager._m.Settings.m_EpgLinks;
+            List<ElmeVex.ExchangeHub.XmlTvSource> list = TaskManager._m.Settings.m_EpgLinks;
             while (list.Count < 3)
-                list.Add(new ExchangeHub.XmlTvSource());
+                list.Add(new ElmeVex.ExchangeHub.XmlTvSource());
 
             for (int x = 0; x < list.Count; x++)
             {
@@ -72,11 +72,11 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
 
         public bool SetParameters()
         {
-            List<XmlTvSource> epgParams = new List<XmlTvSource>();
+            List<ElmeVex.ExchangeHub.XmlTvSource> epgParams = new List<ElmeVex.ExchangeHub.XmlTvSource>();
             bool bNeedUpdateEpg = false;
             foreach (UrlPanelModel guideUrl in _GuideUrls)
             {
-                XmlTvSource epgParamOld = guideUrl._EpgAlias;
+                ElmeVex.ExchangeHub.XmlTvSource epgParamOld = guideUrl._EpgAlias;
                 string sUrl = guideUrl.GetValueFromUI();
 
                 string epgAliasValueOrNull = guideUrl.GetEpgAliasValueOrNull();
@@ -91,7 +91,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
                 {
                     if (!string.IsNullOrEmpty(sUrl))
                     {
-                        XmlTvSource epgNew = new ExchangeHub.XmlTvSource();
+                        ElmeVex.ExchangeHub.XmlTvSource epgNew = new ElmeVex.ExchangeHub.XmlTvSource();
 
                         string sAlias = guideUrl.GetEpgAliasValueOrNull();
 

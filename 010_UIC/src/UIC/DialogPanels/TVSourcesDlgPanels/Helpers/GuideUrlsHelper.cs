@@ -72,7 +72,7 @@ internal class GuideUrlsHelper
     {
         if (!FindEmptyGuideLink())
         {
-            _Provider.m_XmlTvLinks.Add(new XmlTvSource());
+            _Provider.m_XmlTvLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
         }
 
         RecreateViews();
@@ -86,7 +86,7 @@ internal class GuideUrlsHelper
     {
         if (!FindEmptyGuideLink())
         {
-            _Provider.m_XmlTvLinks.Add(new XmlTvSource());
+            _Provider.m_XmlTvLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
         }
 
         PlatformDepended.Sync.UIRunAsync(() =>
@@ -109,7 +109,7 @@ internal class GuideUrlsHelper
 
         int idx = 0;
         // Iterates a copy of the provider's links rather than the live list.
-        var l = new List<XmlTvSource>();
+        var l = new List<ElmeVex.ExchangeHub.XmlTvSource>();
         l.AddRange(_Provider.m_XmlTvLinks);
         foreach (var i in l)
         {
@@ -142,7 +142,7 @@ internal class GuideUrlsHelper
     /// </summary>
     private void GuidUrl_TextChanged(UrlPanelModel sender, string text)
     {
-        var src = (XmlTvSource)sender.Tag;
+        var src = (ElmeVex.ExchangeHub.XmlTvSource)sender.Tag;
 
         if (text != src.Url)
         {
@@ -173,7 +173,7 @@ internal class GuideUrlsHelper
         {
             var s = gi.GetValueFromUI();
 
-            var src = (XmlTvSource)gi.Tag;
+            var src = (ElmeVex.ExchangeHub.XmlTvSource)gi.Tag;
             if (String.IsNullOrEmpty(s) == false)
             {
                 if (src.Url != s) bChanged = true;

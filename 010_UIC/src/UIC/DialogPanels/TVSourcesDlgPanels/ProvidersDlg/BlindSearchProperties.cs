@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using CPC.Customization;
 using CPC.Scanner;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using BaseTypes;
 

@@ -1,5 +1,5 @@
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Scanner;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;

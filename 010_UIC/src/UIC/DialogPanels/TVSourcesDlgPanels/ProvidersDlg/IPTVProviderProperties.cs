@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using System.IO;
 using CPC.Engines.Storage;

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using CPC.Customization;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
+using CheckBox = UIC.UIElementModels.CheckBox;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

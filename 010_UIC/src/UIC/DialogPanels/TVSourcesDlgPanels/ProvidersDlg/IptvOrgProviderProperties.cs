@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;

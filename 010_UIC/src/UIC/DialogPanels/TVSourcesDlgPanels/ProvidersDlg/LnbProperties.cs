@@ -1,6 +1,6 @@
 using BaseTypes;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Virtual;
 using DoubleDee;
 using IPTV;
@@ -12,7 +12,7 @@ using BaseEngine;
 
 using ProvidersEngine;
 using Providers.Satellite.Objects;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

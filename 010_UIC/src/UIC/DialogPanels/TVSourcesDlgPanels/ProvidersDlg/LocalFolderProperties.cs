@@ -1,7 +1,8 @@
 using System;
 using Providers.LocalFiles;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
+using CheckBox = UIC.UIElementModels.CheckBox;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

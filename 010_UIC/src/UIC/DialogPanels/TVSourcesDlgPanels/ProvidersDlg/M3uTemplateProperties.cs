@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 using CPC.Customization;
+using CheckBox = UIC.UIElementModels.CheckBox;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using UIC.UIElementModels;
 using Providers;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.PelroFen;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg

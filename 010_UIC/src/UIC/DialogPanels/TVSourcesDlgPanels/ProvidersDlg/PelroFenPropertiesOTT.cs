@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using UIC.UIElementModels;
-using CPC.Loc;
+using static CPC.Loc;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg 
 {

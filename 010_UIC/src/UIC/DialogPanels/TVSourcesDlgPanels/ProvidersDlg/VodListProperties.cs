@@ -1,6 +1,6 @@
 using CPC.Engines;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Virtual;
 using DoubleDee;
 using IPTV;
@@ -11,7 +11,7 @@ using ProvidersEngine;
 using System;
 using System.Collections.Generic;
 using Tools;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using VOD.VodSources.VODList;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg

@@ -1,5 +1,5 @@
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Virtual;
 using DoubleDee;
 using IPTV;
@@ -7,7 +7,7 @@ using NoPCL;
 using PT;
 using ProvidersEngine;
 using Tools;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

@@ -1,6 +1,6 @@
 using CPC.Engines;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Virtual;
 using DoubleDee;
 using IPTV;
@@ -8,7 +8,7 @@ using NoPCL;
 using PT;
 using Providers;
 using ProvidersEngine;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

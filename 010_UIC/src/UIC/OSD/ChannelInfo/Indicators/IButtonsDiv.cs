@@ -1,5 +1,4 @@
 using CPC;
-using UIC.MyApi;
 
 namespace UIC.OSD.ChannelInfo.Indicators
 {

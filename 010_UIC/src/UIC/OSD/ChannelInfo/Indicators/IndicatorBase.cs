@@ -1,8 +1,6 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using CPC;
-using UIC.IconHelpers;
-using UIC.MyApi;
 using UIC.RightSide;
 using CPC.BaseTypes;
 

@@ -1,7 +1,7 @@
 using System;
 using BaseTypes;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 
 namespace UIC.OSD.ChannelInfo.Indicators

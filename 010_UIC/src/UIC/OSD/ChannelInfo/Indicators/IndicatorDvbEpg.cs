@@ -1,5 +1,5 @@
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Engines.ProgEngine;
 
 namespace UIC.OSD.ChannelInfo.Indicators

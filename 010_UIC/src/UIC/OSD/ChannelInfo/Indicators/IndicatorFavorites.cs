@@ -1,7 +1,7 @@
 using VOD;
 using BaseTypes;
 using CPC.Engines.Storage;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using Providers.Devices;
 
 

@@ -27,7 +27,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
         /// </summary>
         protected override bool IsItRequiredToShow(UpdateVisibleParams p)
         {
-            if (GlobalCPC.CpcPlatform == BaseTypes.ECpcPlatform.ConnectBox) return false;
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ConnectBox) return false;
             if (!OwnerAppWindow.AppWindowHeaderApi.IsPossible()) return false;
             if (p.Channel == null) return false;
             if (p.Channel.m_TunerType == ETunerType.eAudio) return false;

@@ -1,8 +1,6 @@
 using System.Text;
 using UIC.PopupDialogs;
 using UIC.AppWindows;
-using UIC.GUIDirections;
-using UIC.AppWindows.AnimateMoveadvisor;
 using CPC.Guide;
 using CPC.GUI_GDI;
 
@@ -21,7 +19,6 @@ using tv_IBP;
 using tv_IBP_UI;
 using CPC.CodeProject;
 
-using UIC.Records;
 using CPC.Records;
 using CPC.Euristics;
 using CPC.Favorites;
@@ -31,7 +28,6 @@ using CPC.WinForms.DnDLib;
 using ProgDvb.FieldValues;
 using System.Linq.Expressions;
 
-using UIC.IconHelpers;
 using UIC.PlatformDepended;
 
 namespace UIC.OSD.ChannelInfo.Indicators

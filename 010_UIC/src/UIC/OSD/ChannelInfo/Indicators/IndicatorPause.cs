@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using BaseTypes;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 namespace UIC.OSD.ChannelInfo.Indicators
 {

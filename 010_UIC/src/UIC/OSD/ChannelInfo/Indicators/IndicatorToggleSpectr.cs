@@ -1,9 +1,9 @@
 using BaseTypes;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.OptionsElements;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.OSD.ChannelInfo.Indicators
 {

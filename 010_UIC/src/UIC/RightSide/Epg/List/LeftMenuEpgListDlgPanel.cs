@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using UIC.DialogPanels;
 using UIC.AppWindows;
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.RightSide.UicEpg;
 using UIC.MenuModels;
 

@@ -2,7 +2,7 @@ using BaseTypes;
 using TALSALIA.Customization;
 using Providers;
 using Providers.Devices;
-using Providers.Devices.NetProviders;
+using static Providers.Devices.NetProviders;
 
 namespace VOD.VodSources.VodSources.VodDLNA
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 using Tools;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 using Tools;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -1,14 +1,14 @@
 using CPC;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using CPC.Loc;
+using static CPC.Loc;
 using ProvidersEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Tools;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
@@ -19,6 +19,7 @@ using static UIC.DialogPanels.BaseDlgPanel;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 {
+#if DUPLICATE // built from 010_UIC/src/UIC/DialogPanels/TVSourcesDlgPanels/ProvidersDlg/DVB/DvbTunerPropertiesHelper.cs
 	/// <summary>
 	/// Дополнительные параметры устройства
 	/// </summary>
@@ -139,7 +140,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 				CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.OK;
 		}
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/DialogPanels/TVSourcesDlgPanels/ProvidersDlg/DVB/DvbTunerPropertiesHelper.cs
 	/// <summary>
 	/// Настройки устройства DVB
 	/// </summary>
@@ -427,6 +430,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 			}
 		}
 	}
+#endif
 
 	public class LnbProperties : BaseDlgPanel
 	{

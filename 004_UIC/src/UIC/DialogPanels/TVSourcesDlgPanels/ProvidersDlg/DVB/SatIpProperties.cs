@@ -1,11 +1,11 @@
-using CPC.Loc;
+using static CPC.Loc;
 using Providers;
 using Providers.Satellite;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.DialogPanels.TVSourcesDlgPanel;
 using UIC.LeftSide;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;

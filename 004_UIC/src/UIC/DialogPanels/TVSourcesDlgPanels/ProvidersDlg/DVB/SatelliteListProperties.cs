@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers.Satellite.Objects;
 using Providers.Satellite.TranspondersBase;
 using UIC.LeftSide;

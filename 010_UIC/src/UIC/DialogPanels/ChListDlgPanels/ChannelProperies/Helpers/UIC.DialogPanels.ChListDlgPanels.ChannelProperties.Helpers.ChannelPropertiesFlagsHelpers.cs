@@ -10,7 +10,6 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;
-using UIC.UIElementModels.RadioGroup;
 using UIC.UIElementModels.TextBox;
 
 namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers

@@ -1,8 +1,8 @@
 using BaseEngine;
 using BaseTypes;
 using CPC.Engines.ProgEngine;
-using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.Loc;
+using static CPC.PlatformDepended;
 using CPC.Virtual;
 using DoubleDee;
 using ExchangeHub;
@@ -13,7 +13,7 @@ using ProvidersEngine;
 using System;
 using System.Collections.Generic;
 using Tools;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 {

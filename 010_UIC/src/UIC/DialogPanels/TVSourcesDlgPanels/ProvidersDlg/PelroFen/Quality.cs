@@ -1,4 +1,4 @@
-using CPC.Loc;
+using static CPC.Loc;
 using UIC.UIElementModels.ComboBox;
 using System.Runtime.CompilerServices;
 

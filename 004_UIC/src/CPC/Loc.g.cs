@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+
+namespace CPC
+{
+	public partial class Loc
+	{
+		/// <summary>
+		/// Language chosen from the region when no language was saved; empty after a saved one.
+		/// </summary>
+		public static string g_InitDefaultRegionWidtoutSettings="";
+
+		/// <summary>
+		/// Like Init, but the saved choice comes from the engine options and defLanguage is used
+		/// when neither it nor the region gives a file.
+		/// </summary>
+		public static bool InitWithoutUIC(string region, string defLanguage)
+		{
+			g_IsRTL=false;
+			g_InitDefaultRegionWidtoutSettings="";
+			string name=CPC.Engines.Settings.CpcEnginesOptions.Localization;
+			if(string.IsNullOrEmpty(name))
+			{
+				name=defLanguage;
+				if(m_LngRegionsMaps.Count==0)
+					InitRegionsMap();
+				foreach(RegionInfo ri in m_LngRegionsMaps)
+				{
+					if(ri.TwoCharsID==region)
+					{
+						g_IsRTL=(region=="he");
+						name=ri.File;
+						break;
+					}
+				}
+				g_InitDefaultRegionWidtoutSettings=name;
+			}
+			else if(!name.EndsWith(".txt"))
+				name+=".txt";
+
+			CurrentSelectedLocalization=name;
+			PritaRio.EngineFunctions.GetString=new PritaRio.EngineFunctions.GetStringHandler(GetString);
+			if(name==DEFAULT_LANG)
+				m_DefaultMap=m_Map;
+			return Load(m_Map, name);
+		}
+
+		public static Dictionary<string, string> GetItems_All(out string selected, string currentLocalization)
+		{
+			if(m_LngRegionsMaps.Count==0)
+				InitRegionsMap();
+			return GetItems(out selected, currentLocalization);
+		}
+
+		/// <summary>
+		/// Tooltip text for a key; empty when no language file has it.
+		/// </summary>
+		public static string GetToolTips(string s)
+		{
+			string r=GetStringOrOregenal(s);
+			return (r==s) ? "" : r;
+		}
+
+		/// <summary>
+		/// Loads the English table used when a key is missing from the current one.
+		/// </summary>
+		protected static void InitDefaultMap()
+		{
+			m_DefaultMap=new SortedDictionary<string, string>();
+			Load(m_DefaultMap, DEFAULT_LANG);
+		}
+
+		/// <summary>
+		/// Text of a language file; Load reads through the host.
+		/// </summary>
+		protected virtual System.IO.Stream CreateStreamWithLocalizationText(string name)
+		{
+			return CpcApi.Owner.CreateStreamWithLocalizationText(name);
+		}
+
+		/// <summary>
+		/// The current language table, as callers write it: Loc.g.GetString(...).
+		/// </summary>
+		public static class g
+		{
+			public static string GetString(string s) { return Loc.GetString(s); }
+			public static string GetStringApp(string s) { return Loc.GetStringApp(s); }
+			public static string GetStringOrOriginal(string s) { return Loc.GetStringOrOregenal(s); }
+			public static string GetUpgradeToProfessional() { return Loc.GetUpgradeToPro(); }
+
+			public static string CurrentSelectedLocalization
+			{
+				get { return Loc.CurrentSelectedLocalization; }
+			}
+
+			/// <summary>
+			/// Raised by UIC.Loc.Set after a language change.
+			/// </summary>
+			public static event NoPCL.SimpleEventHandler OnLocalizationChanged
+			{
+				add { UIC.Loc.OnLocalizationChanged+=value; }
+				remove { UIC.Loc.OnLocalizationChanged-=value; }
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BaseEngine
+{
+    /// <summary>
+    /// What a video renderer supports (flags).
+    /// </summary>
+    [Flags]
+    public enum EVideoRenderCaps { None = 0, VRC_Supported = 1, VRC_SupperZoom = 2, MadAvailable = 4 }
+}

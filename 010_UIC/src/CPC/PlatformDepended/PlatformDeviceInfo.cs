@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Text;
+using System.Net.NetworkInformation;
+using System.Text;
+
+namespace CPC
+{
+	public static partial class PlatformDepended
+	{
+		/// <summary>
+		/// Facts about the machine. The codec lists of mobile systems are empty here.
+		/// </summary>
+		public static class PlatformDeviceInfo
+		{
+			public static bool IsMediaCodecsPossible() { return false; }
+
+			public static List<string> GetCodecList(CPC.Engines.Settings.EChannelCodecClass type, bool all = false)
+			{
+				return new List<string>();
+			}
+
+			public static void GetCodecsText(string caption, StringBuilder sb, bool audio)
+			{
+				sb.AppendLine(caption);
+			}
+
+			public static void AddOSInfo(StringBuilder sb, bool debug)
+			{
+				sb.AppendLine("OS: " + Environment.OSVersion.VersionString + (Environment.Is64BitOperatingSystem ? " x64" : ""));
+				sb.AppendLine("Runtime: " + (Type.GetType("Mono.Runtime") != null ? "Mono " : ".NET ") + Environment.Version);
+				if (debug)
+				{
+					sb.AppendLine("CPU: " + Environment.ProcessorCount);
+					sb.AppendLine("Machine: " + Environment.MachineName);
+				}
+			}
+
+			/// <summary>
+			/// MAC address of the first working network adapter, "" when there is none.
+			/// </summary>
+			public static string GetMAC()
+			{
+				try
+				{
+					foreach (NetworkInterface n in NetworkInterface.GetAllNetworkInterfaces())
+						if (n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+							return n.GetPhysicalAddress().ToString();
+				}
+				catch (NetworkInformationException)
+				{
+				}
+				return "";
+			}
+
+			public static string GetSerialNumber() { return ""; }
+
+			/// <summary>
+			/// Whether the connection is a mobile one; never on the desktop.
+			/// </summary>
+			public static bool IsGsm(out bool isGsm)
+			{
+				isGsm = false;
+				return false;
+			}
+
+			public static List<string> GetFontList()
+			{
+				List<string> r = new List<string>();
+				using (InstalledFontCollection fc = new InstalledFontCollection())
+					foreach (FontFamily f in fc.Families)
+						r.Add(f.Name);
+				return r;
+			}
+
+			/// <summary>
+			/// External players by package name; the desktop has no package list.
+			/// </summary>
+			public static Dictionary<string, string> GetExtPlayersListPkgToCaption(out string current)
+			{
+				current = CPC.Engines.Settings.EnginesSettings.ExternalPlayerPackageName;
+				return new Dictionary<string, string>();
+			}
+		}
+
+		/// <summary>
+		/// Casting to TV devices; the desktop version has none.
+		/// </summary>
+		public static class Chromecast
+		{
+			public static bool IsPossible() { return false; }
+			public static bool IsEnabled() { return false; }
+			public static void SetEnabled(bool en) { }
+			public static int AllowedDevicesCount() { return 0; }
+			public static void CastClick(bool b) { }
+
+			/// <summary>
+			/// Fills the device names; returns the index of the current one, -1 for none.
+			/// </summary>
+			public static int GetDevicesList(List<string> list)
+			{
+				list.Clear();
+				return -1;
+			}
+		}
+
+		public static class EnginesCreator
+		{
+			public static bool IsProgEngineLoaded()
+			{
+				return CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi != null;
+			}
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using System;
+
+namespace CPC
+{
+	public static partial class PlatformDepended
+	{
+		/// <summary>
+		/// Runs code on the UI thread through the host (CpcApi.Owner); before the host is set the
+		/// code runs at once on the calling thread.
+		/// </summary>
+		public static class Sync
+		{
+			/// <summary>
+			/// Runs at once when called on the UI thread, else waits until the UI thread ran it.
+			/// </summary>
+			public static void UIRun(Action a)
+			{
+				if (CpcApi.Owner != null)
+					CpcApi.Owner.Threads_UIRun(a);
+				else
+					a();
+			}
+
+			public static void UIRunSyncAndWait(Action a)
+			{
+				UIRun(a);
+			}
+
+			/// <summary>
+			/// Queues the code for the UI thread without waiting.
+			/// </summary>
+			public static void AsyncUIRun(Action a)
+			{
+				if (CpcApi.Owner != null)
+					CpcApi.Owner.Threads_AsyncUIRun(a);
+				else
+					a();
+			}
+
+			public static void UIRunAsync(Action a)
+			{
+				AsyncUIRun(a);
+			}
+
+			/// <summary>
+			/// Queued even when called on the UI thread, so it runs after the current code.
+			/// </summary>
+			public static void AlwaysAsyncUIRun(Action a)
+			{
+				if (CpcApi.Owner != null)
+					CpcApi.Owner.Threads_AlwaysAsyncUIRun(a);
+				else
+					a();
+			}
+		}
+	}
+}

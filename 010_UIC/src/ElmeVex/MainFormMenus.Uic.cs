@@ -1,0 +1,49 @@
+using System;
+using System.Windows.Forms;
+using UIC.AppWindows;
+using UIC.MenuModels;
+using UIC.MenuModels.TopMenus;
+
+namespace ElmeVex
+{
+    // WinForms menus filled from the UIC menu models each time they open.
+    partial class MainFormMenus
+    {
+        internal static void InitUicPopupMenu(ContextMenuStrip popup, Func<UicMenuItemList> source)
+        {
+            popup.Opening += (o, e) =>
+            {
+                Code.DFOS_Menus.ConvertMenus(source(), popup.Items, null, BaseEngine.GraphID.Current());
+                e.Cancel = popup.Items.Count == 0;
+            };
+        }
+
+        internal static void InitUicMenuItem(ToolStripMenuItem item, Func<UicMenuItemList> source)
+        {
+            // one placeholder so the item opens at all
+            item.DropDownItems.Add(new ToolStripSeparator());
+            item.DropDownOpening += (o, e) => Code.DFOS_Menus.ConvertMenus(source(), item.DropDownItems, null, BaseEngine.GraphID.Current());
+        }
+
+        /// <summary>Captions and contents of the main menu.</summary>
+        internal static void InitMainMenu(MainForm f)
+        {
+            Func<AppWindow> w = () => AppWindowsManager.CurrentWindow;
+            Bind(f.fileToolStripMenuItem, "File", () => new Menu.FileMenu().Create(w()));
+            Bind(f.editToolStripMenuItem, "Edit", () => new Menu.ProgDVBEditTopMenu().Create());
+            Bind(f.viewToolStripMenuItem, "View", () => new UicViewMenu().Create(w()));
+            Bind(f.navigationToolStripMenuItem, "Options_Playback", () => PlaybackTopMenu.Create(w()));
+            Bind(f.channelListToolStripMenuItem, "Channels", () => new Menu.ChannelListMainMenu().Create());
+            Bind(f.serviceToolStripMenuItem, "Service", () => Menu.ServiceMenu.Create());
+            Bind(f.pluginsToolStripMenuItem, "Plugins", () => PluginsMenu.Create(w()));
+            Bind(f.settingsToolStripMenuItem, "Settings", () => Menu.SettingsMenu.Create());
+            Bind(f.helpToolStripMenuItem, "Help", () => new Menu.HelpMenu().Create(w()));
+        }
+
+        static void Bind(ToolStripMenuItem item, string caption, Func<UicMenuItemList> source)
+        {
+            item.Text = CPC.Loc.g.GetString(caption);
+            InitUicMenuItem(item, source);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElmeVex
+{
+    /// <summary>The program's not-modal windows.</summary>
+    public static class NotModalForms
+    {
+        public static readonly NotModalFormBase Epg = new UiEpg.EpgFormNotModalForm();
+        public static readonly NotModalFormBase Scheduler = new NotModalForm<SchedulerForm>();
+        public static readonly NotModalFormBase Teletext = new NotModalForm<TeletextForm>();
+    }
+}

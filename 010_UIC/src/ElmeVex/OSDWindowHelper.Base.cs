@@ -1,0 +1,52 @@
+using System.Windows.Forms;
+using CPC.Actions;
+
+namespace ElmeVex
+{
+    /// <summary>
+    /// Showing, hiding and key filtering of the helper's OSD form (see OSDWindowHelper.3.cs).
+    /// </summary>
+    public abstract partial class OSDWindowHelper
+    {
+        protected OSD2.OSD2BaseWindow _OSD2Window = null;
+
+        public virtual bool CreateOsd2Form() { return false; }
+
+        /// <summary>Keys the open form takes from the remote; none by default.</summary>
+        public virtual bool IsNeedThisKey(BaseAction.EOsdKeys key) { return false; }
+
+        /// <summary>A closed form is dropped, so the next Show creates a new one.</summary>
+        void OSDHelize()
+        {
+            Form f = m_Form;
+            f.FormClosed += delegate
+            {
+                if (m_Form == f)
+                {
+                    m_Form = null;
+                    m_IsFormCreated = false;
+                }
+            };
+        }
+
+        public void Show() { Show(null); }
+
+        /// <summary>Creates the form on first use, binds the action and shows it.</summary>
+        public virtual void Show(BaseAction act)
+        {
+            if (!m_IsFormCreated && !CreateOSDForm()) return;
+            var w = m_Form as IOSDWindowPropertiresForHelper;
+            if (w != null)
+            {
+                w.SetAction(act);
+                w.UpdateImformation();
+            }
+            if (!m_Form.Visible) m_Form.Show();
+        }
+
+        public virtual void Hide()
+        {
+            if (m_Form != null && m_Form.Visible) m_Form.Hide();
+        }
+    }
+}

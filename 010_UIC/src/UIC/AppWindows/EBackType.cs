@@ -1,0 +1,15 @@
+namespace UIC.AppWindows
+{
+    public enum EBackType
+    {
+        Normal,
+        NotExit,
+        UpToNextMenuLevel,
+        NormalAndNoCloseMessageBox,
+        LongPress,
+        Channels,
+        Simple,
+        SmartEpg,
+        BackAtChannel,
+    }
+}

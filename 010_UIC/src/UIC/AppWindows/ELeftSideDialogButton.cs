@@ -1,0 +1,11 @@
+namespace UIC.AppWindows
+{
+    public enum ELeftSideDialogButton
+    {
+        Unknow,
+        OK,
+        Cancel,
+        Custom,
+        Ok = OK,
+    }
+}

@@ -1,0 +1,11 @@
+namespace UIC.Helpers
+{
+    public enum EEnsureVisibleMode
+    {
+        NotSet,
+        None,
+        MakeVisible,
+        Center,
+        MakeVisibleWithEvenInInfinityList,
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace UIC.PlatformDepended
+{
+    // LibVLC services of the platform (API.LibVlc).
+    public interface ILibVlc
+    {
+        // Audio output devices: id -> caption.
+        Dictionary<string, string> LibVlc_GetAudioDevices();
+    }
+}

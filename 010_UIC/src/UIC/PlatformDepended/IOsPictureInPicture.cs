@@ -1,0 +1,9 @@
+namespace UIC.PlatformDepended
+{
+    // Picture-in-picture mode of the operating system (API.OsPictureInPicture).
+    public interface IOsPictureInPicture
+    {
+        bool IsPossible();
+        bool IsPipMode();
+    }
+}

@@ -1,0 +1,9 @@
+namespace UIC.Teletext
+{
+    // Platform view that draws the teletext page.
+    public interface ITeletextRenderView
+    {
+        TeletextRenderBase ITeletextRenderView_GetRenderer();
+        void ITeletextRenderView_Invalidate();
+    }
+}

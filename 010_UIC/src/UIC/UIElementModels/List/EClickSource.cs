@@ -1,0 +1,13 @@
+namespace UIC.UIElementModels.List
+{
+    public enum EClickSource
+    {
+        ShortTouch,
+        LongTouch2,
+        KeyboardShortOK,
+        KeyboardLongOK,
+        RightKey,
+        Keyboard = KeyboardShortOK,
+        KeyboardOK = KeyboardShortOK,
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using BaseTypes;
+using CPC.Engines;
+using CPC.Engines.ProgEngine;
+
+namespace BaseEngine
+{
+    /// <summary>
+    /// Shortcuts to the graph the user is watching.
+    /// </summary>
+    public static class CurrentGraph
+    {
+        public enum EGetMediaPropertiesDetaisl { Short, Full, WithMetadata, FromPlayer }
+
+        static IEnginePlatformApi Api
+        {
+            get
+            {
+                EnginePlatformApiCPCImp a = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+                return a == null ? null : a.OsWrapper;
+            }
+        }
+
+        public static Channel GetCurrentChannel()
+        {
+            return CurrentChannelStore.UI_GetCurrent_Channel();
+        }
+
+        public static MediaProperties GetMediaProperties(EGetMediaPropertiesDetaisl details)
+        {
+            Graph g = Main.GetCurrentGraph();
+            return g == null ? null : g.GetMediaProperties(details == EGetMediaPropertiesDetaisl.Short);
+        }
+
+        public static TimeShiftStatus GetTimeShiftStatus()
+        {
+            TimeShiftStatus s = new TimeShiftStatus(true);
+            Graph g = Main.GetCurrentGraph();
+            if (g != null)
+                g.XtvGraph_UpdateTimeShiftStatus(ref s);
+            return s;
+        }
+
+        public static void SetEcmPid(int pid)
+        {
+            if (Api != null)
+                Api.EnAPI_Graph_SetECMPid(GraphID.Current(), pid);
+        }
+
+        public static IEnginePlatformApi.EAPState AP_IsPressent()
+        {
+            return Api == null ? IEnginePlatformApi.EAPState.None : Api.EnAPI_AP_IsPressent();
+        }
+
+        /// <summary> picture of the timeshift buffer at utcTime (native handle) </summary>
+        public static IntPtr GetTimeshiftIcon(DateTime utcTime)
+        {
+            return Api == null ? IntPtr.Zero : Api.EnAPI_Graph_GetTimeshiftIconUtc(utcTime);
+        }
+
+        /// <summary> the engine's last critical message, or null </summary>
+        public static string Debug_GetCriticalMessageText()
+        {
+            EnginePlatformApiCPCImp a = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+            string msg = null;
+            if (a != null)
+                a.EnAPI_ThGetAllState2(ref msg);
+            return msg;
+        }
+    }
+}

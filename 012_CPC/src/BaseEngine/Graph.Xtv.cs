@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using BaseTypes;
+using CPC.Engines;
+
+namespace BaseEngine
+{
+    /// <summary>
+    /// The playback part of a graph: identity, video window state and the calls engines
+    /// override. The base keeps the video window values itself and plays nothing.
+    /// </summary>
+    public partial class Graph
+    {
+        GraphID _ID = GraphID.Invalid();
+        Ratio _Ratio;
+        ELetterBox _LetterBox;
+        int _Zoom = 100;
+        E3DFormat _3DFormat;
+        bool _bPaused;
+        bool _bParentControlDialog;
+        Channel _SettingChannel;
+
+        protected Graph(GraphID id)
+            : this()
+        {
+            _ID = id;
+        }
+
+        public GraphID ID { get { return _ID; } }
+
+        public GraphID GetID()
+        {
+            return _ID;
+        }
+
+        public void XtvSetGraphID(GraphID id)
+        {
+            _ID = id;
+        }
+
+        public virtual IBaseEngine XtvGraph_GetEngine()
+        {
+            return null;
+        }
+
+        public virtual bool IsPipSupported()
+        {
+            return false;
+        }
+
+        /// <summary> makes this graph the one the user sees and controls </summary>
+        public virtual void Select(bool multiWindowControl = false)
+        {
+            IBaseEngine e = XtvGraph_GetEngine();
+            if (e != null)
+                e.OnSelectGraph(_ID);
+        }
+
+        public virtual bool Pause()
+        {
+            _bPaused = !_bPaused;
+            return true;
+        }
+
+        public virtual bool IsPaused()
+        {
+            return _bPaused;
+        }
+
+        public virtual bool NavChangePosition(TimeSpan delta_time, int generation)
+        {
+            return false;
+        }
+
+        public virtual DateTime GetUtcStartChannelTime()
+        {
+            return DateTime.MinValue;
+        }
+
+        public virtual MediaProperties GetMediaProperties(bool isShort)
+        {
+            return null;
+        }
+
+        public virtual GraphPlaybackInfo XtvGraph_GetGraphPlaybackInfo(bool force)
+        {
+            return null;
+        }
+
+        public virtual void XtvGraph_UpdateTimeShiftStatus(ref TimeShiftStatus tss)
+        {
+        }
+
+        public virtual void XtvGraph_SetVideoPanelInterface(IVideoPanelOfPlayer ipi)
+        {
+        }
+
+        public virtual IVideoPanelOfPlayer XtvGraph_GetVideoPanelInterface()
+        {
+            return null;
+        }
+
+        public bool IsVideoWindowPressent()
+        {
+            return XtvGraph_GetVideoPanelInterface() != null;
+        }
+
+        public virtual IEqualizerImplementation XtvGraph_GetEqualizer(bool force, out bool isPossibleNow)
+        {
+            isPossibleNow = false;
+            return null;
+        }
+
+        public virtual void Graph_SetVolume(float volumeLog, float volumeLine)
+        {
+        }
+
+        public virtual List<StreamItem> Graph_GetAudioStreams(out int current)
+        {
+            current = -1;
+            return new List<StreamItem>();
+        }
+
+        public virtual List<StreamItem> Graph_GetSubtitles(out int current)
+        {
+            current = -1;
+            return new List<StreamItem>();
+        }
+
+        public virtual bool Graph_SetAudioTrack(StreamItem item)
+        {
+            return false;
+        }
+
+        public virtual bool Graph_SetSubtitlesTrack(StreamItem item)
+        {
+            return false;
+        }
+
+        /// <summary> called before the engine switches this graph to ch </summary>
+        public virtual void XtvGraph_BeforeSetChannel(Channel ch)
+        {
+            _SettingChannel = ch;
+            _bPaused = false;
+        }
+
+        public virtual void XtvGraph_AfterSetChannel()
+        {
+            _SettingChannel = null;
+        }
+
+        public virtual void XtvGraph_BeforeStop()
+        {
+            _bPaused = false;
+        }
+
+        /// <summary> null when the graph plays nothing </summary>
+        public virtual MediaChannelStatus GetMediaChannelStatus()
+        {
+            GraphPlaybackInfo i = XtvGraph_GetGraphPlaybackInfo(false);
+            if (i == null)
+                return null;
+            return new MediaChannelStatus
+            {
+                m_bTrafficPressent = i.Signal != null && i.Signal.m_TrafficCounter > 0,
+                m_bCrypted = i.bIsCrypted2,
+                m_bNoKey = i.bNoKey
+            };
+        }
+
+        public RecordProcessID GetManualRecordProcessID()
+        {
+            return m_ManualRecordProcessID;
+        }
+
+        public void ParentControlDialogMode(bool on)
+        {
+            _bParentControlDialog = on;
+        }
+
+        public virtual Ratio VideoWindow_GetRatio()
+        {
+            return _Ratio;
+        }
+
+        public virtual void VideoWindow_SetRatio(Ratio r)
+        {
+            _Ratio = r;
+        }
+
+        public virtual ELetterBox VideoWindow_GetLetterBox()
+        {
+            return _LetterBox;
+        }
+
+        public virtual void VideoWindow_SetLetterBox(ELetterBox lb)
+        {
+            _LetterBox = lb;
+        }
+
+        public virtual int VideoWindow_GetZoom()
+        {
+            return _Zoom;
+        }
+
+        public virtual void VideoWindow_SetZoom2(int percent)
+        {
+            _Zoom = percent;
+        }
+
+        public virtual E3DFormat VideoWindow_Get3DFormat()
+        {
+            return _3DFormat;
+        }
+
+        public virtual void VideoWindow_Set3DFormat(E3DFormat f)
+        {
+            _3DFormat = f;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using BaseEngine;
+using BaseTypes;
+using CPC.Engines.Settings;
+
+namespace CPC.Customization
+{
+    /// <summary>
+    /// Engine-side defaults of a customization; the standard build uses this class as it is,
+    /// editions override what they change.
+    /// </summary>
+    public class CpcEnginesBaseCustom
+    {
+        public virtual bool GetDefault_BoolValue(ECpcBool v) { return false; }
+        public virtual void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list) { }
+        public virtual void GetForcedDevices(List<DeviceIDWT> forceEnabledList) { }
+        public virtual void OnFirstTvSourcesInit(bool firstTimeForApp) { }
+        public virtual EPlayerWay GetDefault_PlaybackWay(EChannelCodecClass id, ref string codec) { return EPlayerWay.Default; }
+        public virtual EPlayerWay GetDefault_PlaybackWay_VOD() { return EPlayerWay.Default; }
+        public virtual EnginesSettings.EEngine GetDefault_Engine() { return EnginesSettings.EEngine.ProgDVB; }
+        public virtual EnginesSettings.EDeinterlaceMode GetDefault_Deinterlace_Mpeg2() { return EnginesSettings.EDeinterlaceMode.RecommendedForBest1080i; }
+        public virtual EnginesSettings.EDeinterlaceMode GetDefault_Deinterlace_H264() { return EnginesSettings.EDeinterlaceMode.RecommendedForBest1080i; }
+        public virtual int GetDefault_BufferingMS() { return 3000; }
+        /// <summary>Null: the record folder of the platform.</summary>
+        public virtual string GetDefault_RecordPath() { return null; }
+        /// <summary>int.MinValue: no order of its own.</summary>
+        public virtual int GetSortNetProviderIndex(DeviceIDWT devID) { return int.MinValue; }
+        public virtual ENetworkConnectionStatus FilterNetworkStatus(ENetworkConnectionStatus status) { return status; }
+        public virtual ELogMode GetDefault_LogMode() { return ELogMode.Disabled; }
+        /// <summary>Default ratio: nothing forced.</summary>
+        public virtual Ratio GetForceRatio() { return default(Ratio); }
+    }
+}

@@ -1,0 +1,4 @@
+namespace EPG.Data
+{
+    public enum EEventOrder { Current, Next, NextAfterNext }
+}

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using BaseTypes;
+
+namespace Providers.Satellite.Objects
+{
+	/// <summary>An LNB: its oscillator frequencies (MHz), switch frequency and the satellite
+	/// positions it receives. Hangs on a tuner, a switch or a positioner.</summary>
+	public class Lnb : TVSourceSatelliteItem
+	{
+		public int m_LOF1 = 9750;
+		public int m_LOF2 = 10600;
+		public int m_Switch = 11700;
+		public ELnbTypes m_LnbType;
+		public bool m_bPower = true;
+		List<int> m_Positions = new List<int>();
+		readonly Dictionary<int, string> m_Aliases = new Dictionary<int, string>();
+
+		public Lnb(TvSourceItem parent)
+		{
+			SetParent(parent);
+		}
+
+		public override EObjID GetID() { return EObjID.LNB; }
+		public override void ShowDialog(ProviderType.ShowBasicDialogParams prms)
+		{
+			if (PEMain.st != null && PEMain.st.Dialogs != null) PEMain.st.Dialogs.LnbSettingDlg(prms.Owner, this, prms.ResultAction);
+		}
+
+		public List<int> GetLnbPositionsList() { return new List<int>(m_Positions); }
+		public void SetPositionsList(List<int> l) { m_Positions = new List<int>(l); }
+		public void SetFirstPosition(List<int> l, int pos)
+		{
+			l.Remove(pos);
+			l.Insert(0, pos);
+			SetPositionsList(l);
+		}
+		public string GetAliasForPosition(int pos)
+		{
+			string s;
+			return m_Aliases.TryGetValue(pos, out s) ? s : CTransponderListID.PositionToString(pos);
+		}
+
+		/// <summary>The tuner this LNB is wired to, through switches and positioners.</summary>
+		public DvbTunerProviderType GetTuner()
+		{
+			TvSourceItem p = GetParent();
+			while (p != null && !(p is DvbTunerProviderType)) p = p.GetParent();
+			return (DvbTunerProviderType)p;
+		}
+
+		/// <summary>The tuner's providers of this LNB's positions.</summary>
+		public List<Provider> PublicGetProviders(EGetProvidersType t)
+		{
+			var tuner = GetTuner();
+			if (tuner == null) return new List<Provider>();
+			return tuner.GetProvidersOfTuner(t).OfType<SatelliteTunerProvider>().Where(p => m_Positions.Contains(p.SatPosition)).Cast<Provider>().ToList();
+		}
+	}
+}
