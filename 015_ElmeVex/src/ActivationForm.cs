@@ -4,6 +4,7 @@ using PritaRio;
 using PritaRio.Registration;
 using ElmeVex.bc;
 using ElmeVex.CD.Registration;
+using CPC;
 
 namespace ElmeVex
 {

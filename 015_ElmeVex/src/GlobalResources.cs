@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Globalization;
 using System.Windows.Forms;
+using CPC;
 
 namespace ElmeVex
 {

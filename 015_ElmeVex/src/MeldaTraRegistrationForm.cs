@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using MinoBex;
 using MinoBex.Dialogs;
+using CPC;
 using ERegistrationState = MinoBex.ERegistrationState;
 
 namespace ElmeVex

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using MinoBex;
 using ElmeVex.Actions;
 using MinoBex.Dialogs;
+using CPC;
 
 namespace ElmeVex
 {

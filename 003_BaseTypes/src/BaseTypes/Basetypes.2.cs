@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace BaseTypes
 {
-    public struct Ratio
+    public partial struct Ratio
     {
         public ushort Value;
         public byte X

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using PritaRio;
-using CpcFunctionality;
 using BaseTypes;
 using CPC.Customization;
 using CPC.UI;
@@ -101,7 +100,7 @@ namespace CPC
 			get
 			{
 				// Only Russian selects code page 1251; every other language gets ASCII.
-				if(Tools.CfgString.ToLower(UIOptions.Localization)=="russian.txt")
+				if(Tools.CfgString.ToLower(CPC.Engines.Settings.CpcEnginesOptions.Localization)=="russian.txt")
 				{
 					return System.Text.Encoding.GetEncoding(1251);
 				}
@@ -211,7 +210,7 @@ namespace CPC
 		public static bool Init(string region)
 		{
 			g_IsRTL=false;
-			string name=UIOptions.Localization;
+			string name=CPC.Engines.Settings.CpcEnginesOptions.Localization;
             // With no saved choice, the region's two-letter code picks the file, English when
             // nothing matches, and only "he" turns on right-to-left.
             if(string.IsNullOrEmpty(name))
@@ -258,10 +257,10 @@ namespace CPC
 
             // Choosing English while no language is saved changes nothing, because English is
             // already the implicit default.
-            if(name==DEFAULT_LANG && UIOptions.Localization=="")
+            if(name==DEFAULT_LANG && CPC.Engines.Settings.CpcEnginesOptions.Localization=="")
                 return false;
 			
-			UIOptions.Localization=name;
+			CPC.Engines.Settings.CpcEnginesOptions.Localization=name;
 			Init(localRegion);
 			return true;
 		}
@@ -342,9 +341,9 @@ namespace CPC
 		{
 			switch(type)
 			{
-				case ETunerTypes.Satellite:		return GetString("Satellite");
-				case ETunerTypes.Terrestrial:	return GetString("Terristeral");
-				case ETunerTypes.Cable:			return GetString("Cable");
+				case ETunerTypes.DVB_S:		return GetString("Satellite");
+				case ETunerTypes.DVB_T:	return GetString("Terristeral");
+				case ETunerTypes.DVB_C:			return GetString("Cable");
 				default:						return "";
 			}
 		}

@@ -62,6 +62,18 @@ namespace CPC
 		}
 
 		/// <summary>
+		/// Raised after the user chose another language (UIC.Loc.Set).
+		/// </summary>
+		public static event NoPCL.SimpleEventHandler OnLocalizationChanged;
+
+		protected static void RaiseOnLocalizationChanged()
+		{
+			NoPCL.SimpleEventHandler e=OnLocalizationChanged;
+			if(e!=null)
+				e();
+		}
+
+		/// <summary>
 		/// Loads the English table used when a key is missing from the current one.
 		/// </summary>
 		protected static void InitDefaultMap()
@@ -93,13 +105,10 @@ namespace CPC
 				get { return Loc.CurrentSelectedLocalization; }
 			}
 
-			/// <summary>
-			/// Raised by UIC.Loc.Set after a language change.
-			/// </summary>
 			public static event NoPCL.SimpleEventHandler OnLocalizationChanged
 			{
-				add { UIC.Loc.OnLocalizationChanged+=value; }
-				remove { UIC.Loc.OnLocalizationChanged-=value; }
+				add { Loc.OnLocalizationChanged+=value; }
+				remove { Loc.OnLocalizationChanged-=value; }
 			}
 		}
 	}

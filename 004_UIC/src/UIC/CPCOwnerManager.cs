@@ -6,9 +6,6 @@ using System.Reflection.Emit;
 using BaseTypes;
 using BaseEngine;
 
-using ProvidersCommon;
-using ProvidersEngine.Sources;
-using ProvidersEngine.Sources.SourceProgs;
 
 using PritaRio.EngineFunctions;
 
@@ -166,7 +163,7 @@ namespace UIC
             }));
         }
 
-        public virtual void Dlg_OnReminder(ProvidersEngine.Scheduler.SReminderParams p)
+        public virtual void Dlg_OnReminder(CPC.Scheduler.SReminderParams p)
         {
             // A reminder for the channel already playing on the current graph is only logged.
             // Nothing is shown for it.

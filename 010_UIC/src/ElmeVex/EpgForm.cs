@@ -611,7 +611,7 @@ namespace ElmeVex
 				item.Text = pid.GetName();
 
 				if( string.IsNullOrEmpty( item.Text ) )
-					item.Text = GlobalResources.Strings.GetString("EPG_unknown");
+					item.Text = PLoc.P.GetString("EPG_unknown");
 				item.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
 				item.Tag = pid;
 				item.Click += new System.EventHandler(LanguageItem_Click);
@@ -726,7 +726,7 @@ namespace ElmeVex
 			{
 				if( !EpgRender.FindText( FindDialog.m_Text , FindDialog.m_IgnoreCase, false ) )
 				{
-					MessageBox.Show( this, "\"" + FindDialog.m_Text + "\" " + GlobalResources.Strings.GetString("EPG_not found"), GlobalResources.Strings.GetString("EPG_Find result"), MessageBoxButtons.OK, MessageBoxIcon.Warning );
+					MessageBox.Show( this, "\"" + FindDialog.m_Text + "\" " + PLoc.P.GetString("EPG_not found"), PLoc.P.GetString("EPG_Find result"), MessageBoxButtons.OK, MessageBoxIcon.Warning );
 				}
 			}
 
@@ -738,7 +738,7 @@ namespace ElmeVex
 		{
 			if( !EpgRender.FindText( FindDialog.m_Text , FindDialog.m_IgnoreCase, true ) )
 			{
-				MessageBox.Show( this, "\"" + FindDialog.m_Text + "\" " + GlobalResources.Strings.GetString("EPG_not found"), GlobalResources.Strings.GetString("EPG_Find result"), MessageBoxButtons.OK, MessageBoxIcon.Warning );
+				MessageBox.Show( this, "\"" + FindDialog.m_Text + "\" " + PLoc.P.GetString("EPG_not found"), PLoc.P.GetString("EPG_Find result"), MessageBoxButtons.OK, MessageBoxIcon.Warning );
 			}
 
 			this.findNextButton.Enabled = (EpgRender.GetCurrentEpgEvent()!=null);;
@@ -748,7 +748,7 @@ namespace ElmeVex
 		{
 			ToolStripMenuItem item = (ToolStripMenuItem)sender;
 			
-			ZoomDropDownButton.Text = GlobalResources.Strings.GetString("EPG_Zoom") + " " + item.Text;
+			ZoomDropDownButton.Text = PLoc.P.GetString("EPG_Zoom") + " " + item.Text;
 			ZoomDropDownButton.Image = item.Image;
 			
 			int zoom = 0;
@@ -810,7 +810,7 @@ namespace ElmeVex
 
 		private void UpdateTotalEventsText()
 		{
-			statusInfoLabel.Text = GlobalResources.Strings.GetString("EPG_Total") + ": " + EpgHelper.MainStorage.TotalEventsCount;
+			statusInfoLabel.Text = PLoc.P.GetString("EPG_Total") + ": " + EpgHelper.MainStorage.TotalEventsCount;
 		}
 		
 		private void ExportButton_Click(object sender, System.EventArgs e)
@@ -870,15 +870,15 @@ namespace ElmeVex
 			CreateLanguagePopup();
 		}
 		
-		private void SelectionChangedProc( EPG.UI.BaseEpgRender render, EPG.Data.EpgEvent ev )
+		private void SelectionChangedProc( ElmeVex.UiEpg.EpgRenderers.BaseEpgRender render, EPG.Data.EpgEvent ev )
 		{
 			recordButton.Enabled = ( ev != null );
 		}
 		
 		private void OnViewModeChange(object sender, System.EventArgs e)
 		{
-			EPG.UI.BaseEpgRender.ERender crt = EpgRender == null ? default(EPG.UI.BaseEpgRender.ERender) : EpgRender.GetRenderType();
-			EPG.UI.BaseEpgRender.ERender newRender = GridViewButton.Checked ? EPG.UI.BaseEpgRender.ERender.GridView : EPG.UI.BaseEpgRender.ERender.ListView;
+			ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender crt = EpgRender == null ? default(ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender) : EpgRender.GetRenderType();
+			ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender newRender = GridViewButton.Checked ? ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.GridView : ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.ListView;
 			
 			// A real click on the already active view does nothing.
 			if( sender != null && newRender == crt )
@@ -918,7 +918,7 @@ namespace ElmeVex
 			// A fresh render has no filter, so the last one is reapplied.
 			EpgRender.AfterSetFilter( m_lastFilter );
 			
-			if( newRender == EPG.UI.BaseEpgRender.ERender.GridView )
+			if( newRender == ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.GridView )
 			{
 				ZoomDropDownButton.Enabled = true;
 			}
@@ -1146,7 +1146,7 @@ namespace ElmeVex
 				
 				try
 				{
-					pf = XmlTVProgressForm.CreateAndShow( this, GlobalResources.Strings.GetString("EPG_Import_Importing_file"), 100 );
+					pf = XmlTVProgressForm.CreateAndShow( this, PLoc.P.GetString("EPG_Import_Importing_file"), 100 );
 					Cursor = Cursors.WaitCursor;
 					
 					//read xml file
@@ -1185,7 +1185,7 @@ namespace ElmeVex
 				catch( Exception )
 				{
 					pf.Close();
-					MessageBox.Show( this, GlobalResources.Strings.GetString("EPG_Import_Error_during|_importing_file") );
+					MessageBox.Show( this, PLoc.P.GetString("EPG_Import_Error_during|_importing_file") );
 				}
 				finally
 				{

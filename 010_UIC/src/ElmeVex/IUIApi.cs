@@ -32,6 +32,6 @@ namespace ElmeVex
         bool ActionList_SetSuspendState(PowerState ps);
         bool ActionList_Exit();
         void ActionList_Scanner(List<global::Providers.Provider> list);
-        void ActionList_DoReminder(ProvidersEngine.Scheduler.SReminderParams p);
+        void ActionList_DoReminder(CPC.Scheduler.SReminderParams p);
     }
 }

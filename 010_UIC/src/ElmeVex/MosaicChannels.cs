@@ -280,7 +280,7 @@ namespace ElmeVex
                 m_LastPerRow = -1;
 
                 SkinTabPage newTabPage = new SkinTabPage();
-                newTabPage.Text = GlobalResources.Strings.GetString("MosaicPanel");
+                newTabPage.Text = PLoc.P.GetString("MosaicPanel");
                 newTabPage.Name = "tabPage1";
                 newTabPage.BackColor = System.Drawing.SystemColors.Control;
 

@@ -11,6 +11,7 @@ namespace ElmeVex
         public static readonly NotModalFormManager _m = new NotModalFormManager();
 
         public readonly ChannelProperties.NotModalForm SingleChannelProperties = new ChannelProperties.NotModalForm();
+        public readonly NotModalFormBase CI = new NotModalForm<CIForm>();
 
         public bool OneOrMoreForms
         {

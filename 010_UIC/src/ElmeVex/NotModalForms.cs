@@ -6,5 +6,7 @@ namespace ElmeVex
         public static readonly NotModalFormBase Epg = new UiEpg.EpgFormNotModalForm();
         public static readonly NotModalFormBase Scheduler = new NotModalForm<SchedulerForm>();
         public static readonly NotModalFormBase Teletext = new NotModalForm<TeletextForm>();
+        public static readonly NotModalFormBase TimeShiftBufferStatus = new NotModalForm<TimeShiftBufferStatusForm>();
+        public static readonly NotModalFormBase FindChannel = new NotModalForm<FindChannelForm>();
     }
 }

@@ -13,7 +13,7 @@ namespace ElmeVex
 	/// </summary>
 	public class OSDEpgListForm : BaseOsdForm
 	{
-		EPG.UI.EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
+		ElmeVex.UiEpg.EpgRenderers.EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
 		bool m_bNewDataPressent = false;
 
 		#region Event handlers
@@ -89,7 +89,7 @@ namespace ElmeVex
 		#region OSDEpgForm members
 
         private DaldeRix.Skins.SkinLabel skinLabel1;
-        private EPG.UI.MagazineListDesctiptionEpgRender EpgListRender;
+        private ElmeVex.UiEpg.EpgRenderers.MagazineListDesctiptionEpgRender EpgListRender;
 
         /// <summary>
         /// Send remote control keys to Epg
@@ -150,7 +150,7 @@ namespace ElmeVex
             // Must run before InitializeComponent so the render is created already in design mode.
             if (DesignMode || BaseOsdForm.m_bInEditorMode)
             {
-                EPG.UI.BaseEpgRender.MyDesignMode = true;
+                ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.MyDesignMode = true;
             }
 
             InitializeComponent();
@@ -188,7 +188,7 @@ namespace ElmeVex
             this.skinLabel1 = new DaldeRix.Skins.SkinLabel();
             this.refreshTimer = new System.Windows.Forms.Timer(this.components);
             this.EpgPanel = new DaldeRix.Skins.SkinPanel();
-            this.EpgListRender = new EPG.UI.MagazineListDesctiptionEpgRender();
+            this.EpgListRender = new ElmeVex.UiEpg.EpgRenderers.MagazineListDesctiptionEpgRender();
             this.EpgPanel.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -6,7 +6,7 @@ namespace ElmeVex
     {
         public override string GetCaption()
         {
-            return GlobalResources.Strings.GetString("OSDEPG");
+            return PLoc.P.GetString("OSDEPG");
         }
 
         /// <summary>

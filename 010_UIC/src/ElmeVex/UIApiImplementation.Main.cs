@@ -102,7 +102,7 @@ namespace ElmeVex
             _MainForm.ActionList_Scanner(list);
         }
 
-        public void ActionList_DoReminder(ProvidersEngine.Scheduler.SReminderParams p)
+        public void ActionList_DoReminder(CPC.Scheduler.SReminderParams p)
         {
             var prm = new UIC.DialogPanels.DlgPanelInitParams();
             prm.ObjectParam = p;

@@ -9,7 +9,7 @@ namespace Tools
 		/// </summary>
 		public static string GetTransponderCaption(CTransponderInfo t, ETunerTypes type)
 		{
-			if (type == ETunerTypes.Satellite)
+			if (type == ETunerTypes.DVB_S)
 				return string.Format("{0} {1} {2}", t.m_Frequency / 1000, t.m_IsVertPol ? "V" : "H", t.m_SymbolRate);
 			return (t.m_Frequency / 1000) + " MHz";
 		}

@@ -6,7 +6,6 @@ using System.Linq;
 using UIC.PlatformDepended;
 using UIC.Managers;
 using CPC;
-using CPC.VideoRendererUtils;
 
 namespace UIC
 {

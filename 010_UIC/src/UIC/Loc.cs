@@ -12,7 +12,6 @@ namespace UIC
     /// </summary>
     public class Loc : CPC.Loc
     {
-        public static event NoPCL.SimpleEventHandler OnLocalizationChanged;
 
 
         public static void Init(string defLanguage)
@@ -45,10 +44,7 @@ namespace UIC
             CPC.Engines.Settings.CpcEnginesOptions.Localization = name;
 
             Init(CPC.Loc.DEFAULT_LANG);
-            if (OnLocalizationChanged != null)
-            {
-                OnLocalizationChanged();
-            }
+            RaiseOnLocalizationChanged();
             // The main window menu is rebuilt after listeners run so its texts use the new
             // language.
             AppWindows.AppWindowsManager.MainWindow.TopMainMenuApi.RefreshMainMenu();

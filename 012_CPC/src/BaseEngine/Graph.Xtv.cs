@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BaseTypes;
 using CPC.Engines;
+using CPC.Engines.ProgEngine;
 
 namespace BaseEngine
 {
@@ -19,6 +20,9 @@ namespace BaseEngine
         bool _bPaused;
         bool _bParentControlDialog;
         Channel _SettingChannel;
+
+        /// <summary> true while the graph switches channel; its state reports are not used then </summary>
+        public bool bSkipStateUpdateInSetChannelTime;
 
         protected Graph(GraphID id)
             : this()
@@ -142,11 +146,13 @@ namespace BaseEngine
         {
             _SettingChannel = ch;
             _bPaused = false;
+            bSkipStateUpdateInSetChannelTime = true;
         }
 
         public virtual void XtvGraph_AfterSetChannel()
         {
             _SettingChannel = null;
+            bSkipStateUpdateInSetChannelTime = false;
         }
 
         public virtual void XtvGraph_BeforeStop()
@@ -173,9 +179,13 @@ namespace BaseEngine
             return m_ManualRecordProcessID;
         }
 
+        /// <summary> while the password dialog is up the engine hides this graph's video </summary>
         public void ParentControlDialogMode(bool on)
         {
             _bParentControlDialog = on;
+            EnginePlatformApiCPCImp a = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+            if (!_ID.IsMediaPlayer && a != null && a.OsWrapper != null)
+                a.OsWrapper.EnAPI_Video_SetParam(_ID, IEnginePlatformApi.EVideoParamID.ParentControlDialogMode, on ? 1 : 0);
         }
 
         public virtual Ratio VideoWindow_GetRatio()

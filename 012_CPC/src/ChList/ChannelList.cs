@@ -251,6 +251,7 @@ namespace ChList
 		}
 
 		public void ImportChannelsFromOneProvider(ImportChannelsParams prms) { ImportChannels(prms); }
+		public void ImportChannelsFromDetectProviders(ImportChannelsParams prms, bool silent) { ImportChannels(prms); }
 
 		public void RemoveChannelsWithoutProviders()
 		{
@@ -320,7 +321,7 @@ namespace ChList
 			}
 			if (m_Trees.Count == 0)
 			{
-				var t = new ChannelTree { m_NameForSave3 = "channels.txt", m_bAllChannels = true };
+				var t = new ChannelTree { m_NameForSave3 = "all.txt", m_bAllChannels = true };
 				t.m_Parameters.m_Caption = CPC.Loc.g.GetString("All channels");
 				t.RecreateDynamicTreeWithoutSave(GetAll());
 				m_Trees.Add(t);
@@ -361,12 +362,9 @@ namespace ChList
 		/// <summary>Puts into dst the channels of all lists whose number starts with the typed digits.</summary>
 		public void GlobalCopyFrom(ChannelTree dst, int mask)
 		{
-			var m = mask.ToString();
-			var seen = new HashSet<Channel>();
-			foreach (var t in m_Trees)
-				foreach (var n in t.Enums_GetAllChannelsNodes())
-					if (n.Channel.m_ChannelNumber > 0 && n.Channel.m_ChannelNumber.ToString().StartsWith(m) && seen.Add(n.Channel))
-						dst.Nodes.Add(new Node(n.Channel));
+			Node strict = null;
+			dst.Nodes.Clear();
+			foreach (var t in m_Trees) dst.CopyFromForGlobal(t, null, ref strict, mask);
 		}
 		#endregion
 	}

@@ -11,7 +11,7 @@ namespace ChList
 	public class ChannelTree : Node, IEnumerable<Node>
 	{
 		public enum ERenumberMode { None = 0, BySid, Clear, Enumerate, FromSource, FromStart, FromStream, SidInc }
-		public enum EDeleteChannelsMode { None = 0, FromCurrent, Move, NoConfirmNoSyncNoDeleteReservations, NoSync }
+		public enum EDeleteChannelsMode { None = 0, FromCurrent, Move, NoConfirmNoSyncNoDeleteReservations, NoSync, SHOW_DELETE_CHECKBOX, DELETE_FROM_TREE, SetInactive, RemoveFromCurrent }
 
 		/// <summary>Snapshots of the node tree for undo and redo.</summary>
 		public class UndoHistory
@@ -71,7 +71,7 @@ namespace ChList
 			m_History = new UndoHistory(this);
 		}
 
-		public ChListTreeParameters Parameters { get { return m_Parameters; } }
+		public ChListTreeParameters Parameters { get { return m_Parameters; } set { m_Parameters = value; } }
 
 		public IComparer<Node> SortComparer { get { return new NodeComparer(m_Parameters.m_SortType); } }
 
@@ -103,6 +103,7 @@ namespace ChList
 
 		public List<Node> Enums_GetAllChannelsNodes() { return this.Where(n => n.Channel != null).ToList(); }
 		public List<Node> Enums_GetDislikedChannelsNodes() { return this.Where(n => n.Channel != null && CPC.Engines.Storage.ChannelsCountersManager.IsDislikeChannel(n.Channel)).ToList(); }
+		public List<Channel> Enums_GetUniqueAllChannels() { return Enums_GetNotUniqueAllChannels().Distinct().ToList(); }
 		public List<Channel> Enums_GetNotUniqueAllChannels() { return this.Where(n => n.Channel != null).Select(n => n.Channel).ToList(); }
 		public void Enums_GetFoldersListForCopyTo(List<Node> list) { list.AddRange(this.Where(n => n.Type == Node.EType.Folder)); }
 
@@ -119,6 +120,14 @@ namespace ChList
 			if (all.Count == 0) return null;
 			int i = all.IndexOf(n);
 			return all[(i + 1) % all.Count];
+		}
+		/// <summary>The channel node before n in the whole tree, wrapping round.</summary>
+		public Node GetGlobalPrevNode(Node n)
+		{
+			var all = Enums_GetAllChannelsNodes();
+			if (all.Count == 0) return null;
+			int i = all.IndexOf(n);
+			return all[(i <= 0 ? all.Count : i) - 1];
 		}
 		#endregion
 
@@ -260,9 +269,15 @@ namespace ChList
 			var ui = ChannelList._m == null ? null : ChannelList._m.GetUiChannelTreeIfCurrent(this);
 			var sel = ui == null ? Enums_GetAllChannelsNodes() : ui.GetSelectedNodes();
 			foreach (var n in sel)
+			{
 				if (n.Channel != null) sb.AppendLine(n.Channel.m_ID.GetAsString());
+				else if (n.Type == Node.EType.Folder) sb.AppendLine("[" + n.Text + "]");
+			}
 			return sb.ToString();
 		}
+
+		/// <summary>True for a folder line of the copy text ("[name]").</summary>
+		public static bool IsFolder(string line) { return line.Length > 2 && line[0] == '[' && line[line.Length - 1] == ']'; }
 
 		/// <summary>Pastes channels given by their ids, one a line.</summary>
 		public virtual bool InsertFromText(string text, Node node, bool after)
@@ -284,27 +299,36 @@ namespace ChList
 			return true;
 		}
 
-		/// <summary>Copies channel nodes of src into this tree under the folder named folder.</summary>
-		public void CopyFrom(ChannelTree src, List<Node> nodes, string folder, ref Node first)
+		/// <summary>Fills this tree with the channels of src that match a typed number (prefix of the
+		/// channel number) or text (part of the name); strictNode gets the exact match.</summary>
+		public void CopyFrom(ChannelTree src, int number, string mask, ref Node strictNode)
 		{
-			BeforeChanges();
-			NodesCollection coll = Nodes;
-			if (!string.IsNullOrEmpty(folder))
-			{
-				var f = Nodes.FirstOrDefault(n => n.Type == Node.EType.Folder && n.Text == folder);
-				if (f == null) { f = new Node(folder, new NodesCollection()); Nodes.Add(f); }
-				coll = f.Nodes;
-			}
-			foreach (var n in nodes ?? src.Enums_GetAllChannelsNodes())
-			{
-				if (n.Channel == null || FindChannel(n.Channel) != null) continue;
-				var nn = new Node(n.Channel);
-				coll.Add(nn);
-				if (first == null) first = nn;
-			}
-			AfterChanges(true);
+			Nodes.Clear();
+			AddMatches(src, number, mask, ref strictNode);
 		}
-		public void CopyFromForGlobal(ChannelTree src, string folder, ref Node first) { CopyFrom(src, null, folder, ref first); }
+
+		/// <summary>Adds the channels of src whose name holds the text (search over all lists).</summary>
+		public void CopyFromForGlobal(ChannelTree src, string text, ref Node strictNode, int number = 0)
+		{
+			AddMatches(src, number, text, ref strictNode);
+		}
+
+		void AddMatches(ChannelTree src, int number, string mask, ref Node strictNode)
+		{
+			var num = number > 0 ? number.ToString() : null;
+			foreach (var n in src.Enums_GetAllChannelsNodes())
+			{
+				var ch = n.Channel;
+				bool ok, exact;
+				if (num != null) { ok = ch.m_ChannelNumber.ToString().StartsWith(num); exact = ch.m_ChannelNumber == number; }
+				else if (!string.IsNullOrEmpty(mask)) { ok = n.Text.IndexOf(mask, StringComparison.CurrentCultureIgnoreCase) >= 0; exact = string.Equals(n.Text, mask, StringComparison.CurrentCultureIgnoreCase); }
+				else { ok = true; exact = false; }
+				if (!ok || Nodes.Exists(x => x.Channel == ch)) continue;
+				var nn = new Node(n);
+				Nodes.Add(nn);
+				if (exact && strictNode == null) strictNode = nn;
+			}
+		}
 
 		public void RenumberChannels(ERenumberMode mode)
 		{

@@ -53,6 +53,7 @@ namespace ChList
 			ContextList,
 			GroupList,
 			Youtube,
+			Leaf,
 			CHANEL = Channel,
 			CHANNEL = Channel,
 			Ch = Channel,
@@ -60,7 +61,8 @@ namespace ChList
 			chanel = Channel,
 			channel = Channel,
 			channelTree = ChannelTree,
-			folder = Folder
+			folder = Folder,
+			FOLDER = Folder
 		}
 		public enum EMark { NoMark = 0, None = 0, Checked, CanSelected, Selected }
 

@@ -74,6 +74,16 @@ namespace Providers
 		public virtual bool IsQuickUpdate() { return !(this is DvbTunerProvider); }
 		public virtual bool IsRequestEpgAliases() { return this is CustomListProvider; }
 
+		/// <summary>The time span of the channel's archive (catch-up); false if it has none.</summary>
+		public virtual bool GetArchiveBounds(ChannelID id, ref DateTime utcBegin, ref DateTime utcEnd)
+		{
+			var ch = ChList.ChannelList._m == null ? null : ChList.ChannelList._m.FindChannel(id);
+			if (ch == null || ch.m_CatchupType == ECatchupType.None || ch.ArchiveRecordTime <= TimeSpan.Zero) return false;
+			utcEnd = DateTime.UtcNow;
+			utcBegin = ch.ArchiveRecordTime == TimeSpan.MaxValue ? DateTime.MinValue : utcEnd - ch.ArchiveRecordTime;
+			return true;
+		}
+
 		/// <summary>The source's automatic update, or null if it has none.</summary>
 		public virtual IAutoUpdateInterface GetAutoUpdateInterface() { return null; }
 

@@ -74,7 +74,7 @@ namespace VOD
         {
             if (g_AllCaption == null)
             {
-                g_AllCaption = TALSALIA.Loc.g.GetString("VOD_All");
+                g_AllCaption = CPC.Loc.g.GetString("VOD_All");
             }
             return new VodGenre2(AllID, g_AllCaption);
         }
@@ -109,7 +109,7 @@ namespace VOD
         public static VodCategory All()
         {
             // Unlike the genre, the caption is looked up again on every call.
-            return new VodCategory("", TALSALIA.Loc.g.GetString("VOD_All"));
+            return new VodCategory("", CPC.Loc.g.GetString("VOD_All"));
         }
         //------------------------------------------------------
         public VodCategory(string id, string caption)

@@ -4,8 +4,11 @@ using System.Collections.Generic;
 namespace VOD
 {
     /// <summary>What the VOD pages ask of the catalogue browser.</summary>
+    public delegate void FileDetailsReceivedHandler(VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, ERequestDetailsTag tag);
+
     public interface IVodProcessor
     {
+        event FileDetailsReceivedHandler FileDetailsReceived;
         ESourceFlags GetSourceFlags();
         string GetCurrentFolderCaption();
         bool DoItem(VodNode node);

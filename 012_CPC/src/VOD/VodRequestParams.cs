@@ -42,12 +42,15 @@ namespace VOD
     public interface IVodSourceOwner
     {
         void IVodSourceOwner_FilesReceived(FilmsReceiverParams p);
+        /// <summary>Details asked for with IVodSource_RequestDetails; errorOrNull on failure.</summary>
+        void IVodSourceOwner_FileDetailsReceived(VodNode node, string errorOrNull);
     }
 
     /// <summary>A VOD catalogue.</summary>
     public interface IVodSource
     {
         string IVodSource_GetCaption();
+        BaseTypes.DeviceID IVodSource_GetDeviceID();
         bool IVodSource_IsPossibleOpenByFilmID();
         void IVodSource_SetOwner(IVodSourceOwner owner);
         void IVodSource_RequestList(VodRequestParams req);

@@ -6,6 +6,7 @@ using BaseEngine;
 using BaseTypes;
 using ChList;
 using Tools;
+using CPC;
 
 namespace ElmeVex.Actions
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using BaseEngine;
 using ChList;
 using Tools;
+using CPC;
 
 namespace ElmeVex.Actions
 {

@@ -107,7 +107,7 @@ namespace ElmeVex.CD
             System.Console.WriteLine("CreatePDlg_NotSupportErrorlayerForProgEngineManager not impl!");
         }
 
-        public void Dlg_OnReminder(ProvidersEngine.Scheduler.SReminderParams p) => UIApi._m.ActionList_DoReminder(p);
+        public void Dlg_OnReminder(CPC.Scheduler.SReminderParams p) => UIApi._m.ActionList_DoReminder(p);
 
         public bool GetUIChListStateIsAllChannels()
         {

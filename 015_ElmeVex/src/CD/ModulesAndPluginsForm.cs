@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using MinoBex;
 using DaldeRix.Skins;
 using ElmeVex.bc;
+using CPC;
 
 namespace ElmeVex.CD
 {

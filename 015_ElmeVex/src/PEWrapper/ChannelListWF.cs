@@ -274,7 +274,7 @@ namespace ElmeVex.PEWrapper
                     DaldeRix.Skins.Channels.ChannelNode node = uiControl.SelectedNode;
                     if (node != null)
                     {
-                        uiControl.ClickOnChannel2(node, ProvidersEngine.BaseEngine.ESetChildChannelMode.Normal);
+                        uiControl.ClickOnChannel2(node, BaseEngine.ESetChildChannelMode.Normal);
                         return true;
                     }
                 }

@@ -5,6 +5,7 @@ using PritaRio;
 using System.Windows.Forms;
 using DaldeRix.Skins.Common;
 using DaldeRix.Skins;
+using CPC;
 
 namespace ElmeVex.TvSources
 {

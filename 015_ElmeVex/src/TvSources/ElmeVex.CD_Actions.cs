@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Providers;
 using Providers.Satellite.Objects;
 using System.Text;
+using CPC;
 
 namespace ElmeVex.TvSources
 {

@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using Providers;
 using Providers.Devices;
+using CPC;
 
 namespace ElmeVex.TvSources
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using PritaRio;
 using System.Windows.Forms;
+using CPC;
 
 
 namespace ElmeVex.TvSources

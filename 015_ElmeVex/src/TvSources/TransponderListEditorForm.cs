@@ -65,7 +65,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Frequency");
+        return PLoc.P.GetString("TrListEditor_Frequency");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -99,7 +99,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Url");
+        return PLoc.P.GetString("TrListEditor_Url");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -134,7 +134,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Name");
+        return PLoc.P.GetString("TrListEditor_Name");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -170,20 +170,20 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Polarisation");
+        return PLoc.P.GetString("TrListEditor_Polarisation");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return GlobalResources.Strings.GetString(tr.m_IsVertPol ? "TrListEditor_Pol_Vertical" : "TrListEditor_Pol_Horizontal");
+        return PLoc.P.GetString(tr.m_IsVertPol ? "TrListEditor_Pol_Vertical" : "TrListEditor_Pol_Horizontal");
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
       {
         cb.Items.Clear();
 
-        cb.Items.Add(GlobalResources.Strings.GetString("TrListEditor_Pol_Horizontal"));
-        cb.Items.Add(GlobalResources.Strings.GetString("TrListEditor_Pol_Vertical"));
+        cb.Items.Add(PLoc.P.GetString("TrListEditor_Pol_Horizontal"));
+        cb.Items.Add(PLoc.P.GetString("TrListEditor_Pol_Vertical"));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
         cb.SelectedIndex = tr.m_IsVertPol ? 1 : 0;
@@ -205,7 +205,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_SymbolRate");
+        return PLoc.P.GetString("TrListEditor_SymbolRate");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -258,14 +258,14 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Bandwidth");
+        return PLoc.P.GetString("TrListEditor_Bandwidth");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
         // This column keeps the bandwidth in m_SymbolRate as Hz and shows it in MHz. For example,
         // 8000000 is shown through the format string with 8.
-        return String.Format(GlobalResources.Strings.GetString("TrListEditor_Bandwidth_Mhz"), tr.m_SymbolRate / 1000000);
+        return String.Format(PLoc.P.GetString("TrListEditor_Bandwidth_Mhz"), tr.m_SymbolRate / 1000000);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -275,7 +275,7 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         for (int i = 0; i < valuesBW.Length; i++)
-          cb.Items.Add(String.Format(GlobalResources.Strings.GetString("TrListEditor_Bandwidth_Mhz"), valuesBW[i]));
+          cb.Items.Add(String.Format(PLoc.P.GetString("TrListEditor_Bandwidth_Mhz"), valuesBW[i]));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
         // The style is DropDownList, so setting Text selects the matching entry only when the
@@ -299,7 +299,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_FEC");
+        return PLoc.P.GetString("TrListEditor_FEC");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -333,7 +333,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Pilot");
+        return PLoc.P.GetString("TrListEditor_Pilot");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -372,7 +372,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_RollOff");
+        return PLoc.P.GetString("TrListEditor_RollOff");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -409,7 +409,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return GlobalResources.Strings.GetString("TrListEditor_Modulation");
+        return PLoc.P.GetString("TrListEditor_Modulation");
       }
 
       public override string GetItemText(CTransponderInfo tr)

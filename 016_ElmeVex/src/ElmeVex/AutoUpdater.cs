@@ -18,6 +18,7 @@ using ProgDVB.BaseTypes;
 using ProgDvbNet.Win.Dialogs;
 using MinoBex.Dialogs;
 using BaseTypes;
+using CPC;
 namespace ElmeVex
 {
     public class AutoUpdater

@@ -6,7 +6,6 @@ using PritaRio;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using NoPCL.Ext;
 using ExchangeHub;
 using CPC.UI.UIChList;
 using CPC.Engines;

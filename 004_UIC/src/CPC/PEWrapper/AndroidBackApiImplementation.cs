@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ProvidersEngine.BackApi;
 using Providers.Devices;
 using CPC.CpcApi;
 using UIC;

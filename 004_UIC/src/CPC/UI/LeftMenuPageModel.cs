@@ -1,7 +1,6 @@
 using System;
 using BaseTypes;
 using CPC.UI;
-using MyLogger;
 using UIC.UIElemetModels;
 
 namespace CPC.UI

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CPC.UI.MenuPanels;
 using BaseEngine;
-using CPC.MdiPanels;
 using EngineWrapper.ProgEngine;
 using EngineWrapper;
 

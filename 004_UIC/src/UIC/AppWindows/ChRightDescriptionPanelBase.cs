@@ -1,13 +1,11 @@
 using UIC.Managers;
 using NoPCL;
-using CPC.Localization;
 
 using UIC.UIElementModels;
 using UIC.Actions;
 using UIC.AppWindows;
 
 using CPC;
-using CPC.Engines.Sensors;
 
 namespace UIC.AppWindows
 {

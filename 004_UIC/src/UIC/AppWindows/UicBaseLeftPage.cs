@@ -14,7 +14,6 @@ using UIC.UIElementModels.TopPanel;
 
 
 using static CPC.Customization.BaseCustom;
-using CPC.Localization;
 
 using CPC.Customization;
 

@@ -3,7 +3,6 @@ using UIC.UIElementModels.List;
 using EPG.Data;
 using Tools;
 using System.Xml.Serialization;
-using CPC.Graphics;
 using BaseTypes;
 
 namespace UIC.Epg

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using UIC.OptionsElements;
 using CPC.Scheduler;
 using BaseTypes;
-using CPC.TV;
 using UIC.PopupDialogs;
 using static UIC.PlatformDepended.API;
 using UIC.AppWindows;

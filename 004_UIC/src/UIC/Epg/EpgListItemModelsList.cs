@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EPG.Data;
 using CPC.Scheduler;
-using CPC.TV;
 using BaseTypes;
 using CPC.Customization;
 

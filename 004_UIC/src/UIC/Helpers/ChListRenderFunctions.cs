@@ -6,7 +6,6 @@ using CPC.Engines;
 using UIC.AppWindows;
 using UIC.LeftMenuPages;
 using Providers;
-using BaseTypes.Models;
 using static CPC.Loc;
 using CPC.Customization;
 using ProvidersEngine;
@@ -15,9 +14,7 @@ using BaseEngine;
 using UIC.UIElemetModels;
 using UIC.UIElemetModels.CheckBox;
 using CPC;
-using IpcProtocol;
 using Tools;
-using FuncLib;
 namespace UIC.Helpers
 {
 	public class ChListRenderFunctions

@@ -4,7 +4,6 @@ using CPC.Customization;
 using CPC.Engines.Storage;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Settings;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.Helpers;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ChList;
-using CPC.Utils;
 using ProvidersEngine.Scheduler;
 using UIC.Actions;
 using UIC.MenuPanels;

@@ -1,4 +1,3 @@
-using BaseUtils;
 using ChList;
 using ChList.Storage;
 using ChList.Tree;
@@ -7,10 +6,7 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using static CPC.Loc;
-using CPC.Loc.Languages;
 using static CPC.PlatformDepended;
-using CPC.Settings;
-using Filtering;
 using Providers;
 using Providers.Devices;
 using System;
@@ -127,7 +123,7 @@ namespace UIC.LeftMenuPages
             UIElementModelsViewCreator.Factory.CreateDivLiveView(creator.RootGroup);
 			if (!bFavorites && !bMostPopular)
 			{
-				List<BaseTypes.Channel> allChannels = ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
+				List<BaseTypes.Channel> allChannels = ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
 				this._ScanPoints = InfoFunctions.GetScanPoints(allChannels);
 				// Source checkboxes appear only when the base holds more than one scan point,
 				// because with one source there is nothing to choose.
@@ -290,7 +286,7 @@ namespace UIC.LeftMenuPages
 				}
 				this._Tree.Parameters.SetScanPoints(list);
 			}
-			List<BaseTypes.Channel> subChannelListProc = ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
+			List<BaseTypes.Channel> subChannelListProc = ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
 			// In new-form mode the tree is always rebuilt, regrouped and saved, whatever the
 			// change result. The channel list is saved as well.
 			if (this.m_bNewFormMode)
@@ -305,7 +301,7 @@ namespace UIC.LeftMenuPages
 				}
 				_Tree.Creator_Regroup(unknow);
 				_Tree.Save(null);
-				ChannelList._m.Save(new SaveParameters());
+				ChList.ChannelList._m.Save(new SaveParameters());
 			}
 			else
 			{
@@ -332,7 +328,7 @@ namespace UIC.LeftMenuPages
 			}
 			// Null when this tree is not the one on screen; in that case no view refresh is
 			// needed.
-			IUIChannelTree uIChannelTree = (ChannelList._m.GetUiChannelTreeIfCurrent(this._Tree));
+			IUIChannelTree uIChannelTree = (ChList.ChannelList._m.GetUiChannelTreeIfCurrent(this._Tree));
 			if (this._Tree is MostPopularTree)
 			{
 				ChListOptions._m.m_MostPopularSettings.Save();
@@ -411,7 +407,7 @@ namespace UIC.LeftMenuPages
 
 		private void DoClearTree()
 		{
-			ChannelList._m.ClearMostPopular();
+			ChList.ChannelList._m.ClearMostPopular();
 			this.UpdateCounter();
 		}
 

@@ -2,7 +2,6 @@ using ChList;
 using ChList.Tree;
 using CPC.Customization;
 using static CPC.PlatformDepended;
-using CPC.Settings;
 using System.Collections.Generic;
 using UIC;
 using UIC.AppWindows;
@@ -42,7 +41,7 @@ namespace UIC.LeftMenuPages
 
 		private void UndeleteNode(ChList.Node node)
 		{
-            ChannelTree currentTree = ChannelList._m.GetCurrentTree();
+            ChannelTree currentTree = ChList.ChannelList._m.GetCurrentTree();
 			if (currentTree == null)
 			{
 				return;

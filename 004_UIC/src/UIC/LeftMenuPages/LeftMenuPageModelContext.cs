@@ -7,7 +7,6 @@ using UIC.UIElementModels;
 using static CPC.Loc;
 
 using CPC.Customization;
-using CPC.Customization.Features;
 
 using UIC.Helpers;
 using ChList;
@@ -18,7 +17,6 @@ using static CPC.PlatformDepended;
 using UIC.MultiChannel;
 using CPC;
 using CPC.Engines;
-using CPC.Configurations.ProgTv;
 using UIC.OptionsPages;
 using UIC.PD.WinLicense;
 using UIC.Teletext;

@@ -3,7 +3,6 @@ using CPC;
 using static CPC.Loc;
 using CPC.Customization;
 using static CPC.PlatformDepended;
-using CPC.Settings;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -3,9 +3,7 @@ using ChList;
 using ChList.Storage;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using CPC.ParserEvents;
 using static CPC.PlatformDepended;
-using CPC.Settings;
 using Providers;
 using Providers.Devices;
 using System.Collections.Generic;
@@ -31,7 +29,7 @@ namespace UIC.LeftMenuPages
 	{
 		public RemoveChannelsFromBaseMode(object parentView, LeftMenuPageModelContext.ContextParams cp, MenuPanelInitParams imps) : base(cp)
 		{
-			foreach(InfoFunctions.ShortProviderIDAndCounter shortProviderIDAndCounter in InfoFunctions.GetScanPointsAndCount(ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null)))
+			foreach(InfoFunctions.ShortProviderIDAndCounter shortProviderIDAndCounter in InfoFunctions.GetScanPointsAndCount(ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null)))
 			{
 				ShortProviderID id = shortProviderIDAndCounter.ID;
 				string name = ProvidersManager.stGetProviderCaptionByShortProviderID(id);

@@ -4,7 +4,6 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Scheduler;
-using CPC.Tuners.NET;
 using NoPCL;
 using Providers;
 using System;

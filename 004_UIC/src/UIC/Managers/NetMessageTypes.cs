@@ -1,11 +1,7 @@
 using System;
 using System.Text;
-using CPC.PopupDialogs;
 using static CPC.PlatformDepended;
 using CPC.Managers;
-using CPC.UIElementModels;
-using CPC.VideoWindows;
-using CPC.MainWindows;
 using UIC.DialogPanels;
 using UIC.AppWindows;
 

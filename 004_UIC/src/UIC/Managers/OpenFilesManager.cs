@@ -1,11 +1,7 @@
 using CPC.ChList;
-using CPC.DvbProvider;
 using static CPC.PlatformDepended;
 using CPC.PEWrapper;
 using CPC.Providers;
-using CPC.Providers.LocalFiles;
-using CPC.UIC.PopupMenus;
-using CPC.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

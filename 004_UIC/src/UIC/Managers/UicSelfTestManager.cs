@@ -5,7 +5,6 @@ using CPC;
 using static CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Escape;
 using NoPCL;
 using UIC.DialogPanels;
 using UIC.Actions;

@@ -1,4 +1,3 @@
-using CPC.Utils;
 using BaseTypes;
 
 using ProvidersEngine.Scheduler;

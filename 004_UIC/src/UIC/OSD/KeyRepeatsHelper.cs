@@ -6,7 +6,6 @@ using UIC.Helpers;
 using UIC.UIElemetModels;
 using UIC.Managers;
 using static CPC.Loc;
-using CPC.Utils;
 using UIC.Actions;
 using UIC.UIManager;
 

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Engines.Controls;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using static CPC.PlatformDepended;

@@ -3,7 +3,6 @@ using System.Text;
 
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Engines.Controls;
 using CPC.Engines.ProgEngine;
 
 using CPC.Engines.Settings;

@@ -1,4 +1,3 @@
-using ProgData.Scanners;
 using BaseEngine;
 using CPC;
 using CPC.Customization;

@@ -1,5 +1,4 @@
 using CPC.Customization;
-using CPC.Initializers;
 
 
 using UIC.LeftSide;

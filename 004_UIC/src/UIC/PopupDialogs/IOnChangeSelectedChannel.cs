@@ -1,6 +1,6 @@
 using ChList;
 
-namespace UIC.PopupDialogs
+namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 {
     /// <summary>
     /// Called when the channel selected in a popup changes, with before_close marking the final

@@ -1,7 +1,5 @@
 using ChList;
 using static CPC.Loc;
-using Layout;
-using LayoutHelpers;
 using NoPCL;
 using UIC.LeftSide;
 using UIC.UIElementModels;

@@ -1,7 +1,5 @@
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using Layout;
-using LayoutHelpers;
 using UIC.Actions;
 using UIC.UIElementModels;
 namespace UIC.PopupDialogs

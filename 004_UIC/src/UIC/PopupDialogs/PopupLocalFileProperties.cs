@@ -5,11 +5,10 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using Layout;
-using LayoutHelpers;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TextBox;
+using IOnChangeSelectedChannel = UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel;
 namespace UIC.PopupDialogs
 {
 	internal class PopupLocalFileProperties : PopupLeftSideBasePage, IOnChangeSelectedChannel
@@ -116,7 +115,7 @@ namespace UIC.PopupDialogs
 			}
 			if (flag)
 			{
-				ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
+				ChList.ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
 			}
 			return eApplyDialogResult;
 		}
@@ -125,7 +124,7 @@ namespace UIC.PopupDialogs
 		{
 			if (ApplyOptions() != 0)
 			{
-				ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChannelsStorage.EQickSaveFields.None);
+				ChList.ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChannelsStorage.EQickSaveFields.None);
 			}
 			return EResult.Normal;
 		}

@@ -8,8 +8,6 @@ using static CPC.PlatformDepended;
 using Tools;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;
-using Layout;
-using LayoutHelpers;
 using UIC.Helpers;
 using UIC.LeftSide;
 using static UIC.PlatformDepended.API;

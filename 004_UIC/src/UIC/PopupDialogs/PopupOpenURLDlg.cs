@@ -2,7 +2,6 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using Layout;
 using UIC.LeftSide;
 using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;

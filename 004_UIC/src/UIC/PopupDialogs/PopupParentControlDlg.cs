@@ -2,8 +2,6 @@ using System.Threading.Tasks;
 using ChList;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using Layout;
-using LayoutHelpers;
 using NoPCL;
 using UIC.LeftSide;
 using UIC.UIElementModels;

@@ -1,7 +1,5 @@
 using BaseEngine;
 using static CPC.Loc;
-using Layout;
-using LayoutHelpers;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 namespace UIC.PopupDialogs

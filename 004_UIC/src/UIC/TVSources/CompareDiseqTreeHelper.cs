@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using IDiseqTreeComparerDialogs = UIC.DialogPanels.TVSourcesDlgPanel.IDiseqTreeComparerDialogs;
 
 namespace UIC.TVSources
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BaseTypes;
 using CPC.Engines;
 using UIC.Actions;
+using IDiseqTreeComparerDialogs = UIC.DialogPanels.TVSourcesDlgPanel.IDiseqTreeComparerDialogs;
 
 namespace UIC.TVSources
 {

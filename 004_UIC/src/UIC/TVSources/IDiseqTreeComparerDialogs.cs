@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Providers;
 
-namespace UIC.TVSources
+namespace UIC.DialogPanels.TVSourcesDlgPanel
 {
     /// <summary>
     /// Dialogs the source tree comparison needs: confirming channel removal, reporting added or

@@ -8,7 +8,6 @@ using UIC.RightSide;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.TextBox;
 using Providers.LocalFiles;
-using Providers.LocalFiles.FoldersIndexer;
 using UIC.UIElementModels.CheckBox;
 
 namespace UIC.TVSources

@@ -1051,7 +1051,7 @@ namespace UIC.UIElementModels
                             trees2.Add(tr.Tree);
                     }
 
-                    ChannelList._m.ApplyTreesOrder(trees2);
+                    ChList.ChannelList._m.ApplyTreesOrder(trees2);
                 }
                 else
                 {

@@ -1,6 +1,5 @@
 using CPC.Customization;
 using BaseTypes;
-using ComponentActions;
 
 namespace UIC.UIManager
 {

@@ -305,7 +305,7 @@ namespace UIC.UIManager
         {
           // для цифровой - при начале набора цифр - всегда набор каналов по цифрам    
           bool bHaveChannelsByNumbers = false;
-          ChannelTree tree = ChannelList._m.GetCurrentTree();
+          ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
           if (tree != null)
           {
             foreach (Node nodw in tree)

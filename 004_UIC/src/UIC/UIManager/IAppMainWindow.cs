@@ -1,10 +1,5 @@
 using System;
 
-using ElmeVex.CPC;
-using ElmeVex.CPC.ARIB_STD_B10;
-using ElmeVex.CPC.ARIB_STD_B24;
-using ElmeVex.CPC.ARIB_STD_B34;
-using ElmeVex.CPC.ARIB_STD_B60;
 using UIC.PlatformDepended;
 
 namespace UIC.UIManager

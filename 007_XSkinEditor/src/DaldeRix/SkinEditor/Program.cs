@@ -32,7 +32,7 @@ namespace DaldeRix.SkinEditor
 			AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler (CurrentDomain_AssemblyResolve);
 
 			NoPCLImp.NoPLCImpementation.Init (null);
-			CPC.Loc.g = new CPC.Loc ();
+			// The program's CPC.Loc is static (Loc.g is a class), so there is no instance to set here.
 
 			int exitCode;
 			// A handled command returns its exit code without creating a window: 0 on success, 1

@@ -4,6 +4,8 @@ namespace CPC
 {
 	public static partial class PlatformDepended
 	{
+		public static ISystemFunctions SystemFunctions = new DesktopSystemFunctions();
+
 		/// <summary>
 		/// System actions of the desktop.
 		/// </summary>

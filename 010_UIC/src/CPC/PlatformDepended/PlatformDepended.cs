@@ -6,9 +6,9 @@ namespace CPC
 	/// </summary>
 	public static partial class PlatformDepended
 	{
-		public static ILocalization Localization = new UIC.UICLocalization();
-		public static ISystemFunctions SystemFunctions = new DesktopSystemFunctions();
-		public static IDialogs Dialogs = new UIC.PD.UicImplementOfCpcDialogs();
-		public static IAppBilling AppBilling = new UIC.PD.WinLicense.WinLicenseAppBilling();
+		/// <summary>
+		/// Set at start (AppLoading.PrePrePreInit_InitFileSystem).
+		/// </summary>
+		public static ILocalization Localization;
 	}
 }

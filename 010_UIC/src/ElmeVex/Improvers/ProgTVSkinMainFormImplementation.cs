@@ -11,9 +11,9 @@ namespace ElmeVex.Improvers
     /// Applies the TV-style dark theme: it sets the shared renderer colours, colours the main form
     /// panels, and replaces button and tree icons with bitmaps resized to the display scale.
     /// </summary>
-    class ProgTVSkinMainFormImplementation : NoSkinImproverBase
+    class ProgTVSkinNoSkinImprover : NoSkinImproverBase
     {
-        int IMG_WITH_DELTA = 3;
+        internal static int IMG_WITH_DELTA = 3;
 
         public Color ProgDVBMenuColor;
         public Color SpliterColor;
@@ -242,7 +242,7 @@ namespace ElmeVex.Improvers
             return resizedImage;
         }
 
-        public override void UpdateChTreeGuiControlIfNeed(ChTreeGuiControl p)
+        public override void UpdateChTreeGuiControlIfNeed(ChTreeGuiControl p, bool needResize)
         {
             p.BorderStyle = BorderStyle.None;
             p.BackColor = ProgDVBMenuColor;
@@ -260,7 +260,7 @@ namespace ElmeVex.Improvers
             p.ChannelLargeStyle.Selected.BackColor = SkinToolStripRenderer.g_FocusColor;
             p.ChannelLargeStyle.Unselected.BackColor = SkinToolStripRenderer.g_MenuColor;
 
-            base.UpdateChTreeGuiControlIfNeed(p);
+            base.UpdateChTreeGuiControlIfNeed(p, needResize);
         }
 
         public override void UpdateContextMenu(SkinContextMenuStrip menu)

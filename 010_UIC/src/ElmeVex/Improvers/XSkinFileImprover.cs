@@ -26,7 +26,7 @@ namespace ElmeVex.Improvers
             base.UpdateBeforeLoadSkin(mainForm);
             // The switch keys on the skin file name without extension, lower-cased, so "Sunny.xml"
             // and "sunny" both match "sunny".
-            switch (Path.GetFileNameWithoutExtension(this.MainFormSkinOptions.SkinName).ToLower())
+            switch (Path.GetFileNameWithoutExtension(MainFormSkinOptions.SkinName).ToLower())
             {
                 // An empty skin name matches here and gets no default scale, but still goes
                 // through the fit check below.
@@ -133,7 +133,7 @@ namespace ElmeVex.Improvers
         {
             // x-plus has to be handled before base.UpdateAfterLoadSkin so the menu is already
             // fixed in size when the base code lays it out.
-            switch (Path.GetFileNameWithoutExtension(this.MainFormSkinOptions.SkinName).ToLower())
+            switch (Path.GetFileNameWithoutExtension(MainFormSkinOptions.SkinName).ToLower())
             {
                 case "x-plus":
                     //disable auto scaling for MainMenu. AutoScaling does not leave a place for MainMenu x plus logo
@@ -150,7 +150,7 @@ namespace ElmeVex.Improvers
             // The default menu fore colour is set to red for every skin. Anything that reads
             // g_DefaulForeColor after this point sees red.
             SkinToolStripMenuItem.g_DefaulForeColor = Color.Red;
-            switch (Path.GetFileNameWithoutExtension(this.MainFormSkinOptions.SkinName).ToLower())
+            switch (Path.GetFileNameWithoutExtension(MainFormSkinOptions.SkinName).ToLower())
             {
                 case "skin1":
                     // Moves skin1's time label 10 pixels to the right, in addition to the font

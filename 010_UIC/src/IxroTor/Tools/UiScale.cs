@@ -165,7 +165,7 @@ namespace IxroTor.Tools
         /// Фактор для размеров шрифтов — учитывает как пользовательский ползунок,
         /// так и системный коэффициент шрифта.
         /// </summary>
-        public static double RelFontFactor(Control control)
+        public static double RelFontFactor(Control control = null)
         {
             // The control is not used, so every control gets the same font factor. For example,
             // 150% with a system factor of 1.25 gives 1.875.

@@ -2,7 +2,6 @@ using UIC.Actions;
 using BaseTypes;
 using BaseEngine;
 using CPC.Engines;
-using CPC.Engines.Profiles;
 using CPC;
 using ChList;
 using ChList.Storage;
@@ -91,11 +90,11 @@ namespace UIC.Actions
       }
       // The stored channel is looked up again so that the skip counter is raised and saved on the
       // list's own copy.
-      ch = ChannelList._m.FindChannel(((Channel0)ch).m_ID);
+      ch = ChList.ChannelList._m.FindChannel(((Channel0)ch).m_ID);
       if (ch != null && NetProviders.IsNeedSkipCounter(((Channel0)ch).m_ID.m_DevID))
       {
         ch.m_SkipCounter++;
-        ChannelList._m.TrySaveSingleChannelFromBase(ch, ((Channel0)ch).m_ID, ChannelsStorage.EQickSaveFields.SkipCounter);
+        ChList.ChannelList._m.TrySaveSingleChannelFromBase(ch, ((Channel0)ch).m_ID, ChannelsStorage.EQickSaveFields.SkipCounter);
       }
       ActionsManager._m.Execute(EAction.ChannelPlus);  
     }

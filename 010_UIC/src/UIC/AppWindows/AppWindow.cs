@@ -11,7 +11,6 @@ using BaseEngine;
 using ChList;
 using UIC.UIElementModels.TopButtons;
 using DpiHelpers = UIC.DpiHelpers;
-using CPC.Devices;
 using UIC.PlatformDepended;
 using CPC.UI;
 using CPC;

@@ -1,5 +1,6 @@
 using CPC.Engines.Storage;
 using System;
+using EAttrImage = UIC.UIElementModels.EAttrImage;
 
 namespace UIC.ChannelList
 {

@@ -1,11 +1,8 @@
 using System;
 using CPC.Managers;
 using CPC.Engines;
-using CPC.Extensions;
 using static CPC.PlatformDepended;
 using CPC.Customization;
-using CPC.Enigma;
-using CPC.Streaming;
 using NoPCL;
 using BaseTypes;
 using BaseEngine;
@@ -14,7 +11,6 @@ using ExchangeHub;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.UIElementModels.List;
-using CPC.UIBaseElements;
 using UIC.PlatformDepended;
 using UIC.UIElementModels;
 using UIC.RightSide;
@@ -362,31 +358,31 @@ namespace UIC.ChannelList
             return _BaseListKeyImp;
         }
 
-        void BaseListKeyImp.IBaseListKeyImpOwner.SelectItem(int index, EEnsureVisibleMode evm)
+        void BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_SelectItem(int index, EEnsureVisibleMode evm)
         {
             IBaseListKeyImpOwner_SelectItem(index, evm);
         }
-        bool BaseListKeyImp.IBaseListKeyImpOwner.IsEnabled(int index)
+        bool BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_IsEnabled(int index)
         {
             return IBaseListKeyImpOwner_IsEnabled(index);
         }
-        bool BaseListKeyImp.IBaseListKeyImpOwner.IsBackButtonEnabled()
+        bool BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_IsBackButtonEnabled()
         {
             return IBaseListKeyImpOwner_IsBackButtonEnabled();
         }
-        void BaseListKeyImp.IBaseListKeyImpOwner.ToBackButton()
+        void BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_ToBackButton()
         {
             IBaseListKeyImpOwner_ToBackButton();
         }
-        int BaseListKeyImp.IBaseListKeyImpOwner.GetItemCount()
+        int BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_GetItemCount()
         {
             return IBaseListKeyImpOwner_GetItemCount();
         }
-        int BaseListKeyImp.IBaseListKeyImpOwner.GetCurrentItemIndex()
+        int BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_GetCurrentItemIndex()
         {
             return IBaseListKeyImpOwner_GetCurrentItemIndex();
         }
-        int BaseListKeyImp.IBaseListKeyImpOwner.GetPageUpDownCount()
+        int BaseListKeyImp.IBaseListKeyImpOwner.IBaseListKeyImpOwner_GetPageUpDownCount()
         {
             return IBaseListKeyImpOwner_GetPageUpDownCount();
         }

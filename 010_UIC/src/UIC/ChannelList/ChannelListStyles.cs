@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CPC.Customization;
-using Enigma;
 using CPC;
 using ChList;
 using ChList.Tree;

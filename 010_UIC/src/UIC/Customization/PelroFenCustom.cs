@@ -10,7 +10,6 @@ using UIC.Helpers;
 using BaseTypes;
 using Providers.Devices;
 using UIC.Managers;
-using ProvObtainer;
 using static CPC.Loc;
 using UIC.MenuModels.PageMenus;
 using UIC.DialogPanels;
@@ -22,7 +21,6 @@ using UIC.MenuModels.ChListMenuSubs;
 using UIC.PopupDialogs;
 using static Providers.Devices.NetProviders;
 using Providers.LocalFiles;
-using Tasks.TaskListEntries;
 
 namespace UIC.Customization
 {
@@ -159,7 +157,7 @@ namespace UIC.Customization
                     {
                         // The old Channel instance may be stale after import; if the ID is gone
                         // from the new list, nothing is restarted.
-                        p.Channel = ChannelList._m.FindChannel(p.Channel.m_ID);
+                        p.Channel = ChList.ChannelList._m.FindChannel(p.Channel.m_ID);
                         if (p.Channel != null)
                         {
                             DateTime dt = ChannelTime.UtcNow();
@@ -359,7 +357,7 @@ namespace UIC.Customization
 
                 // Only checks that a favourites tree exists, not that it holds this channel.
                 bool bFavHaveChannel = false;
-                foreach (ChannelTree tr in ChannelList._m.GetTreesList())
+                foreach (ChannelTree tr in ChList.ChannelList._m.GetTreesList())
                 {
                     if (tr is FavoritesTree)
                     {
@@ -507,7 +505,7 @@ namespace UIC.Customization
             {
                 PagesRootMenu.CreateResizeMenuItem2(list, true);
 
-                ChannelTree tree = ChannelList._m.GetCurrentTree();
+                ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
                 if (tree != null)
                 {
                     {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using BaseTypes;
 using CPC.Customization;
-using CPC.Engines.Main;
+using static CPC.Engines.Main;
 using CPC.Engines.Settings;
-using CPC.UiDeclarations;
 using Providers;
 using static Providers.Devices.NetProviders;
 using UIC.PlatformDepended;

@@ -7,7 +7,6 @@ using ExchangeHub;
 using Providers.Devices;
 using Providers.LocalFiles;
 using ProvidersEngine;
-using Rss.Backends;
 
 namespace UIC.Customization
 {

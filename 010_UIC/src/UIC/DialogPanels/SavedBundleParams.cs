@@ -1,7 +1,5 @@
-using BaseCustomControls;
 using System.Windows.Forms;
 using UIC.UIElementModels;
-using CPC.BaseTypes;
 using static UIC.PlatformDepended.API;
 using UIC.DialogPanels;
 using UIC.AppWindows;

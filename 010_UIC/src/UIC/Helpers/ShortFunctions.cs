@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BaseEngine;
 using BaseTypes;
 using CPC.Engines;
-using CPC.Engines.Main;
+using static CPC.Engines.Main;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
 using ChList.Storage;

@@ -11,16 +11,10 @@ using UIC.PlatformDepended;
 using UIC.RightSide;
 using UIC.UIElementModels;
 using CPC;
-using CPC.CfgConstants;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Epg;
 using EPG;
-using CPC.LocalSupport;
-using CPC.Providers.CatchUp.PrTV;
 using CPC.Scheduler;
-using CPC.UserAccounts;
-using ExtMath;
 
 namespace UIC.LifeCycle {
 	/// <summary>

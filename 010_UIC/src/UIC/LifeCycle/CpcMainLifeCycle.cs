@@ -1,6 +1,4 @@
 using BaseTypes;
-using CPC.CfgConstants;
-using CPC.CfgConstants.XmlCfgSaver;
 using CPC.Engines;
 using CPC.Engines.Storage;
 using CPC.Scheduler;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using CPC.Config;
 using CPC.Customization;
-using CPC.HelpersExt;
 using NoPCL;
 using UIC.Actions;
 using UIC.PlatformDepended;

@@ -96,7 +96,7 @@ namespace UIC.MenuModels {
 					// These modes work on a whole channel tree rather than a single node, so they
 					// receive the current tree.
 					case EMenuMode.Fake_TvSources: 
-						param.ChannelTree = ChannelList._m.GetCurrentTree(); 
+						param.ChannelTree = ChList.ChannelList._m.GetCurrentTree(); 
 					break;
 					// Every other mode defaults to the node currently selected in this window's
 					// channel list.

@@ -28,9 +28,9 @@ namespace UIC.MenuModels {
 			CreateSubMenus(list);
 			RootTopMainMenu.Create(list, RootTopMainMenu.ECase.Playback, false, true);
 			CreateSubMenus(list);
-			list = (new ChannelListContextMenu(true)).Create(wnd, ChannelList._m.GetCurrentTree ());
+			list = (new ChannelListContextMenu(true)).Create(wnd, ChList.ChannelList._m.GetCurrentTree ());
 			CreateSubMenus(list);
-			list = (new ChannelListContextMenu(false)).Create(wnd, ChannelList._m.GetCurrentTree ());
+			list = (new ChannelListContextMenu(false)).Create(wnd, ChList.ChannelList._m.GetCurrentTree ());
 			CreateSubMenus(list);
 			list = (new ChannelListContextMenu(false)).Create(wnd, null);
 			CreateSubMenus(list);

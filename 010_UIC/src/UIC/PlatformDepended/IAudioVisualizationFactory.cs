@@ -1,7 +1,6 @@
 using BaseTypes;
 using CPC.Engines.Settings;
 using UIC.AppWindows;
-using CPC.UiControls;
 using CPC.Helpers;
 using UIC.RightSide;
 using NoPCL;

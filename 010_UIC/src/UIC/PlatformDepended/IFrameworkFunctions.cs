@@ -1,7 +1,6 @@
 using System;
 using BaseEngine;
 using CPC.Engines.Settings;
-using HelpersLib;
 
 namespace UIC.PlatformDepended
 {

@@ -2,14 +2,11 @@
 using BaseTypes;
 using CPC;
 using CPC.Helpers;
-using CPC.Playlist;
 using System.Collections.Generic;
 using CPC.Engines;
-using CQCS;
 using System.Windows;
 using UIC.UIElementModels;
 using CPC.Engines.Settings;
-using CPC.Log;
 using UIC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.Actions;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BaseEngine.TeletextApi;
+using static BaseEngine.TeletextApi;
 
 namespace UIC.Teletext
 {

@@ -24,7 +24,7 @@ namespace UIC.Teletext
                 }
             }
 
-            ChannelList._m.TrySaveSingleChannelFromBase(channel, ChannelsStorage.EQickSaveFields.None, true);
+            ChList.ChannelList._m.TrySaveSingleChannelFromBase(channel, ChannelsStorage.EQickSaveFields.None, true);
             return true;
         }
 

@@ -18,7 +18,6 @@ using NoPCL;
 using BaseEngine;
 using static CPC.Engines.Main.Engines;
 using CPC;
-using BaseEngine.OpenWith;
 using UIC.RightSide;
 using static UIC.PlatformDepended.API;
 using static CPC.Loc;

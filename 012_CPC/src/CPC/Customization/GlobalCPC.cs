@@ -46,6 +46,8 @@ namespace CPC.Customization
         public static bool bSupportMultiChannel2 = true;
         public static bool bYoutubeVOD = true;
         public static bool bYoutubeSupported = true;
+        /// <summary>Media server folders keep two levels of folder names in the channel list.</summary>
+        public static bool bMore2Levels = false;
 
         public static bool IsWin32WindowsCpcPlatform
         {

@@ -36,7 +36,7 @@ namespace CPC.Engines
             Signal.m_QualityOrMinus = -1;
         }
         //--------------------
-        public static GraphPlaybackInfo LastVaule { get { return _LastVaule; } }
+        public static GraphPlaybackInfo LastValue { get { return _LastVaule; } }
         //--------------------
         public static void ResetLastValue()
         {

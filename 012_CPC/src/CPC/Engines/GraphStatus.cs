@@ -166,7 +166,7 @@ namespace CPC.Engines
         {
             // The snapshot of crypto and peer count comes from the last timer poll, so it may lag
             // the state passed in by one tick.
-            GraphPlaybackInfo inf = GraphPlaybackInfo.LastVaule;
+            GraphPlaybackInfo inf = GraphPlaybackInfo.LastValue;
             Boolean crypted = (inf != null && inf.bIsCrypted2 && inf.bNoKey);
             int peers = (inf != null) ? inf.Signal.m_Peers:0;
             // Called on every state report, before taking the lock, so the crash-protection timer

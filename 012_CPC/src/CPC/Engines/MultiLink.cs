@@ -24,7 +24,7 @@ namespace CPC.Engines
 
             if (Main.IsProgEngineWorking)
             {
-                BaseEngineCP.GraphPlaybackInfo audioInfo = Engines.GraphPlaybackInfoCPC.LastVaule;
+                GraphPlaybackInfo audioInfo = GraphPlaybackInfo.LastValue;
                 if (audioInfo != null)
                 {
                     bIsMultiLink = audioInfo.IsMoreOneStream;

@@ -6,12 +6,12 @@ using NoPCL;
 
 namespace ChList.Storage
 {
-	/// <summary>The channel base: every channel of every source, saved in channels.txt in the channels folder.</summary>
+	/// <summary>The channel base: every channel of every source, saved in channelbase.txt in the channels folder.</summary>
 	public class ChannelsStorage
 	{
 		public enum EQickSaveFields { Undefined = 0, None = 0, QuickSaveFields_0Normal, Params, Settings, SkipCounter }
 
-		const string FILE_NAME = "channels.txt";
+		const string FILE_NAME = "channelbase.txt";
 		List<Channel> m_Channels = new List<Channel>();
 
 		public List<Channel> GetAll() { return m_Channels; }
@@ -75,10 +75,24 @@ namespace ChList.Storage
 			if (i < 0) m_Channels.Add(ch); else m_Channels[i] = ch;
 		}
 
-		// channels.txt: one channel a line, tab-separated "name=value" fields (tabs and line
+		// channelbase.txt: one channel a line, tab-separated "name=value" fields (tabs and line
 		// breaks in values are written as \t and \n).
 		static string Esc(string v) { return (v ?? "").Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", ""); }
-		static string Unesc(string v) { return v.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\\\", "\\"); }
+		static string Unesc(string v)
+		{
+			var sb = new System.Text.StringBuilder(v.Length);
+			for (int i = 0; i < v.Length; i++)
+			{
+				char c = v[i];
+				if (c == '\\' && i + 1 < v.Length)
+				{
+					char e = v[++i];
+					sb.Append(e == 'n' ? '\n' : e == 't' ? '\t' : e);
+				}
+				else sb.Append(c);
+			}
+			return sb.ToString();
+		}
 
 		static string ToLine(Channel c)
 		{

@@ -5,6 +5,7 @@ using DaldeRix.Skins;
 using ElmeVex.TvSources;
 using BaseTypes;
 using UIC.UIElemetModels;
+using CPC;
 
 namespace ElmeVex.CD.TvSources
 {

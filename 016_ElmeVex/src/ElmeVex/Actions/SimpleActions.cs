@@ -8,6 +8,7 @@ using PritaRio.Actions;
 using BaseEngineCP;
 using ProgDvbNet.CPC;
 using ElmeVex.bc;
+using CPC;
 
 namespace ElmeVex.Actions
 {

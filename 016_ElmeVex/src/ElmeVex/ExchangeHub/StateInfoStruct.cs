@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using System.Net;
+using CPC;
 
 namespace ElmeVex.ExchangeHub
 {

@@ -7,6 +7,7 @@ using BaseTypes;
 using ChFormat;
 using ChList;
 using OnlineTV;
+using CPC;
 
 namespace ElmeVex.bc
 {

@@ -2,7 +2,6 @@ using ChList;
 using CPC.Engines;
 using CPC.Engines.Storage;
 using NoPCL;
-using Peer;
 using Providers;
 using UIC.AppWindows;
 using UIC.UIChList;

@@ -5,7 +5,6 @@ using UIC.AppWindows;
 using BaseEngine;
 using BaseTypes;
 using Tools;
-using IpcProtocol;
 using static CPC.Loc;
 
 namespace UIC.Actions.Items

@@ -6,15 +6,11 @@ using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.NumberUpDownPanel;
 using System.Collections.Generic;
 using BaseTypes;
-using CPC.Paths;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.CheckBox;
-using CPC.LogosUpdater;
-using CPC.Network;
-using CPC.Other;
 
 using Providers;
 

@@ -1,10 +1,7 @@
 using System;
 using CPC;
 using CPC.Engines;
-using CPC.LogosUpdater;
 using static CPC.Loc;
-using CPC.Paths;
-using CPC.TcpClientsPoolManager;
 using BaseTypes;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;
 using UIC.UIElementModels;

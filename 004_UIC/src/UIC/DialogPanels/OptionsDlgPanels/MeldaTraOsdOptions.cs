@@ -4,7 +4,6 @@ using CPC.Engines;
 using static CPC.Loc;
 using CPC.Engines.Settings;
 using UIC.UIElementModels;
-using CPC.Paths;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;

@@ -7,7 +7,6 @@ using CPC.Customization;
 using UIC.MenuModels.PageMenus;
 using UIC.MenuModels.PopupContextMenus;
 using BaseTypes;
-using CultureItems = UIC.MenuModels.PopupContextMenus.ChListMenuSubs.ChListMenuSubsSort.CultureItems;
 using ChList;
 using UIC.Teletext;
 using UIC.MenuModels.PopupContextMenus.ChMenuSubs;
@@ -17,6 +16,7 @@ using UIC.UIElementModels;
 using Loc = CPC.Loc.g;
 using System.IO;
 using BaseEngine;
+using CultureItems = UIC.MenuModels.PopupContextMenus.ChListMenuSubs.ChListMenuSubsSort.CultureItems;
 
 namespace UIC.LeftMenuPages.MenuPage
 {

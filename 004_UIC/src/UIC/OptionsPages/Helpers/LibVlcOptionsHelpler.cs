@@ -1,5 +1,4 @@
 using CPC.Customization;
-using CPC.Engines.PlaybackModes;
 
 
 using UIC.LeftSide;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CPC.ChannelSearch;
 using UIC.UIChList;
 using UIC.AppWindows;
 using ChList.Helpers;

@@ -1,8 +1,5 @@
-using CPC.Platforms;
 using CPC.Managers;
 using CPC.Customization;
-using CPC.DataModel;
-using CPC.DataModel.ChList;
 using ChList;
 
 using UIC.AppWindows;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.OptionsElements;
 using CPC.Customization;
-using CPC.Platforms;
 using UIC.Actions;
 
 namespace UIC.UIElementModels.TopButtons

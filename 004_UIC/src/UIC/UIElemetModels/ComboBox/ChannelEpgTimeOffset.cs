@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using EPG;
-using ToolsCommonParams;
 using Tools;
 using static CPC.Loc;
 

@@ -147,7 +147,7 @@ namespace UIC.UIElemetModels.ComboBox
 			{
 				_Channel.SetLogoUrl(EChangesSourceType.ChannelsListEdit2, val2);
 				_Channel.m_LogoFileNameCache = null;
-				ChannelList._m.OnLogoUpdate(_Channel.m_ID);
+				ChList.ChannelList._m.OnLogoUpdate(_Channel.m_ID);
 				return true;
 			}
 			return false;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using Providers.Satellite;
-using CPC.Tuners;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

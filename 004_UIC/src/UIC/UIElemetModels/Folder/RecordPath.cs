@@ -1,5 +1,4 @@
 using static CPC.Loc;
-using CPC.Options.UI;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;
 

@@ -4,7 +4,6 @@ using System.IO;
 using BaseTypes;
 using CPC.UI;
 using PritaRio;
-using PritaRio.Themes;
 using static CPC.ChList.Node;
 
 namespace UIC.UIElemetModels.LongList

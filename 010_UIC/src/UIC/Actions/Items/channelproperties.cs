@@ -1,6 +1,5 @@
 using BaseEngine;
 using ChList;
-using ChList.Model;
 using CPC.Engines;
 using System.Windows.Forms;
 using static CPC.PlatformDepended;
@@ -49,7 +48,7 @@ namespace UIC.Actions.Items
             BaseTypes.Channel channel = CurrentChannelStore.UI_GetCurrent_Channel();
             if (channel == null)
                 return;
-                var chSet = ChannelList._m.FindChannel(channel.m_ID);
+                var chSet = ChList.ChannelList._m.FindChannel(channel.m_ID);
             // Uses the channel-list entry with the same ID when one exists, otherwise the bare
             // channel. The panel may therefore receive either type.
             p.ObjectParam = (chSet != null) ? (object)chSet : channel;

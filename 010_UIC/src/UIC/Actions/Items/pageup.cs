@@ -15,7 +15,6 @@ using UIC.RightSide;
 using static CPC.PlatformDepended;
 using CPC.Scheduler;
 using CPC.Engines.MultiChannel;
-using CPC.API.Models;
 using CPC.Engines.Storage;
 
 namespace UIC.Actions.Items

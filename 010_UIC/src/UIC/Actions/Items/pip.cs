@@ -1,4 +1,3 @@
-using CPC.API.Models;
 using Scheduler;
 using System;
 using System.Collections.Generic;

@@ -14,8 +14,6 @@ using UIC.RightSide;
 using UIC.MenuPanels;
 using UIC.PlatformDepended;
 using NoPCL;
-using ChList.Model;
-using ChList.Managers;
 
 namespace UIC.Actions.Items
 {

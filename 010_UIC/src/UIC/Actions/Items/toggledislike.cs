@@ -3,11 +3,9 @@ using System.Text;
 using UIC.PlatformDepended;
 using static CPC.Loc;
 using CPC.Engines;
-using ChList.Model;
 using CPC.Engines.Storage;
 using CPC.Scheduler;
 using ChList;
-using ChList.Managers;
 
 namespace UIC.Actions.Items
 {
@@ -63,7 +61,7 @@ namespace UIC.Actions.Items
                 return false;
 
             // Refreshes the node first, so the tree shows the new mark before any channel change.
-            IUIChannelTree tr = ChannelList._m.m_UiChannelTree;
+            IUIChannelTree tr = ChList.ChannelList._m.m_UiChannelTree;
             if (tr != null)
                 tr.RefreshDataInNodes(node);
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using static CPC.PlatformDepended;
 using ChList;
 using CPC.Customization;
-using CPC.Platforms;
 using Tools;
 using UIC.AppWindows;
 using UIC.ChannelList.AppWindowChannelListStates;

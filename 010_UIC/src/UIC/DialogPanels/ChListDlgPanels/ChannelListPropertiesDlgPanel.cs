@@ -155,7 +155,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             // Favorites and most-popular trees get no scan-point filter.
             if (!(IsFavoritesTree || IsMostPopularTree))
             {
-                List<Channel> baseList = ChannelList._m.GetSubChannelListProc(Storage.ESubListType.BaseChannelList);
+                List<Channel> baseList = ChList.ChannelList._m.GetSubChannelListProc(Storage.ESubListType.BaseChannelList);
                 _ScanPoints = InfoFunctions.GetScanPoints(baseList);
                 // With one scan point or none, no checkboxes are made, and ApplyOptions leaves the
                 // tree's scan points untouched.
@@ -331,7 +331,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
                 _Tree.Parameters.SetScanPoints(newPoints);
             }
 
-            List<Channel> listForRecreate = ChannelList._m.GetSubChannelListProc(
+            List<Channel> listForRecreate = ChList.ChannelList._m.GetSubChannelListProc(
                 Storage.ESubListType.BaseChannelList,
                 null, null);
 
@@ -347,7 +347,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
                 _Tree.Creator_Regroup(newGroup);
                 _Tree.Save(null);
 
-                ChannelList._m.Save(new SaveParameters());
+                ChList.ChannelList._m.Save(new SaveParameters());
             }
             else
             {
@@ -373,7 +373,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
                 }
             }
 
-            IUIChannelTree uiTree = ChannelList._m.GetUiChannelTreeIfCurrent(_Tree);
+            IUIChannelTree uiTree = ChList.ChannelList._m.GetUiChannelTreeIfCurrent(_Tree);
             bool IsMostPopularTree = _Tree is MostPopularTree;
 
             // The most-popular tree always saves its settings and is rebuilt fully, whatever

@@ -15,7 +15,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
     /// </summary>
     internal class MeldaTraPlaybackOptions : BaseDlgPanel
     {
-        Engines _EnginesComboBox;
+        UIElementModels.ComboBox.Engines _EnginesComboBox;
         VodPlaybackMode _VodPlaybackMode =null;
         CodecCombobox _Demux;
         UIElementBaseModel _NoGraph;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BaseEngine;
 using CPC.Customization;
 using CPC.Engines.Settings;
-using CPC.Engines.Settings.Enums;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
 using CPC.Providers;
@@ -21,7 +20,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
     public class PlayersOptions : BaseDlgPanel
     {
         //-----------Воспроизведение------
-        Engines _EnginesComboBox;
+        UIElementModels.ComboBox.Engines _EnginesComboBox;
         PlaybackWayCombobox _UseFFmpegHighRes;
         PlaybackWayCombobox _UseFFmpegH264CheckBoxPanel;
         PlaybackWayCombobox _UseFFmpegH265;

@@ -10,12 +10,9 @@ using Tools;
 using CPC.Engines.Settings;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Providers.LocalFiles;
 
-using ski = CPC.Tools.MyStrings.StringsKeysInt;
 using static CPC.Engines.BaseEngine;
 
-using CheckBoxByProperty = UIC.UIElementModels.CheckBox.CheckBoxByProperty;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.TextBox;
 using UIC.UIElementModels.NumberUpDownPanel;

@@ -118,14 +118,14 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             {
                 // Resetting the guide also clears the folder logos manager, not only the EPG
                 // storage.
-                ChannelList._m._FoldersLogosManager.Clear();
+                ChList.ChannelList._m._FoldersLogosManager.Clear();
                 EpgInstance.MainStorage.ResetBase();
                 _Guide.SetValue(false);
             }
 
             if (_Channels.GetValueFromUI())
             {
-                ChannelList._m.ResetBase();
+                ChList.ChannelList._m.ResetBase();
                 _Channels.SetValue(false);
             }
 

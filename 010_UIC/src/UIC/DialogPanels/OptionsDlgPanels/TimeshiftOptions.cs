@@ -6,7 +6,7 @@ using UIC.UIElementModels.NumberUpDownPanel;
 using UIC.UIElementModels.Folder;
 using CPC.Engines.Settings;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
-using CPC.Engines.Main;
+using static CPC.Engines.Main;
 using CPC.Customization;
 using UIC.UIElementModels.CheckBox;
 

@@ -5,7 +5,6 @@ using static CPC.PlatformDepended;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;
-using CPC.Customization.GlobalActivities;
 using UIC.UIElementModels.CheckBox;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 

@@ -1,4 +1,3 @@
-using CPC.Customization.GlobalActivities;
 using CPC.Engines.Settings;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.UIElementModels;

@@ -1,6 +1,5 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using CPC.Customization.GlobalActivities;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.UIElementModels;
 

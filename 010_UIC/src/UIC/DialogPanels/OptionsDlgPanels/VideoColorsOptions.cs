@@ -10,7 +10,7 @@ using CPC.Engines;
 using CPC.Customization;
 using UIC.UIElementModels.TrackBar;
 using UIC.AppWindows;
-using CPC.Engines.Main;
+using static CPC.Engines.Main;
 using UIC.LeftSide;
 using UIC.Managers;
 using CPC.Engines.ProgEngine;

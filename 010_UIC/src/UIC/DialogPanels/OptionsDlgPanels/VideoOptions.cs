@@ -9,7 +9,7 @@ using UIC.UIElementModels.CheckBox;
 using CPC.Engines;
 using CPC.Customization;
 using UIC.AppWindows;
-using CPC.Engines.Main;
+using static CPC.Engines.Main;
 using UIC.LeftSide;
 using CPC.Engines.ProgEngine;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

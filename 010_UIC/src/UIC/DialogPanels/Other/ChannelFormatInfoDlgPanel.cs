@@ -1,6 +1,6 @@
 using UIC.AppWindows;
 using UIC.UIElementModels;
-using DisplayState = UIC.AppWindows.AppWindowsManager.DisplayState;
+using DisplayState = UIC.DisplayState;
 using Loc = CPC.Loc.g;
 using Tools;
 using CPC.Engines;

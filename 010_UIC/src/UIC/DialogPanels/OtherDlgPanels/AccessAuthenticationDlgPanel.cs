@@ -133,11 +133,11 @@ namespace UIC.DialogPanels.OtherDlgPanels
                 {
                     // The saved copy is looked up by ID; if the channel is not in the list,
                     // nothing is saved.
-                    Channel chl = ChannelList._m.FindChannel(_Channel.m_ID);
+                    Channel chl = ChList.ChannelList._m.FindChannel(_Channel.m_ID);
                     if (null != chl)
                     {
                         chl.m_Url = channelUrl;
-                        ChannelList._m.TrySaveSingleChannelFromBase(chl, ChannelsStorage.EQickSaveFields.None, true);
+                        ChList.ChannelList._m.TrySaveSingleChannelFromBase(chl, ChannelsStorage.EQickSaveFields.None, true);
                     }
                 }
             }

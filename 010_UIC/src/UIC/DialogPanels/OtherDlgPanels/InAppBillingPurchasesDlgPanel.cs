@@ -11,7 +11,6 @@ using UIC.RightSide;
 using UIC.Actions;
 using UIC.UIElementModels;
 
-using CPC.Playback2;
 using static CPC.PlatformDepended;
 
 using UIC.PopupDialogs;

@@ -19,7 +19,6 @@ using UIC.RightSide;
 using UIC.PlatformDepended;
 using UIC.PopupDialogs;
 
-using IDev.HTML;
 
 using UIC.UIElementModels;
 
@@ -31,12 +30,8 @@ using Providers.Satellite.TranspondersBase;
 
 using Providers.TvSourcesTemplates;
 
-using Exchange;
-using Exchange.Http;
-using Exchange.Tasks.Diseqc;
 
 using ExchangeHub;
-using Exchange.View;
 
 
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg;

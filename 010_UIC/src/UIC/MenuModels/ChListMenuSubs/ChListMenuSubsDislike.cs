@@ -8,28 +8,17 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines.Storage;
 using BaseTypes;
-using BaseTypes.Serialization;
-using BaseTypes.Templates;
 using static CPC.Loc;
 using NoPCL;
 using ChList.Helpers;
 using ChList.Tree;
 using CPC.Providers;
 using ChList.Storage;
-using ChList.Iterators;
-using ChList.Update;
-using ChList.Candidates;
 using UIC.PopupDialogs;
-using ChList.Multimedia;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
-using BaseTypes.Devices;
 using Providers.Devices;
-using BaseTypes.Mediums;
 using Providers;
-using ChList.Telos;
-using ChList.Creator.Searchers;
-using ChList.Creator.OldDvb;
 using Providers.LocalFiles;
 
 namespace UIC.MenuModels.ChListMenuSubs

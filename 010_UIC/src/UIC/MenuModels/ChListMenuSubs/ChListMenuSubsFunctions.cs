@@ -8,7 +8,6 @@ using UIC.ChannelList;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.DialogPanels;
-using BaseTypes.Templates;
 using UIC.UIElementModels.ComboBox;
 using Providers;
 using UIC.PlatformDepended;

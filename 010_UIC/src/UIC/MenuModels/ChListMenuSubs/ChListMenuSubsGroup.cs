@@ -4,7 +4,6 @@ using UIC.AppWindows;
 using static CPC.Loc;
 using UIC.UIElementModels.ComboBox;
 using UIC.DialogPanels;
-using ChList.Creator.Parameters;
 
 namespace UIC.MenuModels.ChListMenuSubs
 {

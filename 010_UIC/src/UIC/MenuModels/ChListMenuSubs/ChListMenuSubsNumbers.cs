@@ -5,7 +5,6 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using static CPC.Loc;
 using Providers;
-using ChList.Creator.Parameters;
 
 namespace UIC.MenuModels.ChListMenuSubs
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
 using ChList;
-using AppData.FavListManager;
 using BaseTypes;
 using UIC.AppWindows;
 using UIC.LeftSide;
@@ -14,16 +13,13 @@ using UIC.DialogPanels;
 using UIC.MenuModels.PageMenus;
 using System;
 using UIC.RightSide;
-using CPC.OtherElements;
 using UIC.Providers;
 using CPC.Engines;
 using UIC.Helpers;
 using CPC.Helpers;
-using CPC.OtherElements.Controls;
 using DaldeRix.Skins;
 using CPC.UI;
 using UIC.MenuModels;
-using EPGFormat;
 
 namespace UIC.MenuModels.ChListMenuSubs
 {

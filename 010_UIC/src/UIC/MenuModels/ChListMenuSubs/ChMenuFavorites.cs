@@ -1,5 +1,4 @@
 using BaseTypes;
-using BaseTypes.Serialization;
 using ChList;
 using ChList.Helpers;
 using ChList.Tree;

@@ -17,7 +17,6 @@ using static CPC.PlatformDepended;
 using UIC.PopupDialogs;
 using UIC.RightSide.UicEpg;
 using EPG.Data;
-using EPG.Storage;
 using UIC.OptionsElements;
 using CPC.Customization;
 using UIC.Actions.Items;
@@ -340,7 +339,7 @@ namespace UIC.MenuModels.PageMenus
 
         public static void AddEpgLanguagesIfNeed(UicMenuItemList list)
         {
-            ChannelTree tree = ChannelList._m.GetCurrentTree();
+            ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
             if (tree == null)
                 return;
             Dictionary<uint, int> chLngStat = tree.Info_GetLanguageList();

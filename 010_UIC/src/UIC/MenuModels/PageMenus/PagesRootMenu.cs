@@ -9,7 +9,6 @@ using UIC.PopupDialogs;
 using UIC.RightSide;
 using Providers;
 using ExchangeHub;
-using CPC.OtherElements;
 using static CPC.PlatformDepended;
 using CPC.Engines;
 using CPC.Customization;
@@ -18,7 +17,6 @@ using UIC.Managers;
 using NoPCL;
 using ChList;
 using UIC.MenuModels.ChListMenuSubs;
-using AppData.FavListManager;
 using BaseTypes;
 
 namespace UIC.MenuModels.PageMenus

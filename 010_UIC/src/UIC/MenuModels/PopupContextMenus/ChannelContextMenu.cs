@@ -12,7 +12,6 @@ using UIC.PlatformDepended;
 using Tools;
 using CPC;
 using CPC.Customization;
-using CPC.MultiChannel;
 using ExchangeHub;
 using static CPC.PlatformDepended;
 using UIC.MenuModels.TopMenus;

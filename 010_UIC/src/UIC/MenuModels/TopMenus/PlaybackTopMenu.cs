@@ -1,6 +1,5 @@
 using BaseEngine;
 using ChList;
-using CPC.ButtonPanel;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Storage;
@@ -150,7 +149,7 @@ namespace UIC.MenuModels.TopMenus
 			for (int i = 0; i < cbl.Count; i++)
 			{
                 String Caption = "";
-				BaseTypes.Channel ch = ChannelList._m.FindChannel(cbl[i].m_ChannelID);
+				BaseTypes.Channel ch = ChList.ChannelList._m.FindChannel(cbl[i].m_ChannelID);
 				if (ch == null) continue;
 
                 // Caption keeps the channel name, or stays empty, if the description throws.

@@ -11,7 +11,6 @@ using DaldeRix.CrossMini;
 using DaldeRix.CrossGUI;
 
 using CPC;
-using CPC.ButtonPanel;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Storage;

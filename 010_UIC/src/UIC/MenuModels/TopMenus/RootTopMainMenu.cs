@@ -1,6 +1,5 @@
 using BaseEngine;
 using ChList;
-using CPC.Loc.Wnd;
 using System.Windows.Forms;
 using UIC.AppWindows;
 using UIC.LeftSide;
@@ -193,7 +192,7 @@ namespace UIC.MenuModels.TopMenus
         private static UicMenuItemList CreateEditMenu(UIC.AppWindows.AppWindow wnd)
         {
             Node own = wnd.ChannelListState.CurrentNode;
-            ChannelTree cur_tr = ChannelList._m.GetCurrentTree();
+            ChannelTree cur_tr = ChList.ChannelList._m.GetCurrentTree();
             bool bSearch = wnd.AppWindowSearchManager.IsSearchModeVisible();
 
             // Without a current tree, caps are none and the group types stay empty.

@@ -50,8 +50,8 @@ namespace UIC.MenuModels.TopMenus
 
 		protected void AddListOfLists(UicMenuItemList list)
 		{
-			var trees = ChannelList._m.GetTreesList();
-			var ch_tree = ChannelList._m.GetCurrentTree();
+			var trees = ChList.ChannelList._m.GetTreesList();
+			var ch_tree = ChList.ChannelList._m.GetCurrentTree();
 
 			foreach (ChannelTree tree in trees)
 			{
@@ -94,7 +94,7 @@ namespace UIC.MenuModels.TopMenus
 		
 		void SelectTree(AppWindow wnd, ChannelTree tree)
 		{
-			ChannelList._m.SelectList(tree.Parameters.m_FileName, false);
+			ChList.ChannelList._m.SelectList(tree.Parameters.m_FileName, false);
 			MenuPanelFunctions.ShowTvChannelList(wnd);
 		}
 

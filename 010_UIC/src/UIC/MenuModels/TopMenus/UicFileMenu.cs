@@ -35,7 +35,7 @@ namespace UIC.MenuModels.TopMenus
 				!(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android))
 			{
 				list.AddSeparatorMark();
-				bool isenabled = ChList.Import.M3uFormat.IsGoodForExportToM3u(ChannelList._m.GetCurrentTree());
+				bool isenabled = ChList.Import.M3uFormat.IsGoodForExportToM3u(ChList.ChannelList._m.GetCurrentTree());
 				list.AddProcItem(CPC.Loc.g.GetString("Save playlist"), DoSaveFileList).bEnabled = isenabled;
 			}
 
@@ -61,7 +61,7 @@ namespace UIC.MenuModels.TopMenus
 		
 		public static void DoSaveFileList()
 		{
-			ChannelTree tree = ChannelList._m.GetCurrentTree();
+			ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
 			// Nothing happens without a current tree. The tree is captured now, so the export
 			// writes this tree even if the current one changes before the dialog closes.
 			if (tree == null) return;

@@ -7,7 +7,6 @@ using static CPC.Loc;
 using static CPC.PlatformDepended;
 using EPG;
 using EPG.Data;
-using GBS.Engine;
 using Providers;
 using Providers.LocalFiles;
 using Tools;

@@ -1,5 +1,4 @@
 using BaseTypes;
-using CPC.Engine;
 using CPC.Engines;
 using static CPC.PlatformDepended;
 using EPG.Data;

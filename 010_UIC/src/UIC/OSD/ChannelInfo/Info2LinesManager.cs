@@ -3,31 +3,12 @@ using CPC.Engines;
 using CPC.Helpers;
 using static CPC.PlatformDepended;
 using EpgInstance = EPG.EpgInstance;
-#if WPF
-using UTAUU = UIControls.WpfTypes;
-#else
-using UTAUU = UIControls.WinFormTypes;
-#endif
-using CoreSkin;
-using Osd = ProgDvbNet.OsdObject.Osd;
-using BaseOSD = ProgDvbNet.OsdObject.BaseOSD;
 using RightSide = UIC.RightSide;
-using OsdDrawText = ProgDvbNet.OsdObject.OsdDrawText;
-using BaseEngine = ProgDvbNet.Engines.BaseEngine;
-using OSDManager = UIC.OSDManager;
-using UICPC = UIC.UIControlProxy;
-using BaseIcons = CPC.BaseIcons;
 using Customization = CPC.Customization;
 using BaseCustom = CPC.Customization.BaseCustom;
-using UICStoreInfoProvider = UIC.OSD.GuideInfo.UICStoreInfoProvider;
-using ChannelInfoControls = UIC.OSD.GuideInfo.ChannelInfoControls;
-using SpecViewsCommon = UIC.OSD.GuideInfo.SpecViewsCommon;
 using IUICChannelInfoView = UIC.OSD.ChannelInfo.IUICChannelInfoView;
-using ChannelGuideInfo = UIC.OSD.GuideInfo.ChannelGuideInfo;
-using ChannelInfoModelBuiltInControls = UIC.OSD.GuideInfo.ChannelInfoModelBuiltInControls;
-using EChannelInfoSizeMode = UIC.OSD.GuideInfo.ChannelInfoSizeMode.EChannelInfoSizeMode;
 using UICChannelGuideInfoModel = UIC.OSD.GuideInfo.UICChannelGuideInfoModel;
-using BaseTypes = ProgDvbNet.Types;
+using EChannelInfoSizeMode = UIC.OSD.GuideInfo.ChannelInfoSizeMode.EChannelInfoSizeMode;
 
 namespace UIC.OSD.ChannelInfo
 {

@@ -1,22 +1,8 @@
 using System;
-using BaseEngine = ProgDvbNet.Engines.BaseEngine;
-using BaseTypes = ProgDvbNet.Types;
 using CPC.Helpers;
 using CPC.Engines;
 using CPC.Customization;
-using ProgDvbNet.Engines;
-#if WPF
-using UTAUU = UIControls.WpfTypes;
-#else
-using UTAUU = UIControls.WinFormTypes;
-#endif
-using CoreSkin;
-using Osd = ProgDvbNet.OsdObject.Osd;
-using OsdDrawText = ProgDvbNet.OsdObject.OsdDrawText;
 using RightSide = UIC.RightSide;
-using OSDManager = UIC.OSDManager;
-using UICPC = UIC.UIControlProxy;
-using BaseIcons = CPC.BaseIcons;
 
 namespace UIC.OSD.ChannelInfo
 {

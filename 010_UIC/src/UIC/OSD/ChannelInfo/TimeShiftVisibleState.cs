@@ -2,10 +2,8 @@ using System;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using CPC;
-using CPC.IconHelpers;
 using UIC.RightSide;
 using CPC.Engines;
-using CPC.BaseTypes;
 using System.Windows.Forms;
 
 namespace UIC.OSD.ChannelInfo

@@ -1,16 +1,7 @@
-using BaseTypes = ProgDvbNet.Types;
 using CPC.Engines;
 using static CPC.PlatformDepended;
-using ProgDvbNet.Engines;
 using CPC.Customization;
 using UIC.RightSide;
-#if WPF
-using UTAUU = UIControls.WpfTypes;
-#else
-using UTAUU = UIControls.WinFormTypes;
-#endif
-using CoreSkin;
-using Osd = ProgDvbNet.OsdObject.Osd;
 
 
 using Tools;

@@ -3,30 +3,11 @@ using Tools;
 using CPC.Helpers;
 using static CPC.PlatformDepended;
 using UIC.OSD.GuideInfo;
-using CPC.StreamTranslate;
-using EPG.EpgProg;
 using CPC.Engines;
-using BaseEngine = ProgDvbNet.Engines.BaseEngine;
 using EpgInstance = EPG.EpgInstance;
-#if WPF
-using UTAUU = UIControls.WpfTypes;
-#else
-using UTAUU = UIControls.WinFormTypes;
-using UIControls;
-#endif
-using CoreSkin;
-using Osd = ProgDvbNet.OsdObject.Osd;
-using BaseOSD = ProgDvbNet.OsdObject.BaseOSD;
 using RightSide = UIC.RightSide;
-using OsdDrawText = ProgDvbNet.OsdObject.OsdDrawText;
-using OSDManager = UIC.OSDManager;
-using UICPC = UIC.UIControlProxy;
-using BaseIcons = CPC.BaseIcons;
-using EnginesCommon = ProgDvbNet.Engines.EnginesCommon;
-using ProgDvbNet.Engines;
 using Customization = CPC.Customization;
 using BaseCustom = CPC.Customization.BaseCustom;
-using BaseTypes = ProgDvbNet.Types;
 using EPG.Data;
 using AppWindow = UIC.AppWindows.AppWindow;
 

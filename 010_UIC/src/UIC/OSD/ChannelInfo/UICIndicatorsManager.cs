@@ -1,8 +1,6 @@
 using CPC;
 using CPC.Engines;
-using CPC.Favorites;
 using static CPC.PlatformDepended;
-using CPC.Records;
 using CPC.Customization;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using BaseTypes;
 using CPC.Customization;
-using CPC.Engine;
 using CPC.Engines;
 using static CPC.PlatformDepended;
 using EPG.Data;

@@ -4,7 +4,6 @@ using UIC.AppWindows;
 using UIC.OptionsElements;
 using UIC.LeftSide;
 using UIC.DialogPanels;
-using Track.Actions;
 using UIC.RightSide.Scheduler;
 using CPC.Scheduler;
 

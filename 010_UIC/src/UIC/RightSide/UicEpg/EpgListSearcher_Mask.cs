@@ -9,10 +9,7 @@ using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.DialogPanels;
 using static UIC.PlatformDepended.API;
-using CPC.Addons.ApiSample;
 using static CPC.PlatformDepended;
-using CPC.PlatformDepended.WinSamples;
-using Track.RestoreFavorites;
 using System.Windows.Forms;
 
 
@@ -85,7 +82,7 @@ namespace UIC.RightSide.UicEpg
 			{
 				_EpgChannelsCache = new List<EpgChannel>(); 
 				_NodesMapCache = new Dictionary<EpgChannel, Node>();
-				ChannelTree tree = ChannelList._m.GetCurrentTree();
+				ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
 
 				foreach (Node n in tree.Enums_GetAllChannelsNodes())
 				{

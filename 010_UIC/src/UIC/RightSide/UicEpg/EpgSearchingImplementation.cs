@@ -7,10 +7,7 @@ using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.DialogPanels;
 using static UIC.PlatformDepended.API;
-using CPC.Addons.ApiSample;
 using static CPC.PlatformDepended;
-using CPC.PlatformDepended.WinSamples;
-using Track.RestoreFavorites;
 using System.Windows.Forms;
 using UIC.ChannelList.Search;
 

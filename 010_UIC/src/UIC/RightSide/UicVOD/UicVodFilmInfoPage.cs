@@ -8,7 +8,6 @@ using static CPC.Loc;
 using UIC.AppWindows;
 using UIC.PlatformDepended;
 using BaseTypes;
-using XmlStorage.XmlSettings;
 
 using UIC.UIElementModels;
 using UIC.DialogPanels;
@@ -19,7 +18,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using static UIC.LeftSide.LeftSideStandartUimp.UimpVodFilesProcessor;
 using VOD;
-using CPC.PlatformDepended.API;
 
 namespace UIC.RightSide.UicVOD
 {

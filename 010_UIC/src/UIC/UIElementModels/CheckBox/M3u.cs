@@ -9,8 +9,8 @@ namespace UIC.UIElementModels.CheckBox
 	/// </summary>
 	class M3uEnableProxy : BaseModel
 	{
-		private Controls.TextBoxModel _Host;
-		private Controls.TextBoxModel _Port;
+		private TextBoxModel _Host;
+		private TextBoxModel _Port;
 		private UIElementModelsViewCreator _Creator;
 
 		private Providers.CustomListProvider _Prov;
@@ -40,7 +40,7 @@ namespace UIC.UIElementModels.CheckBox
 		/// Must be called after construction; it hides both fields at once when the box starts
 		/// unchecked.
 		/// </summary>
-		public void SetHostPort(Controls.TextBoxModel host, Controls.TextBoxModel port)
+		public void SetHostPort(TextBoxModel host, TextBoxModel port)
 		{
 			_Host = host;
 			_Port = port;

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Text;
-using CPC.Engines.ForProperties;
 using UIC.UIElementModels;
 using UIC.DialogPanels;
-using CPC.Codecs;
 using Loc = CPC.Loc;
 using CPC.Engines.Settings;
 using CPC.Engines.AP;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using CPC.Engines;
-using CommonPCL;
 using static CPC.PlatformDepended;
 using static CPC.Loc;
 using UIC.DialogPanels;

@@ -990,7 +990,7 @@ namespace UIC.UIElementModels.ComboBox
         // The cached file name is cleared and listeners are notified so the new logo is resolved
         // and redrawn.
         _Channel.m_LogoFileNameCache = null;
-        ChannelList._m.OnLogoUpdate(_Channel.m_ID,null,null);
+        ChList.ChannelList._m.OnLogoUpdate(_Channel.m_ID,null,null);
         return true;
       }
       return false;

@@ -6,7 +6,6 @@ using static CPC.Loc;
 using CPC.Engines;
 using UIC.PopupDialogs;
 using UIC.DialogPanels;
-using CommonPCL;
 
 namespace UIC.UIElementModels.ComboBox
 {

@@ -4,7 +4,6 @@ using System.Text;
 using static CPC.Loc;
 using static UIC.PlatformDepended.API;
 using BaseEngine;
-using CPC.Engines.Source;
 using CPC.Engines.ProgEngine;
 using CPC.Helpers;
 using UIC.DialogPanels;

@@ -7,14 +7,11 @@ using Tools;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using static CPC.PlatformDepended;
-using CPC.PlatformDepended.API;
-using CPC.Platform.API;
 using BaseTypes;
 using BaseEngine;
 using Providers;
 using Providers.Satellite.Objects;
 using Providers.Satellite.TranspondersBase;
-using CPC.Settings.CpcLanguageD;
 using Providers.Satellite;
 using CPC.Customization;
 using UIC.DialogPanels;
@@ -25,6 +22,7 @@ using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
 
 namespace UIC.UIElementModels.ComboBox
 {
+	using TvSourceItem = global::Providers.TvSourceItem;
 	class DeinterlaceOfMpeg2 : BaseModel
 	{
 		/// <summary>

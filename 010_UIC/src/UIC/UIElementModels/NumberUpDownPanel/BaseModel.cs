@@ -30,6 +30,27 @@ namespace UIC.UIElementModels.NumberUpDownPanel
         public int Min { get { return GetMinValue(); } }
         public int Max { get { return GetMaxValue(); } }
         public int Step { get { return GetStepValue(); } }
+        // Lowest value the spinner offers; Min may be lower (typed values).
+        public int MinBorder { get { return GetMinBorderValue(); } }
+
+        protected virtual int GetMinBorderValue()
+        {
+            return GetMinValue();
+        }
+
+        // Left/right keys on the view; true when the model handled them instead of stepping.
+        public bool LeftClick() { return OnLeftClick(); }
+        public bool RightClick() { return OnRightClick(); }
+
+        protected virtual bool OnLeftClick()
+        {
+            return false;
+        }
+
+        protected virtual bool OnRightClick()
+        {
+            return false;
+        }
 
         protected virtual int GetStepValue()
         {

@@ -8,8 +8,6 @@ using UIC.Actions;
 using static CPC.Loc;
 using CPC.Engines;
 using static CPC.PlatformDepended;
-using CPC.ApiRemoteControl.Entities;
-using ApiRemoteControlHimself.Requests;
 
 namespace UIC.UIElementModels.TopButtons
 {

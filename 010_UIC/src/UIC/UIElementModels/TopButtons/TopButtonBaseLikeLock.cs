@@ -1,4 +1,3 @@
-using CPC.ApiRemoteControl.Entities;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Helpers;

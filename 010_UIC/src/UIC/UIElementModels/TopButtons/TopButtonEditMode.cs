@@ -6,10 +6,6 @@ using UIC.Managers;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.RightSide;
-using CPC.Twitch.Entities;
-using ApiRemoteControlHimself.Helpers;
-using CPC.ApiRemoteControl.Debug;
-using CPC.ApiRemoteControl.Entities;
 using UIC.ChannelList;
 using static CPC.Loc;
 

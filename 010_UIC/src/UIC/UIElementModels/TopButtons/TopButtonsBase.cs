@@ -11,7 +11,6 @@ using CPC.Engines;
 using static CPC.Loc;
 using UIC.Managers;
 using UIC.ChannelList;
-using CPC.ApiRemoteControl;
 using static CPC.PlatformDepended;
 
 namespace UIC.UIElementModels.TopButtons

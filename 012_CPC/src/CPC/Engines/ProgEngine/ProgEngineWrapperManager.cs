@@ -484,7 +484,7 @@ namespace CPC.Engines.ProgEngine
 				GraphPlaybackInfo.UpdateStaticByTimer();
 				// With force the cached static snapshot is refreshed and returned; the per-graph
 				// engine query and the status-bar update below are skipped in that case.
-				return GraphPlaybackInfo.LastVaule;
+				return GraphPlaybackInfo.LastValue;
 			}
 			else
 			{
@@ -605,7 +605,7 @@ namespace CPC.Engines.ProgEngine
       }
 			// The last cached snapshot is patched in place so forced reads see the new status
 			// before the next timer tick.
-			GraphPlaybackInfo l = GraphPlaybackInfo.LastVaule;
+			GraphPlaybackInfo l = GraphPlaybackInfo.LastValue;
 			if (l != null)
 			{
 				l.Signal.m_Peers = peers;

@@ -16,6 +16,7 @@ namespace VOD.VodSources.VodFilesFolder
         }
 
         public string IVodSource_GetCaption() { return _ProviderType.GetCaption(); }
+        public BaseTypes.DeviceID IVodSource_GetDeviceID() { return _ProviderType.GetDeviceID(); }
         public bool IVodSource_IsPossibleOpenByFilmID() { return false; }
         public void IVodSource_SetOwner(IVodSourceOwner owner) { _Owner = owner; }
         public void IVodSource_RequestList(VodRequestParams req) { RequestList(req); }

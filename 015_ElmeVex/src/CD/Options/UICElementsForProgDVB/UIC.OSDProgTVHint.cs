@@ -2,6 +2,7 @@ using ElmeVex.bc;
 using ElmeVex.Actions;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
+using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

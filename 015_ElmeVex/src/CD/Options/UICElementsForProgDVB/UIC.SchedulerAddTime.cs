@@ -1,5 +1,6 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
+using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

@@ -1,7 +1,6 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
 using static CPC.Loc;
-using CPC.Types;
 using NoPCL;
 using Providers;
 using System;

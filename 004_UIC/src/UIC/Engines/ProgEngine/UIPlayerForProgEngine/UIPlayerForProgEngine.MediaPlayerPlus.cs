@@ -1,4 +1,3 @@
-using CPC.UI.Painters;
 
 using BaseEngine;
 using BaseTypes;

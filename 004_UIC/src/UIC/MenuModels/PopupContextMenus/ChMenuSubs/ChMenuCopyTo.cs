@@ -4,7 +4,6 @@ using UIC.Actions;
 using CPC.Customization;
 using UIC.Actions.Items;
 using static CPC.Loc;
-using CPC.Devices;
 using UIC.AppWindows;
 using BaseTypes;
 using CPC.Engines;
@@ -49,9 +48,9 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             UicMenuItemList lst = new UicMenuItemList(sr.OwnerAppWindow);
             // A non-null parameter means move, as set in Create.
             bool bMove = (sr.PublicParam != null);
-            for (int i = 0; i < ChannelList._m.GetTreesList().Count; ++i)
+            for (int i = 0; i < ChList.ChannelList._m.GetTreesList().Count; ++i)
             {
-                ChannelTree tree = ChannelList._m.GetTreesList()[i];
+                ChannelTree tree = ChList.ChannelList._m.GetTreesList()[i];
                 // An exact type check leaves out subclasses of ChannelTree, such as special trees,
                 // as targets.
                 if (tree.GetType() == typeof(ChannelTree))
@@ -106,7 +105,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             /// </summary>
             void DoCopy()
             {
-                ChannelTree currentTree = ChannelList._m.GetCurrentTree();
+                ChannelTree currentTree = ChList.ChannelList._m.GetCurrentTree();
                 string sCopy = currentTree.CopyToText();
 
                 if (DestNode is ChannelTreeRootNode)

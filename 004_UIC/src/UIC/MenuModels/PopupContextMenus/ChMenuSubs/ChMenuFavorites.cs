@@ -98,7 +98,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             
             // Selection is taken only when the tree is the one shown in the UI; otherwise the list
             // stays empty and all items end up disabled.
-            IUIChannelTree itr = ChannelList._m.GetUiChannelTreeIfCurrent(tree);
+            IUIChannelTree itr = ChList.ChannelList._m.GetUiChannelTreeIfCurrent(tree);
             if (itr != null)
             {
                 List<Node> list = itr.GetSelectedNodes(currentNode);

@@ -3,7 +3,6 @@ using UIC.Actions;
 using CPC.Customization;
 using UIC.Actions.Items;
 using static CPC.Loc;
-using CPC.Devices;
 using UIC.AppWindows;
 using BaseTypes;
 using CPC.Engines;

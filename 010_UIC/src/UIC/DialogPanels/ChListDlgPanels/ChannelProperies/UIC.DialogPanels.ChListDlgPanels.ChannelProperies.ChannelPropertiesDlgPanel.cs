@@ -144,7 +144,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             {
                 _Folder = new TextBoxModel(this, cr.RootGroup, Loc.g.GetString("Folder"), _Channel.m_FolderName, "folder");
                 string s = "";
-                foreach (ChannelTree ct in ChannelList._m.GetTreesList().Where(t => t.FindChannel(_Channel) != null))
+                foreach (ChannelTree ct in ChList.ChannelList._m.GetTreesList().Where(t => t.FindChannel(_Channel) != null))
                 {
                     if (s != "")
                         s += "; ";
@@ -342,7 +342,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             }
 
             if (bFlattenCaptionChanged)
-                ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
+                ChList.ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
 
             return re;
         }
@@ -416,7 +416,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                 if (p != null)
                 {
                     ImportChannelsParams e = new ImportChannelsParams(p, cl, EUpdateChannelsMode.AddAllNewChannels);
-                    ChannelList._m.ImportChannelsFromOneProvider(e);
+                    ChList.ChannelList._m.ImportChannelsFromOneProvider(e);
                 }
                 else
                 {
@@ -434,12 +434,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                     {
                         foreach (Channel ch in _AllChannels)
                         {
-                            ChannelList._m.TrySaveSingleChannelFromBase(ch, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
+                            ChList.ChannelList._m.TrySaveSingleChannelFromBase(ch, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
                         }
                     }
                     else
                     {
-                        ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
+                        ChList.ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
                     }
                 }
             }

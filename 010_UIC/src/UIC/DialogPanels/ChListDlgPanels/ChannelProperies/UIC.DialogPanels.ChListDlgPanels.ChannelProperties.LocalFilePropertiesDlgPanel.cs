@@ -135,7 +135,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             }
 
             if (bFlattenCaptionChanged)
-                ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
+                ChList.ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
 
             return re;
         }
@@ -146,7 +146,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             if (re != EApplyDialogResult.NoChanged)
             {
-                ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
+                ChList.ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
             }
 
             return EResult.Normal;

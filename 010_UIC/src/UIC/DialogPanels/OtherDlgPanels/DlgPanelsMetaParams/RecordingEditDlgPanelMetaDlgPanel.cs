@@ -7,7 +7,7 @@ using static CPC.Loc;
 using CPC.Customization;
 using static CPC.PlatformDepended;
 using CPC.Engines;
-using DisplayState = UIC.AppWindows.AppWindowsManager.DisplayState;
+using DisplayState = UIC.DisplayState;
 using BaseTypes;
 using LibVLCSharp.Shared;
 

@@ -4,10 +4,8 @@ using System;
 using System.Collections.Generic;
 using CPC;
 using CPC.Engines.Storage;
-using Device.Dev;
 using ExchangeHub;
 using Providers;
-using Providers.M3U;
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg;
 using UIC.UIElementModels;
 

@@ -3,7 +3,6 @@ using System;
 using CPC;
 using UIC.UIElementModels;
 using Providers.Devices;
-using Device.Dev;
 using CPC.Customization;
 
 /// <summary>

@@ -73,9 +73,9 @@ public class BaseProviderProperties : BaseDlgPanel
         return Loc.g.GetString("Update");
     }
 
-    public override BaseDlgPanel.EApplyDialogResult ApplyOptions()
+    public override EApplyDialogResult ApplyOptions()
     {
-        bool bApply = base.ApplyOptions() != BaseDlgPanel.EApplyDialogResult.NotChanged;
+        bool bApply = base.ApplyOptions() != EApplyDialogResult.NotChanged;
 
         // ApplyProviderParams comes first, so it always runs even when the base already reported a
         // change.
@@ -113,7 +113,7 @@ public class BaseProviderProperties : BaseDlgPanel
         }
 
         // Changed is returned even when nothing was modified.
-        return BaseDlgPanel.EApplyDialogResult.Changed;
+        return EApplyDialogResult.Changed;
     }
 
     protected virtual void DoUpdate()

@@ -1,10 +1,6 @@
 using BaseTypes;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Virtual;
-using DoubleDee;
-using IPTV;
-using PT;
 using Providers;
 using System;
 using System.Text;

@@ -3,6 +3,7 @@ using Providers.LocalFiles;
 using UIC.UIElementModels;
 using static CPC.Loc;
 using CheckBox = UIC.UIElementModels.CheckBox;
+using Folder = UIC.UIElementModels.Folder;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

@@ -1,11 +1,7 @@
 using CPC.Engines;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Virtual;
-using DoubleDee;
-using IPTV;
 using NoPCL;
-using PT;
 using Providers;
 using ProvidersEngine;
 using System;

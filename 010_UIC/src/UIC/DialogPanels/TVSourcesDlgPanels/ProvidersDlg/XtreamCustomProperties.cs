@@ -1,10 +1,6 @@
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Virtual;
-using DoubleDee;
-using IPTV;
 using NoPCL;
-using PT;
 using ProvidersEngine;
 using Tools;
 using static UIC.PlatformDepended.API;

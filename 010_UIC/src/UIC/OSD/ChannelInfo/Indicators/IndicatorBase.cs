@@ -2,7 +2,6 @@ using static CPC.PlatformDepended;
 using UIC.AppWindows;
 using CPC;
 using UIC.RightSide;
-using CPC.BaseTypes;
 
 namespace UIC.OSD.ChannelInfo.Indicators
 {

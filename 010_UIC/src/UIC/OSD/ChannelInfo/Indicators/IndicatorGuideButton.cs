@@ -1,6 +1,5 @@
 using BaseTypes;
 using CPC.Customization;
-using CPC.PlatformDepended.RunTime;
 
 namespace UIC.OSD.ChannelInfo.Indicators
 {

@@ -1,31 +1,14 @@
 using System.Text;
 using UIC.PopupDialogs;
 using UIC.AppWindows;
-using CPC.Guide;
-using CPC.GUI_GDI;
 
-using CPC.BaseTypes;
-using CPC.RssFeeds;
 using UIC.LeftSide;
 using CPC.Engines;
-using CPC.Decoders;
-using CPC.Configurator;
 using ElmeVex.Properties;
 using UIC;
 using ProgDvb;
 using CPC;
-using tv_Settings;
-using tv_IBP;
-using tv_IBP_UI;
-using CPC.CodeProject;
 
-using CPC.Records;
-using CPC.Euristics;
-using CPC.Favorites;
-using CPC.FilteringChannels;
-using CPC.OfficerAllow;
-using CPC.WinForms.DnDLib;
-using ProgDvb.FieldValues;
 using System.Linq.Expressions;
 
 using UIC.PlatformDepended;

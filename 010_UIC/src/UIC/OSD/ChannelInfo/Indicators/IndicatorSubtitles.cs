@@ -1,18 +1,9 @@
 using System.Text;
 using UIC.PopupDialogs;
 using UIC.AppWindows;
-using CPC.RssFeeds;
-using CPC.IconHelpers;
-using CPC.SimpleDialogs;
 using UIC.RightSide;
 using UIC.PlatformDepended;
-using CPC.Records;
-using CPC.Playlist;
-using CPC.BaseTypes;
-using CPC.Teletexts;
-using CPC.Subtitlings;
 using CPC;
-using CPC.DebugTest;
 using CPC.Engines;
 
 namespace UIC.OSD.ChannelInfo.Indicators

@@ -1,5 +1,5 @@
 using BaseTypes;
-using TALSALIA.Customization;
+using CPC.Customization;
 using Providers;
 using Providers.Devices;
 using static Providers.Devices.NetProviders;

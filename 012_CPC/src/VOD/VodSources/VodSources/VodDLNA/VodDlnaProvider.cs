@@ -1,6 +1,6 @@
 using BaseTypes;
 using ChList;
-using TALSALIA.Customization;
+using CPC.Customization;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -79,7 +79,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
                     string folderName = folderItem.Caption;
                     // Names are joined into a path with "❚" only when bMore2Levels is on.
                     // Otherwise each channel carries its own container's caption.
-                    if (GlobalTALSALIA.bMore2Levels && !string.IsNullOrEmpty(folderNameForChannel))
+                    if (GlobalCPC.bMore2Levels && !string.IsNullOrEmpty(folderNameForChannel))
                         folderName = folderNameForChannel + "❚" + folderName;
 
                     ReadDlnaFolder(folderItem.Url, folderName, result, seenUrls, ref index, ref bTerminate, depth + 1);

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using TALSALIA;
-using TALSALIA.Customization;
-using TALSALIA.PlatformDepended;
+using CPC;
+using CPC.Customization;
+using PlatformDepended;
 using BaseTypes;
 using Providers;
 using Providers.OTTBase;
@@ -114,7 +114,7 @@ namespace VOD.VodSources.VodSources.VodSMB
             {
                 return fullPath;
             }
-            if (TALSALIA.Customization.GlobalTALSALIA.IsWin32WindowsTalsaliaPlatform)
+            if (CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform)
             {
                 if (fullPath.StartsWith("smb://", StringComparison.OrdinalIgnoreCase))
                 {
@@ -291,7 +291,7 @@ namespace VOD.VodSources.VodSources.VodSMB
         }
         internal void EnsureWindowsConnectionForFolder(string folder)
         {
-            if (!TALSALIA.Customization.GlobalTALSALIA.IsWin32WindowsTalsaliaPlatform || string.IsNullOrWhiteSpace(folder))
+            if (!CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform || string.IsNullOrWhiteSpace(folder))
             {
                 return;
             }

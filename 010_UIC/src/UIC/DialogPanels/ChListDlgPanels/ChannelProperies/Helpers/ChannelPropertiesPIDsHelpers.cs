@@ -2,6 +2,7 @@ using System.Text;
 using BaseTypes;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
+using NumberUpDownPanel = UIC.UIElementModels.NumberUpDownPanel;
 
 namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 {

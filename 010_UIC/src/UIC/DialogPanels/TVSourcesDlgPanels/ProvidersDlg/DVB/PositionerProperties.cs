@@ -17,6 +17,7 @@ using UIC.UIElementModels.NumberUpDownPanel;
 using Loc = CPC.Loc;
 using ENU = CPC.Engines.Settings;
 using Tools;
+using BaseModel2 = UIC.UIElementModels.CheckBox.BaseModel2;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 {

@@ -11,8 +11,7 @@ using UIC.AppWindows;
 using UIC.UIElementModels;
 
 using Loc = CPC.Loc;
-using PlatformDialogs = UIC.PlatformDepended.API.PlatformDialogs;
-using UiSounds = UIC.PlatformDepended.API.UiSounds;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels.ComboBox;
 using UIC.LeftSide;
 

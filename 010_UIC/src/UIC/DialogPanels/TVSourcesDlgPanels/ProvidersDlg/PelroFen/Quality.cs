@@ -3,7 +3,6 @@ using UIC.UIElementModels.ComboBox;
 using System.Runtime.CompilerServices;
 
 using Providers;
-using IPTV;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.PelroFen
 {
