@@ -235,9 +235,9 @@ namespace ElmeVex
 			EventList.FocusedItem.EnsureVisible();
 		}
 
-		public override bool SendRcKey(COSDManager.EKeys key)
+		public override bool SendRcKey(CPC.Actions.BaseAction.EOsdKeys key)
 		{
-			switch(key)
+			switch((COSDManager.EKeys)key)
 			{
 				case COSDManager.EKeys.Key_NOW:
 				{

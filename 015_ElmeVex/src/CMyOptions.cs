@@ -8,6 +8,7 @@ using SystemInfo;
 
 using System.Windows.Forms;
 using NoPCL;
+using API = NoPCL.API;
 
 namespace ElmeVex
 {
@@ -48,7 +49,7 @@ namespace ElmeVex
             // The password is kept encoded in the file and decoded here; the fallback is encoded
             // first so a missing key decodes back to the current value.
             m_SchedulerPassword = API.Owner.Crypt_DecodeString(m_ini.ReadString("Options", "SchedulerPassword", API.Owner.Crypt_EncodeString(m_SchedulerPassword)));
-            m_NitMode = (PritaRio.Scanner.ENitMode)m_ini.ReadInt("Options", "NitMode", (int)m_NitMode);
+            m_NitMode = (CPC.Scanner.ENitMode)m_ini.ReadInt("Options", "NitMode", (int)m_NitMode);
             // This flag defaults to true when the key is absent, not to its current value, and
             // Save does not write it; SaveOldStyleIptvIDGeneration does.
             BaseTypes.ChannelID.g_bOldStyleIptvIDGeneration = m_ini.ReadBool("Options", "UsingUrlForIptvIDGen", true);
@@ -99,7 +100,7 @@ namespace ElmeVex
             m_SchedulerMode = ProvidersEngine.Scheduler.ESchedulerMode.MsScheduler;
             m_SchedulerLogin = "";
             m_SchedulerPassword = "";
-            m_NitMode = PritaRio.Scanner.ENitMode.UseOnlyNitInSpecialCase;
+            m_NitMode = CPC.Scanner.ENitMode.UseOnlyNitInSpecialCase;
             m_Snapshot.SetDefault();
         }
         public void Applay()
@@ -153,7 +154,7 @@ namespace ElmeVex
         public string m_SchedulerLogin = "";
         public string m_SchedulerPassword = "";
         public bool m_bForceDebugMode = false;
-        public PritaRio.Scanner.ENitMode m_NitMode = PritaRio.Scanner.ENitMode.UseOnlyNitInSpecialCase;
+        public CPC.Scanner.ENitMode m_NitMode = CPC.Scanner.ENitMode.UseOnlyNitInSpecialCase;
         public string m_UploadKey = "";
         public bool m_DisableArchiveForTimeshiftScale
         {
@@ -226,6 +227,11 @@ namespace ElmeVex
         public static string GetUIConfigName()
         {
             return GetApplicationDataPath() + "MeldaTra.ini";
+        }
+        // Main settings file, the same one ProgDVB_Ini opens.
+        public static string GetConfigName()
+        {
+            return GetUIConfigName();
         }
         public static string GetEngineConfigName()
         {
@@ -309,7 +315,7 @@ namespace ElmeVex
 
         public ElmeVex.bc.Options.MultiChannelOptions MultiChannel = new ElmeVex.bc.Options.MultiChannelOptions();
         public ElmeVex.bc.Options.UIOptions UI = new ElmeVex.bc.Options.UIOptions();
-        public PritaRio.AudioProcessorSettings m_APSettings = new PritaRio.AudioProcessorSettings();
+        public CPC.Engines.AP.AudioProcessorSettings m_APSettings = new CPC.Engines.AP.AudioProcessorSettings();
 
         public enum EDisableScreenSaverMode
         {

@@ -176,7 +176,7 @@ namespace ElmeVex
             {
                 // Warns only when the engine reports unregistered and no key was accepted in this
                 // dialog; with no registration object nothing is shown.
-                if (GlobalResources.m_AboutEngine.m_RegistrationState == MinoBex.ERegistrationState._Unregistered)
+                if (GlobalResources.m_AboutEngine.m_RegistrationState == BaseEngine.ERegistrationState.InvalidKey)
                     if (m_IsKeyAcepted == false)
                     {
                         string key = Loc.GetString("Registration_Key_Canceled");

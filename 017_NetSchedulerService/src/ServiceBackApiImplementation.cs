@@ -1,12 +1,10 @@
 using BaseEngine;
 using CPC.Engines;
-using Exceptions;
+using CPC.Engines.Settings;
 using NoPCL;
-using PclInterfaces;
 using ProvidersEngine;
-using Providers.Devices.NetProviders;
+using static Providers.Devices.NetProviders;
 using BaseTypes;
-using Exceptions.CriticalExeption;
 using System.Collections.Generic;
 using System.Text;
 using ChList;
@@ -46,7 +44,7 @@ namespace NetSchedulerService
 
         public List<DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted)
         {
-            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? EModuleListType.ONLY_STARTED : EModuleListType.ONLY_NOT_STARTED);
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? EModuleListType.StartedNotNet : EModuleListType.FullListNotNet);
         }
         public AdditionStreamUrlCollection GetAdditionStreamUrlCollection(BaseEngine.GraphID id)
         {
@@ -83,7 +81,7 @@ namespace NetSchedulerService
                 return;
 
             // Setting an empty ChannelID on the current graph is how the channel gets stopped.
-            EngineAndProvidersManager.SetCurrentChannel(GraphID.Current(), new ChannelID(), ESetChildChannelMode.Auto);
+            EngineAndProvidersManager.SetCurrentChannel(GraphID.Current(), new ChannelID(), ESetChildChannelMode.Normal);
         }
 
         public void RefreshCurrentChannel()
@@ -97,7 +95,7 @@ namespace NetSchedulerService
             if (ch != null)
             {
                 // Re-selecting the same channel ID makes the engine tune it again.
-                EngineAndProvidersManager.SetCurrentChannel(GraphID.Current(), ch.m_ID, ESetChildChannelMode.Auto);
+                EngineAndProvidersManager.SetCurrentChannel(GraphID.Current(), ch.m_ID, ESetChildChannelMode.Normal);
             }
         }
 
@@ -115,7 +113,7 @@ namespace NetSchedulerService
             ServiceTools.Log("ErrorMessageBox: " + text);
         }
 
-        public void ShowOptionsAfterErro(EOptionsPages page)
+        public void ShowOptionsAfterErro(CPC.PlatformDepended.EOptionsPages page)
         {
         }
 
@@ -153,7 +151,7 @@ namespace NetSchedulerService
             List<string> list = GetRecordDirectores();
             // No dialog is shown despite the name: the first configured folder is used, or an
             // empty folder when none is set.
-            return (list.Count>0)? API.Owner.Folder_FromPath(list[0]): API.Owner.Folder_Empty();
+            return (list.Count>0)? NoPCL.API.Owner.Folder_FromPath(list[0]): NoPCL.API.Owner.Folder_Empty();
         }
 
         public ProxyParams GetProxyParams(bool forInternet)

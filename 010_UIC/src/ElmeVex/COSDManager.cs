@@ -34,7 +34,8 @@ namespace ElmeVex
 
         COSDManager()
         {
-            m_Windows = new OSDWindowHelper[] { osdPassword, osdMainDialog, osdEPGGrid, osdEPGList, osdCaption };
+            m_Windows = new OSDWindowHelper[] { osdExitConfirmation, osdPassword, osdSmallMainDialog, osdMainDialog, osdChannelList, osdEPGGrid, osdEPGList,
+                osdTeletext, osdZoom, osdTimeshift, osdVolume, osdRecordStatistic, osdCaption };
             var ini = CMyOptions.ProgDVB_Ini;
             m_SkinFileName = ini.ReadString("OSD", "SkinFileName", "");
             m_HdMode = (EUseHDSkinMode)ini.ReadInt("OSD", "HDSkinMode", (int)EUseHDSkinMode.HdIfGoodSize);
@@ -122,13 +123,14 @@ namespace ElmeVex
             }
         }
 
-        // digits keep their value; the rest follow the old OSDManager numbering
+        // same values as CPC.Actions.BaseAction.EOsdKeys (the OSD windows' keys) where both have the key
         public enum EKeys
         {
             None = -1,
             Zero = 0, One, Two, Three, Four, Five, Six, Seven, Eight, Nine,
             OK = 101, Left, Right, Up, Down,
-            CLEAR, ZoomIn, ZoomOut, Key_NOW, Key_TAB_UP, Key_TAB_DOWN,
+            CLEAR = 106, ZoomIn = 111, ZoomOut = 112,
+            Key_NOW = 120, Key_TAB_UP, Key_TAB_DOWN,
             VK_LEFT, VK_RIGHT, VK_UP, VK_DOWN, VK_BLUE,
         }
 

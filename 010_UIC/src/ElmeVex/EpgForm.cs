@@ -1069,7 +1069,7 @@ namespace ElmeVex
 
 					if( ch != null )
 					{
-						foreach( EPG.Data.EpgEvent item in ch.EpgEvents )
+						foreach( EPG.Data.EpgEvent item in ch.Events )
 						{
 							// This picks the first event that overlaps the scheduled interval. For
 							// a scheduled slot 20:00 to 21:00, an event from 19:30 to 20:15

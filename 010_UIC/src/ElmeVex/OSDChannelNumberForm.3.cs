@@ -110,10 +110,10 @@ namespace ElmeVex
 			InitializeComponent();
 		}
 
-		public override Boolean SendRcKey(COSDManager.EKeys key)
+		public override Boolean SendRcKey(CPC.Actions.BaseAction.EOsdKeys key)
 		{
 			// only numbers work in this windows
-			switch (key) {
+			switch ((COSDManager.EKeys)key) {
 				case COSDManager.EKeys.Zero:
 				case COSDManager.EKeys.One:
 				case COSDManager.EKeys.Two:

@@ -142,19 +142,19 @@ namespace ElmeVex
 				
 			switch(key)
 			{
-				case(BaseAction.EOsdKeys.OSD_Accept):
+				case(BaseAction.EOsdKeys.OK):
 					GridEpgRender2.SendKey(System.Windows.Forms.Keys.Enter, ref bRefreshData);
 					break;
-				case(BaseAction.EOsdKeys.OSD_Left):
+				case(BaseAction.EOsdKeys.Left):
 					GridEpgRender2.SendKey(System.Windows.Forms.Keys.Left, ref bRefreshData);
 					break;
-				case(BaseAction.EOsdKeys.OSD_Right):
+				case(BaseAction.EOsdKeys.Right):
 					GridEpgRender2.SendKey(System.Windows.Forms.Keys.Right, ref bRefreshData);
 					break;
-				case(BaseAction.EOsdKeys.OSD_Up):
+				case(BaseAction.EOsdKeys.Up):
 					GridEpgRender2.SendKey(System.Windows.Forms.Keys.Up, ref bRefreshData);
 					break;
-				case(BaseAction.EOsdKeys.OSD_Down):
+				case(BaseAction.EOsdKeys.Down):
 					GridEpgRender2.SendKey(System.Windows.Forms.Keys.Down, ref bRefreshData);
 					break;
 			}

@@ -101,19 +101,19 @@ namespace ElmeVex
             bool bHandled = false;
             switch (key)
             {
-                case CPC.Actions.BaseAction.EOsdKeys.ok:
+                case CPC.Actions.BaseAction.EOsdKeys.OK:
                     EpgListRender.SendKey(Keys.Return, ref bHandled);
                     break;
-                case CPC.Actions.BaseAction.EOsdKeys.left:
+                case CPC.Actions.BaseAction.EOsdKeys.Left:
                     EpgListRender.SendKey(Keys.Left, ref bHandled); 
                     break;
-                case CPC.Actions.BaseAction.EOsdKeys.right:
+                case CPC.Actions.BaseAction.EOsdKeys.Right:
                     EpgListRender.SendKey(Keys.Right, ref bHandled); 
                     break;
-                case CPC.Actions.BaseAction.EOsdKeys.up:
+                case CPC.Actions.BaseAction.EOsdKeys.Up:
                     EpgListRender.SendKey(Keys.Up, ref bHandled); 
                     break;
-                case CPC.Actions.BaseAction.EOsdKeys.down:
+                case CPC.Actions.BaseAction.EOsdKeys.Down:
                     EpgListRender.SendKey(Keys.Down, ref bHandled); 
                     break;
             }

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using BaseTypes;
 using ChList;
 
-using CPC.Settings;
-using CPC.MainForm;
 using CPC.Actions;
 
 using ElmeVex.PEWrapper;
@@ -453,16 +451,16 @@ namespace ElmeVex
 
       switch ( key )
       {
-        case BaseAction.EOsdKeys.RC_0:
-        case BaseAction.EOsdKeys.RC_1:
-        case BaseAction.EOsdKeys.RC_2:
-        case BaseAction.EOsdKeys.RC_3:
-        case BaseAction.EOsdKeys.RC_4:
-        case BaseAction.EOsdKeys.RC_5:
-        case BaseAction.EOsdKeys.RC_6:
-        case BaseAction.EOsdKeys.RC_7:
-        case BaseAction.EOsdKeys.RC_8:
-        case BaseAction.EOsdKeys.RC_9:
+        case BaseAction.EOsdKeys.Num0:
+        case BaseAction.EOsdKeys.Num1:
+        case BaseAction.EOsdKeys.Num2:
+        case BaseAction.EOsdKeys.Num3:
+        case BaseAction.EOsdKeys.Num4:
+        case BaseAction.EOsdKeys.Num5:
+        case BaseAction.EOsdKeys.Num6:
+        case BaseAction.EOsdKeys.Num7:
+        case BaseAction.EOsdKeys.Num8:
+        case BaseAction.EOsdKeys.Num9:
           // The typed digit is the key's integer value, so RC_0 to RC_9 have to equal 0 to 9.
           NumberTextBox.Text = NumberTextBox.Text + ( (int)key ).ToString();
           m_Level = ELevel.Mask;
@@ -485,7 +483,7 @@ namespace ElmeVex
           m_LastNumberEnter = System.DateTime.Now;
           break;
 
-        case BaseAction.EOsdKeys.RC_Back:
+        case BaseAction.EOsdKeys.Escape:
           if ( NumberTextBox.Text.Length > 0 )
           {
             NumberTextBox.Text = NumberTextBox.Text.Substring( 0, NumberTextBox.Text.Length - 1 );
@@ -581,11 +579,11 @@ namespace ElmeVex
           break;
 
         case BaseAction.EOsdKeys.Up:
-        case BaseAction.EOsdKeys.PageUp:
+        case BaseAction.EOsdKeys.Up10:
           if ( ChannelListView.Nodes.Count > 0 )
           {
             // PageUp and PageDown move 10 entries, and Up and Down move 1.
-            int mov = ( key == BaseAction.EOsdKeys.PageUp ? 10 : 1 );
+            int mov = ( key == BaseAction.EOsdKeys.Up10 ? 10 : 1 );
             int count = ChannelListView.Nodes.Count;
 
             if ( ChannelListView.SelectedNode == null )
@@ -621,10 +619,10 @@ namespace ElmeVex
           break;
 
         case BaseAction.EOsdKeys.Down:
-        case BaseAction.EOsdKeys.PageDown:
+        case BaseAction.EOsdKeys.Down10:
           if ( ChannelListView.Nodes.Count > 0 )
           {
-            int mov = ( key == BaseAction.EOsdKeys.PageDown ? 10 : 1 );
+            int mov = ( key == BaseAction.EOsdKeys.Down10 ? 10 : 1 );
 
             if ( ChannelListView.SelectedNode == null )
             {

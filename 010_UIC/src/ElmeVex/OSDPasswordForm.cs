@@ -71,16 +71,16 @@ namespace ElmeVex
 
             switch (key)
             {
-                case BaseAction.EOsdKeys.NUM0:
-                case BaseAction.EOsdKeys.NUM1:
-                case BaseAction.EOsdKeys.NUM2:
-                case BaseAction.EOsdKeys.NUM3:
-                case BaseAction.EOsdKeys.NUM4:
-                case BaseAction.EOsdKeys.NUM5:
-                case BaseAction.EOsdKeys.NUM6:
-                case BaseAction.EOsdKeys.NUM7:
-                case BaseAction.EOsdKeys.NUM8:
-                case BaseAction.EOsdKeys.NUM9:
+                case BaseAction.EOsdKeys.Num0:
+                case BaseAction.EOsdKeys.Num1:
+                case BaseAction.EOsdKeys.Num2:
+                case BaseAction.EOsdKeys.Num3:
+                case BaseAction.EOsdKeys.Num4:
+                case BaseAction.EOsdKeys.Num5:
+                case BaseAction.EOsdKeys.Num6:
+                case BaseAction.EOsdKeys.Num7:
+                case BaseAction.EOsdKeys.Num8:
+                case BaseAction.EOsdKeys.Num9:
                     // This appends the key's integer value, which equals the pressed digit only if
                     // NUM0 to NUM9 are numbered 0 to 9.
                     m_Password += ((int)key).ToString();
@@ -88,7 +88,7 @@ namespace ElmeVex
                     RaiseDrawOSD("num");
                     break;
 
-                case BaseAction.EOsdKeys.LEFT:
+                case BaseAction.EOsdKeys.Left:
                     // The star count equals the password length, so LEFT does nothing on empty
                     // input.
                     if (NumberTextBox.Text.Length > 0)
@@ -99,7 +99,6 @@ namespace ElmeVex
                     }
                     break;
 
-                case BaseAction.EOsdKeys.ENTER:
                 case BaseAction.EOsdKeys.OK:
 
                     // если пароль верный, то переходим в форму канала - прожектора

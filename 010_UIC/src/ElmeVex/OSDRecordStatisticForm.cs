@@ -61,7 +61,7 @@ namespace ElmeVex
         {
             switch (key)
             {
-                case BaseAction.EOsdKeys.Enter:
+                case BaseAction.EOsdKeys.OK:
                     // With nothing focused, the first enabled control in tab order is picked
                     // before the click.
                     if (ActiveControl == null)
@@ -306,7 +306,7 @@ namespace ElmeVex
         /// </summary>
         public override bool IsNeedThisKey(CPC.Actions.BaseAction.EOsdKeys key)
         {
-            return key == CPC.Actions.BaseAction.EOsdKeys.Enter
+            return key == CPC.Actions.BaseAction.EOsdKeys.OK
                    || key == CPC.Actions.BaseAction.EOsdKeys.Down
                    || key == CPC.Actions.BaseAction.EOsdKeys.Up
                    || key == CPC.Actions.BaseAction.EOsdKeys.Left

@@ -159,21 +159,21 @@ namespace ElmeVex
                         SetPage(m_TeletextRender.GetCurrentPageNumber() - 1, m_TeletextRender.GetCurrentSubPageNumber());
                     }
                     break;
-                case BaseAction.EOsdKeys.evLeft:
+                case BaseAction.EOsdKeys.Left:
                     // Left and Right keep the subpage within 0 to 70.
                     if (m_TeletextRender.GetCurrentSubPageNumber() > 0)
                     {
                         SetPage(m_TeletextRender.GetCurrentPageNumber(), m_TeletextRender.GetCurrentSubPageNumber() - 1);
                     }
                     break;
-                case BaseAction.EOsdKeys.evRight:
+                case BaseAction.EOsdKeys.Right:
                     if (m_TeletextRender.GetCurrentSubPageNumber() < 70)
                     {
                         SetPage(m_TeletextRender.GetCurrentPageNumber(), m_TeletextRender.GetCurrentSubPageNumber() + 1);
                     }
                     break;
                 default:
-                    if (BaseAction.EOsdKeys.evDigital0 <= key && key <= BaseAction.EOsdKeys.evDigital9)
+                    if (BaseAction.EOsdKeys.Num0 <= key && key <= BaseAction.EOsdKeys.Num9)
                     {
                         // Adding 48, the code of '0', turns the key into its digit character. This
                         // relies on evDigital0 to evDigital9 having the values 0 to 9.
@@ -340,9 +340,9 @@ namespace ElmeVex
         public override bool IsNeedThisKey(BaseAction.EOsdKeys key)
         {
             // Must stay in step with the keys SendRcKey handles.
-            return (key >= BaseAction.EOsdKeys.evDigital0 && key <= BaseAction.EOsdKeys.evDigital9) ||
+            return (key >= BaseAction.EOsdKeys.Num0 && key <= BaseAction.EOsdKeys.Num9) ||
                    key == BaseAction.EOsdKeys.evRed || key == BaseAction.EOsdKeys.evNext ||
-                   key == BaseAction.EOsdKeys.evPrevious || key == BaseAction.EOsdKeys.evLeft || key == BaseAction.EOsdKeys.evRight;
+                   key == BaseAction.EOsdKeys.evPrevious || key == BaseAction.EOsdKeys.Left || key == BaseAction.EOsdKeys.Right;
         }
     }
 

@@ -29,20 +29,25 @@ namespace ElmeVex
             };
         }
 
-        public void Show() { Show(null); }
-
-        /// <summary>Creates the form on first use, binds the action and shows it.</summary>
-        public virtual void Show(BaseAction act)
+        /// <summary>Creates the form on first use and shows it; the bound action stays.</summary>
+        public void Show()
         {
             if (!m_IsFormCreated && !CreateOSDForm()) return;
             var w = m_Form as IOSDWindowPropertiresForHelper;
-            if (w != null)
-            {
-                w.SetAction(act);
-                w.UpdateImformation();
-            }
+            if (w != null) w.UpdateImformation();
             if (!m_Form.Visible) m_Form.Show();
         }
+
+        /// <summary>Shows the form bound to the action (null: none).</summary>
+        public void Show(BaseAction act)
+        {
+            if (!m_IsFormCreated && !CreateOSDForm()) return;
+            var w = m_Form as IOSDWindowPropertiresForHelper;
+            if (w != null) w.SetAction(act);
+            Show();
+        }
+
+        public bool IsVisible { get { return m_Form != null && m_Form.Visible; } }
 
         public virtual void Hide()
         {

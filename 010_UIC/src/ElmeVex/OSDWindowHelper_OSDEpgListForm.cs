@@ -24,11 +24,11 @@ namespace ElmeVex
         /// </summary>
         public override bool IsNeedThisKey(BaseAction.EOsdKeys key)
         {
-            return  key == BaseAction.EOsdKeys.OSD_Accept ||
-                    key == BaseAction.EOsdKeys.OSD_Left ||
-                    key == BaseAction.EOsdKeys.OSD_Right ||
-                    key == BaseAction.EOsdKeys.OSD_Up ||
-                    key == BaseAction.EOsdKeys.OSD_Down;
+            return  key == BaseAction.EOsdKeys.OK ||
+                    key == BaseAction.EOsdKeys.Left ||
+                    key == BaseAction.EOsdKeys.Right ||
+                    key == BaseAction.EOsdKeys.Up ||
+                    key == BaseAction.EOsdKeys.Down;
         }
     }
 }

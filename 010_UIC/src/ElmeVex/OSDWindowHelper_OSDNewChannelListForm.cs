@@ -30,17 +30,17 @@ namespace ElmeVex
 				case BaseAction.EOsdKeys.Left:
 				case BaseAction.EOsdKeys.Down:
 				case BaseAction.EOsdKeys.Up:
-				case BaseAction.EOsdKeys.Ok:
-				case BaseAction.EOsdKeys.Key0:
-				case BaseAction.EOsdKeys.Key1:
-				case BaseAction.EOsdKeys.Key2:
-				case BaseAction.EOsdKeys.Key3:
-				case BaseAction.EOsdKeys.Key4:
-				case BaseAction.EOsdKeys.Key5:
-				case BaseAction.EOsdKeys.Key6:
-				case BaseAction.EOsdKeys.Key7:
-				case BaseAction.EOsdKeys.Key8:
-				case BaseAction.EOsdKeys.Key9:
+				case BaseAction.EOsdKeys.OK:
+				case BaseAction.EOsdKeys.Num0:
+				case BaseAction.EOsdKeys.Num1:
+				case BaseAction.EOsdKeys.Num2:
+				case BaseAction.EOsdKeys.Num3:
+				case BaseAction.EOsdKeys.Num4:
+				case BaseAction.EOsdKeys.Num5:
+				case BaseAction.EOsdKeys.Num6:
+				case BaseAction.EOsdKeys.Num7:
+				case BaseAction.EOsdKeys.Num8:
+				case BaseAction.EOsdKeys.Num9:
 				return true;
 			}
 			// Every other key is declined; a new key the overlay should take needs its own case

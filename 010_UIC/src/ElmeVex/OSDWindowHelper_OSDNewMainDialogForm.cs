@@ -17,12 +17,12 @@ namespace ElmeVex
         public override bool IsNeedThisKey(CPC.Actions.BaseAction.EOsdKeys key)
         {
             // если юзер нажал кнопку курсоров или цифры, то значит нужно показать если скрыто
-            return key == CPC.Actions.BaseAction.EOsdKeys.UP ||
-                key == CPC.Actions.BaseAction.EOsdKeys.DOWN ||
-                key == CPC.Actions.BaseAction.EOsdKeys.LEFT ||
-                key == CPC.Actions.BaseAction.EOsdKeys.RIGHT ||
-                key == CPC.Actions.BaseAction.EOsdKeys.ENTER ||
-                ((int)key >= (int)CPC.Actions.BaseAction.EOsdKeys.NUM0 && (int)key <= (int)CPC.Actions.BaseAction.EOsdKeys.NUM9);
+            return key == CPC.Actions.BaseAction.EOsdKeys.Up ||
+                key == CPC.Actions.BaseAction.EOsdKeys.Down ||
+                key == CPC.Actions.BaseAction.EOsdKeys.Left ||
+                key == CPC.Actions.BaseAction.EOsdKeys.Right ||
+                key == CPC.Actions.BaseAction.EOsdKeys.OK ||
+                ((int)key >= (int)CPC.Actions.BaseAction.EOsdKeys.Num0 && (int)key <= (int)CPC.Actions.BaseAction.EOsdKeys.Num9);
         }
     }
 }

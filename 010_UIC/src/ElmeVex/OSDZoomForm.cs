@@ -50,18 +50,18 @@ namespace ElmeVex
         {
             switch (key)
             {
-                case BaseAction.EOsdKeys.key_exit:
+                case BaseAction.EOsdKeys.Escape:
                     return true;
-                case BaseAction.EOsdKeys.key_keyLeft:
-                case BaseAction.EOsdKeys.key_keyDown:
+                case BaseAction.EOsdKeys.Left:
+                case BaseAction.EOsdKeys.Down:
                 {
                     int zoom = UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetZoom();
                     ActionsHelperFunctions.SetVideoWindowZoom(UIApi._m.ActionList_GetCurrentGraph(), zoom - 1);
                     UpdateImformation();
                     break;
                 }
-                case BaseAction.EOsdKeys.key_UpKey:
-                case BaseAction.EOsdKeys.key_RightKey:
+                case BaseAction.EOsdKeys.Up:
+                case BaseAction.EOsdKeys.Right:
                 {
                     int zoom = UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetZoom();
                     ActionsHelperFunctions.SetVideoWindowZoom(UIApi._m.ActionList_GetCurrentGraph(), zoom + 1);
@@ -171,11 +171,11 @@ namespace ElmeVex
         {
             switch (key)
             {
-                case BaseAction.EOsdKeys.key_exit:
-                case BaseAction.EOsdKeys.key_keyLeft:
-                case BaseAction.EOsdKeys.key_keyDown:
-                case BaseAction.EOsdKeys.key_UpKey:
-                case BaseAction.EOsdKeys.key_RightKey:
+                case BaseAction.EOsdKeys.Escape:
+                case BaseAction.EOsdKeys.Left:
+                case BaseAction.EOsdKeys.Down:
+                case BaseAction.EOsdKeys.Up:
+                case BaseAction.EOsdKeys.Right:
                     return true;
             }
             return false;

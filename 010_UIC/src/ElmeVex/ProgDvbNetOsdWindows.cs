@@ -8,13 +8,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using CPC.Windows;
 using CPC.Actions;
 using static CPC.Loc;
 using CPC.Engines;
-using CPC.Widgets;
-using CPC.State;
-using CPC.Dlg;
 
 namespace ElmeVex
 {
@@ -77,8 +73,8 @@ namespace ElmeVex
                         return true;
                     }
 
-                case BaseAction.EOsdKeys.UP:
-                case BaseAction.EOsdKeys.LEFT:
+                case BaseAction.EOsdKeys.Up:
+                case BaseAction.EOsdKeys.Left:
                         ActiveControl = GetNextControl(ActiveControl, false);
                         // GetNextControl returns null past either end, and passing null starts
                         // again from the far end, so the walk wraps around. It ends only if some
@@ -88,8 +84,8 @@ namespace ElmeVex
 
                         break;
 
-                case BaseAction.EOsdKeys.DOWN:
-                case BaseAction.EOsdKeys.RIGHT:
+                case BaseAction.EOsdKeys.Down:
+                case BaseAction.EOsdKeys.Right:
                         ActiveControl = GetNextControl(ActiveControl, true);
                         while (!(ActiveControl != null && ActiveControl.Enabled && ActiveControl.TabStop))
                             ActiveControl = GetNextControl(ActiveControl, true);
@@ -370,10 +366,10 @@ namespace ElmeVex
             switch (key)
             {
                 case BaseAction.EOsdKeys.OK:
-                case BaseAction.EOsdKeys.UP:
-                case BaseAction.EOsdKeys.DOWN:
-                case BaseAction.EOsdKeys.LEFT:
-                case BaseAction.EOsdKeys.RIGHT:
+                case BaseAction.EOsdKeys.Up:
+                case BaseAction.EOsdKeys.Down:
+                case BaseAction.EOsdKeys.Left:
+                case BaseAction.EOsdKeys.Right:
                     return true;
             }
 

@@ -22,7 +22,7 @@ namespace EPG
                 EpgDataStorage.bStoreArchiveMode = ini.ReadString(IniSection, "StoreArchive", "0") == "1";
                 MainStorage.MainBaseDefaultLanguage.SetLanguageID3(ini.ReadString(IniSection, "DefaultLanguage", "eng"));
             }
-            MainStorage.Init(pTimeshiftEpgApi, Tools.MyFolders.GetDataPath().GetPath());
+            MainStorage.Init(null, pTimeshiftEpgApi, Tools.MyFolders.GetDataPath());
             EpgChannelsRelations.OnEpgAliasUpdated += MainStorage.OnEpgAliasUpdated;
         }
 

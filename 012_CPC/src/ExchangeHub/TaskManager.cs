@@ -13,7 +13,7 @@ namespace ExchangeHub
     {
         public static TaskManager _m = new TaskManager();
 
-        public Tools.Log m_Log;
+        public Tools.Log m_Log = new Tools.Log(Tools.MyFolders.GetLogsPath(), "Updates.log", Tools.Log.bEnabledLogs);
         public UpdateSettings Settings = new UpdateSettings();
         public NewVersionNotificatorStore NewVersionNotificator = new NewVersionNotificatorStore();
 
@@ -27,8 +27,6 @@ namespace ExchangeHub
 
         public void Start(TaskManagerStartParams p)
         {
-            if (m_Log == null)
-                m_Log = new Tools.Log(Tools.MyFolders.GetLogsPath(), "Updates.log", Tools.Log.bEnabledLogs);
             Settings.Load();
             if (_Thread == null)
             {

@@ -12,6 +12,7 @@ namespace VOD
             None = 0, Caption = 1, Description = 2, SmallLogoUrl = 4, BigLogoUrl = 8, ReadyForOpen = 16,
             /// <summary>The film has a local guide entry.</summary>
             EPG_Local = 32,
+            HasFilmInfo = 64, HasImageOfRequiredSource = 128, EPG = 256,
         }
 
         public enum EDataState { NOT_LOADED, LOADING, LOADED, ERROR_LOADING }

@@ -9,12 +9,8 @@ namespace VOD
         public FilmInfo _FilmInfo = new FilmInfo();
         public List<VodFilmFile> SubStreams = new List<VodFilmFile>();
         public List<VodSeries> Series = new List<VodSeries>();
-        public VodBaseItem.EDataState SmallLogoDataState = VodBaseItem.EDataState.NOT_LOADED;
         /// <summary>Local file of the small logo once it is loaded.</summary>
         public string SmallLogoFile;
-
-        public delegate void SmallLogoLoadedHandler(VodFilm film);
-        public event SmallLogoLoadedHandler SmallLogoLoaded;
 
         public FilmInfo FilmInfo { get { return _FilmInfo; } }
 
@@ -36,10 +32,7 @@ namespace VOD
         /// <summary>Result of the logo download.</summary>
         public void OnImageUpdate(string fname, bool bError)
         {
-            SmallLogoDataState = bError ? EDataState.ERROR_LOADING : EDataState.LOADED;
             SmallLogoFile = bError ? null : fname;
-            if (SmallLogoLoaded != null)
-                SmallLogoLoaded(this);
         }
 
         /// <summary>A channel that plays the file (its id made from the url on the source's device).</summary>

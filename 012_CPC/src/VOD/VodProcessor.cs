@@ -244,19 +244,13 @@ namespace VOD
 
         public string GetDefaultExtForDownload() { return ".ts"; }
 
-        /// <summary>Asks for the small logos of the films (the page is told by LogosDownloader).</summary>
+        /// <summary>Asks for the small logos of the films (each node tells when its logo is there).</summary>
         public bool RequestReceiveFilmsByIndexes(List<VodNode> nodes)
         {
-            var tasks = new List<ExchangeHub.Task>();
             foreach (var n in nodes)
-            {
-                var f = n.Item as VodFilm;
-                if (f == null || string.IsNullOrEmpty(f.FilmInfo.SmallLogoUrl) || f.SmallLogoDataState != VodBaseItem.EDataState.NOT_LOADED)
-                    continue;
-                f.SmallLogoDataState = VodBaseItem.EDataState.LOADING;
-                tasks.Add(new ExchangeHub.LogosDownloader(ExchangeHub.LogosDownloader.EType.ThumbnailSmall, f.FilmInfo.SmallLogoUrl, default(ChannelID), f));
-            }
-            return tasks.Count == 0 || ExchangeHub.TaskManager._m.AddTasks(tasks);
+                if (n.SmallLogoDataState == VodNode.EDataState.NOT_LOADED && n.Item is VodFilm)
+                    n.RequestSmallLogo();
+            return true;
         }
 
         public bool RequestReceiveFilmsByIndex(List<VodNode> nodes, int index)

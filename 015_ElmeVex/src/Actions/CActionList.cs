@@ -30,7 +30,7 @@ namespace ElmeVex.Actions
 
         public ArrayList m_Actions = new ArrayList();
 
-        public SleepTimerManager m_SleepTimer = new SleepTimerManager();
+        public SleepTimerClass m_SleepTimer = new SleepTimerClass();
 
         public delegate void COnRemoteControlKey(string s);
 
@@ -332,7 +332,7 @@ namespace ElmeVex.Actions
         {
                 // Always returns true because the action only gets queued here; param is not
                 // forwarded, so the action runs by name with no parameter.
-                UIApi._m.ActionList_GetSyncController().SyncController_BeginInvoke(OnAsyncExecuteMethod, name, true);
+                UIApi._m.ActionList_GetSyncController().SyncController_BeginInvoke(OnAsyncExecuteMethod, new object[] { name, true });
                 return true;
         }
 
@@ -581,11 +581,11 @@ namespace ElmeVex.Actions
                                                 break;
 
                                         case MouseButtons.XButton1:
-                                                m.m_Key = doubleClick ? CMouseKey.EKeys.X1Dbl : CMouseKey.EKeys.X1;
+                                                m.m_Key = doubleClick ? CMouseKey.EKeys.XButton1Dbl : CMouseKey.EKeys.XButton1;
                                                 break;
 
                                         case MouseButtons.XButton2:
-                                                m.m_Key = doubleClick ? CMouseKey.EKeys.X2Dbl : CMouseKey.EKeys.X2;
+                                                m.m_Key = doubleClick ? CMouseKey.EKeys.XButton2Dbl : CMouseKey.EKeys.XButton2;
                                                 break;
                                 }
 

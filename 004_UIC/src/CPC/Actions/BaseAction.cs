@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using UIC.Actions;
 using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions

@@ -9,6 +9,7 @@ using System.IO;
 using ExchangeHub;
 using CPC.UI.UIChList;
 using CPC.Engines;
+using UIC.Helpers;
 
 namespace CPC.Helpers
 {

@@ -2,6 +2,7 @@ using System;
 using BaseTypes;
 using CPC.UI;
 using UIC.UIElemetModels;
+using UIC.Managers;
 
 namespace CPC.UI
 {

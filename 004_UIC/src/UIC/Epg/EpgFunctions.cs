@@ -7,6 +7,7 @@ using BaseTypes;
 using UIC.PopupDialogs;
 using static UIC.PlatformDepended.API;
 using UIC.AppWindows;
+using SchedulerOptions = UIC.OptionsElements.SchedulerOptions;
 
 namespace UIC.Epg
 {

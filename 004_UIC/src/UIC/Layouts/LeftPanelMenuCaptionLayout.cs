@@ -8,6 +8,7 @@ using UIC.UIElementModels.TopPanel;
 using UIC.Layouts;
 using UIC.AppWindows;
 using static CPC.Customization.BaseCustom;
+using UIC.UIElementModels.SearchPanel;
 
 
 

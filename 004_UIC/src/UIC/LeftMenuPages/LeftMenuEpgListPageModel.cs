@@ -4,6 +4,7 @@ using UIC.MenuModels;
 using UIC.UIElementModels;
 using BaseTypes;
 using static CPC.Loc;
+using UIC.RightSide.UicEpg;
 
 namespace UIC.LeftMenuPages
 {

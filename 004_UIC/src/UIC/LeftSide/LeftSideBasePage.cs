@@ -407,7 +407,7 @@ namespace UIC.LeftSide
 					// item back into p through ref.
 					return new AboutMePage (p.Parent, p.cp, ref p.FocusedItem);
 				case ELeftSideMode.AboutMe_Credits:
-					return new AboutCreaditsPage (p.Parent, p.cp);
+					return new OtherPages.AboutCreaditsPage (p.Parent, p.cp);
 				case ELeftSideMode.UpdatingStatus:
 					return new UpdatingStatusPage (p.Parent, p.cp);
 

@@ -8,6 +8,7 @@ using UIC.Managers;
 using UIC.MenuModels;
 using UIC.UIElementModels;
 using static BaseEngine;
+using BaseEngine;
 using TvSourceItem = Providers.TvSourceItem;
 
 namespace UIC.LeftSide

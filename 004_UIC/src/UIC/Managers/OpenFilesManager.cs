@@ -1,7 +1,7 @@
-using CPC.ChList;
+using ChList;
 using static CPC.PlatformDepended;
 using CPC.PEWrapper;
-using CPC.Providers;
+using Providers;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,12 +11,9 @@ using System.Linq;
 using BaseTypes;
 
 namespace UIC.Managers {
-    using CPC.DvbManager;
     using CPC.Engines;
     using CPC.Engines.Dlg;
     using CPC.Engines.Storage;
-    using CPC.MainWindows;
-    using CPC.VideoWindows;
     using DialogPanels;
     using global::Tools;
     using PopupDialogs;

@@ -10,6 +10,7 @@ using UIC.Engines.ProgEngine;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels;
+using UIC.UIElementModels;
 
 
 namespace UIC.OptionsPages

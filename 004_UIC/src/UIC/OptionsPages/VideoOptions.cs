@@ -7,6 +7,7 @@ using UIC.OptionsPages.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
+using CPC.Engines.Settings;
 
 namespace UIC.OptionsPages
 {

@@ -5,7 +5,10 @@ using Providers.Devices;
 using BaseTypes;
 using ProvidersEngine;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElemetModels.CheckBox;
+using UIC.UIElementModels;
+using UIC.UIElementModels.CheckBox;
+using UIC.UIElementModels.ComboBox;
+using UIC.UIElementModels.NumberUpDownPanel;
 
 namespace UIC.TVSources
 {
@@ -18,7 +21,7 @@ namespace UIC.TVSources
 	{
 		ButtonModel
 			_AdditionOptionsButton;
-		ProviderEpgShift
+		UIElemetModels.ComboBox.ProviderEpgShift
 			_ProviderEpgShift;
 		IntervalOfUpdates
 			_IntervalOfUpdates;
@@ -58,7 +61,7 @@ namespace UIC.TVSources
 			_Creator = c.Creater;
 			_bEdemMode = bEdemMode;
 			_AdditionOptionsButton = new ButtonModel(c, c.Creater.RootGroup, CPC.Loc.g.GetString("Addition options"), null, ShowAdditionOptions);
-			_ProviderEpgShift = new ProviderEpgShift(c, CustomListProvider.GetBaseNetProviderType());
+			_ProviderEpgShift = new UIElemetModels.ComboBox.ProviderEpgShift(c, CustomListProvider.GetBaseNetProviderType());
 			_ProviderEpgShift.SetVisible(false);
 			
 			_ImportGuidUrlFromM3u = new ImportGuidUrlFromM3u(c, CustomListProvider);

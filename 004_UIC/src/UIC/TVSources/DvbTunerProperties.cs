@@ -12,6 +12,7 @@ using static CPC.Loc;
 using UIC.AppWindows;
 using BaseTypes;
 using ExchangeHub;
+using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB;
 
 namespace UIC.TVSources
 {

@@ -2,7 +2,7 @@ using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using Providers;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElemetModels.CheckBox;
+using UIC.UIElementModels;
 
 namespace UIC.TVSources
 {

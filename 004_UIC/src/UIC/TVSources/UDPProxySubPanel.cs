@@ -1,8 +1,9 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using Providers;
-using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels.ComboBox;
+using UIC.UIElementModels;
+using UIC.UIElementModels.CheckBox;
 
 namespace UIC.TVSources
 {

@@ -9,6 +9,7 @@ using CPC;
 using CPC.UI;
 using UIC.UIManager;
 using ChList;
+using InputTypeManager = UIC.Managers.InputTypeManager;
 
 namespace UIC.UIManager
 {

@@ -4,6 +4,8 @@ using UIC.Actions;
 using CPC.UI;
 using UIC.OptionsElements;
 using static CPC.PlatformDepended;
+using UIC.Managers;
+using UIC.UIElementModels;
 
 namespace UIC.UIManager;
 

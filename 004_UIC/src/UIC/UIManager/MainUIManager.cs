@@ -19,6 +19,8 @@ using UIC.OSD;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels.TopButtons;
 using IBackButton = UIC.UIElementModels.TopButtons.IBackButton;
+using InputTypeManager = UIC.Managers.InputTypeManager;
+using LongPressManager = UIC.Managers.LongPressManager;
 
 namespace UIC.UIManager
 {

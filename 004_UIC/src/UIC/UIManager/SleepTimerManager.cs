@@ -12,6 +12,8 @@ using UIC.PopupDialogs;
 using UIC.UIElemetModels;
 using UIC.VODUi;
 using static BaseEngine;
+using BaseEngine;
+using UIC.UIElementModels;
 
 namespace UIC.UIManager
 {

@@ -246,7 +246,9 @@ namespace DaldeRix.SkinEditor
 					if (exception != null) {
 						throw new SkinApplicationException("Cannot show the forms of the skin.", exception);
 					}
+					// Each form goes back to its own look first, so no earlier skin shows through.
 					foreach (FormHost host in hosts) {
+						host.Form.SetSkinObject(host.Form.GetDefaultSkinObject());
 						host.Form.SetSkinObject(skins.GetSkinObject(host.Form.Name));
 					}
 					SetHosts(hosts);

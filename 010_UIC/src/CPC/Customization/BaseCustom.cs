@@ -380,8 +380,8 @@ namespace CPC.Customization
             { return false; }   // false if MainMenu unused
         public virtual bool GetOptionsRoot(UicMenuItemList list, bool isGuiMenu) 
             {return false; }
-        public virtual void CreateCustomMenu(UicMenuItemList list, LeftSide.EMenuMode mode) { }
-        public virtual string GetCustomMenuCaption(LeftSide.EMenuMode mode) { return mode.ToString(); }
+        public virtual void CreateCustomMenu(UicMenuItemList list, UIC.LeftSide.EMenuMode mode) { }
+        public virtual string GetCustomMenuCaption(UIC.LeftSide.EMenuMode mode) { return mode.ToString(); }
 
         public virtual string GetDefault_Localization(string s) { return s; }
         public virtual string GetDefault_Update_HistoryUrlOrNull() { return null; }

@@ -1,4 +1,3 @@
-using CPC.Profiles;
 
 namespace CPC.Customization
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CPC;
 using CPC.UI;
-using CPC.Profiles;
 using static UIC.Options;
 using ExchangeHub;
 using ChList;

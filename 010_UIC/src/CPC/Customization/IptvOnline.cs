@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 
-using CPC.Profiles;
 using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;

@@ -1,4 +1,3 @@
-using CPC.Profiles;
 using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;

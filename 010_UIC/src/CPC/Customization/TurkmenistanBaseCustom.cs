@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using CPC;
-using CPC.Profiles;
 
-using CPC.Utils;
 using Providers;
 
-using CPC.UI.Dialogs;
 using ProvidersEngine;
 using UIC;
 using BaseTypes;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using System.IO;
 
-using CPC.Profiles;
 using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 
-using CPC.Profiles;
 using CPC;
 using BaseTypes;
 using CPC.Engines.Settings;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseTypes;
-using CPC.Customization.Bridadex;
 using ProvidersEngine;
 using static UIC.Options.To;
 using static UIC.Options.ToMy;

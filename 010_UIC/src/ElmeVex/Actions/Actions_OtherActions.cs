@@ -331,7 +331,7 @@ namespace ElmeVex.Actions
         }
         public override BaseAction.EOsdKeys GetOsdKeyCode()
         {
-            return EOsdKeys.Osd_Enter;
+            return EOsdKeys.OK;
         }
     };
 #endif
@@ -367,14 +367,14 @@ namespace ElmeVex.Actions
         }
         public override BaseAction.EOsdKeys GetOsdKeyCode()
         {
-            return EOsdKeys.Osd_Down10x;
+            return BaseAction.EOsdKeys.Down10;
         }
         /// <summary>
         /// The result tells whether the OSD consumed the key.
         /// </summary>
         public override void Execute(BaseAction.ExecuteParam prm)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey(this.GetOsdKeyCode());
+            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey((COSDManager.EKeys)this.GetOsdKeyCode());
         }
     }
 
@@ -407,11 +407,11 @@ namespace ElmeVex.Actions
         }
         public override void Execute(BaseAction.ExecuteParam prm)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey(this.GetOsdKeyCode());
+            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey((COSDManager.EKeys)this.GetOsdKeyCode());
         }
         public override BaseAction.EOsdKeys GetOsdKeyCode()
         {
-            return EOsdKeys.Osd_Up10x;
+            return BaseAction.EOsdKeys.Up10;
         }
     };
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CPC.Providers;
+using Providers;
 using ProgDVB;
 using UIC.Scan;
 

@@ -9,7 +9,7 @@ using IxroTor.Tools;
 using ElmeVex.CD.Options;
 using ElmeVex.CD.UICWrapper;
 using UIC.Scan;
-using CPC.Providers;
+using Providers;
 using CPC;
 using ProgDVB;
 using UIC.LocalNetworkSearch;

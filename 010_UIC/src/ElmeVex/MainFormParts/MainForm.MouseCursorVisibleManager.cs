@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using CPC.Main;
 
 using ChList;
-using CPC.Config;
 using ElmeVex.PEWrapper;
 
 

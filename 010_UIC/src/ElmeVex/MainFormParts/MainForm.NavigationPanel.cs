@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using ElmeVex.PEWrapper;
 using ElmeVex.Properties;
 
-using CPC.Main;
 using static CPC.Loc;
-using CPC.Config;
 using BaseTypes;
 using TM = global::ExchangeHub.TaskManager;
 using BaseEngine;

@@ -7,9 +7,6 @@ using ElmeVex.Properties;
 
 using BaseEngine;
 using BDAService;
-using CPC.Main;
-using CPC.Config;
-using CPC.Tuning.Qos;
 using CPC.Engines;
 using EPG;
 using EPG.Data;
@@ -17,11 +14,9 @@ using TM = global::ExchangeHub.TaskManager;
 
 
 
-using CPC.Load;
 using BaseTypes;
 using DS;
 using TV;
-using CPC.Update;
 using ChList;
 using CPC.Engines.MultiChannel;
 using IxroTor.Tools;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
 using CPC;
-using CPC.Code;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using ChList;

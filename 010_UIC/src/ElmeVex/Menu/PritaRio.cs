@@ -4,7 +4,6 @@ using ChList;
 using ChList.Tree;
 using ClusterStreamVideo.Identifications;
 using CPC;
-using CPC.Code;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using CPC.Engines.Storage;

@@ -1,5 +1,4 @@
 using CPC;
-using CPC.OSD;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -25,8 +25,6 @@ using UIC;
 using CPC;
 using CPC.Helpers;
 using static CPC.PlatformDepended;
-using CPC.Tools.Language;
-using CPC.Windows.Multilist;
 using BaseEngine;
 using Tools;
 using IxroTor.Tools.Language;

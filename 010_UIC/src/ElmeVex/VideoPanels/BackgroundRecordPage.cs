@@ -15,9 +15,9 @@ namespace ElmeVex.VideoPanels
     /// </summary>
     internal class BackgroundRecordPage : ServicePage
     {
-        public BackgroundRecordGraphCollection _BackgroundRecordGraghCollection;
+        public BackgroundRecordGraghCollection _BackgroundRecordGraghCollection;
         bool g_IsMediaServerDetected = false;
-        public BackgroundRecordPage(Manager m, BackgroundRecordGraphCollection collection)
+        public BackgroundRecordPage(Manager m, BackgroundRecordGraghCollection collection)
            : base(m, PLoc.P.GetString("BackgroundRecords"), "BackgroundPanel", null)
         {
             _BackgroundRecordGraghCollection = collection;
@@ -51,11 +51,11 @@ namespace ElmeVex.VideoPanels
                 }
             }
         }
-        public override MultiVideo_IVideoWindowKeyboardMouse_Preview.EKMPreviewResult KMPreview_KeyboardKey(IntPtr wnd, Keys key)
+        public override EKMPreviewResult KMPreview_KeyboardKey(IntPtr wnd, Keys key)
         {
             // While the page holds focus, keys are reported handled so the video window does not
             // also act on them.
-            return m_TabPage.ContainsFocus ? MultiVideo_IVideoWindowKeyboardMouse_Preview.EKMPreviewResult.handled : MultiVideo_IVideoWindowKeyboardMouse_Preview.EKMPreviewResult.notHandled;
+            return m_TabPage.ContainsFocus ? EKMPreviewResult.RequiredByGui : EKMPreviewResult.NotRequired;
         }
 
         public override void Timer_PerSecond()

@@ -179,7 +179,7 @@ namespace IxroTor.Tools
         /// Комбинированный фактор для размеров контролов и геометрии поверхностей.
         /// Включает RelFontFactor и текущий DPI окна.
         /// </summary>
-        public static double GeometryFactor(Control control)
+        public static double GeometryFactor(Control control = null)
         {
             // Font factor times window density, e.g. 1.875 * 1.5 = 2.8125, so Px(10) becomes 28.
             return RelFontFactor(control) * DpiOf(control);

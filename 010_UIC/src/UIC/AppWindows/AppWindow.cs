@@ -10,7 +10,6 @@ using CPC.Helpers;
 using BaseEngine;
 using ChList;
 using UIC.UIElementModels.TopButtons;
-using DpiHelpers = UIC.DpiHelpers;
 using UIC.PlatformDepended;
 using CPC.UI;
 using CPC;

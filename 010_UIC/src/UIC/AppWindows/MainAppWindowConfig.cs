@@ -1,5 +1,4 @@
 using System;
-using BaseConfig;
 
 using UIC;
 using UIC.PlatformDepended;

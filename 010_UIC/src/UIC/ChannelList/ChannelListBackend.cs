@@ -15,6 +15,7 @@ using UIC.UIElementModels.List;
 using UIC.Managers;
 using UIC.Customization;
 using UIC.RightSide;
+using IChNodesSource = UIC.LeftSide.ChListModel.IChNodesSource;
 
 namespace UIC.ChannelList
 {

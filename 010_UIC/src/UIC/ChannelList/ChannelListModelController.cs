@@ -20,6 +20,7 @@ using ChList;
 using UIC.DialogPanels;
 using UIC.Actions.Items;
 using UIC.MenuModels;
+using IChNodesSource = UIC.LeftSide.ChListModel.IChNodesSource;
 
 namespace UIC.ChannelList
 {

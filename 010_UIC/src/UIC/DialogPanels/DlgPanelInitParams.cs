@@ -16,7 +16,7 @@ using CPC.Scheduler;
 using UIC.MultiChannel;
 using VOD;
 using BaseEngine;
-using CPC.Providers;
+using Providers;
 using static BaseTypes.TypeUrlDecode;
 using CPC.Engines.Settings;
 using CPC.Customization;

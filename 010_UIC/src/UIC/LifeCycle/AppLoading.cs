@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Tools;
 using BaseTypes;
-using Common;
 using EPG;
 using UIC.AppWindows;
 using UIC.Customization;

@@ -4,7 +4,6 @@ namespace UIC.MultiChannel
 {
     using CPC.Engines;
     using static CPC.Loc;
-    using CPC.Logic;
     using CPC.PlatformDepended.API;
     using CPC.PlatformDepended.API.Video;
     using CPC.PlatformDepended.Types;
@@ -13,8 +12,6 @@ namespace UIC.MultiChannel
     using UIC.DialogPanels;
     using UIC.Engines;
     using UIC.Helpers;
-    using UIC.LeftSide.LeftPanel.LeftMenu;
-    using UIC.MainInterface;
     using static UIC.PlatformDepended.API;
     using UIC.UIElementModels;
     using UIC.UIElementModels.List;

@@ -222,7 +222,7 @@ namespace UIC.OSD
 					// unsafeFindFirstGoodEvent2 and the list index take no lock of their own.
 					lock (ch.Events.csEvents)
 					{
-						var ifge = ch.unsafeFindFirstGoodEvent2(t);
+						var ifge = ch.unsafeFindFirstGoodEvent(t);
 						if (ifge >= 0)
 						{
 							var evt = ch.Events.Events[ifge];

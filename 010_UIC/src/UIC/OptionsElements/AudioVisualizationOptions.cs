@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BaseTypes;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using Ini;
 using UIC.AppWindows;
 using static UIC.PlatformDepended.API;
 

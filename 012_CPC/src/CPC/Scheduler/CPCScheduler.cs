@@ -25,6 +25,8 @@ namespace CPC.Scheduler
                 if (_bStarted)
                     return;
                 _bStarted = true;
+                if (SchedulerProcessor.g_Log == null)
+                    SchedulerProcessor.InitLog(Tools.MyFolders.GetLogsPath(), Tools.Log.bEnabledLogs);
                 var p = new SCreateInstanceParams2();
                 p.m_DataPath = Tools.MyFolders.GetDataPath();
                 p.m_Mode = ESchedulerMode.Simple;

@@ -61,15 +61,11 @@ namespace EPG.Data
 
         string DataFile { get { return Path.Combine(_Folder ?? "", "epg2.dat"); } }
 
-        public void Init(ISyncController sync, ITimeshiftEpgApi api, string folder)
+        public void Init(ISyncController sync, ITimeshiftEpgApi api, NoPCL.PclFolder folder)
         {
             _TimeshiftApi = api;
-            _Folder = folder;
+            _Folder = folder == null ? null : folder.GetPath();
             Load();
-        }
-        public void Init(ITimeshiftEpgApi api, string folder)
-        {
-            Init(null, api, folder);
         }
 
         public void Done()
@@ -299,8 +295,16 @@ namespace EPG.Data
                             ret[k] = new LanguageID(k);
             return ret;
         }
-        public List<LanguageID> GetLanguageSortedList(List<EpgChannel> list)
+        /// <summary>Languages of the guide of the given list channels, by name.</summary>
+        public List<LanguageID> GetLanguageSortedList(List<Channel> channels)
         {
+            var list = new List<EpgChannel>();
+            foreach (var c in channels)
+            {
+                var ec = FindGlobal(c.m_ID);
+                if (ec != null)
+                    list.Add(ec);
+            }
             var ret = new List<LanguageID>();
             foreach (LanguageID l in GetLanguageList(list).Values)
                 ret.Add(l);

@@ -25,6 +25,8 @@ namespace ExchangeHub.AppUpdate
 
         protected internal override EResult Execute()
         {
+            if (string.IsNullOrEmpty(m_Url))
+                return EResult.Error;
             try
             {
                 using (var wc = new System.Net.WebClient())

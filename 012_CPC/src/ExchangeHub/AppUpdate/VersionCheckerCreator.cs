@@ -9,12 +9,11 @@ namespace ExchangeHub.AppUpdate
     {
         public static VersionCheckerCreator _m = new VersionCheckerCreator();
 
-        /// <summary>Nothing is checked when the customization gives no history url.</summary>
+        /// <summary>One check task; without a history url from the customization it finds nothing.</summary>
         public virtual void Create2(List<Task> list, Task.EForceMode mode, HistoryBaseDownloaderTask.NewVersionEventHandler ev)
         {
             string url = CPC.Customization.Manager.Current.GetDefault_Update_HistoryUrlOrNull();
-            if (!string.IsNullOrEmpty(url))
-                list.Add(new HistoryBaseDownloaderTask(mode, url, ev));
+            list.Add(new HistoryBaseDownloaderTask(mode, url ?? "", ev));
         }
     }
 }

@@ -4,7 +4,6 @@ using CommonWin32;
 using CPC;
 using CPC.Engines;
 using CPC.UI;
-using CPC.UICWrapper;
 using DaldeRix;
 using MPEG;
 using Providers;

@@ -9,6 +9,8 @@ using BaseEngineCP;
 using ProgDvbNet.CPC;
 using ElmeVex.bc;
 using CPC;
+using CPC.Engines;
+using Tools;
 
 namespace ElmeVex.Actions
 {
@@ -530,7 +532,7 @@ namespace ElmeVex.Actions
         public CCancelRecordAction()
             : base()
         {
-            m_ActionType = EActionType.EPG;
+            m_ActionType = EActionType.Record;
         }
         public override string GetSaveName()
         {
@@ -609,7 +611,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "Record";
             m_Key = Keys.R;
-            m_ActionType = EActionType.EPG;
+            m_ActionType = EActionType.Record;
         }
         public override string GetSaveName()
         {
@@ -665,7 +667,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "Exit";
             m_Key = Keys.X;
-            m_ActionType = EActionType.UI;
+            m_ActionType = EActionType.System;
         }
         public override string GetSaveName()
         {
@@ -709,7 +711,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "ChangeAudio";
             m_Key = Keys.A;
-            m_ActionType = EActionType.Volume;
+            m_ActionType = EActionType.Sound;
         }
         public override string GetSaveName()
         {
@@ -745,7 +747,7 @@ namespace ElmeVex.Actions
             m_RcKey = "FullScreen";
             m_Key = Keys.F;
             m_MouseKey.m_Key = CMouseKey.EKeys.LeftDbl;
-            m_ActionType = EActionType.UI;
+            m_ActionType = EActionType.System;
         }
         public override string GetSaveName()
         {
@@ -776,7 +778,7 @@ namespace ElmeVex.Actions
         {
             m_Key = Keys.W;
             m_MouseKey.m_Key = CMouseKey.EKeys.Middle;
-            m_ActionType = EActionType.UI;
+            m_ActionType = EActionType.System;
         }
         public override string GetSaveName()
         {
@@ -805,7 +807,7 @@ namespace ElmeVex.Actions
         public CmfTvWindowFullScreenNormalAction()
             : base()
         {
-            m_ActionType = EActionType.UI;
+            m_ActionType = EActionType.System;
         }
         public override string GetSaveName()
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PritaRio.MultiChannel;
 using BaseEngine;
 using CPC.Customization;
-using CPC.CpcApi;
+using static CPC.CpcApi;
 
 namespace CPC.Engines.MP
 {

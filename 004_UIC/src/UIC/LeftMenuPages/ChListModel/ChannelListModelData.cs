@@ -12,6 +12,7 @@ using UIC.UIChList;
 using UIC.UIElementModels.LongList;
 using BaseTypes;
 using UIC.Providers;
+using Providers;
 
 namespace UIC.LeftMenuPages.ChListModel
 {

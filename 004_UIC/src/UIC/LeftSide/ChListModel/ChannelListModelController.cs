@@ -2,7 +2,7 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using static CPC.PlatformDepended;
-using CPC.Providers;
+using Providers;
 using CPC.UI.UIChList;
 using NoPCL;
 using System;
@@ -15,6 +15,7 @@ using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.LongList;
+using UIC.LeftMenuPages.MenuPage;
 
 namespace UIC.LeftSide.ChListModel
 {

@@ -1,9 +1,11 @@
 using CPC;
-using CPC.Providers;
+using Providers;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.LongList;
+using Providers;
+using UIC.Helpers;
 using GlobalImages = CPC.Customization.GlobalImages;
 
 namespace UIC.LeftSide.ChListModel

@@ -2,6 +2,7 @@ using CPC;
 using UIC.AppWindows;
 using UIC.Epg;
 using UIC.MenuModels;
+using UIC.RightSide.UicEpg;
 namespace UIC.LeftSide.OtherPages
 {
     /// <summary>

@@ -8,6 +8,7 @@ using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.Folder;
 using UIC.PlatformDepended;
 using static UIC.PlatformDepended.API;
+using CPC.Customization;
 
 namespace UIC.LeftSide.OtherPages
 {

@@ -13,7 +13,6 @@ using static UIC.PlatformDepended.API;
 
 namespace UIC.UIElementModels.TopButtons
 {
-	using CPC.DataModel.ChList;
 
 	using UIC.AppWindows;
 	using UIC.LeftSide;

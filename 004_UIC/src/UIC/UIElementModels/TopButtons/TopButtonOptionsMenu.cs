@@ -1,6 +1,5 @@
 namespace UIC.UIElementModels.TopButtons
 {
-	using CPC.DataModel.ChList;
 
 	using UIC.AppWindows;
 	using UIC.LeftSide;

@@ -4,7 +4,7 @@ using System.IO;
 using BaseTypes;
 using CPC.UI;
 using PritaRio;
-using static CPC.ChList.Node;
+using static ChList.Node;
 
 namespace UIC.UIElemetModels.LongList
 {

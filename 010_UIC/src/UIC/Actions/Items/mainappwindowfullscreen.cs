@@ -2,7 +2,6 @@ using System.Text;
 using static CPC.Loc;
 using UIC.PlatformDepended;
 using UIC.AppWindows;
-using Scheduler;
 
 namespace UIC.Actions.Items
 {

@@ -6,7 +6,6 @@ using BaseEngine;
 using UIC.DialogPanels;
 using UIC.LeftSide;
 using System.Windows.Forms;
-using Scheduler;
 using UIC.MenuModels;
 using UIC.AppWindows;
 using UIC.MenuPanels;

@@ -1,4 +1,3 @@
-using Scheduler;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using Scheduler;
 using System;
 using UIC.PlatformDepended;
 using static UIC.PlatformDepended.API;

@@ -4,7 +4,6 @@ using static CPC.Loc;
 using BaseEngine;
 using CPC.Engines;
 using UIC.AppWindows;
-using Scheduler;
 using CPC.Scheduler;
 
 namespace UIC.Actions.Items

@@ -1,5 +1,4 @@
 using static CPC.Loc;
-using Scheduler;
 using BaseEngine;
 using UIC.PlatformDepended;
 using CPC.Engines;

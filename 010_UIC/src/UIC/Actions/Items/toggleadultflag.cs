@@ -3,7 +3,6 @@ using System.Text;
 using BaseTypes;
 using static CPC.PlatformDepended;
 using BaseEngine;
-using Scheduler;
 using CPC.Engines.Settings;
 using UIC.LeftSide;
 using UIC.DialogPanels;

@@ -1,6 +1,5 @@
 using System;
 
-using SCL = ChannelList;
 using CPC;
 using UIC.AppWindows;
 using UIC.RightSide;

@@ -9,6 +9,7 @@ using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.ChannelList;
 using UIC.Layouts;
+using IChNodesSource = UIC.LeftSide.ChListModel.IChNodesSource;
 
 namespace UIC.DialogPanels.ChListDlgPanels
 {

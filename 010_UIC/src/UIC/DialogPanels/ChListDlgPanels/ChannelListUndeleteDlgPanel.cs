@@ -7,6 +7,7 @@ using ChList.Tree;
 using UIC.ChannelList;
 using System.Windows.Forms;
 using NoPCL;
+using IChNodesSource = UIC.LeftSide.ChListModel.IChNodesSource;
 
 namespace UIC.DialogPanels.ChListDlgPanels
 {

@@ -6,7 +6,7 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.ChList;
+using ChList;
 using UIC.UIElementModels.CheckBox;
 
 namespace UIC.DialogPanels.OptionsDlgPanels

@@ -1,6 +1,6 @@
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Providers;
+using Providers;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

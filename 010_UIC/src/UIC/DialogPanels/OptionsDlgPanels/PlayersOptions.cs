@@ -5,7 +5,7 @@ using CPC.Customization;
 using CPC.Engines.Settings;
 using static CPC.Loc;
 using static CPC.PlatformDepended;
-using CPC.Providers;
+using Providers;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;

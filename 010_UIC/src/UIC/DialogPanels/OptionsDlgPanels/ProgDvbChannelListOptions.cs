@@ -1,7 +1,7 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
 using static CPC.Loc;
-using CPC.Providers;
+using Providers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.Folder;

@@ -12,7 +12,7 @@ using static CPC.Loc;
 using NoPCL;
 using ChList.Helpers;
 using ChList.Tree;
-using CPC.Providers;
+using Providers;
 using ChList.Storage;
 using UIC.PopupDialogs;
 using UIC.DialogPanels;

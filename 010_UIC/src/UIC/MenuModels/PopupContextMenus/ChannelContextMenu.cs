@@ -16,6 +16,7 @@ using ExchangeHub;
 using static CPC.PlatformDepended;
 using UIC.MenuModels.TopMenus;
 using NoPCL;
+using Tree = ChList.Tree;
 
 namespace UIC.MenuModels.PopupContextMenus
 {

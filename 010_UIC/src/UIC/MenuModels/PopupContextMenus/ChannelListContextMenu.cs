@@ -13,6 +13,7 @@ using UIC.RightSide;
 using UIC.MenuModels.PageMenus;
 using static CPC.PlatformDepended;
 using UIC.MenuModels.TopMenus;
+using Tree = ChList.Tree;
 
 namespace UIC.MenuModels.PopupContextMenus
 {

@@ -20,7 +20,6 @@ namespace UIC.RightSide.UicEpg
     using UIC.DialogPanels;
     using UIC.Helpers;
     using UIC.LeftSide;
-    using UIC.MainInterface;
     using UIC.MenuModels;
     using UIC.MenuModels.PageMenus;
     using UIC.OptionsElements;

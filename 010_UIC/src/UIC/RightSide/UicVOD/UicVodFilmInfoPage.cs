@@ -16,7 +16,6 @@ using static CPC.PlatformDepended;
 using static UIC.PlatformDepended.API;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using static UIC.LeftSide.LeftSideStandartUimp.UimpVodFilesProcessor;
 using VOD;
 
 namespace UIC.RightSide.UicVOD

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using PritaRio;
 using CPC.Engines;
-using CPC.Base;
 
 using ElmeVex.CD.Options;
 

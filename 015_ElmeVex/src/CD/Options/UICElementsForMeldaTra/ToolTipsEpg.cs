@@ -65,7 +65,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 			// "None".
 			_Old = _CurrentID;
 			CreateView(context, null);
-			SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.DefaultLabelLeftIsFirstControlLeft);
+			SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.DefaultLabelLeftIsFirstControlLeft);
 		}
 		private void GetListOfProfiles()
 		{
@@ -128,7 +128,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		#endregion
 	}
 
-	class ChWithoutPlayback : UIC.UIElemetModels.CheckBox.BaseModel
+	class ChWithoutPlayback : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public ChWithoutPlayback(LeftMenuPageModelContext context) : base(context, null) { }
 		public override EApplyDialogResult OnOK()
@@ -144,7 +144,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetToolTip() { return PLoc.P.GetString("NoGraph hint"); }
 	}
 
-	class DualTuner : UIC.UIElemetModels.CheckBox.BaseModel
+	class DualTuner : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public DualTuner(LeftMenuPageModelContext context) : base(context, null) { }
 		public override EApplyDialogResult OnOK()
@@ -159,7 +159,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetCaption() { return PLoc.P.GetString("Dual tuner"); }
 	}
 
-	class CloseChannelWhenFile : UIC.UIElemetModels.CheckBox.BaseModel
+	class CloseChannelWhenFile : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public CloseChannelWhenFile(LeftMenuPageModelContext context):base(context, null){}
 		/// <summary>
@@ -178,7 +178,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetCaption() { return PLoc.P.GetString("Close channel when file"); }
 	}
 
-	class PipWindowSize : UIC.UIElemetModels.NumberUpDownPanel.BaseModel
+	class PipWindowSize : UIC.UIElementModels.NumberUpDownPanel.BaseModel
 	{
 		public PipWindowSize(LeftMenuPageModelContext context)
 			: base(context, context.Creater.RootGroup)

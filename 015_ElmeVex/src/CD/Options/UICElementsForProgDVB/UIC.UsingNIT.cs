@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using PritaRio.Scanner;
+using CPC.Scanner;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 

@@ -8,7 +8,7 @@ using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElemetModels.NumberUpDownPanel;
+using UIC.UIElementModels.NumberUpDownPanel;
 using CPC.Engines;
 using System.Windows.Forms;
 using WinDVBAX;
@@ -21,7 +21,7 @@ using UIC.UIElementModels;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
-    class SingleClickSelect : UIC.UIElemetModels.CheckBox.BaseModel
+    class SingleClickSelect : UIC.UIElementModels.CheckBox.BaseModel
     {
         public SingleClickSelect(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
@@ -407,7 +407,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class ShowIconInTreyBar : UIC.UIElemetModels.CheckBox.BaseModel
+    class ShowIconInTreyBar : UIC.UIElementModels.CheckBox.BaseModel
     {
         public ShowIconInTreyBar(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
@@ -430,7 +430,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class ShowInTaskbar : UIC.UIElemetModels.CheckBox.BaseModel
+    class ShowInTaskbar : UIC.UIElementModels.CheckBox.BaseModel
     {
         public ShowInTaskbar(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
@@ -453,7 +453,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class SnapToDesktopBorder : UIC.UIElemetModels.CheckBox.BaseModel
+    class SnapToDesktopBorder : UIC.UIElementModels.CheckBox.BaseModel
     {
         public SnapToDesktopBorder(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
@@ -476,7 +476,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class ProgDVBScale : UIC.UIElemetModels.NumberUpDownPanel.BaseModel
+    class ProgDVBScale : UIC.UIElementModels.NumberUpDownPanel.BaseModel
     {
         /// <summary>
         /// Scale is given in percent, from 50 to 400 in steps of 5.
@@ -597,7 +597,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class DetectRealVideoSize : UIC.UIElemetModels.CheckBox.BaseModel
+    class DetectRealVideoSize : UIC.UIElementModels.CheckBox.BaseModel
     {
         public DetectRealVideoSize(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
@@ -620,7 +620,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class HighQualityResize : UIC.UIElemetModels.CheckBox.BaseModel
+    class HighQualityResize : UIC.UIElementModels.CheckBox.BaseModel
     {
         public HighQualityResize(LeftMenuPageModelContext context) : base(context, null) { }
         public override EApplyDialogResult OnOK()

@@ -5,7 +5,6 @@ using CPC.UI;
 using PriroRel;
 using UIC;
 using UIC.CommonUIElemetsFactory;
-using UIC.UIElemetModels.ColorSelector;
 using UIC.UIElementModels.ColorSelector;
 
 namespace ElmeVex.CD.UICWrapper.UIElements

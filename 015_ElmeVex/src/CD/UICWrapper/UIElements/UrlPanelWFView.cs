@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using UIC.UIElemetModels;
 using System.Drawing;
 using CPC.CpcApi;
-using CPC.UI.UIElements;
-using CPC.UI.UIElements.MenuPanels;
 using DaldeRix.Skins;
 using CPC.UI;
 using UIC.UIElementModels;

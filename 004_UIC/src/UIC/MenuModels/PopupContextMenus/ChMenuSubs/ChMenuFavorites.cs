@@ -9,6 +9,7 @@ using static UIC.PlatformDepended.API;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.LeftSide;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 
 namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs

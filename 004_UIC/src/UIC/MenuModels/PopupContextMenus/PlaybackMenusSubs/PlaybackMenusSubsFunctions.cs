@@ -15,6 +15,7 @@ using UIC.PlatformDepended;
 using UIC.Managers;
 using ChList;
 using UIC.Actions;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.MenuModels.PopupContextMenus.PlaybackMenusSubs
 {

@@ -6,12 +6,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     using UIC;
     using UIC.LeftMenuPages;
 
-    class SchedulerAddTime : UIC.UIElemetModels.NumberUpDownPanel.BaseModel
+    class SchedulerAddTime : UIC.UIElementModels.NumberUpDownPanel.BaseModel
     {
         public SchedulerAddTime(LeftMenuPageModelContext context)
             : base(context, context.Creater.RootGroup)
         {
-            SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.SchedulerTimeValue);
+            SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.SchedulerTimeValue);
         }
 
         public override EApplyDialogResult OnOK()

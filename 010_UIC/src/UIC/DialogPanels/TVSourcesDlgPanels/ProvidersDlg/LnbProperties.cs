@@ -9,6 +9,7 @@ using BaseEngine;
 using ProvidersEngine;
 using Providers.Satellite.Objects;
 using static UIC.PlatformDepended.API;
+using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 {

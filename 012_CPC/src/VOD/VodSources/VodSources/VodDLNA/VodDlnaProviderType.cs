@@ -1,14 +1,7 @@
-using satcontrol;
 using System.Collections.Concurrent;
-using Utils;
-using VOD.VodSources.VodBase;
 using VOD.VodSources.VodFilesFolder;
 
-using VODUpnp;
-using dvblink.engine.engine2;
-using dvbncore;
 using BaseTypes;
-using LogUtils;
 
 namespace VOD.VodSources.VodSources.VodDLNA
 {

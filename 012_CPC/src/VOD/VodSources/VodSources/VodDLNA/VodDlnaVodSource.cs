@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using ElmeVex;
-using VOD.VodTypes;
 using VOD.VodSources;
 using VOD.VodSources.VodFilesFolder;
 using Providers.LocalFiles;
