@@ -6,6 +6,7 @@ using EPG;
 using EPG.UI;
 using EPG.Data;
 using ChFormat;
+using Tools;
 
 namespace ElmeVex
 {

@@ -25,6 +25,10 @@ namespace ElmeVex
                 return m__AboutEngine;
             }
         }
+        public static int SafeToInt(string s)
+        {
+            return Tools.MyStrings.SafeToInt(s);
+        }
         public static string GetAssemblyVersion(string fname)
         {
             try

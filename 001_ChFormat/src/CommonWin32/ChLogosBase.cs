@@ -145,7 +145,7 @@ namespace CommonWin32
 			{
 				ChLogosBaseItem item = new ChLogosBaseItem();
 				item.Offset = offset;
-				item.Name = name;
+				item.Name = nn;
 				item.Size = size;
 				item.FileName = fname;
 				m_Names.Add(item);

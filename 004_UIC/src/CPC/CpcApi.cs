@@ -27,7 +27,7 @@ namespace CPC
 
             CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps();
 
-            Engines.EnginesSettings.EAc3PlaybackWay GetDefaultAc3Way();
+            Engines.Settings.EnginesSettings.EAc3PlaybackWay GetDefaultAc3Way();
 
             void RequestExternalStoragePermissionsIfNeed();
 
@@ -45,12 +45,12 @@ namespace CPC
 
             System.IntPtr GetMainWinHandleForEngineStart();
 
-            BaseEngineCP.IBaseEngine Engines_CreatePlaybackEngine(BaseEngine.GraphID graphID, Engines.EPlaybackEngineType way, ref string error);
+            BaseEngine.IBaseEngine Engines_CreatePlaybackEngine(BaseEngine.GraphID graphID, Engines.EPlaybackEngineType way, ref string error);
 
             Engines.MP.BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayerImplementation(UIC.Engines.ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.MediaPlayerOwnerForEngine owner);
 
             UIC.Engines.ProgEngine.UIPlayerForProgEngine.IEnginePlusImpBase
-                IMediaPlayerPlusOwner_CreatePlusPlayer(UIC.Engines.UIPlayerForProgEngineManager own,
+                IMediaPlayerPlusOwner_CreatePlusPlayer(CPC.Engines.UIPlayerForProgEngineManager own,
                                                        UIC.Engines.ProgEngine.UIPlayerForProgEngine.EUIPlayerType uitype);
 
             bool Engines_IsChromecastEnabled();

@@ -75,9 +75,14 @@ namespace ElmeVex
             _m = this;
             MainCDManager._m.Parent = this;
             m_MFConfig.Load(CMyOptions.ProgDVB_Ini);
+            Improvers.MainFormSkinOptions.Init();
             _MainFormToolBar = new MainFormToolbar(this);
             MainFormNavigationPanel = new MainFormNavigationPanel(this);
             MainFormMenus.InitMainMenu(this);
+            Improvers.ImproverBase._m.UpdateBeforeLoadSkin(this);
+            string skin = Improvers.MainFormSkinOptions.GetFileNameOfSkin();
+            if (System.IO.File.Exists(skin)) SetSkins(skin);
+            Improvers.ImproverBase._m.UpdateAfterLoadSkin(this);
             TrayIcon1.Visible = CMyOptions._m.UI.m_bShowIconInTreyBar;
             ShowInTaskbar = CMyOptions._m.UI.m_bShowIconInTaskBar;
         }
@@ -110,6 +115,21 @@ namespace ElmeVex
             MainTimer.Stop();
             m_MFConfig.Save(CMyOptions.ProgDVB_Ini);
             TrayIcon1.Visible = false;
+        }
+
+        // a second start of the program sends its command line as the window text (CommandLineSender)
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 0x000C && !m_bInEditorMode)
+            {
+                string s = System.Runtime.InteropServices.Marshal.PtrToStringAuto(m.LParam);
+                if (s != null && s.StartsWith(CommonWin32.CommandLineSender.CMD_LINE_PREFIX))
+                {
+                    Actions.CActionList._m.ExecuteCommandLine(s.Substring(CommonWin32.CommandLineSender.CMD_LINE_PREFIX.Length), true);
+                    return;
+                }
+            }
+            base.WndProc(ref m);
         }
 
         protected override void OnResize(EventArgs e)

@@ -1,24 +1,17 @@
 using BaseEngine;
 using ChList;
 using CommonWin32;
-using Gui;
 using ElmeVex.VideoPanels;
 using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using ProgDvbNet.UtilsAddons;
 using ExchangeHub;
-using ProgDvbNet.HibernateTask;
 using Tools;
 using ElmeVex.OSD2;
 using CPC;
-using ProgDvbNet.LeftPanels;
-using ProgDvbNet.Management.EpgAdmin;
-using ProgDvbNet.Management.EpgAdmin.GuiUtils;
 using ElmeVex.PEWrapper;
 using System.Drawing;
-using ProgDvbNet.Management;
 using System.Resources;
 using CPC.Engines;
 using Tools;
@@ -56,7 +49,7 @@ namespace ElmeVex
 
         public void ActionList_OnSubtitleChangeStatus()
         {
-            _MainForm.ToolButtonSubtitle.Checked = Settings.EnginesSettings.bEnableSubtitles;
+            _MainForm.ToolButtonSubtitle.Checked = CPC.Engines.Settings.EnginesSettings.bEnableSubtitles;
         }
 
         private string GetCaption(Form f)
@@ -76,7 +69,7 @@ namespace ElmeVex
             {
                 CPC.UILog.Log(GetCaption(Application.OpenForms[i]));
                 if (Application.OpenForms[i] is GuiOsd2TopmostWin7Form) continue;
-                if(Application.OpenForms[i] is DownloadingProgressForm) continue;
+                if(Application.OpenForms[i] is CD.DownloadingProgressForm) continue;
                 if (Application.OpenForms[i] is UpdateReportToolTipForm) continue;
                 CPC.UILog.Log("-------------- sel " + GetCaption(Application.OpenForms[i]));
                 return Application.OpenForms[i];
@@ -147,7 +140,7 @@ namespace ElmeVex
                 string s = PLoc.P.GetString("DoYouWishToStopRecordAndExitFromProgDVB").Replace("ProgDVB", CPC.Customization.GlobalCPC.ApplicationName);
                 if (MessageBox.Show(ActionList_GetDialogParent(), s, Loc.g.GetString("Caption_Confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
-                    StartupLog.stWriteLine("Cancel closing");
+                    Tools.StartupLog.stWriteLine("Cancel closing");
                     return false;
                 }
             }

@@ -16,6 +16,7 @@ using PritaRio.Actions;
 using Scheduler;
 using PritaRio;
 using ElmeVex.bc;
+using CPC.Engines.Settings;
 
 namespace ElmeVex.Actions
 {
@@ -49,7 +50,7 @@ namespace ElmeVex.Actions
         {
 
             // The launcher is closed before the engine is stopped and the machine powered off.
-            MeldaTraExtAPI.RemoteControlOptions.ForceCloseLuancher();
+            CommonWin32.ProgDvbExtAPI.RemoteControlOptions.ForceCloseLuancher();
 
             // Power-off only happens when the engine stop returns true; otherwise the command ends
             // after closing the launcher.
@@ -117,7 +118,7 @@ namespace ElmeVex.Actions
         }
         public override EParamType GetParamType()
         {
-            return CAction.EParamType.Param;
+            return EParamType.Param;
         }
         public override bool IsSchedulerAction()
         {
@@ -606,7 +607,7 @@ namespace ElmeVex.Actions
         }
         override public object Execute(string cmd)
         {
-            PritaRio.ChannelsHistory chH = PritaRio.ChannelsHistory._m;
+            CPC.Engines.Storage.ChannelsHistory chH = CPC.Engines.Storage.ChannelsHistory._m;
             // DoLastChannel reports its outcome as a string; a result containing "!" is treated as
             // failure, any other string as success.
             return chH.DoLastChannel().IndexOf("!") < 0;
@@ -638,7 +639,7 @@ namespace ElmeVex.Actions
         {
             // Moves one step back in the channel history; the result of Back is returned as the
             // action outcome.
-            return PritaRio.ChannelsHistory._m.Back(1);
+            return CPC.Engines.Storage.ChannelsHistory._m.Back(1);
         }
     }
 
@@ -664,7 +665,7 @@ namespace ElmeVex.Actions
         {
             // Moves one step forward in the channel history; the result of Forward is returned as
             // the action outcome.
-            return PritaRio.ChannelsHistory._m.Forward(1);
+            return CPC.Engines.Storage.ChannelsHistory._m.Forward(1);
         }
     }
 

@@ -5,6 +5,7 @@ using Providers;
 using Providers.Satellite.Objects;
 using System.Text;
 using CPC;
+using ProvidersEngine;
 
 namespace ElmeVex.TvSources
 {

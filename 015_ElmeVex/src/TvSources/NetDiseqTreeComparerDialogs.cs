@@ -3,6 +3,8 @@ using System.Text;
 using PritaRio;
 using System.Windows.Forms;
 using CPC;
+using UIC.DialogPanels.TVSourcesDlgPanel;
+using ElmeVex.CD;
 
 
 namespace ElmeVex.TvSources
@@ -19,7 +21,7 @@ namespace ElmeVex.TvSources
         }
         #region IDiseqTreeComparerDialogs Members
         
-        public bool IDiseqTreeComparerDialogs_RemoveChannelsComfirmation(string msg)
+        public bool IDiseqTreeComparerDialogs_RemoveChannelsConfirmation(string msg)
         {
             msg = Loc.GetString("TvSourcesSomeSourcesRemoved") + "\n" + msg;
             return DialogResult.Yes == MessageBox.Show(Owner , msg, Loc.GetString("Confirmation"),
@@ -29,6 +31,11 @@ namespace ElmeVex.TvSources
         {
             msg = Loc.GetString("TvSourcesSomeSourcesAddOrUpdate") + "\n" + msg;
             return DialogResult.Yes == MessageBox.Show(Owner, msg, Loc.GetString("Confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+        }
+        public void IDiseqTreeComparerDialogs_TvSourcesSomeSourcesAddOrUpdate2(string msg, List<Providers.Provider> list)
+        {
+            if (IDiseqTreeComparerDialogs_TvSourcesSomeSourcesAddOrUpdate(msg))
+                IDiseqTreeComparerDialogs_ActionList_Scanner(list);
         }
         public void IDiseqTreeComparerDialogs_ShowDownloadingProgressForm(List<global::ExchangeHub.Task> list)
         {

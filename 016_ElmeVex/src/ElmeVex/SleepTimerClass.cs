@@ -4,6 +4,7 @@ using ElmeVex.Actions;
 using ElmeVex.IniFiles;
 using ElmeVex;
 using ElmeVex.OsdApi;
+using IniFiles;
  
 
 namespace ElmeVex

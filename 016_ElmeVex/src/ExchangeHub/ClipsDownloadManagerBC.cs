@@ -1,4 +1,5 @@
 using ElmeVex;
+using Tools;
 
 namespace ExchangeHub
 {

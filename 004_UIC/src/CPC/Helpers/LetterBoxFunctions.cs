@@ -18,10 +18,10 @@ namespace CPC.Helpers
                 var v = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null);
                 if ((v & EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled) == EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled)
                 {
-                    return new ELetterBox[] { ELetterBox.None, ELetterBox.Alt16_9, ELetterBox.Alt16_10, ELetterBox.Alt4_3 , ELetterBox.SuperZoom };
+                    return new ELetterBox[] { ELetterBox.LBM_NONE, ELetterBox.LBM_16_9, ELetterBox.LBM_16_10, ELetterBox.LBM_4_3 , ELetterBox.LBM_SuperZoom };
                 }
             }
-            return new ELetterBox[] { ELetterBox.None, ELetterBox.Alt16_9, ELetterBox.Alt16_10, ELetterBox.Alt4_3 };
+            return new ELetterBox[] { ELetterBox.LBM_NONE, ELetterBox.LBM_16_9, ELetterBox.LBM_16_10, ELetterBox.LBM_4_3 };
         }
 
         /// <summary>
@@ -51,11 +51,11 @@ namespace CPC.Helpers
         {
             switch (l)
             {
-                case ELetterBox.None: return Loc.g.GetString("None");
-                case ELetterBox.Alt4_3: return "4:3";
-                case ELetterBox.Alt16_9: return "16:9";
-                case ELetterBox.Alt16_10: return "16:10";
-                case ELetterBox.SuperZoom: return "Super Zoom";
+                case ELetterBox.LBM_NONE: return Loc.g.GetString("None");
+                case ELetterBox.LBM_4_3: return "4:3";
+                case ELetterBox.LBM_16_9: return "16:9";
+                case ELetterBox.LBM_16_10: return "16:10";
+                case ELetterBox.LBM_SuperZoom: return "Super Zoom";
             }
             return "";
         }

@@ -91,7 +91,7 @@ namespace CPC.UI
         // Throws if the slot holds a non-null value that is not a DeviceID; an empty slot gives
         // DeviceID.Empty.
         if (_params != null) return (DeviceID)_params;
-        return DeviceID.Empty;
+        return DeviceID.Empty();
       }
       set
       {

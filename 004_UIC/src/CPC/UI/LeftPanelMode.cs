@@ -113,7 +113,7 @@ namespace UIC.UIManager
     {
         static MenuPanelInitParams _SavedInitPeram;
         
-        public static void SaveInstanceState(UIC.UIElemetModels.MyBundle state, ELeftPanelMode MenuPanelMode, MenuPanelInitParams p)
+        public static void SaveInstanceState(UIC.UIElementModels.MyBundle state, ELeftPanelMode MenuPanelMode, MenuPanelInitParams p)
         {
             state.PutInt("MenuPanelMode", (int)MenuPanelMode);
 
@@ -131,7 +131,7 @@ namespace UIC.UIManager
         /// With no saved mode, this falls back to the main Menu. For the Menu mode, imps must not
         /// be null, because MenuMode is written to it.
         /// </summary>
-        public static ELeftPanelMode RestoreInstanceState(UIC.UIElemetModels.MyBundle state, ref MenuPanelInitParams imps)
+        public static ELeftPanelMode RestoreInstanceState(UIC.UIElementModels.MyBundle state, ref MenuPanelInitParams imps)
         {
             int MenuPanelMode = state.GetInt("MenuPanelMode", (int)ELeftPanelMode.Menu);
             

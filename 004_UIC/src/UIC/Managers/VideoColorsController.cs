@@ -20,7 +20,7 @@ namespace UIC.Managers
         private static ColorParameter g_BrightnessColorParameter;
         public static void Init()
         {
-            Engines.Main.OnCreatePlaybackEngine += Main_OnCreatePlaybackEngine;
+            CPC.Engines.Main.OnCreatePlaybackEngine += Main_OnCreatePlaybackEngine;
             SetupColorParameters(BaseEngine.GraphID.Current());
         }
 

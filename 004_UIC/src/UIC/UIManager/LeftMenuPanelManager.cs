@@ -29,7 +29,7 @@ public class LeftMenuPanelManager
 
     protected BaseLeftPage _MenuPanel;
 
-    protected UIC.UIElemetModels.MyBundle _InstanceState = null;
+    protected UIC.UIElementModels.MyBundle _InstanceState = null;
     public EVideoPanelMode g_FurureVideoModeInSetMenuMode; //If set mode widt to thid videomode
 
     public LeftMenuPanelManager()

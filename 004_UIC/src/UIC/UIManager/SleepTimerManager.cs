@@ -11,7 +11,6 @@ using UIC.Managers;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels;
 using UIC.VODUi;
-using static BaseEngine;
 using BaseEngine;
 using UIC.UIElementModels;
 

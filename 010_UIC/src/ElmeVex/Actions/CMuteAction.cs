@@ -20,7 +20,7 @@ namespace ElmeVex.Actions
         {
             _RcKey = "Mute";
             // Default binding is the keyboard mute key; users may rebind it.
-            _BindKey_User = CPC.Actions.MyKeycode.KEY_MUTE;
+            _BindKey_User = UIC.Actions.MyKeycode.KEY_MUTE;
         }
 
         public override CPC.Actions.EAction GetID()

@@ -12,5 +12,10 @@ namespace ElmeVex.Menu
         {
             new OpenFileMenuHotKeyAction().Execute();
         }
+
+        public static void ShowTimeShiftStatus()
+        {
+            NotModalForms.TimeShiftBufferStatus.InvertShow(MainForm._m);
+        }
     }
 }

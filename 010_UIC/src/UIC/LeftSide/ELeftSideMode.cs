@@ -1,9 +1,13 @@
 namespace UIC.LeftSide
 {
-    // Options_* stay below 256 (LeftSideMode.IsOptionsOrMenu tests the 0xFF00 bits).
+    // None and the Options_* pages stay below 256; default(ELeftSideMode) is None.
     public enum ELeftSideMode
     {
-        Options_UI = 0,
+        None = 0,
+        NoneButHiding,
+        Unknow,
+        Uknown,
+        ENone,
         Options_AppData,
         Options_AudioCodecs,
         Options_AudioParams,
@@ -27,16 +31,13 @@ namespace UIC.LeftSide
         Options_Scheduler,
         Options_Subtitles,
         Options_Timeshift,
+        Options_UI,
         Options_Video3D,
         Options_VideoCodecs,
         Options_VideoColor,
         Options_VideoGeo,
-        None = 256,
-        NoneButHiding,
-        Unknow,
-        Uknown,
-        ENone,
-        ANodePlayStopUnlock,
+        // modes from 256 on are not options pages (LeftSideMode.IsOptionsOrMenu tests the 0xFF00 bits)
+        ANodePlayStopUnlock = 256,
         ATuneDisecPositionner,
         AboutMe,
         AboutMe_Credits,

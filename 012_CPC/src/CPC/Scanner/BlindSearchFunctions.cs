@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
-using ChList.Import.M3uFormat;
+using static ChList.Import.M3uFormat;
 using System.Web;
 using Tools;
-using ProvidersResources;
 using Providers.Satellite;
-using MetaContentProvider;
-using UpdaterLogic;
 using ChList;
-using Providers.Satellite.Frequencies;
-using Providers.Devices.DVB;
 using BaseEngine;
 using BaseTypes;
 using NoPCL;
 using BaseEngineCP;
-using MediaPlayerWin.ProgManager;
 
 namespace CPC.Scanner
 {

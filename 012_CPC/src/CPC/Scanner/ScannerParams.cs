@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Providers;
 using Providers.Satellite;
 using BaseTypes;
-using ChList.Import.M3uFormat;
+using static ChList.Import.M3uFormat;
 
 namespace CPC.Scanner
 {

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using MinoBex;
+using BaseTypes;
 
 namespace ElmeVex.CD.EPG
 {

@@ -6,6 +6,7 @@ using ElmeVex.TvSources;
 using BaseTypes;
 using UIC.UIElemetModels;
 using CPC;
+using UIC.DialogPanels.TVSourcesDlgPanel;
 
 namespace ElmeVex.CD.TvSources
 {

@@ -346,7 +346,7 @@ namespace ElmeVex.CD.UICWrapper
 
         #region MyKeyProcessor
 
-        public bool MyKeyProcessor(CPC.Actions.MyKeycode k, bool isDown, int RepeatCount)
+        public bool MyKeyProcessor(UIC.Actions.MyKeycode k, bool isDown, int RepeatCount)
         {
             return false;
         }

@@ -4,6 +4,7 @@ using System.Net;
 using System.Collections.Generic;
 
 using BaseTypes;
+using NoPCLImp;
 
 namespace ElmeVex.YouTube
 {

@@ -9,7 +9,7 @@ public interface IEnginePlusImpBase {
     void BeforeSetChannel(int lastSetChannelID, BaseTypes.Channel ch);
     void PlayUrl(int setChannelID, string url, bool froceStop);
 
-    void SetSurface(BaseEngineCP.MySurfaceWrapper surface, string debugStr); 
+    void SetSurface(BaseEngine.MySurfaceWrapper surface, string debugStr); 
     void Engine_SetVolume(float volumeLog, float volumeLine);
 
     /// <summary>
@@ -18,9 +18,9 @@ public interface IEnginePlusImpBase {
     /// </summary>
     bool Engine_Pause(BaseEngine.GraphID id); // return true when success
     void Engine_StopBeforUseTimeShift();
-    BaseEngineCP.IEqualizerImplementation Engine_GetEqualizer(bool force, out bool isPossibleNow, BaseEngineCP.IEqualizerImplementation engineApi);
+    BaseEngine.IEqualizerImplementation Engine_GetEqualizer(bool force, out bool isPossibleNow, BaseEngine.IEqualizerImplementation engineApi);
     void SetBufferingStateIfNeed(bool buffering);
-    void SetVideoPanelInterface(BaseEngineCP.IVideoPanelOfPlayer ipi);
+    void SetVideoPanelInterface(BaseEngine.IVideoPanelOfPlayer ipi);
 }
 
 

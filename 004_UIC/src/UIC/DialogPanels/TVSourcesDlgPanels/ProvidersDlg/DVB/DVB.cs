@@ -12,7 +12,7 @@ using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using static BaseEngine;
+using BaseEngine;
 using static Providers.DvbTunerProviderType;
 using static Providers.TvSourceItem;
 using static UIC.DialogPanels.BaseDlgPanel;
