@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BaseTypes;
 using PritaRio;
 using ChList;
+using CPC.Engines.Storage;
 
 namespace ElmeVex
 {

@@ -33,6 +33,7 @@ namespace ElmeVex
             UIApi.m_pOsdManager = COSDManager.manager;
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
             PritaRio.EngineFunctions.Owner = MainCDManager._m;
+            CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
             new CD.ProgDVBCpcOwner();
             UicCPCMainManager.Preinitialization(true);
 

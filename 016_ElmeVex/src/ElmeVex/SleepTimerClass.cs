@@ -1,10 +1,9 @@
 using System;
 using System.Windows.Forms;
 using ElmeVex.Actions;
-using ElmeVex.IniFiles;
+using IniFiles;
 using ElmeVex;
 using ElmeVex.OsdApi;
-using IniFiles;
  
 
 namespace ElmeVex

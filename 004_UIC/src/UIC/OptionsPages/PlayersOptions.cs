@@ -103,7 +103,7 @@ namespace UIC.OptionsPages
             bool bSomethingVisibled = false;
             if (CPC.Customization.GlobalCPC.IsExternalPossible)
             {
-                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.CpcPlatform.Android)
+                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
                 {
                     bSomethingVisibled = true;
                     _ExternalPlayers = new UIElementModels.ComboBox.ExternalPlayers(this);

@@ -27,8 +27,6 @@ using System.IO.Compression;
 using UIC.Engines;
 using BaseTypes;
 using static UIC.AppWindows.MenuHistory;
-using DtoHub.SearchChannelsCommon;
-using ChannelListsEngine;
 using InputTypeManager = UIC.Managers.InputTypeManager;
 
 namespace CPC.Customization

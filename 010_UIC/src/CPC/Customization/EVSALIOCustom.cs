@@ -1,6 +1,5 @@
 using ChList;
 using static CPC.PlatformDepended;
-using CPC.PlatformDepended.BrowserControlHandling;
 using UIC;
 using static CPC.Customization.GlobalCPC;
 

@@ -1,4 +1,4 @@
-using ChannelListsEngine;
+using BaseTypes;
 using System.Collections.Generic;
 using UIC.Customization;
 

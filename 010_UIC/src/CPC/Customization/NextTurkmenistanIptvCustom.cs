@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using BaseTypes;
-using BrowserControlEngine;
 using CPC.Engines.Settings;
 using ProvidersEngine;
 using UIC;

@@ -5,16 +5,11 @@ using static CPC.PlatformDepended;
 using UIC.PopupDialogs;
 using ProvidersEngine;
 using static CPC.Customization.GlobalCPC;
-using static UIC.Options.To;
 using UIC;
 using CPC.Engines.Settings;
 using static CPC.Engines.Settings.EnginesSettings;
-using BrowserControlEngine;
 using CPC.Engines;
 using UIC.OptionsElements;
-using CPC.PlatformDepended.BrowserControlHandling;
-using static CPC.PlatformDepended.BrowserControlHandling.HandleMainBrowserControl;
-using ProvidersEngine.ProviderTypes;
 using UIC.Actions;
 
 namespace CPC.Customization

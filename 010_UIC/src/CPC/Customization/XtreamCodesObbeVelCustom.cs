@@ -1,20 +1,13 @@
 using System.Collections.Generic;
 using BaseTypes;
 using ProvidersEngine;
-using static UIC.Options.To;
-using static UIC.Options.ToMy;
 using UIC.PopupDialogs;
-using static UIC.Options.To.RSyncro;
 using static CPC.Customization.GlobalCPC;
 using CPC.PEWrapper;
 using UIC.OptionsElements;
 using CPC.Engines.Settings;
 using static CPC.Engines.Settings.EnginesSettings;
-using EngineInterfaces.MediaPositions;
 using UIC;
-using CPC.PlatformDepended.BrowserControlHandling;
-using BrowserControlEngine;
-using ProvidersEngine.Impexp.ImportTvSource;
 using static CPC.PlatformDepended;
 
 namespace CPC.Customization

@@ -83,34 +83,5 @@ namespace CPC
 				return new Dictionary<string, string>();
 			}
 		}
-
-		/// <summary>
-		/// Casting to TV devices; the desktop version has none.
-		/// </summary>
-		public static class Chromecast
-		{
-			public static bool IsPossible() { return false; }
-			public static bool IsEnabled() { return false; }
-			public static void SetEnabled(bool en) { }
-			public static int AllowedDevicesCount() { return 0; }
-			public static void CastClick(bool b) { }
-
-			/// <summary>
-			/// Fills the device names; returns the index of the current one, -1 for none.
-			/// </summary>
-			public static int GetDevicesList(List<string> list)
-			{
-				list.Clear();
-				return -1;
-			}
-		}
-
-		public static class EnginesCreator
-		{
-			public static bool IsProgEngineLoaded()
-			{
-				return CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi != null;
-			}
-		}
 	}
 }

@@ -249,7 +249,7 @@ namespace UIC.LifeCycle
             if (CpcEnginesOptions.bLogEnabled)
             {
 #pragma warning disable 4014
-                if (SystemFunctions != null) SystemFunctions.DumpAndroidLogToFile();
+                if (CPC.PlatformDepended.SystemFunctions != null) CPC.PlatformDepended.SystemFunctions.DumpAndroidLogToFile();
 #pragma warning restore 4014
             }
 

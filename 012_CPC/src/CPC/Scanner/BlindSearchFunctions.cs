@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using static ChList.Import.M3uFormat;
 using System.Web;
 using Tools;
+using Providers;
 using Providers.Satellite;
 using ChList;
 using BaseEngine;

@@ -149,8 +149,8 @@ namespace ElmeVex.CD.EPG
             //XmlTV only
             if (RequestUpdateXmlTV)
             {
-                List<ElmeVex.ExchangeHub.Task> l = new List<ElmeVex.ExchangeHub.Task>();
-                ElmeVex.ExchangeHub.TaskManager._m.GetAllEpgTasks(l, false, ElmeVex.ExchangeHub.Task.EForceMode.All);
+                List<global::ExchangeHub.Task> l = new List<global::ExchangeHub.Task>();
+                global::ExchangeHub.TaskManager._m.GetAllEpgTasks(l, false, global::ExchangeHub.Task.EForceMode.All);
                 if (l.Count != 0)
                 {
                     DownloadingProgressForm.MyShowDialog(parent, l, true);

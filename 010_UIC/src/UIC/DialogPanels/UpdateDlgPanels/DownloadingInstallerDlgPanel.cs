@@ -166,7 +166,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
         public override EResult DoSelfOK(bool isHardwareKey)
         {
-            SystemFunctions.OpenURL(StartUrls.MeldaTra_Com_Update);
+            CPC.PlatformDepended.SystemFunctions.OpenURL(StartUrls.MeldaTra_Com_Update);
             return EResult.Normal;
         }
 
