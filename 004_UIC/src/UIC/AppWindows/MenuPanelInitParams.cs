@@ -1,4 +1,5 @@
 using UIC.MenuModels;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.AppWindows
 {

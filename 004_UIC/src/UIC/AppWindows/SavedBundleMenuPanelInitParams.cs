@@ -1,4 +1,5 @@
 using UIC.UIElementModels;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.AppWindows
 {

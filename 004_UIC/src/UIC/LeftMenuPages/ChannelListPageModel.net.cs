@@ -1,3 +1,4 @@
+using EMenuMode = UIC.LeftSide.EMenuMode;
 namespace UIC.LeftMenuPages
 {
     using CPC;

@@ -24,7 +24,7 @@ using UIC.TVSources;
 using UIC.TVSources.Helpers;
 using UIC.UIElementModels;
 using static CPC.Customization.BaseCustom;
-using static ExchangeHub.AppUpdate;
+using ExchangeHub.AppUpdate;
 using static UIC.AppWindows.LeftSideStates;
 using static UIC.Helpers.ShortFunctions;
 using static UIC.LeftSide.ChListModel.ChannelListPageModel;

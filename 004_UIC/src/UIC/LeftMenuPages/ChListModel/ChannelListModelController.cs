@@ -20,6 +20,7 @@ using static UIC.UIElementModels.BaseListKeyImp;
 using UIC.UIElementModels.LongList;
 using BaseEngine;
 using NoPCL;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.LeftMenuPages.ChListModel
 {

@@ -17,6 +17,7 @@ using Loc = CPC.Loc.g;
 using System.IO;
 using BaseEngine;
 using CultureItems = UIC.MenuModels.PopupContextMenus.ChListMenuSubs.ChListMenuSubsSort.CultureItems;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.LeftMenuPages.MenuPage
 {
