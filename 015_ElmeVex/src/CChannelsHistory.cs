@@ -24,10 +24,10 @@ namespace ElmeVex
         static public void UpdatePopupMenu(DaldeRix.Skins.SkinToolStripSplitButton btn, bool isback)
         {
             btn.DropDownItems.Clear();
-            List<ChannelID> list = isback ? ChannelsHistory._m.GetBackList() : ChannelsHistory._m.GetForwardList();
+            List<ChannelsHistory.HistoryItem> list = isback ? ChannelsHistory._m.GetBackList() : ChannelsHistory._m.GetForwardList();
             for (int i = 0; i < list.Count; i++)
             {
-                BaseTypes.Channel ch = ChannelList._m.FindChannel(list[i]);
+                BaseTypes.Channel ch = ChannelList._m.FindChannel(list[i].m_ChannelID);
                 // Channels no longer in the list are skipped, but i still counts them, so the Tag
                 // keeps the real history distance.
                 if (ch == null) continue;

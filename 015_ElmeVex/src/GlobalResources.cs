@@ -29,6 +29,11 @@ namespace ElmeVex
         {
             return Tools.MyStrings.SafeToInt(s);
         }
+        public static uint SafeToUInt32(string s)
+        {
+            uint v;
+            return s != null && uint.TryParse(s.Trim(), out v) ? v : 0;
+        }
         public static string GetAssemblyVersion(string fname)
         {
             try

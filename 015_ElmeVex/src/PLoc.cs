@@ -27,7 +27,7 @@ namespace ElmeVex
 			if (Path.GetExtension(name) == "")
 				name += ".txt";
 
-			string path = Path.Combine(CPC.Helpers.MyFolders.GetApplicationPath().GetPath(), @"Localization\MeldaTra", name);
+			string path = Path.Combine(Tools.MyFolders.GetApplicationPath().GetPath(), @"Localization\MeldaTra", name);
 			// A missing file yields null rather than an exception, so callers must accept a null
 			// stream.
 			if (!File.Exists(path))

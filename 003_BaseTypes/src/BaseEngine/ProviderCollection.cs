@@ -154,6 +154,14 @@ namespace BaseEngine
 			// The base has no session, so it reports that nothing was stopped.
 			return false;
 		}
+
+		/// <summary>
+		/// Any record session running now.
+		/// </summary>
+		public static bool IsAnyRecording()
+		{
+			return CPC.Engines.MultiChannel.RecordIdCollection._m.GetStatusAll().Count > 0;
+		}
 	}
 
 	/// <summary>

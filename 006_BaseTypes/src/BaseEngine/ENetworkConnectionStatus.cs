@@ -13,6 +13,8 @@ public enum ENetworkConnectionStatus
   PreparingTooLong = 5,
   Buffering  = 6,
   Playing  = 7,
+  Paused  = 8,
+  Recording  = 9,
   /// <summary>
   /// A sign test splits errors from states. Net errors run from -102 to -122.
   /// </summary>

@@ -10,6 +10,9 @@ public enum ERecordFormat
   RT_TS  = 3,
   RT_WMV  = 4,
   RT_WMA  = 5,
+  RT_MKV  = 6,
+  RT_FLV  = 7,
+  RT_MP4  = 8,
 
 }
 }

@@ -73,6 +73,9 @@ namespace ElmeVex
         public MainForm() : this(false)
         {
             _m = this;
+            // the UIC menus and dialogs work on the current app window
+            UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+            UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
             MainCDManager._m.Parent = this;
             m_MFConfig.Load(CMyOptions.ProgDVB_Ini);
             Improvers.MainFormSkinOptions.Init();

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using DaldeRix.Skins;
 using ElmeVex.Diseq;
-using ProgDvbNet.EPG;  
+using EPG;
 
 using DShowNET;
 

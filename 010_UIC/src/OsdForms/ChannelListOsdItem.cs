@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using ProgDvbNet.EPG;
+using EPG;
 using ElmeVex;
 
 namespace OsdForms

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.Timers;
 
 using ElmeVex;
-using ProgDvbNet.EPG;
+using EPG;
 using DiseqD45;
 
 namespace OsdForms

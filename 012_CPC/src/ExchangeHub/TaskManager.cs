@@ -169,8 +169,12 @@ namespace ExchangeHub
             GetGlobalGuideLinks(p);
         }
 
+        /// <summary>Update tasks of the providers (channel lists) and of the guide links.</summary>
         public void GetAllTasks(UpdateProviderRequestParams p)
         {
+            if (p.bNeedChannelList && Providers.ProvidersManager._m != null)
+                foreach (var prov in Providers.ProvidersManager._m.GetProviders())
+                    prov.GetTaskListForProviderUpdate(p.Result);
             if (p.bNeedEpg)
                 GetGlobalGuideLinks(p);
         }

@@ -84,7 +84,7 @@ namespace ElmeVex.TvSources
             if (device.Enabled)
             {
                 Providers.ProvidersManager._m.BeforeRemoveProviderType(device.m_ID.m_ID);
-                device.m_State = BaseEngine.DeviceInfo.EState.None;
+                device.Enabled = false;
                 m_Form.ActionManager_AplyDeviceList(true);
                 Changed = true;
             }

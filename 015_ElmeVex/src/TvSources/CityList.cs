@@ -35,7 +35,7 @@ namespace ElmeVex.TvSources
         List<Item> m_List = new List<Item>(); 
         public CityList()
         {
-            string path = PritaRio.CMyOptions.GetMyRootPath() + "CityList.txt";
+            string path = CMyOptions.GetMyRootPath() + "CityList.txt";
             if (System.IO.File.Exists(path))
             {
                 // The reader is never disposed here, so the file stays open until it is finalized.
@@ -48,8 +48,8 @@ namespace ElmeVex.TvSources
                     {
                         item.Country = s[0];
                         item.Name = s[1];
-                        item.Latitide1000 = Tools.MyStrings.SafeToDouble2(s[2],3);
-                        item.Longitude1000 = Tools.MyStrings.SafeToDouble2(s[3],3);
+                        item.Latitide1000 = (int)Tools.MyStrings.SafeToDouble2(s[2],3);
+                        item.Longitude1000 = (int)Tools.MyStrings.SafeToDouble2(s[3],3);
                         m_List.Add(item);
                     }
                 }

@@ -304,7 +304,7 @@ namespace ElmeVex.TvSources
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return CTransponderInfo.FecAsString(tr.m_FEC);
+        return BaseTypes.Values.FecAsString(tr.m_FEC);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -312,15 +312,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EFecValues v in Enum.GetValues(typeof(EFecValues)))
-          cb.Items.Add(CTransponderInfo.FecAsString(v));
+          cb.Items.Add(BaseTypes.Values.FecAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = CTransponderInfo.FecAsString(tr.m_FEC);
+        cb.Text = BaseTypes.Values.FecAsString(tr.m_FEC);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_FEC = CTransponderInfo.FecFromString(cb.Text);
+        tr.m_FEC = BaseTypes.Values.FecFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -340,10 +340,10 @@ namespace ElmeVex.TvSources
       {
         // Pilot and roll-off apply only to DVB-S2 modulation, so the cell stays blank for other
         // modulations even though a value is stored.
-        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
+        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
           return "";
 
-        return CTransponderInfo.PilotAsString(tr.m_Pilot);
+        return BaseTypes.Values.PilotAsString(tr.m_Pilot);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -351,15 +351,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EPilotValues v in Enum.GetValues(typeof(EPilotValues)))
-          cb.Items.Add(CTransponderInfo.PilotAsString(v));
+          cb.Items.Add(BaseTypes.Values.PilotAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = CTransponderInfo.PilotAsString(tr.m_Pilot);
+        cb.Text = BaseTypes.Values.PilotAsString(tr.m_Pilot);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_Pilot = CTransponderInfo.PilotFromString(cb.Text);
+        tr.m_Pilot = BaseTypes.Values.PilotFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -377,10 +377,10 @@ namespace ElmeVex.TvSources
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
+        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
           return "";
 
-        return CTransponderInfo.RollOffAsString(tr.m_RollOff);
+        return BaseTypes.Values.RollOffAsString(tr.m_RollOff);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -388,15 +388,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (ERollOffValues v in Enum.GetValues(typeof(ERollOffValues)))
-          cb.Items.Add(CTransponderInfo.RollOffAsString(v));
+          cb.Items.Add(BaseTypes.Values.RollOffAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = CTransponderInfo.RollOffAsString(tr.m_RollOff);
+        cb.Text = BaseTypes.Values.RollOffAsString(tr.m_RollOff);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_RollOff = CTransponderInfo.RollOffFromString(cb.Text);
+        tr.m_RollOff = BaseTypes.Values.RollOffFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -414,7 +414,7 @@ namespace ElmeVex.TvSources
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return CTransponderInfo.ModulationAsString(tr.m_Modulation);
+        return BaseTypes.Values.ModulationAsString(tr.m_Modulation, false);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -422,15 +422,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EModulationValues v in Enum.GetValues(typeof(EModulationValues)))
-          cb.Items.Add(CTransponderInfo.ModulationAsString(v));
+          cb.Items.Add(BaseTypes.Values.ModulationAsString(v, false));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = CTransponderInfo.ModulationAsString(tr.m_Modulation);
+        cb.Text = BaseTypes.Values.ModulationAsString(tr.m_Modulation, false);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_Modulation = CTransponderInfo.ModulationFromString(cb.Text);
+        tr.m_Modulation = BaseTypes.Values.ModulationFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -448,7 +448,7 @@ namespace ElmeVex.TvSources
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
+        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
           return "";
 
         return "S2";
@@ -462,7 +462,7 @@ namespace ElmeVex.TvSources
         cb.Items.Add("S2");
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.SelectedIndex = CTransponderInfo.IsDvbS2(tr.m_Modulation) ? 1 : 0;
+        cb.SelectedIndex = BaseTypes.Values.IsDvbS2(tr.m_Modulation) ? 1 : 0;
       }
 
       /// <summary>

@@ -1,5 +1,6 @@
 using UIC.MenuModels;
 using EMenuMode = UIC.LeftSide.EMenuMode;
+using MenuPanelResult = UIC.LeftSide.MenuPanelResult;
 
 namespace UIC.AppWindows
 {

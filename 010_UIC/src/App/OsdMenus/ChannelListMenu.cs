@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
 using ElmeVex;
-using ProgDvbNet.EPG;
+using EPG;
 
 
 namespace App.OsdMenus

@@ -188,7 +188,7 @@ namespace CPC.Customization
 
             // Player-only and Chromecast builds run without the full engine and have no use for
             // the settings archive.
-            if (GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly || GlobalCPC.CpcPlatform == EPlatform.win32_chromecast)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_chromecast)
                 return false;
 
             if (string.IsNullOrEmpty(ZipConfigStore.g_InitCfgZip))
@@ -237,7 +237,7 @@ namespace CPC.Customization
                 {
                 // The timeline over live TV is hidden in player-only builds and whenever the UI is
                 // drawn over a transparent background.
-                case EHideFlags.TimelineTV: return GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly || GlobalUI.bTransparentUiBackground; // hide on transparent background
+                case EHideFlags.TimelineTV: return GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly || GlobalUI.bTransparentUiBackground; // hide on transparent background
                 case EHideFlags.Dislike:
                     return true;
                 case EHideFlags.PhoneStatePermission:
@@ -245,7 +245,7 @@ namespace CPC.Customization
                 case EHideFlags.AboutMe_SupportEmail:
                     return false;
                 case EHideFlags.TvSources_Import:
-                    return GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly;
+                    return GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly;
                 case EHideFlags.ShowCW:
                     return false;
                 default:
@@ -387,11 +387,11 @@ namespace CPC.Customization
         /// <summary>
         /// Seek step while moving through timeshift: 60 s in player-only builds, 30 s otherwise.
         /// </summary>
-        public virtual int GetTimeShiftStepInSeconds() { return GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly ? 60 : 30; } // step for flight
+        public virtual int GetTimeShiftStepInSeconds() { return GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly ? 60 : 30; } // step for flight
         /// <summary>
         /// Timeshift scale length: 4 h (14400 s) in player-only builds, 8 h (28800 s) otherwise.
         /// </summary>
-        public virtual int GetTimeShiftMaxScaleDurationInSeconds() { return (GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly ? 4 : 8) * 60 * 60; } // timeshift duration in TV mode
+        public virtual int GetTimeShiftMaxScaleDurationInSeconds() { return (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly ? 4 : 8) * 60 * 60; } // timeshift duration in TV mode
 
         //global Options overrides
         public virtual bool GetDefault_BoolValue(EBool v)
@@ -411,7 +411,7 @@ namespace CPC.Customization
                 case EBool.NoExitFromWaitingOfChannelListUpdatePage: return false;
                 case EBool.AlwaysToShowTime: return false;
                 case EBool.StartApplicationAfterBoot: return false;
-                case EBool.FormatInChInfo:return GlobalCPC.CpcPlatform == EPlatform.win32_playerOnly; // without [tuner]/[iptv]
+                case EBool.FormatInChInfo:return GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly; // without [tuner]/[iptv]
                 case EBool.ForceOneColumnList: return DisplayState.DisplayFormat2 == EDisplayFormat.TV2;
                 case EBool.ForceRightDescriptionWithoutGuide: return false;
                 case EBool.ForceAudioControlSystem: return false;
@@ -429,7 +429,7 @@ namespace CPC.Customization
         public virtual ESetLastChannelMode GetDefault_SetLastChannelMode() { return ESetLastChannelMode.SetLastChannel; }
         public virtual ECloseListAfterSetChannelMode GetDefault_CloseListAfterSetChannel() { return ECloseListAfterSetChannelMode.Close; }
         public virtual EEnabledOrAuto GetDefault_ShowTimeshiftForTV() { return EEnabledOrAuto.Auto; }
-        public virtual ELetterBox GetDefault_LetterBox() { return ELetterBox.Fill; }           
+        public virtual ELetterBox GetDefault_LetterBox() { return ELetterBox.LBM_SuperZoom; }           
         public virtual int GetDefault_FontSize() { return DisplayState.DisplayFormat2 == EDisplayFormat.TV2 ? 115 : 100; }
 
         public virtual int GetDefault_ChannelInfoAutoHideDelay() { return (int)(1000 * 5); }            

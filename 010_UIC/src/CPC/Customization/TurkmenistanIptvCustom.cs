@@ -86,13 +86,13 @@ namespace CPC.Customization
                         f = System.IO.File.Exists(path);
                     }
 
-                    return f ? BaseEngine.ELogMode.Log : BaseEngine.ELogMode.None;
+                    return f ? BaseEngine.ELogMode.Enabled : BaseEngine.ELogMode.Disabled;
                 }
                 catch
                 {
                 }
 
-                return BaseEngine.ELogMode.None;
+                return BaseEngine.ELogMode.Disabled;
             }
 
             public override void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list)

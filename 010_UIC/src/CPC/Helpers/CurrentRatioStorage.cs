@@ -125,7 +125,7 @@ namespace CPC.Helpers
     {
       // A channel letterbox of 0 means "not set" and falls back to the global AV setting.
       ELetterBox lb = _LetterBox != 0 ? _LetterBox : EnginesSettings.AV.m_LetterBoxMode;
-      if (lb == ELetterBox.Disabled)
+      if (lb == ELetterBox.LBM_NONE)
         return 1;
 
       // No zoom for an unknown, free or unset ratio.
@@ -135,9 +135,9 @@ namespace CPC.Helpers
       Ratio r = Ratio.Unknow();
       switch (lb)
       {
-        case ELetterBox.Ratio16_10: r = new Ratio(16, 10); break;
-        case ELetterBox.Ratio16_9: r = new Ratio(16, 9); break;
-        case ELetterBox.Ratio4_3: r = new Ratio(4, 3); break;
+        case ELetterBox.LBM_16_10: r = new Ratio(16, 10); break;
+        case ELetterBox.LBM_16_9: r = new Ratio(16, 9); break;
+        case ELetterBox.LBM_4_3: r = new Ratio(4, 3); break;
       }
 
       float zoom = 1;

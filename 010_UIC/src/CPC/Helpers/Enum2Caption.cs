@@ -34,7 +34,7 @@ namespace CPC.Helpers
       switch (mode)
       {
         case BaseEngine.ELogMode.Disabled: return g.GetString("Disabled");
-        case BaseEngine.ELogMode.DebugOnly: return g.GetString("Enabled");
+        case BaseEngine.ELogMode.Enabled: return g.GetString("Enabled");
         case BaseEngine.ELogMode.Verbose: return g.GetString("Logging_Verbose");
       }
       return "";

@@ -85,8 +85,8 @@ namespace CPC.PEWrapper
         else
         if (p is Providers.XtreamCodesProvider)
           mode = CPC.Customization.Manager.Current.GetDefault_BoolValue(CPC.Customization.BaseCustom.EBool.CustomTVSources)
-               ? BaseTypes.ELeftSideModeEx.IPTV_CustomXC
-               : BaseTypes.ELeftSideModeEx.IPTV_XC;
+               ? ELeftSideMode.XtreamCustom
+               : ELeftSideMode.IPTV_Xtreamcodes;
         else
         if (p is Providers.OTTBase.OTTBaseProvider)
           mode = ELeftSideMode.OTTProperties;

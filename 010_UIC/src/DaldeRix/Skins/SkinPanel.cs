@@ -33,6 +33,17 @@ namespace DaldeRix.Skins
 		[DefaultValue(false)]
 		public bool TransparentForMouse { get; set; }
 
+		/// <summary>Raised when the panel itself is shown or hidden (not when its parent is).</summary>
+		public event System.EventHandler FormShown, FormHidden;
+
+		protected override void SetVisibleCore(bool value)
+		{
+			base.SetVisibleCore(value);
+			var h = value ? FormShown : FormHidden;
+			if (h != null)
+				h(this, System.EventArgs.Empty);
+		}
+
 		void UpdateShape()
 		{
 			if (_toParentRegion)

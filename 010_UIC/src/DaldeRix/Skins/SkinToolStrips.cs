@@ -13,6 +13,17 @@ namespace DaldeRix.Skins
 			set { SkinStrip.SetRenderMode(this, value); }
 		}
 
+		/// <summary>Raised when the strip itself is shown or hidden (not when its parent is).</summary>
+		public event System.EventHandler FormShown, FormHidden;
+
+		protected override void SetVisibleCore(bool value)
+		{
+			base.SetVisibleCore(value);
+			var h = value ? FormShown : FormHidden;
+			if (h != null)
+				h(this, System.EventArgs.Empty);
+		}
+
 		public virtual Component[] GetSkinComponents()
 		{
 			return SkinObject.GetItemSkinComponents(Items);

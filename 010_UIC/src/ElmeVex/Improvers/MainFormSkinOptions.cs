@@ -6,8 +6,6 @@ using IxroTor.Tools;
 using Skin = DaldeRix.Skins.Skin;
 using SkinProgressBar = DaldeRix.Skins.SkinProgressBar;
 using UIC.Actions;
-using BaseSkinProvider;
-using BaseGUI;
 using CPC.Managers;
 
 namespace ElmeVex.Improvers

@@ -1,6 +1,5 @@
 using ElmeVex.MainFormParts;
 using ElmeVex.Code;
-using ElmeVex.CD.GraphCD;
 using DaldeRix.Skins;
 using DaldeRix.Skins.Common;
 using System;
@@ -46,7 +45,7 @@ namespace ElmeVex.Improvers
                 case "e.m":
                 case "the sims 3":
                     CPC.UILog.Log("BeforeSkin: SetDefaultScale");
-                    UpdateScaleDependedFromDpi(mainForm, ProgDvbOptionsUI.GetDefaultScale());
+                    UpdateScaleDependedFromDpi(mainForm, bc.Options.UIOptions.GetDefaultScale());
                     break;
             }
 

@@ -5,11 +5,8 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using DShowNET;
-using ProgDvbNet.Drawing;
 using DaldeRix.Skins;
 
-using ZetaIpc.Runtime.Helper;
 using ElmeVex.bc;
 using IxroTor.Tools;
 using UIC.PlatformDepended;

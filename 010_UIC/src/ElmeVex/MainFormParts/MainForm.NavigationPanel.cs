@@ -11,7 +11,6 @@ using TM = global::ExchangeHub.TaskManager;
 using BaseEngine;
 using DaldeRix.Skins;
 
-using DS_BaseGraph;
 using IxroTor.Tools;
 
 namespace ElmeVex.MainFormParts

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ElmeVex.Properties;
 
 using BaseEngine;
-using BDAService;
 using CPC.Engines;
 using EPG;
 using EPG.Data;
@@ -15,12 +14,9 @@ using TM = global::ExchangeHub.TaskManager;
 
 
 using BaseTypes;
-using DS;
-using TV;
 using ChList;
 using CPC.Engines.MultiChannel;
 using IxroTor.Tools;
-using BAReceiver;
 
 namespace ElmeVex.MainFormParts
 {
@@ -118,7 +114,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm.m_MFConfig.bShowStatusBar = m_MainForm.StatusBarPanel.Visible;
         }
         //----------------------------------------------------------
-        internal void MosaicStateChanged(VideoPanels.MosaicPage mm, int current, int all)
+        internal void MosaicStateChanged(MosaicChannels mm, int current, int all)
         {
             StatusBarManager.SetMosaicStatus(current, all);
         }

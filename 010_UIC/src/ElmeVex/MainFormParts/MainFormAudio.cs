@@ -1,8 +1,6 @@
 using System;
 using DaldeRix.Skins.Common;
 using ElmeVex.CD;
-using ElmeVex.CD.GraphCD;
-using ProgDvbNet.ProgDvbCore;
 using ElmeVex.Code;
 using ElmeVex.bc;
 using CPC.Engines.Settings;
@@ -46,10 +44,10 @@ namespace ElmeVex.MainFormParts
                 if (CMyOptions._m.m_bMuteOnMinimize && !CpcEnginesOptions.Mute)
                 {
                     m_Minimize_AudioMuted = true;
-                    m_Minimize_AudioMuted_V = CpcEnginesOptions.Volume100;
+                    m_Minimize_AudioMuted_V = CpcEnginesOptions.Volume;
                     // Passes the current volume with the mute flag set, so the level is kept while
                     // the sound is silenced.
-                    CPC.Engines.Audio._m.ProgDVBSetVolume(CpcEnginesOptions.Volume100, true);
+                    CPC.Engines.Audio._m.ProgDVBSetVolume(CpcEnginesOptions.Volume, true);
                 }
             }
             else
@@ -69,7 +67,7 @@ namespace ElmeVex.MainFormParts
 
         void OnMuteBitmapUpdateProc(object sender, EventArgs e)
         {
-            m_MainForm.VolumeTrackBar.Value = CpcEnginesOptions.Volume100;
+            m_MainForm.VolumeTrackBar.Value = CpcEnginesOptions.Volume;
             m_MainForm.MuteButton.Checked = CpcEnginesOptions.Mute;
         }
 

@@ -10,19 +10,15 @@ using CPC;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using ChList;
-using IxroTor.Dialogs;
 using IxroTor.Tools;
 
 using ElmeVex.Actions;
-using ProgDvbNet.NotModalForms;
 using ElmeVex.Properties;
 using UIC.Actions;
-using PLayerLib;
 using Providers;
 using ProvidersEngine;
 using PE=ElmeVex;
 using LocDict = CPC.Loc.g;
-using IDict = CPC.Loc.IGetString;
 
 
 using System.Runtime.Remoting.Messaging;
@@ -67,7 +63,7 @@ namespace ElmeVex.MainFormParts
             // twice.
             m_MainForm.ToolButtonScreenShot.Click += TagButtomsClick;
             m_MainForm.ToolButtonFind.Click += ShowFindChannelDialog;
-            m_MainForm.ToolButtonOptions.Click += delegate(object o, EventArgs e) { OptionsMenuHotKeyAction.ShowOptionsDialog(EOptionsPages.OptPage_GENERAL); };
+            m_MainForm.ToolButtonOptions.Click += delegate(object o, EventArgs e) { Menu.SettingsMenu.OptionsMenuHotKeyAction.ShowOptionsDialog(EOptionsPages.OptPage_GENERAL); };
             m_MainForm.ToolButtonScreenShot.Click += TagButtomsClick;
             m_MainForm.ToolButtonFullScreen.Click += TagButtomsClick;
             m_MainForm.ToolButtonVod.Click += VodToolButton_Click;
@@ -204,8 +200,8 @@ namespace ElmeVex.MainFormParts
                 foreach (ChannelLngStream cls in curCh.Mpeg.m_LngStreams)
                 {
                     if (
-                        (cls.m_StreamType == EStreamTypes.AIT_Subtitles) ||
-                        (cls.m_StreamType == EStreamTypes.TELETEX_Subtitles_DVB)
+                        (cls.m_StreamType == EStreamTypes.Subtitle) ||
+                        (cls.m_StreamType == EStreamTypes.HlsSubtitles)
                     )
                         bIsSubtitle = true;
                 }
@@ -216,7 +212,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm.ToolButtonTeletext.Enabled = curCh != null && curCh.Mpeg != null && Channel.IsPidPresent(curCh.Mpeg.GetTeletextPid());
             // 3D needs a current channel and a renderer reporting Flash3dRenderingSupported. The
             // mask test requires that bit to be set, whatever other caps are set.
-            m_MainForm.ToolButton3D.Enabled       = (curCh != null) && (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null) & EOsVideoRenderCaps.Flash3dRenderingSupported) == EOsVideoRenderCaps.Flash3dRenderingSupported;
+            m_MainForm.ToolButton3D.Enabled       = (curCh != null) && (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null) & EVideoRenderCaps.VRC_SupperZoom) == EVideoRenderCaps.VRC_SupperZoom;
             m_MainForm.ToolButtonScreenShot.Enabled = curCh != null;
             
             // Each Visible line shows a button only when its bit is set in af; with af empty all
@@ -365,7 +361,7 @@ namespace ElmeVex.MainFormParts
                 return false;
             // current is an index into streams; the item at that position is shown checked.
             int current; //текущая сохраненная аудиодорожка
-            BaseEngine.AdditionStreamUrlCollection asc = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, GraphID.Current());
+            BaseEngine.AdditionStreamUrlCollection asc = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, GraphID.Current(), Tools.AdditionStreamUrlManager.EFilter.All);
             List<BaseEngine.StreamItem> streams = Tools.AudioTypes.GetAllAudioStreamsOfChannel(ch, asc, out current, is_subtitle, false);
             int i2 = 0;
             foreach (BaseEngine.StreamItem pair in streams)
@@ -421,7 +417,7 @@ namespace ElmeVex.MainFormParts
         
         internal void MosaicToolButton_Click(object sender, EventArgs e)
         {
-            ActionsManager._m.TryExecuteByKeycode(MenuHotKeysActions.Shortcuts.Mosaic, true, true);
+            ActionsManager._m.TryExecuteByKeycode(UIC.Actions.MenuHotKeysActions.Shortcuts.Mosaic, true, true);
         }
 
         /// <summary>

@@ -17,5 +17,12 @@ namespace ElmeVex.Menu
         {
             NotModalForms.TimeShiftBufferStatus.InvertShow(MainForm._m);
         }
+
+        /// <summary>Opens the channel format and traffic information panel.</summary>
+        public static void ShowInputTrafficInformation()
+        {
+            UIC.AppWindows.AppWindowsManager.CurrentWindow.IUIMainApi_SwitchMode(UIC.LeftSide.ELeftSideMode.ChFormatInfo,
+                UIC.RightSide.ERightSideMode.NoChange, new UIC.DialogPanels.DlgPanelInitParams());
+        }
     }
 }

@@ -7,7 +7,6 @@ using CPC.UI;
 using ElmeVex.PEWrapper;
 using BaseTypes.ChannelsTreeFormat;
 using CPC.UI.MenuPanels;
-using UIC.MenuPanels;
 
 namespace ElmeVex.Menu
 {

@@ -1,8 +1,6 @@
 using System.IO.Compression;
 using System.Windows.Forms;
 using IxroTor;
-using ElmeVex.TIS;
-using ElmeVex.UI;
 
 namespace ElmeVex.UiEpg
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using IxroTor;
 using IxroTor.Tools;
-using IxroTor.Dialogs;
 using ElmeVex.UiEpg.EpgRenderers;
 using System.Collections.Specialized;
 using UI.Skin;

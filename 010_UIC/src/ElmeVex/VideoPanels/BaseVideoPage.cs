@@ -28,7 +28,7 @@ namespace ElmeVex.VideoPanels
             m_TabPage.Text = caption;
             m_TabPage.Name = name;
             m_TabPage.Tag = this;
-            m_BlackPanel = new SkinPanel();
+            m_BlackPanel = new BlackPanel();
             m_BlackPanel.BackColor = Color.Black;
             m_BlackPanel.Dock = DockStyle.Fill;
             if (own)

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using ProgDvbNet.VOD;
+using VOD;
 
 namespace ElmeVex.VideoPanels
 {

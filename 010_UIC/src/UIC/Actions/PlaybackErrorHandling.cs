@@ -64,7 +64,7 @@ namespace UIC.Actions
       if (current == null) return;
       // Only file entries are skipped automatically; other tuner types stay on the failing
       // channel.
-      if (((Channel0)current).m_TunerType == ETunerType.File)
+      if (((Channel0)current).m_TunerType == ETunerTypes.MPEG2)
       {
         _bNotSupportedInProcess = true;
         Log.WriteLine("Status: try next file. status " + status.ToString());

@@ -766,14 +766,14 @@ namespace UIC.AppWindows
             {
                 // An up-one-level back with nothing left to go back to restarts the last playback
                 // that was not stopped, and shows its channel info, if there is one.
-                if (!Engines.Main.IsAnyPlayback())
+                if (!CPC.Engines.Main.IsAnyPlayback())
                 {
                     var v = Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
                     if (v != null && v.IsPlayback)
                     {
                         IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams());
                         v.bForceShowChannelInfo = true;
-                        Engines.Main.SetCurrentChannel(v);
+                        CPC.Engines.Main.SetCurrentChannel(v);
                     }
                 }
                 else
@@ -900,7 +900,7 @@ namespace UIC.AppWindows
         /// </summary>
         public bool OpenCurrentChannelAndClearDialogHistory()
         {
-            if (Engines.Main.IsAnyPlayback())
+            if (CPC.Engines.Main.IsAnyPlayback())
             {
                 if (RightSideManager.RightSideMode == ERightSideMode.RadioOnRight ||
                     RightSideManager.RightSideMode == ERightSideMode.RadioOnTop2)
@@ -918,7 +918,7 @@ namespace UIC.AppWindows
                 {
                     IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams());
                     SetChannelParams v = new SetChannelParams(curNode, false);
-                    Engines.Main.SetCurrentChannel(v);
+                    CPC.Engines.Main.SetCurrentChannel(v);
                     MenuHistory.Clear();
                     return true;
                 }
@@ -929,7 +929,7 @@ namespace UIC.AppWindows
             {
                 IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams());
                 SetChannelParams v = SetChannelParams.ParamsForChannelID(chid, false);
-                Engines.Main.SetCurrentChannel(v);
+                CPC.Engines.Main.SetCurrentChannel(v);
                 MenuHistory.Clear();
                 return true;
             }
@@ -981,7 +981,7 @@ namespace UIC.AppWindows
             // During a forced exit every key is swallowed.
             if (LifeCycle.MainLifeCycle._m.bForceTotalExit)
             {
-                if(Engines.Settings.CpcEnginesOptions.LogEnabled== ELogMode.Full)
+                if(CPC.Engines.Settings.CpcEnginesOptions.LogEnabled== ELogMode.Verbose)
                         UILog.Log("keys: res=bForceTotalExit");
                 return true;
             }
@@ -996,7 +996,7 @@ namespace UIC.AppWindows
 
             // Long-back detection runs before the global hooks and dialogs, so holding Back closes
             // the window even while a dialog or search has focus.
-            if (key== Actions.MyKeycode.Back && !Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.NoLongOrDoubleBack))
+            if (key== Actions.MyKeycode.Back && !CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.NoLongOrDoubleBack))
             {
                 if(_LongBackToExitDetection.Detect(key, args.bIsDown))
                 {
@@ -1011,7 +1011,7 @@ namespace UIC.AppWindows
             
             if (Actions.ActionsManager.DoGlobalKeyHookEvent(key, args.bIsDown))
             {
-                if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                     UILog.Log("key: res=global hook");
                 
                 return true;
@@ -1029,7 +1029,7 @@ namespace UIC.AppWindows
                     if(CPC.Customization.GlobalCPC.IsAnyIOSPlatform)
                         routeToOS = true;
 
-                    if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                    if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                         UILog.Log("keys: res=IsTextInFocus=false");
 
                     return false;
@@ -1041,7 +1041,7 @@ namespace UIC.AppWindows
 
             if (UIC.Managers.LongPressManager2.OnAnyKey(key, args.bIsDown, args.bIsLongPress))
             {
-                if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                     UILog.Log("keys: res=LongPress");
 
                 return true;
@@ -1053,7 +1053,7 @@ namespace UIC.AppWindows
             bool lintvRks = MultiChannel.ProgTVMultiChannelManager._m.IsPlayback;
 
             // With custom audio control, volume keys go to the OS.
-            if (Engines.Audio.ControlType == Engines.Audio.EControlType.Custom)
+            if (CPC.Engines.Audio.ControlType == CPC.Engines.Audio.EControlType.Custom)
             {
                 if (key0 == Actions.MyKeycode.VolumeDown || key0 == Actions.MyKeycode.VolumeUp || key0 == Actions.MyKeycode.VolumeMute)
                 {
@@ -1081,7 +1081,7 @@ namespace UIC.AppWindows
                 {
                     if (OSD!=null && OSD.OsdOnKeypress(args, ref f1))
                     {
-                        if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                             UILog.Log("keys: res=OSD");
 
                         return true;
@@ -1093,7 +1093,7 @@ namespace UIC.AppWindows
             {
                 PanelsLayout.DispatchKeyInResizeMode(key, args.bIsDown);
 
-                if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                     UILog.Log("keys: res=Resize");
                 
                 return true;
@@ -1102,7 +1102,7 @@ namespace UIC.AppWindows
             if (!asInSearchMode && !LeftSideManager.IsReserveThisKey(key) && 
                 Actions.ActionsManager._m.TryExecuteByKeycode(key, args.bIsDown, lintvRks))
             {
-                if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                     UILog.Log("keys: res=Action");
 
                 return true;
@@ -1141,7 +1141,7 @@ namespace UIC.AppWindows
                             IUIMainApi_DoSearch();
                         }
 
-                        if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                             UILog.Log("keys: res=Search");
                         
                         return true;
@@ -1151,7 +1151,7 @@ namespace UIC.AppWindows
                         if (args.bIsDown)
                             IUIMainApi_SwitchMode(ELeftSideMode.Menu, ERightSideMode.NoneExtOrRadio, new DialogPanels.DlgPanelInitParams(EMenuMode.MainMenu));
 
-                        if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                             UILog.Log("keys: res=Home");
                         
                         return true;
@@ -1178,7 +1178,7 @@ namespace UIC.AppWindows
                                     }
                                 }
 
-                                if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                                     UILog.Log("keys: res=Enter");
                                 return true;
 
@@ -1199,7 +1199,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelNext : Actions.EAction.ChannelPrev);
                             }
 
-                            if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                                 UILog.Log("keys: res=Down");
 
                             return true;
@@ -1217,7 +1217,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelPrev : Actions.EAction.ChannelNext);
                             }
 
-                            if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                                 UILog.Log("keys: res=Up");
                             
                             return true;
@@ -1239,7 +1239,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.DoFirstLeftRight(this, key);
                             }
 
-                            if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                                 UILog.Log("keys: res=Left/Right");
                             
                             return true;
@@ -1250,7 +1250,7 @@ namespace UIC.AppWindows
                 // Unknown keys are swallowed.
                 case Actions.MyKeycode.Unknown:
                     {
-                        if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                             UILog.Log("keys: res=Unknow");
 
                         return true;
@@ -1278,7 +1278,7 @@ namespace UIC.AppWindows
                 if (PlatformDepended.API.VirtKeyboard.HideKeyboardIfNeed())
                     return true;
 
-                if(Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.NoLongOrDoubleBack))
+                if(CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.NoLongOrDoubleBack))
                 {
                     // With long and double Back disabled, a repeated press (RepeatCount0ForFirst
                     // above zero) goes up one menu level instead of closing the window.
@@ -1323,7 +1323,7 @@ namespace UIC.AppWindows
                 }
             }
 
-            if (Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Full)
+            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
                 UILog.Log("keys: res=UIC back");
             
             return true;

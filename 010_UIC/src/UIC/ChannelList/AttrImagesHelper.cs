@@ -32,10 +32,10 @@ namespace UIC.ChannelList
                     if (ch.Favorites != 0)
                         _AttrImageTypes[i++] = EAttrImage.Favorites;
 
-                    if (ch.IsFlag(BaseTypes.EChFlags.ParentControl))
+                    if (ch.IsFlag(BaseTypes.EChFlags.LoginPassword))
                         _AttrImageTypes[i++] = EAttrImage.ParentControl;
 
-                    if (ch.IsFlag(BaseTypes.EChFlags.Crypted))
+                    if (ch.IsFlag(BaseTypes.EChFlags.Scrambled))
                         _AttrImageTypes[i++] = EAttrImage.Crypted;
 
                     if (ChannelsCountersManager.IsDislikeChannel(ch) && i < 4) _AttrImageTypes[i++] = EAttrImage.Dislike;

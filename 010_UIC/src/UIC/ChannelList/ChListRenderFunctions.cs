@@ -22,7 +22,7 @@ namespace UIC.ChannelList
       #region MP3
       // Local media uses file tags instead of the guide and reports epgState -1, meaning no
       // progress.
-      if (channel.m_TunerType == BaseTypes.ETunerType.LocalMedia)
+      if (channel.m_TunerType == BaseTypes.ETunerTypes.MPEG2)
       {
         epgState = -1;
 
@@ -77,13 +77,13 @@ namespace UIC.ChannelList
       }
       #endregion
 
-      if (channel.IsFlag(EChFlags.DemandCurrentEPG))
+      if (channel.IsFlag(EChFlags.IsDynamicEpg))
         waitReqeust = ExchangeHub.EpgInfoDymancDownloader._m.Request(channel);
 
       string st;
       if (!EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel(channel.m_ID, out st, out epgState, false, includeGuideDescription))
       {
-        if (channel.m_TunerType == ETunerType.RemoteRtsp)
+        if (channel.m_TunerType == ETunerTypes.IPTV)
         {
           st = GetStatusText(channel);
 
@@ -125,7 +125,7 @@ namespace UIC.ChannelList
       // On platforms other than ZentevikTv, OSD channels without a description get no status text;
       // the website and folder fallbacks are not used for them.
       if ( GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ZentevikTv )
-      if (ch.ChannelType == EChannelType.OSD)
+      if (ch.ChannelType == EChannelType.Other)
         return "";
 
       if (td != null)
@@ -136,7 +136,7 @@ namespace UIC.ChannelList
         }
       }
 
-      if (ch.m_TunerType == ETunerType.LocalMedia)
+      if (ch.m_TunerType == ETunerTypes.MPEG2)
         if (!string.IsNullOrEmpty(ch.m_FolderName))
           return ch.m_FolderName;
         else
@@ -150,12 +150,12 @@ namespace UIC.ChannelList
     {
       // A demand-guide channel counts as having a description even before data arrives, so the
       // description layout is reserved for it.
-      if (channel.IsFlag(EChFlags.DemandCurrentEPG))
+      if (channel.IsFlag(EChFlags.IsDynamicEpg))
       {
         return true;
       }
 
-      if (channel.m_TunerType == ETunerType.LocalMedia)
+      if (channel.m_TunerType == ETunerTypes.MPEG2)
       {
         return channel.FileMetaData != null;
       }
@@ -181,7 +181,7 @@ namespace UIC.ChannelList
     //--------------------------
     public static string PrepareChannelCaption(BaseTypes.Channel channel, EChannelNumberMode ns)
     {
-      if (((ns & EChannelNumberMode.SatellitePosition) != 0) && channel.m_TunerType == ETunerType.DVB_S)
+      if (((ns & EChannelNumberMode.SatellitePosition) != 0) && channel.m_TunerType == ETunerTypes.DVB_S)
       {
         int pos = channel.m_ID.Position;
         // Position is in tenths of a degree; values above 1800 are west and are mirrored, for

@@ -553,7 +553,7 @@ namespace UIC.ChannelList
             OwnerAppWindow.ChannelListState.Set2(node, true, false);
             // The menu opens here when context menus are not marked possible or when running on
             // WinCE.
-            if (!bDisableContextMenuOfChannelList && (!GlobalUI.bPossibleContextMenu || GlobalCPC.CpcPlatform == ECPCPlatforms.WinCE))
+            if (!bDisableContextMenuOfChannelList && (!GlobalUI.bPossibleContextMenu || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinCE))
             {
                 ShowContextMenu(node, eClickSource == EClickSource.KeyboardLongOK);
             }

@@ -208,7 +208,7 @@ namespace UIC.Customization
         
         }
 
-        public override ELetterBox GetDefault_LetterBox() { return ELetterBox.Force16_9; }
+        public override ELetterBox GetDefault_LetterBox() { return ELetterBox.LBM_16_9; }
         public override InputTypeManager.ETextInputType GetDefault_RcKeyboardMode() { return InputTypeManager.ETextInputType.OnlyNumbers; }
 
         public override Options.EEnabledOrAuto GetDefault_ShowTimeshiftForTV() { return Options.EEnabledOrAuto.Disabled; }
@@ -478,7 +478,7 @@ namespace UIC.Customization
             if (ch != null)
             {
                 GenChannelContextMenu.AddFavoritesMenu(list, null, guimenu);
-                list.AddProcItem(CPC.Loc.g.GetString("Adult channel"), () => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow)).SetChecked(ch.IsFlag(EChFlags.eAdult));
+                list.AddProcItem(CPC.Loc.g.GetString("Adult channel"), () => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow)).SetChecked(ch.IsFlag(EChFlags.AdultChannel));
 
                 GenChannelContextMenu.AddinGraphCodecsIfPossible(list);
                 var prms = CurrentChannelStore.CurrentPlaybackChannelParams;
@@ -495,7 +495,7 @@ namespace UIC.Customization
                 // This assignment overwrites the ratio text built above; neither string is added
                 // to the list.
                 RationStr = CPC.Loc.g.GetString("LetterBox");
-                if (ch.m_LetterBox != BaseTypes.ELetterBox.NotSpecified)
+                if (ch.m_LetterBox != BaseTypes.ELetterBox.LBM_NONE)
                     RationStr += " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
             }
         }

@@ -259,7 +259,7 @@ namespace UIC.DialogPanels
         public static BaseDlgPanel CreateChannelOrFilePropertiesDialog(BaseDlgPanel.ContextParams cp, DlgPanelInitParams ip)
         {
             BaseTypes.Channel c=GetChannelIfPossible(ip.ObjectParam);
-            if (c == null || c.m_TunerType != BaseTypes.ETunerType.FILE)
+            if (c == null || c.m_TunerType != BaseTypes.ETunerTypes.MPEG2)
                 return new ChListDlgPanels.ChannelProperies.ChannelPropertiesDlgPanel(cp, ip);
             return new ChListDlgPanels.ChannelProperies.LocalFilePropertiesDlgPanel(cp, ip);
         }

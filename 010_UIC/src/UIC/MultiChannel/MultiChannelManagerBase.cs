@@ -257,7 +257,7 @@ namespace UIC.MultiChannel
 		/// </summary>
 		bool AdditionCheckForPip(Channel ch)
 		{
-			if (ch.ChannelType == EChannelType.RadioChannel)
+			if (ch.ChannelType == EChannelType.Radio)
 				return false;
 			int countVideoPip = 0;
 			List<GraphDescription> lst = GraphDescriptionListStorage._m.GetGraphDescriptions();
@@ -271,7 +271,7 @@ namespace UIC.MultiChannel
 					// --- check for radio:
 					Channel ch_Current = ChList.ChannelList._m.FindChannel(ch.m_ID);
 					if (ch_Current != null){
-						if (ch_Current.ChannelType == EChannelType.RadioChannel)
+						if (ch_Current.ChannelType == EChannelType.Radio)
 						return false;
 					}
 				}

@@ -4,9 +4,6 @@ namespace UIC.MultiChannel
 {
     using CPC.Engines;
     using static CPC.Loc;
-    using CPC.PlatformDepended.API;
-    using CPC.PlatformDepended.API.Video;
-    using CPC.PlatformDepended.Types;
     using CPC.Customization;
     using UIC.ChannelList;
     using UIC.DialogPanels;

@@ -134,7 +134,7 @@ namespace UIC.MultiChannel
 						ch = graph.GetCurrentChannel();
 					}
 				}
-				bool isRadio = (ch != null && ch.ChannelType == EChannelType.RadioChannel);
+				bool isRadio = (ch != null && ch.ChannelType == EChannelType.Radio);
 				// With the TV mode hidden, every channel is treated as radio.
 				if (CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.HideTvModeOnlyRadio)){
 					isRadio = true;

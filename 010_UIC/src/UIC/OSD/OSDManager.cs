@@ -529,8 +529,8 @@ namespace UIC.OSD
                             );
                         }
                         break;
-                    case BaseEngine.ENetworkConnectionStatus.Buffering2:
-                    case BaseEngine.ENetworkConnectionStatus.Waiting:
+                    case BaseEngine.ENetworkConnectionStatus.Preparing2:
+                    case BaseEngine.ENetworkConnectionStatus.Connecting:
                         if (IsNoneOrSubtitles)
                         {
                             CPC.PlatformDepended.Sync.UIRunAsync(
@@ -546,7 +546,7 @@ namespace UIC.OSD
                         }
                         break;
 
-                    case BaseEngine.ENetworkConnectionStatus.Playback:
+                    case BaseEngine.ENetworkConnectionStatus.Playing:
                     case BaseEngine.ENetworkConnectionStatus.Recording:
                         if (IsNoneOrSubtitles)
                         {
@@ -774,7 +774,7 @@ namespace UIC.OSD
         private BaseTypes.Channel _LastChannel = null;
         private string _LastFileName = null;
         protected abstract void CreateBottomPanelView(EMode m, bool isManual);
-        BaseEngine.ENetworkConnectionStatus _lastError = BaseEngine.ENetworkConnectionStatus.Unknow;
+        BaseEngine.ENetworkConnectionStatus _lastError = BaseEngine.ENetworkConnectionStatus.Offline;
         bool m_bNeedSetChannelAfterInit = false;
         /// <summary>
         /// Mirror of OnInitParentPanel: it unsubscribes the same events and disposes the timer.
@@ -1088,7 +1088,7 @@ namespace UIC.OSD
             if (IsNoneOrSubtitles && !IsToolBarPresent)
             {
                 var c = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel();
-                if (c != null && c.ChannelType == BaseTypes.EChannelType.TV)
+                if (c != null && c.ChannelType == BaseTypes.EChannelType.Tv)
                 {
                     if (IsErrorMode)
                     {

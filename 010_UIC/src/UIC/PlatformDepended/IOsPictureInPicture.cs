@@ -5,5 +5,6 @@ namespace UIC.PlatformDepended
     {
         bool IsPossible();
         bool IsPipMode();
+        void EnterPipMode();
     }
 }

@@ -6,7 +6,7 @@ namespace UIC.Teletext
     class TeletextCodepages
     {
         private Dictionary<ECodePage, string> _CodepageNames = new Dictionary<ECodePage, string>();
-        ECodePage _Current = ECodePage.None;
+        ECodePage _Current = ECodePage.Unknow;
 
         /// <summary>
         /// Dictionary order gives the caption list order, so None is index 0.
@@ -14,7 +14,7 @@ namespace UIC.Teletext
         public TeletextCodepages()
         {
             _CodepageNames = new Dictionary<ECodePage, string>();
-            _CodepageNames.Add(ECodePage.None, CPC.Loc.g.GetString("None"));
+            _CodepageNames.Add(ECodePage.Unknow, CPC.Loc.g.GetString("None"));
             _CodepageNames.Add(ECodePage.Arabic, "Arabic");
             _CodepageNames.Add(ECodePage.Czech, "Czech");
             _CodepageNames.Add(ECodePage.Danish, "Danish");
@@ -34,12 +34,12 @@ namespace UIC.Teletext
 
         public void OnChannel(BaseTypes.Channel ch)
         {
-            this._Current = ch == null ? ECodePage.None : TeletextFunctions.GetCodePageByChannel(ch);
+            this._Current = ch == null ? ECodePage.Unknow : TeletextFunctions.GetCodePageByChannel(ch);
         }
         public string GetCurrentCaption()
         {
             // With no codepage chosen, the button shows the M3u caption instead of "None".
-            if (_Current == ECodePage.None) return CPC.Loc.g.GetString("M3u Codepage");
+            if (_Current == ECodePage.Unknow) return CPC.Loc.g.GetString("M3u Codepage");
             return _CodepageNames[_Current];
         }
 
@@ -69,7 +69,7 @@ namespace UIC.Teletext
                     return codepage;
                 }
             }
-            this._Current = ECodePage.None;
+            this._Current = ECodePage.Unknow;
             return this._Current;
         }
     }

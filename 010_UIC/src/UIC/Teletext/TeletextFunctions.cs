@@ -35,7 +35,7 @@ namespace UIC.Teletext
         /// </summary>
         public static TeletextApi.ECodePage GetCodePageByChannel(Channel channel)
         {
-            TeletextApi.ECodePage res = TeletextApi.ECodePage.NotDefined;
+            TeletextApi.ECodePage res = TeletextApi.ECodePage.Unknow;
             if (channel == null || channel.Mpeg == null)
                 return res;
 
@@ -49,27 +49,27 @@ namespace UIC.Teletext
                 if (l.m_StreamType == EStreamTypes.Teletext)
                 {
                     res = TryGetCodePageByLng(l.m_LanguageID);
-                    if (res != TeletextApi.ECodePage.NotDefined) return res;
+                    if (res != TeletextApi.ECodePage.Unknow) return res;
                 }
             }
 
             //from subtitles
             foreach (ChannelLngStream l in mpeg.m_LngStreams)
             {
-                if (l.m_StreamType == EStreamTypes.Subtitles && l.m_SubType == (int)ESubtitulTypes.EBU)
+                if (l.m_StreamType == EStreamTypes.Subtitle && l.m_SubType == (int)ESubtitulTypes.EBU)
                 {
                     res = TryGetCodePageByLng(l.m_LanguageID);
-                    if (res != TeletextApi.ECodePage.NotDefined) return res;
+                    if (res != TeletextApi.ECodePage.Unknow) return res;
                 }
             }
 
             //from audio/subtitles
             foreach (ChannelLngStream l in mpeg.m_LngStreams)
             {
-                if (l.m_StreamType == EStreamTypes.Stream_Audio || l.m_StreamType == EStreamTypes.Subtitles)
+                if (l.m_StreamType == EStreamTypes.Audio || l.m_StreamType == EStreamTypes.Subtitle)
                 {
                     res = TryGetCodePageByLng(l.m_LanguageID);
-                    if (res != TeletextApi.ECodePage.NotDefined) return res;
+                    if (res != TeletextApi.ECodePage.Unknow) return res;
                 }
             }
 
@@ -84,8 +84,8 @@ namespace UIC.Teletext
             switch(lngID.GetName(0))
             {
                 case "French": return TeletextApi.ECodePage.French;
-                case "Czech": return TeletextApi.ECodePage.CzechSlovak;
-                case "Norwegian": case "Danish": return TeletextApi.ECodePage.Scandinavia;
+                case "Czech": return TeletextApi.ECodePage.Czech;
+                case "Norwegian": case "Danish": return TeletextApi.ECodePage.Danish;
                 case "Estonian": return TeletextApi.ECodePage.Estonian;
                 case "German": return TeletextApi.ECodePage.German;
                 case "Italian": return TeletextApi.ECodePage.Italian;
@@ -93,12 +93,12 @@ namespace UIC.Teletext
                 case "Polish": return TeletextApi.ECodePage.Polish;
                 case "Portuguese": return TeletextApi.ECodePage.Portuguese;
                 case "Russian": return TeletextApi.ECodePage.Russian;
-                case "Romanian": return TeletextApi.ECodePage.Romanian;
-                case "Finnish": case "Swedish": return TeletextApi.ECodePage.SpainSweden;
+                case "Romanian": return TeletextApi.ECodePage.Romaian;
+                case "Finnish": case "Swedish": return TeletextApi.ECodePage.Swedish;
                 case "Turkish": return TeletextApi.ECodePage.Turkish;
                 case "Arabic": return TeletextApi.ECodePage.Arabic;
-                case "Slovak": return TeletextApi.ECodePage.CzechSlovak_Alt;
-                default: return TeletextApi.ECodePage.NotDefined;
+                case "Slovak": return TeletextApi.ECodePage.Slovak;
+                default: return TeletextApi.ECodePage.Unknow;
             }
         }
 
@@ -107,8 +107,8 @@ namespace UIC.Teletext
             switch (cp)
             {
                 case TeletextApi.ECodePage.French: return "fra";
-                case TeletextApi.ECodePage.CzechSlovak: return "ces";
-                case TeletextApi.ECodePage.Scandinavia: return "dan";
+                case TeletextApi.ECodePage.Czech: return "ces";
+                case TeletextApi.ECodePage.Danish: return "dan";
                 case TeletextApi.ECodePage.Estonian: return "est";
                 case TeletextApi.ECodePage.German: return "ger";
                 case TeletextApi.ECodePage.Italian: return "ita";
@@ -116,11 +116,11 @@ namespace UIC.Teletext
                 case TeletextApi.ECodePage.Polish: return "pol";
                 case TeletextApi.ECodePage.Portuguese: return "por";
                 case TeletextApi.ECodePage.Russian: return "rus";
-                case TeletextApi.ECodePage.Romanian: return "rom";
-                case TeletextApi.ECodePage.SpainSweden: return "swe";
+                case TeletextApi.ECodePage.Romaian: return "rom";
+                case TeletextApi.ECodePage.Swedish: return "swe";
                 case TeletextApi.ECodePage.Turkish: return "tur";
                 case TeletextApi.ECodePage.Arabic: return "ara";
-                case TeletextApi.ECodePage.CzechSlovak_Alt: return "slo";
+                case TeletextApi.ECodePage.Slovak: return "slo";
                 default: return "";
             }
         }

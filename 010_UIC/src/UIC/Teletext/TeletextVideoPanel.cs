@@ -43,7 +43,7 @@ namespace UIC.Teletext
         private ITeletextRenderView TeletextRenderView => _TeletextRenderView;
         private ITeletextRenderView _TeletextRenderView = null;
 
-        public TeletextApi.ECodePage CurrentCodePage = TeletextApi.ECodePage.Latin;
+        public TeletextApi.ECodePage CurrentCodePage = TeletextApi.ECodePage.Unknow;
         internal TeletextCodepages _Codepages = new TeletextCodepages();
 
         internal TeletextSubPageManager _SubPages;
@@ -134,7 +134,7 @@ namespace UIC.Teletext
             // Parser is switched off only after the timer is gone, so no poll reads state from a
             // stopped parser.
             if (_API != null)
-                _API.EnableParser(false, TeletextApi.ECodePage.Latin);
+                _API.EnableParser(false, TeletextApi.ECodePage.Unknow);
 
             base.OnBeforeDestroyView();
 

@@ -21,8 +21,6 @@ using System.Threading;
 
 using sysEx = System.Exception;
 using sysConvert = System.Convert;
-using TimeSpan = NoPCL.TimeSpan_m;
-using Thread = NoPCL.Thread_m;
 using NoPCL;
 using System.Security.Cryptography;
 using UIC.UIElementModels;
@@ -992,7 +990,7 @@ namespace UIC.UIElementModels
             {
                 try
                 {
-                    PclFolder dir = Providers.Satellite.TranspondersBase.MuxTablesManager._m.GetTranspondersPath2(BaseTypes.ETunerType.m3uList, true);
+                    PclFolder dir = Providers.Satellite.TranspondersBase.MuxTablesManager._m.GetTranspondersPath2(BaseTypes.ETunerTypes.IPTV, true);
                     string fName = "local";
                     // fName is always "local" at this point, so the caption is always appended.
                     if (!string.IsNullOrEmpty(fName)) fName = fName + "_" + fileCaption;

@@ -17,7 +17,6 @@ namespace Providers.Satellite
 			TunerType = t;
 			Url = url ?? "";
 		}
-		public CTransponderListID(ETunerType t, string url) : this((ETunerTypes)(int)t, url) { }
 		public CTransponderListID(int satPosition)
 		{
 			TunerType = ETunerTypes.DVB_S;

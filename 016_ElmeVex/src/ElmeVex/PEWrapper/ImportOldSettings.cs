@@ -54,10 +54,10 @@ namespace ElmeVex.PEWrapper
                 // The flag is written before copying, so a failed copy is not retried on a later
                 // start.
                 cfg.WriteBool("Main", "InProvidersConfig", true);
-                StartupLog.Write("Import ProvidersEngine.ini");
+                Tools.StartupLog.stWriteLine("Import ProvidersEngine.ini");
 
                 // Only these five sections move; other sections stay in the main configuration.
-                var peIni = new NetIniFile(pePath, false, null);
+                var peIni = new NetIniFile(CMyOptions.GetApplicationDataPathFolder().OpenFileInfo("ProvidersEngine.ini"), false, null);
                 CopySection(cfg, peIni, "NetProviders");
                 CopySection(cfg, peIni, "AutoUpdate");
                 CopySection(cfg, peIni, "EPG");

@@ -1,5 +1,4 @@
 using static CPC.Loc;
-using CPC.PlatformDepended.Selectors;
 using System;
 using System.IO;
 using System.Text;

@@ -477,7 +477,7 @@ namespace UIC.LeftMenuPages.ChListModel
 
 		public void ShowContextMenu(Node node, bool byKey)
 		{
-			AppWindows.EMenuMode eMenuMode = GenChannelContextMenu.SelectMenuForNode(node);
+			EMenuMode eMenuMode = GenChannelContextMenu.SelectMenuForNode(node);
 			// A value of 0 means the node has no context menu.
 			if (eMenuMode != 0)
 			{

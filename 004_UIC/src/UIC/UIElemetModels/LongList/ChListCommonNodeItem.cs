@@ -167,7 +167,7 @@ namespace UIC.UIElemetModels.LongList
 
             if (node.Type == CPC.ChList.Node.EType.TreeFolder || node.Type == CPC.ChList.Node.EType.Folder)
             {
-                EPG.Data.EpgDataStorage estg = EPG.EpgInstance.MainStorage;
+                global::EPG.Data.EpgDataStorage estg = global::EPG.EpgInstance.MainStorage;
                 foreach(CPC.ChList.Node sn in node.Nodes)
                 {
                     if (sn.Type == EType.Service && estg.FindGlobal(sn.Channel.m_ID) != null)

@@ -11,6 +11,12 @@ namespace DaldeRix.Skins.StyleModes.ChannelNodeStyleSettingsBase
 		public Color ShadowColor { get; set; }
 	}
 
+	/// <summary>Mark drawn for a node attribute (e.g. favourite).</summary>
+	public class NodeAttrStyle : SkinStylePart
+	{
+		public Image Image { get; set; }
+	}
+
 	/// <summary>Look of a node in one state (selected or not).</summary>
 	public class NodeStateStyle : SkinStylePart
 	{
@@ -18,6 +24,7 @@ namespace DaldeRix.Skins.StyleModes.ChannelNodeStyleSettingsBase
 		{
 			Caption = new NodeTextStyle();
 			Description = new NodeTextStyle();
+			FavoriteAttr = new NodeAttrStyle();
 		}
 
 		public Color BackColor { get; set; }
@@ -25,6 +32,7 @@ namespace DaldeRix.Skins.StyleModes.ChannelNodeStyleSettingsBase
 		public Font Font { get; set; }
 		public NodeTextStyle Caption { get; private set; }
 		public NodeTextStyle Description { get; private set; }
+		public NodeAttrStyle FavoriteAttr { get; private set; }
 	}
 }
 

@@ -197,7 +197,7 @@ namespace ElmeVex.CD.UICWrapper
                 switch (vmode)
                 {
                     case UIC.RightSide.ERightSideMode.ModeO7:
-                    EPG.EpgChannelsRelations cr = EPG.EpgInstance.g_Relations;
+                    global::EPG.EpgChannelsRelations cr = global::EPG.EpgInstance.g_Relations;
                     // Without a provider, the default DeviceID is passed.
                     BaseTypes.DeviceID did = imps.Provider == null ? default(BaseTypes.DeviceID) : imps.Provider.GetDeviceID();
                     using (ElmeVex.UiEpg.XmlTvChannelsRelationsForm f = new ElmeVex.UiEpg.XmlTvChannelsRelationsForm(cr, did))

@@ -5,6 +5,7 @@ using ElmeVex.CD.UICWrapper;
 using Providers;
 using UIC.DialogPanels;
 using UIC.LeftSide;
+using EChannelPropertesDlgType = ElmeVex.Providers.EChannelPropertesDlgType;
 
 namespace ElmeVex.ChannelProperties
 {
@@ -12,13 +13,13 @@ namespace ElmeVex.ChannelProperties
 	{
 		private Node m_ChannelForCreateForm = null;
 
-		private EChannelPropertesDlgType m_LastDlgType = EChannelPropertesDlgType.None;
+		private EChannelPropertesDlgType m_LastDlgType = EChannelPropertesDlgType.Unknown;
 		private EChannelPropertesDlgType GetDlgType(Node node)
 		{
-			if (node == null) return EChannelPropertesDlgType.None;
+			if (node == null) return EChannelPropertesDlgType.Unknown;
 			if (node.Type != Node.EType.CHANEL)
-				return EChannelPropertesDlgType.None;
-			return EChannelPropertesDlgType.Ch;
+				return EChannelPropertesDlgType.Unknown;
+			return EChannelPropertesDlgType.DvbChannel;
 		}
 		protected override Form CreateForm()
 		{
@@ -32,7 +33,7 @@ namespace ElmeVex.ChannelProperties
 
 			EChannelPropertesDlgType curDlgType = GetDlgType(selected);
 			// Non-channel nodes leave the window showing the previous channel.
-			if (curDlgType == EChannelPropertesDlgType.None)
+			if (curDlgType == EChannelPropertesDlgType.Unknown)
 				return;
 
 			(m_Form as UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel).OnChangeSelectedChannel(selected, curDlgType != m_LastDlgType);

@@ -8,7 +8,6 @@ using UIC.LeftSide;
 using System.Windows.Forms;
 using UIC.MenuModels;
 using UIC.AppWindows;
-using UIC.MenuPanels;
 using UIC;
 using UIC.RightSide;
 using static CPC.PlatformDepended;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using UIC.AppWindows;
-using UIC.MenuPanels;
 
 namespace UIC.Actions.Items
 {

@@ -10,7 +10,6 @@ using static CPC.Loc;
 using ChList;
 using UIC.AppWindows;
 using UIC.RightSide;
-using UIC.MenuPanels;
 using UIC.PlatformDepended;
 using NoPCL;
 

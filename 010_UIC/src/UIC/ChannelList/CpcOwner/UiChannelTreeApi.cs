@@ -35,7 +35,7 @@ namespace UIC.ChannelList.CpcOwner
 			// The first root node is picked only for a non-empty tree and not on Zentevik903.
 			if (m_SourceTree.RootNode.Nodes.Count > 0)
 			{
-				if (CPC.Customization.GlobalCPC.CpcPlatform != EPlatform.Zentevik903
+				if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Zentevik903
 					&& AppWindowsManager.MainWindow != null)
 				{
 					AppWindowsManager.MainWindow.ChannelListState.Set2(tree.RootNode.Nodes[0], false, false);

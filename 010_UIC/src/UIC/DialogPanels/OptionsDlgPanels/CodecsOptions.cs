@@ -40,7 +40,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             if (GlobalCPC.IsLibVlcPossible)
             {
-                if (GlobalCPC.CpcPlatform == Platforms.BlackBerry10 || GlobalCPC.CpcPlatform == Platforms.UWP)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.BlackBerry10 || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
                 {
                     _EnginesComboBox = new Engines(this);
                     _VodPlaybackMode = new VodPlaybackMode(this);

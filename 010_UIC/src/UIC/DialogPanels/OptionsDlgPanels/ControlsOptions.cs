@@ -78,7 +78,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             //Player controls
             if (!CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.OptionsForTV))
             {
-                if (GlobalCPC.CpcPlatform == Platforms.WinPhone)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone)
                 {
                     UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.VideoClick);
                 }
@@ -94,7 +94,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
                 _Div1 = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
 
-                if (GlobalCPC.CpcPlatform != Platforms.WinPhone)
+                if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WinPhone)
                 {
                     if (!GlobalUI.IsOnlyTouchUI)
                         _CyclicMovingCheckBoxPanel = new CyclicMoving(this);
@@ -103,7 +103,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 if (!GlobalUI.IsOnlyTouchUI)
                     _NextChannelByUpKeyCheckBoxPanel = new NextChannelByUpKey(this);
 
-                if (GlobalCPC.CpcPlatform != Platforms.WinPhone)
+                if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WinPhone)
                 {
                     if (!GlobalUI.IsOnlyTouchUI)
                         _LeftKeyForBack = new LeftKeyForBack(this);
@@ -155,10 +155,10 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             }
 
             _SetLastChannelComboBox = new SetLastChannelMode(this);
-            if(GlobalCPC.CpcPlatform == Platforms.WinPhone)
+            if(GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone)
                 _SetLastChannelComboBox.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
 
-            if (GlobalCPC.CpcPlatform == Platforms.WinPhone || GlobalCPC.CpcPlatform == Platforms.BlackBerry10 || GlobalCPC.CpcPlatform == Platforms.UWP)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.BlackBerry10 || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
             {
                 _StartupWindowPosition = new StartupWindowPosition(this);
                 _StartupWindowPosition.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
@@ -169,14 +169,14 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 _SleepTimerDelay = new SleepTimerDelay(this);
             }
 
-            if (GlobalCPC.CpcPlatform == Platforms.WinPhone)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone)
             {
                 UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.DisableScreenSaver);
             }
 
-            if (GlobalCPC.CpcPlatform != Platforms.WinPhone)
+            if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WinPhone)
             {
-                if (GlobalCPC.CpcPlatform != Platforms.UWP && GlobalCPC.CpcPlatform != Platforms.BlackBerry10 && GlobalCPC.CpcPlatform != Platforms.WindowsForms && GlobalCPC.CpcPlatform != Platforms.WindowsFormsARM)
+                if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.UWP && GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.BlackBerry10 && GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WindowsForms && GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WindowsFormsARM)
                 {
                     if (!CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.OptionsForTV))
                     {
@@ -218,12 +218,12 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 }
             }
 
-            if (GlobalCPC.IsProgDVBEnginePossible && (GlobalCPC.CpcPlatform == Platforms.BlackBerry10 || GlobalCPC.CpcPlatform == Platforms.WinPhone))
+            if (GlobalCPC.IsProgDVBEnginePossible && (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.BlackBerry10 || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone))
             {
                 UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
                 UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.ProgLauncherEnable);
                 _RcModulesCombobox = new RcModulesCombobox(this);
-                if (GlobalCPC.CpcPlatform == Platforms.WinPhone)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone)
                     _RcModulesCombobox.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
                 ButtonModel bm = new ButtonModel(this, Creator.RootGroup, CPC.Loc.g.GetString("UI Options"), "", OnRcModuleShow, false, true);
                 _RcModulesCombobox.SetOptionsButton(bm);
@@ -231,16 +231,16 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             // Orientation lock is hidden on WinPhone, on TV2 and PC display formats, and where
             // locking isn't possible.
-            bool bHideLockOrientation = GlobalCPC.CpcPlatform == Platforms.WinPhone || DisplayState.DisplayFormat2 == EDisplayFormat.TV2 || DisplayState.DisplayFormat2 == EDisplayFormat.PC || !GlobalUI.bPossibleLockOrientation;
+            bool bHideLockOrientation = GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone || DisplayState.DisplayFormat2 == EDisplayFormat.TV2 || DisplayState.DisplayFormat2 == EDisplayFormat.PC || !GlobalUI.bPossibleLockOrientation;
 
             // The divider is added only if at least one of the three app elements below will be
             // created.
-            if (GlobalCPC.CpcPlatform == Platforms.UWP || UicTopMainMenu.IsGoodOS4AppHeader || !bHideLockOrientation)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP || UicTopMainMenu.IsGoodOS4AppHeader || !bHideLockOrientation)
             {
                 _DivApp = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
             }
 
-            if (GlobalCPC.CpcPlatform == Platforms.UWP)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
             {
                 _MultiWindow = new MultiWindow(this);
 
@@ -248,7 +248,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                     _MultiWindow.SetEnabled(false);
             }
 
-            if (GlobalCPC.CpcPlatform != Platforms.UWP && UicTopMainMenu.IsGoodOS4AppHeader)
+            if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.UWP && UicTopMainMenu.IsGoodOS4AppHeader)
             {
                 _AppHeaderMainMenu = new AppHeaderMainMenu(this);
             }

@@ -66,7 +66,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public DebugOptions(ContextParams cp)
             : base(cp)
         {
-            if (GlobalCPC.CpcPlatform == Platforms.WinPhone)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinPhone)
             {
                 IUIElementsFactory f = UIElementModelsViewCreator.Factory;
                 f.CreateProgDVBElement(this, EProgDVBElements.RecoveryDialog);
@@ -89,7 +89,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 _Div1 = f.CreateDivLiveView(cp.Creator.RootGroup);
             }
 
-            if (GlobalCPC.CpcPlatform != Platforms.WindowsForms)
+            if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WindowsForms)
             {
                 new LogsMode(this);
             }
@@ -111,7 +111,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             }
             else
             {
-                if (GlobalCPC.CpcPlatform == Platforms.Android)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
                 {
                     LabelModel l = new LabelModel(this, Creator.RootGroup, CPC.Engines.Settings.EnginesSettings.Record.m_Folder, true, true,false);
                 }
@@ -122,7 +122,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
            
 
 
-            if (CPC.Engines.Settings.EnginesSettings.UsedEngine == CPC.Engines.Settings.EnginesSettings.EEngine.ffmpeg && GlobalCPC.IsFFMpegPossible && GlobalCPC.CpcPlatform != Platforms.WinPhone)
+            if (CPC.Engines.Settings.EnginesSettings.UsedEngine == CPC.Engines.Settings.EnginesSettings.EEngine.ffmpeg && GlobalCPC.IsFFMpegPossible && GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WinPhone)
             {
                 // Both this and the divider just above check the same flag, so after the export
                 // button two dividers are added in a row.

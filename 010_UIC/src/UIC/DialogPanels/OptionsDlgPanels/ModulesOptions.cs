@@ -24,7 +24,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             : base(cp)
         {
             int lv;
-            List<ModuleInfo> lm = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.Feature, out lv);
+            List<ModuleInfo> lm = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.ProgDvbModule_All, out lv);
             bool b = true;
             // A divider goes between consecutive modules only, so none is drawn before the first
             // or after the last; an empty list adds nothing.
@@ -52,7 +52,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public override void UpdateSettingsOnUI(AllSettings s)
         {
             int lv;
-            List<ModuleInfo> lm = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.Feature, out lv);
+            List<ModuleInfo> lm = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.ProgDvbModule_All, out lv);
             foreach (ModuleInfo mi in lm)
             {
                 foreach (ModuleCheckBox mcb in _Items)
@@ -80,7 +80,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 {
                     NewList.Add(mcb.Info);
                 }
-                EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_Set(EModuleListType.Feature, NewList);
+                EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_Set(EModuleListType.ProgDvbModule_All, NewList);
             };
             return ret;
         }

@@ -82,7 +82,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
             bool divFlag = false;
-            if (GlobalCPC.IsExternalPossible && GlobalCPC.CpcPlatform == EPlatform.Android)
+            if (GlobalCPC.IsExternalPossible && GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
             {
                 divFlag = true;
                 _ExternalPlayers = new ExternalPlayers(this);

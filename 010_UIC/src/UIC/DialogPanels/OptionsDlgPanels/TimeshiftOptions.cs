@@ -71,7 +71,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			if(_TimeshiftForAllMux != null)	_TimeshiftForAllMux			.SetVisible(!simple);
 			_TimeshiftEvenIfArchive			.SetVisible(!simple);
 			if(_TimeshiftForAllMuxHint != null) _TimeshiftForAllMuxHint	.SetVisible(!simple & bDVB);
-			if (GlobalCPC.CpcPlatform == EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				_TimeshiftEvenIfArchive.SetVisible(!simple);
 			}
@@ -97,26 +97,26 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			bool en = (EnginesSettings.UsedEngine == EnginesSettings.EEngine.ProgDVBEngine);
 			_TimeshiftModeComboBox.				SetEnabled(en);
 			var t = _TimeshiftModeComboBox.GetCurrentStoreMode();
-			_TimeshiftEvenIfArchive.			SetEnabled(t != BaseEngine.ETimeshiftStoreType.TS_OFF);
+			_TimeshiftEvenIfArchive.			SetEnabled(t != BaseEngine.ETimeshiftStoreType.Disabled);
 			if (_TimeshiftForAllMux != null)
 			{
-				_TimeshiftForAllMux.SetEnabled(t != BaseEngine.ETimeshiftStoreType.TS_OFF);
+				_TimeshiftForAllMux.SetEnabled(t != BaseEngine.ETimeshiftStoreType.Disabled);
 			}
 			// OFF disables both size and path. MEMORY disables the path and caps the size. FILE
 			// enables both with a larger cap.
 			switch (t)
 			{
-				case BaseEngine.ETimeshiftStoreType.TS_OFF:
+				case BaseEngine.ETimeshiftStoreType.Disabled:
 					if(_TimeshiftFilePathPanel != null) _TimeshiftFilePathPanel.Enable(false);
 					_TimeshiftSizeNumberUpDownPanel.			Enable(false);
 					break;
-				case BaseEngine.ETimeshiftStoreType.TS_MEMORY:
+				case BaseEngine.ETimeshiftStoreType.Memory:
 					if (_TimeshiftFilePathPanel != null) _TimeshiftFilePathPanel.Enable(false);
 					_TimeshiftSizeNumberUpDownPanel.			Enable(en);
 					// The memory cap is 16000 in a 64-bit process and 2000 in a 32-bit one.
 					_TimeshiftSizeNumberUpDownPanel.			SetMax( Environment.Is64BitProcess ? 16000 : 2000 );//2_GB
 					break;
-				case BaseEngine.ETimeshiftStoreType.TS_FILE:
+				case BaseEngine.ETimeshiftStoreType.File:
 					if (_TimeshiftFilePathPanel != null) _TimeshiftFilePathPanel.Enable(en);
 					_TimeshiftSizeNumberUpDownPanel.			Enable(en);
 					_TimeshiftSizeNumberUpDownPanel.			SetMax( 72000 );

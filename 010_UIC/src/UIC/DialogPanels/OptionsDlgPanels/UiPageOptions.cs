@@ -52,7 +52,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			: base(cp)
 		{
 			var creator = cp.Creator;
-			if (GlobalCPC.CpcPlatform == EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				_ProgDVBLocalizationComboxBox = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.Localization);
 			}
@@ -65,7 +65,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			}
 			// This divider has no field, so simple mode never hides it.
 			UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
-			if (GlobalCPC.CpcPlatform == EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				_ProgDVBSkinComboxBox = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.Skin);
 				_ColorScheme = new ColorScheme(this, true);
@@ -87,7 +87,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 				_ColorScheme.SetOsdTransparency(_OsdTransparency);
 				_FontSizeNumberUpDownPanel = new FontSize(this, Creator.RootGroup);
 			}
-			if (GlobalCPC.CpcPlatform != EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				_AnimationOptions = new AnimationOptions(this);
 
@@ -97,7 +97,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			}
 			_RightMenuOptionsCheckBoxPanel = new RightMenuOptions(this);
 			_Is24HTimeFormatOptions = new Is24HTimeFormatOptions(this);
-			if (GlobalCPC.CpcPlatform != EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				if (GlobalUI.bPossibleExitDialog)
 				{
@@ -120,14 +120,14 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			{
 				_Div0 = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
 			}
-			if (GlobalCPC.CpcPlatform != EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				if (!Manager.Current.IsHide(BaseCustom.EHideFlags.OptionsForTV))
 				{
 					_ChannelInfoAutoHideDelay = new ChannelInfoAutoHideDelay(this, Creator.RootGroup);
 					_MenuAutoHideDelay = new MenuAutoHideDelay(this, Creator.RootGroup);
 				}
-				if (GlobalCPC.CpcPlatform == EPlatform.ProgDVB_WinPc)
+				if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPc)
 				{
 					_Div1 = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
 
@@ -200,7 +200,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
 		public override void SwitchToThisPage()
 		{
-			if (GlobalCPC.CpcPlatform == EPlatform.ProgDVB_WinPhone)
+			if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				// On WinPhone these elements are shown again on every visit to the page.
 				_ProgDVBSkinComboxBox.SetVisible(true);

@@ -78,7 +78,7 @@ namespace UIC.DialogPanels.Other
 
         public override string GetCustomButtonCaptionOrNull()
         {
-            if ((GlobalCPC.CpcPlatform == ECPCPlatform.Win64) || (GlobalCPC.CpcPlatform == ECPCPlatform.WinCE))
+            if ((GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Win64) || (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinCE))
             {
                 return Loc.g.GetString("Edit");
             }

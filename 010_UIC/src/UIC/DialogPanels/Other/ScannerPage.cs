@@ -582,13 +582,13 @@ namespace UIC.DialogPanels.Other
                     // Frequency and symbol rate are divided by 1000, e.g. 11727000 gives 11727.
                     sb.Append((tr.m_Frequency/1000).ToString());
                     sb.Append(" - ");
-                    if (_ScannerProcessor.Provider.GetTunerType() == BaseTypes.ETunerType.eTunerType_SAT)
+                    if (_ScannerProcessor.Provider.GetTunerType() == BaseTypes.ETunerTypes.DVB_S)
                     {
                         sb.Append(tr.m_IsVertPol ? "Vertical" : "Horizontal");
                         sb.Append(" - ");
                     }
                     sb.Append((tr.m_SymbolRate/1000).ToString());
-                    if (_ScannerProcessor.Provider.GetTunerType() == BaseTypes.ETunerType.eTunerType_SAT)
+                    if (_ScannerProcessor.Provider.GetTunerType() == BaseTypes.ETunerTypes.DVB_S)
                     {
                         if (Values.IsDvbS2(tr.m_DvbModulationPack.Modulation))
                         {
@@ -611,7 +611,7 @@ namespace UIC.DialogPanels.Other
             {
                 Channel ch=
                 _ScannerProcessor.GetChannel(i);
-                if (ch.ChannelType != BaseTypes.EChannelType.Empty)
+                if (ch.ChannelType != BaseTypes.EChannelType.Other)
                 {
                     ch.m_IndexInSourceList = (UInt16)i;
                     Node n = 
@@ -780,13 +780,13 @@ namespace UIC.DialogPanels.Other
         {
             // This customization flag locks the user on the page: OK, Menu and the Cancel caption
             // are all disabled.
-            if (Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage)) return EResult.NoClose;
+            if (CPC.Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage)) return EResult.NoClose;
             return base.DoSelfOK(isHardwareKey);
         }
 
         public override bool OnMenuButton(MenuEventParams menuEventParams, ref MenuListResult result)
         {
-            if (Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage)) return true;
+            if (CPC.Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage)) return true;
             return base.OnMenuButton(menuEventParams, ref result);
         }
 
@@ -797,12 +797,12 @@ namespace UIC.DialogPanels.Other
 
         public override string GetCancelCaption()
         {
-            return Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage) ? null : Loc.g.GetString("Button_Skip");
+            return CPC.Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage) ? null : Loc.g.GetString("Button_Skip");
         }
 
         public override bool IsNeedButtons()
         {
-            return !Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage);
+            return !CPC.Customization.Manager.Current.GetDefault_BoolValue(BaseCustom.EBool.NoExitFromWaitingOfChannelListUpdatePage);
         }
 
 

@@ -27,7 +27,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 			TvSourcesManager._m.PublicGetProviders(l, EGetProvidersType.BaseProvider);
 			foreach (var p in l)
 			{
-				if (p.GetTunerType() == ETunerType.Undefined)
+				if (p.GetTunerType() == ETunerTypes.UNKNOW)
 					continue;
 
 				res.Add(p.GetDetectChangesForUpdateData());

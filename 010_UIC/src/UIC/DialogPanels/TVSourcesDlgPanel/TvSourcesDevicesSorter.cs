@@ -196,11 +196,11 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                 default:
                     {
                         // Определяем по типу тюнера
-                        if (devID.m_TunerType == BaseTypes.ETunerType.eTT_Plugin_Internet_TV) return SI_TEMPLATE_M3U_MASK + 2; // Internet TV
-                        if (devID.m_TunerType == BaseTypes.ETunerType.eTT_TVStation) return SI_TEMPLATE_M3U_MASK + 1; // TVStation
+                        if (devID.m_TunerType == BaseTypes.ETunerTypes.OnlineTV) return SI_TEMPLATE_M3U_MASK + 2; // Internet TV
+                        if (devID.m_TunerType == BaseTypes.ETunerTypes.MPEG2) return SI_TEMPLATE_M3U_MASK + 1; // TVStation
                         // Low byte 0 puts IPTV-typed devices ahead of CustomPlaylist (257) in the
                         // playlist group.
-                        if (devID.m_TunerType == BaseTypes.ETunerType.eTT_IPTV) return SI_IPTV_MASK; // IPTV
+                        if (devID.m_TunerType == BaseTypes.ETunerTypes.IPTV) return SI_IPTV_MASK; // IPTV
                         return SI_LAST; // остальные
                     }
             }

@@ -124,7 +124,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             foreach (Providers.Devices.DeviceInfoWrapper d in _Devices)
                 if (!d.IsNetProvider && d.m_State != BaseEngine.DeviceInfo.EState.Disabled
                     && !TvSourcesDevicesSorter.IsTsReader(d.m_ID.m_ID)
-                    && ((d.m_Info.m_Caps & BaseEngine.DeviceInfo.ECaps.SatTuner) != 0 || d.m_ID.m_TunerType == BaseTypes.ETunerType.OnHdsdmr))
+                    && ((d.m_Info.m_Caps & BaseEngine.DeviceInfo.ECaps.SatTuner) != 0 || d.m_ID.m_TunerType == BaseTypes.ETunerTypes.DVB_S))
                     return true;
 
             return false;

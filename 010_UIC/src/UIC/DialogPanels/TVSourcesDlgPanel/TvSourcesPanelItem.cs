@@ -256,7 +256,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                                  m_ParentPage.SendEnabledList(true, false); // без геометрии
 
                                  #region DiSEqC
-                                 if (m_DeviceInfo.m_ID.m_TunerType == BaseTypes.ETunerType.eTT_DVB_S)
+                                 if (m_DeviceInfo.m_ID.m_TunerType == BaseTypes.ETunerTypes.DVB_S)
                                  {
                                      // A DVB-S tuner needs an LNB on port 0 before its dialog
                                      // opens; the new one is saved and the tree refreshed so it

@@ -57,7 +57,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 		{
 			UILog.Log("TvSourcesSettingsPage");
 
-			if(CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.iPhone)
+			if(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.iPhone)
 			{
 				CPC.Engines.Main.CreatePlaybackWayEngineIfNeed(DeviceID.Empty, null, EPlayerWay.RightLive, false, false);
 			}
@@ -88,7 +88,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
         {
             // On Vostok the whole left panel is switched and reset, carrying the device to open;
             // elsewhere the list is rebuilt in place.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.Vostok)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Vostok)
             {
                 DlgPanelInitParams p3 = new DlgPanelInitParams();
                 p3.DeviceID = _DeviceIDForOpen;
@@ -202,7 +202,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 
             if (TvSourcesDialogState._m.IsDvbPresent())
 			{
-				List<Providers.Satellite.TranspondersBase.ListInfo> list = Providers.Satellite.TranspondersBase.MuxTablesManager._m.GetListByType(ETunerType.DVB);
+				List<Providers.Satellite.TranspondersBase.ListInfo> list = Providers.Satellite.TranspondersBase.MuxTablesManager._m.GetListByType(ETunerTypes.DVB_S);
 				// DVB mux tables are requested when a DVB device exists but no DVB table list is
 				// loaded yet.
 				if (list == null || list.Count == 0)
@@ -281,7 +281,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             }
 
 
-			if (CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.Vostok)
+			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Vostok)
 			{
 				if (!CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Vostok_AdvTVSources))
 				{

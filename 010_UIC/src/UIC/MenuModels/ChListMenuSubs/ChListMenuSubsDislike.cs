@@ -43,7 +43,7 @@ namespace UIC.MenuModels.ChListMenuSubs
                     // channels.
                     if (CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Menu_DeleteOrProperites)) if (node.Type is Node.EType.Channel) return;
 
-                    if (node.Type is Node.EType.Channel && node.Channel.m_TunerType is BaseTypes.ETunerType.Net && Providers.Devices.NetProviders.IsNeedSkipCounter(node.Channel.m_ID.m_DevID))
+                    if (node.Type is Node.EType.Channel && node.Channel.m_TunerType is BaseTypes.ETunerTypes.IPTV && Providers.Devices.NetProviders.IsNeedSkipCounter(node.Channel.m_ID.m_DevID))
                     {
                         if (!CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Dislike))
                         {

@@ -43,19 +43,19 @@ namespace UIC.MenuModels.ChListMenuSubs
 						foreach (ChList.Node nodeF in (List<ChList.Node>)node.Nodes)
 						{	
 							if (nodeF.Type == ChList.Node.EType.channel &&
-								nodeF.Channel.m_TunerType != ETunerType.FILE) //no equal!
+								nodeF.Channel.m_TunerType != ETunerTypes.MPEG2) //no equal!
 							{
 								bAny = true;
-								if (nodeF.Channel.IsFlag(EChFlags.Adult))
+								if (nodeF.Channel.IsFlag(EChFlags.AdultChannel))
 									return EAdultNodesState.AnyAdult;
 							}
 						}
 						break;
 					case ChList.Node.EType.channel:
-						if (node.Channel.m_TunerType != ETunerType.FILE) //no equal!
+						if (node.Channel.m_TunerType != ETunerTypes.MPEG2) //no equal!
 						{
 							bAny = true;
-							if (node.Channel.IsFlag(EChFlags.Adult))
+							if (node.Channel.IsFlag(EChFlags.AdultChannel))
 								return EAdultNodesState.AnyAdult;
 						}
 						break;
@@ -166,7 +166,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 			else
 			{
 				// Without a password check the toggle uses the channel's Adult flag.
-				bool b = node.Channel.IsFlag(EChFlags.Adult);
+				bool b = node.Channel.IsFlag(EChFlags.AdultChannel);
 				ChListOptions.g_ParentControl.SetChannelAdultChannelState(node.Channel, !b, true);
 				MenuPanelFunctions.ShowEpgOrTvChannelList(wnd);
 				if (wnd.LeftSideManager != null)

@@ -77,7 +77,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 							switch (node.Type)
 							{
 								case ChList.Node.EType.channel:
-									if (node.Channel.m_TunerType == ETunerType.FILE)
+									if (node.Channel.m_TunerType == ETunerTypes.MPEG2)
 									{
 										Providers.LocalFiles.FileSyncModifier.OnDelete(node.Channel, out bProca);
 									}
@@ -87,7 +87,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 									foreach (ChList.Node cnode in (List<ChList.Node>)node.Nodes)
 									{
 										if (cnode.Type == ChList.Node.EType.channel &&
-											cnode.Channel.m_TunerType == ETunerType.FILE)
+											cnode.Channel.m_TunerType == ETunerTypes.MPEG2)
 										{
 											Providers.LocalFiles.FileSyncModifier.OnDelete(cnode.Channel, out bProca);
 										}

@@ -241,7 +241,7 @@ namespace UIC.MenuModels.PageMenus
             // The running streams list is shown only when more than one graph description exists.
             // Each entry either opens the recording info dialog for Rec and RecPlayback, or
             // selects the graph.
-            if (GlobalCPC.bSupportMultiChannel2 && ch != null && ch.m_TunerType != BaseTypes.ETunerType.Opentv)
+            if (GlobalCPC.bSupportMultiChannel2 && ch != null && ch.m_TunerType != BaseTypes.ETunerTypes.OnlineTV)
             {
                 var gr = CPC.Engines.MultiChannel.GraphDescriptionListStorage._m.GetGraphDescriptions();
                 if (gr.Count > 1)
@@ -429,8 +429,8 @@ namespace UIC.MenuModels.PageMenus
             {
                 AddFavoritesMenu(list, node, guimenu);
 
-                if (ch.m_TunerType != BaseTypes.ETunerType.Opentv)
-                    list.AddProcItem(Loc.g.GetString("Adult channel"), () => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow, node)).SetChecked(ch.IsFlag(BaseTypes.EChFlags.Adult));
+                if (ch.m_TunerType != BaseTypes.ETunerTypes.OnlineTV)
+                    list.AddProcItem(Loc.g.GetString("Adult channel"), () => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow, node)).SetChecked(ch.IsFlag(BaseTypes.EChFlags.AdultChannel));
 
                 if (!CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Menu_DeleteOrProperites) && !CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.UrlsInReport))
                     list.Add(new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("Properties"), () =>
@@ -798,7 +798,7 @@ namespace UIC.MenuModels.PageMenus
 
             // The guide item is offered when the channel has EPG events or an archive timeline, or
             // when it has an archive record time greater than zero. OpenTV channels never get it.
-            if (ch.m_TunerType != BaseTypes.ETunerType.Opentv)
+            if (ch.m_TunerType != BaseTypes.ETunerTypes.OnlineTV)
             {
                 var chE = EPG.EpgInstance.MainStorage.FindGlobal(ch.m_ID);
                 if (chE != null && chE.GetEventsOrArchiveTimeline().Events.Count > 0)

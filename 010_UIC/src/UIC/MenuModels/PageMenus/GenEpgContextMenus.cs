@@ -208,7 +208,7 @@ namespace UIC.MenuModels.PageMenus
                         SetChannelParams scp = new SetChannelParams(prm.ChannelNode, true);
                         // Archive mode makes SetCurrentChannel record from the channel's archive
                         // at utcTime rather than play it live.
-                        scp.SetChildChannelMode = ESetChildChannelMode.Archive;
+                        scp.SetChildChannelMode = ESetChildChannelMode.Normal;
                         TimeSpan addtimeBefor = SchedulerOptions.AdditionTime;
                         // Record two AdditionTime margins, one before and one after the event.
                         // With a 60-minute event and a 5-minute margin the clip lasts 70 minutes.

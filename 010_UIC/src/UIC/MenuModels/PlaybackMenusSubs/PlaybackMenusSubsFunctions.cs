@@ -244,7 +244,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 			if (ch != null)
 			{
 
-				if (ch.ChannelType == EChannelType.Video)
+				if (ch.ChannelType == EChannelType.Tv)
 				{
 					string s = CPC.Loc.g.GetString("Ratio");
 					if (
@@ -259,7 +259,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 					list.Add(new UicMenuItem(list.OwnerAppWindow, EMenuMode.Ratio, null));
 
 					s = CPC.Loc.g.GetString("LetterBox");
-					if (ch.m_LetterBox != ELetterBox.Unknow)
+					if (ch.m_LetterBox != ELetterBox.LBM_NONE)
 					{
 						s = s + " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
 					}
@@ -275,7 +275,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 					if (list.OwnerAppWindow.OSD != null)
 					{
 						list.Add(new UicMenuItem(list.OwnerAppWindow, s, delegate() { list.OwnerAppWindow.OSD.ShowZoomInfoPanel(true); }));
-                        if (GlobalCPC.CpcPlatform == ECPCPlatform.CPE_WP8)
+                        if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPE_WP8)
                         {
                             PlaybackMenusSubsFunctions.AddAutoSizeWindowMenu(list);
                         }
@@ -284,7 +284,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
                         {
                             // On WP8, or when there is at most one colour parameter, the entry is
                             // labelled Brightness instead of Color.
-                            bool hasOnlyBrightnessParameter = VideoColorsController.GetAllColorParameters().Count <= 1 || GlobalCPC.CpcPlatform == ECPCPlatform.CPE_WP8;
+                            bool hasOnlyBrightnessParameter = VideoColorsController.GetAllColorParameters().Count <= 1 || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPE_WP8;
                             s = hasOnlyBrightnessParameter ? CPC.Loc.g.GetString("Brightness") : CPC.Loc.g.GetString("Color");
                             list.Add(new UicMenuItem(list.OwnerAppWindow, s, () => Sync.UIRunAsync(list.OwnerAppWindow.OSD.ShowBrightnessPanel)));
                         }

@@ -152,7 +152,7 @@ namespace UIC.MenuModels.PopupContextMenus
 
                             if ((lc & EListCaps.LcCanOpen) != 0)
                             {
-                                res.AddProcItem(Loc.g.GetString("OpenChannel"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.REPLACE, res.OwnerAppWindow));
+                                res.AddProcItem(Loc.g.GetString("OpenChannel"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.Normal, res.OwnerAppWindow));
                             }
 
                             #endregion Open channel
@@ -164,7 +164,7 @@ namespace UIC.MenuModels.PopupContextMenus
                         {
                             // The item is still added when PiP is not possible, but it is shown
                             // disabled.
-                            res.AddProcItem(Loc.g.GetString("Open in new window"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.PIP, res.OwnerAppWindow)).bEnabled = bPipPossible;
+                            res.AddProcItem(Loc.g.GetString("Open in new window"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.Child, res.OwnerAppWindow)).bEnabled = bPipPossible;
                         }
 
                         #endregion Pip or minimize
@@ -176,14 +176,14 @@ namespace UIC.MenuModels.PopupContextMenus
                             // Internet-download channels whose URL looks downloadable get
                             // "Download" instead of a background recording. Every other channel
                             // falls back to "Background record".
-                            if (ch != null && (ch.m_TunerType == ETunerType.eInternetDownload || ch.m_TunerType == ETunerType.eInternetDownloadYoutube)
+                            if (ch != null && (ch.m_TunerType == ETunerTypes.OnlineTV || ch.m_TunerType == ETunerTypes.IPTV)
                                 && Tools.MyUrl.ForecastIsUrlGoodForDownload(ch.m_Url))
                             {
                                 res.AddProcItem(Loc.g.GetString("Download"), () => DownloadChannel(ch));
                             }
                             else
                             {
-                                res.AddProcItem(Loc.g.GetString("Background record"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.BACKGROUND_RECORD, res.OwnerAppWindow)).bEnabled = bBackgroungPossible;
+                                res.AddProcItem(Loc.g.GetString("Background record"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.BackgroundRecord, res.OwnerAppWindow)).bEnabled = bBackgroungPossible;
                             }
                         }
 
@@ -237,7 +237,7 @@ namespace UIC.MenuModels.PopupContextMenus
                         // Opening in another application or showing the containing folder is
                         // offered only on the desktop platform. The base handler does nothing, and
                         // subclasses override it.
-                        if (GlobalCPC.CpcPlatform == ECPCPlatform.Desktop)
+                        if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Desktop)
                         {
                             if ((lc & EListCaps.LcOpenInApplication) != 0)
                             {
@@ -269,9 +269,9 @@ namespace UIC.MenuModels.PopupContextMenus
 
                 // Channels with eNoneTuner get no adult toggle. The tick mirrors the channel's
                 // current Adult flag.
-                if (ch != null && ch.m_TunerType != ETunerType.eNoneTuner)
+                if (ch != null && ch.m_TunerType != ETunerTypes.UNKNOW)
                 {
-                    res.AddProcItem(Loc.g.GetString("Adult channel"), () => MenuModels.ChListMenuSubs.ChMenuAdult.OnAdultChannelClick(res.OwnerAppWindow, node)).SetChecked(ch.IsFlag(EChFlags.Adult));
+                    res.AddProcItem(Loc.g.GetString("Adult channel"), () => MenuModels.ChListMenuSubs.ChMenuAdult.OnAdultChannelClick(res.OwnerAppWindow, node)).SetChecked(ch.IsFlag(EChFlags.AdultChannel));
                 }
 
                 #endregion Used in channel and group node
@@ -293,7 +293,7 @@ namespace UIC.MenuModels.PopupContextMenus
 
                 #region Copy,Paste,Cut
 
-                if (GlobalCPC.CpcPlatform == ECPCPlatform.Desktop)
+                if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Desktop)
                 {
                     MenuModels.ChListMenuSubs.ChListMenuSubsFunctions.AddCopyPasteSelectAll(res, node, lc);
                     res.AddSeparatorMark();

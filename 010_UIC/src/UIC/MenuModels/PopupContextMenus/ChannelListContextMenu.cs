@@ -318,7 +318,7 @@ namespace UIC.MenuModels.PopupContextMenus
                 Providers.Provider prov = Providers.ProvidersManager._m.FindProviderForDeviceID(pid.m_DeviceID);
                 if (prov != null)
                 {
-                    if (!prov.IsRadioOrAudioFilesOnly() && prov.GetTunerType() != ETunerType.eNoneTuner)
+                    if (!prov.IsRadioOrAudioFilesOnly() && prov.GetTunerType() != ETunerTypes.UNKNOW)
                         return false;
                 }
             }

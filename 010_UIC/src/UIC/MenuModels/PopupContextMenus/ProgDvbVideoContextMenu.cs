@@ -18,7 +18,7 @@ namespace UIC.MenuModels.PopupContextMenus
 
             // On macOS all three styles are listed with the active one checked. Other Win32
             // platforms instead list only the two styles that are not active, further down.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.MacOs)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.MacOs)
             {
                 list.AddProcItem(CPC.Loc.g.GetString("StyleNormal"), () => DoNormalWindow(wnd))
                     .SetChecked(fullScreenMode == PlatformDepended.EAppMainWindowFullScreenMode.Normal);
@@ -35,7 +35,7 @@ namespace UIC.MenuModels.PopupContextMenus
                 var status = CPC.Engines.GraphStatus.g_CurrentStatus;
                 // A null status counts as no error, so the stream menus are still offered.
                 var bErrors = (status != null && status.IsError);
-                if (ch.ChannelType == BaseTypes.EChannelType.StreamService)
+                if (ch.ChannelType == BaseTypes.EChannelType.Other)
                 {
                     if (bErrors)
                     {
@@ -49,7 +49,7 @@ namespace UIC.MenuModels.PopupContextMenus
                     }
                     else
                     {
-                        var isMac = (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.MacOs);
+                        var isMac = (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.MacOs);
                         // On screens 500 DIP high or less, the video functions are folded into one
                         // submenu so the menu fits. macOS always gets the full list.
                         if (list.OwnerAppWindow.DisplayState.ScreenHeightDip > 500 || isMac)
@@ -64,11 +64,11 @@ namespace UIC.MenuModels.PopupContextMenus
                 if (!bErrors)
                 {
                     AddStreams(ch, list);
-                    if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.MacOs ||
-                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.WinX64 ||
-                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.Win10UWP ||
-                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.LinuxGTK ||
-                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.Unknown)
+                    if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.MacOs ||
+                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinX64 ||
+                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Win10UWP ||
+                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.LinuxGTK ||
+                        CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Unknown)
                     {
                         if (ch.ChannelType == BaseTypes.EChannelType.Radio)
                         {
@@ -80,7 +80,7 @@ namespace UIC.MenuModels.PopupContextMenus
                 // above it.
                 list.AddSeparatorMark();
             }
-            if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.EPlatform.MacOs && CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform)
+            if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.MacOs && CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform)
             {
                 switch (fullScreenMode)
                 {
@@ -160,9 +160,9 @@ namespace UIC.MenuModels.PopupContextMenus
         public static void AddTopMostItem(UicMenuItemList list)
         {
             // The condition is true for Win32, WinX64 and macOS only.
-            if (!(CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.EPlatform.Win32 &&
-                CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.EPlatform.WinX64) ||
-                CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.MacOs)
+            if (!(CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Win32 &&
+                CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.WinX64) ||
+                CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.MacOs)
             {
                 // The topmost state is read when the menu is built, and the click sets the
                 // opposite of it. A menu left open while the state changes elsewhere will toggle
@@ -244,12 +244,12 @@ namespace UIC.MenuModels.PopupContextMenus
         static void VisualizationClick(AppWindow wnd, int index, object tag)
         {
             var mi = tag as BaseEngine.ModuleInfo;
-            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_Set(BaseEngine.EModuleListType.MLT_VISUALIZATION, mi == null ? "" : mi.ID);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_Set(BaseEngine.EModuleListType.Visualization, mi == null ? "" : mi.ID);
         }
         internal static void AddStreams(BaseTypes.Channel ch, UicMenuItemList list)
         {
             list.AddSubMenu(LeftSide.EMenuMode.Audio, EAction.SwitchAudioTrack);
-            if (ch.ChannelType == BaseTypes.EChannelType.StreamService)
+            if (ch.ChannelType == BaseTypes.EChannelType.Other)
             {
                 list.AddSubMenu(LeftSide.EMenuMode.ChannelSubtitles, EAction.Subtitles);
             }

@@ -52,7 +52,7 @@ namespace UIC.MenuModels.TopMenus
 			{
 				if (curCh != null)
 				{
-					if (curCh.ChannelType == BaseTypes.EChannelType.tTv)
+					if (curCh.ChannelType == BaseTypes.EChannelType.Tv)
 					{
 						list.AddSubMenu(UIC.LeftSide.EMenuMode.Video2) ;
 					}
@@ -63,9 +63,9 @@ namespace UIC.MenuModels.TopMenus
 
 				// These three platforms get codec list and plugins here; other platforms only get
 				// the playback mode, and only while playing.
-				if (CPC.Customization.GlobalCPC.CpcPlatform == EnumCpcPlatform.Win9Xwmp ||
-					CPC.Customization.GlobalCPC.CpcPlatform == EnumCpcPlatform.WinMsCe ||
-					CPC.Customization.GlobalCPC.CpcPlatform == EnumCpcPlatform.WindowWin)
+				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Win9Xwmp ||
+					CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WinMsCe ||
+					CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WindowWin)
 				{
 					if(bAnyPlay)
 					{
@@ -168,10 +168,10 @@ namespace UIC.MenuModels.TopMenus
 
 				switch (ch.ChannelType)
 				{
-					case BaseTypes.EChannelType.tRadio:
+					case BaseTypes.EChannelType.Radio:
 						en_logo = UicMenuItem.EMenuLogos.Radio;
 						break;
-					case BaseTypes.EChannelType.tTv:
+					case BaseTypes.EChannelType.Tv:
 						en_logo = UicMenuItem.EMenuLogos.TV;
 						break;
 				}

@@ -50,7 +50,7 @@ namespace UIC.MenuModels.TopMenus
 			// stays empty.
 			if(list.Count == 0 )
 			{
-				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EnumCpcPlatform.WindowWin)
+				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WindowWin)
 				{
 					list.AddProcItem(UIC.MenuModels.UicHelpMenu.PLoc.GetString("MainForm_No_plugins"), null).bEnabled=false;
 				}

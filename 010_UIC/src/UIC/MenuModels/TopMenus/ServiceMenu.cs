@@ -51,7 +51,7 @@ namespace UIC.MenuModels.TopMenus
 			list.AddSeparatorMark();
 
 			// RTSP channels get no Guide item; with no current channel the item is still shown.
-			if (ch == null || ch.m_TunerType != BaseTypes.ETunerType.RTSP)
+			if (ch == null || ch.m_TunerType != BaseTypes.ETunerTypes.IPTV)
 				list.AddActionItem(Actions.EAction.Guide);
 			list.AddMenuHotkeyAction(Actions.MenuHotKeysActions.Shortcuts.UpdateAndScanEpg);
 
@@ -344,7 +344,7 @@ namespace UIC.MenuModels.TopMenus
 		{
 			int ver;
 			// Only modules of the GuiTvEditMenu list type are shown; a null list adds nothing.
-			var md_list = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.GuiTvEditMenu, out ver);
+			var md_list = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.Plugins, out ver);
 
 			if (md_list != null)
 			{
@@ -359,7 +359,7 @@ namespace UIC.MenuModels.TopMenus
 		{
 
 			CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.
-				Module_ShowDialog(CPC.PlatformDepended.Application.GetMainWinHandleForDialogs(), EModuleListType.GuiTvEditMenu, module.ID, BaseEngine.GraphID.Current());
+				Module_ShowDialog(CPC.PlatformDepended.Application.GetMainWinHandleForDialogs(), EModuleListType.Plugins, module.ID, BaseEngine.GraphID.Current());
 		}
 
 		/// <summary>
@@ -370,7 +370,7 @@ namespace UIC.MenuModels.TopMenus
 			int ver;
 			var md_list =
 				CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(
-					BaseEngine.EModuleListType.GuiTvEditMenu, out ver);
+					BaseEngine.EModuleListType.Plugins, out ver);
 
 			if (md_list != null)
 			{

@@ -28,10 +28,10 @@ namespace UIC.MenuModels.TopMenus
 			new ChMenuFavorites().Create(list, tree, nl, lc, false);
 	
 			// The adult flag is not offered for RTSP channels.
-			if (ch != null && ch.m_TunerType != BaseTypes.ETunerType.RTSP)
+			if (ch != null && ch.m_TunerType != BaseTypes.ETunerTypes.IPTV)
 			{
 				list.AddProcItem(CPC.Loc.g.GetString("Adult channel"),
-					() => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow, node)).SetChecked(ch.IsFlag(BaseTypes.EChFlags.IsAdult));
+					() => ChMenuAdult.OnAdultChannelClick(list.OwnerAppWindow, node)).SetChecked(ch.IsFlag(BaseTypes.EChFlags.AdultChannel));
 			}
 			if ((lc & ChList.EListCaps.Rename) != 0)
 			{

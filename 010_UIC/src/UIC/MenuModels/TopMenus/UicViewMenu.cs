@@ -76,7 +76,7 @@ namespace UIC.MenuModels.TopMenus
 
             // Visualisations are offered only on the WP8 platform and only while a radio channel
             // is current.
-            if (GlobalCPC.CpcPlatform == ECPCPlatform.CPE_WP8 && ch != null && ch.ChannelType == EChannelType.Radio)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPE_WP8 && ch != null && ch.ChannelType == EChannelType.Radio)
             {
                 UIC.MenuModels.PopupContextMenus.ProgDvbVideoContextMenu.AddVisualisations(list, ch);
             }

@@ -86,13 +86,13 @@ namespace UIC.OSD.ChannelInfo
               emi,
               aoi);
             if (aoi >= CPC.Helpers.GetChannelDescription.EAmountOrInformation.MoreInformation ||
-                channel != null && channel.ChannelType != BaseTypes.EChannelType.RADIO)
+                channel != null && channel.ChannelType != BaseTypes.EChannelType.Radio)
             {
               BaseTypes.EPlayerWay pid3 = PlaybackEnginesManager.GetCurrentPlaybackMode();
               if (channel != null)
               {
 
-                if (channel.ChannelType == BaseTypes.EChannelType.TV)
+                if (channel.ChannelType == BaseTypes.EChannelType.Tv)
                 {
                   if (pid3 ==  BaseTypes.EPlayerWay.MediaDlna || pid3 ==  BaseTypes.EPlayerWay.MediaMrl) pid3 =  BaseTypes.EPlayerWay.Standart;
                 }

@@ -44,7 +44,7 @@ namespace UIC.OSD.ChannelInfo
                 if (ownerAppWindow.DisplayState.ScreenWidthDip < 500 || ownerAppWindow.DisplayState.ScreenHeightDip < 400) return EVisibleState.Gone;
 
                 var curChannel = CurrentChannelStore.UI_GetCurrent_Channel();
-                if (curChannel != null && curChannel.m_TunerType == BaseTypes.ETunerType.ettFile) return EVisibleState.Visible; // В плээере всегда видимы
+                if (curChannel != null && curChannel.m_TunerType == BaseTypes.ETunerTypes.MPEG2) return EVisibleState.Visible; // В плээере всегда видимы
 
 
                 // With less than two seconds buffered there is nothing to seek, so only pause is

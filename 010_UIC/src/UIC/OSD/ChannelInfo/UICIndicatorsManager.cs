@@ -59,7 +59,7 @@ namespace UIC.OSD.ChannelInfo
         private MediaPropertiesState _MediaPropertiesState;
         #endregion Indicators
 
-        BaseEngine.ENetworkConnectionStatus _PrevStatus = BaseEngine.ENetworkConnectionStatus.ffUndefined;
+        BaseEngine.ENetworkConnectionStatus _PrevStatus = BaseEngine.ENetworkConnectionStatus.Offline;
 
         protected bool _SmallButtonsMode = false;
 
@@ -277,7 +277,7 @@ namespace UIC.OSD.ChannelInfo
             {
                 // Only the first switch to playback after OnSetChannel triggers a relayout; later
                 // playback events are ignored until the next channel change.
-                if (m_bWaitingPlayback && status == BaseEngine.ENetworkConnectionStatus.ffPlayback)
+                if (m_bWaitingPlayback && status == BaseEngine.ENetworkConnectionStatus.Playing)
                 {
                     m_bWaitingPlayback = false;
                     UpdateVisibleOfButtons(-1);
@@ -361,7 +361,7 @@ namespace UIC.OSD.ChannelInfo
                     p.RP = GetRecordPossibility();
                     p.Channel = CurrentChannelStore.UI_GetCurrent_Channel();
                     p.bSmallButtonLayout = _SmallButtonsMode;
-                    var isFile = p.Channel != null && p.Channel.m_TunerType == BaseTypes.ETunerType.ettFile;
+                    var isFile = p.Channel != null && p.Channel.m_TunerType == BaseTypes.ETunerTypes.MPEG2;
 
                     var iniBuittonsSource = UpdatePriorityList(isFile);
                     // Every button is first blocked so that GetDivWidth, called inside the loop,

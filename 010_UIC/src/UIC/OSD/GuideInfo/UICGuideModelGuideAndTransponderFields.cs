@@ -284,7 +284,7 @@ namespace UIC.OSD.GuideInfo
 			{
 				// MP3 tuners never get tuning info. Portrait orientation hides it too, and an
 				// empty string hides the field.
-				if (channel.m_TunerType != ETunerType.MP3 && channel.m_TunerType != ETunerType.MP3URL)
+				if (channel.m_TunerType != ETunerTypes.MPEG2 && channel.m_TunerType != ETunerTypes.OnlineTV)
 				{
 					if (!OwnerAppWindow.DisplayState.IsPortrait)
 					{

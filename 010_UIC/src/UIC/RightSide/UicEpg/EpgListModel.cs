@@ -11,7 +11,6 @@ namespace UIC.RightSide.UicEpg
     using CPC.Engines;
     using static CPC.Loc;
     using static CPC.PlatformDepended;
-    using CPC.PlatformDepended.API;
     using CPC.Customization;
     using UIC.RightSide.UicEpg;
     using UIC.Actions;

@@ -24,7 +24,7 @@ namespace UIC.UIElementModels.CheckBox
 
     private void OpenOptionsClick(object sender, EventArgs args)
     {
-      EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(IntPtr.Zero, BaseEngine.EModuleListType.CopyProtection, Info.ID, BaseEngine.GraphID.Current());
+      EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(IntPtr.Zero, BaseEngine.EModuleListType.Plugins, Info.ID, BaseEngine.GraphID.Current());
     }
 
     public override void OnChanged2(bool v)

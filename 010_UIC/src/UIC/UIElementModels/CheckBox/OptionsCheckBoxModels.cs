@@ -473,12 +473,12 @@ namespace UIC.UIElementModels.CheckBox
 		{
 			// The == operator is left-associative, so this reads as (m_TsMode == AlwaysToAllMux)
 			// == UI value. It is a comparison of two bools.
-			if ( EnginesSettings.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AlwaysToAllMux == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
+			if ( EnginesSettings.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AllChannels == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
 			else
 			{
 				// Unticking always selects ToNested, so any other stored mode is replaced by
 				// ToNested once the box is changed from ticked to unticked.
-				EnginesSettings.TimeShift.m_TsMode = GetValueFromUI() ? BaseEngine.ETimeShiftMode.AlwaysToAllMux : BaseEngine.ETimeShiftMode.ToNested;
+				EnginesSettings.TimeShift.m_TsMode = GetValueFromUI() ? BaseEngine.ETimeShiftMode.AllChannels : BaseEngine.ETimeShiftMode.OneChannel;
 				return EApplyDialogResult.ChangedNeedRefreshChannel;
 			}
 		}
@@ -486,11 +486,11 @@ namespace UIC.UIElementModels.CheckBox
         {
             // The mode value is reduced to a bool in the same way as GetValue, so every mode other
             // than AlwaysToAllMux shows as unticked.
-            SetValue( s.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AlwaysToAllMux );
+            SetValue( s.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AllChannels );
         }
 		protected override bool GetValue()
 		{
-			return EnginesSettings.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AlwaysToAllMux;
+			return EnginesSettings.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.AllChannels;
 		}
 		protected override string GetValueName()
 		{

@@ -66,7 +66,7 @@ namespace UIC.UIElementModels.ComboBox
                 {
                     // On iOS builds the hardware variant comes before ProgDVB and plain FFMpeg is
                     // not offered; other platforms get FFMpeg with optional hardware decoding.
-                    if (CPC.Customization.GlobalCPC.IsAnyIOSPlatform ||  CPC.Customization.GlobalCPC.CpcPlatform == CPC.EPlatform.Apple_iOSiPad_arm64)
+                    if (CPC.Customization.GlobalCPC.IsAnyIOSPlatform ||  CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Apple_iOSiPad_arm64)
                     {
                         if (CPC.Customization.GlobalCPC.IsVideoToolboxPossible)
                         {

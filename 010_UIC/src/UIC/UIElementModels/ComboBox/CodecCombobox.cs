@@ -49,7 +49,7 @@ namespace UIC.UIElementModels.ComboBox
 
                             // The hint text is appended to renderer names only off Win32; those
                             // longer captions are why the caption goes on top in IsCaptionOnTop.
-                            if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.EPlatform.Win32)
+                            if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Win32)
                             {
                                 switch (v2)
                                 {
@@ -159,7 +159,7 @@ namespace UIC.UIElementModels.ComboBox
 
         public override bool IsCaptionOnTop()
         {
-            return (_Codec == WinCodec.VideoRenderer && CPC.Customization.GlobalCPC.CpcPlatform != CPC.EPlatform.Win32);
+            return (_Codec == WinCodec.VideoRenderer && CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Win32);
         }
 
         public override bool IsNeedPropertiesButton()

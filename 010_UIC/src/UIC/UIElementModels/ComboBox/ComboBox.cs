@@ -718,7 +718,7 @@ namespace UIC.UIElementModels.ComboBox
       _InitValue = "";
       if (_Channel.Mpeg != null && _Channel.DVB != null && _Channel.Mpeg.m_LngStreams != null)
         foreach (ChannelLngStream stream in _Channel.Mpeg.m_LngStreams)
-          if (stream.m_StreamType == EStreamTypes.CA)
+          if (stream.m_StreamType == EStreamTypes.CaSystem)
           {
             // Picks the CA stream whose ECM equals the channel's ECM PID, or the first CA stream
             // when none matches. A later match overrides the first stream, so the last matching
@@ -758,7 +758,7 @@ namespace UIC.UIElementModels.ComboBox
     {
       if (_Channel.Mpeg != null && _Channel.Mpeg.m_LngStreams != null)
         foreach (ChannelLngStream stream in _Channel.Mpeg.m_LngStreams)
-          if (stream.m_StreamType == EStreamTypes.CA)
+          if (stream.m_StreamType == EStreamTypes.CaSystem)
           {
             string caption = GetItemCaption(stream);
             if (caption == currentValue)
@@ -772,7 +772,7 @@ namespace UIC.UIElementModels.ComboBox
       String val = GetValueFromUI();
       if (_Channel.Mpeg != null && _Channel.Mpeg.m_LngStreams != null)
         foreach (ChannelLngStream stream in _Channel.Mpeg.m_LngStreams)
-          if (stream.m_StreamType == EStreamTypes.CA)
+          if (stream.m_StreamType == EStreamTypes.CaSystem)
           {
             string caption = GetItemCaption(stream);
             if (caption == val)

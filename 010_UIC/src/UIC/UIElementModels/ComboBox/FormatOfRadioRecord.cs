@@ -21,7 +21,7 @@ namespace UIC.UIElementModels.ComboBox
 		{
 			bool IsANDROID=CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.Android;
 			// Android adds WMA. Other platforms offer only MP2 and TS.
-			_Formats=IsANDROID? new ERecordFormat[]{ERecordFormat.MP2,ERecordFormat.TS,ERecordFormat.WMA} : new ERecordFormat[]{ERecordFormat.MP2,ERecordFormat.TS};
+			_Formats=IsANDROID? new ERecordFormat[]{ERecordFormat.RT_MPA,ERecordFormat.RT_TS,ERecordFormat.RT_WMA} : new ERecordFormat[]{ERecordFormat.RT_MPA,ERecordFormat.RT_TS};
 			// Needed because the base constructor created the view with the TV format value.
 			UpdateValue();
 		}
@@ -52,7 +52,7 @@ namespace UIC.UIElementModels.ComboBox
 		protected override  void UpdateButton()
 		{
 			// The button state here follows the saved radio format, not the current UI selection.
-			if(_Options!=null) _Options.SetVisible(EnginesSettings.Record.m_RadioChannels==ERecordFormat.WMA);
+			if(_Options!=null) _Options.SetVisible(EnginesSettings.Record.m_RadioChannels==ERecordFormat.RT_WMA);
 		}
 
 		#region Supporting functions: ValueName,Caption,Value:

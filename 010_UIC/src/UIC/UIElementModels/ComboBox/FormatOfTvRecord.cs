@@ -21,21 +21,21 @@ namespace UIC.UIElementModels.ComboBox
 		/// <summary>
 		/// The constructor always replaces this default with the platform-specific list.
 		/// </summary>
-		protected ERecordFormat[] _Formats	=	new ERecordFormat[]{ ERecordFormat.TS, ERecordFormat.MPG,};
+		protected ERecordFormat[] _Formats	=	new ERecordFormat[]{ ERecordFormat.RT_TS, ERecordFormat.RT_MPEG,};
 		public FormatOfTvRecord(UIC.DialogPanels.BaseDlgPanel context)
 			: base(context)
 		{
 			List<ERecordFormat> lMyFormats = new List<ERecordFormat>();
-			lMyFormats.Add(ERecordFormat.TS);
+			lMyFormats.Add(ERecordFormat.RT_TS);
 			// TS is always offered. MKV and MP4 are added on Win32 Windows platforms, and WMV on
 			// Android.
 			if(CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform)
 			{
-				lMyFormats.Add(ERecordFormat.MKV);
-				lMyFormats.Add(ERecordFormat.MP4);
+				lMyFormats.Add(ERecordFormat.RT_MKV);
+				lMyFormats.Add(ERecordFormat.RT_MP4);
 			}
 			bool bIsANDROID = CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.Android;
-			if(bIsANDROID) lMyFormats.Add(ERecordFormat.WMV);
+			if(bIsANDROID) lMyFormats.Add(ERecordFormat.RT_WMV);
 			_Formats = lMyFormats.ToArray();
 
 			CreateView(context, null);
@@ -61,7 +61,7 @@ namespace UIC.UIElementModels.ComboBox
 			}
 			// Captions that match no offered format fall back to TS, so OnOK can store TS for an
 			// unmatched caption.
-			return ERecordFormat.TS;
+			return ERecordFormat.RT_TS;
 		}
 		public override EApplyDialogResult OnOK()
 		{
@@ -82,7 +82,7 @@ namespace UIC.UIElementModels.ComboBox
 		protected virtual  void UpdateButton()
 		{
 			// The options button is enabled only while WMV is selected in the UI.
-			if(_Options!=null) _Options.SetEnabled(GetValueFromUI()==GetModeCaption(ERecordFormat.WMV));
+			if(_Options!=null) _Options.SetEnabled(GetValueFromUI()==GetModeCaption(ERecordFormat.RT_WMV));
 		}
 		public override void SetVisible(bool v)
 		{
@@ -129,14 +129,14 @@ namespace UIC.UIElementModels.ComboBox
 			switch(f)
 			{
 				// Captions are fixed text, not localized. Unknown formats give an empty string.
-				case ERecordFormat.MP2: return "Audio stream (*.mpa,*.ac3,*.aac)";
-				case ERecordFormat.TS: return "Transport stream (*.ts)";
-				case ERecordFormat.WMV: return "Windows Media Video (*.wmv)";
-				case ERecordFormat.MPG: return "MPEG program stream (*.mpg)";
-				case ERecordFormat.WMA: return "Windows Media Audio (*.wma)";
-				case ERecordFormat.MKV: return "Matroska video file (*.mkv)";
-				case ERecordFormat.FLV: return "Flash Video (*.flv)";
-				case ERecordFormat.MP4: return "*.mp4";
+				case ERecordFormat.RT_MPA: return "Audio stream (*.mpa,*.ac3,*.aac)";
+				case ERecordFormat.RT_TS: return "Transport stream (*.ts)";
+				case ERecordFormat.RT_WMV: return "Windows Media Video (*.wmv)";
+				case ERecordFormat.RT_MPEG: return "MPEG program stream (*.mpg)";
+				case ERecordFormat.RT_WMA: return "Windows Media Audio (*.wma)";
+				case ERecordFormat.RT_MKV: return "Matroska video file (*.mkv)";
+				case ERecordFormat.RT_FLV: return "Flash Video (*.flv)";
+				case ERecordFormat.RT_MP4: return "*.mp4";
 				default:return "";
 			}
 			

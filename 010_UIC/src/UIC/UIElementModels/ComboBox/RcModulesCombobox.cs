@@ -31,7 +31,7 @@ namespace UIC.UIElementModels.ComboBox
 			EnginePlatformApiCPCImp epaci = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
 			// Without a platform API the list stays null and is replaced by an empty list, so only
 			// "None" is offered.
-			if (epaci != null) _RcModules = epaci.Module_GetList(EModuleListType.RCs, out _Current);
+			if (epaci != null) _RcModules = epaci.Module_GetList(EModuleListType.RemoteControl, out _Current);
 			if (_RcModules == null) _RcModules = new List<ModuleInfo>();
 			ModuleInfo mi = new ModuleInfo();
 			mi.Name = NONE;
@@ -109,7 +109,7 @@ namespace UIC.UIElementModels.ComboBox
 			{
 				// Any selection is applied, and "None" sends an empty ID. The result is Changed
 				// whenever the API exists.
-				epApi.Module_Set(EModuleListType.RCs, moduleId);
+				epApi.Module_Set(EModuleListType.RemoteControl, moduleId);
 				return EApplyDialogResult.Changed;
 			}
 			return EApplyDialogResult.NoChanged;
@@ -151,7 +151,7 @@ namespace UIC.UIElementModels.ComboBox
 				IEnginePlatformApi epApi = EnginePlatformApiCPCImp.GetEnginePlatformApi();
 				if (epApi != null)
 				{
-					epApi.Module_ShowDialog(IntPtr.Zero, EModuleListType.RCs, moduleId, GraphID.Current());
+					epApi.Module_ShowDialog(IntPtr.Zero, EModuleListType.RemoteControl, moduleId, GraphID.Current());
 					return;
 				}
 			}

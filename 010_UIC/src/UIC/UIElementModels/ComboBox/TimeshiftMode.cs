@@ -12,7 +12,7 @@ namespace UIC.UIElementModels.ComboBox
     class TimeshiftMode : BaseModel
     {
         BaseEngine.ETimeshiftStoreType[] _Modes = new BaseEngine.ETimeshiftStoreType[] { 
-                BaseEngine.ETimeshiftStoreType.None, 
+                BaseEngine.ETimeshiftStoreType.Disabled, 
                 BaseEngine.ETimeshiftStoreType.Memory, 
                 BaseEngine.ETimeshiftStoreType.File};
 
@@ -23,11 +23,11 @@ namespace UIC.UIElementModels.ComboBox
             : base(context)
         {
             // On macOS builds file storage is not offered, only None and Memory.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.EPlatform.Apple_macOS ||
-                CPC.Customization.GlobalCPC.CpcPlatform == CPC.EPlatform.Apple_macOSm1)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Apple_macOS ||
+                CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Apple_macOSm1)
             {
                 _Modes = new BaseEngine.ETimeshiftStoreType[] { 
-                    BaseEngine.ETimeshiftStoreType.None, 
+                    BaseEngine.ETimeshiftStoreType.Disabled, 
                     BaseEngine.ETimeshiftStoreType.Memory};
             }
             
@@ -48,7 +48,7 @@ namespace UIC.UIElementModels.ComboBox
                     return t;
             }
 
-            return BaseEngine.ETimeshiftStoreType.None;
+            return BaseEngine.ETimeshiftStoreType.Disabled;
         }
 
         /// <summary>
@@ -58,9 +58,9 @@ namespace UIC.UIElementModels.ComboBox
         {
             BaseEngine.ETimeshiftStoreType st = GetCurrentStoreMode();
 
-            if (st == BaseEngine.ETimeshiftStoreType.None)
-                return BaseEngine.ETimeShiftMode.Off;
-            return BaseEngine.ETimeShiftMode.On;
+            if (st == BaseEngine.ETimeshiftStoreType.Disabled)
+                return BaseEngine.ETimeShiftMode.NoBuffer;
+            return BaseEngine.ETimeShiftMode.OneChannel;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace UIC.UIElementModels.ComboBox
         {
             switch (m)
             {
-                case BaseEngine.ETimeshiftStoreType.None:
+                case BaseEngine.ETimeshiftStoreType.Disabled:
                     return g.GetString(@"Disabled");
                 case BaseEngine.ETimeshiftStoreType.Memory:
                     return g.GetString(@"TSMode_InMemory");

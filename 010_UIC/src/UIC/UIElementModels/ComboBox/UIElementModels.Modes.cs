@@ -137,7 +137,7 @@ namespace UIC.UIElementModels.ComboBox
 
 	class LogsMode : BaseModel
 	{
-		private BaseEngine.ELogMode[] _Modes = { BaseEngine.ELogMode.Disabled, BaseEngine.ELogMode.Enabled_10, BaseEngine.ELogMode.Enabled_20 };
+		private BaseEngine.ELogMode[] _Modes = { BaseEngine.ELogMode.Disabled, BaseEngine.ELogMode.Enabled, BaseEngine.ELogMode.Verbose };
 		public LogsMode(BaseDlgPanel context):base(context)
 		{
 			CreateView(context);
@@ -209,7 +209,7 @@ namespace UIC.UIElementModels.ComboBox
 	internal abstract class DVBPosition : BaseModel
 	{
 		protected CTransponderListID _CurrentID;
-		protected virtual ETunerType GetTunerType() { return ETunerType.Undefined; }
+		protected virtual ETunerTypes GetTunerType() { return ETunerTypes.UNKNOW; }
 
 		public DVBPosition(BaseDlgPanel context, CTransponderListID trID, IGroup group) : base(context)
 		{
@@ -266,7 +266,7 @@ namespace UIC.UIElementModels.ComboBox
     {
         private Lnb _Lnb;
         private CTransponderListID _TransponderListID;
-        protected override ETunerType GetTunerType() { return ETunerType.DVB_S; }
+        protected override ETunerTypes GetTunerType() { return ETunerTypes.DVB_S; }
         private List<int> _SelectedPositionsList = new List<int>();
 
         public Satelitte(BaseDlgPanel context, CTransponderListID trID, IGroup group) : base(context, trID, group)
@@ -326,7 +326,7 @@ namespace UIC.UIElementModels.ComboBox
 				_SelectedPositionsList.Add(_TransponderListID.SatPosition);
 			}
 			// The first position in the list becomes the current one, or 0 when the list is empty.
-			_CurrentID = new CTransponderListID(ETunerType.DVB_S, _SelectedPositionsList.Count > 0 ? _SelectedPositionsList[0] : 0);
+			_CurrentID = new CTransponderListID(ETunerTypes.DVB_S, _SelectedPositionsList.Count > 0 ? _SelectedPositionsList[0] : 0);
 
 			SetValue(GetValue());
 		}
@@ -365,7 +365,7 @@ namespace UIC.UIElementModels.ComboBox
 			List<ListInfo> lst = CheckTablesList();
 			if (lst == null || lst.Count == 0) return null;
 
-			_SatTotalPositionsCaptions = MuxTablesManager._m.GetSatNames(ETunerType.DVB_S, out _SatTotalPositions);
+			_SatTotalPositionsCaptions = MuxTablesManager._m.GetSatNames(ETunerTypes.DVB_S, out _SatTotalPositions);
 			if (_SatTotalPositions != null)
 			{
 				// Inserting into both lists at position 0 keeps captions and positions aligned by
@@ -401,13 +401,13 @@ namespace UIC.UIElementModels.ComboBox
 		private List<ListInfo> _CableList = null;
 		private List<string> _SatTotalPositionsCaptions;
 		public Cable(BaseDlgPanel context, CTransponderListID trID, IGroup group) : base(context, trID, group){}
-		protected override ETunerType GetTunerType() { return ETunerType.DVB_C; }
+		protected override ETunerTypes GetTunerType() { return ETunerTypes.DVB_C; }
 
 		protected override string GetValue()
 		{
 			var lst = MuxTablesManager._m.GetListByType(GetTunerType());
 			// For ATSC with a single table, that table's name is shown whatever the current id is.
-			if (GetTunerType() == ETunerType.ATSC)
+			if (GetTunerType() == ETunerTypes.ATSC)
 			{
 				if (lst != null && lst.Count == 1)
 				{
@@ -448,7 +448,7 @@ namespace UIC.UIElementModels.ComboBox
 			List<string> lst = new List<string>();
 			// The ATSC list has no None entry. In other lists None sits at index 0, so table
 			// entries are shifted by one.
-			if (GetTunerType() != ETunerType.ATSC) lst.Add(g.GetString("None"));
+			if (GetTunerType() != ETunerTypes.ATSC) lst.Add(g.GetString("None"));
 			foreach (var t in _CableList)
 			{
 				lst.Add(t.Caption);
@@ -470,7 +470,7 @@ namespace UIC.UIElementModels.ComboBox
 	class Terristeral2 : Cable
 	{
 		public Terristeral2(BaseDlgPanel context, CTransponderListID trID, IGroup group) : base(context, trID, group){}
-		protected override ETunerType GetTunerType() { return ETunerType.DVB_T2; }
+		protected override ETunerTypes GetTunerType() { return ETunerTypes.DVB_T; }
 		protected override string GetValueName()
 		{
 			return "Options_Ter";
@@ -483,7 +483,7 @@ namespace UIC.UIElementModels.ComboBox
 	class ATSC : Cable
 	{
 		public ATSC(BaseDlgPanel context, CTransponderListID trID, IGroup group) : base(context, trID, group) { }
-		protected override ETunerType GetTunerType() { return ETunerType.ATSC; ; }
+		protected override ETunerTypes GetTunerType() { return ETunerTypes.ATSC; ; }
 		protected override string GetValueName()
 		{
 			return "Options_ATSC";
@@ -517,8 +517,8 @@ namespace UIC.UIElementModels.ComboBox
 			ELnbTypes t = GetLnbTypeFromUI();
 			// The switch frequency applies only to universal Ku. The second oscillator applies to
 			// universal Ku and bandstacked.
-			bool sw = t == ELnbTypes.Ku_Universal;
-			bool dual = t == ELnbTypes.Bandstacked || t == ELnbTypes.Ku_Universal;
+			bool sw = t == ELnbTypes.KuUniversal;
+			bool dual = t == ELnbTypes.StackedCBand || t == ELnbTypes.KuUniversal;
 			if (_Lof2 != null) _Lof2.SetVisible(dual);
 			if (_LofSwitch != null) _LofSwitch.SetVisible(sw);
 			// The page layout is refreshed only when visibility actually changes, to avoid
@@ -540,22 +540,22 @@ namespace UIC.UIElementModels.ComboBox
 			{
 			// Fills in the usual local oscillator frequencies in MHz for the chosen type. Only the
 			// fields that type uses are overwritten.
-			case ELnbTypes.Ku_Universal:
+			case ELnbTypes.KuUniversal:
 				_Lof1.SetUIText("9750");
 				_Lof2.SetUIText("10600");
 				_LofSwitch.SetUIText("11700");
 				break;
-			case ELnbTypes.Ku_Circular:
+			case ELnbTypes.KuCircular:
 				_Lof1.SetUIText("10750");
 				break;
-			case ELnbTypes.C_Band:
+			case ELnbTypes.CBand:
 				_Lof1.SetUIText("5150");
 				break;
-			case ELnbTypes.Bandstacked:
+			case ELnbTypes.StackedCBand:
 				_Lof1.SetUIText("5150");
 				_Lof2.SetUIText("5750");
 				break;
-			case ELnbTypes.Ka_Band:
+			case ELnbTypes.KaOneBand:
 				_Lof1.SetUIText("20250");
 				break;
 			}
@@ -581,7 +581,7 @@ namespace UIC.UIElementModels.ComboBox
 					return a;
 				}
 			// Text that matches no caption is treated as universal Ku.
-			return ELnbTypes.Ku_Universal;
+			return ELnbTypes.KuUniversal;
 		}
 		public override EApplyDialogResult OnOK()
 		{
@@ -590,7 +590,7 @@ namespace UIC.UIElementModels.ComboBox
 		}
 		
 		
-		private ELnbTypes[] _Types = { ELnbTypes.Ku_Universal, ELnbTypes.Ku_Circular, ELnbTypes.C_Band, ELnbTypes.Bandstacked, ELnbTypes.Ka_Band };
+		private ELnbTypes[] _Types = { ELnbTypes.KuUniversal, ELnbTypes.KuCircular, ELnbTypes.CBand, ELnbTypes.StackedCBand, ELnbTypes.KaOneBand };
 
 		public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)
 		{
@@ -612,11 +612,11 @@ namespace UIC.UIElementModels.ComboBox
 		{
 			switch (type)
 			{
-			case ELnbTypes.C_Band: return g.GetString("LNB_TYPE_C_Band");
-			case ELnbTypes.Ku_Circular: return g.GetString("LNB_TYPE_KU_Circular");
-			case ELnbTypes.Ku_Universal: return g.GetString("LNB_TYPE_KU_Universal");
-			case ELnbTypes.Bandstacked: return g.GetString("LNB_TYPE_C_Band_Bandstacked");
-			case ELnbTypes.Ka_Band:
+			case ELnbTypes.CBand: return g.GetString("LNB_TYPE_C_Band");
+			case ELnbTypes.KuCircular: return g.GetString("LNB_TYPE_KU_Circular");
+			case ELnbTypes.KuUniversal: return g.GetString("LNB_TYPE_KU_Universal");
+			case ELnbTypes.StackedCBand: return g.GetString("LNB_TYPE_C_Band_Bandstacked");
+			case ELnbTypes.KaOneBand:
 				string s1 = g.GetString("LNB_TYPE_C_Band").Trim();
 				// Builds the Ka caption from the localized C-band caption. If that caption starts
 				// with "C ", the rest is kept, so "C band" becomes "KA band". Otherwise the fixed
@@ -638,7 +638,7 @@ namespace UIC.UIElementModels.ComboBox
 		public EDiseqTypes Current { get { return _Current; } }
 		
 
-		private EDiseqTypes[] _Types = { EDiseqTypes.None, EDiseqTypes.Switch_10, EDiseqTypes.Switch_11, EDiseqTypes.Switch_Multiswitch, EDiseqTypes.Switch_Bust, EDiseqTypes.Switch_22, EDiseqTypes.Positioner };
+		private EDiseqTypes[] _Types = { EDiseqTypes.DT_NONE, EDiseqTypes.DT_10, EDiseqTypes.DT_11, EDiseqTypes.DT_MutltiSwitch, EDiseqTypes.DT_TONE_BUST, EDiseqTypes.DT_22KHZ, EDiseqTypes.DT_Positioner };
 		public DiseqDeviceType(BaseDlgPanel context, TvSourceItem parent, int portIndex) : base(context)
 		{
 			_Parent = parent;
@@ -646,19 +646,19 @@ namespace UIC.UIElementModels.ComboBox
 			// The initial type is read from the device currently on this port. Any device that is
 			// neither a positioner nor a switch counts as None.
 			TvSourceItem sw = _Parent.GetPort(portIndex);
-			_Current = EDiseqTypes.None;
+			_Current = EDiseqTypes.DT_NONE;
 			if (sw != null)
 			{
 				switch (sw.GetID())
 				{
 				case TvSourceItem.EObjID.Positioner:
-					_Current = EDiseqTypes.Positioner;
+					_Current = EDiseqTypes.DT_Positioner;
 					break;
 				case TvSourceItem.EObjID.Switch:
 					_Current = ((Switch)sw).GetSwitchType();
 					break;
 				default:
-					_Current = EDiseqTypes.None;
+					_Current = EDiseqTypes.DT_NONE;
 					break;
 				}
 			}
@@ -697,7 +697,7 @@ namespace UIC.UIElementModels.ComboBox
 				{
 					return a;
 				}
-			return EDiseqTypes.None;
+			return EDiseqTypes.DT_NONE;
 		}
 
 		public override EApplyDialogResult OnOK()
@@ -710,7 +710,7 @@ namespace UIC.UIElementModels.ComboBox
 			// chain is left untouched.
 			if (!AppBilling.CheckAndShowLimitMessage())
 			{
-				_Current = EDiseqTypes.None;
+				_Current = EDiseqTypes.DT_NONE;
 				SetValue(GetValue());
 				UiSounds.PlayError();
                 return EApplyDialogResult.Error;
@@ -720,10 +720,10 @@ namespace UIC.UIElementModels.ComboBox
 			TvSourceItem parent = _Parent; //tuner
 			TvSourceItem child = _Parent.GetPort(_PortIndex); // switch or LNB or null
 			TvSourceItem child0 = child == null ? null : child.GetPort(0); //Anyway, it's LNB or null
-			if (type != EDiseqTypes.None && !AppBilling.CheckAndShowLimitMessage())
+			if (type != EDiseqTypes.DT_NONE && !AppBilling.CheckAndShowLimitMessage())
 			{
 				//Limited version donn't allow multiswitches etc.
-				_Current = EDiseqTypes.None;
+				_Current = EDiseqTypes.DT_NONE;
 				SetValue(GetValue());
 				return EApplyDialogResult.Changed;
 			}
@@ -731,10 +731,10 @@ namespace UIC.UIElementModels.ComboBox
 			// there before, the current child (an LNB or null) moves under the positioner.
 			// Otherwise the child is an existing switch or positioner. Only the device on its port
 			// 0 (child0) is kept, and the old device is replaced.
-			if (type == EDiseqTypes.Positioner) //Add Positioner
+			if (type == EDiseqTypes.DT_Positioner) //Add Positioner
 			{
 				Positioner positioner = new Positioner(parent);
-				if (_Current == EDiseqTypes.None)
+				if (_Current == EDiseqTypes.DT_NONE)
 				{
 					parent.SetPort(0, positioner);
 					positioner.SetParent(parent);
@@ -750,7 +750,7 @@ namespace UIC.UIElementModels.ComboBox
 				}
 			}
 			else
-				if (type == EDiseqTypes.None) //Remove Positioner
+				if (type == EDiseqTypes.DT_NONE) //Remove Positioner
 			{
 				TvSourceItem child0Child0 = child.GetPort(0);
 				parent.SetPort(0, child0Child0);
@@ -817,13 +817,13 @@ namespace UIC.UIElementModels.ComboBox
 		{
 			switch (type)
 			{
-			case EDiseqTypes.None: return g.GetString("None");
-			case EDiseqTypes.Switch_Bust: return g.GetString("Switch_Bust");
-			case EDiseqTypes.Switch_22: return g.GetString("Switch_22");
-			case EDiseqTypes.Switch_10: return g.GetString("Switch_10");
-			case EDiseqTypes.Switch_11: return g.GetString("Switch_11");
-			case EDiseqTypes.Switch_Multiswitch: return g.GetString("Switch_Multiswitch");
-			case EDiseqTypes.Positioner: return g.GetString("Positioner");
+			case EDiseqTypes.DT_NONE: return g.GetString("None");
+			case EDiseqTypes.DT_TONE_BUST: return g.GetString("Switch_Bust");
+			case EDiseqTypes.DT_22KHZ: return g.GetString("Switch_22");
+			case EDiseqTypes.DT_10: return g.GetString("Switch_10");
+			case EDiseqTypes.DT_11: return g.GetString("Switch_11");
+			case EDiseqTypes.DT_MutltiSwitch: return g.GetString("Switch_Multiswitch");
+			case EDiseqTypes.DT_Positioner: return g.GetString("Positioner");
 			}
 			return "";
 		}

@@ -356,12 +356,12 @@ namespace UIC.UIElementModels.ComboBox
     Providers.CustomListProvider _Provider;
     BaseTypes.ECatchupType[] _Types = new BaseTypes.ECatchupType[] 
     {
-      BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY, 
+      BaseTypes.ECatchupType.Default, 
       BaseTypes.ECatchupType.TIMESHIFT_TOKEN, 
       BaseTypes.ECatchupType.CLUBTV, 
-      BaseTypes.ECatchupType.UTC, 
+      BaseTypes.ECatchupType.Shift, 
       BaseTypes.ECatchupType.XTREAMCODES, 
-      BaseTypes.ECatchupType.FLUSSONIC
+      BaseTypes.ECatchupType.Flussonic
     };
 
     public ArchiveApiType(BaseDlgPanel context, Providers.CustomListProvider prov) : base(context)
@@ -380,14 +380,14 @@ namespace UIC.UIElementModels.ComboBox
         case BaseTypes.ECatchupType.XTREAMCODES:
           _Current = BaseTypes.ECatchupType.XTREAMCODES;
           break;
-        case BaseTypes.ECatchupType.FLUSSONIC:
-          _Current = BaseTypes.ECatchupType.FLUSSONIC;
+        case BaseTypes.ECatchupType.Flussonic:
+          _Current = BaseTypes.ECatchupType.Flussonic;
           break;
-        case BaseTypes.ECatchupType.UTC:
-          _Current = BaseTypes.ECatchupType.UTC;
+        case BaseTypes.ECatchupType.Shift:
+          _Current = BaseTypes.ECatchupType.Shift;
           break;
         default:
-          _Current = BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY;
+          _Current = BaseTypes.ECatchupType.Default;
           break;
       }
       CreateView(context);
@@ -416,7 +416,7 @@ namespace UIC.UIElementModels.ComboBox
           return m;
         }
       }
-      return BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY;
+      return BaseTypes.ECatchupType.Default;
     }
     public override EApplyDialogResult OnOK()
     {
@@ -427,8 +427,8 @@ namespace UIC.UIElementModels.ComboBox
       // The archive list is rebuilt only when the choice crosses the boundary between
       // provider-only catchup and any explicit method. A switch between two explicit methods, for
       // example UTC to Flussonic, only stores the new type.
-      if (_Provider.m_CatchupType == BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY && at != BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY
-        || _Provider.m_CatchupType != BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY && at == BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY)
+      if (_Provider.m_CatchupType == BaseTypes.ECatchupType.Default && at != BaseTypes.ECatchupType.Default
+        || _Provider.m_CatchupType != BaseTypes.ECatchupType.Default && at == BaseTypes.ECatchupType.Default)
       {
         // Once is provider catchup only, another not or vice versa
         ChList.ChannelList._m.ApplyUpdateProviderArchiveAPI(_Provider.GetDeviceID(), at);
@@ -457,15 +457,15 @@ namespace UIC.UIElementModels.ComboBox
     {
       switch (type)
       {
-        case BaseTypes.ECatchupType.USE_PROVIDER_CATCHUP_ONLY: return g.GetString("None");
+        case BaseTypes.ECatchupType.Default: return g.GetString("None");
         // These captions are fixed, unlocalized strings, and GetArchiveType matches against them
         // verbatim.
         case BaseTypes.ECatchupType.TIMESHIFT_TOKEN: return "?utc=xxxx&lutc=yyyy";
         case BaseTypes.ECatchupType.CLUBTV: return "planeta.tc (-${offset}-master.m3u8)";
-        case BaseTypes.ECatchupType.UTC: return "?utc=xxxx (clubtv,siptv)";
+        case BaseTypes.ECatchupType.Shift: return "?utc=xxxx (clubtv,siptv)";
         case BaseTypes.ECatchupType.XTREAMCODES: return "XtreamCodes";
-        case BaseTypes.ECatchupType.FLUSSONIC: return "Flussonic";
-        case BaseTypes.ECatchupType.FLUSSONIC_TS: return "Flussonic-TS";
+        case BaseTypes.ECatchupType.Flussonic: return "Flussonic";
+        case BaseTypes.ECatchupType.Flussonic_TS: return "Flussonic-TS";
       }
       return "";
     }

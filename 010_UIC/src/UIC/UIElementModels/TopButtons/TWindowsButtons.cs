@@ -72,7 +72,7 @@ namespace UIC.UIElementModels.TopButtons
 		{
 			bool bEnabled = true;
 			// On the Android set-top box platform, Close is shown only in fullscreen.
-			if(CPC.Customization.GlobalCPC.CpcPlatform == CPCPlatform.CPC_APP_ANDROID_STB)
+			if(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPC_APP_ANDROID_STB)
 			{
 				if(_ButtonBaseParams.OwnerAppWindow.PlatformDependedWindowApi.IAppMainWindow_GetFullscreenMode() != PlatformDepended.EAppMainWindowFullScreenMode.Fullscreen)
 				{
@@ -122,8 +122,8 @@ namespace UIC.UIElementModels.TopButtons
 		///////////////////////////////////////////
 		public override void OnUpdateVisible(LeftSide.ELeftSideMode p, RightSide.ERightSideMode vmp)
 		{
-			if(CPC.Customization.GlobalCPC.CpcPlatform == CPCPlatform.CPC_APP_ANDROID_STB || CPC.Customization.GlobalCPC.CpcPlatform == CPCPlatform.CPC_APP_ANDROID_20_KITKAT_STBOLD
-				|| CPC.Customization.GlobalCPC.CpcPlatform == CPCPlatform.CPC_APP_ANDROID_TV)
+			if(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPC_APP_ANDROID_STB || CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPC_APP_ANDROID_20_KITKAT_STBOLD
+				|| CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPC_APP_ANDROID_TV)
 			{
 				_bEnabled = true;
 			}
@@ -140,7 +140,7 @@ namespace UIC.UIElementModels.TopButtons
 		///////////////////////////////////////////
 		public override void OnClick()
 		{
-			if (CPC.Customization.GlobalCPC.CpcPlatform == CPCPlatform.CPC_APP_ANDROID_PHONE)
+			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.CPC_APP_ANDROID_PHONE)
 			{
 				Actions.ActionsManager._m.Execute(Actions.EAction.AndroidPiP);
 			}

@@ -48,7 +48,7 @@ namespace UIC.UIElementModels.TopButtons
 			Channel scp = CurrentChannelStore.UI_GetCurrent_Channel();
 			// Going back to TV opens the Tetra view for a TETRA channel and the TV grid otherwise;
 			// history is cleared afterwards so Back cannot go back to the closed menu.
-			bool b = scp != null && scp.ChannelType== EChannelType.TETRA;
+			bool b = scp != null && scp.ChannelType== EChannelType.Other;
 
 			_ButtonBaseParams.OwnerAppWindow.IUIMainApi_SwitchMode(ELeftSideMode.None,
 				b ? ERightSideMode.Tetra : ERightSideMode.EPG_GridTV, new DlgPanelInitParams());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UIC.UIElemetModels.CheckBox;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 
@@ -56,9 +55,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 			// with just its file name.
 			_CurrentSystemID = CommonWin32.Win32Gui.ColorProfiles_GetSystemColorProfile();
 			_CurrentID = _CurrentSystemID;
-			if (!string.IsNullOrEmpty(CPC.Engines.EnginesSettings.AV.m_IccFileName))
+			if (!string.IsNullOrEmpty(CPC.Engines.Settings.EnginesSettings.AV.m_IccFileName))
 			{
-				_CurrentID = System.IO.Path.GetFileName(CPC.Engines.EnginesSettings.AV.m_IccFileName);
+				_CurrentID = System.IO.Path.GetFileName(CPC.Engines.Settings.EnginesSettings.AV.m_IccFileName);
 			}
 			GetListOfProfiles();
 			// _Old is taken after GetListOfProfiles, which may have swapped an unknown profile for
@@ -101,12 +100,12 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 			{
 				// The path is cleared first, so choosing "None" leaves no ICC file; any other
 				// choice is rebuilt from the profiles directory and the file name.
-				CPC.Engines.EnginesSettings.AV.m_IccFileName = "";
+				CPC.Engines.Settings.EnginesSettings.AV.m_IccFileName = "";
 				// Compared against the localized text, so it must match the string added in
 				// GetListOfProfiles.
 				if (v != CPC.Loc.g.GetString("None"))
 				{
-					CPC.Engines.EnginesSettings.AV.m_IccFileName = CommonWin32.Win32Gui.ColorProfiles_GetColorProfilesDirectory() + @"\" + v;
+					CPC.Engines.Settings.EnginesSettings.AV.m_IccFileName = CommonWin32.Win32Gui.ColorProfiles_GetColorProfilesDirectory() + @"\" + v;
 				}
 				return EApplyDialogResult.CausePlayingChannel;
 			}
@@ -168,12 +167,12 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		/// </summary>
 		public override EApplyDialogResult OnOK()
 		{
-			if (CPC.Engines.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime == !GetValueFromUI())
+			if (CPC.Engines.Settings.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime == !GetValueFromUI())
 				return EApplyDialogResult.None;
-			CPC.Engines.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime = !GetValueFromUI();
+			CPC.Engines.Settings.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime = !GetValueFromUI();
 			return EApplyDialogResult.NeedApplyToFullScreen;
 		}
-		protected override bool GetValue() { return !CPC.Engines.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime; }
+		protected override bool GetValue() { return !CPC.Engines.Settings.EnginesSettings.Other.m_bOpenFileAndChannelInSameTime; }
 		protected override string GetValueName() { return "Playback_CHF"; }
 		protected override string GetCaption() { return PLoc.P.GetString("Close channel when file"); }
 	}

@@ -1,6 +1,5 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
-using UIC.UIElemetModels.CheckBox;
 using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
@@ -18,9 +17,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         public override EApplyDialogResult OnOK()
         {
             // An unchanged value returns Nothing and skips the apply step.
-            if( CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode == GetValueFromUI() )
+            if( CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode == GetValueFromUI() )
                 return EApplyDialogResult.Nothing;
-            CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode = GetValueFromUI();
+            CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode = GetValueFromUI();
 
             // A change reports Audio as its apply result.
             return EApplyDialogResult.Audio;
@@ -28,7 +27,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override bool GetValue()
         {
-            return CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode;
+            return CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode;
         }
 
         protected override string GetValueName()

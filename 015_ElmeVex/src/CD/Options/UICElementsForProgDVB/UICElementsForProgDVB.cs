@@ -6,7 +6,6 @@ using CPC;
 using PritaRio;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
-using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;
 using CPC.Engines;
@@ -18,6 +17,7 @@ using DaldeRix.Skins;
 using System.Globalization;
 using System.IO;
 using UIC.UIElementModels;
+using CPC.Engines.Settings;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

@@ -15,7 +15,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 		{
 			_SatPositionItemModel = m;
 			// Width of the number box; the checkbox takes the rest of the parent's width.
-			int w = CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.TextBox2NumberWidth);
+			int w = CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.TextBox2NumberWidth);
 			HelperFunctions.SetTopOfControl(parentFrame, _MainLayout);
 			_CheckBox.Width = parentFrame.Width - w;
 			_MainLayout.Controls.Add(_CheckBox);

@@ -7,7 +7,6 @@ using CPC.Actions;
 using CPC.UI.MenuPanels;
 using ProgDVB;
 using UIC.UIElementModels.Scanner;
-using UIC.UIElemetModels.Folder;
 using CPC.UI;
 using UIC.UIElementModels;
 

@@ -25,10 +25,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 			// of the square icon at the right.
 			int captionWidth = _Caption.Width;
 
-			_TrackBar.Left = CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.TextBoxWidth);
+			_TrackBar.Left = CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.TextBoxWidth);
 			// Track width is the parent width less the left offset, the icon width and the label
 			// inset, so the bar fits between them.
-			_TrackBar.Width = parentFrame.Width - _TrackBar.Left - captionWidth - CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.LabelLeft);
+			_TrackBar.Width = parentFrame.Width - _TrackBar.Left - captionWidth - CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.LabelLeft);
 			_TrackBar.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
 			_TrackBar.Minimum = min;
 			_TrackBar.Maximum = max;

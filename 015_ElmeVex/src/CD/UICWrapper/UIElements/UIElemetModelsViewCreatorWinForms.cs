@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels;
-using UIC.UIElemetModels.Folder;
 using ElmeVex.CD.UICWrapper.UIElements;
 using CPC.UI;
 using DaldeRix.Skins;

@@ -37,10 +37,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _Caption.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             _Caption.Height = HelperFunctions.Scale(_Caption.Height);
 
-            int labelLeft = DisplayState.DipToPixels(PriroRel.Dimentions.LabelLeft);
+            int labelLeft = DisplayState.DipToPixels(UIC.Dimentions.LabelLeft);
 
             bool useEpgAlias = (_Model._EpgAlias != null);
-            int aliasWidth = useEpgAlias ? DisplayState.DipToPixels(PriroRel.Dimentions.TextBox2NumberWidth) : 0;
+            int aliasWidth = useEpgAlias ? DisplayState.DipToPixels(UIC.Dimentions.TextBox2NumberWidth) : 0;
             // The alias box takes its own width plus two label margins. Both are zero without an
             // alias.
             int aliasSpace = useEpgAlias ? labelLeft * 2 : 0;

@@ -108,7 +108,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                 bool b_ok = true;
                 // For local files the file on disk is renamed first; if that fails, the caption
                 // stays unchanged.
-                if (_Channel.m_TunerType == ETunerType.LocalFiles)
+                if (_Channel.m_TunerType == ETunerTypes.MPEG2)
                 {
                     Providers.LocalFiles.FileSyncModifier.OnRename(_Channel, _ChannelCaption.GetValueFromUI(), out b_ok);
 

@@ -22,7 +22,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
 
         protected override bool IsItRequiredToShow(UpdateVisibleParams p)
         {
-            return p.Channel != null && p.Channel.IsFlag(BaseTypes.EChFlags.Adult);
+            return p.Channel != null && p.Channel.IsFlag(BaseTypes.EChFlags.AdultChannel);
         }
 
         public override void OnClick()

@@ -39,7 +39,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
             }
 
             if (p.Channel == null) return false;
-            if (p.Channel.ChannelType != EChannelType.Television) return false;
+            if (p.Channel.ChannelType != EChannelType.Tv) return false;
             // A channel shows archive only if it has a positive archive depth. Zero means no
             // archive.
             return p.Channel.ArchiveRecordTime > System.TimeSpan.Zero;
@@ -96,7 +96,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
             }
             // Archive takes priority. When archive is shown, this button stays hidden.
             if (_Archive.IsItRequiredToShow2(p)) return false;
-            if (p.Channel == null || p.Channel.ChannelType != EChannelType.Television) return false;
+            if (p.Channel == null || p.Channel.ChannelType != EChannelType.Tv) return false;
             return CPC.Engines.HybridTimeShift._m.IsPressentTimeShiftButNotArchive;
         }
 

@@ -63,7 +63,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
 
         protected override bool IsItRequiredToShow(UpdateVisibleParams p)
         {
-            if (p.Channel == null || p.Channel.m_TunerType == ETunerType.eAudio) return false;
+            if (p.Channel == null || p.Channel.m_TunerType == ETunerTypes.OnlineTV) return false;
             GraphPlaybackInfo pi = GraphPlaybackInfo.LastValue;
             if (pi == null) return false;
             if (!pi.bIsCrypted2) return false;

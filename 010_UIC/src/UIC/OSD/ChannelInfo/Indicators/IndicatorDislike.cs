@@ -35,7 +35,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
         protected override bool IsItRequiredToShow(UpdateVisibleParams p)
         {
             if(p.Channel == null) return false;
-            if(p.Channel.m_TunerType != ETunerType.eAudio) return false;
+            if(p.Channel.m_TunerType != ETunerTypes.OnlineTV) return false;
             if(!NetProviders.IsNeedSkipCounter(p.Channel.m_ID.m_DevID)) return false;
             // When the stored state is out of date, for example after a channel switch, the image
             // is redrawn.

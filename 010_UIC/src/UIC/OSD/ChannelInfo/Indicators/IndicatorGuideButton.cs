@@ -29,8 +29,8 @@ namespace UIC.OSD.ChannelInfo.Indicators
             if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ConnectBox) return false;
             if (!OwnerAppWindow.AppWindowHeaderApi.IsPossible()) return false;
             if (p.Channel == null) return false;
-            if (p.Channel.m_TunerType == ETunerType.eAudio) return false;
-            if (p.Channel.ChannelType != EChannelType.Television) return false;
+            if (p.Channel.m_TunerType == ETunerTypes.OnlineTV) return false;
+            if (p.Channel.ChannelType != EChannelType.Tv) return false;
 
             var epgChannel = EPG.EpgInstance.MainStorage.CurrentEpgChannel;
             // Needs at least one guide event for the current channel, so an empty guide hides the

@@ -32,7 +32,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
 			RightSide.ERightSideMode RSMode = OwnerAppWindow.RightSideManager.RightSideMode;
 			return ( RSMode == RightSide.ERightSideMode.RadioOnRight || 
 					 RSMode == RightSide.ERightSideMode.RadioOnTop2)
-				&& p.Channel != null && (p.Channel.m_TunerType == BaseTypes.ETunerType.eAudio || 
+				&& p.Channel != null && (p.Channel.m_TunerType == BaseTypes.ETunerTypes.OnlineTV || 
 										p.Channel.ChannelType == BaseTypes.EChannelType.Radio);
 		}
 

@@ -32,15 +32,15 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		{
 			_Owner = owner;
 
-			ETunerType tunerType = channel.m_TunerType;
+			ETunerTypes tunerType = channel.m_TunerType;
 
 			switch (tunerType)
 			{
-				case ETunerType.DVB_Sat:
-				case ETunerType.Sat_S2:
-				case ETunerType.Satellite_dvbS2_ACM:
-				case ETunerType.DVB_Terr:
-				case ETunerType.DVB_T2Terr:
+				case ETunerTypes.DVB_S:
+				case ETunerTypes.DVB_C:
+				case ETunerTypes.DVB_T:
+				case ETunerTypes.ATSC:
+				case ETunerTypes.ISDB_T:
 				{
 					// In Vostok mode the source list is not built, so _Source stays null and every
 					// later use is skipped.
@@ -55,26 +55,26 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 						_Freq.SetMinWidthID(ESetMinWidthIDParam.TextBoxShortWidth);
 
 						// Polarisation is shown only for DVB_Sat, not for the S2 types.
-						if (tunerType == ETunerType.DVB_Sat)
+						if (tunerType == ETunerTypes.DVB_S)
 							_Polarisation = new Polarisation(_Owner, channel);
 						
 					
 						// Terrestrial DVB-T has no symbol rate field; ACM and T2 reuse it for
 						// bandwidth.
-						if (tunerType != ETunerType.DVB_Terr)
+						if (tunerType != ETunerTypes.ATSC)
 						{
 							_SymbolRate = new TextBoxModel(_Owner, _Owner.Creator.RootGroup,
-							   (tunerType == ETunerType.Satellite_dvbS2_ACM || tunerType == ETunerType.DVB_T2Terr )? CPC.Loc.g.GetString("Tr_Bandwidth") : CPC.Loc.g.GetString("Tr_SymbolRate"),
+							   (tunerType == ETunerTypes.DVB_T || tunerType == ETunerTypes.ISDB_T )? CPC.Loc.g.GetString("Tr_Bandwidth") : CPC.Loc.g.GetString("Tr_SymbolRate"),
 								GetSymbolRateValue(channel).ToString(), "sr");
 							_SymbolRate.SetMinWidthID(ESetMinWidthIDParam.TextBoxShortWidth);
 						}
 
-						if (tunerType == ETunerType.Sat_S2 || tunerType == ETunerType.DVB_Terr || tunerType == ETunerType.DVB_Sat)
+						if (tunerType == ETunerTypes.DVB_C || tunerType == ETunerTypes.ATSC || tunerType == ETunerTypes.DVB_S)
 						{
 							_Modulation = new Modulation(_Owner, channel);
 						}
 
-						if (tunerType == ETunerType.Satellite_dvbS2_ACM || tunerType == ETunerType.DVB_Sat )
+						if (tunerType == ETunerTypes.DVB_T || tunerType == ETunerTypes.DVB_S )
 						{
 							_MIS = new SatPositionItemModel(_Owner, 1, "MIS", GetMISValue(channel));
 						}
@@ -82,9 +82,9 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 					}
 					break;
 				}
-				case ETunerType.IPTV:
-				case ETunerType.Satellite_vostok:
-				case ETunerType.WebTV:
+				case ETunerTypes.IPTV:
+				case ETunerTypes.MPEG2:
+				case ETunerTypes.OnlineTV:
 				{
 					_UrlPanetl = CreateUrlPanelIfNeed(channel, owner);
 					break;
@@ -121,7 +121,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		/// </summary>
 		private int GetSymbolRateValue(Channel ch)
 		{
-			int sr = ((ch.m_TunerType == ETunerType.Satellite_dvbS2_ACM) || (ch.m_TunerType == ETunerType.DVB_T2Terr))
+			int sr = ((ch.m_TunerType == ETunerTypes.DVB_T) || (ch.m_TunerType == ETunerTypes.ISDB_T))
 				? ch.DVB.m_SymbolRate/1000000 	// DVB-S2x & DVB-T2 test bandwidth
 				: ch.DVB.m_SymbolRate/1000; 	// DVB-S2 symbol rate
 			return sr;
@@ -133,7 +133,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		/// </summary>
 		private int GetMISValue(Channel ch)
 		{
-			if ((ch.m_TunerType == ETunerType.Satellite_dvbS2_ACM || ch.m_TunerType == ETunerType.DVB_Sat))
+			if ((ch.m_TunerType == ETunerTypes.DVB_T || ch.m_TunerType == ETunerTypes.DVB_S))
 			{
 				// Ugly hack: must be eighter ETunerType.DVB_Sat & DVBS2_Extended or ETunerType.Satellite_dvbS2_ACM
 				return ch.DVB.m_S2Ext.MultiInputStreamIDCtl ? ch.DVB.m_S2Ext.MultiInputStreamID : -1;
@@ -298,7 +298,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 				// bandwidth of 8 becomes 8000000.
 				ch.DVB.m_SymbolRate = Tools.MyStrings.SafeToInt(_SymbolRate.GetValueFromUI()) * 1000;
 
-				if ((ch.m_TunerType == ETunerType.Satellite_dvbS2_ACM)||(ch.m_TunerType == ETunerType.DVB_T2Terr))
+				if ((ch.m_TunerType == ETunerTypes.DVB_T)||(ch.m_TunerType == ETunerTypes.ISDB_T))
 				{
 					ch.DVB.m_SymbolRate *= 1000;
 				}

@@ -50,7 +50,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
             if (channel != null && channel.ChannelType == EChannelType.Radio)
             {
-                if (channel.m_TunerType == ETunerType.Analog || channel.m_TunerType == ETunerType.AnalogCy)
+                if (channel.m_TunerType == ETunerTypes.AnalogTV || channel.m_TunerType == ETunerTypes.AnalogTV)
                 {
                     // The codepage selector exists only for analog radio channels.
                     _RadioCodepage = new RadioCodepage(_Owner, channel);

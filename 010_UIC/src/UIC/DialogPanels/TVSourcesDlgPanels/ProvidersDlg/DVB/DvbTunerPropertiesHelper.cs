@@ -156,20 +156,20 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
             if(p!=null) _ResultAction = p.Imps.ResultAction;
 
 
-            BaseTypes.ETunerType tunerType = _ProviderType.GetTunerType();
+            BaseTypes.ETunerTypes tunerType = _ProviderType.GetTunerType();
 
 
 
             // The DiSEqC type selector exists only for full satellite BDA tuners; other types
             // leave it null.
-            if (tunerType == BaseTypes.ETunerType.etSatBdaFull)
+            if (tunerType == BaseTypes.ETunerTypes.DVB_S)
             {
 
                 _DiseqDeviceType = new UIElementModels.ComboBox.DiseqDeviceType(this, _ProviderType, 0);
                 _DiseqDeviceType.OnChangeEvent += OnDieseqDeviceChange;
                 _DiseqOptions = new UIElementModels.ButtonModel(this, Creator.RootGroup, g.GetString("UI Options"), "", DiseqOptionsClick, false, true);
                 // The extra UI options button is only for the NetUI switch type.
-                _DiseqOptions.SetVisible(_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.NetUI);
+                _DiseqOptions.SetVisible(_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.DT_Positioner);
             }
 
 
@@ -179,15 +179,15 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
             UpdateLnbPropertiesLinearLayout();
 
             // Sat>IP tuners get no divider above the driver options button.
-            bool needTopDiv = _ProviderType.GetTunerType() != ETunerType.etSat2IP;
+            bool needTopDiv = _ProviderType.GetTunerType() != ETunerTypes.IPTV;
 
             //BDA
-            _BdaPropertiesHelper = new BdaPropertiesHelper(this, Creator.RootGroup, _ProviderType.GetDeviceID(), needTopDiv, _ProviderType.GetTunerType() == ETunerType.etSatBdaFull);
+            _BdaPropertiesHelper = new BdaPropertiesHelper(this, Creator.RootGroup, _ProviderType.GetDeviceID(), needTopDiv, _ProviderType.GetTunerType() == ETunerTypes.DVB_S);
 
             AddCustomModels();
             if (p.Imps.bShowDisableTvSource)
             {
-                if (CPC.Customization.GlobalCPC.CpcPlatform != BaseTypes.ECpcPlatforms.Windows)
+                if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Windows)
                     UIElementModels.UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
                 new UIElementModels.OptionsDisableTvSourceButton2(this, _ProviderType == null ? null: _ProviderType.DeviceInfo, _ResultAction);
             }
@@ -222,9 +222,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
         public override string GetCustomButtonCaptionOrNull()
         {
-            ETunerType ett = _ProviderType.GetTunerType();
+            ETunerTypes ett = _ProviderType.GetTunerType();
             // Tuners that cannot receive get no scan button.
-            if (ett == ETunerType.etNoTuner || ett == ETunerType.et2IPRecorder) return null;
+            if (ett == ETunerTypes.UNKNOW || ett == ETunerTypes.TUNER_ERROR) return null;
             return g.GetString("Button_Scan");
         }
 
@@ -232,7 +232,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
         {
             // On Windows, positioner commands open for port 0; elsewhere a generic positioner page
             // is used.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == BaseTypes.ECpcPlatforms.Windows)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Windows)
             {
                 DlgPanelInitParams p = new DlgPanelInitParams();
                 p.ObjectParam = _ProviderType.GetPort(0);
@@ -250,13 +250,13 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
         private void UpdateLnbPropertiesLinearLayout()
         {
             _LnbLayout.RemoveAll();
-            ETunerType ett = _ProviderType.GetDeviceIDWT().m_TunerType;
+            ETunerTypes ett = _ProviderType.GetDeviceIDWT().m_TunerType;
 
-            if (ett == ETunerType.etSatBdaFull)
+            if (ett == ETunerTypes.DVB_S)
             {
                 // These two switch types use one LNB editor; the others show one item per switch
                 // port.
-                if (_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.NetUI || _DiseqDeviceType.Current == BaseTypes.EDiseqTypes.Network22_000)
+                if (_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.DT_Positioner || _DiseqDeviceType.Current == BaseTypes.EDiseqTypes.DT_NONE)
                 {
                     _LnbPropertiesHelper.Init( this, _LnbLayout.GetGroup(), ett, _ProviderType, 0, _ProviderType, null);
                 }
@@ -295,7 +295,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
         /// </summary>
         protected virtual void OnDieseqDeviceChange(int index, string value)
         {
-            _DiseqOptions.SetVisible(_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.NetUI);
+            _DiseqOptions.SetVisible(_DiseqDeviceType.Current == BaseTypes.EDiseqTypes.DT_Positioner);
             GetParametersFromUI();
             UpdateLnbPropertiesLinearLayout();
             Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();

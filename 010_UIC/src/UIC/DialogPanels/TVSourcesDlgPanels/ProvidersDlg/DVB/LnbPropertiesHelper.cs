@@ -28,7 +28,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 	/// </summary>
 	class LnbPropertiesHelper
 	{
-		ETunerType _TunerType;
+		ETunerTypes _TunerType;
 
 		internal DVBPosition _PositionComboBox;
 		ButtonModel _TransponderList;
@@ -44,7 +44,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		BaseDlgPanel _Context;
 
-		internal void Init(BaseDlgPanel context, IGroup group, ETunerType tunerType, Providers.TvSourceItem ParentTvSourceItem, int portIndex,
+		internal void Init(BaseDlgPanel context, IGroup group, ETunerTypes tunerType, Providers.TvSourceItem ParentTvSourceItem, int portIndex,
 					   Providers.DvbTunerProviderType pt,
 					   Providers.Satellite.Objects.Lnb lnbIfNoPort
 					   )
@@ -57,7 +57,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			switch (_TunerType)
 			{
-				case ETunerType.DVBS:
+				case ETunerTypes.DVB_S:
 
 					// A negative port index means the caller has no port and supplies the Lnb
 					// directly. A port may hold the Lnb itself or a node whose first child is the
@@ -107,32 +107,32 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 					if (GlobalCPC.IsWin32WindowsCpcPlatform)
 						_Power = new LnbPower(context, group, _Lnb);
 					break;
-				case ETunerType.ATSC:
+				case ETunerTypes.ATSC:
 					{
 						// With no stored transponder list, an empty ID of the tuner's own type is
 						// used so that the combo box still gets built. T2 falls back to a T list.
 						CTransponderListID tid = _ProviderType.GetSingleProviderTransponderID();
 						if (tid == null)
-							tid = new CTransponderListID(ETunerType.ATSC, "");
+							tid = new CTransponderListID(ETunerTypes.ATSC, "");
 						_PositionComboBox = new ATSC(context, tid, group);
 						AddTransponderListIfNeeded(context, group);
 					}
 					break;
-				case ETunerType.T2:
-				case ETunerType.T:
+				case ETunerTypes.ISDB_T:
+				case ETunerTypes.DVB_T:
 					{
 						CTransponderListID tid = _ProviderType.GetSingleProviderTransponderID();
 						if (tid == null)
-							tid = new CTransponderListID(ETunerType.T, "");
+							tid = new CTransponderListID(ETunerTypes.DVB_T, "");
 						_PositionComboBox = new Terristeral2(context, tid, group);
 						AddTransponderListIfNeeded(context, group);
 					}
 					break;
-				case ETunerType.C:
+				case ETunerTypes.DVB_C:
 					{
 						CTransponderListID tid = _ProviderType.GetSingleProviderTransponderID();
 						if (tid == null)
-							tid = new CTransponderListID(ETunerType.C, "");
+							tid = new CTransponderListID(ETunerTypes.DVB_C, "");
 						_PositionComboBox = new Cable(context, tid, group);
 						AddTransponderListIfNeeded(context, group);
 					}
@@ -193,7 +193,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 		{
 			if (_PositionComboBox != null)
 			{
-				if (_TunerType == ETunerType.DVBS)
+				if (_TunerType == ETunerTypes.DVB_S)
 				{
 					_LnbType.OnOK();
 					// The typed value is in MHz and is stored in kHz: 10600 becomes 10600000.
