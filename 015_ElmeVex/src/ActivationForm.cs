@@ -4,7 +4,6 @@ using PritaRio;
 using PritaRio.Registration;
 using ElmeVex.bc;
 using ElmeVex.CD.Registration;
-using CPC;
 
 namespace ElmeVex
 {

@@ -68,7 +68,7 @@ namespace ElmeVex
 		protected EpgChannelData			m_NotFoundChannelData = null;
 		private List<EpgChannelData>		m_Channels = new List<EpgChannelData>();
 		protected int						m_telecastCount = 0;
-		protected uint 						m_defaultLanguage = ElmeVex.CMyOptions._m.m_DefaultAudioLng1.UIntValue;
+		protected uint 						m_defaultLanguage = CPC.Engines.Settings.EnginesSettings.Languages.m_DefaultAudioLng1.UIntValue;
 		public Hashtable					Languages = new Hashtable();
 
 		protected EpgTelecastData.IEpgTelecastDataComparer	m_epgTelecastDataComparer = new EpgTelecastData.IEpgTelecastDataComparer();
@@ -78,6 +78,17 @@ namespace ElmeVex
 		protected bool	m_enabled = false;
 		protected System.Windows.Forms.Timer	m_activeTelecastTimer;
 		protected System.Threading.AutoResetEvent m_dataChanged = new System.Threading.AutoResetEvent(true);
+
+		// Default language as the int key of EpgTelecastData.m_Text.
+		public static int m_DefaultLanguage { get { return (int)_m.m_defaultLanguage; } }
+
+		// Key of EpgTelecastData.m_Text for a language code ("en", "eng") or name.
+		public static int GetLanguageID(string lang)
+		{
+			BaseTypes.LanguageID id = new BaseTypes.LanguageID();
+			id.SetLanguageID3(ElmeVex.bc.MyLanguageList._m.ConvertTo3(lang));
+			return (int)id.UIntValue;
+		}
 
 		public MinoBex.CLanguageID DefaultLanguage
 		{

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using MinoBex;
 using ElmeVex.Actions;
 using MinoBex.Dialogs;
-using CPC;
 
 namespace ElmeVex
 {

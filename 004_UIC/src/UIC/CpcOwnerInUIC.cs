@@ -45,7 +45,7 @@ namespace UIC
         {
             CPC.Engines.Main.OnResume();
             // Audio restarts with the saved volume, mute state and step each time the app resumes.
-            CPC.Engines.Audio._m.OnStart(CpcEnginesOptions.Volume100, CpcEnginesOptions.Mute, Options.VolumeStep);
+            CPC.Engines.Audio._m.OnStart(CpcEnginesOptions.Volume, CpcEnginesOptions.Mute, Options.VolumeStep);
         }
 
         public virtual bool GetChannelListStateIsAllChannels()
@@ -100,7 +100,7 @@ namespace UIC
 
         public virtual EnginesSettings.EAc3PlaybackWay GetDefaultAc3Way()
         {
-            return default(EnginesSettings.EAc3PlaybackWay);
+            return EnginesSettings.EAc3PlaybackWay.no;
         }
 
         public virtual bool IsAc3PossibleForProgEngine()
@@ -246,8 +246,7 @@ namespace UIC
 
         public virtual ChList.Node FindNodeInTrees(Channel ch)
         {
-            ChList.ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
-            return tree == null ? null : tree.FindChannel(ch);
+            return ChList.TreesManager.FindChannelNodeByChannel(ch);
         }
 
         public virtual void CloseApp()

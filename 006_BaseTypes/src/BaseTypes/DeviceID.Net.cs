@@ -9,5 +9,11 @@ namespace BaseTypes
         {
             return IsNetDevice && dev.IsNetDevice && IsSameNetBase(dev);
         }
+
+        /// <summary>The network source kind of a net device (its sub id), else UNKNOWN.</summary>
+        public Providers.Devices.ENetProvID NetProviderID
+        {
+            get { return IsNetDevice ? (Providers.Devices.ENetProvID)SubID : Providers.Devices.ENetProvID.UNKNOWN; }
+        }
     }
 }

@@ -140,7 +140,7 @@ namespace ElmeVex
             ChannelInfo ci = new ChannelInfo();
             Channel ch = node.Channel;
             ci.Caption = ch.m_Caption;
-            ci.Logo = GlobalResources.ConvertFromMyChLogoSource( Tools.ChLogos.ChannelLogosManager._m.GetImage( ch ) );
+            ci.Logo = GlobalResources.ConvertFromMyChLogoSource( ChannelLogosManagerBC._m.GetImage( ch ) );
             ci.Type = (int)ch.GetImageIndex();
 
             if ( tree != null )

@@ -104,7 +104,7 @@ namespace ElmeVex
             // The countdown is the sleep timer's delay minus the seconds since the form was shown,
             // cut toward zero. With a delay of 30 and 12.4 s elapsed it shows 17. At 30.5 s it
             // still shows 0, and only from 31 s does it go negative.
-            int seconds = (int)(ProgDVBActionList.g_ProgDVBActionList.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
+            int seconds = (int)(CActionList._m.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
 
             // Once the count is negative the label keeps its last value, and IsRequestClose takes
             // over.
@@ -121,7 +121,7 @@ namespace ElmeVex
         public override bool IsRequestClose(DateTime now, TimeSpan visible_time)
         {
             TimeSpan ts = now - m_StartTime;
-            int seconds = (int)(ProgDVBActionList.g_ProgDVBActionList.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
+            int seconds = (int)(CActionList._m.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
 
             // The channel switch is a side effect of the close poll, so it happens on the same
             // call that first reports true.
@@ -398,12 +398,12 @@ namespace ElmeVex
         public override bool IsRequestClose(DateTime now, TimeSpan visible_time)
         {
             TimeSpan ts = now - m_StartTime;
-            int seconds = (int)(ProgDVBActionList.g_ProgDVBActionList.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
+            int seconds = (int)(CActionList._m.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
 
             // The sleep operation starts from the close poll once the count has passed zero, on
             // the same call that first returns true.
             if (seconds < 0)
-                ProgDVBActionList.g_ProgDVBActionList.m_SleepTimer.DoSleepEventAfterMsg();      // start the sleep event
+                CActionList._m.m_SleepTimer.DoSleepEventAfterMsg();      // start the sleep event
 
             return (seconds < 0);
         }
@@ -411,7 +411,7 @@ namespace ElmeVex
         private void timer1_Tick(object sender, EventArgs e)
         {
             TimeSpan ts = DateTime.Now - m_StartTime;
-            int seconds = (int)(ProgDVBActionList.g_ProgDVBActionList.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
+            int seconds = (int)(CActionList._m.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
 
             if (seconds >= 0)
             {

@@ -101,7 +101,7 @@ namespace ElmeVex
                 // Renaming is allowed only when the recording status reports that it is possible.
                 FileNameTextBox1.ReadOnly = !m_RecordStatus.m_bPossibleForRename;
                 FinalizationActionComboBox.Items.AddRange(m_FinalActionsList.GetCaptions());
-                FinalizationActionComboBox.Text = ElmeVex.Actions.ProgDVBActionList.g_ProgDVBActionList.
+                FinalizationActionComboBox.Text = ElmeVex.Actions.CActionList._m.
                     Sch_GetCaptionOfCommand(m_RecordStatus.m_FinishCommand);
 
                 //get epg events:

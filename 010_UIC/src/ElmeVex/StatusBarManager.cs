@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BaseEngine;
 using Tools;
 using BaseTypes;
-using ProgDvbNet.Tools.PosView;
 using Tools;
 using ExchangeHub;
 using IxroTor.Tools;
@@ -140,7 +139,7 @@ namespace ElmeVex
 			if(m_State != EState.Positioner)
 			{
 				m_State = (ch!=null)
-					&& StaticDevice.StaticCheckAttributes(ch.m_ID.m_DevID, DeviceInfo.EAttributes.e_SupportMediaDataOverNetwork)
+					&& ch.m_ID.m_DevID.IsNetDevice
 					? EState.Network : EState.ALivePicture ;
 
 				// EPG text is shown only when the EPG storage is tracking this same channel.

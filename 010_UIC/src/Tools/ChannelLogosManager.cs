@@ -7,8 +7,8 @@ namespace Tools
 {
 	/// <summary>
 	/// Finds the logo file of a channel: the name found before, the downloaded picture of its
-	/// logo url, a picture named like the channel in the logo folders, else a name in the
-	/// platform's logo base (returned as prefix + ' ' + name).
+	/// logo url, a picture named like the channel in the logo folders (first when the options
+	/// say so), else a name in the platform's logo base (returned as prefix + ' ' + name).
 	/// </summary>
 	public abstract class ChannelLogosManager
 	{
@@ -27,14 +27,15 @@ namespace Tools
 				return null;
 			if (ch.m_LogoFileNameCache != null)
 				return ch.m_LogoFileNameCache.Length > 0 ? new PclFileImp(ch.m_LogoFileNameCache) : null;
-			string r = null;
-			if (!string.IsNullOrEmpty(ch.m_LogoUrl))
+			bool userFirst = ChList.ChListOptions.bUserLogosMostPriority;
+			string r = userFirst ? ChLogos.ChannelLogosUserFolder._m.LookFullFileNameByCaption(ch.m_Caption) : null;
+			if (r == null && !string.IsNullOrEmpty(ch.m_LogoUrl))
 			{
 				PclFile f = ExchangeHub.LogosDownloader.GetLocalFileNameForHttp(ExchangeHub.LogosDownloader.EType.ChLogo, ch.m_LogoUrl);
 				if (f != null && f.IsExists())
 					r = f.GetLongFileName();
 			}
-			if (r == null)
+			if (r == null && !userFirst)
 				r = ChLogos.ChannelLogosUserFolder._m.LookFullFileNameByCaption(ch.m_Caption);
 			if (r == null)
 			{

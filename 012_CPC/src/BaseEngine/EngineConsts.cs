@@ -38,10 +38,12 @@ namespace BaseEngine
         None = 4,
     }
 
+#if DUPLICATE // built from 006_BaseTypes/src/BaseEngineCP/ELogMode.cs (BaseEngineCP.ELogMode)
     public enum ELogMode
     {
         Disabled = 0,
         Enabled = 1,
         Verbose = 2,
     }
+#endif
 }

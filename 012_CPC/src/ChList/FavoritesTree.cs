@@ -37,7 +37,7 @@ namespace ChList
 			Save();
 		}
 
-		/// <summary>Toggles the favourite bit of the channels and brings the favourites list in step.</summary>
+		/// <summary>Brings the favourites list in step with the channels' favourite bit, set by the caller.</summary>
 		public static void stAfterChangeAttr(List<Node> nodes, int bit)
 		{
 			var tree = TreesManager.GetFavoritesTree().FirstOrDefault(t => t.m_BitIndex == bit);
@@ -49,8 +49,7 @@ namespace ChList
 			foreach (var n in nodes)
 			{
 				if (n.Channel == null) continue;
-				bool on = !IsFavorite(n.Channel, bit);
-				SetFavorite(n.Channel, bit, on);
+				bool on = IsFavorite(n.Channel, bit);
 				if (tree == null) continue;
 				var old = tree.FindChannel(n.Channel);
 				if (on && old == null) tree.Nodes.Add(new Node(n.Channel));

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MinoBex;
 using DaldeRix.Skins;
 using ElmeVex.bc;
-using CPC;
 
 namespace ElmeVex.CD
 {

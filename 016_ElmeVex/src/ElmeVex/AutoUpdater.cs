@@ -18,7 +18,6 @@ using ProgDVB.BaseTypes;
 using ProgDvbNet.Win.Dialogs;
 using MinoBex.Dialogs;
 using BaseTypes;
-using CPC;
 namespace ElmeVex
 {
     public class AutoUpdater

@@ -74,7 +74,7 @@ namespace CPC.Customization
             /// <summary>
             /// Logging is on only when a "Logs.on" file exists in the record folder.
             /// </summary>
-            public override BaseEngine.ELogMode GetDefault_LogMode()
+            public override BaseEngineCP.ELogMode GetDefault_LogMode()
             {
                 try
                 {
@@ -86,13 +86,13 @@ namespace CPC.Customization
                         f = System.IO.File.Exists(path);
                     }
 
-                    return f ? BaseEngine.ELogMode.Enabled : BaseEngine.ELogMode.Disabled;
+                    return f ? BaseEngineCP.ELogMode.Enabled : BaseEngineCP.ELogMode.Disabled;
                 }
                 catch
                 {
                 }
 
-                return BaseEngine.ELogMode.Disabled;
+                return BaseEngineCP.ELogMode.Disabled;
             }
 
             public override void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list)

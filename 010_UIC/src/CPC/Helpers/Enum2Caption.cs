@@ -29,13 +29,13 @@ namespace CPC.Helpers
     /// <summary>
     /// DebugOnly is shown with the general "Enabled" caption; unknown values give an empty string.
     /// </summary>
-    public static string ELogMode(BaseEngine.ELogMode mode)
+    public static string ELogMode(BaseEngineCP.ELogMode mode)
     {
       switch (mode)
       {
-        case BaseEngine.ELogMode.Disabled: return g.GetString("Disabled");
-        case BaseEngine.ELogMode.Enabled: return g.GetString("Enabled");
-        case BaseEngine.ELogMode.Verbose: return g.GetString("Logging_Verbose");
+        case BaseEngineCP.ELogMode.Disabled: return g.GetString("Disabled");
+        case BaseEngineCP.ELogMode.Enabled: return g.GetString("Enabled");
+        case BaseEngineCP.ELogMode.Verbose: return g.GetString("Logging_Verbose");
       }
       return "";
     }

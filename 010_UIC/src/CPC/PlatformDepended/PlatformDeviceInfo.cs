@@ -57,6 +57,11 @@ namespace CPC
 			public static string GetSerialNumber() { return ""; }
 
 			/// <summary>
+			/// Model of a TV box or phone, for device presets; "" on the desktop.
+			/// </summary>
+			public static string GetDeviceModelID() { return ""; }
+
+			/// <summary>
 			/// Whether the connection is a mobile one; never on the desktop.
 			/// </summary>
 			public static bool IsGsm(out bool isGsm)

@@ -17,7 +17,7 @@ namespace ElmeVex.UiEpg
 		/// </summary>
 		protected override Form CreateForm()
 		{
-			return new EpgForm(null);
+			return new EpgForm();
 		}
 
 		public override void OnChangeSelectedChannel(ChList.Node selected)

@@ -63,7 +63,7 @@ namespace ElmeVex.VideoPanels
             Control c = (Control)sender;
             // Events whose X is DBL_COD or more are forwarded as double-click mouse events.
             if(IsDblClick(e2)) { 
-                Actions.ProgDVBActionList.g_ProgDVBActionList.SendMouseEvent(true,e2.Button,e2.Delta);
+                Actions.CActionList._m.SendMouseEvent(true,e2.Button,e2.Delta);
             }
 
 
@@ -102,7 +102,7 @@ namespace ElmeVex.VideoPanels
                     }
                 }
             }
-            else Actions.ProgDVBActionList.g_ProgDVBActionList.SendMouseEvent(false, e2.Button, e2.Delta);
+            else Actions.CActionList._m.SendMouseEvent(false, e2.Button, e2.Delta);
                 
         }
 

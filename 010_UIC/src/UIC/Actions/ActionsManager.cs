@@ -386,11 +386,11 @@ namespace UIC.Actions
         {
             if (act == null) return false;
 
-            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngine.ELogMode.Verbose) UILog.Log("keys: RC " + act);
+            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose) UILog.Log("keys: RC " + act);
 
             // During a forced total exit, input is reported as handled so that nothing else reacts
             // to it.
-            if (MainLifeCycle._m != null && MainLifeCycle._m.bForceTotalExit) { if(CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngine.ELogMode.Verbose) UILog.Log("keys: res=bForceTotalExit"); return true; }
+            if (MainLifeCycle._m != null && MainLifeCycle._m.bForceTotalExit) { if(CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose) UILog.Log("keys: res=bForceTotalExit"); return true; }
 
             act = act.Trim().ToLower();
 

@@ -13,6 +13,7 @@ using UIC.UIElementModels.TopButtons;
 using UIC.PlatformDepended;
 using CPC.UI;
 using CPC;
+using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.AppWindows
 {
@@ -981,7 +982,7 @@ namespace UIC.AppWindows
             // During a forced exit every key is swallowed.
             if (LifeCycle.MainLifeCycle._m.bForceTotalExit)
             {
-                if(CPC.Engines.Settings.CpcEnginesOptions.LogEnabled== ELogMode.Verbose)
+                if(CPC.Engines.Settings.CpcEnginesOptions.LogEnabled== BaseEngineCP.ELogMode.Verbose)
                         UILog.Log("keys: res=bForceTotalExit");
                 return true;
             }
@@ -1011,7 +1012,7 @@ namespace UIC.AppWindows
             
             if (Actions.ActionsManager.DoGlobalKeyHookEvent(key, args.bIsDown))
             {
-                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                     UILog.Log("key: res=global hook");
                 
                 return true;
@@ -1029,7 +1030,7 @@ namespace UIC.AppWindows
                     if(CPC.Customization.GlobalCPC.IsAnyIOSPlatform)
                         routeToOS = true;
 
-                    if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                    if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                         UILog.Log("keys: res=IsTextInFocus=false");
 
                     return false;
@@ -1041,7 +1042,7 @@ namespace UIC.AppWindows
 
             if (UIC.Managers.LongPressManager2.OnAnyKey(key, args.bIsDown, args.bIsLongPress))
             {
-                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                     UILog.Log("keys: res=LongPress");
 
                 return true;
@@ -1081,7 +1082,7 @@ namespace UIC.AppWindows
                 {
                     if (OSD!=null && OSD.OsdOnKeypress(args, ref f1))
                     {
-                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                             UILog.Log("keys: res=OSD");
 
                         return true;
@@ -1093,7 +1094,7 @@ namespace UIC.AppWindows
             {
                 PanelsLayout.DispatchKeyInResizeMode(key, args.bIsDown);
 
-                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                     UILog.Log("keys: res=Resize");
                 
                 return true;
@@ -1102,7 +1103,7 @@ namespace UIC.AppWindows
             if (!asInSearchMode && !LeftSideManager.IsReserveThisKey(key) && 
                 Actions.ActionsManager._m.TryExecuteByKeycode(key, args.bIsDown, lintvRks))
             {
-                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                     UILog.Log("keys: res=Action");
 
                 return true;
@@ -1141,7 +1142,7 @@ namespace UIC.AppWindows
                             IUIMainApi_DoSearch();
                         }
 
-                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                             UILog.Log("keys: res=Search");
                         
                         return true;
@@ -1151,7 +1152,7 @@ namespace UIC.AppWindows
                         if (args.bIsDown)
                             IUIMainApi_SwitchMode(ELeftSideMode.Menu, ERightSideMode.NoneExtOrRadio, new DialogPanels.DlgPanelInitParams(EMenuMode.MainMenu));
 
-                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                             UILog.Log("keys: res=Home");
                         
                         return true;
@@ -1178,7 +1179,7 @@ namespace UIC.AppWindows
                                     }
                                 }
 
-                                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                                if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                                     UILog.Log("keys: res=Enter");
                                 return true;
 
@@ -1199,7 +1200,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelNext : Actions.EAction.ChannelPrev);
                             }
 
-                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                                 UILog.Log("keys: res=Down");
 
                             return true;
@@ -1217,7 +1218,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelPrev : Actions.EAction.ChannelNext);
                             }
 
-                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                                 UILog.Log("keys: res=Up");
                             
                             return true;
@@ -1239,7 +1240,7 @@ namespace UIC.AppWindows
                                 Actions.ActionsManager._m.DoFirstLeftRight(this, key);
                             }
 
-                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                                 UILog.Log("keys: res=Left/Right");
                             
                             return true;
@@ -1250,7 +1251,7 @@ namespace UIC.AppWindows
                 // Unknown keys are swallowed.
                 case Actions.MyKeycode.Unknown:
                     {
-                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+                        if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                             UILog.Log("keys: res=Unknow");
 
                         return true;
@@ -1323,7 +1324,7 @@ namespace UIC.AppWindows
                 }
             }
 
-            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == ELogMode.Verbose)
+            if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                 UILog.Log("keys: res=UIC back");
             
             return true;

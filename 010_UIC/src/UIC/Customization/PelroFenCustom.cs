@@ -96,7 +96,7 @@ namespace UIC.Customization
                         // sign-in yet, so the sign-in dialog is shown instead of a list update.
                         if (string.IsNullOrEmpty(dt.m_Login))
                         {
-                            OnShowTvSources(DeviceID.Empty);
+                            OnShowTvSources(DeviceID.Empty());
                             return true;
                         }
                         else

@@ -203,9 +203,9 @@ namespace UIC.Customization
 
             // Sources entry comes from the shared hotkey action so it matches the keyboard
             // shortcut.
-            list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.SettingsTVSources);
+            list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.SettingsTVSources);
 
-            list.Add(new UicMenuItem(appWnd, GUILanguage.GetString("UI Options"), MenuHotKeysActions.UicOptionsMenuHotKeyAction.ShowOptionsDialog));
+            list.Add(new UicMenuItem(appWnd, GUILanguage.GetString("UI Options"), UIC.Actions.MenuHotKeysActions.UicOptionsMenuHotKeyAction.ShowOptionsDialog));
 
             list.Add(new UicMenuItem(appWnd,
                 GUILanguage.GetString("Update"),

@@ -113,7 +113,7 @@ namespace UIC.DialogPanels
       get
       {
         if ( _params == null )
-          return BaseTypes.DeviceID.Empty;
+          return BaseTypes.DeviceID.Empty();
         else
           return (BaseTypes.DeviceID)_params;
       }

@@ -205,7 +205,7 @@ namespace UIC.LifeCycle {
 					// initialise slowly; the progress step is still sent.
 					if( info == null || info.m_ExtName.IndexOf( "[cp]" ) < 0 ) {
 						CPC.PlatformDepended.Sync.UIRunSyncAndWait( delegate {
-							Main.CreatePlaybackWayEngineIfNeed( BaseTypes.DeviceID.Empty, null, BaseTypes.EPlayerWay.Null, false, false );
+							Main.CreatePlaybackWayEngineIfNeed( BaseTypes.DeviceID.Empty(), null, BaseTypes.EPlayerWay.Null, false, false );
 						} );
 					}
 

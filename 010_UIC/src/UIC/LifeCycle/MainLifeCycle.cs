@@ -148,7 +148,7 @@ namespace UIC.LifeCycle
                 {
                     // startupWay is cleared only when the customization reports that it actually
                     // showed the sources panel.
-                    if (CPC.Customization.Manager.Current.OnShowTvSources(BaseTypes.DeviceID.Empty))
+                    if (CPC.Customization.Manager.Current.OnShowTvSources(BaseTypes.DeviceID.Empty()))
                         startupWay = EStartupWay.None;
                 }
                 else

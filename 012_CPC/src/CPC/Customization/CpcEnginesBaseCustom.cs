@@ -26,7 +26,7 @@ namespace CPC.Customization
         /// <summary>int.MinValue: no order of its own.</summary>
         public virtual int GetSortNetProviderIndex(DeviceIDWT devID) { return int.MinValue; }
         public virtual ENetworkConnectionStatus FilterNetworkStatus(ENetworkConnectionStatus status) { return status; }
-        public virtual ELogMode GetDefault_LogMode() { return ELogMode.Disabled; }
+        public virtual BaseEngineCP.ELogMode GetDefault_LogMode() { return BaseEngineCP.ELogMode.Disabled; }
         /// <summary>Default ratio: nothing forced.</summary>
         public virtual Ratio GetForceRatio() { return default(Ratio); }
     }

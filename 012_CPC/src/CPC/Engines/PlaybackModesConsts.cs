@@ -11,7 +11,7 @@ namespace CPC.Engines
         public static String MediaPlayerName = "MediaPlayer";
         public static String MediaPlayerPlusTsName = "MediaPlayer+";
         public static String MediaPlayerPlusHlsName = "MediaPlayer+HLS";
-        public static string MeldaTraEngineName = EngineWrapper.ProgEngine.MeldaTraEngine.MeldaTraEngineName;
+        public static string MeldaTraEngineName = CPC.Engines.ProgEngine.MeldaTraEngine2.MeldaTraEngineName;
         public static string ExoPlayerName = "ExoPlayer";
         public static String ExternalPlayerName = "External player";
         public static String ExternalPlayerPlusName = "External player+";
@@ -21,6 +21,7 @@ namespace CPC.Engines
         public static String amcodecPlayerName = "amcodec";
         public static String MediaCodecPlayerName = "MediaCodec";
         public static String FFmpegInteropX = "FFmpegInteropX";
+        public static String LibVLCPlayerName = "LibVLC";
 
 
         /// <summary>
@@ -64,6 +65,96 @@ namespace CPC.Engines
                 default:
                     return "";
             }
+        }
+
+        public static string GetPlaybackModeCaption(EChannelPlaybackModeTag tag)
+        {
+            return GetPlaybackModeCaption(tag, Settings.EChannelCodecClass.Default);
+        }
+
+        /// <summary>
+        /// Display name for a player way; MediaCodec shows the codec set for the codec class
+        /// when there is one. Ways with no name of their own show the enum name.
+        /// </summary>
+        public static string GetPlaybackModeCaption(EPlayerWay way, Settings.EChannelCodecClass codecClass, bool bShort)
+        {
+            switch (way)
+            {
+                case EPlayerWay.MediaCodec:
+                case EPlayerWay.MediaCodecs:
+                case EPlayerWay.c_MediaCodecs:
+                    Settings.PlaybackWay pw = Settings.PlaybackWays._m.Find(codecClass);
+                    return pw == null || String.IsNullOrEmpty(pw.CodecName) ? MediaCodecPlayerName : pw.CodecName;
+                case EPlayerWay.FFMpeg:
+                case EPlayerWay.c_FFMpeg:
+                case EPlayerWay.FFMpegHardware:
+                case EPlayerWay.FFMpeg_HW1:
+                case EPlayerWay.c_HardFFMpeg:
+                    return FFmpegPlayerName;
+                case EPlayerWay.MediaPlayer:
+                case EPlayerWay.Android_MediaPlayer:
+                    return MediaPlayerName;
+                case EPlayerWay.OpenMAX:
+                case EPlayerWay.OpenMax:
+                case EPlayerWay.Android_OpenMAX:
+                    return OpenMAXPlayerName;
+                case EPlayerWay.MPPlus:
+                case EPlayerWay.c_MPPlus:
+                case EPlayerWay.MPlusPlus:
+                case EPlayerWay.MediaPlayerPlusTS:
+                    return MediaPlayerPlusTsName;
+                case EPlayerWay.MPPlusHLS:
+                case EPlayerWay.MPlusPlusHLS:
+                case EPlayerWay.MediaPlayerPlusHls:
+                    return MediaPlayerPlusHlsName;
+                case EPlayerWay.External:
+                case EPlayerWay.c_External:
+                    return ExternalPlayerName;
+                case EPlayerWay.Exoplayer:
+                case EPlayerWay.c_ExoplayerV2:
+                case EPlayerWay.Android_Exoplayer:
+                    return ExoPlayerName;
+                case EPlayerWay.LibVLC:
+                case EPlayerWay.c_LibVLC:
+                case EPlayerWay.Internal_LibVLC:
+                case EPlayerWay.Vlc:
+                    return LibVLCPlayerName;
+                case EPlayerWay.ProgDVB:
+                case EPlayerWay.c_CPCEngine:
+                    return MeldaTraEngineName;
+            }
+            return way.ToString();
+        }
+
+        /// <summary>Display name of an engine; engines with no name of their own show the enum name.</summary>
+        public static string GetEngineCaption(Settings.EnginesSettings.EEngine e)
+        {
+            switch (e)
+            {
+                case Settings.EnginesSettings.EEngine.ProgDVB:
+                case Settings.EnginesSettings.EEngine.ProgDVBEngine:
+                case Settings.EnginesSettings.EEngine.ProgDvb:
+                case Settings.EnginesSettings.EEngine.DVBEngine:
+                case Settings.EnginesSettings.EEngine.c_CPCEngine:
+                    return MeldaTraEngineName;
+                case Settings.EnginesSettings.EEngine.MediaPlayer:
+                case Settings.EnginesSettings.EEngine.InternalMediaPlayer:
+                    return MediaPlayerName;
+                case Settings.EnginesSettings.EEngine.ExoPlayer:
+                case Settings.EnginesSettings.EEngine.Exoplayer:
+                    return ExoPlayerName;
+                case Settings.EnginesSettings.EEngine.FFmpeg:
+                case Settings.EnginesSettings.EEngine.ffmpeg:
+                    return FFmpegPlayerName;
+                case Settings.EnginesSettings.EEngine.ExternalPlayer:
+                case Settings.EnginesSettings.EEngine.External:
+                    return ExternalPlayerName;
+                case Settings.EnginesSettings.EEngine.Vlc:
+                case Settings.EnginesSettings.EEngine.LibVlc:
+                case Settings.EnginesSettings.EEngine.LibVLC:
+                    return LibVLCPlayerName;
+            }
+            return e.ToString();
         }
 
         /// <summary>

@@ -79,6 +79,16 @@ namespace ElmeVex.bc.Options
             MyGuiScale.g_FontScaleDivBySys = m__ScaleDependedFromDpi / 100f;
             MyGuiScale.g_FontScaleUserValue = m__ScaleDirect / 100f;
         }
+
+        /// <summary>
+        /// Scale that matches the screen DPI: 144 DPI gives 150.
+        /// </summary>
+        public static int GetDefaultScale()
+        {
+            int dpiX, dpiY;
+            Display.GetDPI(out dpiX, out dpiY);
+            return (int)(Math.Max(dpiX, dpiY) / 96.0 * 100.0);
+        }
         public int m_ScaleDirect
         {
             get

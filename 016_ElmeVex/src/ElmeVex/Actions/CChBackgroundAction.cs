@@ -6,7 +6,6 @@ using ProgDvbNet.Common;
 using ElmeVex.Actions.CommonActions;
 using MinoBex;
 using ProgDvbNet.commonActions;
-using CPC;
 
 namespace ElmeVex.Actions
 {

@@ -46,7 +46,7 @@ namespace ElmeVex.Actions
 		void ActionList_RestoreFromMinizidIfNeed();
 		void ActionList_ResetFocus(IntPtr wnd, Point p);
 		void ActionList_Scanner(System.Collections.Generic.List<Provider> lis);
-		RecordFileNameGenerator.EpgParams ActionList_GetEpgItemForRecord(BaseTypes.ChannelID chID, DateTime utctime);
+		Tools.RecordFileNameGenerator.EpgParams ActionList_GetEpgItemForRecord(BaseTypes.ChannelID chID, DateTime utctime);
 		bool ActionList_ShowStartRecordOSD(bool isSnapShort, BaseTypes.Channel channel, string filename);
 		bool ActionList_CheckAndShowLimitMessage();
 		bool ActionList_ShowOptionsDialog(string s);

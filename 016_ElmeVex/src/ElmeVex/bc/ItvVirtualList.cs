@@ -7,7 +7,6 @@ using BaseTypes;
 using ChFormat;
 using ChList;
 using OnlineTV;
-using CPC;
 
 namespace ElmeVex.bc
 {

@@ -1,6 +1,7 @@
 using BaseEngine;
 
 using EngineWrapper.ProgEngine;
+using CPC.Engines.ProgEngine;
 
 using CPC.Customization;
 using static CPC.Loc;
@@ -27,7 +28,7 @@ namespace UIC.Engines.ProgEngine
         public static bool IsAppRegistred()
         {
             // The activation flag that is checked depends on which platform build is running.
-            return GlobalCPC.CpcPlatform == ECpcPlatform.MeldaTra ? AboutEngineInfo.m_bMeldaTraActived : AboutEngineInfo.m_bProgTvActived;
+            return GlobalCPC.CpcPlatform == ECpcPlatform.Windows_MeldaTra ? AboutEngineInfo.m_bMeldaTraActived : AboutEngineInfo.m_bProgTvActived;
         }
 
         public static string GetRegistrationStatus()
@@ -38,7 +39,7 @@ namespace UIC.Engines.ProgEngine
             string s = "";
             switch (AboutEngineInfo.m_RegistrationState)
             {
-                case ERegistrationState.Registrated:
+                case ERegistrationState.Registred:
                     // Registrated still reports an invalid licence when the activation flag for
                     // this platform is not set.
                     if (IsAppRegistred())
@@ -51,7 +52,7 @@ namespace UIC.Engines.ProgEngine
                     // days.
                     s = string.Format(g.GetString("Registration_Trial"), AboutEngineInfo.m_TrialDays);
                     break;
-                case ERegistrationState.InvalidOrTrailEnd:
+                case ERegistrationState.InvalidKey:
                     s = g.GetString("Registration_InvalidLicense");
                     break;
             }

@@ -66,7 +66,7 @@ namespace UIC.UIElementModels.LongList {
 				{
 					if (n.Type == ChList.Node.EType.Channel)
 					{
-						if (Tools.ChLogos.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
+						if (CPC.Helpers.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
 							return true;
 					}
 				}

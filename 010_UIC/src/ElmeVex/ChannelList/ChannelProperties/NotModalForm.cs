@@ -5,7 +5,6 @@ using ElmeVex.CD.UICWrapper;
 using Providers;
 using UIC.DialogPanels;
 using UIC.LeftSide;
-using EChannelPropertesDlgType = ElmeVex.Providers.EChannelPropertesDlgType;
 
 namespace ElmeVex.ChannelProperties
 {
@@ -13,13 +12,13 @@ namespace ElmeVex.ChannelProperties
 	{
 		private Node m_ChannelForCreateForm = null;
 
-		private EChannelPropertesDlgType m_LastDlgType = EChannelPropertesDlgType.Unknown;
+		private EChannelPropertesDlgType m_LastDlgType = EChannelPropertesDlgType.None;
 		private EChannelPropertesDlgType GetDlgType(Node node)
 		{
-			if (node == null) return EChannelPropertesDlgType.Unknown;
+			if (node == null) return EChannelPropertesDlgType.None;
 			if (node.Type != Node.EType.CHANEL)
-				return EChannelPropertesDlgType.Unknown;
-			return EChannelPropertesDlgType.DvbChannel;
+				return EChannelPropertesDlgType.None;
+			return EChannelPropertesDlgType.Ch;
 		}
 		protected override Form CreateForm()
 		{
@@ -33,7 +32,7 @@ namespace ElmeVex.ChannelProperties
 
 			EChannelPropertesDlgType curDlgType = GetDlgType(selected);
 			// Non-channel nodes leave the window showing the previous channel.
-			if (curDlgType == EChannelPropertesDlgType.Unknown)
+			if (curDlgType == EChannelPropertesDlgType.None)
 				return;
 
 			(m_Form as UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel).OnChangeSelectedChannel(selected, curDlgType != m_LastDlgType);

@@ -19,7 +19,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_ChannelInfo"); }
         public override EAction GetID() { return EAction.ChannelInfo; }
         public override EActionType GetActionType() { return EActionType.Navigation; }
-        public override string GetECommandString() { return "ChannelInfo"; }
+        public override string GetECommandString() { return ECommandStrings.ChannelInfo; }
 
         /// <summary>
         /// The key counts only over the full video.

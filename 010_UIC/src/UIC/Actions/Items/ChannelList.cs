@@ -15,7 +15,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_ChannelList"); }
         public override EAction GetID() { return EAction.ChannelList; }
         public override EActionType GetActionType() { return EActionType.ChangeChannel; }
-        public override string GetECommandString() { return "ChannelList"; }
+        public override string GetECommandString() { return ECommandStrings.ChannelList; }
 
         public override void Execute(ExecuteParam prm)
         {

@@ -20,7 +20,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_ChannelDown"); }
         public override EAction GetID() { return EAction.ChannelMinus; }
         public override EActionType GetActionType() { return EActionType.ChangeChannel; }
-        public override string GetECommandString() { return "ChMinus"; }
+        public override string GetECommandString() { return ECommandStrings.ChMinus; }
 
         public override void Execute(ExecuteParam prm)
         {

@@ -20,7 +20,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_ChannelUp"); }
         public override EAction GetID() { return EAction.ChannelPlus; }
         public override EActionType GetActionType() { return EActionType.ChangeChannel; }
-        public override string GetECommandString() { return "ChPlus"; }
+        public override string GetECommandString() { return ECommandStrings.ChPlus; }
 
         public static bool IsChannelNode(Node n)
         {

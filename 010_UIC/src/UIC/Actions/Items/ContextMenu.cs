@@ -16,7 +16,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_Menu"); }
         public override EAction GetID() { return EAction.ContextMenu; }
         public override EActionType GetActionType() { return EActionType.Navigation; }
-        public override string GetECommandString() { return "ShowOSDMainMenu"; }
+        public override string GetECommandString() { return ECommandStrings.ShowOSDMainMenu; }
 
         /// <summary>
         /// Any menu key opens it too.

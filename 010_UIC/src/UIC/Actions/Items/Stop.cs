@@ -6,7 +6,8 @@ using static CPC.Loc;
 namespace UIC.Actions.Items
 {
     /// <summary>
-    /// Stops the current playback; an open channel context menu gives way to the channel list.
+    /// Stops the current playback, or the given graph; an open channel context menu gives way to
+    /// the channel list.
     /// </summary>
     public class Stop : BaseAction
     {
@@ -23,6 +24,12 @@ namespace UIC.Actions.Items
 
         public override void Execute(ExecuteParam prm)
         {
+            // A graph given other than the current one (a background channel) is closed.
+            if (prm.Graph != null && prm.Graph != Main.GetCurrentGraph())
+            {
+                prm.Graph.Close();
+                return;
+            }
             if (CurrentChannelStore.GetCurrentPlaybackParams() != null)
             {
                 Main.SetCurrentChannel(SetChannelParams.ParamsForStopCurrent());

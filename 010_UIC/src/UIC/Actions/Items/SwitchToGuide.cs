@@ -23,7 +23,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_Guide"); }
         public override EAction GetID() { return EAction.Guide; }
         public override EActionType GetActionType() { return EActionType.Navigation; }
-        public override string GetECommandString() { return "EPG"; }
+        public override string GetECommandString() { return ECommandStrings.EPG_OSD; }
 
         /// <summary>
         /// The key works over playback, or in the guide where it acts as a way back.

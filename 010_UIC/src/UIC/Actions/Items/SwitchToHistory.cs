@@ -15,7 +15,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("History"); }
         public override EAction GetID() { return EAction.History; }
         public override EActionType GetActionType() { return EActionType.ChangeChannel; }
-        public override string GetECommandString() { return "SwitchToHistory"; }
+        public override string GetECommandString() { return ECommandStrings.SwitchToHistory; }
 
         public override void Execute(ExecuteParam prm)
         {

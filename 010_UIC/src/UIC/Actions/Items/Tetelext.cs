@@ -21,7 +21,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Teletext"); }
         public override EAction GetID() { return EAction.Teletext; }
         public override EActionType GetActionType() { return EActionType.Navigation; }
-        public override string GetECommandString() { return "Teletext"; }
+        public override string GetECommandString() { return ECommandStrings.Teletext; }
 
         /// <summary>
         /// Only offered when the current channel has a teletext PID.

@@ -14,7 +14,7 @@ namespace UIC.Actions.Items
         public override string GetCaption() { return g.GetString("Action_UpdateCurrentChannelList"); }
         public override EAction GetID() { return EAction.UpdateCurrentChannelList; }
         public override EActionType GetActionType() { return EActionType.ChangeChannel; }
-        public override string GetECommandString() { return "UpdateCurrentChannelList"; }
+        public override string GetECommandString() { return ECommandStrings.UpdateCurrentChannelList; }
 
         public override void Execute(ExecuteParam prm)
         {

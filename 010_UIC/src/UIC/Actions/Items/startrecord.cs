@@ -121,7 +121,7 @@ namespace UIC.Actions.Items
                 {
                     // Directory access errors get their own message. Other errors add the file
                     // name on a new line when one is known.
-                    string msg = (res == ERecordResult.Error_DirectoryAccess) ? CPC.Loc.g.GetString("Record_AccessError") : (CPC.Loc.g.GetString("Record_Error") + (string.IsNullOrEmpty(fn) ? "" : ("\n" + fn)));
+                    string msg = (res == ERecordResult.AccessError) ? CPC.Loc.g.GetString("Record_AccessError") : (CPC.Loc.g.GetString("Record_Error") + (string.IsNullOrEmpty(fn) ? "" : ("\n" + fn)));
                     CPC.PlatformDepended.Dialogs.ErrorMessageBox(msg);
                 }
             }

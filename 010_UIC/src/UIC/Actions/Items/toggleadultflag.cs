@@ -81,7 +81,7 @@ namespace UIC.Actions.Items
             {
                 // Without parental control the current state comes from the channel's own Adult
                 // flag.
-                bool isAdult = node.Channel.IsFlag(EChFlags.Adult);
+                bool isAdult = node.Channel.IsFlag(EChFlags.AdultChannel);
                 ChListOptions.g_ParentControl.SetChannelAdultChannelState(node.Channel, !isAdult, true);
                 if (needUpdateChListView)
                 {

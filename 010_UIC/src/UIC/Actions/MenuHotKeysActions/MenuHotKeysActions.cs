@@ -247,7 +247,7 @@ namespace UIC.Actions.MenuHotKeysActions
       { // ok in password
         AppWindows.AppWindow a = BaseAction.ActionsWindow;
         a.MouseManager.SetWaitingCursor(true);
-        CPC.Customization.Manager.Current.OnShowTvSources(BaseTypes.DeviceID.Empty);
+        CPC.Customization.Manager.Current.OnShowTvSources(BaseTypes.DeviceID.Empty());
         a.MouseManager.SetWaitingCursor(false);
       });
       return true;

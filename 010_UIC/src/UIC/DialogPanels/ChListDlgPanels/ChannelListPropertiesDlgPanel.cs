@@ -206,7 +206,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             _StatisticLevel = new UIElementModels.LabelModel(this, creator.RootGroup, "", false, false, false);
             UpdateCounter();
 
-            if (CpcEnginesOptions.LogEnabled == BaseEngine.ELogMode.Verbose)
+            if (CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
             {
                 new UIElementModels.LabelModel(this, creator.RootGroup, _Tree.Parameters.m_FileName, false, false, false);
             }

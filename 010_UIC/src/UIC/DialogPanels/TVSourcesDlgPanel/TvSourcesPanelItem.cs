@@ -132,7 +132,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
         public BaseTypes.DeviceID GetDeviceID()
         {
             // The parameterless constructor leaves m_DeviceInfo null; Empty covers that case.
-            return m_DeviceInfo == null ? BaseTypes.DeviceID.Empty : m_DeviceInfo.m_ID.m_ID;
+            return m_DeviceInfo == null ? BaseTypes.DeviceID.Empty() : m_DeviceInfo.m_ID.m_ID;
         }
 
         #region Construct

@@ -59,7 +59,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 
 			if(CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.iPhone)
 			{
-				CPC.Engines.Main.CreatePlaybackWayEngineIfNeed(DeviceID.Empty, null, EPlayerWay.RightLive, false, false);
+				CPC.Engines.Main.CreatePlaybackWayEngineIfNeed(DeviceID.Empty(), null, EPlayerWay.RightLive, false, false);
 			}
 
             if (imps != null)
@@ -67,7 +67,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 				_DeviceIDForOpen = imps.DeviceID;
 				// Clears the value in the shared init params so that reusing them does not reopen
 				// the same device.
-				imps.DeviceID = DeviceID.Empty;
+				imps.DeviceID = DeviceID.Empty();
 			}
 
             // Device state is re-initialised on first use, and always outside right-options mode.
@@ -302,7 +302,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 					// found even when other ID parts differ.
 					if (p.GetDeviceID().IsNetDevice && p.GetDeviceID().IsSameNetBase2(_DeviceIDForOpen))
 					{
-						_DeviceIDForOpen = DeviceID.Empty;
+						_DeviceIDForOpen = DeviceID.Empty();
 						// The click is posted asynchronously so it runs after the panel finishes
 						// building.
 						CPC.PlatformDepended.Sync.UIRunAsync(() => { p.DoEnableAndClick(); });

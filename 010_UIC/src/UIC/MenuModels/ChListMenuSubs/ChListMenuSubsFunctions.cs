@@ -75,19 +75,19 @@ namespace UIC.MenuModels.ChListMenuSubs
             // created, and they are disabled when there is no node.
             if ((lc & (EListCaps.Copy | EListCaps.Paste)) != 0)
             {
-                var item = list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Copy);
+                var item = list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Copy);
                 if (item != null)
                 {
                     item.bEnabled = node != null;
-                    list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Cut).bEnabled = node != null;
-                    list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Paste).bEnabled = node != null;
-                    list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Delete).bEnabled = node != null;
+                    list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Cut).bEnabled = node != null;
+                    list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Paste).bEnabled = node != null;
+                    list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Delete).bEnabled = node != null;
                 }
             }
             // selectall
             if ((lc & (EListCaps.SelectAll | EListCaps.Paste | EListCaps.Move)) != 0)
             {
-                list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.SelectAll);
+                list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.SelectAll);
             }
         }
 

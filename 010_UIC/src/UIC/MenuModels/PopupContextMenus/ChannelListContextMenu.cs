@@ -371,7 +371,7 @@ namespace UIC.MenuModels.PopupContextMenus
 
             list.Add(new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("TV Sources"), () =>
             {
-                CPC.Customization.Manager.Current.OnShowTvSources(DeviceID.Empty);
+                CPC.Customization.Manager.Current.OnShowTvSources(DeviceID.Empty());
             }));
         }
 

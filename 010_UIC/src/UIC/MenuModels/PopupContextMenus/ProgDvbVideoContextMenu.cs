@@ -192,14 +192,14 @@ namespace UIC.MenuModels.PopupContextMenus
                 var subList = new UicMenuItemList(list.OwnerAppWindow);
                 // Zoom values are percentages. The negative values -2 and -1 select fit-to-width
                 // and fit-to-height.
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom50, value == 50);
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom100, value == 100);
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom150, value == 150);
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom200, value == 200);
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom2Width, value == -2);
-                AddAutoFitZoomValue(subList, MenuHotKeysActions.Shortcuts.AppWndZoom2Height, value == -1);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom50, value == 50);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom100, value == 100);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom150, value == 150);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom200, value == 200);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom2Width, value == -2);
+                AddAutoFitZoomValue(subList, UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndZoom2Height, value == -1);
                 subList.AddSeparatorMark();
-                var mi = subList.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.AppWndAutoZoom);
+                var mi = subList.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.AppWndAutoZoom);
                 if (mi != null) mi.SetChecked(Managers.AutoFitAppWindow._m.bAutoSizeAppWindow);
                 list.Add(new UicMenuItem(CPC.Loc.g.GetString("Fit app window to video size"), subList));
             }

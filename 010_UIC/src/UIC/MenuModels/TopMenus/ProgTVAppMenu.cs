@@ -20,7 +20,7 @@ namespace UIC.MenuModels.TopMenus
 			UicMenuItemList list = new UicMenuItemList(wnd);
             list.AddActionItem(EAction.AppWindowFullScreen);
 
-            list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Maximization);
+            list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Maximization);
             list.AddActionItem(EAction.TvModeWindow);
             ProgTVAppMenu.AddAndroidPipModeIfPossible(list);
 
@@ -39,12 +39,12 @@ namespace UIC.MenuModels.TopMenus
 
             if (!CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Update))
             {
-                list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Update);
+                list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Update);
             }
 
 			list.AddSeparatorMark();
 
-			list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.Help); 
+			list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Help); 
 			list.AddProcItem(CPC.Loc.g.GetString("Button_WebSite"),
 				new System.Action(UicHelpMenu.ShowProgDVBHomePage)); 
 			list.AddProcItem(CPC.Loc.g.GetString("AboutMe"), 
@@ -83,7 +83,7 @@ namespace UIC.MenuModels.TopMenus
         {
             if (PlatformDepended.API.ProgDVB.ProgDVB_IsPossibleSwitch())
             {
-                list.AddMenuHotkeyAction(MenuHotKeysActions.Shortcuts.SwitchToProgTV);
+                list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.SwitchToProgTV);
             }
         }
         /// <summary>

@@ -8,6 +8,7 @@ using EPG.Data;
 using Tools;
 using UIC.AppWindows;
 using UIC.MultiChannel;
+using UIC.Actions.Items;
 using IUICChannelInfoView = UIC.OSD.ChannelInfo.IUICChannelInfoView;
 
 namespace UIC.OSD.GuideInfo

@@ -26,7 +26,7 @@ namespace UIC.PD.WinLicense
 		public override bool CheckAndShowLimitMessage()
 		{
 			AboutEngineInfo aei = EngineParamsCache.AboutEngineInfo;
-			bool bRegistered = aei.m_LicenseType != ELicenseType.AllFreeware && EngineParamsCache.IsAppRegistered();
+			bool bRegistered = aei.m_LicenseType != ELicenseType.AllFreeware && EngineParamsCache.IsAppRegistred();
 			if (!bRegistered || aei.m_RegistrationState == ERegistrationState.Expired)
 			{
 				if (aei.m_LicenseType == ELicenseType.AllFreeware )

@@ -22,7 +22,7 @@ namespace UIC.UIElementModels.CheckBox
 				return UIC.DialogPanels.EApplyDialogResult.NoChanged;
 
 			ChList.ChListOptions.bUserLogosMostPriority = GetValueFromUI();
-			Tools.ChLogos.ChannelLogosManager.AfterChangeLogoFolder();
+			Tools.ChLogos.ChannelLogosUserFolder._m.Init2();
 			// Unlike the plain options, this asks the caller for refresh or restart handling.
 			return UIC.DialogPanels.EApplyDialogResult.ChangedNeedRefreshRestartApp;
 		}

@@ -137,7 +137,7 @@ namespace UIC.UIElementModels.ComboBox
 
 	class LogsMode : BaseModel
 	{
-		private BaseEngine.ELogMode[] _Modes = { BaseEngine.ELogMode.Disabled, BaseEngine.ELogMode.Enabled, BaseEngine.ELogMode.Verbose };
+		private BaseEngineCP.ELogMode[] _Modes = { BaseEngineCP.ELogMode.Disabled, BaseEngineCP.ELogMode.Enabled, BaseEngineCP.ELogMode.Verbose };
 		public LogsMode(BaseDlgPanel context):base(context)
 		{
 			CreateView(context);

@@ -56,7 +56,7 @@ namespace CPC.Engines.Settings
 
         public static bool bLogEnabled
         {
-            get { return _LogEnabled != ELogMode.None; }
+            get { return _LogEnabled != ELogMode.Disabled; }
         }
 
         public static ELogMode LogEnabled

@@ -1,4 +1,4 @@
-using PlatformDepended;
+using static CPC.PlatformDepended;
 using System.Collections.Generic;
 using System;
 using CPC.Engines.Settings;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using CPC.Scanner;
+using PritaRio.Scanner;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 

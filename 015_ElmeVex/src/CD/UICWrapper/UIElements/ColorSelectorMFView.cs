@@ -21,10 +21,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public ColorSelectorMFView(Control parentFrame, BaseModel m)
         {
-            var inputWidth = DisplayState.DipToPixels(Dimentions.TextBoxShortWidth);
+            var inputWidth = CPC.UI.DisplayState.DipToPixels(Dimentions.TextBoxShortWidth);
             HelperFunctions.SetTopOfControl(parentFrame, _MainLayout);
 
-            _ColorFrame.Width = DisplayState.DipToPixels(Dimentions.TextBoxShortWidth);
+            _ColorFrame.Width = CPC.UI.DisplayState.DipToPixels(Dimentions.TextBoxShortWidth);
             // The caption takes the parent's client width minus the swatch, so the swatch sits
             // flush against the right edge.
             _Label.Width      = parentFrame.ClientRectangle.Width - _ColorFrame.Width;

@@ -13,7 +13,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         {
             FlatStyle = FlatStyle.Flat;
 
-            Padding = new Padding(DisplayState.DipToPixels(UIC.Dimentions.ImageButtonPadding));
+            Padding = new Padding(CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.ImageButtonPadding));
             BackgroundImageLayout = ImageLayout.Stretch;
         }
 

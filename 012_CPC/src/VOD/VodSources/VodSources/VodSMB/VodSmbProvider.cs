@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using CPC;
 using CPC.Customization;
-using PlatformDepended;
+using static CPC.PlatformDepended;
 using BaseTypes;
 using Providers;
 using Providers.OTTBase;

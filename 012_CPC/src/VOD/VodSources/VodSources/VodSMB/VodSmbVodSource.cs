@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VOD.VodSources.VodFilesFolder;
 using BaseTypes;
-using PlatformDepended;
+using static CPC.PlatformDepended;
 using SMBLibrary;
 using SMBLibrary.Authentication.NTLM;
 using SMBLibrary.Authentication.GSSAPI;

@@ -88,7 +88,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 					if (GlobalCPC.CpcPlatform != ECpcPlatform.Win32Windows)
 					{
-						new ButtonModel(context, group, Loc::g.GetString("Satellite positions"), "", MoreOnePositionClick);
+						new ButtonModel(context, group, Loc.g.GetString("Satellite positions"), "", MoreOnePositionClick);
 					}
 					AddTransponderListIfNeeded(context, group);
 
@@ -100,9 +100,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 					// The Lnb stores frequencies in kHz and the boxes show MHz, so 9750000 is
 					// shown as 9750. Integer division drops any sub-MHz part.
-					_Lof1 = new TextBoxModel(context, group, Loc::g.GetString("LNB_LOF1"), (_Lnb.m_LOF1 / 1000).ToString(), "Lnb_Lof1", null);
-					_LofSwitch = new TextBoxModel(context, group, Loc::g.GetString("LNB_Switch"), (_Lnb.m_Switch / 1000).ToString(), "Lnb_Switch", null);
-					_Lof2 = new TextBoxModel(context, group, Loc::g.GetString("LNB_LOF2"), (_Lnb.m_LOF2 / 1000).ToString(), "Lnb_Lof2", null);
+					_Lof1 = new TextBoxModel(context, group, Loc.g.GetString("LNB_LOF1"), (_Lnb.m_LOF1 / 1000).ToString(), "Lnb_Lof1", null);
+					_LofSwitch = new TextBoxModel(context, group, Loc.g.GetString("LNB_Switch"), (_Lnb.m_Switch / 1000).ToString(), "Lnb_Switch", null);
+					_Lof2 = new TextBoxModel(context, group, Loc.g.GetString("LNB_LOF2"), (_Lnb.m_LOF2 / 1000).ToString(), "Lnb_Lof2", null);
 					_LnbType.SetLofTexts(_Lof1, _LofSwitch, _Lof2);
 					if (GlobalCPC.IsWin32WindowsCpcPlatform)
 						_Power = new LnbPower(context, group, _Lnb);
@@ -174,7 +174,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 		{
 			if (GlobalCPC.CpcPlatform == ECpcPlatform.Win32Windows && _PositionComboBox != null)
 			{
-				_TransponderList = new ButtonModel(context, group, Loc::g.GetString("List of transponder"), "", TransponderListClick);
+				_TransponderList = new ButtonModel(context, group, Loc.g.GetString("List of transponder"), "", TransponderListClick);
 			}
 		}
 

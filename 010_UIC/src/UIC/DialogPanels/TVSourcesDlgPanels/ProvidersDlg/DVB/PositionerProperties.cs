@@ -42,8 +42,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			// Coordinates are held as thousandths of a degree for display: 37.5 becomes 37500
 			// before formatting.
-			_City._Longitude = new TextBoxModel(this, b.RootGroup, Loc::g.GetString("Longitude"), UsalsCity.L1000toString((int)(settings.m_Longitude * 1000)), "long", null);
-			_City._Latitude = new TextBoxModel(this, b.RootGroup, Loc::g.GetString("Latitude"), UsalsCity.L1000toString((int)(settings.m_Latitude * 1000)), "lat", null);
+			_City._Longitude = new TextBoxModel(this, b.RootGroup, Loc.g.GetString("Longitude"), UsalsCity.L1000toString((int)(settings.m_Longitude * 1000)), "long", null);
+			_City._Latitude = new TextBoxModel(this, b.RootGroup, Loc.g.GetString("Latitude"), UsalsCity.L1000toString((int)(settings.m_Latitude * 1000)), "lat", null);
 
 			_Usals.Changed += OnUsalsChange;
 
@@ -55,7 +55,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		public override string GetCaption()
 		{
-			return Loc::g.GetString("Positioner");
+			return Loc.g.GetString("Positioner");
 		}
 
 		void UpdateUsalsVisible()

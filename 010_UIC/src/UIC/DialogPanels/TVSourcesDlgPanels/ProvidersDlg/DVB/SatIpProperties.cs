@@ -50,7 +50,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 			}
 
 			//host
-			_IpTextBox = new TextBoxModel(this, Creator.RootGroup, Loc::g.GetString("Host"), _ProviderType.m_Host, "Options_IP", null);
+			_IpTextBox = new TextBoxModel(this, Creator.RootGroup, Loc.g.GetString("Host"), _ProviderType.m_Host, "Options_IP", null);
 			UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup); // перед Контролами LNB
 
 			
@@ -88,7 +88,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		public override string GetCustomButtonCaptionOrNull()
 		{
-			return Loc::g.GetString("Button_Scan");
+			return Loc.g.GetString("Button_Scan");
 		}
 
 		void GetParametersFromUI()

@@ -1,0 +1,133 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using ChList;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using IOnChangeSelectedChannel = UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel;
+
+namespace ElmeVex.CD.UICWrapper
+{
+	/// <summary>
+	/// A dialog window showing one UIC dialog panel (a left side mode) with OK and Cancel.
+	/// </summary>
+	public class UicDialogWrapperForm : IxroTor.NotMainBaseForm, IBaseUicDialog, IOnChangeSelectedChannel
+	{
+		readonly ELeftSideMode _Mode;
+		readonly DlgPanelInitParams _Imps;
+		readonly Host _Host;
+		readonly Panel _Buttons = new Panel();
+		readonly Button _OK = new Button();
+		readonly Button _Cancel = new Button();
+
+		/// <summary>The panel model made by DlgPanelsFactory; empty when the mode has none.</summary>
+		class Host : UicDialogPanelBase
+		{
+			readonly UicDialogWrapperForm _Owner;
+			BaseDlgPanel _Model;
+			internal bool IsEmpty;
+
+			public Host(UicDialogWrapperForm owner, Control parent) : base(8, parent)
+			{
+				_Owner = owner;
+			}
+
+			internal override BaseDlgPanel ModelContext { get { return _Model; } }
+
+			protected override void RefreshDataImp()
+			{
+				var cp = new DlgPanelsFactory.CreateParams(_Owner._Mode, _Owner._Imps, null, _Creator, AppWindowsManager.CurrentWindow, false, 0);
+				_Model = DlgPanelsFactory.Create(cp, _Owner._Imps);
+				IsEmpty = _Model == null;
+				if (IsEmpty)
+					_Model = new BaseDlgPanel(cp.cp);
+			}
+		}
+
+		public UicDialogWrapperForm(ELeftSideMode mode, DlgPanelInitParams imps)
+		{
+			_Mode = mode;
+			_Imps = imps ?? new DlgPanelInitParams();
+			Name = "UicDialog_" + mode;
+			StartPosition = FormStartPosition.CenterParent;
+			ShowInTaskbar = false;
+			MinimizeBox = false;
+			ClientSize = new Size(420, 480);
+
+			_Buttons.Dock = DockStyle.Bottom;
+			_Buttons.Height = 36;
+			_Cancel.SetBounds(ClientSize.Width - 88, 6, 80, 24);
+			_OK.SetBounds(ClientSize.Width - 176, 6, 80, 24);
+			_OK.Anchor = _Cancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			_Buttons.Controls.Add(_OK);
+			_Buttons.Controls.Add(_Cancel);
+			_OK.Click += OK_Click;
+			_Cancel.Click += Cancel_Click;
+
+			var content = new Panel();
+			content.Dock = DockStyle.Fill;
+			Controls.Add(content);
+			Controls.Add(_Buttons);
+			_Host = new Host(this, content);
+			RefreshData();
+
+			AfterInitializeComponent();
+			UicDialogsManager._m.AttachDialog(this);
+		}
+
+		public void RefreshData()
+		{
+			_Host.RefreshData();
+			BaseDlgPanel m = _Host.ModelContext;
+			Text = m.GetCaption();
+			_OK.Text = m.GetOKButtonCaptionOrNull() ?? CPC.Loc.g.GetString("Button_OK");
+			_Cancel.Text = m.GetCancelCaption() ?? CPC.Loc.g.GetString("Button_Cancel");
+			_Buttons.Visible = m.IsNeedButtons();
+		}
+
+		public ELeftSideMode GetLeftSizeMode()
+		{
+			return _Mode;
+		}
+
+		public void Close(DialogResult result)
+		{
+			DialogResult = result;
+			Close();
+		}
+
+		public void OnChangeSelectedChannel(Node selected, bool before_close)
+		{
+			var m = _Host.ModelContext as IOnChangeSelectedChannel;
+			if (m != null)
+				m.OnChangeSelectedChannel(selected, before_close);
+		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			if (_Host.IsEmpty)
+				Close(DialogResult.Cancel);
+		}
+
+		void OK_Click(object sender, EventArgs e)
+		{
+			if (_Host.ModelContext.DoSelfOK(false) == BaseDlgPanel.EResult.Normal)
+				Close(DialogResult.OK);
+		}
+
+		void Cancel_Click(object sender, EventArgs e)
+		{
+			_Host.ModelContext.OnCancel();
+			Close(DialogResult.Cancel);
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			UicDialogsManager._m.DettachDialog(this);
+			_Host.BeforeDestroy();
+			base.OnFormClosed(e);
+		}
+	}
+}
