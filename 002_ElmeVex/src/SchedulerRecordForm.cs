@@ -403,7 +403,7 @@ namespace ElmeVex
                MessageBox.Show(PLoc.P.GetString("ErrorCreateTaskInWindowsScheduler"), PLoc.P.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Information);
        }
        CIniFile Ini = new CIniFile(GlobalSettings.GetIniFileName());
-       Ini.IniWriteBool(EpgStorage.m_IniSection, "StartMeldaTraByOsTasks", StartMeldaTraByMsSchedulerCheckBox1.Checked);
+       Ini.WriteBool(EpgStorage.m_IniSection, "StartMeldaTraByOsTasks", StartMeldaTraByMsSchedulerCheckBox1.Checked);
 
         DialogResult = DialogResult.OK;
     }

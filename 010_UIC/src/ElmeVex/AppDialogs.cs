@@ -45,7 +45,7 @@ namespace ElmeVex
             {
                 Form f = Application.OpenForms[i];
 
-                if (f is GuiOsd2TopmostWin7Form)
+                if (f is DaldeRix.Skins.OSDForm)
                 {
                     count--;
                 }
@@ -74,7 +74,7 @@ namespace ElmeVex
             List<Form> dialogs = new List<Form>();
             foreach (Form f in Application.OpenForms)
             {
-                if (f is GuiOsd2TopmostWin7Form)
+                if (f is DaldeRix.Skins.OSDForm)
                 {
                     continue;
                 }

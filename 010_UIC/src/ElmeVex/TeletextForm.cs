@@ -3,52 +3,85 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Specialized;
-using MinoBex;
-using ECodePage = ProgDvbEngine.Teletext.ECodePage;
+using System.Collections.Generic;
+using BaseEngine;
+using UIC.Teletext;
+using ECodePage = BaseEngine.TeletextApi.ECodePage;
 
 namespace ElmeVex
 {
 	public partial class TeletextForm : Form
 	{
-		TeletextRender m_TeletextRender = new TeletextRender();
+		/// <summary>Teletext of the current engine; null without an engine.</summary>
+		readonly TeletextApi m_Api = CPC.Engines.Main.Engines.Current == null ? null : CPC.Engines.Main.Engines.Current.Engine_GetTeletextAPI();
+		TeletextRender m_TeletextRender;
+		/// <summary>Polls the engine for received pages.</summary>
+		readonly Timer m_UpdateTimer = new Timer();
+		uint m_LastNumberOfUpdate;
 		/// <summary>
 		/// Set while SetPage writes the render's numbers back into the up-down controls, so their
 		/// ValueChanged handler does not call SetPage again.
 		/// </summary>
 		bool m_DisablePageEvent = false;
 
-		ECodePage m_CurrentCodePage = ECodePage.CODEPAGE_UNKNOWN;
+		ECodePage m_CurrentCodePage = ECodePage.Unknow;
 		ListDictionary m_CodepageNames = new ListDictionary();
 
 		public TeletextForm()
 		{
 			InitializeComponent();
+			m_TeletextRender = new TeletextRender(m_Api);
+			m_UpdateTimer.Interval = 500;
+			m_UpdateTimer.Tick += OnUpdateTimer;
 
             // инициализируем список code page
-			m_CodepageNames.Add(ECodePage.CODEPAGE_UNKNOWN, "Unknown");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_CZECH, "Czech");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_DANISH, "Danish");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_ESTONIAN, "Estonian");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_FRENCH, "French");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_GERMAN, "German");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_ITALIAN, "Italian");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_LITHUANIAN, "Lithuanian");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_POLISH, "Polish");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_PORTUGUESE, "Portuguese");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_ROMAIAN, "Romaian");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_RUSSIAN, "Russian");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_SLOVAK, "Slovak");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_SPANISH_SWEDISH, "Finnish/Swedish");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_TURKISH, "Turkish");
-			m_CodepageNames.Add(ECodePage.CODEPAGE_ARABIC, "Arabic");
+			m_CodepageNames.Add(ECodePage.Unknow, "Unknown");
+			m_CodepageNames.Add(ECodePage.Czech, "Czech");
+			m_CodepageNames.Add(ECodePage.Danish, "Danish");
+			m_CodepageNames.Add(ECodePage.Estonian, "Estonian");
+			m_CodepageNames.Add(ECodePage.French, "French");
+			m_CodepageNames.Add(ECodePage.German, "German");
+			m_CodepageNames.Add(ECodePage.Italian, "Italian");
+			m_CodepageNames.Add(ECodePage.Lithuanian, "Lithuanian");
+			m_CodepageNames.Add(ECodePage.Polish, "Polish");
+			m_CodepageNames.Add(ECodePage.Portuguese, "Portuguese");
+			m_CodepageNames.Add(ECodePage.Romaian, "Romaian");
+			m_CodepageNames.Add(ECodePage.Russian, "Russian");
+			m_CodepageNames.Add(ECodePage.Slovak, "Slovak");
+			m_CodepageNames.Add(ECodePage.Swedish, "Finnish/Swedish");
+			m_CodepageNames.Add(ECodePage.Turkish, "Turkish");
+			m_CodepageNames.Add(ECodePage.Arabic, "Arabic");
 		    
 			ElmeVex.bc.DialogPositionStore.Registration(this);
+		}
+
+		/// <summary>
+		/// Reads the current page (trying subpages below count when it is missing) and draws it.
+		/// </summary>
+		void RenderCurrentPage(Graphics gr, int count)
+		{
+			if (m_Api != null)
+				m_TeletextRender.UpdateLastPage(count);
+			m_TeletextRender.Render(gr);
+		}
+
+		void OnUpdateTimer(object sender, EventArgs e)
+		{
+			uint last = 0;
+			int count = 0;
+			var pages = new List<int>();
+			var subpages = new List<int>();
+			if (m_Api == null || !m_Api.GetTeletextState(m_LastNumberOfUpdate, ref last, pages, subpages, ref count))
+				return;
+			m_LastNumberOfUpdate = last + 1;
+			for (int i = 0; i < pages.Count; i++)
+				OnTetelextUpdatePageProc(pages[i], subpages[i], count);
 		}
 
 		private void SetPage(int page, int subpage, bool try_subpage)
 		{
 			m_TeletextRender.SetPageNumber(page, subpage);
-			m_TeletextRender.RenderCurrentPage(
+			RenderCurrentPage(
 				Graphics.FromImage(TeletextPictureBox.Image),
                 try_subpage ? 16 : 0);
 
@@ -70,12 +103,12 @@ namespace ElmeVex
 
 		private void TeletextForm_Load(object sender, EventArgs e)
 		{
-			Teletext.OnPageUpdated += new Teletext.COnPageUpdated(OnTetelextUpdatePageProc);
-
 			// определяем кодировку для текущего канала
-			m_CurrentCodePage = CommonTeletextFunctions.GetCodePageByChannel(Engine.GetCurrentChannel());
+			m_CurrentCodePage = TeletextFunctions.GetCodePageByChannel(CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel());
 
-			Teletext.EnableParser(true, m_CurrentCodePage);
+			if (m_Api != null)
+				m_Api.EnableParser(true, m_CurrentCodePage);
+			m_UpdateTimer.Start();
 
 			// Keeps the designer texts as a fixed prefix and suffix, so each update rebuilds the
 			// label instead of appending to it.
@@ -91,10 +124,10 @@ namespace ElmeVex
 			if (m_TeletextRender.GetCurrentPageNumber() == page &&
 				m_TeletextRender.GetCurrentSubPageNumber() == subpage)
 			{
-                if (m_TeletextRender.UpdatePage())
+                if (m_Api != null && m_TeletextRender.UpdatePage())
                 {
                     // перерендирум только если обновилась страница
-                    m_TeletextRender.RenderCurrentPage(Graphics.FromImage(TeletextPictureBox.Image), 0);
+                    RenderCurrentPage(Graphics.FromImage(TeletextPictureBox.Image), 0);
                     TeletextPictureBox.Invalidate();
                 }
 			}
@@ -124,10 +157,9 @@ namespace ElmeVex
 
 		private void TeletextForm_FormClosed(object sender, FormClosedEventArgs e)
 		{
-			// A new delegate with the same target and method compares equal, so this removes the
-			// handler added in Load.
-			Teletext.OnPageUpdated -= new Teletext.COnPageUpdated(OnTetelextUpdatePageProc);
-			Teletext.EnableParser(false, 0);
+			m_UpdateTimer.Dispose();
+			if (m_Api != null)
+				m_Api.EnableParser(false, ECodePage.Unknow);
 		}
 
 
@@ -150,7 +182,9 @@ namespace ElmeVex
 			if (e.Button == MouseButtons.Left)
 			{
 				Point pt = TeletextPictureBox.PointToClient(Control.MousePosition);
-				int page = this.m_TeletextRender.GetNumberByClick(pt.X, pt.Y);
+				// the render works in device independent pixels
+				var ds = UIC.AppWindows.AppWindowsManager.ProgDVBWindow.DisplayState;
+				int page = this.m_TeletextRender.GetNumberByClick(ds.PixelsToDip(pt.X), ds.PixelsToDip(pt.Y));
 				// Zero or less means the click hit no page number.
 				if (page > 0)
 				{
@@ -190,14 +224,16 @@ namespace ElmeVex
 			ToolStripItem item = sender as ToolStripItem;
 
 			m_CurrentCodePage = (ECodePage)item.Tag;
-			Teletext.SetCodePage(m_CurrentCodePage);
+			if (m_Api != null)
+				m_Api.SetCodePage(m_CurrentCodePage);
 
 			// Stored per channel so that the next Load picks it up through GetCodePageByChannel.
-			CommonTeletextFunctions.SetCodePageByChannel(Engine.GetCurrentChannel(), m_CurrentCodePage);
+			TeletextFunctions.SetCodePageByChannel(CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel(), m_CurrentCodePage);
 
 			// перерисовываем
-			m_TeletextRender.UpdatePage();
-			m_TeletextRender.RenderCurrentPage(
+			if (m_Api != null)
+				m_TeletextRender.UpdatePage();
+			RenderCurrentPage(
 				Graphics.FromImage(TeletextPictureBox.Image), 0);
 
 			TeletextPictureBox.Invalidate();
@@ -232,7 +268,7 @@ namespace ElmeVex
 		{
 			if (ExportFileDialog1.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
-				TeletextRender.TeletextFileExport save_as = new TeletextRender.TeletextFileExport();
+				TeletextRender.TeletextFileExport save_as = new TeletextRender.TeletextFileExport(m_TeletextRender);
 
 				// save as
 				save_as.SavePageAs(ExportFileDialog1.FileName,
@@ -257,7 +293,7 @@ namespace ElmeVex
 			// picture.
 			this.Height = TeletextPictureBox.Image.Height + this.statusStrip1.Height + this.panel1.Height + this.Height - this.ClientRectangle.Height;
 
-			m_TeletextRender.RenderCurrentPage(
+			RenderCurrentPage(
 				Graphics.FromImage(TeletextPictureBox.Image), 0);
 
 			TeletextPictureBox.Invalidate();

@@ -68,7 +68,7 @@ namespace ElmeVex
             for (int i = Application.OpenForms.Count - 1; i >= 0; --i)
             {
                 CPC.UILog.Log(GetCaption(Application.OpenForms[i]));
-                if (Application.OpenForms[i] is GuiOsd2TopmostWin7Form) continue;
+                if (Application.OpenForms[i] is DaldeRix.Skins.OSDForm) continue;
                 if(Application.OpenForms[i] is CD.DownloadingProgressForm) continue;
                 if (Application.OpenForms[i] is UpdateReportToolTipForm) continue;
                 CPC.UILog.Log("-------------- sel " + GetCaption(Application.OpenForms[i]));

@@ -2,7 +2,7 @@ using System;
 
 using System.Windows.Forms;
 
-using CPC.CpcApi2;
+using static CPC.PlatformDepended;
 using static CPC.Loc;
 
 using CPC.UI.MenuPanels;

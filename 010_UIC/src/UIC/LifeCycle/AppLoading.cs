@@ -196,7 +196,7 @@ namespace UIC.LifeCycle {
 
 				MainLifeCycle._m.PreinitAudio();
 
-				if( GlobalCPC.CpcPlatform == PlatformNames.CpcPlatform.another ) {
+				if( GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.another ) {
 					Console.WriteLine( "Sp.MA Starting engine" );
 
 					// [cp] engine is very long initializing device. To avoid step 

@@ -477,7 +477,7 @@ namespace UIC.Teletext
             ydib -= TopBorderDp;
             // On UWP the click comes in control DIPs that are scaled to the 40x25 character grid.
             // Other platforms use the position as it is.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.Platform.UWP)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
             {
                 float width = CharWidthDp * 40;
                 float height = CharHeightDp * 25;

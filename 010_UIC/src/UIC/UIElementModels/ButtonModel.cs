@@ -26,7 +26,7 @@ namespace UIC.UIElementModels
 			_EventHandler = ev;
 			// On ProgTV Windows a special button gets no view and is registered on the panel.
 			// Every view call below is then skipped, except RequestFocus, which needs a view.
-			if (isSpecialCustom && GlobalCPC.CpcPlatform == CpcPlatform.ProgTVWindows)
+			if (isSpecialCustom && GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgTVWindows)
 			{
 				_SpecialCustomCaption = caption;
 				context._SpecialCustomButton = this;

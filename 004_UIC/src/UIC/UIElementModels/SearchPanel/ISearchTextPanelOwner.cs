@@ -1,5 +1,6 @@
 namespace UIC.UIElementModels.SearchPanel
 {
+#if DUPLICATE // built from 004_UIC/src/UIC/UIElementModels/ISearchTextPanelOwner.cs (UIC.UIElementModels.ISearchTextPanelOwner)
     /// <summary>
     /// Receives input from the search text panel.
     /// </summary>
@@ -10,4 +11,5 @@ namespace UIC.UIElementModels.SearchPanel
         void ISearchTextPanelOwner_OnTextChanged(string txt);
         bool ISearchTextPanelOwner_IsNeedSearchButton();
     }
+#endif
 }

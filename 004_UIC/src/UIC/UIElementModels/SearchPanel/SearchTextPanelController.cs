@@ -11,6 +11,7 @@ using ChList;
 
 namespace UIC.UIElementModels.SearchPanel
 {
+#if DUPLICATE // built from 010_UIC/src/UIC/ChannelList/Search/ (UIC.ChannelList.Search)
 	/// <summary>
 	/// Turns remote digit keys into search text, either plain digits or multi-tap letters, and
 	/// resets the selection after a pause.
@@ -312,7 +313,9 @@ namespace UIC.UIElementModels.SearchPanel
 			}
 		}
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/ChannelList/Search/ (UIC.ChannelList.Search)
 	/// <summary>
 	/// Owns the search mode of one search panel and routes remote, keyboard and voice input to it.
 	/// </summary>
@@ -690,7 +693,9 @@ namespace UIC.UIElementModels.SearchPanel
 		}
 		#endregion
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/ChannelList/Search/ (UIC.ChannelList.Search)
 	/// <summary>
 	/// Timer meant to open the first channel after a typing pause; Start does nothing, so Stop and
 	/// Dispose only free an existing timer.
@@ -734,4 +739,5 @@ namespace UIC.UIElementModels.SearchPanel
 			Stop();
 		}
 	}
+#endif
 }

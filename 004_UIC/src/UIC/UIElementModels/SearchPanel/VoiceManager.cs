@@ -5,6 +5,7 @@ using UIC.PopupDialogs;
 using UIC.AppWindows;
 
 namespace UIC.UIElementModels.SearchPanel {
+#if DUPLICATE // built from 010_UIC/src/UIC/Managers/VoiceManager.cs (UIC.Managers.VoiceManager)
 	/// <summary>
 	/// Single shared instance; only one voice request can be active at a time, guarded by
 	/// InProcess.
@@ -131,4 +132,5 @@ namespace UIC.UIElementModels.SearchPanel {
 		}
 
 	}
+#endif
 }

@@ -47,8 +47,8 @@ namespace UIC.ChannelList.Search
     //----------------------------------------------
     private void OnShowPopupKeyboardTypeDialogResult(object sender, EventArgs ar)
     {
-      SearchState.ESearchMode mode = UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.Voice ? SearchState.ESearchMode.VoiceControl :
-        (UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers ? SearchState.ESearchMode.RcChannelNumbers : SearchState.ESearchMode.Pc_Keyboard);
+      SearchState.ESearchMode mode = UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.Voice ? SearchState.ESearchMode.Voice :
+        (UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers ? SearchState.ESearchMode.RcChannelNumbers : SearchState.ESearchMode.NormalChars);
       _SearchTextPanelController.SwitchSearchModeView(mode, UIC.Actions.MyKeycode.Unknown);
 
 

@@ -155,7 +155,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             // Favorites and most-popular trees get no scan-point filter.
             if (!(IsFavoritesTree || IsMostPopularTree))
             {
-                List<Channel> baseList = ChList.ChannelList._m.GetSubChannelListProc(Storage.ESubListType.BaseChannelList);
+                List<Channel> baseList = ChList.ChannelList._m.GetSubChannelListProc(ChList.Storage.ESubListType.BaseChannelList);
                 _ScanPoints = InfoFunctions.GetScanPoints(baseList);
                 // With one scan point or none, no checkboxes are made, and ApplyOptions leaves the
                 // tree's scan points untouched.
@@ -332,7 +332,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             }
 
             List<Channel> listForRecreate = ChList.ChannelList._m.GetSubChannelListProc(
-                Storage.ESubListType.BaseChannelList,
+                ChList.Storage.ESubListType.BaseChannelList,
                 null, null);
 
             if (m_bNewFormMode)

@@ -26,7 +26,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
         public RemoveChannelsFromBaseDlgPanel(ContextParams cp, DlgPanelInitParams imps)
             : base(cp)
         {
-            List<Channel> chs = ChList.ChannelList._m.GetSubChannelListProc(Storage.ESubListType.BaseChannelList);
+            List<Channel> chs = ChList.ChannelList._m.GetSubChannelListProc(ChList.Storage.ESubListType.BaseChannelList);
             List<InfoFunctions.ShortProviderIDAndCounter> list = InfoFunctions.GetScanPointsAndCount(chs);
 
             foreach (InfoFunctions.ShortProviderIDAndCounter item in list)

@@ -53,8 +53,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 					// All ImageForEachEye bits must be set in the renderer's capabilities for 3D
 					// to be enabled.
 					v = ( CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.
-						EnAPI_Video_GetRenderSupportedCaps(videoRendererID) & CPC.Engines.ProgEngine.EnAPI_Video_RenderSupportedCaps.ImageForEachEye) ==
-							CPC.Engines.ProgEngine.EnAPI_Video_RenderSupportedCaps.ImageForEachEye;
+						EnAPI_Video_GetRenderSupportedCaps(videoRendererID) & BaseEngine.EVideoRenderCaps.ImageForEachEye) ==
+							BaseEngine.EVideoRenderCaps.ImageForEachEye;
 				}
 				_D3Method.SetEnabled(v);
 				_D3Parallax.SetEnabled(v);

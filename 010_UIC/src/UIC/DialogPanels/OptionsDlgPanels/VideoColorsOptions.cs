@@ -73,7 +73,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public override void SwitchToThisPage()
         {
             string id = Helpers.VideoRendererIDSource.g_IGetVideoRendererID.IGetVideoRendererID_Get();
-            bool bIsEnabled = (EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(id) & EnumEnAPI_Video_RendererCaps.eLightControll) == EnumEnAPI_Video_RendererCaps.eLightControll;
+            bool bIsEnabled = (EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(id) & BaseEngine.EVideoRenderCaps.LightControl) == BaseEngine.EVideoRenderCaps.LightControl;
             if (_ColorProfiles!=null) _ColorProfiles.SetEnabled(bIsEnabled);
         }
         public override void UpdateSettingsOnUI(AllSettings s)

@@ -42,13 +42,13 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public VideoOptions(ContextParams cp) : base(cp)
         {
         //通用
-            if (GlobalCPC.CpcPlatform != AppOperationSystem.Android)
+            if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android)
             {
                 // Renderer and deinterlace controls are built only off Android and only when
                 // FFmpeg is possible; OpenGL is added on Win32 only.
                 if (GlobalCPC.IsFFMpegPossible)
                 {
-                    if (GlobalCPC.CpcPlatform == AppOperationSystem.Win32)
+                    if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Win32)
                     {
                         _OpenGL = new OpenGLRenderer(this);
                         _Div2 = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
@@ -67,7 +67,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             _OverscanPanel = new Overscan(this);
             // Size detection, high-quality resize and multi-display controls are Android-only.
             // _Div1 is assigned twice, so only the second divider is hidden by simple mode.
-            if (GlobalCPC.CpcPlatform == AppOperationSystem.Android)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
             {
                 _Div1 = UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
                 _DetectVideoSize = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.DetectVideoSize);
@@ -140,7 +140,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         {
             string id = Helpers.VideoRendererIDSource.g_IGetVideoRendererID.IGetVideoRendererID_Get();
 
-            bool bIsEnabled = (EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(id) & EnumEnAPI_Video_RendererCaps.eLightControll) == EnumEnAPI_Video_RendererCaps.eLightControll;
+            bool bIsEnabled = (EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(id) & BaseEngine.EVideoRenderCaps.LightControl) == BaseEngine.EVideoRenderCaps.LightControl;
 
             if (_DetectVideoSize != null) _DetectVideoSize.SetEnabled(bIsEnabled);
             if (_HiQualityResize != null) _HiQualityResize.SetEnabled(bIsEnabled);

@@ -319,7 +319,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             {
                 // On Cydanor the dialog can disable the source itself, so the list is rebuilt to
                 // match.
-                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Tools.CpcPlatform.Cydanor && TvSourcesPanel.m_DeviceInfo != null)
+                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Cydanor && TvSourcesPanel.m_DeviceInfo != null)
                 {
                     // Если устройство было выключено в диалоге - выключаем его и пересоздаём список
                     if (TvSourcesDialogState._m.IsDisabledDevice(TvSourcesPanel.m_DeviceInfo.m_ID.m_ID))
@@ -357,7 +357,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             {
                 // The list is rebuilt outside the main window and on Cydanor.
                 bool needRecreate = !(TvSourcesPanel.m_ParentPage.OwnerAppWindow == AppWindowsManager.MainWindow);
-                needRecreate |= CPC.Customization.GlobalCPC.CpcPlatform == CPC.Tools.CpcPlatform.Cydanor;
+                needRecreate |= CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Cydanor;
 
                 if (result)
                 {

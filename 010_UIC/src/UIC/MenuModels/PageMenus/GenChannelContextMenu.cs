@@ -322,7 +322,7 @@ namespace UIC.MenuModels.PageMenus
         {
             if (Main.IsAnyPlayback())
             {
-                if (GlobalCPC.CpcPlatform != PlayerClient.ECpcStyle.SysatiaPelbeDex)
+                if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.SysatiaPelbeDex)
                 {
                     AppWindow mainapi = list.OwnerAppWindow;
                     // The list null check comes after list.OwnerAppWindow was already read, so it
@@ -552,7 +552,7 @@ namespace UIC.MenuModels.PageMenus
                 list.Add(mi);
             }
 
-            if (GlobalCPC.CpcPlatform == PlayerClient.ECpcStyle.SysatiaOslo || GlobalCPC.CpcPlatform == PlayerClient.ECpcStyle.SysatiaCairo)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.SysatiaOslo || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.SysatiaCairo)
             {
                 if (PluginsMenu.IsPressent())
                 {
@@ -697,7 +697,7 @@ namespace UIC.MenuModels.PageMenus
                 {
                     // On this platform, selecting these built-in filters only plays an error
                     // sound, and their native dialog is not opened.
-                    if (GlobalCPC.CpcPlatform == PlayerClient.ECpcStyle.SysatiaCairo)
+                    if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.SysatiaCairo)
                         if (caption == "Prog Audio renderer" || caption == "Prog Demultiplexor" || caption == "Prog ITV Demultiplexor")
                         {
                             UIC.PlatformDepended.API.UiSounds.PlayError();
@@ -720,7 +720,7 @@ namespace UIC.MenuModels.PageMenus
 
         public static void AddPlayBackMode(CPC.Engines.SetChannelParams prms, UicMenuItemList list)
         {
-            if (GlobalCPC.CpcPlatform != PlayerClient.ECpcStyle.SysatiaPelbeDex)
+            if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.SysatiaPelbeDex)
             {
                 if (list.OwnerAppWindow.IUIMainApi_VideoPanel_GetMode() != RightSide.ERightSideMode.Video2)
                     return;

@@ -105,6 +105,11 @@ namespace UIC.UIElementModels.CheckBox
             _View.ICheckPanelView_Enable(en);
         }
 
+        public void RequestFocus()
+        {
+            _View.ICheckPanelView_RequestFocus();
+        }
+
         public override void OnSkinChanged()
         {
             _View.OnSkinChanged();

@@ -139,8 +139,8 @@ namespace UIC.UIElementModels.ComboBox
   class UsalsCountrys : BaseModel
   {
     public UsalsCity _UsalsCity;
-    public Providers.Satellite.UsalaCityList _UsalsCityList = new Satellite.UsalaCityList();
-    Providers.Satellite.UsalaCityList.Country _CurrentCountry = new Satellite.UsalaCityList.Country();
+    public Providers.Satellite.UsalaCityList _UsalsCityList = new Providers.Satellite.UsalaCityList();
+    Providers.Satellite.UsalaCityList.Country _CurrentCountry = new Providers.Satellite.UsalaCityList.Country();
 
     public UsalsCountrys(BaseDlgPanel context) : base(context)
     {
@@ -156,12 +156,12 @@ namespace UIC.UIElementModels.ComboBox
     {
       _CurrentCountry = _UsalsCityList.FindCountry(s);
       if (_CurrentCountry == null)
-        _CurrentCountry = new Satellite.UsalaCityList.Country();
+        _CurrentCountry = new Providers.Satellite.UsalaCityList.Country();
 
       UpdateValue();
     }
 
-    internal Satellite.UsalaCityList.Country GetCurrentCountry()
+    internal Providers.Satellite.UsalaCityList.Country GetCurrentCountry()
     {
       return _CurrentCountry;
     }
@@ -202,7 +202,7 @@ namespace UIC.UIElementModels.ComboBox
       // When the UI text matches no country, the first listed country is chosen, or an empty one
       // if the list is empty. The city model is then refreshed either way.
       if (c == null)
-         _CurrentCountry = (_UsalsCityList.Countres.Count>0) ? _UsalsCityList.Countres[0]:new Satellite.UsalaCityList.Country();
+         _CurrentCountry = (_UsalsCityList.Countres.Count>0) ? _UsalsCityList.Countres[0]:new Providers.Satellite.UsalaCityList.Country();
       else
         _CurrentCountry = c;
       _UsalsCity.OnCounryChange();
@@ -275,7 +275,7 @@ namespace UIC.UIElementModels.ComboBox
     /// </summary>
     public void OnCounryChange()
     {
-      Satellite.UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
+      Providers.Satellite.UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
       if (c != null)
       {
         _CurrentCity = c.Cities[0].Name;

@@ -19,7 +19,7 @@ namespace UIC.UIElementModels.ComboBox
       _Provider = prov;
       GetList();
       CreateView(context);
-      SetMinWidthID(BaseModel.ESetMinWidthIDParam.TextBoxWidth);
+      SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
     }
     protected override string GetValue()
     {
@@ -119,7 +119,7 @@ namespace UIC.UIElementModels.ComboBox
       _Provider = prov;
       _Current = prov.Mode;
       CreateView(context);
-      SetMinWidthID(BaseModel.ESetMinWidthIDParam.TextBoxWidth);
+      SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
     }
     protected override string GetValue()
     {
@@ -202,7 +202,7 @@ namespace UIC.UIElementModels.ComboBox
       _Provider = prov;
       _Current = prov.GetLogoSourceOfProvider();
       CreateView(context);
-      SetMinWidthID(BaseModel.ESetMinWidthIDParam.TextBoxWidth);
+      SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
     }
     protected override string GetValue()
     {
@@ -287,7 +287,7 @@ namespace UIC.UIElementModels.ComboBox
       _Provider = prov;
       _Current = prov.m_Filter;
       CreateView(context);
-      SetMinWidthID(BaseModel.ESetMinWidthIDParam.TextBoxWidth);
+      SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
     }
     protected override string GetValue()
     {
@@ -391,7 +391,7 @@ namespace UIC.UIElementModels.ComboBox
           break;
       }
       CreateView(context);
-      SetMinWidthID(BaseModel.ESetMinWidthIDParam.TextBoxWidth);
+      SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
     }
     protected override string GetValue()
     {

@@ -121,6 +121,16 @@ namespace UIC.UIElementModels.NumberUpDownPanel
             _View.SetEnabled(en);
         }
 
+        public void Enable(bool en)
+        {
+            _View.SetEnabled(en);
+        }
+
+        public void RequestFocus()
+        {
+            _View.RequestFocus();
+        }
+
         public override void OnSkinChanged()
         {
             _View.OnSkinChanged();

@@ -934,6 +934,8 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 			void TeletextPageNumberOwner_DoNextPage(int direction);
 		}
 		ITeletextPageNumberOwner _Owner = null;
+		// Raised with the new number as text when the user changes it.
+		public event Action<object, string> TextChanged;
 		public TeletextPageNumber(BaseDlgPanel context, ITeletextPageNumberOwner txt, IGroup group)
 			: base(context, group)
 		{
@@ -1001,6 +1003,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 			// change.
 			if (!bDisableEvents)
 			{
+				if (TextChanged != null) TextChanged(this, v.ToString());
 				_Owner.TeletextPageNumberOwner_OnChangePage(v);
 			}
 		}

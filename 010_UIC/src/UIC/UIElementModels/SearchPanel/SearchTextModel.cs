@@ -8,7 +8,7 @@ namespace UIC.UIElementModels.SearchPanel
     /// Text box of a search panel; the view reports keys and text to it, and it passes them to the
     /// panel's SearchTextPanelController and its searching implementation.
     /// </summary>
-    public class SearchTextModel : ITopPanelItem, ISearchTextPanelOwner
+    public class SearchTextModel : ITopPanelItem, UIElementModels.ISearchTextPanelOwner
     {
         public SearchTextPanelModel2 SearchTextPanelModel;
         public AppWindows.AppWindow OwnerAppWindow;
@@ -45,7 +45,7 @@ namespace UIC.UIElementModels.SearchPanel
 
         private ChannelList.Search.SearchingImplementationBase Impl
         {
-            get { return SearchTextPanelModel.Owner.SearchingImplementation; }
+            get { return SearchTextPanelModel.SearchController.SearchingImplementation; }
         }
 
         public void ISearchTextPanelOwner_OnEnterKey(string txt)
@@ -65,17 +65,23 @@ namespace UIC.UIElementModels.SearchPanel
 
         public void ISearchTextPanelOwner_OnKeyPress(UICKeyEventArgs UicArgs, ref bool handled)
         {
-            SearchTextPanelModel.Owner.OnKeyPress(UicArgs, ref handled);
+            SearchTextPanelModel.SearchController.OnKeyPress(UicArgs, ref handled);
         }
 
         public void ISearchTextPanelOwner_OnTextBoxPanelFocus()
         {
-            SearchTextPanelModel.Owner.OnTextBoxPanelFocus();
+            SearchTextPanelModel.SearchController.OnTextBoxPanelFocus();
         }
 
         public bool ISearchTextPanelOwner_IsNeedSearchButton()
         {
             return Impl != null && Impl.ISearchingImplementation_IsNeedSearchButton();
+        }
+
+        // Gives the box the width left in the bar.
+        public void ApplyWidth(ref double width)
+        {
+            _View.ApplyWidth(width);
         }
 
         public bool ITopPanelItem_UpdateWidthPull(ref double parentWidth)

@@ -18,13 +18,13 @@ namespace UIC.UIElementModels.SearchPanel
         // Search filters the list in place instead of jumping to the found item.
         public bool bFilterItemByTextMode;
 
-        public readonly SearchTextPanelController Owner;
+        public readonly ChannelList.Search.SearchTextPanelController SearchController;
         private bool _bSearchMode;
         private List<TopButtonBase> _OsdButtons = new List<TopButtonBase>();
 
-        public SearchTextPanelModel2(IGroup group, TopButtonsParams buttonsParams, bool bStretchHorizontally, SearchTextPanelController owner, bool filterMode)
+        public SearchTextPanelModel2(IGroup group, TopButtonsParams buttonsParams, bool bStretchHorizontally, ChannelList.Search.SearchTextPanelController owner, bool filterMode)
         {
-            Owner = owner;
+            SearchController = owner;
             bFilterItemByTextMode = filterMode;
             SearchText = new SearchTextModel(group, this, buttonsParams.OwnerAppWindow);
             VoiceButton = new TopButtonSearchVoice(group, buttonsParams, this);

@@ -25,7 +25,7 @@ namespace UIC.UIElementModels.SearchPanel
 
         public override void OnClick()
         {
-            var impl = _Panel.Owner.SearchingImplementation;
+            var impl = _Panel.SearchController.SearchingImplementation;
             if (impl != null) impl.ISearchingImplementation_OnSearchButton(new Helpers.UICKeyEventArgs(Actions.MyKeycode.Search, true));
         }
 

@@ -25,7 +25,7 @@ namespace UIC.UIElementModels.SearchPanel
 
         public override void OnClick()
         {
-            if (_Panel.SearchText.Text.Length > 0) _Panel.SearchText.Text = ""; else _Panel.Owner.BackPressed();
+            if (_Panel.SearchText.Text.Length > 0) _Panel.SearchText.Text = ""; else _Panel.SearchController.BackPressed();
         }
 
         public override void OnUpdateVisible(LeftSide.ELeftSideMode p, RightSide.ERightSideMode vmp)

@@ -5,6 +5,13 @@ namespace UIC.UIElementModels.TopButtons
 	{
 		public int OwnerPriority;
 
+		// Owner priority flags; the button with the highest sum shows the indicator.
+		public static class AC
+		{
+			public const int OnlyChanels = 1;
+			public const int OsdToolbar = 2;
+		}
+
 		/////////////////////////////////////////
 		public TopButtonUpdateInd(IGroup group, TopButtonsParams prms, int ownerPriority) : base(group, prms)
 		{

@@ -17,7 +17,6 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
     }
 
 
-#if DUPLICATE // built from 012_CPC/src/UIC/Engines/Manager.cs
     public abstract class Manager : IEnginePlusImpOwner
     {
         CPC.Engines.ProgEngine.MeldaTraGraph _MeldaTraEngine;
@@ -120,5 +119,4 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             }
         }
     }
-#endif
 }

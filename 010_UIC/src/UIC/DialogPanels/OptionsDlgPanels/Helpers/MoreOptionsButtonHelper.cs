@@ -18,7 +18,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
             if (!Options.AdvancedMode)
             {
      //Android没有
-                if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.AppOperationSystem.Android)
+                if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android)
                 {
                     _MoreOptionsDiv = UIElementModelsViewCreator.Factory.CreateDivLiveView(c.Creator.RootGroup);
                     _MoreOptions = new ButtonModel(c, c.Creator.RootGroup, CPC.Loc.g.GetString("More options"), "", (o, ev) => c.SwitchSimpleMode(false), false, false);

@@ -26,7 +26,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
             UIElementModels.UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
         //'Video Effects'
             _VideoPostProcessor = new CodecCombobox(context, WinCodec.VideoPostProcessor, "Post processor", "");
-            if (GlobalCPC.CpcPlatform == AppOperationSystem.Android)
+            if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
             {
                 UIElementModels.UIElementModelsViewCreator.Factory.CreateProgDVBElement(context, UIElementModels.EProgDVBElements.VideoPostProcessorHint);
             }

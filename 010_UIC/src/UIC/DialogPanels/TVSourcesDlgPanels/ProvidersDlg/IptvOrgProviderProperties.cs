@@ -54,7 +54,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         protected override bool ApplyProviderParams()
         {
             // bRet tracks changes but the method always returns true.
-            bool bRet = _GroupMode.OnOK() != EFlagSwitch.Unchanged;
+            bool bRet = _GroupMode.OnOK() != EApplyDialogResult.NoChanged;
 
             if (_ArchiveApiType != null) _ArchiveApiType.OnOK();
             if (_UserAgent != null) _UserAgent.OnOK();

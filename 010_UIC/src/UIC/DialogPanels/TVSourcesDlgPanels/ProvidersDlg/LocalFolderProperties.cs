@@ -53,9 +53,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             var s = provider.GetCaption();
             // TrimEnd with an empty array trims trailing whitespace.
             var sc = _CaptionTextBox.GetValueFromUI().TrimEnd(new char[] {});
-            if (_MyMediaCaptionFromTags.OnOK() != EFlagSwitch.Unchanged) bRet = true;
-            if (_MyMediaHideExt.OnOK() != EFlagSwitch.Unchanged) bRet = true;
-            if (_MyMediaHideNumber.OnOK() != EFlagSwitch.Unchanged) bRet = true;
+            if (_MyMediaCaptionFromTags.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
+            if (_MyMediaHideExt.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
+            if (_MyMediaHideNumber.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
             // The user caption is stored only when it differs from the provider's current caption.
             if (s != sc)
             {

@@ -62,7 +62,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             bool bRet = false;
             foreach (var ci in _CheckBoxs)
             {
-                if (ci.OnOK() != EFlagSwitch.Unchanged) bRet = true;
+                if (ci.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
             }
 
             return bRet;

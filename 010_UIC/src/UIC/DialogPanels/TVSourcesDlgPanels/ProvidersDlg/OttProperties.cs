@@ -229,7 +229,7 @@ public class OttProperties : BaseProviderProperties
 
 		// This line and the one after AddStatusLine both dereference the extension API without a
 		// null check, while other places check it.
-		_bNeedLogin = (provider.GetProviderExtApi().ProviderExtApi_GetNeedLogin() & MenuPanelBackResult.NeedLogin) != 0;
+		_bNeedLogin = provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
 
 		// The EPG shift is hidden while a login is still needed.
 		_ProviderEpgShift.SetVisible( ! _bNeedLogin);
@@ -249,7 +249,7 @@ public class OttProperties : BaseProviderProperties
 			new OptionsUrl(this, urlSiteText);
 
 		AddStatusLine();
-		_bNeedLogin = (provider.GetProviderExtApi().ProviderExtApi_GetNeedLogin() & MenuPanelBackResult.NeedLogin) != 0;
+		_bNeedLogin = provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
 	}
 
 	/// <summary>
@@ -514,8 +514,8 @@ public class OttProperties : BaseProviderProperties
 			bRes = true;
 		}
 
-		if( _HostBaseUrl != null &&  _HostBaseUrl.OnOK() != BaseModel.EOkResult.NoChanged)						bRes = true;
-		if( _ApiServersCombobox != null && _ApiServersCombobox.OnOK() != UIC.UIElementModels.ComboBox.BaseModel.EOkResult.NoChanged)				bRes = true;
+		if( _HostBaseUrl != null &&  _HostBaseUrl.OnOK() != EApplyDialogResult.NoChanged)						bRes = true;
+		if( _ApiServersCombobox != null && _ApiServersCombobox.OnOK() != EApplyDialogResult.NoChanged)				bRes = true;
 
 		return bRes;
 	}

@@ -49,8 +49,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             p._Password = _Password.GetValueFromUI().Trim();
 
             // Server and quality also set the change flag when they switch.
-            if (_Server.OnOK() != EFlagSwitch.Unchanged) bRet = true;
-            if (_Quality.OnOK() != EFlagSwitch.Unchanged) bRet = true;
+            if (_Server.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
+            if (_Quality.OnOK() != EApplyDialogResult.NoChanged) bRet = true;
             return bRet;
         }
     }
