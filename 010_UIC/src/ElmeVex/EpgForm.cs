@@ -551,7 +551,7 @@ namespace ElmeVex
 			spaceLabel2.Alignment = ToolStripItemAlignment.Right;
 			activityIndicatorLabel.Image = activityIndicatorImageList.Images[0];
 
-			DialogPositionStore.Registration( this );
+			bc.DialogPositionStore.Registration( this );
 			
 			// The jump to now and the activity timer wait for Shown, so the timer does not tick
 			// before the window is visible.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Resources;
 using ChList; 
 using ElmeVex.Actions; 
-using ProgDvbNet.WinFormTools;
 using DaldeRix.Skins;
 
 namespace ElmeVex

@@ -1,4 +1,3 @@
-using ProgDvbNet.Win;
 
 namespace ElmeVex
 {

@@ -19,5 +19,13 @@ namespace UIC
         {
             return CPC.Loc.g.GetString("Favorites");
         }
+
+        // No sample guide: the events shown in album mode are empty.
+        public static void GetCurrentEvents(out EPG.Data.UICurrentEventEx cur, out EPG.Data.UICurrentEventEx next, out EPG.Data.UICurrentEventEx afternext)
+        {
+            cur = null;
+            next = null;
+            afternext = null;
+        }
     }
 }

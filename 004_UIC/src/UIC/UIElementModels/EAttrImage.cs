@@ -11,5 +11,8 @@ namespace UIC.UIElementModels
         Crypted = 3,
         Archive = 4,
         Dislike = 5,
+        // edit-mode selection marks
+        Selected = 6,
+        SelectingCircle = 7,
     }
 }

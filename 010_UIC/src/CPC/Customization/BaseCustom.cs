@@ -412,7 +412,7 @@ namespace CPC.Customization
                 case EBool.AlwaysToShowTime: return false;
                 case EBool.StartApplicationAfterBoot: return false;
                 case EBool.FormatInChInfo:return GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.win32_playerOnly; // without [tuner]/[iptv]
-                case EBool.ForceOneColumnList: return DisplayState.DisplayFormat2 == EDisplayFormat.TV2;
+                case EBool.ForceOneColumnList: return UIC.DisplayState.DisplayFormat2 == UIC.EDisplayFormat.TV2;
                 case EBool.ForceRightDescriptionWithoutGuide: return false;
                 case EBool.ForceAudioControlSystem: return false;
                 // Animations are off by default on CPUs the platform reports as slow.
@@ -430,7 +430,7 @@ namespace CPC.Customization
         public virtual ECloseListAfterSetChannelMode GetDefault_CloseListAfterSetChannel() { return ECloseListAfterSetChannelMode.Close; }
         public virtual EEnabledOrAuto GetDefault_ShowTimeshiftForTV() { return EEnabledOrAuto.Auto; }
         public virtual ELetterBox GetDefault_LetterBox() { return ELetterBox.LBM_SuperZoom; }           
-        public virtual int GetDefault_FontSize() { return DisplayState.DisplayFormat2 == EDisplayFormat.TV2 ? 115 : 100; }
+        public virtual int GetDefault_FontSize() { return UIC.DisplayState.DisplayFormat2 == UIC.EDisplayFormat.TV2 ? 115 : 100; }
 
         public virtual int GetDefault_ChannelInfoAutoHideDelay() { return (int)(1000 * 5); }            
         public virtual int GetDefault_MenuAutoHideDelay() { return (int)(1000 * 8); }

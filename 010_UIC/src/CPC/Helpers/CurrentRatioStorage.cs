@@ -56,7 +56,7 @@ namespace CPC.Helpers
       if (channel == null)
       {
         //Из файла это бывает
-        Log.g_EngineLog.WriteLine("Ratio without channel!");
+        CPC.Engines.Log.g_EngineLog.WriteLine("Ratio without channel!");
         _RatioSource = ERatioSource.None;
         _Ratio = Main.CurrentGraph_GetAutoRatio();
         // With no usable player ratio the default ratio is used, so Value never stays at -100

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using PritaRio.Actions;
 using System.Windows.Forms;
-using ProgDvbBase;
 
 namespace ElmeVex.Actions
 {

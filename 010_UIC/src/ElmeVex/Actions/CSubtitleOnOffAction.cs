@@ -1,4 +1,3 @@
-using BaseSettings;
 using IxroTor;
 using UIC;
 using UIC.Actions;

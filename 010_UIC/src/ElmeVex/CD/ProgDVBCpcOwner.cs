@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Providers;
-using ProgDVB;
-using UIC.Scan;
 
 namespace ElmeVex.CD
 {

@@ -23,6 +23,8 @@ using UIC.Actions.MenuHotKeysActions;
 using UIC.LeftMenuPages.ProgDVB;
 using UIC.UIManager;
 
+using UIC.MenuModels;
+
 namespace ElmeVex.Menu
 {
 	// ------------------------------------------------------------------------
@@ -38,7 +40,7 @@ namespace ElmeVex.Menu
 		[SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
 		public static UicMenuItemList Create()
 		{
-			UicMenuItemList list = new UicMenuItemList();
+			UicMenuItemList list = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
 
 			Channel currentChannel = BaseEngine.CurrentGraph.GetCurrentChannel();
 			AvailableFunctions availableFunctions = ProvidersManager._m.GetAllAvailableFunctions();
@@ -82,7 +84,7 @@ namespace ElmeVex.Menu
 				if( possible_start_record | bSearchMultyChAvail )
 				{
 					AdditionStreamUrlCollection aColl = AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(currentChannel, graph.ID, AdditionStreamUrlManager.EFilter.GetStreamRecordList);
-					UicMenuItemList proxyList = new UicMenuItemList();
+					UicMenuItemList proxyList = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
 					bool bWasSep = false;
 					SubChannelsMenuGenerator.InitSubChannelsMenuItem(Main.GetCurrentGraph(), proxyList, AdditionStreamUrlManager.EFilter.GetStreamRecordList, ref bWasSep);
 					// A direct Download item is added when a direct start is possible and there
@@ -120,7 +122,7 @@ namespace ElmeVex.Menu
 			list.AddActionItem( EAction.ScanDialog );
 
 			list.AddProcItem(PLoc.GetString("MF_MM_Service_Update EPG Base"), DoUpdateGuideBase);
-			list.AddMenuHotkeyAction(Shortcuts2.Scheduler);
+			list.AddMenuHotkeyAction(Shortcuts.Scheduler);
 
 			if( ( availableFunctions & AvailableFunctions.Properties ) == AvailableFunctions.Properties )
 				list.AddActionItem( EAction.MultiplexProps );
@@ -139,7 +141,7 @@ namespace ElmeVex.Menu
 		#region class SchedulerMenuHotKeyAction : BaseMenuHotKeyAction
 		public class SchedulerMenuHotKeyAction : BaseMenuHotKeyAction
 		{
-			public SchedulerMenuHotKeyAction() : base( Loc.g.GetString( "Scheduler" ), Shortcuts2.Scheduler )
+			public SchedulerMenuHotKeyAction() : base( Loc.g.GetString( "Scheduler" ), Shortcuts.Scheduler )
 			{
 			}
 
@@ -203,7 +205,7 @@ namespace ElmeVex.Menu
 			}
 			else
 			{
-				UicMenuItemList sub = new UicMenuItemList();
+				UicMenuItemList sub = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
 
 				List<EpgEvent> list = EPG.EpgInstance.MainStorage.GetEventsForClipRecoring();
 

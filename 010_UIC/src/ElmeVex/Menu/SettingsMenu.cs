@@ -21,13 +21,15 @@ using ElmeVex.CD;
 using ElmeVex.bc;
 using ElmeVex.PEWrapper;
 
+using UIC.MenuModels;
+
 namespace ElmeVex.Menu
 {
 	internal class SettingsMenu : ProgDvbMenuBase
 	{
 		public static UicMenuItemList Create()
 		{
-			UicMenuItemList menuList = new UicMenuItemList();
+			UicMenuItemList menuList = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
 
 			AvailableFunctions af = ProvidersManager._m.GetAllAvailableFunctions();
 
@@ -35,7 +37,7 @@ namespace ElmeVex.Menu
 			// still listed but disabled.
 			bool allowManualTune = !BaseEngine.RecordProcessID.IsAnyRecording();
 
-			UicMenuItem item = menuList.AddMenuHotkeyAction(Shortcuts2.SettingsTVSources);
+			UicMenuItem item = menuList.AddMenuHotkeyAction(Shortcuts.SettingsTVSources);
 			item.bEnabled = allowManualTune;
 			menuList.AddSeparatorMark();
 
@@ -53,7 +55,7 @@ namespace ElmeVex.Menu
 				// hotkey, so that shortcut appears on one entry at most.
 				if (pt.GetDeviceID().Compare(currentDeviceID) == 0)
 				{
-					item.Hotkey = Shortcuts2.SettingsDeviceOptions;
+					item.Hotkey = Shortcuts.SettingsDeviceOptions;
 				}
 			}
 
@@ -63,9 +65,9 @@ namespace ElmeVex.Menu
 			// as available.
 			if ((af & AvailableFunctions.ProvidersEngine_CI) == AvailableFunctions.ProvidersEngine_CI)
 			{
-				item = menuList.AddMenuHotkeyAction(Shortcuts2.SettingsCAM);
+				item = menuList.AddMenuHotkeyAction(Shortcuts.SettingsCAM);
 			}
-			item = menuList.AddMenuHotkeyAction(Shortcuts2.SettingsOptions);
+			item = menuList.AddMenuHotkeyAction(Shortcuts.SettingsOptions);
 
 			return menuList;
 		}
@@ -101,7 +103,7 @@ namespace ElmeVex.Menu
 		public class TVSourcesMenuHotKeyAction : BaseMenuHotKeyAction
 		{
 			public TVSourcesMenuHotKeyAction()
-				: base(g.GetString("TV Sources"), Shortcuts2.SettingsTVSources)
+				: base(g.GetString("TV Sources"), Shortcuts.SettingsTVSources)
 			{
 
 			}
@@ -110,7 +112,7 @@ namespace ElmeVex.Menu
 			{
 				if (Customization._m.IsAccessToOptions())
 				{
-					if (TVSourcesDialogsManager.ShowDiseqDialog(MainForm._m))
+					if (TVSourcesDialogsManager.ShowDiseqDialog(MainForm._m, false))
 					{
 						TvSourcesManager._m.SaveTree();
 						MainForm._m.UpdateControlsState();
@@ -125,7 +127,7 @@ namespace ElmeVex.Menu
 		public class CamMenuHotKeyAction : BaseMenuHotKeyAction
 		{
 			public CamMenuHotKeyAction()
-				: base(PLoc.GetString("Device_Caps_CI"), Shortcuts2.SettingsCAM)
+				: base(PLoc.GetString("Device_Caps_CI"), Shortcuts.SettingsCAM)
 			{
 
 			}
@@ -140,7 +142,7 @@ namespace ElmeVex.Menu
 		public class CurrentDeviceOptionsHotKeyAction : BaseMenuHotKeyAction
 		{
 			public CurrentDeviceOptionsHotKeyAction()
-				: base(PLoc.GetString("Device_Caps_CI"), Shortcuts2.SettingsDeviceOptions)
+				: base(PLoc.GetString("Device_Caps_CI"), Shortcuts.SettingsDeviceOptions)
 			{
 
 			}
@@ -164,7 +166,7 @@ namespace ElmeVex.Menu
 		public class OptionsMenuHotKeyAction : BaseMenuHotKeyAction
 		{
 			public OptionsMenuHotKeyAction()
-				: base(g.GetString("UI Options"), Shortcuts2.SettingsOptions)
+				: base(g.GetString("UI Options"), Shortcuts.SettingsOptions)
 			{
 
 			}

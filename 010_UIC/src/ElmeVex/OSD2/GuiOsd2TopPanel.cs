@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using UIC.Main;
 
 namespace ElmeVex.OSD2
 {

@@ -7,7 +7,6 @@ using IxroTor;
 using IxroTor.Tools;
 using ElmeVex.UiEpg.EpgRenderers;
 using System.Collections.Specialized;
-using UI.Skin;
 using static CPC.Loc;
 
 namespace ElmeVex.UiEpg

@@ -67,7 +67,7 @@ namespace UIC.Actions
       if (((Channel0)current).m_TunerType == ETunerTypes.MPEG2)
       {
         _bNotSupportedInProcess = true;
-        Log.WriteLine("Status: try next file. status " + status.ToString());
+        CPC.Engines.Log.WriteLine("Status: try next file. status " + status.ToString());
         DoNextChannelOrFile(current);
       }
     }
@@ -85,7 +85,7 @@ namespace UIC.Actions
         this.FirstErrorChannelID = ((Channel0)ch).m_ID;
       else if (((Channel0)ch).m_ID.CompareIDes(this.FirstErrorChannelID) == 0)
       { //we can loop on some links with player options auto add VLC m3u
-        Log.WriteLine("Skip DoNextChannelOrFile");
+        CPC.Engines.Log.WriteLine("Skip DoNextChannelOrFile");
         return;
       }
       // The stored channel is looked up again so that the skip counter is raised and saved on the

@@ -487,7 +487,7 @@ namespace UIC.AppWindows
         /// Public entry point for mode changes. Order: null params are replaced, the hook may take
         /// over, then new-window and popup checks, then intApplyMode.
         /// </summary>
-        public void IUIMainApi_SwitchMode(ELeftSideMode leftSideMode, ERightSideMode rightSideMode, DialogPanels.DlgPanelInitParams imps)
+        public void IUIMainApi_SwitchMode(ELeftSideMode leftSideMode, ERightSideMode rightSideMode, DialogPanels.DlgPanelInitParams imps = null)
         {
             if (imps == null)
             {
@@ -620,7 +620,7 @@ namespace UIC.AppWindows
             AppWindowSearchManager.CommonDoSearch(new Helpers.UICKeyEventArgs(Actions.MyKeycode.Search, true));
         }
 
-        public void IUIMainApi_ApplyMenuPanelResult(MenuPanelResult mr)
+        public void IUIMainApi_ApplyMenuPanelResult(UIC.LeftSide.MenuPanelResult mr)
         {
             LeftSideManager.ApplyMenuPanelResult(mr);
         }
@@ -692,7 +692,7 @@ namespace UIC.AppWindows
         /// side, left side, menu history. Only after all of them does a normal back close the
         /// window or app.
         /// </summary>
-        public void IUIMainApi_Back(EBackType bt, ELeftSideDialogButton btn, bool isHardwareButton = false)
+        public void IUIMainApi_Back(EBackType bt, ELeftSideDialogButton btn = ELeftSideDialogButton.Unknow, bool isHardwareButton = false)
         {
             if (Tools.Log.bEnabledLogs)
             {
@@ -1197,7 +1197,7 @@ namespace UIC.AppWindows
                             {
                                 PlatformDepended.API.UiSounds.PlayDown();
                                 // bNextChannelByUpKey swaps which direction Up and Down zap.
-                                Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelNext : Actions.EAction.ChannelPrev);
+                                Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelPlus : Actions.EAction.ChannelMinus);
                             }
 
                             if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
@@ -1215,7 +1215,7 @@ namespace UIC.AppWindows
                             if (args.bIsDown)
                             {
                                 PlatformDepended.API.UiSounds.PlayUp();
-                                Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelPrev : Actions.EAction.ChannelNext);
+                                Actions.ActionsManager._m.Execute(Options.bNextChannelByUpKey ? Actions.EAction.ChannelMinus : Actions.EAction.ChannelPlus);
                             }
 
                             if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)

@@ -78,14 +78,14 @@ namespace UIC.AppWindows {
 		protected UIC.Managers.AnimationManager.EDirection GetAnimationDirection() {
 			if( OwnerAppWindow.DisplayState.IsPortrait )
 				return Options.RightMenuMode != true
-					? UIC.Managers.AnimationManager.EDirection.ToEnd
-					: UIC.Managers.AnimationManager.EDirection.ToEnd;
+					? UIC.Managers.AnimationManager.EDirection.BottomPanel
+					: UIC.Managers.AnimationManager.EDirection.BottomPanel;
 
 			// Portrait always slides to the end; landscape slides away from the side the menu sits
 			// on.
 			return Options.RightMenuMode != true
-				? UIC.Managers.AnimationManager.EDirection.ToLeft
-				: UIC.Managers.AnimationManager.EDirection.ToRight;
+				? UIC.Managers.AnimationManager.EDirection.LeftPanel
+				: UIC.Managers.AnimationManager.EDirection.RightPanel;
 		}
 
 		protected virtual void DoHideWithAnimation( DlgPanelInitParams imps ) {

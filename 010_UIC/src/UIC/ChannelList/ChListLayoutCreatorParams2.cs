@@ -56,18 +56,18 @@ namespace UIC.ChannelList
       // In LogoList column mode a Grid style falls through to the logo/description choice below
       // instead of producing a Grid item.
       if (setNodesParams.LogoStyle == ETreeLayoutStyle.Grid
-        && cm != ChannelListModel.EColumnMode.LogoList)
+        && cm != ChannelListModel.EColumnMode.AlwaysOne)
       {
         return ChannelItemBaseModel.EMode.Grid;
       }
 
       if (setNodesParams.LogoPresent == ChannelListViewSetNodesParams.ELogoPresent.Present)
       {
-        return (setNodesParams.LogoStyle == ETreeLayoutStyle.Smal_Desctiption_Logo ? ChannelItemBaseModel.EMode.SmallWithDescription : ChannelItemBaseModel.EMode.Small);
+        return (setNodesParams.LogoStyle == ETreeLayoutStyle.Smal_Desctiption_Logo ? ChannelItemBaseModel.EMode.WithLogo2 : ChannelItemBaseModel.EMode.LargeLogo);
       }
       else
       {
-        return (setNodesParams.IsDescrPresent ? ChannelItemBaseModel.EMode.NoLogoWithDescription : ChannelItemBaseModel.EMode.NoLogoNoDescription);
+        return (setNodesParams.IsDescrPresent ? ChannelItemBaseModel.EMode.NoLogoWithDescription : ChannelItemBaseModel.EMode.NoLogoNoDescr);
       }
 
     }

@@ -105,7 +105,7 @@ namespace UIC.ChannelList
 			MyKeycode key = args.UpdatedKey;
 			// With this customization flag, the media step keys are remapped before the switch, so
 			// they behave exactly like PageDown and PageUp.
-			if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.JALDEBEX_UseMediaButtonsForPositionInList)) {
+			if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.MMTV_UseMediaButtonsForPositionInList)) {
 				if (key == MyKeycode.MediaStepForward) key = MyKeycode.PageDown;
 				if (key == MyKeycode.MediaStepBackward) key = MyKeycode.PageUp;
 			}
@@ -202,13 +202,13 @@ namespace UIC.ChannelList
 					}
 					return true;
 				case MyKeycode.MediaSkipForward:
-					if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.JALDEBEX_UseMediaButtonsForPositionInList)) {
+					if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.MMTV_UseMediaButtonsForPositionInList)) {
 						// Stepping by count minus focus moves toward the last item; the key
 						// implementation receives the index and count, so it can clamp the target.
 						if (args.bIsDown) _Owner.GetBaseListKeyImp().DoDown(GetItemCount() - GetFocusIndex(), GetFocusIndex(), GetItemCount());
 						return true;
 					} else break;
-				case MyKeycode.MediaSkipBackward:				if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.JALDEBEX_UseMediaButtonsForPositionInList)) {
+				case MyKeycode.MediaSkipBackward:				if (CPC.Customization.Manager.Current.IsUicFlag(BaseCustom.EUicFlag.MMTV_UseMediaButtonsForPositionInList)) {
 						if (args.bIsDown) _Owner.GetBaseListKeyImp().DoUp(GetFocusIndex(), GetFocusIndex(), GetItemCount());
 						return true;
 					} else break;

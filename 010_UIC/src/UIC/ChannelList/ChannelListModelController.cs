@@ -88,7 +88,7 @@ namespace UIC.ChannelList
         {
             // EPG mode always wins and gives the single EPG column; otherwise the forced option
             // picks TwoForced, and Auto is used only when neither applies.
-            var columnMode = OwnerAppWindow.ChannelListState.bEpgMode ? ChannelListModel.EColumnMode.OneOnEpg : Options.bForceOneColumnList ? ChannelListModel.EColumnMode.TwoForced : ChannelListModel.EColumnMode.Auto;
+            var columnMode = OwnerAppWindow.ChannelListState.bEpgMode ? ChannelListModel.EColumnMode.AlwaysOne : Options.bForceOneColumnList ? ChannelListModel.EColumnMode.MoreOneForGrid : ChannelListModel.EColumnMode.MoreOne;
             ChannelListModel.ChannelListModelParams _params = new ChannelListModel.ChannelListModelParams();
             _params.OwnerAppWindow = OwnerAppWindow;
             _params.Group = creator.RootGroup;

@@ -160,12 +160,12 @@ namespace UIC.Customization
                         p.Channel = ChList.ChannelList._m.FindChannel(p.Channel.m_ID);
                         if (p.Channel != null)
                         {
-                            DateTime dt = ChannelTime.UtcNow();
+                            DateTime dt = BaseTypes.ChannelTime.UtcNow();
                             // Keeps an archive position only for channels with archive time when
                             // channel time is more than 5 s away from real UTC; otherwise MinValue
                             // restarts at live.
                             if (p.Channel.ArchiveRecordTime != TimeSpan.Zero && dt - DateTime.UtcNow > TimeSpan.FromSeconds(5))
-                                p.utcTime = ChannelTime.UtcNow();
+                                p.utcTime = BaseTypes.ChannelTime.UtcNow();
                             else
                                 p.utcTime = DateTime.MinValue;
                             // Posted to the UI thread because import events may arrive off it.
@@ -414,7 +414,7 @@ namespace UIC.Customization
 
             // Engine-specific option pages are shown only when the ProgDVBEngine hide flag is off;
             // Debug and repair is always added.
-            if (!CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.ProgDVBEngine))
+            if (!CPC.Customization.Manager.Current.IsHide(BaseCustom.EHideFlags.MeldaTraEngine))
             {
                 list.Add(new UicMenuItem(list.OwnerAppWindow, CPC.Loc.g.GetString("Options_UserInterface"), () => { api.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.Options_UI, RightSide.ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams()); }));
                 list.Add(new UicMenuItem(list.OwnerAppWindow, CPC.Loc.g.GetString("Options_Controls"), () => { api.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.Options_Controls, RightSide.ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams()); }));

@@ -21,7 +21,7 @@ namespace UIC.Customization
             {
                 // Encrypted channels are decoded when rendering to a texture surface and played
                 // directly on any other surface.
-                return (DisplayState.DisplayFormat2 == API.IDisplayPlatformApi.ESurfaceFormat2.Texture) ? EPlayerWay.Decoder : EPlayerWay.Direct;
+                return (DisplayState.DisplayFormat2 == EDisplayFormat.TV2) ? EPlayerWay.Decoder : EPlayerWay.Direct;
             }
             return base.GetDefault_PlaybackWay(id, ref codec);
         }

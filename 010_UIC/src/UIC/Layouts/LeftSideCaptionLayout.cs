@@ -206,7 +206,7 @@ namespace UIC.Layouts
         {
             // Background captions are ignored while edit mode is on, so they do not replace the
             // edit-mode caption.
-            if (src == ToolBarLayoutCaptionModelController.ECaptionSource.Background && _ButtonBaseParams.OwnerAppWindow.EditModeManager.Enabled) return;
+            if (src == ToolBarLayoutCaptionModelController.ECaptionSource.ChannelList && _ButtonBaseParams.OwnerAppWindow.EditModeManager.Enabled) return;
 
             base.SetCaption(s, src);
         }

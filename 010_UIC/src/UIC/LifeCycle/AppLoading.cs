@@ -91,7 +91,7 @@ namespace UIC.LifeCycle {
 
 		public static BaseCustom CreateCustomMode( EProgTVCustomMode mode, out CpcEnginesBaseCustom cpcCustom ) {
 			switch( mode ) {
-			case EProgTVCustomMode.Engine_1:
+			case EProgTVCustomMode.GalnoTor:
 				cpcCustom = new PelroFenCustomCPC();
 				return new PelroFenCustom();
 			default:

@@ -663,7 +663,7 @@ namespace UIC.LifeCycle
         {
             bool	bSetMenu = true;
 
-            bool	bNoNeedSetChannelByWasChannelMode = Options.SetLastChannelOnStartMode != Options.ESetLastChannelMode.WasOnChannel
+            bool	bNoNeedSetChannelByWasChannelMode = Options.SetLastChannelOnStartMode != Options.ESetLastChannelMode.SetLastChannel
                 && Options.SetLastChannelOnStartMode != Options.ESetLastChannelMode.ChannelList;
 
             // Proceeds when coming back from an external player, or when old state exists, or when

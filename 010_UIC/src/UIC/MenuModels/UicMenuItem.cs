@@ -95,6 +95,10 @@ namespace UIC.MenuModels {
 		protected UicMenuItem(AppWindow wnd) {
 			OwnerAppWindow = wnd;
 		}
+		public UicMenuItem(AppWindow wnd, string txt) {
+			OwnerAppWindow = wnd;
+			Text = txt;
+		}
 		public UicMenuItem(AppWindow wnd, string txt, UicMenuItem.EventHandler proc, object p) {
 			OwnerAppWindow = wnd;
 			Text = txt;

@@ -17,6 +17,7 @@ namespace UIC.MenuModels
     {
         public UIC.AppWindows.AppWindow OwnerAppWindow;
         private bool _bNeedDiv;
+        public UicMenuItemList() { }
         public UicMenuItemList(UIC.AppWindows.AppWindow wnd) { this.OwnerAppWindow = wnd; }
 
         /// <summary>

@@ -349,7 +349,7 @@ namespace UIC.OSD
             _bSkipOnDestroyChannelList = false;
             // From an empty OSD the guide animates in normally; from another panel the Destroy
             // effect is used.
-            var effect = _Mode == EMode.None || _Mode == EMode.NoneButHideAnimation ? Managers.AnimationManager.EEffect.Normal : Managers.AnimationManager.EEffect.Destroy;
+            var effect = _Mode == EMode.None || _Mode == EMode.NoneButHideAnimation ? Managers.AnimationManager.EEffect.Normal : Managers.AnimationManager.EEffect.NoAnimation;
             SetMode(new SetModeParams(EMode.GuideInfoForChannelList, "OnSelect", effect) {
                 Param = node
             });

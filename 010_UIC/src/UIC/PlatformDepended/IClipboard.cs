@@ -17,6 +17,17 @@ namespace UIC.PlatformDepended
         {
             return "";
         }
+        public virtual string GetClipboardLine()
+        {
+            return GetText();
+        }
+        public virtual void SetClipboardLine(string s)
+        {
+        }
+        // Hands files to the platform's share dialog.
+        public virtual void ShareUris(System.Collections.Generic.List<string> uris)
+        {
+        }
     }
 
 }

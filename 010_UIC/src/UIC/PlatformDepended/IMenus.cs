@@ -37,7 +37,7 @@ namespace UIC.PlatformDepended
         {
         }
 
-        public virtual void ShowContextMenu(UicMenuItemList uicMenuList, AppWindow? wnd, BaseEngine.GraphID id, object? view, ChannelListModel modelOrNull, double x, double y)
+        public virtual void ShowContextMenu(UicMenuItemList uicMenuList, AppWindow? wnd, BaseEngine.GraphID id, object? view, ChannelListModel modelOrNull, double x = 0, double y = 0)
         {
         }
         public virtual void OnMainFormInit()

@@ -5,5 +5,6 @@ namespace UIC.Teletext
     {
         TeletextRenderBase ITeletextRenderView_GetRenderer();
         void ITeletextRenderView_Invalidate();
+        bool IsFirstRendered();
     }
 }

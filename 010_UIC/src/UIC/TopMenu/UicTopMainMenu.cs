@@ -50,7 +50,7 @@ namespace UIC.TopMenu
             if (!IsGoodOS4AppHeader) return false;
             // Child windows always allow the header once the platform qualifies, without checking
             // options.
-            if (OwnerAppWindow.WindowClassID != AppWindows.AppWindow.EWindowClassID.Main) return true; //  child window(fullscreen) does not need header
+            if (OwnerAppWindow.WindowClassID != AppWindows.MultiAppWindow.EWCID.Main) return true; //  child window(fullscreen) does not need header
             // On Android the header also needs a touch input present.
             return Options.bShowAppMenuHeader && (UIC.Managers.InputTypeManager.bTouchPressent || GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android);
         }

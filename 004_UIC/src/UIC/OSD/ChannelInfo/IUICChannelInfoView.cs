@@ -10,20 +10,21 @@ namespace UIC.OSD.ChannelInfo
         void SetTransponderInfoText(string txt);
         void SetTransponderInfoVisible(bool visible);
         void SetChFormatOrErrorColor(bool isError);
-        void SetChFormatOrErrorText(string txt);
+        void SetChFormatOrErrorText(string txt, string tooltip);
         void SetChFormatOrErrorVisible(bool visible);
         void SetNetworkStateOrHintText(string txt);
         void SetNetworkStateOrHintTextOrHideIfEmpty(string txt);
         void SetNetworkStateOrHintVisible(bool visible);
         void SetRecordInfoVisible(bool v);
         void SetRecordFileNameTextAndHideIfEmpty(string txt);
+        void SetRecordedSizeTextAndHideIfEmpty(string txt);
         bool IsCurrentEpgVisible();
-        void SetCurrentEpgCaptionTextAndHideIfEmpty(string s);
-        void SetCurrentEpgDesctiptionTextAndHideIfEmpty(string s);
+        void SetCurrentEpgCaptionTextAndHideIfEmpty(string s, string tooltip);
+        void SetCurrentEpgDescriptionTextAndHideIfEmpty(string s, string tooltip);
         /// <summary>
         /// bForceHide hides the description whatever maxLines says.
         /// </summary>
-        void SetCurrentEpgDesctiptionMaxLines(int maxLines, bool bForceHide);
+        void SetCurrentEpgDescriptionMaxLines(int maxLines, bool bForceHide);
         void SetEpgDurationFrameVisible(bool v);
         /// <summary>
         /// durationPercent fills the progress bar for the current programme.
@@ -33,5 +34,6 @@ namespace UIC.OSD.ChannelInfo
         void SetEpgNextMaxLines(int maxLines);
         void SetVisibleGraphChart(bool b);
         void RefreshGraphChart();
+        double GetRootLayoutWidth();
     }
 }

@@ -3,7 +3,6 @@ using UIC.DialogPanels;
 
 namespace ElmeVex.CD.UICWrapper
 {
-    using Cpc;
     using DaldeRix.Skins;
     using System.Windows.Forms;
     using UIElements;

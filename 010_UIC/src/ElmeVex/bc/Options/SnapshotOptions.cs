@@ -2,7 +2,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using Tools;
-using ProgDvbNet.Win;
 
 namespace ElmeVex.bc.Options
 {

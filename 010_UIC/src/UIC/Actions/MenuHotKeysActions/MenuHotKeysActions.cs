@@ -330,7 +330,7 @@ namespace UIC.Actions.MenuHotKeysActions
     /// </summary>
     public static bool IsGoodForRightSideOpeion()
     {
-      return CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform || (int)CPC.PlatformDepended.DisplayState.DisplayFormat2 >= 1;
+      return CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform || (int)UIC.DisplayState.DisplayFormat2 >= 1;
     }
   }
   #endregion

@@ -155,7 +155,7 @@ namespace UIC.DialogPanels.Other
         {
             _ChannelListModel.AfterCreate();
 
-            ChannelListViewSetNodesParams p = new ChannelListViewSetNodesParams();
+            UIC.ChannelList.ChannelListViewSetNodesParams p = new UIC.ChannelList.ChannelListViewSetNodesParams();
             p.Selected = 0;
             p.Focusable = true;
             p.bReadOnly = true;

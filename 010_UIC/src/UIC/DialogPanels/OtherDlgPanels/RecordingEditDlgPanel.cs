@@ -46,7 +46,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
             bool bTimerEnabled = status.m_UtcFinishTime != DateTime.MinValue;
 
             _EnableClip = new BaseModel2(owner, Loc.g.GetString("Record Clip"), bTimerEnabled, group, null);
-            _EnableClip.Changed += new BaseModel.BoolEventHandler(OnEnableClip);
+            _EnableClip.Changed += new UIC.UIElementModels.CheckBox.BaseModel.BoolEventHandler(OnEnableClip);
 
 
             TimeSpan tsDur = status.m_UtcFinishTime - status.m_UtcStartTime;

@@ -178,7 +178,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
                 return;
             _bDownloaded = true;
 
-            Task.Run(() =>
+            System.Threading.Tasks.Task.Run(() =>
             {
 
                 Thread.Sleep(1000);

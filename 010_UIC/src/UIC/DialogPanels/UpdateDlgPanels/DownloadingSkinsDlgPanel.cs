@@ -42,7 +42,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         }
         protected override void Install()
         {
-            Task.Run(() =>
+            System.Threading.Tasks.Task.Run(() =>
                 {
                     ExtractZip();
                     _FileName.DeleteFile();

@@ -150,7 +150,7 @@ namespace UIC.MenuModels.PageMenus
 
 			// All engine-related entries sit under the ProgDVBEngine hide flag; guide, parental
 			// control and file options below are added regardless of it.
-			if (!Manager.Current.IsHide(BaseCustom.EHideFlags.ProgDVBEngine))
+			if (!Manager.Current.IsHide(BaseCustom.EHideFlags.MeldaTraEngine))
 			{
 				list.Add(new UicMenuItem(list.OwnerAppWindow, g.GetString("Options_UserInterface"),
 					() => { SwitchOptions(list.OwnerAppWindow, ELeftSideMode.Options_UI); }));

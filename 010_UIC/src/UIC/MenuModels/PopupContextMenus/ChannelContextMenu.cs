@@ -211,7 +211,7 @@ namespace UIC.MenuModels.PopupContextMenus
                                 bool bUnselectEpgPage = MenuModels.MenuPanelFunctions.ShowEpgOrTvChannelList(res.OwnerAppWindow);
                                 if (bUnselectEpgPage)
                                 {
-                                    Task.Run(() =>
+                                    System.Threading.Tasks.Task.Run(() =>
                                     {
                                         // fast demand, wait animation
                                         System.Threading.Thread.Sleep(500);

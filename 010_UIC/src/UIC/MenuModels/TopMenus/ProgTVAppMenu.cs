@@ -46,7 +46,7 @@ namespace UIC.MenuModels.TopMenus
 
 			list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.Help); 
 			list.AddProcItem(CPC.Loc.g.GetString("Button_WebSite"),
-				new System.Action(UicHelpMenu.ShowProgDVBHomePage)); 
+				new System.Action(UicHelpMenu.ShowMeldaTraHomePage)); 
 			list.AddProcItem(CPC.Loc.g.GetString("AboutMe"), 
 				delegate (){
 					list.OwnerAppWindow.IUIMainApi_SwitchMode(ELeftSideMode.AboutMe,

@@ -211,7 +211,7 @@ namespace UIC.OSD.ChannelInfo
                   currentChannel,
                   emi,
                   _Owner.IsFileMode,
-                  Options.bMoreFormatInformation ? GetChannelDescription.EAmountOrInformation.MoreInformation : GetChannelDescription.EAmountOrInformation.BasicInformation
+                  Options.bMoreFormatInformation ? GetChannelDescription.EAmountOrInformation.Long : GetChannelDescription.EAmountOrInformation.Short
                 );
                 if (inf == "")
                 {

@@ -85,7 +85,7 @@ namespace UIC.OSD.ChannelInfo
               "",
               emi,
               aoi);
-            if (aoi >= CPC.Helpers.GetChannelDescription.EAmountOrInformation.MoreInformation ||
+            if (aoi >= CPC.Helpers.GetChannelDescription.EAmountOrInformation.Long ||
                 channel != null && channel.ChannelType != BaseTypes.EChannelType.Radio)
             {
               BaseTypes.EPlayerWay pid3 = PlaybackEnginesManager.GetCurrentPlaybackMode();

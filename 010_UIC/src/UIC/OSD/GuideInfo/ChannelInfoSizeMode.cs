@@ -26,7 +26,7 @@ namespace UIC.OSD.GuideInfo
 		{
 			SizeMode = EChannelInfoSizeMode.Normal;
 
-			if (wnd.DisplayState.SizeMode <= DisplayState.ESizeMode.SmallWnd)
+			if (wnd.DisplayState.SizeMode <= DisplayState.ESizeMode.Small)
 			{
 				SizeMode = EChannelInfoSizeMode.SmallTv;
 			}

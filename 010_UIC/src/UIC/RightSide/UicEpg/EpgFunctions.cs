@@ -27,7 +27,7 @@ namespace UIC.RightSide.UicEpg
 			}
 			else
 			{
-				System.TimeSpan ts = SchedulerOptions.AdditionTime;
+				System.TimeSpan ts = UIC.OptionsElements.SchedulerOptions.AdditionTime;
 
 				p.SchedulerItem = new SchedulerItem();
 				// The padding is added on both sides: with 5 min extra, a 20:00 programme of 60

@@ -59,7 +59,7 @@ namespace UIC.RightSide.UicEpg
 			{
 				// Without grid TV, only Table and List alternate; any mode other than Table
 				// becomes Table.
-				EpgGridSettings.GridMode = EpgGridSettings.GridMode == EpgGridSettings.EGuideMode.Table ? EpgGridSettings.EGuideMode.List : EpgGridSettings.EGuideMode.Table;
+				EpgGridSettings.GridMode = EpgGridSettings.GridMode == EpgGridSettings.EGuideMode.Grid ? EpgGridSettings.EGuideMode.List : EpgGridSettings.EGuideMode.Grid;
 			}
 			// Reopening runs asynchronously on the UI thread, after GridMode has already been
 			// changed.
@@ -100,7 +100,7 @@ namespace UIC.RightSide.UicEpg
 		public override void OnUpdateVisible(ELeftSideMode m, ERightSideMode vm)
 		{
 			// Shown only in a player window, and hidden while the right side is in Video2 mode.
-			_bEnabled = _ButtonBaseParams.OwnerAppWindow.WindowClassID == EWindowClassID.Player && vm != ERightSideMode.Video2;
+			_bEnabled = _ButtonBaseParams.OwnerAppWindow.WindowClassID == AppWindows.MultiAppWindow.EWCID.Main && vm != ERightSideMode.Video2;
 			ApplyVisible();
 		}
 	}

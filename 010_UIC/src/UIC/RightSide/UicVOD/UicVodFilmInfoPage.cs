@@ -274,7 +274,7 @@ namespace UIC.RightSide.UicVOD
                 return false;
 
             // Needs landscape and a size mode of at least MainAsNoBar to fit on the right side.
-            return ds.SizeMode >= DisplayState.ESizeMode.MainAsNoBar;
+            return ds.SizeMode >= DisplayState.ESizeMode.Medium;
         }
     }
 

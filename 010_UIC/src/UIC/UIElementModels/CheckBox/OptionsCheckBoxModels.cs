@@ -657,7 +657,7 @@ namespace UIC.UIElementModels.CheckBox
             if ( ( Options.CloseListAfterSetChannel == Options.ECloseListAfterSetChannelMode.Close ) == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
             else
             {
-                Options.CloseListAfterSetChannel = GetValueFromUI() ? Options.ECloseListAfterSetChannelMode.Close : Options.ECloseListAfterSetChannelMode.KeepOpen;
+                Options.CloseListAfterSetChannel = GetValueFromUI() ? Options.ECloseListAfterSetChannelMode.Close : Options.ECloseListAfterSetChannelMode.NoClose;
                 return EApplyDialogResult.Changed;
             }
         }

@@ -22,7 +22,7 @@ namespace UIC.UIElementModels.ComboBox
             List<BaseTypes.EPlayerWay> allModes = new List<BaseTypes.EPlayerWay>();
 
             // Default is offered only when the engine reports AC3 output.
-            if ((UIC.Helpers.ShortFunctions.GetEngineCodecsCaps() & UIC.Helpers.ShortFunctions.EngineCodecsCaps.ECC_AC3OUT) == UIC.Helpers.ShortFunctions.EngineCodecsCaps.ECC_AC3OUT)
+            if ((UIC.Helpers.ShortFunctions.GetEngineCodecsCaps() & CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpegAC3) == CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpegAC3)
             {
                 allModes.Add(BaseTypes.EPlayerWay.Default);
             }

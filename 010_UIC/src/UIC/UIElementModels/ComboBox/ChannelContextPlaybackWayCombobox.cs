@@ -120,7 +120,7 @@ namespace UIC.UIElementModels.ComboBox
                 // rest of the list is kept.
                 try
                 {
-                    if ((UIC.Helpers.ShortFunctions.GetEngineCodecsCaps() & UIC.Helpers.ShortFunctions.EngineCodecsCaps.ECC_H264) == UIC.Helpers.ShortFunctions.EngineCodecsCaps.ECC_H264)
+                    if ((UIC.Helpers.ShortFunctions.GetEngineCodecsCaps() & CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg) == CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps.FFmpeg)
                     {
                         tagList.Add(new ChannelTagItem(BaseTypes.EPlayerWay.H264));
                     }

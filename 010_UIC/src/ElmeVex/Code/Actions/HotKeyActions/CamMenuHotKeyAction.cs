@@ -1,8 +1,6 @@
 using static CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.Code;
-using ElmeVex.MiscForms.General;
-using ElmeVex.Utils;
 using System.Text;
 using UIC.Actions.MenuHotKeysActions;
 

@@ -1,6 +1,4 @@
 using ElmeVex.Code;
-using ElmeVex.MiscForms.RecordFaildForms;
-using ElmeVex.Utils;
 using System.Windows.Forms;
 using UIC.Actions.MenuHotKeysActions;
 

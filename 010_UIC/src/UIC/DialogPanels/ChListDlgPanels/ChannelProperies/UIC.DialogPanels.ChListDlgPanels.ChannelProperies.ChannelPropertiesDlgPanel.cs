@@ -122,9 +122,9 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             // type alone does not.
             bIsDVB = TunerTypes.IsHwTuner(_Channel.m_TunerType);
 
-            if ((TvSourcesManager._m.FlexyFindProviderForChannelID(_Channel.m_ID, _Channel.m_TunerType, TvSourceItem.EObjectFindMode.Default) is Provider p))
+            if ((TvSourcesManager._m.FlexyFindProviderForChannelID(_Channel.m_ID, _Channel.m_TunerType, Providers.TvSourceItem.EObjectFindMode.Default) is Provider p))
             {
-                if (p.GetAvailableFunctions().HasFlag(TvSourceItem.EFunctions.DVBTuner))
+                if (p.GetAvailableFunctions().HasFlag(Providers.TvSourceItem.EFunctions.DVBTuner))
                     bIsDVB = true;
             }
 
