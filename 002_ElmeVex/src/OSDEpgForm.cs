@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using ProgDvbEngineAPI;
 using MinoBex;
 using DaldeRix.Skins;
 

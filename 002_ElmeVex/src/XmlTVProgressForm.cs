@@ -63,6 +63,12 @@ namespace ElmeVex
 			}
 		}
 
+		/// <summary> one step of an import that reports its steps by event </summary>
+		public void OnIncProcess(object sender, EventArgs e)
+		{
+			Progress++;
+		}
+
 		private void OnLoad(object sender, EventArgs e)
 		{
 			CenterToParent();

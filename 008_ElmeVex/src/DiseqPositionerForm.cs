@@ -20,42 +20,20 @@ namespace ElmeVex
         /// </summary>
         int[] m_AutotuningValues = new int[255];
 
-        public DiseqPositionerForm(PositionerDevice obj)
+        public DiseqPositionerForm(Providers.Satellite.Objects.Positioner obj)
         {
             InitializeComponent();
 
             m_Positioner = obj; 
-            m_DeviceID = obj.Identifier().m_DeviceID;
+            m_DeviceID = GetTunerDeviceID(obj);
      
         }
 
         private void DiseqPositionerForm_Shown(object sender, EventArgs e)
         {
-            SatelliteComboBox.Items.AddRange((object[])PrefManager._m.Get(LockState.DVBS));
+            SatelliteComboBox.Items.AddRange(GetSatellites());
             int SatIndex = 0;
-            Definitions.Transponder Trans = Definitions.TransponderManager.GetByIndex(0UL);
-            if (Trans != null)
-            {
-                if (Trans.transponder.delivery.type == LockState.DVBS)  // do we have something plugged to dvb-s card
-                {
-                    String OrbPos = Trans.transponder.OrbitalPos.ToString();
-                    // Left-pads the orbital position with zeros to four characters to match the
-                    // start of each satellite entry; with no match the first satellite stays
-                    // selected.
-                    OrbPos = new String('0', 4 - OrbPos.Length) + OrbPos;
-                    for (int i = 0; i < SatelliteComboBox.Items.Count; i++)    //find overwall to which sat trans. belong
-                    {
-                        if (OrbPos == ((string)SatelliteComboBox.Items[i]).Substring(0, 4))
-                        {
-                            SatIndex = i;
-                            break;
-                        }
-                    }
-                }
-            }
-            // Setting SelectedIndex below raises SatelliteComboBox_SelectedIndexChanged, so the
-            // device is set before the transponder list is shown.
-            Definitions.DeviceManager.Set(m_DeviceID);
+            // Setting SelectedIndex below raises SatelliteComboBox_SelectedIndexChanged.
             if (SatelliteComboBox.Items.Count > 0) SatelliteComboBox.SelectedIndex = SatIndex;
         }
 
@@ -63,61 +41,62 @@ namespace ElmeVex
         {
             // Position 0 is never sent.
             if (PositionNumericUpDown1.Value > 0) 
-                m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_GOTO, (int)PositionNumericUpDown1.Value);
+                Diseq(BaseEngine.EDiseq12PositionerCmd.GotoPosition, (int)PositionNumericUpDown1.Value);
         }
 
         private void StoreButton_Click(object sender, EventArgs e)
         {
             if (PositionNumericUpDown1.Value > 0) 
-                m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_STORE, (int)PositionNumericUpDown1.Value);
+                Diseq(BaseEngine.EDiseq12PositionerCmd.Store, (int)PositionNumericUpDown1.Value);
         }
 
         private void EastButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_EAST_CONT, 1);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.StepEast, 1);
         }
 
         private void StopButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_HALT, 0);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.Stop, 0);
         }
 
 
         private void WestButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_WEST_CONT, 1);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.StepWest, 1);
         }
 
         private void EastLimitButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_LIMIT_EAST, 0);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.SetEastLimit, 0);
         }
 
         private void ResetLimitButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_LIMITS_OFF, 0);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.ResetLimit, 0);
         }
 
         private void WestLimitButton_Click(object sender, EventArgs e)
         {
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_LIMIT_WEST, 0);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.SetWestLimit, 0);
         }
 
         private void SatelliteComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (SatelliteComboBox.Items.Count < 1) return;
-            string satpos = SatelliteComboBox.Text.Substring(0, 4);
+            string satpos = SatelliteComboBox.Text;
             ShowTransponders(satpos);
   
         }
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            Definitions.SignalInfo SInfo = m_DeviceID.GetSignalInfo();
-            // Signal values must lie within the bars' ranges. Each tick also advances auto-tuning
-            // by at most one sample.
-            LevelProgressBar.Value = SInfo.SignalStrength;
-            QualityProgressBar.Value = SInfo.SignalQuality;
+            CPC.Engines.GraphPlaybackInfo inf = CPC.Engines.GraphPlaybackInfo.LastValue;
+            BaseEngine.SignalInfo SInfo = inf != null ? inf.Signal : new BaseEngine.SignalInfo();
+            // Unknown values (-1) show as 0. Each tick also advances auto-tuning by at most one
+            // sample.
+            LevelProgressBar.Value = Math.Max(0, SInfo.m_LevelOrBufferingPercent);
+            QualityProgressBar.Value = Math.Max(0, SInfo.m_QualityOrMinus);
             PerformAT();
         }
 
@@ -155,7 +134,7 @@ namespace ElmeVex
 
             if (m_AutoTuningStep <= m_AutoTuningRadius)
             {
-                m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_EAST_CONT,1);
+                Diseq(BaseEngine.EDiseq12PositionerCmd.StepEast,1);
           
                 return;
             }
@@ -164,14 +143,14 @@ namespace ElmeVex
             {
 
                 m_AutoTuningSubCounter = m_AutoTuningRadius ;
-                m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_WEST_CONT,m_AutoTuningRadius + 1);
+                Diseq(BaseEngine.EDiseq12PositionerCmd.StepWest,m_AutoTuningRadius + 1);
 
                 return;
             }
             else
             if (m_AutoTuningStep <= (m_AutoTuningRadius * 2))
             {
-                m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_WEST_CONT,1);
+                Diseq(BaseEngine.EDiseq12PositionerCmd.StepWest,1);
 
                 return;
             }
@@ -201,7 +180,7 @@ namespace ElmeVex
                 }
             }
 
-            m_DeviceID.Tune(Identifier.TUNE_REQUEST_SET.DISEQC_DRIVE_MOTOR_EAST_CONT, EastTimeOut);
+            Diseq(BaseEngine.EDiseq12PositionerCmd.StepEast, EastTimeOut);
             ATprogressBar1.Value = 0;
             m_AutoTuningStep = 0;
        }

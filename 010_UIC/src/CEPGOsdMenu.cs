@@ -1,9 +1,8 @@
 using System.Text;
 using BaseEngineCP;
 using DaldeRix.Common;
-using ProgDvbNet .Actions;
 
-namespace ProgDvbNet .Actions
+namespace ElmeVex.Actions
   {
   internal class CEPGOsdMenu : CAction
     {
@@ -12,7 +11,7 @@ namespace ProgDvbNet .Actions
       m_Key = System.Windows.Forms.Keys.E;
       m_RcKey = "EPG";
       // E on the keyboard or "EPG" from the remote opens the guide in the OSD.
-      m_ActionType = PritaRio.Actions.EActionType.Osd;
+      m_ActionType = PritaRio.Actions.EActionType.Service;
       }
 
     public override string GetSaveName()

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using BaseTypes;
+using ProviderParams = BaseEngine.ProviderParams;
 
 namespace MinoBex
 {

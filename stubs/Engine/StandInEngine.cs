@@ -566,9 +566,15 @@ namespace CPC.Engines.ProgEngine
 			return (attr & (BaseEngine.DeviceInfo.EAttributes.IsCanGetChannel | BaseEngine.DeviceInfo.EAttributes.IsNoTuner)) != 0 ? 1 : 0;
 		}
 
+		/// <summary> the last positioner command sent and its parameter (there is no motor to move) </summary>
+		public EDiseq12PositionerCmd LastDiseqCommand { get; private set; }
+		public int LastDiseqParam { get; private set; }
+
 		public override bool EnApi_Device_Diseq_DoCommand(DeviceID devid, EDiseq12PositionerCmd cmd, Int32 param)
 		{
-			// No positioner motor.
+			// No positioner motor: the command is kept, not carried out.
+			LastDiseqCommand = cmd;
+			LastDiseqParam = param;
 			return false;
 		}
 		#endregion

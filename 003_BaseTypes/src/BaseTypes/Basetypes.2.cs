@@ -80,6 +80,10 @@ namespace BaseTypes
     }
     public class Values
     {
+        public static EModulationValues[] GetAllModulations()
+        {
+            return (EModulationValues[])Enum.GetValues(typeof(EModulationValues));
+        }
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Is3D(E3DFormat f)
         {

@@ -60,7 +60,7 @@ namespace BaseTypes
 									AES3 = 11
 	 };
 
-	public enum ESubtitleSubTypes {	Unknown = 0, Teletext=1, Bitmap=2, ClosedCaptioning=3 };
+	public enum ESubtitleSubTypes {	Unknown = 0, Teletext=1, Bitmap=2, ClosedCaptioning=3, Arib=4 };
 #if DUPLICATE // built from 006_BaseTypes
 	[Flags]
 	public enum EChFlags
@@ -106,7 +106,7 @@ namespace BaseTypes
 #if DUPLICATE // built from 006_BaseTypes
 	public enum EDvbEpgParseMode { Disabled = 0, Enabled, Auto };
 #endif
-	public enum ECatchupType { None = 0, Default, Shift, Flussonic, Flussonic_TS, Planeta_tc, TIMESHIFT_TOKEN, CLUBTV, XTREAMCODES }
+	public enum ECatchupType { None = 0, Default, Shift, Flussonic, Flussonic_TS, Planeta_tc, TIMESHIFT_TOKEN, CLUBTV, XTREAMCODES, DefaultAppend }
 
 #if DUPLICATE // built from 006_BaseTypes
 	public enum ETunerTypes { TUNER_ERROR = 0, UNKNOW = 1, DVB_S = 2, DVB_C = 3, DVB_T = 4, IPTV = 5, MPEG2 = 6, ATSC = 7, AnalogTV = 8, OnlineTV = 9, ISDB_T = 10  };

@@ -50,7 +50,7 @@ namespace CPC
             Engines.MP.BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayerImplementation(UIC.Engines.ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.MediaPlayerOwnerForEngine owner);
 
             UIC.Engines.ProgEngine.UIPlayerForProgEngine.IEnginePlusImpBase
-                IMediaPlayerPlusOwner_CreatePlusPlayer(CPC.Engines.UIPlayerForProgEngineManager own,
+                IMediaPlayerPlusOwner_CreatePlusPlayer(UIC.Engines.UIPlayerForProgEngineManager own,
                                                        UIC.Engines.ProgEngine.UIPlayerForProgEngine.EUIPlayerType uitype);
 
             bool Engines_IsChromecastEnabled();

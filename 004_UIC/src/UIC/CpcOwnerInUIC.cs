@@ -288,7 +288,7 @@ namespace UIC
 
         public virtual IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api)
         {
-            return new CPC.Engines.UIPlayerForProgEngineManager(en, api);
+            return new UIC.Engines.UIPlayerForProgEngineManager(en, api);
         }
 
         public virtual void OnFinishFilePlayback(GraphID graphID)

@@ -12,5 +12,9 @@ public enum ERecordResult
   Error = -1,
   AccessError = -2,
   ProVersionLimit = -3,
+  /// <summary> the limit check refused (a message was shown) </summary>
+  GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE = -4,
+  /// <summary> no record: a clip download took its place </summary>
+  GRAPH_RECORD_NEED_JUST_DOWNLOAD = 1,
 }
 }

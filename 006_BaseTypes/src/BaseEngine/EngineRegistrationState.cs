@@ -5,7 +5,7 @@ namespace BaseEngine
     /// </summary>
     public class EngineRegistrationState
     {
-        public enum ELongRegistrationState { Nope, ERegistered, ETrial, ETrialExpired, Expired, Registered = ERegistered, sIsRegistered = ERegistered }
+        public enum ELongRegistrationState { Nope, ERegistered, ETrial, ETrialExpired, Expired, ETrialExpired2, EDeactivated, Registered = ERegistered, sIsRegistered = ERegistered }
 
         public ELongRegistrationState m_LongState;
         public ELicenseType m_LicenceType;

@@ -29,6 +29,8 @@ namespace BaseEngine
         public int m_SubtitlesPid;
         public int m_SubtitlesType;
         public bool m_IsTeletextPresent;
+        public int m_AudioStreams;
+        public bool m_IsSubtitlesPresent;
 
         public string m_Transport;
         /// <summary> the stream is a TS, so the pids mean something </summary>

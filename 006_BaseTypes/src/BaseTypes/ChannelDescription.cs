@@ -13,6 +13,8 @@ namespace BaseTypes
         public String m_WebSite;
         public String m_FormatPack;
         public UInt64 m_CW;
+        /// <summary> catchup url template of the M3U list </summary>
+        public String m_CatchupSource;
 
         public ChannelDescription()
         {
@@ -26,6 +28,7 @@ namespace BaseTypes
             m_WebSite = d.m_WebSite;
             m_FormatPack = d.m_FormatPack;
             m_CW = d.m_CW;
+            m_CatchupSource = d.m_CatchupSource;
         }
     }
 }

@@ -10,7 +10,6 @@ using MinoBex;
 using DaldeRix.Skins;
 using DaldeRix.Winapi;
 // ReSharper disable RedundantUsingDirective
-using GlobalResources;
 // ReSharper restore RedundantUsingDirective
 
 namespace ElmeVex

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using DaldeRix.Skins;
 
-using ProgDvbNet.Player;
 using ElmeVex.Diseq;
 using MinoBex;
 using ElmeVex.Actions;

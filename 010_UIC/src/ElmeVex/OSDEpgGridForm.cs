@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BaseTypes;
-using BaseEvents;
-using BaseEngineEvents;
 using DaldeRix.Skins;
 using ChList;
 using EPG;

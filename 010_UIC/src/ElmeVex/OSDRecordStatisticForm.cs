@@ -40,10 +40,10 @@ namespace ElmeVex
 
         public override void UpdateImformation()
         {
-            FileNameLabel1.Text = StatusBarManagerClass.m_RecFileName;
-            SizeLabel5.Text = StatusBarManagerClass.m_RecSize + " " + PLoc.P.GetString("MBytes");
-            TimeLabel5.Text = StatusBarManagerClass.m_RecTime;
-            DiskSpaceLabel5.Text = StatusBarManagerClass.m_RecSpace + " " + PLoc.P.GetString("MBytes");
+            FileNameLabel1.Text = StatusBarManager.m_RecFileName;
+            SizeLabel5.Text = StatusBarManager.m_RecSize + " " + PLoc.P.GetString("MBytes");
+            TimeLabel5.Text = StatusBarManager.m_RecTime;
+            DiskSpaceLabel5.Text = StatusBarManager.m_RecSpace + " " + PLoc.P.GetString("MBytes");
             base.UpdateImformation();
         }
         private void OSDRecordStatisticForm_Load(object sender, System.EventArgs e)
@@ -104,16 +104,16 @@ namespace ElmeVex
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            FileNameLabel1.Text = StatusBarManagerClass.m_RecFileName;
-            SizeLabel5.Text = StatusBarManagerClass.m_RecSize + " " + PLoc.P.GetString("MBytes");
-            TimeLabel5.Text = StatusBarManagerClass.m_RecTime;
-            DiskSpaceLabel5.Text = StatusBarManagerClass.m_RecSpace + " " + PLoc.P.GetString("MBytes");
+            FileNameLabel1.Text = StatusBarManager.m_RecFileName;
+            SizeLabel5.Text = StatusBarManager.m_RecSize + " " + PLoc.P.GetString("MBytes");
+            TimeLabel5.Text = StatusBarManager.m_RecTime;
+            DiskSpaceLabel5.Text = StatusBarManager.m_RecSpace + " " + PLoc.P.GetString("MBytes");
             RaiseDrawOSD("timer");
         }
 
         private void StopButton_Click(object sender, EventArgs e)
         {
-            ActionsManager._m.Execute(EAction.START_STOP_RECORDING);
+            UIC.Actions.ActionsManager._m.Execute(UIC.Actions.EAction.SwitchRecord);
         }
 
         protected override void Dispose(bool disposing)

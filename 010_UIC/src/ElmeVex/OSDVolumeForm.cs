@@ -36,9 +36,9 @@ namespace ElmeVex
 
         public override void UpdateImformation()
         {
-            MuteImage.Checked = CPC.CpcEnginesOptions.Mute;
+            MuteImage.Checked = CPC.Engines.Settings.CpcEnginesOptions.Mute;
             // The bar's range is 0 to 100, so Volume is expected in that range.
-            VolumeProgressBar.Value = CPC.CpcEnginesOptions.Volume;
+            VolumeProgressBar.Value = CPC.Engines.Settings.CpcEnginesOptions.Volume;
 
             base.UpdateImformation();
         }
@@ -124,7 +124,7 @@ namespace ElmeVex
         public override bool CreateForm()
         {
             // In OSD2 mode the OSD2 volume window is wrapped in the older rendering form.
-            m_Form = AVSettings.bMeldaTraOsd2Mode ? (BaseOsdForm)new OSD2.OldRenderingOSDForm(new ElmeVex.OSD2.OSD2VolumeWindow()) : new OSDVolumeForm();
+            m_Form = CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode ? (BaseOsdForm)new OSD2.OldRenderingOSDForm(new ElmeVex.OSD2.OSD2VolumeWindow()) : new OSDVolumeForm();
             return true;
         }
         public override bool CreateOsd2Form()

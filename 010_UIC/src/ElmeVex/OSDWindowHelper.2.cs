@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Gui;
 using System.Windows.Forms;
 using System.Drawing;
 using MinoBex;

@@ -24,11 +24,11 @@ namespace ElmeVex
 
         public void OnChangeChannel(bool needShow)
         {
-            if (needShow && CPC.UIOptions.bShowChannelInfoAfterSelectFromList)
+            if (needShow && UIC.Options.bShowChannelInfoAfterSelectFromList)
             {
                 // In these modes m_LastChannelChange stays unset, so OnTimer and OnAfterRenderInit
                 // do not show the caption again.
-                if (CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode() || CPC.Engines.AVSettings.bProgDvbOsd2Mode)
+                if (CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode() || CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode)
                 {
                     COSDManager.manager.osdCaption.Show(null);
                 }
@@ -51,7 +51,7 @@ namespace ElmeVex
         {
             if (!CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode ()) // gui mode сразу показывается при смене канала тут не надо
             {
-                if (CPC.UIOptions.bShowChannelInfoAfterSelectFromList)
+                if (UIC.Options.bShowChannelInfoAfterSelectFromList)
                 {
                     // DateTime.MinValue means no caption is waiting to be shown.
                     if (m_LastChannelChange != DateTime.MinValue)
@@ -76,7 +76,7 @@ namespace ElmeVex
 
         public void TryInit()
         {
-            if (PritaRio.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase != null)
+            if (CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase != null)
             {
                 // This guard keeps the handler subscribed only once. TryInit does nothing until
                 // the manager exists, so OnAfterRenderInit retries it.
@@ -84,8 +84,8 @@ namespace ElmeVex
                 {
                     _bInited = true;
 
-                    PritaRio.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase.OnUpdateCurrentGraph2
-                        += new PritaRio.MultiChannel.MultiChannelManagerBase.OnUpdateCurrentGraphHandler(G_MultiChannelManagerBase_OnUpdateCurrentGraph2);
+                    CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase.OnUpdateCurrentGraph2
+                        += new CPC.Engines.MultiChannel.MultiChannelManagerBase.OnUpdateCurrentGraphHandler(G_MultiChannelManagerBase_OnUpdateCurrentGraph2);
                 }
             }
         }
@@ -95,12 +95,12 @@ namespace ElmeVex
             TryInit();
             if (!CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode ())
             {
-                PritaRio.UILog.Log("4");
+                CPC.UILog.Log("4");
                 try
                 {
                     if (m_LastChannelChange != DateTime.MinValue)
                     {
-                        if (COSDManager.manager.GetDialogForm() == null && CPC.UIOptions.bShowChannelInfoAfterSelectFromList)
+                        if (COSDManager.manager.GetDialogForm() == null && UIC.Options.bShowChannelInfoAfterSelectFromList)
                             COSDManager.manager.osdCaption.Show(null);
                         // The pending show is cleared even when a dialog blocks it, so OnTimer
                         // will not show the caption later.
@@ -109,9 +109,9 @@ namespace ElmeVex
                 }
                 catch (Exception e)
                 {
-                    PritaRio.UILog.Log("AfterRenderInit Crash! " + e.ToString());
+                    CPC.UILog.Log("AfterRenderInit Crash! " + e.ToString());
                 }
-                PritaRio.UILog.Log("4.1"); ;
+                CPC.UILog.Log("4.1"); ;
             }
         }
 
@@ -125,7 +125,7 @@ namespace ElmeVex
 
         public override bool CreateForm()
         {
-            if (CPC.Engines.AVSettings.bProgDvbOsd2Mode)
+            if (CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode)
             {
                 OSD2ChannelCaptionWindow osd2wnd = new OSD2ChannelCaptionWindow();
                 m_Form = new OldRenderingOSDForm(osd2wnd);

@@ -14,7 +14,7 @@ namespace ElmeVex
         public override bool CreateForm()
         {
             // формовое окно, только когда отключен OSD2
-            m_Form = !CPC.Engines.AVSettings.bProgDvbOsd2Mode ? new ElmeVex.OSDRecordIndForm() as BaseOsdForm : new OSD2.OldRenderingOSDForm(new OSD2RecordIndWindow());
+            m_Form = !CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode ? new ElmeVex.OSDRecordIndForm() as BaseOsdForm : new OSD2.OldRenderingOSDForm(new OSD2RecordIndWindow());
             return true;
         }
 

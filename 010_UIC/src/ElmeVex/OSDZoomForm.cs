@@ -160,7 +160,7 @@ namespace ElmeVex
         {
             // With OSD2 mode on, the OSD2 zoom window is wrapped in the older rendering form;
             // otherwise this WinForms panel is used.
-            this.m_Form = AVSettings.bMeldaTraOsd2Mode ? (BaseOsdForm)new ElmeVex.OSD2.OldRenderingOSDForm(new OSD2.OSD2ZoomWindow()) : new OSDZoomForm();
+            this.m_Form = CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode ? (BaseOsdForm)new ElmeVex.OSD2.OldRenderingOSDForm(new OSD2.OSD2ZoomWindow()) : new OSDZoomForm();
             return true;
         }
 

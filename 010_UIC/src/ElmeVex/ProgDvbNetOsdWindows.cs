@@ -1,5 +1,4 @@
 using DaldeRix.Skins;
-using ProgDVB;
 using ElmeVex.Actions;
 using ProvidersEngine;
 using ProvidersEngine.Scheduler;

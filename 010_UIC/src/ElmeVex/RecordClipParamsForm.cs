@@ -209,7 +209,7 @@ namespace ElmeVex
                     // The default end is the first not-yet-finished EPG event's end plus the
                     // scheduler's AdditionTime. If the guide has no events, the line below falls
                     // back to now plus one hour.
-                    SetUtcEndTime(m_EpgEvents[0].UtcEndTimeAsDT + ElmeVex.UIC.OptionsElements.SchedulerOptions.AdditionTime);
+                    SetUtcEndTime(m_EpgEvents[0].UtcEndTimeAsDT + UIC.OptionsElements.SchedulerOptions.AdditionTime);
                 }
                 if (m_bTimeNotInited) SetUtcEndTime(DateTime.UtcNow + TimeSpan.FromHours(1));
             }
@@ -222,7 +222,7 @@ namespace ElmeVex
             if (EpgEventsComboBox1.Enabled && EpgEventsComboBox1.SelectedIndex >= 0 &&
                 EpgEventsComboBox1.Text.Length > 0 && EpgEventsComboBox1.Text[0] != (char)0x20)
             {
-                    SetUtcEndTime(m_EpgEvents[EpgEventsComboBox1.SelectedIndex].UtcEndTimeAsDT + ElmeVex.UIC.OptionsElements.SchedulerOptions.AdditionTime);
+                    SetUtcEndTime(m_EpgEvents[EpgEventsComboBox1.SelectedIndex].UtcEndTimeAsDT + UIC.OptionsElements.SchedulerOptions.AdditionTime);
             }
         }
 

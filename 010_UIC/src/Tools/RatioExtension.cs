@@ -17,7 +17,7 @@ namespace Tools
 		/// <summary>
 		/// "16:9", or the words for automatic and free ratio.
 		/// </summary>
-		public static string ToLocSting(Ratio r)
+		public static string ToLocSting(this Ratio r)
 		{
 			if (r.IsAutoOrUnknow)
 				return CPC.Loc.g.GetString("Auto");

@@ -17,5 +17,17 @@ namespace BaseEngine
         public float Bottom;
         public int DisplayWidth;
         public int DisplayHeight;
+        // The bitmap converted for the platform's UI.
+        public object FrameworkBitmap;
+
+        public void Dispose()
+        {
+            var d = FrameworkBitmap as System.IDisposable;
+            if (d != null) d.Dispose();
+            d = Bitmap as System.IDisposable;
+            if (d != null) d.Dispose();
+            FrameworkBitmap = null;
+            Bitmap = null;
+        }
     }
 }

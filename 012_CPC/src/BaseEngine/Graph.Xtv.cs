@@ -174,6 +174,21 @@ namespace BaseEngine
             };
         }
 
+        /// <summary>
+        /// Records to name (newName: the file used); a set utcEndOfClip ends the record and then
+        /// runs finalAction. A manual record becomes the graph's manual record.
+        /// </summary>
+        public virtual RecordProcessID StartRecord(string name, out string newName, ref ERecordResult result, bool isManual, bool mediaStoreMode, DateTime utcEndOfClip, int finalAction)
+        {
+            newName = name;
+            RecordProcessID id = utcEndOfClip > DateTime.UtcNow
+                ? StartRecord(name, utcEndOfClip, finalAction, ref result)
+                : StartRecord(name, ref result);
+            if (id != null && isManual)
+                m_ManualRecordProcessID = id;
+            return id;
+        }
+
         public RecordProcessID GetManualRecordProcessID()
         {
             return m_ManualRecordProcessID;

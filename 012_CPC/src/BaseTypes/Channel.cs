@@ -834,7 +834,7 @@ namespace BaseTypes
             return false;
         }
 
-        public bool SetLogoUrl(EChangesSourceType type, string url, bool appendMode, ELogoSourceOfProvider providerLogoMode)
+        public bool SetLogoUrl(EChangesSourceType type, string url, bool appendMode = false, ELogoSourceOfProvider providerLogoMode = ELogoSourceOfProvider.None)
         {
             EChangesSourceType old_mode = this.LogoSourceTypeByUser;
             // With no logo stored, a channel-list or automatic source is treated as None, so any

@@ -4,23 +4,18 @@ using System.Collections.Generic;
 using System.Text;
 using Tools;
 using BaseTypes;
-using UIC.Engines.ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus;
+using static UIC.Engines.ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus;
 using UIC.Engines.ProgEngine.UIPlayerForProgEngine;
-using Logs;
 using UIC.Engines;
 using CPC.Scanner;
 using System.IO;
 using Providers;
 using Providers.Satellite;
-using MetaContentProvider;
-using ProvidersResources;
-using Plugins;
 using Providers.Devices;
 using BaseEngineCP;
-using ChList.Import.M3uFormat;
+using static ChList.Import.M3uFormat;
 using static Providers.Devices.NetProviders;
 using BaseEngine;
-using Updater;
 using EngineWrapper.ProgEngine;
 using NoPCL;
 using CPC.Engines;
@@ -197,7 +192,7 @@ namespace CPC
                     {
                         // Runs only from the message box callback; the cast throws
                         // InvalidCastException if prov is not a CustomListProvider.
-                        PEMain.st.Dialogs.ProviderPropertiesDlg(null, (CustomListProvider)prov, prov.GetDeviceID(), null, "");
+                        PEMain.st.Dialogs.ProviderPropertiesDlg(new ProvidersEngine.ProviderPropertiesDlgParams(null, (CustomListProvider)prov, prov.GetDeviceID()) { ErrorText = "" });
                     }
                     );
             }

@@ -12,7 +12,7 @@ namespace CPC
         /// <summary>
         /// Starts as the owner's empty folder so LogPath is never null before Init.
         /// </summary>
-        static PclFolder m_LogPath = API.Owner.Folder_Empty();
+        static PclFolder m_LogPath = NoPCL.API.Owner.Folder_Empty();
 
         public static PclFolder LogPath
         {

@@ -296,7 +296,7 @@ namespace ChList
 		{
 			TryQuickChannelSave(ch, oldID, true);
 		}
-		public void TryQuickChannelSave(Channel ch, ChannelID oldID, bool saveNow)
+		public void TryQuickChannelSave(Channel ch, ChannelID oldID, bool saveNow = false)
 		{
 			Replace(oldID, ch);
 			if (saveNow) SaveFile(CurrentPath); else m_bChanged = true;

@@ -550,7 +550,7 @@ namespace ChList
             {
               // newName is used as the whole new file name in the same directory, so no extension
               // is added.
-              String newFileName = Path.GetDirectoryName(n.Url) + API.DirectorySeparatorChar + newName;
+              String newFileName = Path.GetDirectoryName(n.Url) + Path.DirectorySeparatorChar + newName;
               // The file is moved before the node is changed. If Move throws, both Url and Text
               // keep their old values.
               File.Move(n.Url, newFileName);

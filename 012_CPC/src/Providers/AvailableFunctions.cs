@@ -33,6 +33,9 @@ namespace Providers
 			AdditionStreamsAvailable = 1 << 20,
 			SubtitlesAvailable = 1 << 21,
 			TsDemux = 1 << 22,
+			// guide events; guide that also brings the channel list
+			Event = 1 << 23,
+			EpgWithChannels = 1 << 24,
 		}
 		[Flags]
 		public enum EAvailableFunctions : long

@@ -18,7 +18,7 @@ namespace Providers
 		public string m_ProxyHost = "";
 		public int m_ProxyPort;
 		public bool m_bProxyEnable;
-		public List<ExchangeHub.XmlTvSource> m_XmlTvLinks = new List<ExchangeHub.XmlTvSource>();
+		public List<ElmeVex.ExchangeHub.XmlTvSource> m_XmlTvLinks = new List<ElmeVex.ExchangeHub.XmlTvSource>();
 		public bool m_bImportChannelsAsRadio;
 		public bool m_bImportXmlTVFromM3u = true;
 		ELogoSourceOfProvider m_LogoSource;
@@ -33,6 +33,15 @@ namespace Providers
 		public ELogoSourceOfProvider GetLogoSourceOfProvider() { return m_LogoSource; }
 		public void SetLogoSourceOfProvider(ELogoSourceOfProvider s) { m_LogoSource = s; }
 		public void ClearEmptyEpgLinks() { m_XmlTvLinks.RemoveAll(x => x == null); }
+		/// <summary>A udp/rtp url through the enabled proxy as http://host:port/udp/addr:port; other urls as they are.</summary>
+		public string GenUrlWithProxy(string url)
+		{
+			if (!m_bProxyEnable || string.IsNullOrEmpty(m_ProxyHost) || string.IsNullOrEmpty(url)) return url;
+			int i = url.IndexOf("://", StringComparison.Ordinal);
+			string scheme = i > 0 ? url.Substring(0, i).ToLowerInvariant() : "";
+			if (scheme != "udp" && scheme != "rtp") return url;
+			return "http://" + m_ProxyHost + ":" + m_ProxyPort + "/" + scheme + "/" + url.Substring(i + 3).TrimStart('@');
+		}
 
 		public override string GetCaption()
 		{

@@ -86,6 +86,8 @@ namespace Providers
 
 		/// <summary>The source's automatic update, or null if it has none.</summary>
 		public virtual IAutoUpdateInterface GetAutoUpdateInterface() { return null; }
+		/// <summary>Progress text while the provider renews a channel link; null: none of its own.</summary>
+		public virtual string GetUpdateLinkState() { return null; }
 
 		public virtual AvailableFunctions GetAvailableFunctions() { return AvailableFunctions.EFlags.None; }
 		public virtual bool IsRadioOrAudioFilesOnly() { return false; }

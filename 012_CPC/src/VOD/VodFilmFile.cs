@@ -5,6 +5,8 @@ namespace VOD
     {
         public string Url;
         public string Caption;
+        /// <summary>file extension or stream type, e.g. "mp4"</summary>
+        public string Format;
 
         public VodFilmFile(string url)
         {

@@ -4,16 +4,11 @@ using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
 using ChList;
-using Common;
 using CPC;
 using EngineWrapper;
 using EngineWrapper.ProgEngine;
-using EPGbc;
-using ep4.Common;
-using Resources;
 using CommonWin32;
 using PritaRio.Actions;
-using Scheduler;
 using PritaRio;
 using ElmeVex.bc;
 using CPC.Engines.Settings;
@@ -329,7 +324,7 @@ namespace ElmeVex.Actions
         {
             // GetNextRatio chooses the next aspect ratio from the current one, so repeated presses
             // cycle through ratios.
-            Ratio ratio = RatioFunctions.GetNextRatio(UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetRatio());
+            Ratio ratio = Tools.RatioFunctions.GetNextRatio(UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetRatio());
             CActionList._m.SetVideoWindowRatio(UIApi._m.ActionList_GetCurrentGraph(),ratio);
             // The small menu is refreshed so it shows the new ratio while it is open.
             UIApi.m_pOsdManager.Actions_RefreshSmallMenuIfOpened(this);

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Windows.Forms;
 using BaseEngine;
 using ChList;
-using PluginEngine;
 using Tools;
-using Nini;
 using PritaRio;
 using PritaRio.Actions;
 using CommonWin32;
@@ -125,11 +123,11 @@ namespace ElmeVex.Actions
                 m_Actions.Add(new CCancelRecordAction());
                 
                 m_Actions.Add(new СSubtitleAction());
-                m_Actions.Add(new СSubtitleOnOffAction());
+                m_Actions.Add(new CSubtitleOnOffAction());
                 m_Actions.Add(new СChangeAudioStreamAction());
 
-                m_Actions.Add(new СPIPAction());
-                m_Actions.Add(new СTogglePIPAction());
+                m_Actions.Add(new CPIPAction());
+                m_Actions.Add(new CTogglePIPAction());
 
                 m_Actions.Add(new CStandByAction());
                 m_Actions.Add(new CHibernateAction());

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using ElmeVex.Actions;
 using IniFiles;
 using ElmeVex;
-using ElmeVex.OsdApi;
  
 
 namespace ElmeVex

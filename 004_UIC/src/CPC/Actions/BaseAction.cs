@@ -240,6 +240,7 @@ namespace CPC.Actions
         }
     }
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     /// <summary>
     /// Control actions replay their system key through the key processor, so a remote button
     /// behaves like the physical key.
@@ -263,6 +264,8 @@ namespace CPC.Actions
             UIC.UicApi.Owner.MyKeyProcessor2(UIC.Helpers.UICKeyEventArgs.FromRemoteControl(k, false));
         }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class OkAction : BaseControlAction
     {
         public OkAction()
@@ -275,6 +278,8 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkOk; }
         public override string GetECommandString() { return "OK"; }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class CancelAction : BaseControlAction
     {
         public CancelAction()
@@ -286,6 +291,8 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkBack; }
         public override string GetECommandString() { return "Back"; }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class UpAction : BaseControlAction
     {
         public UpAction()
@@ -297,6 +304,8 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkUp; }
         public override string GetECommandString() { return "Up"; }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class DownAction : BaseControlAction
     {
         public DownAction()
@@ -309,6 +318,8 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkDown; }
         public override string GetECommandString() { return "Down"; }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class LeftAction : BaseControlAction
     {
         public LeftAction()
@@ -320,6 +331,8 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkLeft; }
         public override string GetECommandString() { return "Left"; }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class RightAction : BaseControlAction
     {
         public RightAction()
@@ -331,7 +344,9 @@ namespace CPC.Actions
         public override EAction GetID() { return EAction.mkRight; }
         public override string GetECommandString() { return "Right"; }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class ChannelPlus : BaseAction
     {
         public ChannelPlus()
@@ -453,6 +468,8 @@ namespace CPC.Actions
             return curr;
         }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class ChannelMinus : BaseAction
     {
         public ChannelMinus()
@@ -512,7 +529,9 @@ namespace CPC.Actions
 
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     public class LastChannel : BaseAction
     {
         public LastChannel()
@@ -549,6 +568,8 @@ namespace CPC.Actions
             CpcApi.UICOwner.GetMainActivityApi().IUIMainApi_SwitchMode(pmode == UI.EVideoPanelMode.Video2 ? UI.ELeftPanelMode.ChannelList_TvRadio : UI.ELeftPanelMode.Menu, pmode, new UI.MenuPanelInitParams());
         }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     public class FavoriteStateSwitch : BaseAction
     {
         public FavoriteStateSwitch()
@@ -618,7 +639,9 @@ namespace CPC.Actions
             }
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     public class PageUp : BaseAction
     {
         public static MyKeycode StaticKeyUser;
@@ -650,6 +673,8 @@ namespace CPC.Actions
         { 
         }
     }
+#endif
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     public class PageDown : BaseAction
     {
         public static MyKeycode StaticKeyUser;
@@ -675,7 +700,9 @@ namespace CPC.Actions
         }
 
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     public class PIP : BaseAction
     {
         public PIP()
@@ -694,11 +721,13 @@ namespace CPC.Actions
         public override void Execute(BaseAction.ExecuteParam prm)
         {
             // PIP only toggles when the limit check passes.
-            if (Engines.CpcEnginesManager.Owner.CheckAndShowLimitMessage(false))
+            if (CpcApi2.Owner.CheckAndShowLimitMessage(false))
                 UIC.UIManager.PlaybackPanelManager._m.ActionPipRealization(PritaRio.MultiChannel.EPipToggleMode.ActionChange);
         }
     }
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/UIC/Actions/Items (UIC.Actions.Items)
     class MainAppWindowFullscreen : BaseAction
     {
         public MainAppWindowFullscreen()
@@ -718,4 +747,5 @@ namespace CPC.Actions
             UIC.UIManager.MainUIManager.AppMainWindow.IAppMainWindow_SetFullscreenMode(!UIC.UIManager.MainUIManager.AppMainWindow.IAppMainWindow_IsFullscreenMode());
         }
     }
+#endif
 }

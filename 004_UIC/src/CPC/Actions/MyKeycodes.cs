@@ -81,16 +81,16 @@ namespace CPC.Actions
         {
             if (key != MyKeycode.Unknown)
             {
-                if (key == PageDown.StaticKeyOS)
+                if (key == UIC.Actions.Items.PageDown.StaticKeyOS)
                     return MyKeycode.PageDown;
 
-                if (key == PageDown.StaticKeyUser)
+                if (key == UIC.Actions.Items.PageDown.StaticKeyUser)
                     return MyKeycode.PageDown;
 
-                if (key == PageUp.StaticKeyOS)
+                if (key == UIC.Actions.Items.PageUp.StaticKeyOS)
                     return MyKeycode.PageUp;
 
-                if (key == PageUp.StaticKeyUser)
+                if (key == UIC.Actions.Items.PageUp.StaticKeyUser)
                     return MyKeycode.PageUp;
             }
             switch (key)

@@ -7,7 +7,7 @@ namespace CPC.Helpers
     public class LetterBoxFunctions
     {
         /// <summary>
-        /// FrillsDisabled renders on Android and NetWork additionally get SuperZoom as a fifth
+        /// Super-zoom capable renders on Android and NetWork additionally get SuperZoom as a fifth
         /// mode; every other case gets the four basic modes.
         /// </summary>
         public static ELetterBox[] GetList()
@@ -16,7 +16,7 @@ namespace CPC.Helpers
                 Customization.GlobalCPC.CpcPlatform == Customization.ECpcPlatform.NetWork)
             {
                 var v = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null);
-                if ((v & EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled) == EngineWrapper.ProgEngine.EnginePlatformApiCPC.ERenderSupportedCaps.FrillsDisabled)
+                if ((v & BaseEngine.EVideoRenderCaps.VRC_SupperZoom) == BaseEngine.EVideoRenderCaps.VRC_SupperZoom)
                 {
                     return new ELetterBox[] { ELetterBox.LBM_NONE, ELetterBox.LBM_16_9, ELetterBox.LBM_16_10, ELetterBox.LBM_4_3 , ELetterBox.LBM_SuperZoom };
                 }

@@ -1,4 +1,3 @@
-using UIC.UIElemetModels;
 
 namespace CPC.UI
 {

@@ -6,6 +6,7 @@ using CPC.UI;
 
 namespace CPC.UI
 {
+#if DUPLICATE // built from 010_UIC/src/UIC/Managers/InputTypeManager.cs (UIC.Managers)
     public class InputTypeManager
     {
         /// <summary>
@@ -137,5 +138,6 @@ namespace CPC.UI
             Voice,
         }
     }
+#endif
 
 }

@@ -1,7 +1,6 @@
 using System;
 using BaseTypes;
 using CPC.UI;
-using UIC.UIElemetModels;
 using UIC.Managers;
 
 namespace CPC.UI

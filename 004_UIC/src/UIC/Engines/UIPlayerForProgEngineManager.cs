@@ -10,9 +10,9 @@ namespace UIC.Engines
     /// </summary>
     public class UIPlayerForProgEngineManager : ProgEngine.UIPlayerForProgEngine.Manager, ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.IMediaPlayerPlusOwner, IUIPlayerForProgEngineManager
     {
-        public EngineWrapper.ProgEngine.MeldaTraGraph  _Engine;
+        public CPC.Engines.ProgEngine.MeldaTraGraph  _Engine;
 
-        internal UIPlayerForProgEngineManager(EngineWrapper.ProgEngine.MeldaTraGraph en, IEnginePlatformApi api) : base(en, api)
+        internal UIPlayerForProgEngineManager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api) : base(en, api)
         {
             _Engine = en;
         }
@@ -29,12 +29,12 @@ namespace UIC.Engines
         public override void CreatePlayer(ProgEngine.UIPlayerForProgEngine.EUIPlayerType uitype)
         {
             // The replaced _m has already been destroyed by the base class before this call.
-            _m = CPC.CpcApi.Owner.IMediaPlayerPlusOwner_CreatePlusPlayer(this, uitype);
+            _m = CPC.CpcApi2.Owner.IMediaPlayerPlusOwner_CreatePlusPlayer(this, uitype);
         }
 
         public CPC.Engines.MP.BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayr(ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.MediaPlayerOwnerForEngine owner)
         {
-            return CPC.CpcApi.Owner.IMediaPlayerPlusOwner_CreatePlayerImplementation(owner);
+            return CPC.CpcApi2.Owner.IMediaPlayerPlusOwner_CreatePlayerImplementation(owner);
         }
 
         public override void BeforeSetChannel(EChannelPlaybackModeTag mode, int setChannelID, Channel ch)

@@ -54,7 +54,7 @@ namespace UIC.UIElementModels
 
         void UpdateChannelAttrs(Node node);
 
-        void SetNodes2(ChannelListViewSetNodesParams setNodesParams);
+        void SetNodes2(UIC.ChannelList.ChannelListViewSetNodesParams setNodesParams);
 
         void UpdateListEditMode();
     }

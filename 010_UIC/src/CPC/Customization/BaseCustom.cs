@@ -312,7 +312,7 @@ namespace CPC.Customization
                 if (AppWindowsManager.WindowForCustom != null)
                     {
                     if (IsGoodForRightSideTvSources())
-                        AppWindowsManager.WindowForCustom.IUIMainApi_SwitchMode(ELeftSideMode.Menu, ERightSideMode.RightTvSources, new DlgPanelInitParams(LeftSide.EMenuMode.TVSourcesRoot) { DeviceID = devID });
+                        AppWindowsManager.WindowForCustom.IUIMainApi_SwitchMode(ELeftSideMode.Menu, ERightSideMode.RightTvSources, new DlgPanelInitParams(UIC.LeftSide.EMenuMode.TVSourcesRoot) { DeviceID = devID });
                     else
                         {
                         var init = new DlgPanelInitParams() { DeviceID = devID };
@@ -338,7 +338,7 @@ namespace CPC.Customization
             if (IFrameworkFunctions.bIsDEBUGVersion) return "DEBUG !!!";
             if (GlobalCPC.IsWin32WindowsCpcPlatform)
                 {
-                var inf = ProgEngine.EngineParamsCache.AboutEngineInfo;
+                var inf = UIC.Engines.ProgEngine.EngineParamsCache.AboutEngineInfo;
                 if (inf == null) return "";
                 // The engine edition name is returned with a leading space so it can be appended
                 // straight after the app name, e.g. "App" + " Pro".

@@ -126,7 +126,7 @@ namespace CPC.Customization
 
                     if (logoName == "nba" || logoName == "nfl" || logoName == "nlb" || logoName == "nhl")
                     {
-                        ch.SetLogoUrl(EChangesSourceType.Local, string.Format("http://streamone.example/logos/{0}.jpg", logoName));
+                        ch.SetLogoUrl(EChangesSourceType.Manual, string.Format("http://streamone.example/logos/{0}.jpg", logoName));
                     }
                 }
             }

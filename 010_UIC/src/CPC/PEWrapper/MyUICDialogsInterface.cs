@@ -164,7 +164,11 @@ namespace CPC.PEWrapper
 
     public virtual void DiseqPositionerDlg(ProvidersEngine.MyDialogOwner owner, Providers.Satellite.Objects.Positioner obj, ProvidersEngine.DialogResultAction resultAction)
     {
-      resultAction.Action(false);
+      // The motor dialog of the positioner (the desktop shows it for this mode).
+      var p = new DlgPanelInitParams();
+      p.ObjectParam = obj;
+      p.ResultAction = resultAction;
+      ShowDialog(ELeftSideMode.ATuneDisecPositionner, p, resultAction);
     }
 
     public virtual void SwitchSettingsDlg(ProvidersEngine.MyDialogOwner owner, Providers.Satellite.Objects.Switch sw, ProvidersEngine.DialogResultAction resultAction)

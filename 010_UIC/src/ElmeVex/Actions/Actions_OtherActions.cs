@@ -3,7 +3,8 @@ using BaseEngine;
 using BaseTypes;
 using CommonWin32;
 using CPC;
-using CPC.Actions;
+using PritaRio.Actions;
+using System.Windows.Forms;
 using CPC.Engines;
 using static CPC.Loc;
 using EngineWrapper;
@@ -55,7 +56,7 @@ namespace ElmeVex.Actions
             {
                 // Adds one configured step to the current volume; any clamping is left to
                 // SetVolume2.
-                ActionsHelperFunctions.SetVolume2(CPC.CpcEnginesOptions.Volume + CPC.UIOptions.VolumeStep, false);
+                ActionsHelperFunctions.SetVolume2(CPC.Engines.Settings.CpcEnginesOptions.Volume + UIC.Options.VolumeStep, false);
                 UIApi.m_pOsdManager.Actions_ShowVolume(this);
             }
         }
@@ -101,7 +102,7 @@ namespace ElmeVex.Actions
             }
             else
             {
-                ActionsHelperFunctions.SetVolume2(CPC.CpcEnginesOptions.Volume - CPC.UIOptions.VolumeStep, false);
+                ActionsHelperFunctions.SetVolume2(CPC.Engines.Settings.CpcEnginesOptions.Volume - UIC.Options.VolumeStep, false);
                 UIApi.m_pOsdManager.Actions_ShowVolume(this);
             }
         }
@@ -187,23 +188,16 @@ namespace ElmeVex.Actions
     /// Steps through the channel's streams as a cycle: off, first, second, and so on, then off
     /// again.
     /// </summary>
-    class СSubtitleAction : BaseAction
+    class СSubtitleAction : CAction
     {
         public СSubtitleAction()
             : base()
         {
-            this._RcKey = "Subtitles";
-            this._BindKey_User = MyKeycode.KEYCODE_S;
+            m_RcKey = "Subtitles";
+            m_Key = Keys.S;
+            m_ActionType = EActionType.Video;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_ToggleSubtitles;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_Menu;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "Subtitle";
         }
@@ -211,61 +205,51 @@ namespace ElmeVex.Actions
         {
             return CPC.Loc.g.GetString("Subtitles");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
             BaseTypes.Channel pM = BaseEngine.CurrentGraph.GetCurrentChannel();
             int currentStream;
-            var audiotracks = AudioTypes.GetAllAudioStreamsOfChannel(pM, null, out currentStream, true, false);
+            var audiotracks = Tools.AudioTypes.GetAllAudioStreamsOfChannel(pM, null, out currentStream, true, false);
             // A channel with no streams has nothing to switch, so the action reports failure.
             if (audiotracks.Count < 1)
-                prm.BoolResult = false;
+                return false;
+            // If subtitles are currently off, the next state is on with the first stream.
+            bool bNeedEnabled = !CPC.Engines.Settings.EnginesSettings.bEnableSubtitles;
+            if (bNeedEnabled)
+            {
+                currentStream = 0;
+            }
             else
             {
-                // If subtitles are currently off, the next state is on with the first stream.
-                bool bNeedEnabled = !ProgDvbExtAPI.OSDSettings.IsSubtitleEnabled(false);
-                if (bNeedEnabled)
-                {
-                    currentStream = 0;
-                }
-                else
-                {
-                    // Advancing past the last stream turns subtitles off instead of wrapping to
-                    // the first.
-                    currentStream++;
-                    if (currentStream >= audiotracks.Count)
-                        bNeedEnabled = false;
-                }
-                // Passing null clears the selected track; the OSD state and the action list are
-                // then updated to match.
-                if (bNeedEnabled == false)
-                    ProgEngineWrapper.Owner.FindGraphByID(GraphID.Current()).Graph_SetAudioTrack(null);
-                else
-                    ProgEngineWrapper.Owner.FindGraphByID(GraphID.Current()).Graph_SetAudioTrack(audiotracks[currentStream]);
-                UIApi.m_pOsdManager.Actions_EnableSubtitles(bNeedEnabled);
-                UIApi._m.ActionList_OnSubtitleChangeStatus();
-                UIApi.m_pOsdManager.Actions_RefreshSmallMenuIfOpened(this);
+                // Advancing past the last stream turns subtitles off instead of wrapping to
+                // the first.
+                currentStream++;
+                if (currentStream >= audiotracks.Count)
+                    bNeedEnabled = false;
             }
+            // Off clears the subtitle flag; the OSD state and the action list are then updated
+            // to match.
+            CPC.Engines.Settings.EnginesSettings.bEnableSubtitles = bNeedEnabled;
+            if (bNeedEnabled)
+                Tools.AudioTypes.SetCurrentStream(audiotracks[currentStream]);
+            UIApi.m_pOsdManager.Actions_EnableSubtitles(bNeedEnabled);
+            UIApi._m.ActionList_OnSubtitleChangeStatus();
+            UIApi.m_pOsdManager.Actions_RefreshSmallMenuIfOpened(this);
+            return true;
         }
     }
 
     /// <summary>
     /// Pauses live TV through the hybrid time shift and shows its OSD.
     /// </summary>
-    class CnavPauseAction : BaseAction
+    class CnavPauseAction : CAction
     {
         public CnavPauseAction()
         {
-            this._RcKey = "Pause";
+            m_RcKey = "Pause";
+            m_ActionType = EActionType.Navigation;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_Pause;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_TVPlayer;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "Pause";
         }
@@ -280,11 +264,12 @@ namespace ElmeVex.Actions
         {
             return true;
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
             CPC.Engines.HybridTimeShift._m.Pause();
             UIApi.m_pOsdManager.Actions_ShowTimeShift(this);
             UIApi._m.ActionList_UpdateControlsState();
+            return true;
         }
     };
 
@@ -339,25 +324,19 @@ namespace ElmeVex.Actions
 
     /// <summary>
     /// Pages ten channels by forwarding an OSD key to the open dialog instead of zapping. It
-    /// derives from the channel-minus action, yet sends Osd_Down10x.
+    /// derives from the channel-minus action (same key, which zaps outside a dialog), yet sends
+    /// Osd_Down10x.
     /// </summary>
     class CUp10x : CChMinus
     {
         public CUp10x()
             : base()
         {
-            this._RcKey = "10Ch-";
-            this._BindKey_User = MyKeycode.KEYCODE_PAGE_UP;
+            m_RcKey = "10Ch-";
+            m_Key = Keys.PageUp;
+            m_OSDKey = (COSDManager.EKeys)CPC.Actions.BaseAction.EOsdKeys.Down10;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_Up10x;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_ZapWork;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "Up10x";
         }
@@ -365,16 +344,12 @@ namespace ElmeVex.Actions
         {
             return PLoc.P.GetString("Action10Up");
         }
-        public override BaseAction.EOsdKeys GetOsdKeyCode()
-        {
-            return BaseAction.EOsdKeys.Down10;
-        }
         /// <summary>
         /// The result tells whether the OSD consumed the key.
         /// </summary>
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey((COSDManager.EKeys)this.GetOsdKeyCode());
+            return UIApi.m_pOsdManager.Actions_SendRcKey(m_OSDKey);
         }
     }
 
@@ -386,18 +361,11 @@ namespace ElmeVex.Actions
         public CDown10x()
             : base()
         {
-            this._RcKey = "10Ch+";
-            this._BindKey_User = MyKeycode.KEYCODE_PAGE_DOWN;
+            m_RcKey = "10Ch+";
+            m_Key = Keys.PageDown;
+            m_OSDKey = (COSDManager.EKeys)CPC.Actions.BaseAction.EOsdKeys.Up10;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_Down10x;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_ZapWork;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "Down10x";
         }
@@ -405,34 +373,23 @@ namespace ElmeVex.Actions
         {
             return PLoc.P.GetString("Action10Down");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_SendRcKey((COSDManager.EKeys)this.GetOsdKeyCode());
-        }
-        public override BaseAction.EOsdKeys GetOsdKeyCode()
-        {
-            return BaseAction.EOsdKeys.Up10;
+            return UIApi.m_pOsdManager.Actions_SendRcKey(m_OSDKey);
         }
     };
 
 
-    class CMainOsdMenu : BaseAction
+    class CMainOsdMenu : CAction
     {
         public CMainOsdMenu()
             : base()
         {
-            this._BindKey_User = MyKeycode.KEYCODE_O;
-            this._RcKey = "Main";
+            m_Key = Keys.O;
+            m_RcKey = "Main";
+            m_ActionType = EActionType.Service;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_MainMenu;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_Menu;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "ShowOSDMainMenu";
         }
@@ -440,29 +397,22 @@ namespace ElmeVex.Actions
         {
             return CPC.Loc.g.GetString("Main menu");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_ShowMainDialog(this);
+            return UIApi.m_pOsdManager.Actions_ShowMainDialog(this);
         }
     };
 
-    class CChannelInfoOsdMenu : BaseAction
+    class CChannelInfoOsdMenu : CAction
     {
         public CChannelInfoOsdMenu()
             : base()
         {
-            this._BindKey_User = MyKeycode.KEYCODE_I;
-            this._RcKey = "Info";
+            m_Key = Keys.I;
+            m_RcKey = "Info";
+            m_ActionType = EActionType.Service;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_ChannelInfo;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_ZapWork;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "ChannelInfo";
         }
@@ -470,36 +420,28 @@ namespace ElmeVex.Actions
         {
             return PLoc.P.GetString("ActionChannelInfoOSD");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
             BaseEngine.Graph g = UIApi._m.ActionList_GetCurrentGraph();
-            // Without a current graph the action returns early, leaving BoolResult at its prior
-            // value.
+            // Without a current graph nothing is shown.
             if (g == null)
-                return;
+                return false;
 
             // Tells the info dialog whether any recording is running in the current graph.
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_Info(this, g.IsAnyRecordingInGraph() != null);
+            return UIApi.m_pOsdManager.Actions_Info(this, g.IsAnyRecordingInGraph() != null);
         }
     };
 
-    class CTeletextOsdMenu : BaseAction
+    class CTeletextOsdMenu : CAction
     {
         public CTeletextOsdMenu()
             : base()
         {
-            this._BindKey_User = MyKeycode.KEYCODE_T;
-            this._RcKey = "Teletext";
+            m_Key = Keys.T;
+            m_RcKey = "Teletext";
+            m_ActionType = EActionType.Service;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_Teletext;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_Menu;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "Teletext";
         }
@@ -507,29 +449,22 @@ namespace ElmeVex.Actions
         {
             return CPC.Loc.g.GetString("Teletext");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_Teletext(this);
+            return UIApi.m_pOsdManager.Actions_Teletext(this);
         }
     };
 
-    class CChannelListOsdMenu : BaseAction
+    class CChannelListOsdMenu : CAction
     {
         public CChannelListOsdMenu()
             : base()
         {
-            this._BindKey_User = MyKeycode.KEYCODE_L;
-            this._RcKey = "ChannelList";
+            m_Key = Keys.L;
+            m_RcKey = "ChannelList";
+            m_ActionType = EActionType.ChangeChannel;
         }
-        public override EAction GetID()
-        {
-            return EAction.EAction_OSDChannelList;
-        }
-        public override EActionType GetActionType()
-        {
-            return EActionType.EActionType_ZapWork;
-        }
-        public override String GetECommandString()
+        public override string GetSaveName()
         {
             return "ChannelList";
         }
@@ -537,9 +472,9 @@ namespace ElmeVex.Actions
         {
             return CPC.Loc.g.GetString("Channel list");
         }
-        public override void Execute(BaseAction.ExecuteParam prm)
+        public override object Execute(string cmd)
         {
-            prm.BoolResult = UIApi.m_pOsdManager.Actions_ShowChanneList(this);
+            return UIApi.m_pOsdManager.Actions_ShowChanneList(this);
         }
     }
 }

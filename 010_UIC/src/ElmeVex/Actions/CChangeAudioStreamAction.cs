@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseEngine;
-using BaseSettings;
 using CPC;
 using IxroTor;
 using UIC;
@@ -38,7 +37,7 @@ namespace ElmeVex.Actions
 
 		public override void Execute (ExecuteParam prm)
 		{
-			BaseTypes.Channel curCh = Engines.CurrentChannelStore.UI_GetCurrent_Channel ();
+			BaseTypes.Channel curCh = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel ();
 			int curInd;
 			List<StreamItem> strs = Tools.AudioTypes.GetAllAudioStreamsOfChannel (curCh, null, out curInd, false, false);
 
@@ -66,9 +65,9 @@ namespace ElmeVex.Actions
 		{
 			Tools.AudioTypes.SetCurrentStream (item);
 			if (item.IsSubtitles) {
-				Engines.Main.GetGraph (GraphID.Current ()).Graph_SetSubtitlesTrack (item);
+				CPC.Engines.Main.GetGraph (GraphID.Current ()).Graph_SetSubtitlesTrack (item);
 			} else {
-				Engines.Main.GetGraph (GraphID.Current ()).Graph_SetAudioTrack (item);
+				CPC.Engines.Main.GetGraph (GraphID.Current ()).Graph_SetAudioTrack (item);
 			}
 		}
 	}

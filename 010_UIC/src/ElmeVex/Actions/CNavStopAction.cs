@@ -2,31 +2,22 @@ using BaseEngine;
 using CPC;
 using CPC.Engines;
 using CPC.Engines.Storage;
-using UIC.Actions;
+using PritaRio.Actions;
 
 namespace ElmeVex.Actions
 {
 	/// <summary>
 	/// Stops, in order of priority, old-file timeshift, a running recording, or plain playback.
 	/// </summary>
-	internal class CnavStopAction : BaseAction 
+	internal class CnavStopAction : CAction 
 	{
 		public CnavStopAction ()  
         {
-            _RcKey = "Stop";
+            m_RcKey = "Stop";
+            m_ActionType = EActionType.Navigation;
         }
 
-        public override EAction GetID()
-        {
-            return EAction.ekStop;
-        }
-
-      public override EActionType GetActionType()
-		{
-			return EActionType.ActBasic2;
-      }
-
-		public override string GetECommandString()
+		public override string GetSaveName()
 		{
 			return "Stop";
 		}
@@ -41,7 +32,7 @@ namespace ElmeVex.Actions
             return true;
         }
 
-        public override void Execute(ExecuteParam prm)
+        public override object Execute(string cmd)
         {
             // Old-file timeshift is stopped on its own; the graph and recordings stay untouched.
             if (HybridTimeShift._m.IsFileOld)
@@ -52,12 +43,9 @@ namespace ElmeVex.Actions
             {
                 Graph graph;
                 
-                // A graph given in the parameters wins over the current one.
-                graph = prm.Graph ?? UIApi._m.ActionList_GetCurrentGraph();
+                graph = UIApi._m.ActionList_GetCurrentGraph();
 
-                if (graph.ID.IsInvalid == true)
-                    prm.BoolResult = false;
-                else
+                if (graph.ID.IsInvalid == false)
                 {
                     RecordProcessID id;
                     // With a recording running, only the recording stops; the graph stays open and
@@ -77,22 +65,21 @@ namespace ElmeVex.Actions
                         {
                             UILog.Log(@"CnavStopAction error!");                            
                             GuiSounds.ErrorBeep();
-                            prm.BoolResult = false;
-                            return;
+                            return false;
                         }
 
-                        return;
+                        return true;
                     }
                 }
 
-                // Reached with no recording running, including for an invalid graph after failure
-                // has been set.
+                // Reached with no recording running, including for an invalid graph.
                 graph.Close();
                 var setPositionParams = SetChannelParams.ParamsForStopCurrent();
                 RemoteControlPosition.OnSetChListPosition(setPositionParams);
             }
             
             UIApi._m.ActionList_UpdateControlsState();
+            return true;
         }
 	}
 }

@@ -1,4 +1,5 @@
-using UIC.Actions;
+using System.Windows.Forms;
+using PritaRio.Actions;
 
 namespace ElmeVex.Actions
 {
@@ -6,20 +7,16 @@ namespace ElmeVex.Actions
 	/// Picture-in-picture action that turns PIP on or moves it to another window, bound to P and to
 	/// the "PIP" remote key.
 	/// </summary>
-	class CPIPAction : BaseAction
+	class CPIPAction : CAction
 	{
 		public CPIPAction()
 		{
-			_BindKey_User = MyKeycode.P;
-			this._RcKey = "PIP";
+			m_Key = Keys.P;
+			m_RcKey = "PIP";
+			m_ActionType = EActionType.Service;
         }
 
-        /// <summary>
-        /// Explicit EAction value; keep it distinct from the ID returned by CTogglePIPAction.
-        /// </summary>
-        public override EAction GetID() { return EAction.PIP; }
-        public override EActionType GetActionType() { return EActionType.Service; }
-        public override string GetECommandString() { return "PIP"; }
+        public override string GetSaveName() { return "PIP"; }
 
 
         public override string GetCaption()
@@ -33,10 +30,12 @@ namespace ElmeVex.Actions
         /// The PIP change runs only when the billing check returns true; otherwise only its limit
         /// message is shown.
         /// </summary>
-        public override void Execute(ExecuteParam prm)
+        public override object Execute(string cmd)
 		{
-			if (CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage())
-				UIC.Actions.Items.PIP.ActionPipRealization(UIC.Actions.Items.PIP.EPipToggleMode.EnableOrSwitchWindow);
+			if (!CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage())
+				return false;
+			UIC.Actions.Items.PIP.ActionPipRealization(UIC.Actions.Items.PIP.EPipToggleMode.EnableOrSwitchWindow);
+			return true;
 		}
 
     }

@@ -1,7 +1,8 @@
 using System;
 using System.Text;
 using static ElmeVex.PLoc;
-using UIC.Actions;
+using System.Windows.Forms;
+using PritaRio.Actions;
 using UIC.OSD;
 using CPC;
 using CrossPlatformCpp;
@@ -9,25 +10,16 @@ using CPC.Engines.Settings;
 
 namespace ElmeVex.Actions
 {
-	class CSnapshotAction : BaseAction
+	class CSnapshotAction : CAction
 	{
 		public CSnapshotAction()
 		{
-			_RcKey = "Screen shot";
-			_BindKey_OS = MyKeycode.F11;
-		}
-		
-		public override EAction GetID()
-		{
-			return EAction.IDScreenshot;
-		}
-		
-		public override EActionType GetActionType()
-		{
-			return EActionType.ActionServiceNoWarnings;
+			m_RcKey = "Screen shot";
+			m_Key = Keys.F11;
+			m_ActionType = EActionType.Video;
 		}
 
-		public override string GetECommandString()
+		public override string GetSaveName()
 		{
 			return "ScreenShot";
 		}
@@ -69,7 +61,7 @@ namespace ElmeVex.Actions
 			return fname;
 		}
 		
-		public override void Execute(ExecuteParam prm)
+		public override object Execute(string cmd)
 		{
 			var graph = CPC.Engines.Main.GetCurrentGraph();
 			var ch = graph.GetCurrentChannel();
@@ -119,8 +111,7 @@ namespace ElmeVex.Actions
 				var folderString = CPC.PlatformDepended.FileSystem.GetRecordDirectoryAndAsk() ;
 				// Null means the user cancelled the folder prompt, so the action reports failure.
 				if (folderString == null) {
-					prm.BoolResult = false;
-					return;
+					return false;
 				}
 				fileName = System.IO.Path.Combine(folderString, fileName);
 			}
@@ -154,13 +145,16 @@ namespace ElmeVex.Actions
 					} catch {}
 				}
 
-				OSDManager._m.ShowMsgInfoTextIfPossible(fileName, false);
+				var osd = UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD;
+				if (osd != null)
+					osd.ShowMsgInfoTextIfPossible(fileName, OSDManager.ETextInfoType.ScreenShot, false, true);
 			}
 			else {
 				CPC.UILog.Log("CSnapshotAction error!");
 				GuiSounds.ErrorBeep();
-				prm.BoolResult = false;
+				return false;
 			}
+			return true;
 		}
 	}
 

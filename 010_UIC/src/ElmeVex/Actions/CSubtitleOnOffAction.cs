@@ -1,26 +1,22 @@
 using IxroTor;
 using UIC;
-using UIC.Actions;
+using System.Windows.Forms;
+using PritaRio.Actions;
 using UIC.OSD;
 
 namespace ElmeVex.Actions
 {
-	class CSubtitleOnOffAction : BaseAction
+	class CSubtitleOnOffAction : CAction
 	{
 		public CSubtitleOnOffAction ()
 			: base ()
 		{
-			_RcKey = "Subtitles";
-			_BindKey_User = MyKeycode.S;
+			m_RcKey = "Subtitles";
+			m_Key = Keys.S;
+			m_ActionType = EActionType.Video;
 		}
 
-		public override UIC.Actions.EAction GetID () { return UIC.Actions.EAction.SubtitlesOnOff; }
-		public override UIC.Actions.EActionType GetActionType ()
-		{
-		   return UIC.Actions.EActionType.Service;
-		}
-
-		public override string GetECommandString ()
+		public override string GetSaveName ()
 		{
 			return "SubtitleOnOff";
 		}
@@ -34,15 +30,17 @@ namespace ElmeVex.Actions
 		/// Flips the global subtitle setting, shows the new state on the on-screen display when one
 		/// exists, then notifies the UI.
 		/// </summary>
-		public override void Execute (ExecuteParam prm)
+		public override object Execute (string cmd)
 		{
 			CPC.Engines.Settings.EnginesSettings.bEnableSubtitles=!CPC.Engines.Settings.EnginesSettings.bEnableSubtitles;
 			
 			string st=CPC.Loc.g.GetString ("Subtitles")+": "+(CPC.Engines.Settings.EnginesSettings.bEnableSubtitles?CPC.Loc.g.GetString("Enabled"):CPC.Loc.g.GetString("Disabled"));
 			// The OSD may not exist yet, so the notice is skipped rather than failing.
-			if (ActionsWindow.OSD != null) 
-				ActionsWindow.OSD.ShowMsgInfoTextIfPossible (st,OSDManager.ETextInfoType.Subtitles, false, true);
+			var osd = UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD;
+			if (osd != null) 
+				osd.ShowMsgInfoTextIfPossible (st,OSDManager.ETextInfoType.Subtitles, false, true);
 			UIApi._m.ActionList_OnSubtitleChangeStatus ();
+			return true;
 		}
 	}
 }

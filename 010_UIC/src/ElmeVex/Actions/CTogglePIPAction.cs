@@ -1,4 +1,5 @@
-using UIC.Actions;
+using System.Windows.Forms;
+using PritaRio.Actions;
 using IxroTor.Tools;
 
 namespace ElmeVex.Actions
@@ -7,18 +8,16 @@ namespace ElmeVex.Actions
 	/// Turns picture-in-picture on or off, unlike CPIPAction, which enables it or switches its
 	/// window.
 	/// </summary>
-	class CTogglePIPAction : BaseAction
+	class CTogglePIPAction : CAction
 	{
 		public CTogglePIPAction()
 		{
-			// The MyKeycode values are combined with bitwise OR into one binding, so every flag
-			// here is part of it.
-			_BindKey_User = MyKeycode.Back | MyKeycode.Num1 | MyKeycode.D | MyKeycode.CONTROL;
+			m_Key = Keys.D;
+			m_KbModifer = Keys.Control;
+			m_ActionType = EActionType.Service;
         }
 
-        public override EAction GetID() { return EAction.TogglePIP; }
-        public override EActionType GetActionType() { return EActionType.Service; }
-        public override string GetECommandString() { return "TogglePIP"; }
+        public override string GetSaveName() { return "TogglePIP"; }
 
 
         public override string GetCaption()
@@ -32,10 +31,12 @@ namespace ElmeVex.Actions
         /// Behind the same billing check as CPIPAction, but it asks for EnableOrDisable instead of
         /// EnableOrSwitchWindow.
         /// </summary>
-        public override void Execute(ExecuteParam prm)
+        public override object Execute(string cmd)
 		{
-			if (CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage())
-				UIC.Actions.Items.PIP.ActionPipRealization(UIC.Actions.Items.PIP.EPipToggleMode.EnableOrDisable);
+			if (!CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage())
+				return false;
+			UIC.Actions.Items.PIP.ActionPipRealization(UIC.Actions.Items.PIP.EPipToggleMode.EnableOrDisable);
+			return true;
         }
 
     }

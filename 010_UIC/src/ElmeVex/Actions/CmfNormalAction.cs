@@ -1,26 +1,21 @@
 using System.Text;
 using static ElmeVex.PLoc;
 using UIC;
-using UIC.Actions;
+using PritaRio.Actions;
 
 namespace ElmeVex.Actions
 {
     /// <summary>
     /// Common command with text "Normal" and no default shortcut keys.
     /// </summary>
-    class CmfNormalAction : BaseAction
+    class CmfNormalAction : CAction
     {
         public CmfNormalAction()
         {
-          
+            m_ActionType = EActionType.System;
         }
 
-        public override EAction GetID()
-        {
-            return EAction.aCommonCmfNormal;
-        }
-
-        public override string GetECommandString()
+        public override string GetSaveName()
         {
             return "Normal";
         }
@@ -30,16 +25,12 @@ namespace ElmeVex.Actions
             return P.GetString("ActionNormal");
         }
 
-        public override void Execute(ExecuteParam prm)
+        public override object Execute(string cmd)
         {
             // Sets Normal without checking the current mode, so running it when already Normal
             // repeats the same request.
             UIApi._m.ActionList_SetMainWindowMode(EMainFormMode.Normal);
-        }
-
-        public override EActionType GetActionType()
-        {
-            return EActionType.Common;
+            return true;
         }
     }
 }

@@ -11,7 +11,6 @@ using ElmeVex.CD.UICWrapper;
 using UIC.Scan;
 using Providers;
 using CPC;
-using ProgDVB;
 using UIC.LocalNetworkSearch;
 
 namespace ElmeVex.CD

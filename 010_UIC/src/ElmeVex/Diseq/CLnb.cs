@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using MinoBex;
-using ProgDvbNet.ChFormat;
 
 namespace ElmeVex.Diseq
 {

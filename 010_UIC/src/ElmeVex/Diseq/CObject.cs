@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using IniFiles;
 using MinoBex;
-using ElmeVex.ChFormat;
-using ElmeVex.Diseq.Dialogs;
 
 namespace ElmeVex.Diseq
 {

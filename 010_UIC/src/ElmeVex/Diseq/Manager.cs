@@ -5,11 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using ChFormat;
-using chdb;
-using PositionerLib;
 using MinoBex;
 using IniFiles;
-using IPTV;
 
 namespace ElmeVex.Diseq
 {

@@ -14,7 +14,6 @@ using UIC.MenuModels.MenuItems;
 using UIC.Skins;
 using ExchangeHub;
 
-using ElmeVex.MainFormTemplates;
 
 
 namespace ElmeVex.Menu

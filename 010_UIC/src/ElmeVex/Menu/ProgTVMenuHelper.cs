@@ -3,10 +3,9 @@ using System.Windows.Forms;
 using DaldeRix.Skins;
 using ChList;
 using static CPC.Loc;
-using CPC.UI;
 using ElmeVex.PEWrapper;
 using BaseTypes.ChannelsTreeFormat;
-using CPC.UI.MenuPanels;
+using UIC.MenuModels;
 
 namespace ElmeVex.Menu
 {
@@ -31,8 +30,8 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree != null)
             {                
-                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
-                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootGroupBy, initParam, GroupByClick);
+                UIC.DialogPanels.DlgPanelInitParams initParam = new UIC.DialogPanels.DlgPanelInitParams() { ChannelTree = linkedTree };
+                ElmeVex.Code.DFOS_Menus.CreateMenu(mi.DropDownItems, UIC.LeftSide.EMenuMode.ChannelList_GroupBy2, initParam, GroupByClick);
             }
             // One item or fewer is treated as nothing to group by, so the submenu shows a single
             // disabled "None" entry instead of being empty.
@@ -53,12 +52,11 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree == null) 
                 return;
-            // Items without a MenuPanelItem tag are ignored; the tag's PublicParam carries the
-            // group type.
-            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            // Items without a UicMenuItem tag are ignored; the item carries its own action.
+            UicMenuItem info = ((ToolStripMenuItem)sender).Tag as UicMenuItem;
             if (info != null)
             {
-                linkedTree.Regroup((EGroupType)info.PublicParam);
+                info.RaiseAction(-1);
             }
         }
         #endregion
@@ -72,8 +70,8 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree != null)
             {
-                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
-                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootSortBy, initParam, SortByClick);
+                UIC.DialogPanels.DlgPanelInitParams initParam = new UIC.DialogPanels.DlgPanelInitParams() { ChannelTree = linkedTree };
+                ElmeVex.Code.DFOS_Menus.CreateMenu(mi.DropDownItems, UIC.LeftSide.EMenuMode.ChannelList_SortBy, initParam, SortByClick);
             }
         }
 
@@ -82,12 +80,10 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree == null)
                 return;
-            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            UicMenuItem info = ((ToolStripMenuItem)sender).Tag as UicMenuItem;
             if (info != null)
             {
-                // PublicParam is cast straight to ESortType, so RootSortBy items must carry that
-                // type.
-                linkedTree.Sort2((ESortType)info.PublicParam);
+                info.RaiseAction(-1);
             }
         }
 
@@ -103,8 +99,8 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree != null)
             {
-                CPC.UI.MenuPanelInitParams initParam = new CPC.UI.MenuPanelInitParams() { Node = linkedTree };
-                Functions.CreateMenu(mi.DropDownItems, CPC.UI.EMenuMode.RootRenumberBy, initParam, NumberByClick);
+                UIC.DialogPanels.DlgPanelInitParams initParam = new UIC.DialogPanels.DlgPanelInitParams() { ChannelTree = linkedTree };
+                ElmeVex.Code.DFOS_Menus.CreateMenu(mi.DropDownItems, UIC.LeftSide.EMenuMode.ChannelList_Numbers, initParam, NumberByClick);
             }
         }
 
@@ -113,11 +109,10 @@ namespace ElmeVex.Menu
             ChannelTree linkedTree = ChannelList._m.GetCurrentTree();
             if (linkedTree == null)
                 return;
-            MenuPanelItem info = ((ToolStripMenuItem)sender).Tag as MenuPanelItem;
+            UicMenuItem info = ((ToolStripMenuItem)sender).Tag as UicMenuItem;
             if (info != null)
             {
-                // For renumbering, PublicParam must implement IGetRenumberMode or the cast throws.
-                linkedTree.RenumberChannels(((IGetRenumberMode)info.PublicParam).GetRenumberMode());
+                info.RaiseAction(-1);
             }
         }
         #endregion

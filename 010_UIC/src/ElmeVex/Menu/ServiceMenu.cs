@@ -5,12 +5,10 @@ using CPC.Engines;
 using static CPC.Loc;
 using CPC.Scheduler;
 using CPC.UI;
-using CPC.UI.MenuPanels;
 using ExchangeHub;
 using NoPCL;
-using NotModalForms;
 using ElmeVex.Actions;
-using ProgDvbNet.EpgCD;
+using ElmeVex.CD.EPG;
 using ElmeVex.VideoPanels;
 using Providers;
 using System;
@@ -106,8 +104,7 @@ namespace ElmeVex.Menu
 						}
 						else
 						{
-							UicMenuItem sub = new UicMenuItem(g.GetString("Download"), null, proxyList);
-							sub.ActionSubMenu = EMenuMode.ChildList;
+							UicMenuItem sub = new UicMenuItem(g.GetString("Download"), proxyList);
 							list.Add(sub);
 						}
 					}
@@ -257,7 +254,7 @@ namespace ElmeVex.Menu
 						                () => ClipParamsMenuItemClick( DateTime.UtcNow + TimeSpan.FromMinutes(minute) ) );
 					}
 				}
-				mi.ActionSubMenu = EMenuMode.ChildList;
+				mi.ActionSubMenu = UIC.LeftSide.EMenuMode.RESERVED_FOR_SUBLIST_IN_PARAM2;
 				mi.SubList = sub;
 			}
 		}
@@ -291,7 +288,7 @@ namespace ElmeVex.Menu
 		//----------------------------------------------------------------------------------------
 		private static void SleepTimerClick()
 		{
-			SleepTimerManager.bEnabledForInctanseOfApp = !SleepTimerManager.bEnabledForInctanseOfApp;
+			UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp = !UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp;
 		}
 		//----------------------------------------------------------------------------------------
 		private static void UpdateModuleList( UicMenuItemList list )

@@ -5,14 +5,13 @@ using System.Windows.Forms;
 using static CPC.PlatformDepended;
 using static CPC.Loc;
 
-using CPC.UI.MenuPanels;
 
 using BaseTypes;
 using ProvidersEngine;
 
 using UIC.LeftMenuPages.ProgDVB;
 using UIC.Actions.MenuHotKeysActions;
-using UIC.TVSources;
+using UIC.DialogPanels.TVSourcesDlgPanel;
 
 using ElmeVex.TvSources;
 using Providers;

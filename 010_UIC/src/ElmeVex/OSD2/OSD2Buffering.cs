@@ -34,7 +34,7 @@ namespace ElmeVex.OSD2
                 {
                     if (!_disposed)
                     {
-                        if (status == BaseEngine.ENetworkConnectionStatus.FormClosing)
+                        if (status == BaseEngine.ENetworkConnectionStatus.Offline)
                         {
                             UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD.IOSDPanelOwner_Close();
                         }

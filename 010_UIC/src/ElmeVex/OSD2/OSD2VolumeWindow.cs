@@ -13,8 +13,6 @@ using CPC.Engines.Settings;
 using ProgSharedRes;
 using System.Windows.Forms;
 using ProgSharedRes.Helpers;
-using ProgDvbNet.WinForms_Panels.Panels;
-using ProgDvbNet.Engines;
 
 namespace ElmeVex.OSD2
 {
@@ -60,7 +58,7 @@ namespace ElmeVex.OSD2
             HelperFunctions.ClearBackgroundIfNeed(gr);
 
             bool muted = CpcEnginesOptions.Mute;
-            float volume = CpcEnginesOptions.Volume100;
+            float volume = CpcEnginesOptions.Volume;
 
             float formWidth = bounds.Width;
             float size = GetH();

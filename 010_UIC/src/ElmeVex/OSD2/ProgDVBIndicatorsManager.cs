@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using ProgDvbNet.OSD;
 using DaldeRix.Skins;
 
 namespace ElmeVex.OSD2

@@ -4,10 +4,8 @@ using System.Linq;
 using CPC.Engines;
 using BaseTypes;
 using CPC.Scanner;
-using Logging.Implements;
 using UIC.PlatformDepended;
 using static UIC.PlatformDepended.API;
-using Logging;
 using System.Windows.Forms;
 using DaldeRix.Skins;
 

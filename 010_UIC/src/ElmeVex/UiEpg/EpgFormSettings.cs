@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using IxroTor;
 using IxroTor.Tools;
+using Tools;
 using ElmeVex.UiEpg.EpgRenderers;
 
 

@@ -6,6 +6,7 @@ using BaseTypes;
 using BaseEngine;
 using IxroTor;
 using CPC;
+using ElmeVex.CD.EPG;
 
 using PLoc = ElmeVex.PLoc;
 

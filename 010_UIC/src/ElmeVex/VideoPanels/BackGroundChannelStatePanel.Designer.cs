@@ -225,8 +225,8 @@ namespace ElmeVex.VideoPanels
             this.StatusBar_Quality.ImageTransparentColor = System.Drawing.Color.Empty;
             this.StatusBar_Quality.Location = new System.Drawing.Point(480, 0);
             this.StatusBar_Quality.Margin = new System.Windows.Forms.Padding(4);
-            this.StatusBar_Quality.Maximum = 100D;
-            this.StatusBar_Quality.Minimum = 0D;
+            this.StatusBar_Quality.Maximum = 100;
+            this.StatusBar_Quality.Minimum = 0;
             this.StatusBar_Quality.Name = "StatusBar_Quality";
             this.StatusBar_Quality.Padding = new System.Windows.Forms.Padding(4);
             this.StatusBar_Quality.ShowText = true;
@@ -235,7 +235,7 @@ namespace ElmeVex.VideoPanels
             this.StatusBar_Quality.StyleMode = default(DaldeRix.Skins.SkinProgressBarStyleMode);
             this.StatusBar_Quality.TabIndex = 21;
             this.StatusBar_Quality.TabStop = false;
-            this.StatusBar_Quality.Value = 0D;
+            this.StatusBar_Quality.Value = 0;
             this.StatusBar_Quality.Click += new System.EventHandler(this.BackGroundChannelStatePanel_Click);
             // 
             // StatusBar_NetworkTrafficStatistic
@@ -270,8 +270,8 @@ namespace ElmeVex.VideoPanels
             this.StatusBar_Level.ImageTransparentColor = System.Drawing.Color.Empty;
             this.StatusBar_Level.Location = new System.Drawing.Point(214, 0);
             this.StatusBar_Level.Margin = new System.Windows.Forms.Padding(4);
-            this.StatusBar_Level.Maximum = 100D;
-            this.StatusBar_Level.Minimum = 0D;
+            this.StatusBar_Level.Maximum = 100;
+            this.StatusBar_Level.Minimum = 0;
             this.StatusBar_Level.Name = "StatusBar_Level";
             this.StatusBar_Level.Padding = new System.Windows.Forms.Padding(4);
             this.StatusBar_Level.ShowText = true;
@@ -280,7 +280,7 @@ namespace ElmeVex.VideoPanels
             this.StatusBar_Level.StyleMode = default(DaldeRix.Skins.SkinProgressBarStyleMode);
             this.StatusBar_Level.TabIndex = 19;
             this.StatusBar_Level.TabStop = false;
-            this.StatusBar_Level.Value = 0D;
+            this.StatusBar_Level.Value = 0;
             this.StatusBar_Level.Click += new System.EventHandler(this.BackGroundChannelStatePanel_Click);
             // 
             // StatusBar_ChannelCaption

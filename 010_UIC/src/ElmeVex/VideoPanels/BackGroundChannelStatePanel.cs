@@ -5,18 +5,12 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using ProgDVB;
-using ProgDVB.Constants;
 using IxroTor.Tools;
 using ElmeVex.Improvers;
 using IxroTor;
-using ProgDVB.Constants.Skins;
-using ProgDVB.Customization;
-using ProgDVB.ProgRecordTask;
 using UIC.OSD.ChannelInfo;
 using ElmeVex.Menu;
 using DaldeRix.Skins;
-using ProgDVB.ChannelView;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.MenuModels;

@@ -153,7 +153,7 @@ namespace ElmeVex.VideoPanels
                     list.Add(_NodeForRemove);
                     // The customization flag chooses between offering a "delete from base"
                     // checkbox and removing from the tree only.
-                    chn.DeleteSelectedOrList(list, Customization._m.GetFlag(Customization.EFlags.DeleteDoDeleteChannelsFromBase) ? ChList.ChannelTree.EDeleteChannelsMode.SHOW_DELETE_CHECKBOX : ChList.ChannelTree.EDeleteChannelsMode.DELETE_FROM_TREE);
+                    chn.DeleteSelectedOrList(list, Customization._m.GetFlag(Customization.EFlags.DeleteDoDeleteChannelsFromBase, false) ? ChList.ChannelTree.EDeleteChannelsMode.SHOW_DELETE_CHECKBOX : ChList.ChannelTree.EDeleteChannelsMode.DELETE_FROM_TREE);
                     chn.Save();
                     UIC.RightSide.UicVOD.UicVodManager._m.VodProcessor.RefreshRequest();
                 }
@@ -414,7 +414,7 @@ namespace ElmeVex.VideoPanels
 
                 gr.DrawString(Caption, OwnerPanel.RootCaptionFont, OwnerPanel.CaptionBrush, recttext, format);
                 VOD.FilmInfo fi = VodItem.FilmInfo_Get();
-                if (fi != null && fi.Year > 0)
+                if (fi != null && !string.IsNullOrEmpty(fi.Year))
                 {
 
                     format = StringFormat.GenericDefault;

@@ -27,10 +27,10 @@ namespace ElmeVex.bc
       }
     static public void SetVolume2( int v, bool mute)
       {
-      CPC.CpcEnginesOptions.Mute = mute;
-      CPC.CpcEnginesOptions.Volume = v;
+      CPC.Engines.Settings.CpcEnginesOptions.Mute = mute;
+      CPC.Engines.Settings.CpcEnginesOptions.Volume = v;
       // When muted the engine gets volume 0, but the stored volume keeps its value for unmuting.
-      CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc( CPC.CpcEnginesOptions.Mute ? 0 : CPC.CpcEnginesOptions.Volume);
+      CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetVolume_loc( CPC.Engines.Settings.CpcEnginesOptions.Mute ? 0 : CPC.Engines.Settings.CpcEnginesOptions.Volume);
       }
     }
   }

@@ -87,7 +87,7 @@ namespace UIC.AppWindows
                 protected void SaveRect(string name, UICRectInt r, EAppMainWindowFullScreenMode state)
                 {
                         if(r != null && r.Width > 1 && r.Height > 1)
-                                BaseConfig.Options.OsIni.WriteString(KeyFolder, name, $"{r.Left}:{r.Top}:{r.Width}:{r.Height}:{(int)state}");
+                                Options.OsIni.WriteString(KeyFolder, name, $"{r.Left}:{r.Top}:{r.Width}:{r.Height}:{(int)state}");
                 }
 
                 /// <summary>
@@ -197,7 +197,7 @@ namespace UIC.AppWindows
                         result = false;
                         fs = EAppMainWindowFullScreenMode.Normal;
 
-                        string st = BaseConfig.Options.OsIni.ReadString(KeyFolder, name, "");
+                        string st = Options.OsIni.ReadString(KeyFolder, name, "");
                         if(!String.IsNullOrEmpty(st))
                         {
                                 string[] p = st.Split(':');

@@ -89,7 +89,7 @@ namespace UIC.ChannelList
                         // BeforeDestroy can run between the two checks.
                         if (_bIsWorking)
                         {
-                            Sync.UIRunAsync(() =>
+                            CPC.PlatformDepended.Sync.UIRunAsync(() =>
                             {
                                 try
                                 {

@@ -520,7 +520,7 @@ namespace UIC.ChannelList
 				// The delayed pass applies the mark, focus and scroll after the view has laid out
 				// the new nodes: 500 ms on Android, 100 ms elsewhere.
 				Task.Run(() => {
-					if (Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android) Thread.Sleep(500);
+					if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android) Thread.Sleep(500);
 					else Thread.Sleep(100); // workaround for lags problem
 					Sync.UIRunAsync(() => { try {
 						_View.SetSpecialItemMark(marketIndex);
@@ -709,8 +709,8 @@ namespace UIC.ChannelList
 				if(_Nodes[fromPosition].Type == Node.EType.ChannelTree || _Nodes[toPosition].Type == Node.EType.ChannelTree) {
 					List<ChList.ChannelTree> trees = new List<ChList.ChannelTree>();
 					for(int i=0; i<_Nodes.Count; i++) {
-						ChannelTreeRootNode? n = _Nodes[i] as ChannelTreeRootNode;
-						if(n != null) trees.Add(n.Tree);
+						ChannelTreeRootNode? rn = _Nodes[i] as ChannelTreeRootNode;
+						if(rn != null) trees.Add(rn.Tree);
 					}
 					ChList.ChannelList._m.ApplyTreesOrder(trees);
 				} else {

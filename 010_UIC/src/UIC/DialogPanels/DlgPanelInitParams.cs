@@ -17,7 +17,6 @@ using UIC.MultiChannel;
 using VOD;
 using BaseEngine;
 using Providers;
-using static BaseTypes.TypeUrlDecode;
 using CPC.Engines.Settings;
 using CPC.Customization;
 using EMenuMode = UIC.LeftSide.EMenuMode;

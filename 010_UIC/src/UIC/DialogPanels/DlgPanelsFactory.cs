@@ -94,9 +94,9 @@ namespace UIC.DialogPanels
                 case LeftSide.ELeftSideMode.Options_ProgDvbGuide: return new OptionsDlgPanels.ProgDvbGuideOptions(cp.cp);
                 case LeftSide.ELeftSideMode.Options_Scanner: return new OptionsDlgPanels.ScannerOptions(cp.cp);
                 case LeftSide.ELeftSideMode.Options_Scheduler: return new OptionsDlgPanels.SchedulerOptions(cp.cp);
-                case LeftSide.ELeftSideMode.ProgDVB_Playback: return new OptionsDlgPanels.ProgDvbPlaybackOptions(cp.cp);
+                case LeftSide.ELeftSideMode.ProgDVB_Playback: return new OptionsDlgPanels.MeldaTraPlaybackOptions(cp.cp);
                 case LeftSide.ELeftSideMode.ProgDVB_ChannelList: return new OptionsDlgPanels.ProgDvbChannelListOptions(cp.cp);
-                case LeftSide.ELeftSideMode.ProgDvb_ParentControl: return new OptionsDlgPanels.ProgDvbParentControlOptions(cp.cp);
+                case LeftSide.ELeftSideMode.ProgDvb_ParentControl: return new OptionsDlgPanels.MeldaTraParentControlOptions(cp.cp);
                 case LeftSide.ELeftSideMode.Options_Player:
                 case LeftSide.ELeftSideMode.Options_Codecs:
                 case LeftSide.ELeftSideMode.Options_Timeshift:
@@ -296,7 +296,7 @@ namespace UIC.DialogPanels
                     // At size modes up to DevelopMode in portrait, these modes are shown inline
                     // instead of as popups. This relies on the order of the EDisplaySizeMode
                     // values.
-                    if (wnd.DisplayState.SizeMode <= AppWindows.EDisplaySizeMode.DevelopMode && wnd.DisplayState.IsPortrait)
+                    if (wnd.DisplayState.SizeMode <= DisplayState.ESizeMode.Small && wnd.DisplayState.IsPortrait)
                         return false;
                     // A null pip is replaced with fresh defaults so the owner window can still be
                     // attached. That replacement is not visible to the caller.

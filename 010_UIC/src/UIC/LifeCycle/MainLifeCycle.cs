@@ -74,7 +74,7 @@ namespace UIC.LifeCycle
         {
             PreinitAudio();
 
-            StartupLog.stWriteLine("Preloading native libs");
+            Tools.StartupLog.stWriteLine("Preloading native libs");
 
             System.Console.WriteLine("After api preload");
    
@@ -401,7 +401,7 @@ namespace UIC.LifeCycle
         /// </summary>
         public static bool IsCheckBadStart()
         {            
-            return StartupLog._m2 == null;
+            return Tools.StartupLog._m2 == null;
         }        
         #endregion
 

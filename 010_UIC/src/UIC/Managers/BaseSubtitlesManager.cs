@@ -38,7 +38,7 @@ namespace UIC.Managers
         {
             this._GraphID = GraphID;
             StaticEngineEvents.TextSubtitles += BackApi_TextSubtitles;
-            StaticEngineEvents.BitmapSubtitles += BackApi_BitmapSubtitles;
+            StaticEngineEvents.BitmapSubtitles_AddEvent(BackApi_BitmapSubtitles);
             _Timer = new System.Timers.Timer();
             _Timer.Interval = 1000;// 1 сек.
             _Timer.Elapsed += OnTimer;
@@ -71,7 +71,7 @@ namespace UIC.Managers
             // it and does not dispose twice.
             if (_Timer != null)
             {
-                StaticEngineEvents.BitmapSubtitles -= BackApi_BitmapSubtitles;
+                StaticEngineEvents.BitmapSubtitles_RemoveEvent(BackApi_BitmapSubtitles);
                 StaticEngineEvents.TextSubtitles -= BackApi_TextSubtitles;
                 _Timer.Stop();
                 _Timer.Dispose();

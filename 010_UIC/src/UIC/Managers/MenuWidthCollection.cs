@@ -94,7 +94,7 @@ namespace UIC.Managers
                 default:
                     // For landscape and portret displays last 0, 4 elements
                     int index = (int)mode + (w.DisplayState.IsPortrait?COUNT_INDEX_IN_LIST:0) +
-                                            (w.DisplayState.SizeMode >= EDisplayState.Large?COUNT_INDEX_IN_LIST*2:0);
+                                            (w.DisplayState.SizeMode >= DisplayState.ESizeMode.Large?COUNT_INDEX_IN_LIST*2:0);
                     // Example: mode index 1 in large portrait gives 1 + 4 + 8 = 13. A mode value
                     // of 4 or more would leave its block.
                     return _List[index].Value;
@@ -125,7 +125,7 @@ namespace UIC.Managers
                 default:
                     // For landscape and portret displays last 0, 4 elements
                     int index = (int)mode + (w.DisplayState.IsPortrait ? COUNT_INDEX_IN_LIST : 0) +
-                                            (w.DisplayState.SizeMode >= EDisplayState.Large?COUNT_INDEX_IN_LIST*2:0);
+                                            (w.DisplayState.SizeMode >= DisplayState.ESizeMode.Large?COUNT_INDEX_IN_LIST*2:0);
                     _List[index].Value = v;
                     _Ini.WriteInt("MenuWidth", _List[index].GenIniName(), (int)(v * MenuSizeStoreKoof));
                     break;

@@ -6,8 +6,6 @@ using CPC.Customization;
 using CPC.Engines;
 using static CPC.Loc;
 using DaldeRix;
-using ProgDvb;
-using ProgDvbApp;
 using System;
 using System.Linq;
 using System.Text;

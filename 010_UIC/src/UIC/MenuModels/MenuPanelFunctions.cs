@@ -1,6 +1,5 @@
 using BaseEngine;
 using CPC;
-using ProgDvbApp;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.RightSide;

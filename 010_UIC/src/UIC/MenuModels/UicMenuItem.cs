@@ -88,7 +88,7 @@ namespace UIC.MenuModels {
 
 		#region menu logos
 		public enum EMenuLogos {
-			None, Record, TV, Radio, SelectInd
+			None, Record, TV, Radio, SelectInd, ColorSircle, Remark, WhiteSircle, RadioBox
 		}
 		
 		#endregion menu logos

@@ -297,7 +297,7 @@ namespace UIC.MultiChannel
 			SetChannelParams p = new SetChannelParams(ch, false);
 			// Only tunes the hardware for the check; the result decides whether background
 			// recording is possible.
-			p.SetChildChannelMode = ESetChildChannelMode.OnlySetHardware;
+			p.SetChildChannelMode = ESetChildChannelMode.OnlyTestForChild;
 			isBackgroundRecordPossible = CPC.Engines.Main.SetCurrentChannel(p).IsGood;
 			return (isBackgroundRecordPossible && AdditionCheckForPip(ch));
 		}

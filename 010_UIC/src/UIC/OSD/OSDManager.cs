@@ -689,7 +689,7 @@ namespace UIC.OSD
             }
             else
             {
-                bool en = state == BaseEngine.ERecordUpdateType.Started || state == BaseEngine.ERecordUpdateType.Updated;
+                bool en = state == BaseEngine.ERecordUpdateType.Started || state == BaseEngine.ERecordUpdateType.Update;
                 CPC.PlatformDepended.Sync.UIRunAsync(() =>
                 {
                     if (_bApplicationNotStopped)

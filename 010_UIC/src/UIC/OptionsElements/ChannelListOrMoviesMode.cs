@@ -30,7 +30,7 @@ namespace UIC.OptionsElements
 		public ChannelListOrMoviesMode(LeftSideManager LeftSideManager)
 		{
 			// A saved true means movies mode resumes; false or missing starts in channels.
-			_MoviesStatus = CpcEnginesOptions.CommonIni.ReadBool("UI", "Movies", false) ? EMoviesStatus.MoviesOverRestart : EMoviesStatus.Channels;
+			_MoviesStatus = CpcEnginesOptions.Ini.ReadBool("UI", "Movies", false) ? EMoviesStatus.MoviesOverRestart : EMoviesStatus.Channels;
 			LeftSideManager.OnChangeMenuMode += OnSwitchMode;
 			Main.OnSetChannelOrFile += Main_OnSetChannelOrFile;
 		}
@@ -57,7 +57,7 @@ namespace UIC.OptionsElements
 			// save false.
 			if((_MoviesStatus == EMoviesStatus.MoviesOverRestart) != (v == EMoviesStatus.MoviesOverRestart))
 			{
-				CpcEnginesOptions.CommonIni.WriteBool("UI", "Movies", v == EMoviesStatus.MoviesOverRestart);
+				CpcEnginesOptions.Ini.WriteBool("UI", "Movies", v == EMoviesStatus.MoviesOverRestart);
 			}
 			_MoviesStatus = v;
 		}

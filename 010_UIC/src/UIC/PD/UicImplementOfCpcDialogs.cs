@@ -36,7 +36,7 @@ namespace UIC.PD
 			string text = g.GetString("Record_Error");
 			// The access-denied text is appended directly to the general error text, and the file
 			// name goes on its own line.
-			if (rr == BaseEngine.ERecordResult.AccessDenied)
+			if (rr == BaseEngine.ERecordResult.AccessError)
 				text += g.GetString("Record_AccessError");
 			if (!string.IsNullOrEmpty(fname))
 				text = text + "\n" + fname;

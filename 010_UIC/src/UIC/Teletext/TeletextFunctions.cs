@@ -56,7 +56,7 @@ namespace UIC.Teletext
             //from subtitles
             foreach (ChannelLngStream l in mpeg.m_LngStreams)
             {
-                if (l.m_StreamType == EStreamTypes.Subtitle && l.m_SubType == (int)ESubtitulTypes.EBU)
+                if (l.m_StreamType == EStreamTypes.Subtitle && l.m_SubType == (int)ESubtitleSubTypes.Teletext)
                 {
                     res = TryGetCodePageByLng(l.m_LanguageID);
                     if (res != TeletextApi.ECodePage.Unknow) return res;

@@ -501,7 +501,7 @@ namespace UIC.Teletext
                 res += m_TextCopyOfPage[j, i];
                 i++;
             }
-            int no = MyStrings.SafeToInt(res);
+            int no = Tools.MyStrings.SafeToInt(res);
             if (no < 100 || no > 999) no = -1;
             return no;
         }

@@ -16,7 +16,6 @@ using UIC.UIElementModels;
 using CPC.Customization;
 using NoPCL;
 using BaseEngine;
-using static CPC.Engines.Main.Engines;
 using CPC;
 using UIC.RightSide;
 using static UIC.PlatformDepended.API;
@@ -116,7 +115,7 @@ namespace UIC.Teletext
 
             // The timer starts last, after renderer and page number are set up, so OnTimer never
             // sees a half-built panel.
-            _Timer = API.Owner.Timer_Create(250, OnTimer, 0);
+            _Timer = NoPCL.API.Owner.Timer_Create(250, OnTimer, 0);
         }
 
         public override void OnBeforeDestroyView()
@@ -127,7 +126,7 @@ namespace UIC.Teletext
             {
                 if (_Timer != null)
                 {
-                    API.Owner.Timer_Destroy(_Timer);
+                    NoPCL.API.Owner.Timer_Destroy(_Timer);
                     _Timer = null;
                 }
             }

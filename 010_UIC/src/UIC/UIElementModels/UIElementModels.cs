@@ -25,7 +25,6 @@ using NoPCL;
 using System.Security.Cryptography;
 using UIC.UIElementModels;
 using ci = CPC.Customization.GlobalCPC;
-using glob = CPC.Engines.GlobalProvEngine;
 using g = CPC.Loc.g;
 using PortInfo = Providers.TvSourceItem;
 using EApplyDialogResult = UIC.DialogPanels.EApplyDialogResult;
@@ -53,7 +52,7 @@ namespace UIC.UIElementModels
         string GetCaption(PortInfo it)
         {
             string s = $"#{_Index + 1} ";
-            if (Customization.CpcEnginesCustomManager.Current.GetDefault_BoolValue(ECpcBool.Common_GroupInGuideContext_1))
+            if (CPC.Customization.CpcEnginesCustomManager.Current.GetDefault_BoolValue(ECpcBool.Common_GroupInGuideContext_1))
             {
                 if (it != null)
                 {
@@ -544,7 +543,7 @@ namespace UIC.UIElementModels
         /// The afterUpdate delegate, though, is added on every call, and OnDestroy does not remove
         /// it.
         /// </summary>
-        public void UpdateProvider(Provider prov, SimpleEventHandler afterUpdate)
+        public void UpdateProvider(Provider prov, SimpleEventHandler afterUpdate = null)
         {
             List<Task> tasks = new List<Task>();
             prov.ScanOrUpdate(null, tasks, false);
@@ -788,7 +787,7 @@ namespace UIC.UIElementModels
         public ElmeVex.ExchangeHub.XmlTvSource _EpgAlias;
 
         public UrlPanelModel(BaseDlgPanel context, IGroup group, string caption, string value, string description,
-            string stateName, List<string> casesOrNull, ElmeVex.ExchangeHub.XmlTvSource epgAlias, bool bPossibleSelectFile, string fileExtsList)
+            string stateName, List<string> casesOrNull, ElmeVex.ExchangeHub.XmlTvSource epgAlias = null, bool bPossibleSelectFile = false, string fileExtsList = "")
             : base(context)
         {
             _Cases = casesOrNull;

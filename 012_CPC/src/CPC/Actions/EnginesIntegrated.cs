@@ -8,6 +8,7 @@ using ExchangeHub;
 using ProvidersEngine;
 using CPC.Customization;
 using CPC.Engines;
+using CPC.Engines.Settings;
 
 namespace CPC.Actions
 {
@@ -145,7 +146,7 @@ namespace CPC.Actions
             }
 
             // When the limit check fails, rr tells the caller the reason and no recording starts.
-            if (!CpcEnginesManager.Owner.CheckAndShowLimitMessage(false))
+            if (!CpcApi2.Owner.CheckAndShowLimitMessage(false))
             {
                 rr = ERecordResult.GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE;
                 return null;
@@ -243,12 +244,12 @@ namespace CPC.Actions
                 Channel chn = ChannelList._m.FindChannel(ch.m_ID);
                 if (chn != null)
                 {
-                    // PARALLEL_PIP is applied to the window but stored as PARALLEL.
-                    if (v == E3DFormat.PARALLEL_PIP)
-                        v = E3DFormat.PARALLEL;
+                    // Right-left is applied to the window but stored as left-right.
+                    if (v == E3DFormat.m3D_RL)
+                        v = E3DFormat.m3D_LR;
                     chn.m_3DFormat = v;
                     // Marks the 3D format as set by the user before saving.
-                    chn.SetUserChangedFlag(EUserChangedFlags.Flags3D);
+                    chn.SetUserChangedFlag(EUserChangedFlags.Video3D, true);
                     ChannelList._m.TryQuickChannelSave(chn, chn.m_ID);
                 }
             }
@@ -280,7 +281,7 @@ namespace CPC.Actions
         /// </summary>
         public static void SetCurrentStream(StreamItem item)
         {
-            PritaRio.AudioTypes.SetCurrentStream(item);
+            Tools.AudioTypes.SetCurrentStream(item);
             if (item.IsSubtitles)
                 ProgEngineWrapper.Owner.FindGraphByID(GraphID.Current()).Graph_SetSubtitlesTrack(item);
             else

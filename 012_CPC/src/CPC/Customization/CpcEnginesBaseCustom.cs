@@ -17,6 +17,14 @@ namespace CPC.Customization
         public virtual void OnFirstTvSourcesInit(bool firstTimeForApp) { }
         public virtual EPlayerWay GetDefault_PlaybackWay(EChannelCodecClass id, ref string codec) { return EPlayerWay.Default; }
         public virtual EPlayerWay GetDefault_PlaybackWay_VOD() { return EPlayerWay.Default; }
+        /// <summary>Codec ways of the engine: FFmpeg, and no MediaCodec codec name.</summary>
+        public virtual PlaybackWay.EWay GetDefault_PlaybackWay_Mpeg2() { return PlaybackWay.EWay.FFmpeg; }
+        public virtual PlaybackWay.EWay GetDefault_PlaybackWay_H264Low() { return PlaybackWay.EWay.FFmpeg; }
+        public virtual PlaybackWay.EWay GetDefault_PlaybackWay_H264HiRes() { return PlaybackWay.EWay.FFmpeg; }
+        public virtual PlaybackWay.EWay GetDefault_PlaybackWay_H265() { return PlaybackWay.EWay.FFmpeg; }
+        public virtual string GetDefault_PlaybackWay_Mpeg2MediaCodec() { return ""; }
+        public virtual string GetDefault_PlaybackWay_H264MediaCodec() { return ""; }
+        public virtual string GetDefault_PlaybackWay_H265MediaCodec() { return ""; }
         public virtual EnginesSettings.EEngine GetDefault_Engine() { return EnginesSettings.EEngine.ProgDVB; }
         public virtual EnginesSettings.EDeinterlaceMode GetDefault_Deinterlace_Mpeg2() { return EnginesSettings.EDeinterlaceMode.RecommendedForBest1080i; }
         public virtual EnginesSettings.EDeinterlaceMode GetDefault_Deinterlace_H264() { return EnginesSettings.EDeinterlaceMode.RecommendedForBest1080i; }

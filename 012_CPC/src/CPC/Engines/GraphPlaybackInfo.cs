@@ -66,6 +66,8 @@ namespace CPC.Engines
         //------------------
         public delegate void UpdateStatusHandler(GraphPlaybackInfo state);
         public static event UpdateStatusHandler UpdateStatus = null;
+        // Raised with the new value when the "no key" state of the stream changes.
+        public static event Action<bool> NoKeyChanged = null;
 
         //-------------------------
         public static GraphPlaybackInfo UpdateStaticByTimer()
@@ -89,6 +91,9 @@ namespace CPC.Engines
                 // not raise this event.
                 bool b = (curr == null || _LastVaule == null
                                || curr.IsMoreOneStream != _LastVaule.IsMoreOneStream || !(curr.EnginePlayBackMode == _LastVaule.EnginePlayBackMode));
+
+                if (curr != null && NoKeyChanged != null && (_LastVaule == null || curr.bNoKey != _LastVaule.bNoKey))
+                    NoKeyChanged(curr.bNoKey);
 
                 _LastVaule = curr;
 

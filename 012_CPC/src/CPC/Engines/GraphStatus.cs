@@ -213,7 +213,7 @@ namespace CPC.Engines
                     CpcApi2.Owner.Threads_UIRun(delegate()
                     {
                         System.Threading.Thread.Sleep(1000);
-                        prms.ForcePlaybackWay = BaseTypes.EChannelPlaybackModeTag.MediaPlayer;
+                        prms.ForcePlaybackWay = BaseTypes.EPlayerWay.MediaPlayer;
                         Main.SetCurrentChannel(prms);
                     }
                     );
@@ -292,7 +292,7 @@ namespace CPC.Engines
                     // message and is returned as is, without localization or peer suffix.
                     if (!chid.IsEmpty())
                     {
-                        Provider p = ProvidersManager._m.FindProviderForDeviceID(chid.m_DevID);
+                        Providers.Provider p = Providers.ProvidersManager._m.FindProviderForDeviceID(chid.m_DevID);
                         if (p != null)
                         {
                             dld = p.GetUpdateLinkState();

@@ -72,6 +72,11 @@ namespace CPC.Engines
             return GetPlaybackModeCaption(tag, Settings.EChannelCodecClass.Default);
         }
 
+        public static string GetPlaybackModeCaption(EPlayerWay way)
+        {
+            return GetPlaybackModeCaption(way, Settings.EChannelCodecClass.Default, false);
+        }
+
         /// <summary>
         /// Display name for a player way; MediaCodec shows the codec set for the codec class
         /// when there is one. Ways with no name of their own show the enum name.

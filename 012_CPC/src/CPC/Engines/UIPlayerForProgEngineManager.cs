@@ -1,3 +1,4 @@
+#if DUPLICATE // built from 004_UIC/src/UIC/Engines/UIPlayerForProgEngineManager.cs (UIC.Engines)
 using System;
 using BaseTypes;
 using BaseEngine;
@@ -118,3 +119,4 @@ namespace CPC.Engines
         }
     }//
 }
+#endif

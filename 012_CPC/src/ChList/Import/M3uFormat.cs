@@ -345,7 +345,7 @@ namespace ChList.Import
                                                 }
                                                 catch (Exception ex)
                                                 {
-                                                    UILog.Log("LoadM3uChannelInfoFromFile Crash!: " + ex.ToString());
+                                                    CPC.UILog.Log("LoadM3uChannelInfoFromFile Crash!: " + ex.ToString());
                                                     url = "";
                                                 }
 
@@ -551,7 +551,7 @@ namespace ChList.Import
                             ch.CatchupType = BaseTypes.ECatchupType.Shift;
                             break;
                         case "xc":
-                            ch.CatchupType = BaseTypes.ECatchupType.XtreamCodes;
+                            ch.CatchupType = BaseTypes.ECatchupType.XTREAMCODES;
                             break;
                         case "flussonic":
                         case "fs":

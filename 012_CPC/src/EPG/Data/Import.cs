@@ -130,7 +130,7 @@ namespace EPG.Data
                             // JTV reads its .ndx/.pdt pairs by directory path, so the opened
                             // stream is not needed. This case requires a non-null file.
                             ReadStream.Close();
-                            String dirName = Path.GetDirectoryName(file.GetLongFileName()) + API.DirectorySeparatorChar;
+                            String dirName = Path.GetDirectoryName(file.GetLongFileName()) + Path.DirectorySeparatorChar;
                             list = JtvImport.ReadJTV(dirName, pd, ref error);
                             break;
                         }
@@ -214,7 +214,7 @@ namespace EPG.Data
             ImportEpgChannelsList list = null;
             if (ent.Length > 100000)
             {
-                PclFile TempFile = API.Owner.File_GetTempFile();
+                PclFile TempFile = NoPCL.API.Owner.File_GetTempFile();
                 try
                 {
                     using (Stream mem = TempFile.OpenOrCreateStreamForWrite())
@@ -264,9 +264,9 @@ namespace EPG.Data
         static String GetTempDirecotry()
         {
             String pathTemp = Path.GetTempPath();
-            if (pathTemp[pathTemp.Length - 1] != API.DirectorySeparatorChar)
+            if (pathTemp[pathTemp.Length - 1] != Path.DirectorySeparatorChar)
             {
-                pathTemp += API.DirectorySeparatorChar;
+                pathTemp += Path.DirectorySeparatorChar;
             }
 
             // The UTC tick binary keeps the folder name unique per call. Any leftover folder of

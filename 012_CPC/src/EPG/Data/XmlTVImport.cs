@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using Tools;
 
 namespace EPG.Data {
     internal class XmlTVImport {

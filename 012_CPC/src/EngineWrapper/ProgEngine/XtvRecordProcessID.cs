@@ -12,9 +12,18 @@ namespace EngineWrapper.ProgEngine
         int m_RecordID;
         BaseXtvGraph2 _GraphOrNull;
 
+        GraphID _GraphID = new GraphID(0);
+
         public XtvRecordProcessID(BaseXtvGraph2 graph)
         {
             _GraphOrNull = graph;
+        }
+
+        /// <summary> the engine's record number id on the graph </summary>
+        public XtvRecordProcessID(GraphID graph, int recordID)
+        {
+            _GraphID = graph;
+            m_RecordID = recordID;
         }
 
         public override bool IsSame(RecordProcessID v)
@@ -24,16 +33,16 @@ namespace EngineWrapper.ProgEngine
 
         public override RecordStatus GetStatus()
         {
-            // Without a playback graph, 0 goes to the platform as the graph number alongside the
-            // recording number.
-            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetRecordState(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
+            // Without a playback graph, the given graph (0 by default) goes to the platform
+            // alongside the recording number.
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetRecordState(_GraphOrNull == null ? _GraphID : _GraphOrNull.GetID(), m_RecordID);
         }
 
         public override bool Stop()
         {
             // Uses the same graph-number rule as GetStatus, so both calls address the same
             // recording.
-            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Record_ThStop(_GraphOrNull == null ? 0 : _GraphOrNull.GetID(), m_RecordID);
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Record_ThStop(_GraphOrNull == null ? _GraphID : _GraphOrNull.GetID(), m_RecordID);
             // Reports true whatever the platform stop call did.
             return true;
         }

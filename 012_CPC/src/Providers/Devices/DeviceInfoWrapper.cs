@@ -29,9 +29,9 @@ namespace Providers.Devices
 			m_Info = new DeviceInfo(meta.m_BaseDeviceID) { m_Name2 = meta.m_Caption, m_DllNameID = new DevDllNameID { DllNameID = "net", SubID = meta.m_BaseDeviceID.m_ID.SubID } };
 		}
 
-		public DeviceIDWT m_ID { get { return m_Info.m_ID; } }
+		public ref DeviceIDWT m_ID { get { return ref m_Info.m_ID; } }
 		public DevDllNameID m_DllNameID { get { return m_Info.m_DllNameID; } }
-		public EState m_State { get { return m_Info.m_State; } }
+		public EState m_State { get { return m_Info.m_State; } set { m_Info.m_State = value; } }
 		public string Name { get { return m_Info.m_Name2; } }
 
 		public static string GetDeviceTypeCaption(ETunerTypes t)

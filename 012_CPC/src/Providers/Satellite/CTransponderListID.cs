@@ -24,6 +24,11 @@ namespace Providers.Satellite
 			Url = "";
 		}
 
+		public CTransponderListID(ETunerTypes t, int satPosition) : this(satPosition)
+		{
+			TunerType = t;
+		}
+
 		public bool IsSame(CTransponderListID o)
 		{
 			return o != null && o.TunerType == TunerType && (TunerType == ETunerTypes.DVB_S ? o.SatPosition == SatPosition : o.Url == Url);

@@ -46,7 +46,7 @@ namespace VOD.NetworkSearch
           return null;
 
         // Without a caption, the host is used as the name.
-        var metaProvider = new NetProviders.MetaProvider(string.IsNullOrWhiteSpace(caption) ? host : caption, ENetProvID.SatIP, ETunerType.IPTV);
+        var metaProvider = new NetProviders.MetaProvider(string.IsNullOrWhiteSpace(caption) ? host : caption, ENetProvID.SatIP, ETunerTypes.IPTV);
         metaProvider.m_BaseDeviceID = deviceId;
         providerType.DeviceInfo = new DeviceInfoWrapper(metaProvider, true);
         providerType.DeviceInfo.Enabled = true;

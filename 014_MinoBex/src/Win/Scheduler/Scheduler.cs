@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using BaseTypes;
+using ProviderParams = BaseEngine.ProviderParams;
 using MinoBex;
 using sm_Modules;
 
@@ -169,7 +170,7 @@ namespace Win.Scheduler
     public delegate object CDoCommandEvent(int sched_id, ECommand cmd, string param);
     public static CDoCommandEvent OnDoCommand = null;
 
-    public delegate MinoBex.CGraph CSetChannelEvent(int sched_id, ESetChannelMode mode, BaseTypes.ChannelID id, List<BaseTypes.ProviderParams> diseqItems);
+    public delegate MinoBex.CGraph CSetChannelEvent(int sched_id, ESetChannelMode mode, BaseTypes.ChannelID id, List<BaseEngine.ProviderParams> diseqItems);
     public static CSetChannelEvent OnSetChannel = null;
 
     public class CStartRecordParameters

@@ -1,16 +1,10 @@
 using System;
 using System.Windows.Forms;
-using CommonWin32;
-using CPC;
-using CPC.Engines;
-using CPC.UI;
-using DaldeRix;
-using MPEG;
-using Providers;
 using ElmeVex.CD.UICWrapper;
-using UIC.LeftMenuPages;
-using UIC.UIElemetModels;
-using UIC.UIElementModels;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.DialogPanels.TVSourcesDlgPanel;
+using UIC.LeftSide;
 
 namespace ElmeVex.CD.Options
 {
@@ -18,21 +12,42 @@ namespace ElmeVex.CD.Options
     /// Hosts one settings page panel, which is built lazily the first time the page gets a parent
     /// or is shown.
     /// </summary>
-    class UICWrapperOptionsPage : UIC.UIElemetModels.UIElemetModelsViewCreator.ILeftMenuPageOwnerApi
+    class UICWrapperOptionsPage
     {
-        private UicDialogPanel _UicDialogPanel;
-        private ELeftPanelMode _Mode;
+        /// <summary>The dialog panel of the page's mode, made by DlgPanelsFactory.</summary>
+        class Host : UicDialogPanelBase
+        {
+            readonly ELeftSideMode _Mode;
+            BaseDlgPanel _Model;
+
+            public Host(ELeftSideMode mode, int border, Control parent) : base(border, parent)
+            {
+                _Mode = mode;
+            }
+
+            internal override BaseDlgPanel ModelContext { get { return _Model; } }
+
+            protected override void RefreshDataImp()
+            {
+                var imps = new DlgPanelInitParams();
+                var cp = new DlgPanelsFactory.CreateParams(_Mode, imps, null, _Creator, AppWindowsManager.CurrentWindow, false, 0);
+                _Model = DlgPanelsFactory.Create(cp, imps) ?? new BaseDlgPanel(cp.cp);
+            }
+        }
+
+        private Host _UicDialogPanel;
+        private ELeftSideMode _Mode;
         public string Caption;
         public int Level;
 
-        public UIC.LeftMenuPages.LeftMenuPageModelContext ModelContext
+        public BaseDlgPanel ModelContext
         {
             // Null until the page has been initialised.
             get { return _UicDialogPanel == null ? null : _UicDialogPanel.ModelContext; }
         }
         public Panel _MainLayout = new Panel();
 
-        public UICWrapperOptionsPage(ELeftPanelMode mode, string caption, int level = 0)
+        public UICWrapperOptionsPage(ELeftSideMode mode, string caption, int level = 0)
         {
             _Mode = mode;
             Level = level;
@@ -51,14 +66,12 @@ namespace ElmeVex.CD.Options
             if (_UicDialogPanel == null)
             {
                 int shadowSize = CPC.UI.DisplayState.DipToPixels(14);
-                _UicDialogPanel = new UicDialogPanel(_Mode, new MenuPanelInitParams(), shadowSize, _MainLayout);
-                _UicDialogPanel.Creater.LeftMenuPageOwnerApi = this;
+                _UicDialogPanel = new Host(_Mode, shadowSize, _MainLayout);
 
-                RefreshData();
-
-                // Applies a simple mode set earlier through SimpleMode, which may have happened
-                // before the panel existed.
-                _UicDialogPanel.ModelContext.SwitchSimpleMode(_SaveSimpleValue, _LastAvailableFunctions);
+                _MainLayout.SuspendLayout();
+                _UicDialogPanel.RefreshData();
+                _UicDialogPanel.UpdateElementsHeight();
+                _MainLayout.ResumeLayout();
             }
             else
             {
@@ -66,81 +79,18 @@ namespace ElmeVex.CD.Options
             }
         }
 
-        internal void RefreshData()
-        {
-            // Layout is suspended on the outer and inner panels so the refresh and height update
-            // cause one layout pass.
-            _MainLayout.SuspendLayout();
-            _UicDialogPanel.RootPanel.SuspendLayout();
-            _UicDialogPanel.RefreshData();
-            _UicDialogPanel.UpdateElementsHeight();
-            _UicDialogPanel.RootPanel.ResumeLayout();
-            _MainLayout.ResumeLayout();
-
-        }
-
-        public bool SetSettings(bool isDefault, AllSettings s)
-        {
-            // Settings that arrive before the panel exists are skipped. The panel reads its values
-            // when it is built.
-            if (_UicDialogPanel != null)
-            {
-                _UicDialogPanel.ModelContext.UpdateSettingsOnUI(s);
-            }
-            return true;
-        }
-
-        public void SwitchToThisPage()
+        public void RefreshSize()
         {
             TryInit();
         }
 
-        public EApplyDialogResult GetSettings(AllSettings s)
-        {
-            // A page that was never opened has nothing to apply.
-            if (_UicDialogPanel == null) return EApplyDialogResult.eadrcrNotChanged;
-
-            EApplyDialogResult r = _UicDialogPanel.ModelContext.ApplyOptions();
-            return r;
-        }
-
-        public EApplyDialogResult AnyChangesForApply(AllSettings s)
-        {
-            return EApplyDialogResult.eadrcrNotChanged;
-        }
-
-        bool _SaveSimpleValue;
-        AvailableFunctions _LastAvailableFunctions;
         /// <summary>
-        /// The values are stored so that a panel built later starts in the same mode.
+        /// Shows only the sources of the given kind; the panel rebuilds its elements itself.
         /// </summary>
-        public void SimpleMode(bool simple, AvailableFunctions af)
+        public void SetFilter(TvSourcesDevicesSorter.EFilter filter)
         {
-            _LastAvailableFunctions = af;
-            _SaveSimpleValue = simple;
-            if (_UicDialogPanel != null)
-            {
-                _UicDialogPanel.ModelContext.SwitchSimpleMode(simple, af);
-            }
+            TryInit();
+            ModelContext.SendSimpleCommand(EUICSimpleCommands.TvSourceFilter, new TvSourcesRootMenu.UICFilterCommandsArgs() { Filter = filter });
         }
-
-        #region ILeftMenuPageOwnerApi Members
-
-        public void ILeftMenuPageOwnerApi_SetFocus(int index)
-        {
-
-        }
-
-        public void ILeftMenuPageOwnerApi_UpdateAfterVisibleChange()
-        {
-            // Assumes the panel exists, because the call comes from elements that live inside it.
-            _UicDialogPanel.UpdateElementsHeight();
-        }
-
-        public void ILeftMenuPageOwnerApi_AddButtonsTo(UIC.LeftMenuPages.LeftMenuPageModelContext context, IGroup panel)
-        {
-
-        }
-        #endregion
     }
 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DaldeRix.Skins;
 using ElmeVex.TvSources;
 using BaseTypes;
-using UIC.UIElemetModels;
 using CPC;
 using UIC.DialogPanels.TVSourcesDlgPanel;
 

@@ -6,7 +6,6 @@ using BaseTypes;
 using PritaRio;
 using PritaRio.Actions;
 using BaseEngineCP;
-using ProgDvbNet.CPC;
 using ElmeVex.bc;
 using CPC;
 using CPC.Engines;
@@ -565,7 +564,7 @@ namespace ElmeVex.Actions
                     // A non-numeric parameter is not rejected: TryParse leaves id at 0 and a
                     // record ID with number 0 on the current graph is built.
                     int.TryParse(cmd, out int id);
-                    recordID = new RecordProcessID(GraphID.Current(), id);
+                    recordID = new EngineWrapper.ProgEngine.XtvRecordProcessID(GraphID.Current(), id);
                 }
                 else
                 {

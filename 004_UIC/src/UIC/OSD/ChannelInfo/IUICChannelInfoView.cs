@@ -30,7 +30,7 @@ namespace UIC.OSD.ChannelInfo
         /// durationPercent fills the progress bar for the current programme.
         /// </summary>
         void SetEpgDurationOrHide(string durationStr, int durationPercent);
-        void SetEpgNextTextsOrHide(string next, string nextAfterNext);
+        void SetEpgNextTextsOrHide(string next, string nextShort, string nextAfterNext, string nextAfterNextShort);
         void SetEpgNextMaxLines(int maxLines);
         void SetVisibleGraphChart(bool b);
         void RefreshGraphChart();

@@ -5,7 +5,6 @@ using EPG.Data;
 using Tools;
 using BaseTypes;
 using DaldeRix.Skins;
-using AppGlobals;
 using System.Drawing.Imaging;
 using Tools.WinApi;
 using static BaseTypes.Channel0;

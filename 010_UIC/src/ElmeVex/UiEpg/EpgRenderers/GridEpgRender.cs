@@ -10,8 +10,6 @@ using System.Collections.Generic;
 using CPC.Engines;
 using CPC;
 using EPG.Data;
-using FastControls;
-using FastControls.Graphical;
 using Tools;
 using Tools.Help;
 

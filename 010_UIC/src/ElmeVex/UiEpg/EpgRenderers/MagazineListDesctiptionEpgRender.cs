@@ -1,4 +1,3 @@
-using ElmeVex.UiEpg.Components;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 

@@ -4,8 +4,6 @@ using UIC.OSD.OSDSupport;
 using BaseEngine;
 using UIC.AppWindows;
 using UIC.Actions;
-using DShowNET;
-using BaseGUI;
 using IxroTor.Tools;
 using UIC.OSD;
 using UIC.OSD.Boxes;

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using ElmeVex.Improvers;
 using UIC.Actions;
 using DaldeRix.Skins;
-using Microsoft.Win32.TaskScheduler;
-using BaseGUI;
 using UIC.Config;
 
 namespace ElmeVex.VideoPanels.Radio

@@ -212,7 +212,7 @@ namespace UIC.Actions.MenuHotKeysActions
           list, 
           -1, 
           "", 
-          delegate(int n) { return ShowRecordParamsDialog(rs[n].m_RecordProcessID); }, 
+          delegate(int n) { ShowRecordParamsDialog(rs[n].m_RecordProcessID); }, 
           false);
         return true;
       }

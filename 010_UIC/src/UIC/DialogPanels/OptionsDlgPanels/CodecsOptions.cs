@@ -42,7 +42,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             {
                 if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.BlackBerry10 || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
                 {
-                    _EnginesComboBox = new Engines(this);
+                    _EnginesComboBox = new UIElementModels.ComboBox.Engines(this);
                     _VodPlaybackMode = new VodPlaybackMode(this);
                     UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
                 }

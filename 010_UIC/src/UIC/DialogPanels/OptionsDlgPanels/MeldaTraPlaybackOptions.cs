@@ -29,7 +29,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             // both fields stay null and the enable logic below returns without changing anything.
             if (CPC.Customization.GlobalCPC.IsLibVlcPossible)
             {
-                _EnginesComboBox = new Engines(this);
+                _EnginesComboBox = new UIElementModels.ComboBox.Engines(this);
                 _VodPlaybackMode = new VodPlaybackMode(this);
                 UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
 

@@ -36,7 +36,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         public PlayersOptions(ContextParams cp)
             : base(cp)
         {
-            _EnginesComboBox = new Engines(this);
+            _EnginesComboBox = new UIElementModels.ComboBox.Engines(this);
             if (GlobalCPC.IsFFMpegPossible)
             {
                 _UseFFmpegH264CheckBoxPanel = new PlaybackWayCombobox(this, PlaybackWays._m.Find(EChannelCodecClass.h264), g.GetString("Playback way for h.264 channels"), "");

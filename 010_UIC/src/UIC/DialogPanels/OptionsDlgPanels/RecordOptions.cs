@@ -11,7 +11,7 @@ using CPC.Engines.Settings;
 using CPC.Customization;
 using CPC.Engines;
 
-using static CPC.Engines.BaseEngine;
+using BaseEngine;
 
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.TextBox;
@@ -224,7 +224,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             EnginesSettings.Record.Save();
             IBaseEngine e = CPC.Engines.Main.Engines.Current;
             if (e != null) e.Engine_ApplySettings();
-            RecordedFilesProvider.CreateListOrRefreshIfNeed();
+            Providers.LocalFiles.RecordedFilesProvider.CreateListOrRefreshIfNeed();
 
 
             // Re-evaluates the splitter controls against the format that was just applied.

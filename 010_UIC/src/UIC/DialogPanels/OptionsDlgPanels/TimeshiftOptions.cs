@@ -145,7 +145,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			EnginesSettings.TimeShift.m_TsMode         = _TimeshiftModeComboBox.GetCurrentMode();
 			EnginesSettings.TimeShift.m_TsStorageType  = _TimeshiftModeComboBox.GetCurrentStoreMode();
 			EnginesSettings.TimeShift.Save();
-			var engine = Engines.Current;
+			var engine = CPC.Engines.Main.Engines.Current;
 			// There may be no running engine. The settings are still saved and take effect when
 			// one starts.
 			if(engine != null)

@@ -17,7 +17,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			: base(cp)
 		{
 			_Helper = new VideoCodecsHelper(this, cp.Creator);
-			if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
+			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ProgDVB_WinPhone)
 			{
 				UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, EProgDVBElements.VideoRenderHint);
 			}

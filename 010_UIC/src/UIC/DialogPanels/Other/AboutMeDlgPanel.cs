@@ -81,7 +81,7 @@ namespace UIC.DialogPanels.Other
 
 				if (!Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.Site))
 				{
-					string strShowUrl = StartUrls.ProgDVB_Com_Root;
+					string strShowUrl = StartUrls.MeldaTra_Com_Root;
 					int index = strShowUrl.IndexOf("://");
 					if (index >= 0)
 						strShowUrl = strShowUrl.Substring(index + 3);
@@ -90,13 +90,13 @@ namespace UIC.DialogPanels.Other
 
 					_LastButton = new ButtonModel(this, Creator.RootGroup,
 							g.GetString("Site and forum") + " - " + strShowUrl, "",
-							(object sender, EventArgs ev) => SystemFunctions.OpenURL(StartUrls.ProgDVB_Com_Root), false, false
+							(object sender, EventArgs ev) => SystemFunctions.OpenURL(StartUrls.MeldaTra_Com_Root), false, false
 						);
 					if (CPC.PlatformDepended.AppBilling.IsNeedMenuForUpgrateToPro())
 					{
 						// This adds a second click handler to the registration label, so an
 						// upgrade-eligible user also gets the site opened.
-						lmReg.AddOnClick(() => { SystemFunctions.OpenURL(StartUrls.ProgDVB_Com_Root); });
+						lmReg.AddOnClick(() => { SystemFunctions.OpenURL(StartUrls.MeldaTra_Com_Root); });
 					}
 				}
 
@@ -151,7 +151,7 @@ namespace UIC.DialogPanels.Other
 
 			_LastVersionOnSiteView.AddOnClick(() =>
 			{
-				SystemFunctions.OpenURL(StartUrls.ProgDVB_Com_Update);
+				SystemFunctions.OpenURL(StartUrls.MeldaTra_Com_Update);
 				return;
 			}
 			);

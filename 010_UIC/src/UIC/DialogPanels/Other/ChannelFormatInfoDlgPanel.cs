@@ -187,10 +187,10 @@ namespace UIC.DialogPanels.Other
 		{
 			switch ((ESubtitleSubTypes)subType)
 			{
-				case ESubtitleSubTypes.WST_Subtitle: return "Teletext";
-				case ESubtitleSubTypes.DVB_Subtitle: return "DVB";
-				case ESubtitleSubTypes.CC_Subtitle: return "CC";
-				case ESubtitleSubTypes.ARIB_Subtitle: return "CC-Arib";
+				case ESubtitleSubTypes.Teletext: return "Teletext";
+				case ESubtitleSubTypes.Bitmap: return "DVB";
+				case ESubtitleSubTypes.ClosedCaptioning: return "CC";
+				case ESubtitleSubTypes.Arib: return "CC-Arib";
 			}
 
 			return "";

@@ -87,7 +87,7 @@ namespace UIC.DialogPanels.Other
 
         public override bool DoCustomButton()
         {
-            UIC.LeftSide.DlgPanelInitParams pip = new DlgPanelInitParams();
+            UIC.DialogPanels.DlgPanelInitParams pip = new DlgPanelInitParams();
             pip.ObjectParam = _RecordID;
             OwnerAppWindow.RaisePopupDlgPanel(ELeftSideMode.RecordingEditDlg, pip);
             return false;

@@ -273,7 +273,7 @@ namespace UIC.DialogPanels.Other
                     OwnerAppWindow.MenuHistory.Clear();
                     // In the main window the panel stays open, because the menu takes over; other
                     // windows close it.
-                    return OwnerAppWindow.WindowClassID == DialogClassID.Main ? BaseDlgPanel.EResult.NoClose : BaseDlgPanel.EResult.Normal;
+                    return OwnerAppWindow.WindowClassID == AppWindows.MultiAppWindow.EWCID.Main ? BaseDlgPanel.EResult.NoClose : BaseDlgPanel.EResult.Normal;
             }
             return BaseDlgPanel.EResult.Normal;
 
@@ -626,7 +626,7 @@ namespace UIC.DialogPanels.Other
             {
                 // Providers without EPG-with-channels get a transponder header node, named after
                 // the first new channel, above each batch.
-                if ((_ScannerProcessor.Provider.GetAvailableFunctions() & EProviderFunction.EpgWithChannels) == 0)
+                if ((_ScannerProcessor.Provider.GetAvailableFunctions() & Providers.AvailableFunctions.EFlags.EpgWithChannels) == 0)
                 {
                     string name = ChannelsInfoExt.GetTransponderCaption(chs[0].Channel);
 

@@ -58,7 +58,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
             _Duration.SetEnabled(bTimerEnabled);
             UIC.UIElementModels.UIElementModelsViewCreator.Factory.CreateDivLiveView(group);
 
-            _FinishAction = new FinishAction(owner, status.m_FinishCommand, group);
+            _FinishAction = new FinishAction(owner, (CPC.Scheduler.ESchedulerCommand)status.m_FinishCommand, group);
         }
 
         void OnEnableClip(bool en)

@@ -122,9 +122,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                 return false;
 
             foreach (Providers.Devices.DeviceInfoWrapper d in _Devices)
-                if (!d.IsNetProvider && d.m_State != BaseEngine.DeviceInfo.EState.Disabled
+                if (!d.IsNetProvider && d.m_State != BaseEngine.DeviceInfo.EState.None
                     && !TvSourcesDevicesSorter.IsTsReader(d.m_ID.m_ID)
-                    && ((d.m_Info.m_Caps & BaseEngine.DeviceInfo.ECaps.SatTuner) != 0 || d.m_ID.m_TunerType == BaseTypes.ETunerTypes.DVB_S))
+                    && ((d.m_Info.m_Caps & BaseEngine.DeviceInfo.ECaps.DiseqCommands) != 0 || d.m_ID.m_TunerType == BaseTypes.ETunerTypes.DVB_S))
                     return true;
 
             return false;

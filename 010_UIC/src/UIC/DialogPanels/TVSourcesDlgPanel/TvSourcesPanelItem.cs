@@ -48,7 +48,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             get
             {
                 // The error state wins over every other description.
-                if (m_DeviceInfo.m_State == BaseEngine.DeviceInfo.EState.eState_Error)
+                if (m_DeviceInfo.m_State == BaseEngine.DeviceInfo.EState.EnabledButError)
                     return CPC.Loc.g.GetString("Network_State_Error");
 
                 Providers.DvbTunerProviderType DVBTuner = m_ProviderTypeOrNull as Providers.DvbTunerProviderType;
@@ -176,7 +176,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             _View.ITvSourcesMenuPanelItemView_SetCaption(this.Caption);
             _View.ITvSourcesMenuPanelItemView_SetChecked(this.IsChecked);
             // Same rule as IsErrorTextColor plus the device error state.
-            _View.ITvSourcesMenuPanelItemView_SetTextColor(m_DeviceInfo.m_State == BaseEngine.DeviceInfo.EState.eState_Error || (m_ProviderTypeOrNull != null && m_ProviderTypeOrNull.IsRequestSetup()));
+            _View.ITvSourcesMenuPanelItemView_SetTextColor(m_DeviceInfo.m_State == BaseEngine.DeviceInfo.EState.EnabledButError || (m_ProviderTypeOrNull != null && m_ProviderTypeOrNull.IsRequestSetup()));
         }
 
         #endregion

@@ -157,7 +157,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
         static public bool IsGoodDeviceForList(DeviceInfoWrapper dev)
         {
             return !NetProviders.IsServiceDevice(dev.m_ID.m_ID)
-                && dev.m_State != DeviceInfo.EState.Deactive;
+                && dev.m_State != BaseEngine.DeviceInfo.EState.None;
         }
 
         void CreatePanels()

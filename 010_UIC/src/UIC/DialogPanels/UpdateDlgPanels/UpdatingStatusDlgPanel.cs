@@ -78,7 +78,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
 
             TryUpdateFromManager();
-            _Timer = API.Owner.Timer_Create(300, _Timer_Elapsed);
+            _Timer = NoPCL.API.Owner.Timer_Create(300, _Timer_Elapsed);
         }
 
 
@@ -315,7 +315,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
         public override void BeforeDestroy()
         {
-            API.Owner.Timer_Destroy(_Timer);
+            NoPCL.API.Owner.Timer_Destroy(_Timer);
             _bIsClosing = true;
             if (TaskManager._m.statusTimeOfLastFinishOrMax != DateTime.MaxValue)
             {

@@ -66,7 +66,7 @@ namespace UIC.LeftMenuPages.ProgDVB
                     if (listSub != null && listSub.Count > 0)
                     {
                         ui.SubList = listSub;
-                        ui.ActionSubMenu = CPC.UI.EMenuMode.PluginItems;
+                        ui.ActionSubMenu = UIC.LeftSide.EMenuMode.PluginsListMenu;
                     }
                 }
             }

@@ -23,7 +23,7 @@ namespace UIC.MenuModels.ChListMenuSubs
                 tree.Save(null);
                 // Ungrouped lists have no folders, so a view currently inside a folder is stepped
                 // back out of it.
-                if (gr is EGroupType.NoGroup)
+                if (gr is EGroupType.NoGroups)
                 {
                     if (wnd.ChannelListState.IsInFolder)
                     {

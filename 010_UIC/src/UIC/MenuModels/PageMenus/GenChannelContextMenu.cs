@@ -420,7 +420,7 @@ namespace UIC.MenuModels.PageMenus
             list.Add(im);
         }
 
-        public static void CreateChannelContextEditFunctions(UicMenuItemList list, bool guimenu, Node node, bool isBindedKey)
+        public static void CreateChannelContextEditFunctions(UicMenuItemList list, bool guimenu, Node node, bool isBindedKey = false)
         {
             var ch = node != null && node.Type == ChList.Node.EType.Ch ? node.Channel : null;
             var selNotNull = ch != null;

@@ -275,7 +275,7 @@ namespace UIC.MenuModels.PageMenus
 
             // Offered only outside the GUI menu and only while the multichannel manager exists and
             // is playing back.
-            if (GarroDorMultiChannelManager._m != null && GarroDorMultiChannelManager._m.IsPlayback && !guimenu)
+            if (UIC.MultiChannel.ProgTVMultiChannelManager._m != null && UIC.MultiChannel.ProgTVMultiChannelManager._m.IsPlayback && !guimenu)
             {
                 list.Add(new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("Back to channel"), () =>
                 {
@@ -310,7 +310,7 @@ namespace UIC.MenuModels.PageMenus
 
             // The main menu item is offered only in the main window and only when its header,
             // which holds the menu, is hidden.
-            if (list.OwnerAppWindow.WindowClassID == EAppWindowClassID.Main && !list.OwnerAppWindow.AppWindowHeaderApi.IsVisible())
+            if (list.OwnerAppWindow.WindowClassID == AppWindows.MultiAppWindow.EWCID.Main && !list.OwnerAppWindow.AppWindowHeaderApi.IsVisible())
             {
                 list.Add(new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("Main menu"), () =>
                 {

@@ -47,7 +47,7 @@ namespace UIC.MenuModels.PageMenus
 
 			// The guide entry needs the Event bit among the providers' available functions and
 			// must not be hidden by customization.
-			if ((ProvidersManager._m.GetAllAvailableFunctions() & EAvailableFunctions.Event) == EAvailableFunctions.Event &&
+			if ((ProvidersManager._m.GetAllAvailableFunctions() & Providers.AvailableFunctions.EFlags.Event) == Providers.AvailableFunctions.EFlags.Event &&
 				!Manager.Current.IsHide(BaseCustom.EHideFlags.Guide))
 			{
 				list.Add(new UicMenuItem(list.OwnerAppWindow, Manager.Current.GetStringValue(BaseCustom.EString.GuideMenu),

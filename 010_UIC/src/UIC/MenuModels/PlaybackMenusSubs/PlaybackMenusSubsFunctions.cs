@@ -24,6 +24,7 @@ using UIC.DialogPanels;
 using UIC.LeftSide;
 using UIC.Managers;
 using UIC.RightSide;
+using Tools;
 
 namespace UIC.MenuModels.PlaybackMenusSubs
 {

@@ -52,7 +52,7 @@ namespace UIC.MenuModels.TopMenus
 			{
 				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WindowWin)
 				{
-					list.AddProcItem(UIC.MenuModels.UicHelpMenu.PLoc.GetString("MainForm_No_plugins"), null).bEnabled=false;
+					list.AddProcItem(UIC.MenuModels.TopMenus.UicHelpMenu.PLoc.GetString("MainForm_No_plugins"), null).bEnabled=false;
 				}
 			}
 			return list;

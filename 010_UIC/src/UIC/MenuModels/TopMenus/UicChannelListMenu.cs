@@ -92,6 +92,13 @@ namespace UIC.MenuModels.TopMenus
 			return list;
 		}
 		
+		// A scan-menu item holds the provider to scan.
+		void ScanProvider(object tag)
+		{
+			Provider p = tag as Provider;
+			if (p != null) CPC.CpcApi2.Owner.DoScanProviders(new List<Provider> { p });
+		}
+
 		void SelectTree(AppWindow wnd, ChannelTree tree)
 		{
 			ChList.ChannelList._m.SelectList(tree.Parameters.m_FileName, false);

@@ -62,13 +62,13 @@ namespace UIC.MenuModels.TopMenus
             {
                 // The 3D switch is enabled only when the renderer reports hardware 3D among its
                 // capabilities; the flag is masked out of the full caps value.
-                switchItem.bEnabled = (ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps() & EnginePlatformApi.ERenderSupportedCaps.SupportHardware3d) == EnginePlatformApi.ERenderSupportedCaps.SupportHardware3d;
+                switchItem.bEnabled = (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps("0") & BaseEngine.EVideoRenderCaps.ImageForEachEye) == BaseEngine.EVideoRenderCaps.ImageForEachEye;
                 if (switchItem.bEnabled)
                 {
                     var g = Main.GetCurrentGraph();
                     // With no current graph the item stays unchecked rather than reading a 3D
                     // format.
-                    switchItem.SetChecked(g != null && g.VideoWindow_Get3DFormat() != EVideoWindow_3DFormat.Disabled);
+                    switchItem.SetChecked(g != null && g.VideoWindow_Get3DFormat() != BaseTypes.E3DFormat.m2D);
                 }
             }
 

@@ -98,7 +98,7 @@ namespace UIC.OSD.ChannelInfo
 
 				// Only the start and periodic updates keep recording mode on, and any other update
 				// type turns it off.
-				bool en = (state == BaseEngine.ERecordUpdateType.StartRecord || state == BaseEngine.ERecordUpdateType.Periodic);
+				bool en = (state == BaseEngine.ERecordUpdateType.Started || state == BaseEngine.ERecordUpdateType.Update);
 				Sync.UIRunAsync(delegate
 				{
 					lock (_ChannelInfoMode)

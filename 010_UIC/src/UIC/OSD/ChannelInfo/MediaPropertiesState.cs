@@ -103,7 +103,7 @@ namespace UIC.OSD.ChannelInfo
               }
               if (pid3 !=  BaseTypes.EPlayerWay.Standart)
               {
-                string s2 = PlaybackModesConsts.GetPlaybackModeCaption(pid3, Settings.EChannelCodecClass.Default, false);
+                string s2 = PlaybackModesConsts.GetPlaybackModeCaption(pid3, CPC.Engines.Settings.EChannelCodecClass.Default, false);
                 if (!String.IsNullOrEmpty(s2))
                 {
                   if (!String.IsNullOrEmpty(r)) r += ", ";

@@ -70,7 +70,7 @@ namespace UIC.OSD.GuideInfo
 				if (_bWorking)
 				{
 					_EpgFields.UIOnSetChannel(ch, false);
-					string caption = ChannelInfoFunctions.PrepareChannelCaption(ch);
+					string caption = UIC.OSD.ChannelInfo.ChannelInfoFunctions.PrepareChannelCaption(ch);
 					// For a non-channel node, the node text replaces the caption. A list or group
 					// node shows up to three child names plus the count when it has three or more
 					// children, for example "A, B, C, ... 5". With no children, last is -1 and s

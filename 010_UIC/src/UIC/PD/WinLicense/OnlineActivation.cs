@@ -203,7 +203,7 @@ namespace UIC.PD.WinLicense
 					return g.GetString("Registration_InvalidLicense");
 				case EngineRegistrationState.ELongRegistrationState.EDeactivated:
 					return g.GetString("RegistrationNoMoreHW_IdChangesAllowed");
-				case EngineRegistrationState.ELongRegistrationState.EValidityExpired:
+				case EngineRegistrationState.ELongRegistrationState.Expired:
 					return g.GetString("Registration_LicenseKeyExpired");
 			}
 

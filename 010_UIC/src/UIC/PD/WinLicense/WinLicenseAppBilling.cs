@@ -27,7 +27,7 @@ namespace UIC.PD.WinLicense
 		{
 			AboutEngineInfo aei = EngineParamsCache.AboutEngineInfo;
 			bool bRegistered = aei.m_LicenseType != ELicenseType.AllFreeware && EngineParamsCache.IsAppRegistred();
-			if (!bRegistered || aei.m_RegistrationState == ERegistrationState.Expired)
+			if (!bRegistered || aei.m_RegistrationState == ERegistrationState.InvalidKey)
 			{
 				if (aei.m_LicenseType == ELicenseType.AllFreeware )
 				{
@@ -111,7 +111,7 @@ namespace UIC.PD.WinLicense
 
 			switch (aei.m_RegistrationState)
 			{
-				case ERegistrationState.ERegistered:
+				case ERegistrationState.Registred:
 					if (aei.m_bProgTvActived == true)
 					{
 						str = g.GetString("Registration_Registered");
@@ -125,7 +125,7 @@ namespace UIC.PD.WinLicense
 				case ERegistrationState.Trial:
 					str = String.Format(g.GetString("Registration_Trial"), aei.m_TrialDays);
 					break;
-				case ERegistrationState.Expired:
+				case ERegistrationState.InvalidKey:
 					str = g.GetString("Registration_InvalidLicense");
 					break;
 			}

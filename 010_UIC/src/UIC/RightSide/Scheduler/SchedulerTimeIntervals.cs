@@ -96,7 +96,7 @@ namespace UIC.RightSide.Scheduler
 			{
 				// An interval matches only if it fully covers the programme; a recording that
 				// starts late or ends early is not found.
-				if (i.Interval.m_UtcStart <= ev.UtcTimeAsDT && i.Interval.m_UtcEnd >= ev.UtcEndTimeAsDT && i.Interval.m_Type == EType.Recording)
+				if (i.Interval.m_UtcStart <= ev.UtcTimeAsDT && i.Interval.m_UtcEnd >= ev.UtcEndTimeAsDT && i.Interval.m_Type == EType.Record)
 				{
 					List<SchedulerItem> tasks = CPCScheduler._m.GetList();
 
@@ -139,7 +139,7 @@ namespace UIC.RightSide.Scheduler
 		{
 			foreach (Item i in Items)
 			{
-				if (i.Interval.m_UtcStart <= ev.UtcTimeAsDT && i.Interval.m_UtcEnd >= ev.UtcEndTimeAsDT && i.Interval.m_Type == EType.Recording)
+				if (i.Interval.m_UtcStart <= ev.UtcTimeAsDT && i.Interval.m_UtcEnd >= ev.UtcEndTimeAsDT && i.Interval.m_Type == EType.Record)
 				{
 					return true;
 				}
@@ -188,7 +188,7 @@ namespace UIC.RightSide.Scheduler
                     ColorIntervel p = new ColorIntervel();
                     p.LeftPix = i.LeftPix;
                     p.RightPix = i.RightPix;
-                    p.IsRecord = i.Interval.m_Type == EType.Recording;
+                    p.IsRecord = i.Interval.m_Type == EType.Record;
 
                     list.Add(p);
                 }

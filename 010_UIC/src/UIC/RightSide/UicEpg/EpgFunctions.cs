@@ -35,7 +35,7 @@ namespace UIC.RightSide.UicEpg
 				p.SchedulerItem.m_UtcStartTime = ev.UtcTimeAsDT - ts;
 				p.SchedulerItem.m_ChannelID = ch.OrigenalChannel.m_ID;
 				p.SchedulerItem.m_Duration = ev.DurationAsTS + ts + ts;
-				p.SchedulerItem.m_Type = EType.Recording;
+				p.SchedulerItem.m_Type = EType.Record;
 
 				p.BoolParam = true;
 			}

@@ -160,7 +160,7 @@ namespace UIC.RightSide.UicEpg
 
 		internal string GetEventGridCaption(EpgEvent ev, BaseTypes.LanguageID lng)
 		{
-			EpgEventText txt = ev.GetDefaultEpgText(lng);
+			BaseTypes.EpgEventText txt = ev.GetDefaultEpgText(lng);
 			string s = txt.Caption;
 
 			if (!string.IsNullOrEmpty(s))

@@ -81,7 +81,7 @@ namespace UIC.RightSide.UicEpg
             // and all other platforms build a finder.
             this._Searcher = new EpgListSearcher_Mask(this);
             this.ListStateAndBackground.ItemSelected += new ListStateAndBackground.ItemSelectHandler(this.ListStateAndBackground_ItemSelected);
-            if (CpcPlatformEnum.Win32_XP == GlobalCPC.CpcPlatform)
+            if (CPC.Customization.ECpcPlatform.Win32_XP == GlobalCPC.CpcPlatform)
             {
                 this._Searcher = new EpgListSearcher_Mask(this);
             }
@@ -126,7 +126,7 @@ namespace UIC.RightSide.UicEpg
         {
             // The flag records the subscription so OnBeforeDestroy only unsubscribes what was
             // added.
-            this.OwnerAppWindow.ChannelListState.SelectedChanged += new AppWindowChannelListStates.ChannelListState.SelectedChangedHandler(OnSelectedChannelChanged);
+            this.OwnerAppWindow.ChannelListState.SelectedChanged += new UIC.ChannelList.AppWindowChannelListStates.ChannelListState.SelectedChangedHandler(OnSelectedChannelChanged);
             this._bOnSelectedChannelChangedAdded = true;
             // A node passed to the constructor overrides the channel list's current node.
             ChList.Node node = (this._ConstructorParamNode == null) ? this.OwnerAppWindow.ChannelListState.CurrentNode : this._ConstructorParamNode;
@@ -148,7 +148,7 @@ namespace UIC.RightSide.UicEpg
             // list.
             GenEpgContextMenus.EpgUIContextMenuApi = null;
             if (this._bOnSelectedChannelChangedAdded)
-                this.OwnerAppWindow.ChannelListState.SelectedChanged -= new AppWindowChannelListStates.ChannelListState.SelectedChangedHandler(OnSelectedChannelChanged);
+                this.OwnerAppWindow.ChannelListState.SelectedChanged -= new UIC.ChannelList.AppWindowChannelListStates.ChannelListState.SelectedChangedHandler(OnSelectedChannelChanged);
             this._View.OnBeforeDestroyView();
         }
         #endregion
@@ -685,10 +685,10 @@ namespace UIC.RightSide.UicEpg
             BaseTypes.Channel b = this.IEpgListBaseSearcherOwner_CurrentEpgChannel != null ? this.IEpgListBaseSearcherOwner_CurrentEpgChannel.OrigenalChannel : null;
             // The search result belongs to another channel, so the channel list switches to the
             // matching node first. If none matches, the passed current node is used.
-            if (b == null || resultChannelID.CompareIDstrict(b.m_ID) != 0) {  // изменилась запись epg!
+            if (b == null || resultChannelID.CompareIDes(b.m_ID) != 0) {  // изменилась запись epg!
                 foreach (ChList.Node node in nodes) {
                     if (node.Type == ChList.Node.EType.DVB_Channel) {
-                        if (node.Channel.m_ID.CompareIDstrict(resultChannelID) == 0) {
+                        if (node.Channel.m_ID.CompareIDes(resultChannelID) == 0) {
                             current = node;
                             break;
                         }

@@ -471,7 +471,7 @@ namespace UIC.UIElementModels.CheckBox
 
 		public override UIC.DialogPanels.EApplyDialogResult OnOK()
 		{
-			_Provider.ProviderParams.m_DvbEpgParseMode = (GetValueFromUI()) ? BaseTypes.EDvbEpgParseMode.Full : BaseTypes.EDvbEpgParseMode.Disable;
+			_Provider.ProviderParams.m_DvbEpgParseMode = (GetValueFromUI()) ? BaseTypes.EDvbEpgParseMode.Enabled : BaseTypes.EDvbEpgParseMode.Disabled;
 			return UIC.DialogPanels.EApplyDialogResult.Changed;
 		}
 
@@ -481,7 +481,7 @@ namespace UIC.UIElementModels.CheckBox
 		/// </summary>
 		protected override bool GetValue()
 		{
-			return (_Provider != null) ? _Provider.ProviderParams.m_DvbEpgParseMode != BaseTypes.EDvbEpgParseMode.Disable : false;
+			return (_Provider != null) ? _Provider.ProviderParams.m_DvbEpgParseMode != BaseTypes.EDvbEpgParseMode.Disabled : false;
 		}
 		protected override string GetValueName()
 		{

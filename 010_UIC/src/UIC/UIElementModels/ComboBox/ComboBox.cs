@@ -350,7 +350,7 @@ namespace UIC.UIElementModels.ComboBox
     protected override string GetValue()
     {
       // Only the Compact tree flag is inspected; any other flag combination shows as Normal.
-      return ChannelList.ChannelListStyles.GetCaption(((_Tree.m_TreeFlags & ChListTreeParameters.ETreeFlag.Compact) != 0) ? ETreeLayoutStyle.Compact : ETreeLayoutStyle.Normal);
+      return ChannelList.ChannelListStyles.GetCaption(((_Tree.m_TreeFlags & ChList.Tree.ETreeFlags.Compact) != 0) ? ETreeLayoutStyle.Compact : ETreeLayoutStyle.Normal);
     }
 
     protected override string GetValueName()
@@ -607,7 +607,7 @@ namespace UIC.UIElementModels.ComboBox
           return t;
 
       // QAM_auto is the fallback when the UI text matches no modulation caption.
-      return EModulationValues.QAM_auto;
+      return EModulationValues.NotDefined;
     }
 
 
@@ -841,7 +841,7 @@ namespace UIC.UIElementModels.ComboBox
       {
           EPG.EpgInstance.g_Relations.Set3(ch,
               EPG.EpgInstance.g_Relations.GetIdForShortAlias(GetValueFromUI()),
-              EChangesSourceType.LocalChanges, true);
+              EChangesSourceType.Manual, true);
         return true;
       }
       else
@@ -986,7 +986,7 @@ namespace UIC.UIElementModels.ComboBox
       }
       if (_Url != GetChannelLogoUrl())
       {
-        _Channel.SetLogoUrl(EChangesSourceType.LocalChanges, _Url, false, ELogoSourceOfProvider.None);
+        _Channel.SetLogoUrl(EChangesSourceType.Manual, _Url, false, ELogoSourceOfProvider.None);
         // The cached file name is cleared and listeners are notified so the new logo is resolved
         // and redrawn.
         _Channel.m_LogoFileNameCache = null;

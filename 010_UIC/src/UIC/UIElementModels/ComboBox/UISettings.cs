@@ -192,7 +192,7 @@ namespace UIC.UIElementModels.ComboBox
     BaseTypes.ELogoSourceOfProvider[] _Types = new BaseTypes.ELogoSourceOfProvider[] 
     {
       BaseTypes.ELogoSourceOfProvider.None, 
-      BaseTypes.ELogoSourceOfProvider.LocalFolder, 
+      BaseTypes.ELogoSourceOfProvider.Local, 
       BaseTypes.ELogoSourceOfProvider.ChannelList, 
       BaseTypes.ELogoSourceOfProvider.Guide
     };
@@ -261,7 +261,7 @@ namespace UIC.UIElementModels.ComboBox
       switch (type)
       {
         case BaseTypes.ELogoSourceOfProvider.None: return g.GetString("None");
-        case BaseTypes.ELogoSourceOfProvider.LocalFolder: return g.GetString("Local folder");
+        case BaseTypes.ELogoSourceOfProvider.Local: return g.GetString("Local folder");
         case BaseTypes.ELogoSourceOfProvider.ChannelList: return g.GetString("Channel list");
         case BaseTypes.ELogoSourceOfProvider.Guide: return g.GetString("Guide");
       }

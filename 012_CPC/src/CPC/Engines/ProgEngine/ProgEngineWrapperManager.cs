@@ -16,6 +16,9 @@ using CPC.Engines.Settings;
 using CPC.Engines.AP;
 using CPC.Engines.ProgEngine;
 using CPC.Customization;
+using ChList;
+using Providers;
+using Providers.OTTBase;
 
 namespace CPC.Engines.ProgEngine
 {
@@ -704,7 +707,7 @@ namespace CPC.Engines.ProgEngine
 						// the stored channel.
 						Channel fromList = ChannelList._m.FindChannel(ch.m_ID);
 						if (fromList != null) { ch = fromList.CloneMe();  }
-						DateTime st = ChannelTime.GetTimeForOtt();
+						DateTime st = CrossPlatformCpp.ChannelTime.GetTimeForOtt();
 						if (p.UpdateDynamicUrlBeforeOpenChannel(new GetUrlBaseParams(graphID, ch, fromList, st, BaseTypes.EChannelPlaybackModeTag.None), new GetUrlBaseCommandResultImpl(), true))
 						{
 							ProviderParams pParams = p.ProviderParams;

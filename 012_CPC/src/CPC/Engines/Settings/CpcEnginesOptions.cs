@@ -247,7 +247,7 @@ namespace CPC.Engines.Settings
         {
             get
             {
-                return CPC.Gui.Main.IsProgEngineWorking;
+                return CPC.Engines.Main.IsProgEngineWorking;
             }
         }
 

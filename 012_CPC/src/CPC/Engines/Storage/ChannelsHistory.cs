@@ -700,7 +700,7 @@ namespace CPC.Engines.Storage
 					for (int i = 0; i < _HistoryForward.Count; i++)
 						mylines.Add(_HistoryForward[i].GetLine());
 
-					GetFile().WriteAllLinesDefUtf8(mylines.ToArray());
+					GetFile().WriteAllLinesDef(mylines.ToArray());
 				}
 				catch
 				{

@@ -21,7 +21,7 @@ namespace TALSALIA.Engines._GraphsAndEngines
             {
                 // Engines with no current graph are skipped; the first engine whose graph ID
                 // equals gr.ID wins, and null means no engine matches.
-                var gr_cur = item.Engine_GetCurrentGraph();
+                var gr_cur = item.Engine_GetCurrentGraph2();
                 if(gr_cur != null)
                     if (((Graph)gr_cur).ID.Equals(gr.ID))
                         return item;

@@ -23,6 +23,8 @@ namespace VOD.VodSources.VodFilesFolder
 
         public string Folder { get { return ((VodFilesFolderProviderType)GetProviderType()).m_Folder; } }
 
+        public VodFilesFolderProviderType Settings { get { return (VodFilesFolderProviderType)GetProviderType(); } }
+
         public virtual string GetRootFolder() { return Folder; }
 
         internal static bool IsMediaFile(string name)

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UIC.LeftMenuPages;
-using UIC.UIElemetModels;
+using UIC.DialogPanels;
 
 namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 {
-	class ToolTipsEpg : BaseModel
+	class ToolTipsEpg : UIC.UIElementModels.CheckBox.BaseModel
 	{
-		public ToolTipsEpg(LeftMenuPageModelContext context)
+		public ToolTipsEpg(BaseDlgPanel context)
 			: base(context, null)
 		{
 		}
@@ -42,14 +41,14 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		#endregion
 	}
 
-	class ColorProfiles : UIC.UIElemetModels.ComboBox.BaseModel
+	class ColorProfiles : UIC.UIElementModels.ComboBox.BaseModel
 	{
 		string _CurrentID;
 		string _CurrentSystemID;
 		string _Old;
 		List<string> _List = new List<string>();
 
-		public ColorProfiles(LeftMenuPageModelContext context): base(context)
+		public ColorProfiles(BaseDlgPanel context): base(context)
 		{
 			// The profile shown starts as the system profile; a stored ICC file name replaces it
 			// with just its file name.
@@ -127,6 +126,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		#endregion
 	}
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class ChWithoutPlayback : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public ChWithoutPlayback(LeftMenuPageModelContext context) : base(context, null) { }
@@ -142,7 +142,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetCaption() { return PLoc.P.GetString("Open channels without playback"); }
 		protected override string GetToolTip() { return PLoc.P.GetString("NoGraph hint"); }
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class DualTuner : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public DualTuner(LeftMenuPageModelContext context) : base(context, null) { }
@@ -157,7 +159,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetValueName() { return "Playback_DT"; }
 		protected override string GetCaption() { return PLoc.P.GetString("Dual tuner"); }
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class CloseChannelWhenFile : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public CloseChannelWhenFile(LeftMenuPageModelContext context):base(context, null){}
@@ -176,7 +180,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetValueName() { return "Playback_CHF"; }
 		protected override string GetCaption() { return PLoc.P.GetString("Close channel when file"); }
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class PipWindowSize : UIC.UIElementModels.NumberUpDownPanel.BaseModel
 	{
 		public PipWindowSize(LeftMenuPageModelContext context)
@@ -201,7 +207,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		protected override string GetValueName() { return "PipSize"; }
 		protected override string GetCaption(int p) { return PLoc.P.GetString("Small windows size"); }
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
 	class VideoRendererHint:UIC.UIElemetModels.LabelModel
 	{
 		public VideoRendererHint(LeftMenuPageModelContext context):
@@ -216,7 +224,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		{
 		}
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
 	class VideoPostProcessorHint : UIC.UIElemetModels.LabelModel
 	{
 		public VideoPostProcessorHint(LeftMenuPageModelContext context) :
@@ -225,7 +235,9 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		{
 		}
 	}
+#endif
 
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/SetParentControlPassword.cs
 	class SetParentControlPassword : UIC.UIElemetModels.ButtonModel
 	{
 		public SetParentControlPassword(LeftMenuPageModelContext context) :
@@ -239,4 +251,5 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
         }
 
     }
+#endif
 }

@@ -1,5 +1,5 @@
-using UIC.LeftMenuPages;
-using UIC.UIElemetModels;
+using UIC.DialogPanels;
+using UIC.UIElementModels;
 using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
@@ -9,7 +9,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     internal class MuteMinization : CheckBox.BaseModel
     {
-        public MuteMinization( LeftMenuPageModelContext context )
+        public MuteMinization( BaseDlgPanel context )
             : base( context, null )
         {
         }

@@ -1,7 +1,7 @@
 using ElmeVex.bc;
 using ElmeVex.Actions;
-using UIC.LeftMenuPages;
-using UIC.UIElemetModels;
+using UIC.DialogPanels;
+using UIC.UIElementModels;
 using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
@@ -11,8 +11,8 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     internal class OSDProgTVHint : ButtonModel
     {
-        public OSDProgTVHint( LeftMenuPageModelContext context )
-            : base( context, context.Creater.RootGroup, Loc.GetString( "ProgTV for HTTP" ), "", null, false, false )
+        public OSDProgTVHint( BaseDlgPanel context )
+            : base( context, context.Creator.RootGroup, Loc.GetString( "ProgTV for HTTP" ), "", null, false, false )
         {
         }
 

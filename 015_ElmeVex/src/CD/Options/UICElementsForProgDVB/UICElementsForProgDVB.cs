@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Text;
 using CPC;
 using PritaRio;
-using UIC.LeftMenuPages;
-using UIC.UIElemetModels;
-using UIC.UIElemetModels.ComboBox;
+using UIC.DialogPanels;
 using UIC.UIElementModels.NumberUpDownPanel;
 using CPC.Engines;
 using System.Windows.Forms;
@@ -23,7 +21,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
     class SingleClickSelect : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public SingleClickSelect(LeftMenuPageModelContext context) : base(context, null) { }
+        public SingleClickSelect(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             // Compares first so that an unchanged box does not ask for a restart.
@@ -49,7 +47,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// Skin chooser. It maps skin files to captions both ways, and keys on lower case so lookups
     /// ignore case.
     /// </summary>
-    public class ProgDVBSkinComboBox : UIC.UIElemetModels.ComboBox.BaseModel
+    public class ProgDVBSkinComboBox : UIC.UIElementModels.ComboBox.BaseModel
     {
         /// <summary>
         /// Starts from the current GUI skin file and is set to the new file on apply.
@@ -64,13 +62,13 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// </summary>
         public static string g_NewFileName;
 
-        public ProgDVBSkinComboBox(LeftMenuPageModelContext context)
+        public ProgDVBSkinComboBox(BaseDlgPanel context)
             : base(context)
         {
             g_NewFileName = null;
             InitGuiSkinName();
             CreateView(context, null);
-            SetMinWidthID(ESetMinWidthIDParam.esmwOption);
+            SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
         }
 
         protected virtual string GetSkinExt()
@@ -224,7 +222,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     public class ProgDVBOSDSkinComboBox : ProgDVBSkinComboBox
     {
-        public ProgDVBOSDSkinComboBox(LeftMenuPageModelContext context)
+        public ProgDVBOSDSkinComboBox(BaseDlgPanel context)
             : base(context)
         {
             // Passes the starting OSD skin to the OSD settings before any change is made.
@@ -279,20 +277,20 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// Language chooser. English, with an empty ID, is always first, and every other entry comes
     /// from a folder holding the resources DLL.
     /// </summary>
-    class ProgDVBLocalization : UIC.UIElemetModels.ComboBox.BaseModel
+    class ProgDVBLocalization : UIC.UIElementModels.ComboBox.BaseModel
     {
         private string _CurrentID;
         private string _CurrentCaption;
         private string _Old;
         private List<string> _List = new List<string>();
         private Dictionary<string, string> m_LocalizationMap = new Dictionary<string, string>();
-        public ProgDVBLocalization(LeftMenuPageModelContext context)
+        public ProgDVBLocalization(BaseDlgPanel context)
             : base(context)
         {
             GetListOfLocalizations();
             _Old = _CurrentID;
             CreateView(context, null);
-            SetMinWidthID(ESetMinWidthIDParam.esmwOptionElementProgDVBLocalization);
+            SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
         }
 
         void GetListOfLocalizations()
@@ -409,7 +407,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     class ShowIconInTreyBar : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public ShowIconInTreyBar(LeftMenuPageModelContext context) : base(context, null) { }
+        public ShowIconInTreyBar(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             if (CMyOptions._m.UI.m_bShowIconInTreyBar == GetValueFromUI()) return EApplyDialogResult.eadrcrNotChanged;
@@ -432,7 +430,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     class ShowInTaskbar : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public ShowInTaskbar(LeftMenuPageModelContext context) : base(context, null) { }
+        public ShowInTaskbar(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             if (CMyOptions._m.UI.m_bShowIconInTaskBar == GetValueFromUI()) return EApplyDialogResult.eadrcrNotChanged;
@@ -455,7 +453,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     class SnapToDesktopBorder : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public SnapToDesktopBorder(LeftMenuPageModelContext context) : base(context, null) { }
+        public SnapToDesktopBorder(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             if (CMyOptions._m.UI.m_bSnapToDesktopBorder == GetValueFromUI()) return EApplyDialogResult.eadrcrNotChanged;
@@ -481,7 +479,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// <summary>
         /// Scale is given in percent, from 50 to 400 in steps of 5.
         /// </summary>
-        public ProgDVBScale(LeftMenuPageModelContext context, IGroup group) : base(context, group) { }
+        public ProgDVBScale(BaseDlgPanel context, IGroup group) : base(context, group) { }
         public override EApplyDialogResult OnOK()
         {
             if (CMyOptions._m.UI.m_ScaleDirect != GetValueFromUI())
@@ -519,7 +517,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class DisableScreenSaver : UIC.UIElemetModels.ComboBox.BaseModel
+    class DisableScreenSaver : UIC.UIElementModels.ComboBox.BaseModel
     {
         /// <summary>
         /// This order sets the popup order and also the matching order on apply.
@@ -531,11 +529,11 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             CMyOptions.EDisableScreenSaverMode.NoDisable,
         };
 
-        public DisableScreenSaver(LeftMenuPageModelContext context)
+        public DisableScreenSaver(BaseDlgPanel context)
             : base(context)
         {
             CreateView(context, null);
-            SetMinWidthID(ESetMinWidthIDParam.esmwDisableScreenSaver);
+            SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
         }
 
         protected override string GetValue()
@@ -599,7 +597,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     class DetectRealVideoSize : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public DetectRealVideoSize(LeftMenuPageModelContext context) : base(context, null) { }
+        public DetectRealVideoSize(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             if (EnginesSettings.AV.m_bDetectRealVideoSize == GetValueFromUI()) return EApplyDialogResult.eadrcrNotChanged;
@@ -622,7 +620,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     class HighQualityResize : UIC.UIElementModels.CheckBox.BaseModel
     {
-        public HighQualityResize(LeftMenuPageModelContext context) : base(context, null) { }
+        public HighQualityResize(BaseDlgPanel context) : base(context, null) { }
         public override EApplyDialogResult OnOK()
         {
             if (EnginesSettings.AV.m_bHighQualityResize == GetValueFromUI()) return EApplyDialogResult.eadrcrNotChanged;
@@ -643,14 +641,14 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class MultiDisplay_Display : UIC.UIElemetModels.ComboBox.BaseModel
+    class MultiDisplay_Display : UIC.UIElementModels.ComboBox.BaseModel
     {
         string _CurrentCaption = "";
         /// <summary>
         /// The saved main display is found by exact bounds. If no screen matches, the caption stays
         /// empty.
         /// </summary>
-        public MultiDisplay_Display(LeftMenuPageModelContext context) : base(context)
+        public MultiDisplay_Display(BaseDlgPanel context) : base(context)
         {
             foreach (Screen screen in Screen.AllScreens)
             {
@@ -665,7 +663,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                 }
             }
             CreateView(context, null);
-            SetMinWidthID(ESetMinWidthIDParam.esmwOption);
+            SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
         }
 
         protected override string GetValue()
@@ -724,7 +722,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     }
 
-    class MultiDisplay_Mode : UIC.UIElemetModels.ComboBox.BaseModel
+    class MultiDisplay_Mode : UIC.UIElementModels.ComboBox.BaseModel
     {
         BaseEngine.EMultiDisplayMode[] _Modes = new BaseEngine.EMultiDisplayMode[]
         {
@@ -733,7 +731,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             BaseEngine.EMultiDisplayMode.MultiDisplay_On_Main,
         };
 
-        public MultiDisplay_Mode(LeftMenuPageModelContext context) : base(context)
+        public MultiDisplay_Mode(BaseDlgPanel context) : base(context)
         {
             CreateView(context, null);
         }

@@ -1,4 +1,3 @@
-using UIC.UIElemetModels;
 using System.Windows.Forms;
 using UIC.UIElementModels;
 

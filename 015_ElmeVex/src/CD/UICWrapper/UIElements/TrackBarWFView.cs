@@ -1,17 +1,17 @@
-using UIC.UIElemetModels;
+using UIC.UIElementModels;
 using System.Windows.Forms;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {
-	class TrackBarWFView : UIC.UIElemetModels.TrackBar.ITrackBarView, IWfUiElementSize
+	class TrackBarWFView : UIC.UIElementModels.TrackBar.ITrackBarView, IWfUiElementSize
 	{
 		private Panel _MainLayout = new Panel();
 		private System.Windows.Forms.TrackBar _TrackBar = new System.Windows.Forms.TrackBar();
 		private Label _Caption = new Label();
 		private PictureBox _PictureBox = new PictureBox();
-		UIC.UIElemetModels.TrackBar.TrackBarBaseModel _Model;
+		UIC.UIElementModels.TrackBar.TrackBarBaseModel _Model;
 
-		public TrackBarWFView(Control parentFrame, UIC.UIElemetModels.TrackBar.TrackBarBaseModel model, string caption, int min, int max, int current)
+		public TrackBarWFView(Control parentFrame, UIC.UIElementModels.TrackBar.TrackBarBaseModel model, string caption, int min, int max, int current)
 		{
 			_Model = model;
 			HelperFunctions.SetTopOfControl(parentFrame, _MainLayout);

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using UIC.TVSources;
+using UIC.DialogPanels.TVSourcesDlgPanel;
 using CPC.UI;
 using UIC;
 using ITvSourcesMenuPanelItemView = UIC.DialogPanels.TVSourcesDlgPanel.ITvSourcesMenuPanelItemView;
@@ -12,12 +12,12 @@ namespace ElmeVex.CD.UICWrapper.UIElements
     /// </summary>
     class TvSourcesItemWFView : ITvSourcesMenuPanelItemView, IWfUiElementSize
     {
-        TvSourcesMenuPanelItem _Model;
+        TvSourcesPanelItem _Model;
         Panel _MainLayout = new Panel();
         CheckBox _CheckBox = new CheckBox();
         DescriptionLabel _Description = new DescriptionLabel();
 
-        public TvSourcesItemWFView(Control parentFrame, TvSourcesMenuPanelItem model)
+        public TvSourcesItemWFView(Control parentFrame, TvSourcesPanelItem model)
         {
             _Model = model;
             HelperFunctions.SetTopOfControl(parentFrame, _MainLayout);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using UIC.UIElemetModels;
 using System.Drawing;
 using CPC.CpcApi;
 using DaldeRix.Skins;

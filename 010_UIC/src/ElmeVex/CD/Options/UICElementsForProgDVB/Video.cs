@@ -13,10 +13,10 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// Sets the order and membership of the popup list. GetModeCaption also names _Anaglyph,
         /// which can be displayed from a stored value but cannot be picked from this list.
         /// </summary>
-        BaseEngine.E3DViewingMethod[] _List = new BaseEngine.E3DViewingMethod[] { BaseEngine.E3DViewingMethod._None,
-                                                                                  BaseEngine.E3DViewingMethod._OnlyLeftChannel,
-                                                                                  BaseEngine.E3DViewingMethod._Interlace,
-                                                                                  BaseEngine.E3DViewingMethod._NvidiaVision
+        BaseEngine.E3DViewingMethod[] _List = new BaseEngine.E3DViewingMethod[] { BaseEngine.E3DViewingMethod.E3DVVM_Source,
+                                                                                  BaseEngine.E3DViewingMethod.E3DVVM_LeftImageOnly,
+                                                                                  BaseEngine.E3DViewingMethod.E3DVVM_Interlace,
+                                                                                  BaseEngine.E3DViewingMethod.E3DVVM_NVIDIA3DVision
                                                                                 };
 
         public Video3DMethod(UIC.DialogPanels.BaseDlgPanel context)
@@ -77,17 +77,17 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             switch (m)
             {
-                case BaseEngine.E3DViewingMethod._None:
+                case BaseEngine.E3DViewingMethod.E3DVVM_Source:
                     // The _None caption comes from CPC.Loc.g, unlike the others, which come from
                     // PLoc.P.
                     return CPC.Loc.g.GetString("Source");
-                case BaseEngine.E3DViewingMethod._OnlyLeftChannel:
+                case BaseEngine.E3DViewingMethod.E3DVVM_LeftImageOnly:
                     return ElmeVex.PLoc.P.GetString("Left Image only");
-                case BaseEngine.E3DViewingMethod._Anaglyph:
+                case BaseEngine.E3DViewingMethod.E3DVVM_Anaglyph:
                     return ElmeVex.PLoc.P.GetString("Anaglyph");
-                case BaseEngine.E3DViewingMethod._Interlace:
+                case BaseEngine.E3DViewingMethod.E3DVVM_Interlace:
                     return ElmeVex.PLoc.P.GetString("Interlace");
-                case BaseEngine.E3DViewingMethod._NvidiaVision:
+                case BaseEngine.E3DViewingMethod.E3DVVM_NVIDIA3DVision:
                     return ElmeVex.PLoc.P.GetString("NVIDIA 3D Vision");
             }
             return "";

@@ -17,6 +17,7 @@ using UIC.UIElementModels.TopButtons;
 using UIC.UIElementModels.TopPanel;
 using UIC.UIElementModels.TrackBar;
 using ElmeVex.CD.Options.UICElementsForProgDVB;
+using ElmeVex.CD.Options.UICElementsForMeldaTra;
 using UIC.Actions;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.Scanner;

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using UIC;
 using UIC.UIElementModels;
+using ElmeVex.OSD2;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

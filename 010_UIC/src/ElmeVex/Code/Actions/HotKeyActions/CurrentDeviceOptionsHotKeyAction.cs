@@ -1,11 +1,7 @@
 using static CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.Code;
-using ElmeVex.MiscForms.General;
-using ElmeVex.MiscForms.OnRange;
-using ElmeVex.MiscForms.RecordFaildForms;
 using ElmeVex.UiEpg;
-using ElmeVex.Utils;
 using UIC.Actions.MenuHotKeysActions;
 using UIC.MenuModels;
 

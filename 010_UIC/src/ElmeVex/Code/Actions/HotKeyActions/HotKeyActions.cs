@@ -9,9 +9,6 @@ using IxroTor.Tools;
 
 using ElmeVex.CD.TvSources;
 using ElmeVex.Code;
-using ProgDvbNet.Plug;
-using ProgDvbNet.Records;
-using ProgDvbNet.Vod;
 
 using UIC.Actions;
 using UIC.Actions.MenuHotKeysActions;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Text;
 using UIC.Actions.MenuHotKeysActions;
 using UIC.MenuModels;
+using ElmeVex.CD.EPG;
 
 namespace ElmeVex.Code.Actions.HotKeyActions
 {

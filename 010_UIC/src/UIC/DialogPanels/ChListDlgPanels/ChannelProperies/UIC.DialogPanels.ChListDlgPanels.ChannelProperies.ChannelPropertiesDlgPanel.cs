@@ -319,7 +319,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             if (_ChannelCaption != null && _ChannelCaption.GetValueFromUI() != _Channel.m_Caption)
             {
                 _Channel.m_Caption = _ChannelCaption.GetValueFromUI();
-                _Channel.SetUserChangedFlag(EUserChangedFlags.Caption_ChangedByUser, true);
+                _Channel.SetUserChangedFlag(EUserChangedFlags.Caption, true);
 
                 re |= EApplyDialogResult.Changed;
                 bFlattenCaptionChanged = true;
@@ -383,7 +383,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             if (_bNumberEnabled && _Number != null && _Number.GetValueFromUI() != ch.m_ChannelNumber)
             {
-                ch.m_UserChangedFlags |= EUserChangedFlags.ChannelNumber_ChangedByUser;
+                ch.m_UserChangedFlags |= EUserChangedFlags.Number;
                 ch.m_ChannelNumber = _Number.GetValueFromUI();
                 re |= EApplyDialogResult.Changed;
             }
@@ -491,7 +491,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             BaseTypes.Channel0 chTo = _Channel.CloneMe();
             if (Main.Engines.Current.Engine_GetScannerAPI().UpdateChannel(_Channel, ref chTo))
             {
-                _Channel.UpdateParametersFromScannedOrImporterChannel(chTo, false, ELogoSourceOfProvider.Unknown);
+                _Channel.UpdateParametersFromScannedOrImporterChannel(chTo, false, ELogoSourceOfProvider.None);
 
                 FromChannelToUi();
             }

@@ -117,7 +117,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                 if (b_ok)
                 {
                     _Channel.m_Caption = _ChannelCaption.GetValueFromUI();
-                    _Channel.SetUserChangedFlag(EUserChangedFlags.Caption_ChangedByUser, true);
+                    _Channel.SetUserChangedFlag(EUserChangedFlags.Caption, true);
 
                     re |= EApplyDialogResult.Changed;
                     bFlattenCaptionChanged = true;

@@ -169,7 +169,7 @@ internal class AdditionIptvOptionsPanel
         if (_ProviderChannelsFilter != null)
         {
             var bHDvsHD_changed = _ProviderChannelsFilter.OnOK();
-            if (bHDvsHD_changed != EBeforeHDvsHD.ebhNoChanges)
+            if (bHDvsHD_changed != EApplyDialogResult.NoChanged)
                 needUpdate = true;
         }
 

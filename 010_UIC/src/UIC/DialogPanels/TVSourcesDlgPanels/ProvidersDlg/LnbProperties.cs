@@ -78,7 +78,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             if (ar.Count > 0)
             {
                 OwnerAppWindow.MouseManager.SetWaitingCursor(true);
-                if (!UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[0]))
+                if (!UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[0]))
                 {
                     OwnerAppWindow.MouseManager.SetWaitingCursor(false);
                     return false;

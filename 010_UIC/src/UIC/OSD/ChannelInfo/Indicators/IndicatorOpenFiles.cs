@@ -6,7 +6,6 @@ using UIC.LeftSide;
 using CPC.Engines;
 using ElmeVex.Properties;
 using UIC;
-using ProgDvb;
 using CPC;
 
 using System.Linq.Expressions;

@@ -26,7 +26,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
         /// </summary>
         protected override bool IsItRequiredToShow(UpdateVisibleParams p)
         {
-            return Record.IsPossibleRecord(BaseEngine.GraphID.Current(), ref p.RP) != Record.RecordCommand.No;
+            return Record.IsPossibleRecord(BaseEngine.GraphID.Current(), ref p.RP) != Record.EPossible.None;
         }
 
         public override void OnClick()

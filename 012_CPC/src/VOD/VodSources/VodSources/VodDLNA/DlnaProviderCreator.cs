@@ -64,7 +64,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
             {
                 return null;
             }
-            var metaProv = new MetaProvider(title, ENetProvID.__VodDlna, ETunerType.IPTV)
+            var metaProv = new MetaProvider(title, ENetProvID.__VodDlna, ETunerTypes.IPTV)
                 {
                     m_BaseDeviceID = devID
                 };
@@ -87,7 +87,10 @@ namespace VOD.VodSources.VodSources.VodDLNA
         public static bool AddServerProvider(ProviderType providerType)
         {
             // Returns false for a null type without calling the manager.
-            return providerType != null && ProvidersManager.AddNewProviderTypeBeforeAction(providerType);
+            if (providerType == null)
+                return false;
+            ProvidersManager.AddNewProviderTypeBeforeAction(providerType);
+            return true;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
             if (bTerminate || depth > MaxDlnaScanDepth || string.IsNullOrWhiteSpace(folder))
                 return;
 
-            List<VodBrowserViewHelper.VodNode> nodes;
+            List<VodNode> nodes;
             try
             {
                 nodes = VodDlnaVodSource.BrowseChildren(folder, Settings.m_bHideExt, Settings.m_bUseCaptionFromTags);
@@ -68,12 +68,12 @@ namespace VOD.VodSources.VodSources.VodDLNA
                 return;
             }
 
-            foreach (VodBrowserViewHelper.VodNode node in nodes)
+            foreach (VodNode node in nodes)
             {
                 if (bTerminate)
                     return;
 
-                VOD.VodSources.Common.VodFilesFolder.VodSimpleFolder folderItem = node.Item as VOD.VodSources.Common.VodFilesFolder.VodSimpleFolder;
+                VodSimpleFolder folderItem = node.Item as VodSimpleFolder;
                 if (folderItem != null)
                 {
                     string folderName = folderItem.Caption;
@@ -86,12 +86,12 @@ namespace VOD.VodSources.VodSources.VodDLNA
                     continue;
                 }
 
-                VOD.VodSources.Common.VodFilesFolder.VodFilm film = node.Item as VOD.VodSources.Common.VodFilesFolder.VodFilm;
+                VodFilm film = node.Item as VodFilm;
                 if (film == null || film.SubStreams.Count == 0)
                     continue;
 
                 // Only the first sub-stream of a film becomes a channel.
-                VOD.VodSources.Common.VodFilesFolder.VodFilmFile file = film.SubStreams[0];
+                VodFilmFile file = film.SubStreams[0];
                 if (file == null || string.IsNullOrEmpty(file.Url) || !seenUrls.Add(file.Url))
                     continue;
 
@@ -112,7 +112,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
                 chn.m_Url = file.Url;
                 chn.m_FolderName = folderNameForChannel;
                 // Audio is checked first, so a format that counts as both becomes a radio channel.
-                chn.ChannelType = isAudio ? EChannelType.EChannelType_Radio : EChannelType.EChannelType_Film;
+                chn.m_VideoPID = (ushort)(isAudio ? 0 : 100);
                 chn.m_Description = film.FilmInfo.ShortDescription;
                 chn.m_IndexInSourceList = index++;
                 chn.m_ImportTime = 0;

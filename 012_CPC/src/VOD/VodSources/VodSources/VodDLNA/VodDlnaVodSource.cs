@@ -276,7 +276,8 @@ namespace VOD.VodSources.VodSources.VodDLNA
       film.FilmInfo.ShortDescription = shortDesc;
       film.FilmInfo.LongDescription = CombineDescriptions(longDescription, description);
       film.FilmInfo.DateInProviderBase = ParseDate(date);
-      film.FilmInfo.Year = ParseYear(year, date);
+      int filmYear = ParseYear(year, date);
+      film.FilmInfo.Year = filmYear > 0 ? filmYear.ToString(CultureInfo.InvariantCulture) : "";
       film.FilmInfo.TextGenres = genres;
       // dc:creator fills the director for video items and the actors for audio items, and only
       // when the more specific tags are empty.
@@ -362,7 +363,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
         !string.IsNullOrEmpty(info.Languages) ||
         !string.IsNullOrEmpty(info.ImdbRate) ||
         !string.IsNullOrEmpty(info.MpaaRate) ||
-        info.Year > 0 ||
+        !string.IsNullOrEmpty(info.Year) ||
         info.DurationSec > 0 ||
         info.DateInProviderBase != DateTime.MinValue;
     }

@@ -151,7 +151,7 @@ namespace VOD.VodSources.VodSources.VodSMB
                             def.PresentFlags = VodBaseItem.EPresentFlags.SmallLogoUrl | VodBaseItem.EPresentFlags.Caption;
                             nodes.Add(new VodNode(def.Caption, def));
                         }
-                        else if (IsGoodFile(file.FileName))
+                        else if (VodFilesFolderProvider.IsMediaFile(file.FileName))
                         {
                             var film = new VodFilm();
                             film.PresentFlags = VodBaseItem.EPresentFlags.Description |

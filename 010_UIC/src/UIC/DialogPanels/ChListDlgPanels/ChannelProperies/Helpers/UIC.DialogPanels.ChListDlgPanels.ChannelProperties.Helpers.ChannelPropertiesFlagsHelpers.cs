@@ -43,7 +43,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
             _Adult = new UIElementModels.CheckBox.BaseModel2(_Owner, Loc.g.GetString("Adult channel"), _OrigenalAdultChannel = ChListOptions.g_ParentControl.IsAdultChannel(channel.m_ID));
             if (CPC.Customization.GlobalCPC.Is3DPossible)
             {
-                _3D = new UIElementModels.CheckBox.BaseModel2(_Owner, "3D", channel.m_3DFormat.Is3D());
+                _3D = new UIElementModels.CheckBox.BaseModel2(_Owner, "3D", BaseTypes.Values.Is3D(channel.m_3DFormat));
             }
 
             _Adult.Changed += AdultFlagChanged;
@@ -84,7 +84,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
                 if (_3D != null)
                 {
-                    if (_b3DEnabled && ch.m_3DFormat.Is3D() != currentChannel.m_3DFormat.Is3D())
+                    if (_b3DEnabled && BaseTypes.Values.Is3D(ch.m_3DFormat) != BaseTypes.Values.Is3D(currentChannel.m_3DFormat))
                     {
                         _3D.SetEnabled(_b3DEnabled = false);
                     }
@@ -143,12 +143,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
             if (_b3DEnabled && _3D != null)
             {
-                if (_3D.GetValueFromUI() != ch.m_3DFormat.Is3D())
+                if (_3D.GetValueFromUI() != BaseTypes.Values.Is3D(ch.m_3DFormat))
                 {
                     // Turning 3D on always sets side-by-side; the user flag keeps the choice from
                     // being overwritten.
-                    ch.m_3DFormat = _3D.GetValueFromUI() ? E3DFormat.Side2side : E3DFormat.No;
-                    ch.m_UserChangedFlags |= EUserChangedFlags.M3DFlag_ChangedByUser;
+                    ch.m_3DFormat = _3D.GetValueFromUI() ? E3DFormat.m3D_LR : E3DFormat.m2D;
+                    ch.m_UserChangedFlags |= EUserChangedFlags.Video3D;
                 }
             }
 

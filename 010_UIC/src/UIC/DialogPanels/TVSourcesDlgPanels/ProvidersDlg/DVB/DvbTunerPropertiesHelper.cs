@@ -335,13 +335,13 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
                         PlatformDialogs.ShowCustomListDlg(providers_captions, -1, g.GetString("Button_Scan"), (int index)=>
                         {
                           OwnerAppWindow.MouseManager.SetWaitingCursor(true);
-                            UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[index]);
+                            UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[index]);
                             OwnerAppWindow.MouseManager.SetWaitingCursor(false);
                         }, false);
                     }else
                     {
                         OwnerAppWindow.MouseManager.SetWaitingCursor(true);
-                        if(!UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[0]))
+                        if(!UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB.SatIpProperties.StartScannerDialog(OwnerAppWindow, (DvbTunerProvider)ar[0]))
                         {
                           OwnerAppWindow.MouseManager.SetWaitingCursor(false);
                           // Scan start failure returns false after the waiting cursor is reset.

@@ -36,8 +36,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			_Country = new UsalsCountrys(this);
 			_City = new UsalsCity(this, _Country);
-			_Country.Init(CpcEnginesOptions.CommonIni.ReadString(INI_KEY, "Country", ""));
-			_City.InitCity(CpcEnginesOptions.CommonIni.ReadString(INI_KEY, "City", ""));
+			_Country.Init(CpcEnginesOptions.Ini.ReadString(INI_KEY, "Country", ""));
+			_City.InitCity(CpcEnginesOptions.Ini.ReadString(INI_KEY, "City", ""));
 
 
 			// Coordinates are held as thousandths of a degree for display: 37.5 becomes 37500
@@ -86,8 +86,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		public override EApplyDialogResult ApplyOptions()
 		{
-			CpcEnginesOptions.CommonIni.WriteString(INI_KEY, "City", _City.GetUIValue());
-			CpcEnginesOptions.CommonIni.WriteString(INI_KEY, "Country", _Country.GetUIValue());
+			CpcEnginesOptions.Ini.WriteString(INI_KEY, "City", _City.GetUIValue());
+			CpcEnginesOptions.Ini.WriteString(INI_KEY, "Country", _Country.GetUIValue());
 
 			//USALS
 			ENU.DVBEngineSettings.SUsalsSettings settings = ENU.EnginesSettings.DVBEngine.m_Usals;
