@@ -155,6 +155,18 @@ namespace BaseEngine
 			return false;
 		}
 
+		/// <summary> the graph that records; the base has none </summary>
+		virtual public GraphID GetGraphID()
+		{
+			return GraphID.Invalid();
+		}
+
+		/// <summary> the engine's number of the record session; -1 for none </summary>
+		virtual public int GetID()
+		{
+			return -1;
+		}
+
 		/// <summary>
 		/// Any record session running now.
 		/// </summary>

@@ -16,5 +16,7 @@ public enum ERecordResult
   GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE = -4,
   /// <summary> no record: a clip download took its place </summary>
   GRAPH_RECORD_NEED_JUST_DOWNLOAD = 1,
+  /// <summary> the graph was busy (locked) and no message is due </summary>
+  Error_try_lock = -5,
 }
 }

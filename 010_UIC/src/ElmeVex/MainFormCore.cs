@@ -76,6 +76,8 @@ namespace ElmeVex
             // the UIC menus and dialogs work on the current app window
             UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
             UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+            // here the UIC panels open as dialogs (the positioner dialog among them)
+            UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
             MainCDManager._m.Parent = this;
             m_MFConfig.Load(CMyOptions.ProgDVB_Ini);
             Improvers.MainFormSkinOptions.Init();

@@ -34,6 +34,7 @@ namespace ElmeVex
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
             PritaRio.EngineFunctions.Owner = MainCDManager._m;
             CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+            UIC.Actions.ActionsManager._m = new DesktopActionsManager();
             new CD.ProgDVBCpcOwner();
             UicCPCMainManager.Preinitialization(true);
 

@@ -114,7 +114,7 @@ namespace CPC.UI
     public bool BoolParam;
     public ChList.Node Node { get { return (ChList.Node)_params; } set { _params = value; } }
     public Providers.TvSourceItem TvSourceItem { get { return (Providers.TvSourceItem)_params; } set { _params = value; }}
-    public MenuPanels.UicMenuItem ParentItem;
+    public UIC.MenuModels.UicMenuItem ParentItem;
     public object TagForResult;
 
     /// <summary>

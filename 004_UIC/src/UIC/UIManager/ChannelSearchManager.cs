@@ -286,15 +286,15 @@ namespace UIC.UIManager
         return;
 
       ESearchMode mode = (ESearchMode)(
-                                      CPC.UI.InputTypeManager.RcKeyboardMode == CPC.UI.InputTypeManager.ETextInputType.Voice ? (int)ESearchMode.Voice
-                                      : CPC.UI.InputTypeManager.RcKeyboardMode == CPC.UI.InputTypeManager.ETextInputType.TextByRcNumbers ? (int)ESearchMode.RcCharsByNumbers
+                                      UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.Voice ? (int)ESearchMode.Voice
+                                      : UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers ? (int)ESearchMode.RcCharsByNumbers
                                       : (int)ESearchMode.RcChannelNumbers)
                                       ;
       if (args.Key == MyKeycode.Search)
       {
         if (IsVirtKeyboardPressent())
         {
-          if (!CPC.UI.InputTypeManager.bRcPressent && CPC.UI.InputTypeManager.bTouchPressent)
+          if (!UIC.Managers.InputTypeManager.bRcPressent && UIC.Managers.InputTypeManager.bTouchPressent)
             mode = ESearchMode.NormalChars;
         }
       }
@@ -326,7 +326,7 @@ namespace UIC.UIManager
       }
 
       _SearchTextPanel.SetNotShowVirtualKeyboard(IsEventFromVirualKeyboard(args.NativeEventArgs)
-        || CPC.UI.InputTypeManager.IsNotNeedVirtualKeyboardForCurrentMode());
+        || UIC.Managers.InputTypeManager.IsNotNeedVirtualKeyboardForCurrentMode());
 
       SwitchSearchModeView(mode, args.Key);
       // The key that started the search is passed to the helper after the mode switch so it is
@@ -477,13 +477,13 @@ namespace UIC.UIManager
             {
               if (_SearchMode == ChannelSearchManager.ESearchMode.RcChannelNumbers)
               {
-                CPC.UI.InputTypeManager.RcKeyboardMode = CPC.UI.InputTypeManager.ETextInputType.TextByRcNumbers;
+                UIC.Managers.InputTypeManager.RcKeyboardMode = UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers;
                 SwitchSearchModeView(ESearchMode.RcCharsByNumbers, MyKeycode.Unknown);
               }
               else
                 if (_SearchMode == ChannelSearchManager.ESearchMode.RcCharsByNumbers)
               {
-                CPC.UI.InputTypeManager.RcKeyboardMode = CPC.UI.InputTypeManager.ETextInputType.VirtualKeyboard;
+                UIC.Managers.InputTypeManager.RcKeyboardMode = UIC.Managers.InputTypeManager.ETextInputType.VirtualKeyboard;
                 SwitchSearchModeView(ESearchMode.RcChannelNumbers, MyKeycode.Unknown);
               }
             }
@@ -516,7 +516,7 @@ namespace UIC.UIManager
       {
         if (InputTypeManager.RcKeyboardMode == InputTypeManager.ETextInputType.VirtualKeyboard)
         {
-          if (CPC.UI.InputTypeManager.bTouchPressent
+          if (UIC.Managers.InputTypeManager.bTouchPressent
             || _SearchMode != ESearchMode.RcChannelNumbers
             )
             _SearchTextPanel.ShowKeyboard();

@@ -194,7 +194,7 @@ namespace ElmeVex.Menu
 		/// </summary>
 		private static void AddRecordClipMenuItem(UicMenuItemList destList, Graph graph, bool is_recording, bool is_current_not_playback)
 		{
-			UicMenuItem mi = new UicMenuItem( PLoc.GetString( "MF_MM_Service_Record Clip" ), null );
+			UicMenuItem mi = new UicMenuItem( destList.OwnerAppWindow, PLoc.GetString( "MF_MM_Service_Record Clip" ) );
 			destList.Add( mi );
 			if( graph.ID.IsInvalid || !is_current_not_playback )
 			{

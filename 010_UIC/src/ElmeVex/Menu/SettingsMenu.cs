@@ -91,7 +91,7 @@ namespace ElmeVex.Menu
 				if (result.Result)
 				{
 					TvSourcesManager._m.SaveTree();
-					tvc.Check(new NetDiseqTreeComparerDialogs(MainForm._m));
+					tvc.Check(new NetDiseqTreeComparerDialogs(MainForm._m), null);
 				}
 			}
 		}

@@ -41,8 +41,8 @@ namespace UIC.Actions
         public ActionsManager()
         {
             // Remote-control keys from the engine are matched against each action's RcKey, not
-            // against its command alias.
-            StaticEngineEvents.OnRemoteControl += key => ExecuteActionByCommandLineOrRc(key, "", true);
+            // against its command alias; only the instance in _m (the desktop may replace it) takes them.
+            StaticEngineEvents.OnRemoteControl += key => { if (_m == this) ExecuteActionByCommandLineOrRc(key, "", true); };
         }
 
         public List<BaseAction> ActionsList { get { return _ActionsList; } }

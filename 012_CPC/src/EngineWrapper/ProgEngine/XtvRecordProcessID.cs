@@ -26,6 +26,16 @@ namespace EngineWrapper.ProgEngine
             m_RecordID = recordID;
         }
 
+        public override GraphID GetGraphID()
+        {
+            return _GraphOrNull == null ? _GraphID : _GraphOrNull.GetID();
+        }
+
+        public override int GetID()
+        {
+            return m_RecordID;
+        }
+
         public override bool IsSame(RecordProcessID v)
         {
             return true;

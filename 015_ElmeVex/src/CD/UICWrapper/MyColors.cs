@@ -1,4 +1,3 @@
-using ElmeVex.Win;
 using System.Drawing;
 
 namespace ElmeVex.CD.UICWrapper

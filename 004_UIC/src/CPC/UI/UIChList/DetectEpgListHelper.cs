@@ -2,7 +2,6 @@ namespace CPC.UI.UIChList
 {
     using System.Collections.Generic;
     using ChList;
-    using Providers.DemoMode;
     using EPG;
 
     class DetectEpgListHelper

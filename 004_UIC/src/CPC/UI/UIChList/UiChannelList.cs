@@ -5,7 +5,6 @@ using NoPCL;
 using Providers;
 using UIC.AppWindows;
 using UIC.UIChList;
-using Logs = CPC.Engines.Logs2;
 
 namespace CPC.UI.UIChList
 {
@@ -21,12 +20,12 @@ namespace CPC.UI.UIChList
       {
       }
 
-      public UiChannelTreeApi GetUITreeControl()
+      public UIC.ChannelList.CpcOwner.UiChannelTreeApi GetUITreeControl()
       {
          if (m_UiChannelTree == null)
-            m_UiChannelTree = new UiChannelTreeApi();
+            m_UiChannelTree = new UIC.ChannelList.CpcOwner.UiChannelTreeApi();
 
-         return (UiChannelTreeApi)m_UiChannelTree;
+         return (UIC.ChannelList.CpcOwner.UiChannelTreeApi)m_UiChannelTree;
       }
 
       public override void RefreshChannelLists(ImportChannelsParams p)

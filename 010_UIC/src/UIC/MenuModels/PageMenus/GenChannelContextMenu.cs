@@ -751,7 +751,7 @@ namespace UIC.MenuModels.PageMenus
                         // codec class. It is saved to the OS ini and applied to the current
                         // engine, and this is done only when the name actually changed, before the
                         // channel is restarted with the new tag.
-                        if (tag.Tag == CPC.Engines.Settings.PlaybackWays.EXTERN)
+                        if (tag.Tag == BaseTypes.EPlayerWay.External)
                         {
                             {
                                 var pb = CPC.Engines.Settings.PlaybackWays._m.Find(codecType);

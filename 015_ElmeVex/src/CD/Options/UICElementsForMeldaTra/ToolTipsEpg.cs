@@ -63,7 +63,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 			// "None".
 			_Old = _CurrentID;
 			CreateView(context, null);
-			SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.DefaultLabelLeftIsFirstControlLeft);
+			SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.TextBoxLongWidth);
 		}
 		private void GetListOfProfiles()
 		{

@@ -1,5 +1,4 @@
 using UIC.DialogPanels;
-using UIC.UIElementModels;
 using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
@@ -7,7 +6,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// <summary>
     /// Checkbox that mutes audio while the main window is minimized.
     /// </summary>
-    internal class MuteMinization : CheckBox.BaseModel
+    internal class MuteMinization : UIC.UIElementModels.CheckBox.BaseModel
     {
         public MuteMinization( BaseDlgPanel context )
             : base( context, null )

@@ -8,8 +8,6 @@ using UIC.DialogPanels;
 using UIC.UIElementModels.NumberUpDownPanel;
 using CPC.Engines;
 using System.Windows.Forms;
-using WinDVBAX;
-using MPEG;
 using DaldeRix;
 using DaldeRix.Skins;
 using System.Globalization;
@@ -726,9 +724,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     {
         BaseEngine.EMultiDisplayMode[] _Modes = new BaseEngine.EMultiDisplayMode[]
         {
-            BaseEngine.EMultiDisplayMode.MultiDisplay_None,
-            BaseEngine.EMultiDisplayMode.MultiDisplay_On_Both,
-            BaseEngine.EMultiDisplayMode.MultiDisplay_On_Main,
+            BaseEngine.EMultiDisplayMode.None,
+            BaseEngine.EMultiDisplayMode.OnBoth,
+            BaseEngine.EMultiDisplayMode.OnMain,
         };
 
         public MultiDisplay_Mode(BaseDlgPanel context) : base(context)
@@ -781,9 +779,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             switch (cmd)
             {
-                case BaseEngine.EMultiDisplayMode.MultiDisplay_None: return CPC.Loc.GetString("None");
-                case BaseEngine.EMultiDisplayMode.MultiDisplay_On_Both: return Loc.GetString("On both");
-                case BaseEngine.EMultiDisplayMode.MultiDisplay_On_Main: return Loc.GetString("On main");
+                case BaseEngine.EMultiDisplayMode.None: return CPC.Loc.GetString("None");
+                case BaseEngine.EMultiDisplayMode.OnBoth: return Loc.GetString("On both");
+                case BaseEngine.EMultiDisplayMode.OnMain: return Loc.GetString("On main");
                 // Unknown modes show as None.
                 default: return CPC.Loc.GetString("None");
             }

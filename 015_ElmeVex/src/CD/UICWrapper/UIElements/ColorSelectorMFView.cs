@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using CPC.UI;
 using PriroRel;
 using UIC;
-using UIC.CommonUIElemetsFactory;
+using ElmeVex.OSD2;
 using UIC.UIElementModels.ColorSelector;
 
 namespace ElmeVex.CD.UICWrapper.UIElements

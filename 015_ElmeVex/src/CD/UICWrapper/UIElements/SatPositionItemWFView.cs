@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using UIC.UIElementModels;
+using ElmeVex.OSD2;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {
@@ -46,7 +47,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 		/// A negative alias means no alias: the checkbox is cleared and the box shows 0, because it
 		/// cannot go below 0.
 		/// </summary>
-		public void ISatPositionItemView_SetText(int position, int alias, string caption)
+		public void ISatPositionItemView_SetText(int alias, string caption)
 		{
 			_CheckBox.Text = caption;
 			_NumericUpDown.Value = System.Math.Max(0, alias);

@@ -1,5 +1,6 @@
 using UIC.UIElementModels;
 using System.Windows.Forms;
+using ElmeVex.OSD2;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using ElmeVex.OSD2;
 using UIC.DialogPanels.TVSourcesDlgPanel;
 using CPC.UI;
 using UIC;

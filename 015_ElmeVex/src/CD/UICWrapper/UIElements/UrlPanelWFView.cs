@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using CPC.CpcApi;
+using static CPC.CpcApi;
 using DaldeRix.Skins;
 using CPC.UI;
 using UIC.UIElementModels;
+using ElmeVex.OSD2;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {
@@ -196,9 +197,23 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _EditText.Focus();
         }
 
+        public object IOptionsUrlPanelView_GetEditorObjectForVirtKeyboard()
+        {
+            return _EditText;
+        }
+
+        public void SetVisible(bool en)
+        {
+            _MainLayout.Visible = en;
+        }
+
+        public void OnSkinChanged()
+        {
+        }
+
         public void IOptionsUrlPanelView_SetMinWidthID(ESetMinWidthIDParam param)
         {
-            int width = DisplayState.DipToPixels(UIElemetModelsViewCreator.MinWidthIDParam2Dimen(param));
+            int width = DisplayState.DipToPixels(UIElementModelsViewCreator.MinWidthIDParam2Dimen(UIC.AppWindows.AppWindowsManager.CurrentWindow, param));
             // Only the minimum width changes. The height minimum is kept, and the anchors can
             // still widen the field.
             _EditText.MinimumSize = new Size(width, _EditText.MinimumSize.Height);

@@ -124,7 +124,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             if ((TvSourcesManager._m.FlexyFindProviderForChannelID(_Channel.m_ID, _Channel.m_TunerType, Providers.TvSourceItem.EObjectFindMode.Default) is Provider p))
             {
-                if (p.GetAvailableFunctions().HasFlag(Providers.TvSourceItem.EFunctions.DVBTuner))
+                if (p.GetAvailableFunctions().HasFlag(Providers.AvailableFunctions.EFlags.DVBMainProvider))
                     bIsDVB = true;
             }
 
