@@ -45,7 +45,7 @@ namespace ElmeVex
                 if (c.m_ID.m_DevID.All != m_DeviceID.All || CTransponderListID.PositionToString(c.m_ID.Position) != satpos) continue;
                 if (m_TransponderList.Cast<Channel>().Any(t => t.IsSameTransponder(c))) continue;
                 m_TransponderList.Add(c);
-                TransponderListComboBox.Items.Add(c.m_Frequency / 1000000 + " MHz");
+                TransponderListComboBox.Items.Add((c.m_Frequency / 1000) + (c.m_IsVertPol ? " V" : " H"));
             }
         }
 
