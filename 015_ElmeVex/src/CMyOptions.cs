@@ -4,7 +4,6 @@ using Tools;
 using System.Reflection;
 using CommonWin32;
 using System.Diagnostics;
-using SystemInfo;
 
 using System.Windows.Forms;
 using NoPCL;

@@ -298,12 +298,12 @@ namespace UIC
 
         public virtual void AddCustomMetaProviders(List<MetaProvider> list)
         {
-            Manager.Current.AddCustomMetaProviders(list);
+            CpcEnginesCustomManager.Current.AddCustomMetaProviders(list);
         }
 
         public virtual void GetForcedDevices(List<DeviceIDWT> forceEnabledList)
         {
-            Manager.Current.GetForcedDevices(forceEnabledList);
+            CpcEnginesCustomManager.Current.GetForcedDevices(forceEnabledList);
         }
 
         public virtual string GetRecordDirectoryAndAsk()

@@ -38,5 +38,8 @@ public enum ENetworkConnectionStatus
   NetError_CannotFindActivePeers = -120,
   NetError_AceNotInstalled = -121,
   NetError_NoAdsOnly = -122,
+  /// <summary> HTTP answers 403 and 503 of the stream server </summary>
+  HttpError_Forbidden = -403,
+  HttpError_ServiceUnavailable = -503,
 }
 }

@@ -27,6 +27,8 @@ namespace BaseTypes
     Favorite0 = 0x00000040,
     // Канал сетевой (IPTV), ошибки канала в данном случае скорее являются ошибкой подключения или недоступности канала для просмотра, не могут быть отображены на экран
     WebChannel = 0x00000080,
+    /// <summary> the file channel the interface played last in its folder </summary>
+    CurrUiPlayback = 0x00000100,
     // Маска пользовательских флагов
     ManualFlagsMask = 0x00000050,
   }

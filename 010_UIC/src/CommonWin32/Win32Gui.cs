@@ -41,5 +41,52 @@ namespace CommonWin32
 			ClientToScreen(hWnd, ref p);
 			return p;
 		}
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+		static extern bool GetICMProfile(IntPtr hdc, ref uint size, System.Text.StringBuilder name);
+
+		/// <summary>Folder of the installed ICC/ICM colour profiles.</summary>
+		public static string ColorProfiles_GetColorProfilesDirectory()
+		{
+			return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), @"spool\drivers\color");
+		}
+
+		/// <summary>File names of the installed colour profiles.</summary>
+		public static System.Collections.Generic.List<string> GetColorProfiles()
+		{
+			var l = new System.Collections.Generic.List<string>();
+			string dir = ColorProfiles_GetColorProfilesDirectory();
+			if (System.IO.Directory.Exists(dir))
+				foreach (string f in System.IO.Directory.GetFiles(dir))
+				{
+					string ext = System.IO.Path.GetExtension(f).ToLower();
+					if (ext == ".icc" || ext == ".icm")
+						l.Add(System.IO.Path.GetFileName(f));
+				}
+			return l;
+		}
+
+		/// <summary>File name of the screen's colour profile; "" if none or not on Windows.</summary>
+		public static string ColorProfiles_GetSystemColorProfile()
+		{
+			try
+			{
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+				{
+					IntPtr hdc = g.GetHdc();
+					try
+					{
+						uint size = 260;
+						var sb = new System.Text.StringBuilder((int)size);
+						return GetICMProfile(hdc, ref size, sb) ? System.IO.Path.GetFileName(sb.ToString()) : "";
+					}
+					finally { g.ReleaseHdc(hdc); }
+				}
+			}
+			catch (Exception)
+			{
+				return "";
+			}
+		}
 	}
 }

@@ -18,6 +18,8 @@ namespace ElmeVex
         public OSDWindowHelper osdTeletext = new OSDWindowHelper_OSDTeletextForm();
         public OSDWindowHelper osdRecordStatistic = new OSDWindowHelper_OSDRecordStatisticForm();
         public OSDWindowHelper osdExitConfirmation = new OSDWindowHelper_OSDExitConfirmationForm();
+        public OSDWindowHelper osdMute = new OSDWindowHelper_MuteForm();
+        public OSDWindowHelper osdRecordInd = new OSDWindowHelper_RecordIndForm();
 
         static void Toggle(OSDWindowHelper w)
         {

@@ -35,7 +35,7 @@ namespace ElmeVex
         COSDManager()
         {
             m_Windows = new OSDWindowHelper[] { osdExitConfirmation, osdPassword, osdSmallMainDialog, osdMainDialog, osdChannelList, osdEPGGrid, osdEPGList,
-                osdTeletext, osdZoom, osdTimeshift, osdVolume, osdRecordStatistic, osdCaption };
+                osdTeletext, osdZoom, osdTimeshift, osdVolume, osdMute, osdRecordStatistic, osdCaption, osdRecordInd };
             var ini = CMyOptions.ProgDVB_Ini;
             m_SkinFileName = ini.ReadString("OSD", "SkinFileName", "");
             m_HdMode = (EUseHDSkinMode)ini.ReadInt("OSD", "HDSkinMode", (int)EUseHDSkinMode.HdIfGoodSize);

@@ -68,9 +68,9 @@ namespace ElmeVex
         }
 
         /// <summary>A customized build may show its own TV sources dialog; the normal build has none.</summary>
-        public bool OnCustomTvSourcesDialog(IWin32Window owner, out DialogResult res)
+        public bool OnCustomTvSourcesDialog(IWin32Window owner, out bool res)
         {
-            res = DialogResult.None;
+            res = false;
             return false;
         }
     }

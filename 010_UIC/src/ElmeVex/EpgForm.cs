@@ -657,65 +657,21 @@ namespace ElmeVex
 			if( EpgRender == null )
 				return;
 
-			// Only the two reminder items create an alert. Every other sender creates a recording.
+			EPG.Data.EpgChannel epg_channel = EpgRender.GetCurrentEpgChannel();
+			EPG.Data.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
+			if( epg_channel == null || epg_event == null || !m_schedulerFunctions )
+				return;
+
+			// The scheduler task panels edit the task already covering the event, else a new one.
+			var tasks = new UIC.RightSide.Scheduler.SchedulerTimeIntervals();
+			tasks.UpdateRecordIntervals( new List<BaseTypes.ChannelID> { epg_channel.OrigenalChannel.m_ID } );
+			var w = UIC.AppWindows.AppWindowsManager.CurrentWindow;
+			// Only the two reminder items create a reminder. Every other sender creates a recording.
 			if(     sender == reminderToolStripMenuItem
 			    ||  ReminderToolStripMenuItem7 == sender )  
-			{
-				EPG.Data.EpgChannel epg_channel = EpgRender.GetCurrentEpgChannel();
-				EPG.Data.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
-
-				if( epg_channel != null && epg_event != null && m_schedulerFunctions )
-				{
-					SchedulerReminderForm form = new SchedulerReminderForm();
-					form.m_Event = new Win.Scheduler.Item( Win.Scheduler.EType.Alert, epg_event.UtcTime );
-					form.m_Event.m_Duration = epg_event.Duration;
-					form.m_Event.m_ChannelID = epg_channel.ChannelID;
-					EpgEventText eventText = epg_event.GetDefaultEpgText();
-					// The reminder name is the caption, a space, then the description.
-					form.m_Event.m_Name = eventText.Caption + " " + eventText.Description;
-
-					if( form.ShowDialog( this ) == DialogResult.OK )
-					{
-						CSchedulerClass._m.Add( this, form.m_Event );
-					}
-				}
-			}
+				UIC.RightSide.UicEpg.EpgFunctions.AddReminder( tasks, epg_channel, epg_event, EPG.Data.EpgEvent.DefaultLanguage, w );
 			else
-			{
-				EPG.Data.EpgChannel epg_channel = EpgRender.GetCurrentEpgChannel();
-				EPG.Data.EpgEvent epg_event = EpgRender.GetCurrentEpgEvent();
-
-				if( epg_channel != null && epg_event != null && m_schedulerFunctions )
-				{
-					BaseTypes.Channel pch = ChannelList._m.FindChannel( epg_channel.ChannelID );
-					// An EPG channel with no entry in the channel list schedules nothing.
-					if( pch == null ) return;
-
-					SchedulerRecordForm form = new SchedulerRecordForm();
-					RecordFileNameGenerator.EpgParams epgParams
-						 = CActionList._m.m_pInterfaceApi
-							.ActionList_GetEpgItemForRecord( pch.m_ID,
-							epg_event.UtcTime + TimeSpan.FromSeconds( 2 ) );
-
-					// The file name uses the local start time, while the scheduler item uses UTC.
-					string s = RecordFileNameGenerator._m.Make( CMyOptions._m.m_RecordFormat, pch, epgParams, epg_event.UtcTime.ToLocalTime());
-					
-					// The padding is applied at both ends. For an event at 20:00 lasting 60 min
-					// with 5 min of padding, the item starts at 19:55 and lasts 70 min, ending at
-					// 21:05.
-					form.m_Event = new Win.Scheduler.Item(
-						epg_event.UtcTime - CMyOptions._m.m_SchedulerAdditionTime,
-						epg_event.Duration + CMyOptions._m.m_SchedulerAdditionTime + CMyOptions._m.m_SchedulerAdditionTime,
-						pch.m_ID,
-						epg_event.GetDefaultCaption(),
-						s );
-
-					if( form.ShowDialog( this ) == DialogResult.OK )
-					{
-						CSchedulerClass._m.Add( this, form.m_Event );
-					}
-				}
-			}
+				UIC.RightSide.UicEpg.EpgFunctions.AddRecordTask( tasks, epg_channel, epg_event, w );
 		}
 		
 		private void findButton_Click(object sender, EventArgs e)

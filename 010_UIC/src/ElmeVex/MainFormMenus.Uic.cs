@@ -34,7 +34,7 @@ namespace ElmeVex
             Bind(f.viewToolStripMenuItem, "View", () => new UicViewMenu().Create(w()));
             Bind(f.navigationToolStripMenuItem, "Options_Playback", () => PlaybackTopMenu.Create(w()));
             Bind(f.channelListToolStripMenuItem, "Channels", () => new Menu.ChannelListMainMenu().Create());
-            Bind(f.serviceToolStripMenuItem, "Service", () => Menu.ServiceMenu.Create());
+            Bind(f.serviceToolStripMenuItem, "Service", () => UIC.MenuModels.TopMenus.ServiceMenu.Create(w()));
             Bind(f.pluginsToolStripMenuItem, "Plugins", () => PluginsMenu.Create(w()));
             Bind(f.settingsToolStripMenuItem, "Settings", () => Menu.SettingsMenu.Create());
             Bind(f.helpToolStripMenuItem, "Help", () => new Menu.HelpMenu().Create(w()));

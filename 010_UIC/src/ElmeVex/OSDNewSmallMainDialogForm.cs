@@ -64,7 +64,7 @@ namespace ElmeVex
                 // commands, and then nothing is refreshed.
                 if (m_RootNode != null)
                 {
-                    m_RootNode.RaiseOpening(null);
+                    m_RootNode.RaiseOpening();
                 }
             }
 

@@ -23,7 +23,7 @@ namespace ElmeVex
     }
 #endif
 
-    public class OSDChannelCaptionForm : OSDCaptionForm 
+    public class OSDChannelCaptionForm : BaseOsdForm
     {
         /// <summary>
         /// These fields are static, so every caption form instance shares the same status objects.
@@ -315,7 +315,7 @@ namespace ElmeVex
             ClockLabel.Text = m_TsStatus.m_ViewTime.ToLongTimeString();
 
             // The redraw is raised after all fields are updated, so it shows the new values.
-            base.RaiseDrawOSD();
+            base.RaiseDrawOSD("timer");
         }
 
         private void OnSkinned(object sender, EventArgs e)

@@ -28,7 +28,7 @@ namespace ElmeVex
             {
                 // In these modes m_LastChannelChange stays unset, so OnTimer and OnAfterRenderInit
                 // do not show the caption again.
-                if (CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode() || CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode)
+                if (CommonWin32.MeldaTraExtAPI.OSDSettings.IsGuiMode() || CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode)
                 {
                     COSDManager.manager.osdCaption.Show(null);
                 }
@@ -49,7 +49,7 @@ namespace ElmeVex
 
         public void OnTimer()
         {
-            if (!CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode ()) // gui mode сразу показывается при смене канала тут не надо
+            if (!CommonWin32.MeldaTraExtAPI.OSDSettings.IsGuiMode ()) // gui mode сразу показывается при смене канала тут не надо
             {
                 if (UIC.Options.bShowChannelInfoAfterSelectFromList)
                 {
@@ -93,7 +93,7 @@ namespace ElmeVex
         public void OnAfterRenderInit()
         {
             TryInit();
-            if (!CommonWin32.ProgDvbExtAPI.OSDSettings.IsGuiMode ())
+            if (!CommonWin32.MeldaTraExtAPI.OSDSettings.IsGuiMode ())
             {
                 CPC.UILog.Log("4");
                 try

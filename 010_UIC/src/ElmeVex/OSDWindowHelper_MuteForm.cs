@@ -1,6 +1,6 @@
 namespace ElmeVex
 {
-    internal class OSDWindowHelper_MuteForm : BaseOSDWindowHelper
+    internal class OSDWindowHelper_MuteForm : OSDWindowHelper
     {
         public override string GetName()
         {

@@ -18,7 +18,6 @@ namespace ElmeVex
 							SepMenuNode7,
 							ServiceReturnMenuNode,
             SepMenuNode9,
-          VideoRatioMenuNode,
 						  Ratio_Auto_menuNode,
 						  Ratio_4_3_menuNode,
 						  Ration_16_9_menuNode,
@@ -30,7 +29,6 @@ namespace ElmeVex
         PipMenuNode,
         OpenFileMenuNode,
 				MainVideoMenuNode,
-							  VideoLetterBoxMenuNode1,
 										VideoLetterBoxNoneMenuNode1,
 										VideoLetterBox43MenuNode1,
 										VideoLetterBox169MenuNode1,
@@ -41,12 +39,10 @@ namespace ElmeVex
 							  Video3DmenuNode1,
 							  SepMenuNode12,
 							  VideoReturnMenuNode1,
-				MainAudioMenuNode,
 							  SepmenuNode16,
 							  AudioAutomaticGainControlmenuNode1,
 							  SepmenuNode17,
 							  AudioReturnmenuNode1,
-				MainSubtitlesMenuNode,
         SepmenuNode121,
         SubtitlesDisabledMenuNode,
         SubmenuNode17,
@@ -58,10 +54,12 @@ namespace ElmeVex
         OptionsReturnMenuNode,
 
         SepMenuNode1;
+    // the small menu (OSDNewSmallMainDialogForm) shows one of these sub menus
+    internal MenuNode VideoRatioMenuNode, VideoLetterBoxMenuNode1, MainAudioMenuNode, MainSubtitlesMenuNode;
 
 
-    private MenuView MenuView;
-    private static MenuView MenuViewForEditor = null;
+    internal MenuView MenuView;
+    internal static MenuView MenuViewForEditor = null;
     private SkinLabel CaptionLabel1;
 
     protected override void Dispose(bool disposing)

@@ -2,12 +2,23 @@ using System;
 using System.Windows.Forms;
 using DaldeRix.Skins;
 using DaldeRix.Skins.Menu;
-using MinoBex;
+using System.Collections.Generic;
+using BaseEngine;
+using BaseTypes;
+using CPC.Actions;
+using CPC.Engines;
+using ElmeVex.Actions;
+using UIC.Actions.Items;
 
 namespace ElmeVex
 {
-  public partial class OSDNewMainDialogForm : WndForm
+  public partial class OSDNewMainDialogForm : BaseOsdForm
   {
+    // the current graph's tracks, read when the audio / subtitles menu first opens
+    List<StreamItem> m_AudioStreams, m_Subtitles;
+    string m_SaveMainMenuCaption;
+    bool m_bSubtitlesInited, m_bAudioInited, m_bOptionsInted;
+
     public override bool IsDialogWnd()
     {
       return true;
@@ -15,7 +26,6 @@ namespace ElmeVex
 
     public OSDNewMainDialogForm()
     {
-      m_pChannel = null;
       m_SaveMainMenuCaption = "";
       m_bSubtitlesInited = false;
       m_bAudioInited = false;
@@ -30,13 +40,13 @@ namespace ElmeVex
 
       // In editor mode the view is kept in a static field. Otherwise only the return text is
       // localised.
-      if (WndForm.m_bInEditorMode == true)
+      if (m_bInEditorMode == true)
       {
         MenuViewForEditor = MenuView;
       }
       else
       {
-        MenuView.ReturnText = DaldeRixSkin.DaldeRixSkin.Strings.GetString("ssReturn");
+        MenuView.ReturnText = CPC.Loc.g.GetString("ssReturn");
       }
     }
 
@@ -44,58 +54,55 @@ namespace ElmeVex
     /// OK returns whatever activating the selection returns. Moves, digits that are not handled and
     /// any other key return false.
     /// </summary>
-    public override bool SendRcKey(OsdManager.EKeys key)
+    public override bool SendRcKey(BaseAction.EOsdKeys key)
     {
       switch (key)
       {
-        case OsdManager.EKeys.ebrcOkey:
+        case BaseAction.EOsdKeys.OK:
           return MenuView.GotoSelected();
-        case OsdManager.EKeys.ebrcUp:
-        case OsdManager.EKeys.ebrcVolPlus:
+        case BaseAction.EOsdKeys.Up:
           MenuView.GotoUp();
           break;
-        case OsdManager.EKeys.ebrcDown:
-        case OsdManager.EKeys.ebrcVolMinus:
+        case BaseAction.EOsdKeys.Down:
           MenuView.GotoDown();
           break;
-        case OsdManager.EKeys.ebrcDigit_0:
-        case OsdManager.EKeys.ebrcDigit_1:
-        case OsdManager.EKeys.ebrcDigit_2:
-        case OsdManager.EKeys.ebrcDigit_3:
-        case OsdManager.EKeys.ebrcDigit_4:
-        case OsdManager.EKeys.ebrcDigit_5:
-        case OsdManager.EKeys.ebrcDigit_6:
-        case OsdManager.EKeys.ebrcDigit_7:
-        case OsdManager.EKeys.ebrcDigit_8:
-        case OsdManager.EKeys.ebrcDigit_9:
+        case BaseAction.EOsdKeys.Num0:
+        case BaseAction.EOsdKeys.Num1:
+        case BaseAction.EOsdKeys.Num2:
+        case BaseAction.EOsdKeys.Num3:
+        case BaseAction.EOsdKeys.Num4:
+        case BaseAction.EOsdKeys.Num5:
+        case BaseAction.EOsdKeys.Num6:
+        case BaseAction.EOsdKeys.Num7:
+        case BaseAction.EOsdKeys.Num8:
+        case BaseAction.EOsdKeys.Num9:
           // The key's enum value itself is passed on, not a 0–9 number derived from it.
           return MenuView.GotoDigit((int)key);
       }
       return false;
     }
 
-    public override void UpdateImformation()
+    /// <summary>The ratio / letter box / 3D settings are kept on the current channel.</summary>
+    static Channel CurrentListChannel()
     {
-      // The channel is fetched only while still null, so later calls keep the first channel found.
-      if (m_pChannel == null)
-      {
-        m_pChannel = MinoBex.Engine.GetCurrentChannel();
-      }
-      base.UpdateImformation();
+      Channel ch = CurrentChannelStore.UI_GetCurrent_Channel();
+      return ch == null ? null : ChList.ChannelList._m.FindChannel(ch.m_ID);
+    }
 
+    static bool IsRenderCap2()
+    {
+      return ((int)MinoBex.AV.GetRenderSupportedCaps(MinoBex.AV.ERenderType.Unknown) & 2) == 2;
     }
 
     private void VideoRatioMenuNode_Opening(object sender, OpeningEventArgs e)
     {
-      CGraph pGraph = Engine._m.m_pInterfaceApi.ActionList_GetCurrentGraph();
-      // With no video window the ratio counts as Auto, so Auto gets the check mark.
-      ERatio Ratio = pGraph.GetVideoWindow() != null
-        ? pGraph.GetVideoWindow().GetRatio()
-        : ERatio.ebrAuto;
-      Ratio_Auto_menuNode.IsChecked = (Ratio == ERatio.ebrAuto);
-      Ratio_4_3_menuNode.IsChecked = (Ratio == ERatio.ebr_4_3);
-      Ration_16_9_menuNode.IsChecked = (Ratio == ERatio.ebr_16_9);
-      Ratio_Free_menuNode.IsChecked = (Ratio == ERatio.ebrFree);
+      Channel ch = CurrentListChannel();
+      // With no channel the ratio counts as Auto, so Auto gets the check mark.
+      Ratio r = ch != null ? ch.m_Ratio : Ratio.Unknow();
+      Ratio_Auto_menuNode.IsChecked = r.IsAutoOrUnknow;
+      Ratio_4_3_menuNode.IsChecked = (r.Value == new Ratio(4, 3).Value);
+      Ration_16_9_menuNode.IsChecked = (r.Value == new Ratio(16, 9).Value);
+      Ratio_Free_menuNode.IsChecked = r.IsFree;
     }
 
     private void RealClickMenuNode_Click(object sender, RealClickEventArgs e)
@@ -107,22 +114,19 @@ namespace ElmeVex
     {
       e.IsRealClick = true;
 
-      if (OsdManager.manager.ShowEpgDialog != null)
-      {
-        OsdManager.manager.ShowEpgDialog();
-      }
+      COSDManager.manager.Actions_Epg(null, true);
     }
 
     private void ServiceTeletextMenuNode_Click(object sender, RealClickEventArgs e)
     {
       e.IsRealClick = true;
-      OsdManager.manager.osdTeletext.Show(m_FromAction);
+      COSDManager.manager.osdTeletext.Show(m_FromAction);
     }
 
     private void PipMenuNode_Click(object sender, RealClickEventArgs e)
     {
       e.IsRealClick = true;
-      Engine._m.SendRemoteControlKey("pip");
+      CActionList._m.RemoteControlKey("pip");
     }
 
     /// SubtitlesDisabledMenuNode
@@ -133,34 +137,28 @@ namespace ElmeVex
       if (sender == SubtitlesDisabledMenuNode)
       {
         SubtitlesDisabledMenuNode.IsChecked = !SubtitlesDisabledMenuNode.IsChecked;
-        OsdManager.manager.SetEnableSubTitle(SubtitlesDisabledMenuNode.IsChecked);
+        // the check mark means enabled; off drops the track
+        if (SubtitlesDisabledMenuNode.IsChecked)
+          CPC.Engines.Settings.EnginesSettings.bEnableSubtitles = true;
+        else
+          SwitchAudioTrack.SetSubtitlesTrack(null);
       }
-      else
+      else if (m_Subtitles != null)
       {
-        if (m_pChannel != null)
-        {
-          // Tag holds the item's position among subtitle streams, starting at 0. The SByte cast
-          // limits it to 0..127.
-          int SubitleTypeId = (int)((MenuNode)sender).Tag;
-          if (SubitleTypeId != m_pChannel.m_CurrentSubtitle)
-          {
-            Engine._m.ChangeChannelSubTitle(m_pChannel, (SByte)SubitleTypeId);
-          }
-        }
+        // Tag holds the item's position among the subtitle streams, starting at 0.
+        SwitchAudioTrack.SetSubtitlesTrack(m_Subtitles[(int)((MenuNode)sender).Tag]);
       }
-      // This runs for every click, including the disable toggle and a reselection of the current
-      // track.
-      Engine._m.m_pInterfaceApi.ActionList_OnSubtitleChangeStatus();
     }
 
     private void AudioMenuNode_Click(object sender, RealClickEventArgs e)
     {
       e.IsRealClick = true;
+      int current;
       int RealStreamIndex = (int)((MenuNode)sender).Tag;
-
-      if (m_pChannel.m_CurrentAudio != RealStreamIndex)
+      Main.CurrentGraph_GetAudioStreams(out current);
+      if (m_AudioStreams != null && current != RealStreamIndex)
       {
-        Engine._m.ChangeChannelAudio(m_pChannel, (SByte)RealStreamIndex);
+        SwitchAudioTrack.SetAudioTrack(m_AudioStreams[RealStreamIndex]);
       }
 
     }
@@ -172,29 +170,26 @@ namespace ElmeVex
     private void MainSubtitlesMenuNode_Opening(object Sender, OpeningEventArgs Args)
     {
 
+      int current = -1;
       if (m_bSubtitlesInited == false)
       {
-        if (m_pChannel == null)
-        {
-          m_pChannel = MinoBex.Engine.GetCurrentChannel();
-        }
+        m_Subtitles = Main.CurrentGraph_GetSubtitles(out current);
 
-        if (m_pChannel != null)
+        if (m_Subtitles != null)
         {
           int SubititlesCount = 0;
-          for (int i = 0; i < m_pChannel.m_LngStreams.Length; i++)
+          for (int i = 0; i < m_Subtitles.Count; i++)
           {
-            if (m_pChannel.m_LngStreams[i].m_StreamType == EStreamTypes.ebstSubTitleType)
             {
               //Subtitle string and reg in tag common index for language
               int Index = SubititlesCount;
-              string Language = Languages._m.GetLanguageName(m_pChannel.m_LngStreams[i].m_LanguageID.GetLanguageID(), "s" + (SubititlesCount + 1));
+              string Language = m_Subtitles[i].Text;
               // Inserting at the running count keeps the tracks ahead of the fixed separator,
               // disable and return nodes. For example, with three tracks, nodes 0–2 are tracks and
               // node 3 is the first separator.
               MainSubtitlesMenuNode.Nodes.Insert(SubititlesCount, new MenuNode(Language));
               MainSubtitlesMenuNode.Nodes[Index].Tag = SubititlesCount;
-              MainSubtitlesMenuNode.Nodes[Index].IsChecked = (i == m_pChannel.m_CurrentSubtitle);
+              MainSubtitlesMenuNode.Nodes[Index].IsChecked = (i == current);
               // Only the first eight tracks get digits 1–8, because 9 and 0 belong to the fixed
               // nodes. A ninth track gets -1.
               MainSubtitlesMenuNode.Nodes[Index].Digit = (SubititlesCount + 1) <= 8 ? (SubititlesCount + 1) : -1;
@@ -211,17 +206,18 @@ namespace ElmeVex
         }
       }
       // This is refreshed on every opening, not only on the first.
-      SubtitlesDisabledMenuNode.IsChecked = COSD.IsSubtitleEnabled();
+      SubtitlesDisabledMenuNode.IsChecked = CPC.Engines.Settings.EnginesSettings.bEnableSubtitles;
 
-      if (m_pChannel != null)
+      if (m_Subtitles != null)
       {
+        Main.CurrentGraph_GetSubtitles(out current);
         // Designer nodes have a null Tag and are skipped. Only built track items are rechecked.
         for (int i = 0; i < MainSubtitlesMenuNode.Nodes.Count; i++)
         {
           if (MainSubtitlesMenuNode.Nodes[i].Tag != null)
           {
             int RealSubtitlesIndex = (int)MainSubtitlesMenuNode.Nodes[i].Tag;
-            MainSubtitlesMenuNode.Nodes[i].IsChecked = (m_pChannel.m_CurrentSubtitle == RealSubtitlesIndex);
+            MainSubtitlesMenuNode.Nodes[i].IsChecked = (current == RealSubtitlesIndex);
           }
         }
       }
@@ -230,18 +226,18 @@ namespace ElmeVex
     private void ServiceRecordmenuNode_Click(object sender, RealClickEventArgs e)
     {
       e.IsRealClick = true;
-      Engine._m.SendRemoteControlKey("record");
+      CActionList._m.RemoteControlKey("record");
     }
 
     private void MainChannelListMenuNode_Click(object sender, RealClickEventArgs e)
     {
       e.IsRealClick = true;
-      OsdManager.manager.osdChannelList.Show(null);
+      COSDManager.manager.osdChannelList.Show(null);
     }
 
     private void MainExitMenuNode_Click(object sender, RealClickEventArgs e)
     {
-      Engine._m.SendRemoteControlKey("stop");
+      CActionList._m.RemoteControlKey("stop");
     }
 
     private void MenuView_SelectedNodeChanged(object sender, EventArgs e)
@@ -252,7 +248,7 @@ namespace ElmeVex
 
     private void MainServiceMenuNode_Click(object sender, RealClickEventArgs e)
     {
-      OsdManager.manager.osdZoom.Show(null);
+      COSDManager.manager.osdZoom.Show(null);
     }
 
     /// Audio
@@ -266,31 +262,22 @@ namespace ElmeVex
 
       // Unlike subtitles, the flag is set even when there is no channel, so the audio list is
       // never rebuilt for this dialog.
+      int current = -1;
       if (m_bAudioInited == false)
       {
-        if (m_pChannel == null)
-        {
-          m_pChannel = MinoBex.Engine.GetCurrentChannel();
-        }
+        m_AudioStreams = Main.CurrentGraph_GetAudioStreams(out current);
 
-        if (m_pChannel != null)
+        if (m_AudioStreams != null)
         {
           int AudioCount = 0;
-          for (int i = 0; i < m_pChannel.m_LngStreams.Length; i++)
+          for (int i = 0; i < m_AudioStreams.Count; i++)
           {
-            if (m_pChannel.m_LngStreams[i].m_StreamType == EStreamTypes.ebstAudioType)
             {
               int Index = AudioCount;
-              string Language = Languages._m.GetLanguageName(m_pChannel.m_LngStreams[i].m_LanguageID.GetLanguageID(), "s" + (AudioCount + 1));
-              // The stream sub-type adds a suffix: 2 gives "(teletext)", 1 gives "(impaired)", any
-              // other value gives none.
-              if (m_pChannel.m_LngStreams[i].m_SubType == 2)
-                Language += "(teletext)";
-              if (m_pChannel.m_LngStreams[i].m_SubType == 1)
-                Language += "(impaired)";
+              string Language = m_AudioStreams[i].Text;
               MainAudioMenuNode.Nodes.Insert(AudioCount, new MenuNode(Language));
               MainAudioMenuNode.Nodes[Index].Tag = AudioCount;
-              MainAudioMenuNode.Nodes[Index].IsChecked = (i == m_pChannel.m_CurrentAudio);
+              MainAudioMenuNode.Nodes[Index].IsChecked = (i == current);
               // Digits 1–8 go to tracks, as in the subtitle list. Digit 9 is the gain-control
               // node.
               MainAudioMenuNode.Nodes[Index].Digit = (AudioCount + 1) <= 8 ? (AudioCount + 1) : -1;
@@ -307,14 +294,15 @@ namespace ElmeVex
         m_bAudioInited = true;
       }
 
-      if (m_pChannel != null)
+      if (m_AudioStreams != null)
       {
+        Main.CurrentGraph_GetAudioStreams(out current);
         for (int i = 0; i < MainAudioMenuNode.Nodes.Count; i++)
         {
           if (MainAudioMenuNode.Nodes[i].Tag != null)
           {
             int RealStreamIndex = (int)MainAudioMenuNode.Nodes[i].Tag;
-            MainAudioMenuNode.Nodes[i].IsChecked = (m_pChannel.m_CurrentAudio == RealStreamIndex);
+            MainAudioMenuNode.Nodes[i].IsChecked = (current == RealStreamIndex);
           }
         }
 
@@ -323,29 +311,30 @@ namespace ElmeVex
 
     private void ReturnToMain_Click(object sender, RealClickEventArgs e)
     {
-      // The click counts as real only when ReturnToMain reports success.
-      e.IsRealClick = OsdManager.manager.osdSmallMainDialog.ReturnToMain();
+      // The small menu shows one sub menu: its return closes it. The main menu goes back to the top.
+      e.IsRealClick = COSDManager.manager.osdSmallMainDialog.IsVisible;
+      if (!e.IsRealClick)
+        MenuView.Open(null);
     }
 
     private void Ratio_MenuNode_Click(object sender, RealClickEventArgs e)
     {
       // A sender that matches none of the nodes falls back to Auto.
-      ERatio r = ERatio.ebrAuto;
-      if (sender == Ratio_Auto_menuNode) r = ERatio.ebrAuto;
-      if (sender == Ratio_4_3_menuNode) r = ERatio.ebr_4_3;
-      if (sender == Ration_16_9_menuNode) r = ERatio.ebr_16_9;
-      if (sender == Ratio_Free_menuNode) r = ERatio.ebrFree;
+      Ratio r = Ratio.Unknow();
+      if (sender == Ratio_Auto_menuNode) r = Ratio.Unknow();
+      if (sender == Ratio_4_3_menuNode) r = new Ratio(4, 3);
+      if (sender == Ration_16_9_menuNode) r = new Ratio(16, 9);
+      if (sender == Ratio_Free_menuNode) r = Ratio.FreeRatio();
 
       e.IsRealClick = true;
-      Engine._m.ChangeGraphVideoRatio(Engine._m.m_pInterfaceApi.ActionList_GetCurrentGraph(), r);
+      SwitchRatio.SetRatio(r);
 
     }
 
     private void TimerMenuNode_Click(object sender, RealClickEventArgs e)
     {
-      // The check mark means the mode is not PowerOff. So an unchecked click picks Sleep, a
-      // checked one picks PowerOff, and each click switches between the two.
-      Engine._m.m_SleepTimer.m_Mode = !TimerMenuNode.IsChecked ? SleepTimer.EMode.ebSleep : SleepTimer.EMode.ebPowerOff;
+      // The check mark means the timer is on; each click switches it.
+      CActionList._m.m_SleepTimer.m_Mode = !TimerMenuNode.IsChecked ? SleepTimerClass.EMode.Enabled : SleepTimerClass.EMode.Disabled;
       e.IsRealClick = true;
     }
 
@@ -355,10 +344,10 @@ namespace ElmeVex
       {
         // The text's placeholder is filled once, with whole minutes truncated; a delay of 90.5
         // minutes shows as 90. Later changes to the delay are not reflected.
-        TimerMenuNode.Text = string.Format(TimerMenuNode.Text, (int)Engine._m.m_SleepTimer.m_MinDelay.TotalMinutes);
+        TimerMenuNode.Text = string.Format(TimerMenuNode.Text, (int)CActionList._m.m_SleepTimer.m_MinDelay.TotalMinutes);
         m_bOptionsInted = true;
       }
-      TimerMenuNode.IsChecked = (Engine._m.m_SleepTimer.m_Mode != SleepTimer.EMode.ebPowerOff);
+      TimerMenuNode.IsChecked = (CActionList._m.m_SleepTimer.m_Mode != SleepTimerClass.EMode.Disabled);
     }
 
     private void AudioAutomaticGainControlmenuNode1_Click(object sender, RealClickEventArgs e)
@@ -374,50 +363,48 @@ namespace ElmeVex
 
     private void VideoLetterBoxMenuNode1_Opening(object sender, OpeningEventArgs e)
     {
-      CVideoWindow pVW = Engine._m.m_pInterfaceApi.ActionList_GetCurrentGraph()
-                                  .GetVideoWindow();
-      // With no video window, the check marks keep their previous state.
-      if (pVW == null) return;
+      Channel ch = CurrentListChannel();
+      // With no channel, the check marks keep their previous state.
+      if (ch == null) return;
 
-      ELetterBox LetterBox = pVW.GetLetterBox();
+      ELetterBox LetterBox = ch.m_LetterBox;
       // Bit 2 of the render caps gates super zoom here and 3D as well.
-      VideoLetterBoxSupperZoomMenuNode1menuNode1.IsDisabled = !(((int)AV.GetRenderSupportedCaps(AV.ERenderType.ebrtUnknown) & 2) == 2);
-      VideoLetterBoxNoneMenuNode1.IsChecked = (LetterBox == ELetterBox.ebnLetterBoxNone);
-      VideoLetterBox43MenuNode1.IsChecked = (LetterBox == ELetterBox.ebnLetterBox_4_3);
-      VideoLetterBox169MenuNode1.IsChecked = (LetterBox == ELetterBox.ebnLetterBox_16_9);
-      VideoLetterBox1610MenuNode1.IsChecked = (LetterBox == ELetterBox.ebnLetterBox_16_10);
-      VideoLetterBoxSupperZoomMenuNode1menuNode1.IsChecked = (LetterBox == ELetterBox.ebnLetterBox_SuperZoom);
+      VideoLetterBoxSupperZoomMenuNode1menuNode1.IsDisabled = !IsRenderCap2();
+      VideoLetterBoxNoneMenuNode1.IsChecked = (LetterBox == ELetterBox.LBM_NONE);
+      VideoLetterBox43MenuNode1.IsChecked = (LetterBox == ELetterBox.LBM_4_3);
+      VideoLetterBox169MenuNode1.IsChecked = (LetterBox == ELetterBox.LBM_16_9);
+      VideoLetterBox1610MenuNode1.IsChecked = (LetterBox == ELetterBox.LBM_16_10);
+      VideoLetterBoxSupperZoomMenuNode1menuNode1.IsChecked = (LetterBox == ELetterBox.LBM_SuperZoom);
     }
 
     private void VideoLetterBoxSubMenu1_Click(object sender, RealClickEventArgs e)
     {
-      CGraph pGraph = Engine._m.m_pInterfaceApi.ActionList_GetCurrentGraph();
+      Graph pGraph = Main.GetCurrentGraph();
       if (pGraph == null) return;
-      ELetterBox LBType = ELetterBox.ebnLetterBoxNone;
-      if (sender == VideoLetterBoxNoneMenuNode1) LBType = ELetterBox.ebnLetterBoxNone;
-      if (sender == VideoLetterBox43MenuNode1) LBType = ELetterBox.ebnLetterBox_4_3;
-      if (sender == VideoLetterBox169MenuNode1) LBType = ELetterBox.ebnLetterBox_16_9;
-      if (sender == VideoLetterBox1610MenuNode1) LBType = ELetterBox.ebnLetterBox_16_10;
-      if (sender == VideoLetterBoxSupperZoomMenuNode1menuNode1) LBType = ELetterBox.ebnLetterBox_SuperZoom;
+      ELetterBox LBType = ELetterBox.LBM_NONE;
+      if (sender == VideoLetterBoxNoneMenuNode1) LBType = ELetterBox.LBM_NONE;
+      if (sender == VideoLetterBox43MenuNode1) LBType = ELetterBox.LBM_4_3;
+      if (sender == VideoLetterBox169MenuNode1) LBType = ELetterBox.LBM_16_9;
+      if (sender == VideoLetterBox1610MenuNode1) LBType = ELetterBox.LBM_16_10;
+      if (sender == VideoLetterBoxSupperZoomMenuNode1menuNode1) LBType = ELetterBox.LBM_SuperZoom;
 
       e.IsRealClick = true;
-      Engine._m.ChangeGraphVideoLetterBox(pGraph, LBType);
+      SwitchLetterBox.SetLetterBox(pGraph, LBType);
     }
 
     private void Video3DmenuNode1_Opening(object sender, OpeningEventArgs e)
     {
-      CGraph pGraph = Engine._m.m_pInterfaceApi.ActionList_GetCurrentGraph();
-      if (pGraph == null) return;
-      if (pGraph.GetVideoWindow() == null) return;
+      Channel ch = CurrentListChannel();
+      if (ch == null) return;
       // Only the right-first 3D format counts as checked.
-      Video3DmenuNode1.IsChecked =	(pGraph.GetVideoWindow().Get3DFormat() == E3DFormat.ebThreeDeeRightFirst);
-      Video3DmenuNode1.IsDisabled = !(((int)AV.GetRenderSupportedCaps(AV.ERenderType.ebrtUnknown) & 2) == 2);
+      Video3DmenuNode1.IsChecked =	(ch.m_3DFormat == E3DFormat.m3D_RL);
+      Video3DmenuNode1.IsDisabled = !IsRenderCap2();
 
     }
 
     private void Video3DmenuNode1_Click(object sender, RealClickEventArgs e)
     {
-      Engine._m.SendRemoteControlKey("{{3D}}");
+      CActionList._m.RemoteControlKey("{{3D}}");
     }
 
   }

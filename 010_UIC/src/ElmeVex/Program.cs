@@ -32,6 +32,7 @@ namespace ElmeVex
 
             UIApi.m_pOsdManager = COSDManager.manager;
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
+            UIC.UIElementModels.UIElementModelsViewCreator.Factory = new CD.UICWrapper.UIElements.WinFormsUIElementsFactory();
             PritaRio.EngineFunctions.Owner = MainCDManager._m;
             CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
             UIC.Actions.ActionsManager._m = new DesktopActionsManager();
@@ -41,6 +42,7 @@ namespace ElmeVex
             var form = new MainForm();
             new UIApiImplementation(form);
             new VideoPanels.Manager(form).InitEvents();
+            new TaskReportManagerEventDialogs(form);
             UicCPCMainManager.Start2(new UicCPCMainManager.Parameters
             {
                 m_Dialogs = new CPC.PEWrapper.MyUICDialogsInterface(),

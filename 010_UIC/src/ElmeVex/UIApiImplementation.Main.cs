@@ -27,7 +27,8 @@ namespace ElmeVex
 
         public bool ActionList_IsPressentGraphForChannel(ChannelID id, bool bSetFocusIfFound)
         {
-            return CVideoWindowList._m != null && CVideoWindowList._m.IsPressentGraphForChannel(id, bSetFocusIfFound);
+            var m = CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase;
+            return m != null && m.IsPressentGraphForChannel(id, bSetFocusIfFound);
         }
 
         public ISyncController ActionList_GetSyncController()

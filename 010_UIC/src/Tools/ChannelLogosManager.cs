@@ -17,6 +17,12 @@ namespace Tools
 		/// </summary>
 		protected abstract string TryFindLogoInBaseByName(string caption);
 
+		/// <summary> true when the channel has a logo url or a logo file found before </summary>
+		public static bool IsChannelHaveLinkToLogo(Channel ch)
+		{
+			return !string.IsNullOrEmpty(ch.m_LogoUrl) || !string.IsNullOrEmpty(ch.m_LogoFileNameCache);
+		}
+
 		/// <summary>
 		/// The logo file, or null; the answer is kept in the channel (m_LogoFileNameCache, "" for
 		/// none) until it is cleared.

@@ -189,6 +189,12 @@ namespace BaseEngine
             return id;
         }
 
+        /// <summary> saves the current picture to fname; the file written, or null </summary>
+        public virtual string CreateScreenShot(string fname)
+        {
+            return null;
+        }
+
         public RecordProcessID GetManualRecordProcessID()
         {
             return m_ManualRecordProcessID;

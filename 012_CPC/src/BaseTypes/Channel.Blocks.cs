@@ -67,7 +67,14 @@ namespace BaseTypes
             public String m_Album;
             public String m_Performers;
             public String m_Genres;
-            public String m_ChapterInfo;
+            /// <summary> set when the channel is one chapter of the file </summary>
+            public ChapterInfoBlock m_ChapterInfo;
+        }
+
+        public class ChapterInfoBlock
+        {
+            /// <summary> zero-based </summary>
+            public UInt16 m_ChapterIndex;
         }
 
         /// <summary> folder of the channel in its source list </summary>

@@ -12,6 +12,8 @@ namespace ChList
 	{
 		public enum ERenumberMode { None = 0, BySid, Clear, Enumerate, FromSource, FromStart, FromStream, SidInc }
 		public enum EDeleteChannelsMode { None = 0, FromCurrent, Move, NoConfirmNoSyncNoDeleteReservations, NoSync, SHOW_DELETE_CHECKBOX, DELETE_FROM_TREE, SetInactive, RemoveFromCurrent }
+		/// <summary> lock of readers that walk the nodes from other threads </summary>
+		public readonly object csNodes = new object();
 
 		/// <summary>Snapshots of the node tree for undo and redo.</summary>
 		public class UndoHistory
@@ -415,11 +417,16 @@ namespace ChList
 			AfterChanges(true);
 		}
 
-		/// <summary>Groups by category (genre) or city (region); flat for the other types.</summary>
+		/// <summary>Groups by category (genre), city (region), frequency or provider; flat for the other types.</summary>
 		public void Creator_Regroup(EGroupType t)
 		{
 			m_Parameters.m_GroupType = t;
-			RegroupBy(ch => t == EGroupType.Category ? ch.m_Genre : t == EGroupType.City ? ch.m_Region : null);
+			if (t == EGroupType.ByFreq)
+				Regroup(BaseTypes.ChannelsTreeFormat.EGroupType.Tramsponder);
+			else if (t == EGroupType.ByProvider)
+				Regroup(BaseTypes.ChannelsTreeFormat.EGroupType.ProviderName);
+			else
+				RegroupBy(ch => t == EGroupType.Category ? ch.m_Genre : t == EGroupType.City ? ch.m_Region : null);
 		}
 
 		public void Regroup(BaseTypes.ChannelsTreeFormat.EGroupType t)

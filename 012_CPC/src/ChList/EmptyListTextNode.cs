@@ -6,5 +6,7 @@ namespace ChList
 	public class EmptyListTextNode : Node
 	{
 		public EmptyListTextNode(string text) : base(text, EType.InfoLine, null) { }
+		/// <summary> "Waiting" while channels are still to come, else "Empty" </summary>
+		public EmptyListTextNode(bool beforeNewChannels) : this(CPC.Loc.g.GetString(beforeNewChannels ? "Waiting" : "Empty")) { }
 	}
 }

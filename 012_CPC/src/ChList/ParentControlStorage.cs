@@ -12,6 +12,12 @@ namespace ChList
 		int m_Age;
 		string m_PasswordHash = "";
 		bool m_bUnlocked;
+		/// <summary> an edition's password while the user has set none </summary>
+		public static string g_DefParentPassword = "";
+		/// <summary> a right password opens one access only </summary>
+		public static bool g_AskPasswordEveryTime;
+
+		string CurrentHash { get { return m_PasswordHash.Length == 0 && !string.IsNullOrEmpty(g_DefParentPassword) ? Hash(g_DefParentPassword) : m_PasswordHash; } }
 
 		static string Hash(string s)
 		{
@@ -33,7 +39,7 @@ namespace ChList
 			l.Add("Password=" + m_PasswordHash);
 		}
 
-		public bool IsPasswordEmpty() { return string.IsNullOrEmpty(m_PasswordHash); }
+		public bool IsPasswordEmpty() { return string.IsNullOrEmpty(CurrentHash); }
 		/// <summary>True while the lock is on and the password was not given in this session.</summary>
 		public bool IsParentControlRequested() { return m_bEnabled && !m_bUnlocked && !IsPasswordEmpty(); }
 		public bool IsDisabledProtection() { return !m_bEnabled || m_bUnlocked || IsPasswordEmpty(); }
@@ -42,14 +48,15 @@ namespace ChList
 		/// <summary>Unlocks for this session if the password is right.</summary>
 		public bool SetPassword(string pw)
 		{
-			m_bUnlocked = IsPasswordEmpty() || Hash(pw) == m_PasswordHash;
-			return m_bUnlocked;
+			bool ok = IsPasswordEmpty() || Hash(pw) == CurrentHash;
+			m_bUnlocked = ok && !g_AskPasswordEveryTime;
+			return ok;
 		}
 		public void ResetCurrentPassword() { m_bUnlocked = false; }
 
 		public bool SetAdminPassword(string oldPw, string newPw, bool save)
 		{
-			if (!IsPasswordEmpty() && Hash(oldPw) != m_PasswordHash) return false;
+			if (!IsPasswordEmpty() && Hash(oldPw) != CurrentHash) return false;
 			m_PasswordHash = string.IsNullOrEmpty(newPw) ? "" : Hash(newPw);
 			if (save) ChListOptions._m.Save();
 			return true;

@@ -101,6 +101,10 @@ namespace Providers
 		public virtual void GetTaskListForProviderUpdate(List<ExchangeHub.Task> tasks)
 		{
 		}
+		public void GetTaskListForProviderUpdate(ExchangeHub.UpdateProviderRequestParams p)
+		{
+			GetTaskListForProviderUpdate(p.Result);
+		}
 
 		/// <summary>Starts an update of the source's channels; false if it has none to update.</summary>
 		public virtual bool ScanOrUpdate(ProvidersEngine.MyDialogOwner owner, List<ExchangeHub.Task> tasks, bool silent)

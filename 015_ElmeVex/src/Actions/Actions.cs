@@ -45,7 +45,7 @@ namespace ElmeVex.Actions
         {
 
             // The launcher is closed before the engine is stopped and the machine powered off.
-            CommonWin32.ProgDvbExtAPI.RemoteControlOptions.ForceCloseLuancher();
+            CommonWin32.MeldaTraExtAPI.RemoteControlOptions.ForceCloseLuancher();
 
             // Power-off only happens when the engine stop returns true; otherwise the command ends
             // after closing the launcher.

@@ -43,7 +43,7 @@ namespace ElmeVex.Actions
                 {
                         // Closes the launcher first, then requests hibernation; this runs through
                         // AsyncExecute, not on the caller's stack.
-                        CommonWin32.ProgDvbExtAPI.RemoteControlOptions.ForceCloseLuancher();
+                        CommonWin32.MeldaTraExtAPI.RemoteControlOptions.ForceCloseLuancher();
 
                         UIApi._m.ActionList_SetSuspendState(PowerState.Hibernate);
                 }
@@ -89,7 +89,7 @@ namespace ElmeVex.Actions
                 protected override void AsyncExecuteMethod(object obj)
                 {
                         // Same order as in the hibernate action: close the launcher, then suspend.
-                        CommonWin32.ProgDvbExtAPI.RemoteControlOptions.ForceCloseLuancher();
+                        CommonWin32.MeldaTraExtAPI.RemoteControlOptions.ForceCloseLuancher();
 
                         UIApi._m.ActionList_SetSuspendState(PowerState.Suspend);
                 }

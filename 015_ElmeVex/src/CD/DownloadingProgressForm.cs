@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
+using ExchangeHub;
 
 namespace ElmeVex.CD
 {
     public partial class DownloadingProgressForm : Form
     {
-        AutoUpdater.ERequestData m_RequestData;
+        List<global::ExchangeHub.Task> m_Tasks;
+        Timer m_Timer;
 
         public DownloadingProgressForm()
         {
@@ -17,75 +20,60 @@ namespace ElmeVex.CD
         {
             Statelabel1.Text = "";
             Urllabel1.Text = "";
-            // Subscribe before Start so no step is missed; FormClosing removes the handler again.
-            AutoUpdater._m.OnProgressStep += new AutoUpdater.ProgressStepEventHandler(ProgressStepEvent);
-            int nSteps = AutoUpdater._m.CalcStepsCounter(m_RequestData);
-            progressBar1.Maximum = nSteps;
-            // If Start returns false, the dialog closes here instead of waiting for an End step.
-            if (!AutoUpdater._m.Start(true, m_RequestData))
-            {
-                Close();
-            }
+            progressBar1.Maximum = 100;
+            // An empty list shows the tasks the manager already runs.
+            if (m_Tasks != null && m_Tasks.Count > 0)
+                TaskManager._m.AddTasks(m_Tasks);
+            m_Timer = new Timer();
+            m_Timer.Interval = 500;
+            m_Timer.Tick += new EventHandler(Timer_Tick);
+            m_Timer.Start();
         }
 
-        private void ProgressStepEvent(object sender, AutoUpdater.ERequestData step, string url)
+        private void Timer_Tick(object sender, EventArgs e)
         {
-            // Stops one short of Maximum so Value stays in range: with Maximum 4 the bar reaches 3
-            // and stays there until End.
-            if (progressBar1.Value + 1 < progressBar1.Maximum)
-            {
-                progressBar1.Value += 1;
-            }
-
-            if (step == AutoUpdater.ERequestData.End)
+            StateInfo s = TaskManager._m.GetState();
+            // Closes once nothing runs and nothing is queued.
+            if (!s.bAnyProcessesPresent && s.TasksCount == 0)
             {
                 Close();
                 return;
             }
-
-            Urllabel1.Text = url;
-
-            switch (step)
-            {
-                case AutoUpdater.ERequestData.Epg:
-                    Statelabel1.Text = "Guide";
-                    break;
-
-                case AutoUpdater.ERequestData.IptvChannels:
-                    Statelabel1.Text = "IPTV channel lists";
-                    break;
-
-                case AutoUpdater.ERequestData.Version:
-                    Statelabel1.Text = "Versions history";
-                    break;
-
-                case AutoUpdater.ERequestData.Files:
-                    Statelabel1.Text = "Application files";
-                    break;
-            }
+            Statelabel1.Text = s.CurrentCaption;
+            Urllabel1.Text = s.SafeCurrentUrl;
+            progressBar1.Value = Math.Max(0, Math.Min(100, s.Progress100));
         }
 
         private void DownloadingProgressForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // A new delegate over the same method and target removes the earlier subscription.
-            AutoUpdater._m.OnProgressStep -= new AutoUpdater.ProgressStepEventHandler(ProgressStepEvent);
+            if (m_Timer != null)
+            {
+                m_Timer.Stop();
+                m_Timer.Dispose();
+                m_Timer = null;
+            }
         }
 
         private void CancelButton1_Click(object sender, EventArgs e)
         {
-            AutoUpdater._m.Stop();
+            TaskManager._m.StopAllExludeSave();
         }
 
-        public static void MyShowDialog(AutoUpdater.ERequestData rd, IWin32Window parent)
+        /// <summary>Queues the tasks and shows their progress; modal waits until they finish or are cancelled.</summary>
+        public static void MyShowDialog(IWin32Window parent, List<global::ExchangeHub.Task> tasks, bool bModal)
         {
             DownloadingProgressForm form = new DownloadingProgressForm();
-            form.m_RequestData = rd;
-            // Show returns at once; DoEvents handles pending messages so the form can paint before
-            // the caller continues.
-            form.Show(parent);
-            Application.DoEvents();
+            form.m_Tasks = tasks;
+            if (bModal)
+            {
+                form.ShowDialog(parent);
+                form.Dispose();
+            }
+            else
+            {
+                form.Show(parent);
+                Application.DoEvents();
+            }
         }
-
-
     }
 }

@@ -24,13 +24,13 @@ namespace UIC.Actions
                     graph.Close();
                 }
                 ChList.ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
-                var node = CPC.UI.UIChList.State.CurrentNode;
+                var node = UIC.AppWindows.AppWindowsManager.PlaybackWindow.ChannelListState.CurrentNode;
                 if (node != null) node = tree.GetGlobalNextNode(node);
                 if (node != null)
                 {
                     // The next channel is started asynchronously on the UI thread. If there is no
                     // next node, or no current node, all playback stops instead.
-                    CpcApi2.Owner.Threads_AlwaysAsyncUIRun(() => Main.SetCurrentChannel(new SetChannelParams(node)));
+                    CpcApi2.Owner.Threads_AlwaysAsyncUIRun(() => Main.SetCurrentChannel(new SetChannelParams(node, false)));
                     return true;
                 }
                 Main.SetCurrentChannel(SetChannelParams.ParamsForStopAll());

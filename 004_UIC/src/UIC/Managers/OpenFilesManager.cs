@@ -12,7 +12,6 @@ using BaseTypes;
 
 namespace UIC.Managers {
     using CPC.Engines;
-    using CPC.Engines.Dlg;
     using CPC.Engines.Storage;
     using DialogPanels;
     using global::Tools;
@@ -306,7 +305,7 @@ namespace UIC.Managers {
             StartupLog.stWriteLine("AppParamsProcessor: Imported");
 
             DlgPanelInitParams initP = new DlgPanelInitParams();
-            CPC.Customization.Manager.Current.OnShowTvSources(templ == null ? DeviceID.Empty : templ.GetDeviceID());
+            CPC.Customization.Manager.Current.OnShowTvSources(templ == null ? DeviceID.Empty() : templ.GetDeviceID());
             startupWay = UIC.LifeCycle.EStartupWay.None;
             return true;
         }

@@ -9,6 +9,7 @@ namespace NoPCL.API
 		static INoPCL _Imp;
 
 		public static void Set(INoPCL imp) { _Imp = imp; }
+		public static bool IsSet { get { return _Imp != null; } }
 
 		static INoPCL Imp
 		{

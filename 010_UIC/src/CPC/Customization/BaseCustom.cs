@@ -181,7 +181,7 @@ namespace CPC.Customization
             {
             // No owner means the platform layer is not up yet, so the data folder cannot be
             // resolved.
-            if(NoPCL.API.Owner == null)
+            if(!NoPCL.API.Owner.IsSet)
                 return false;
             if(GlobalCPC.ExtProvidersMode== GlobalCPC.EExtProvidersMode.NotLoadEngine)
                     return false;

@@ -502,7 +502,7 @@ namespace CPC.Helpers
         {
           if (ch.SubStreams.m_AdditionLinks[j].m_ID == ch.SubStreams.m_SubChannelID)
           {
-            return ch.SubStreams.m_AdditionLinks[j].m_FormatPack;
+            return ch.SubStreams.m_AdditionLinks[j].m_FormatString;
           }
         }
       }

@@ -7,13 +7,32 @@ namespace DaldeRix.Skins
 	{
 		public event DrawOSDEventHandler DrawOSD;
 
+		/// <summary>Pixels of this colour (alpha ignored) come out transparent on the overlay; Empty: none.</summary>
+		public Color ClearColor = Color.Empty;
+
+		/// <summary>The bounds the overlay takes; the form is resized to them before drawing.</summary>
+		protected virtual Rectangle MeasureFormBounds() { return Bounds; }
+
+		/// <summary>Paints the form into the overlay picture.</summary>
+		public virtual void DrawToBitmap(Bitmap bitmap)
+		{
+			DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+			if (ClearColor != Color.Empty)
+				bitmap.MakeTransparent(Color.FromArgb(255, ClearColor));
+		}
+
 		/// <summary>Renders the form and hands the picture to DrawOSD; dbg names the caller.</summary>
 		public void RaiseDrawOSD(string dbg)
 		{
-			if (DrawOSD == null || Width <= 0 || Height <= 0)
+			if (DrawOSD == null)
+				return;
+			Rectangle rc = MeasureFormBounds();
+			if (rc.Size != Size)
+				Size = rc.Size;
+			if (Width <= 0 || Height <= 0)
 				return;
 			using (Bitmap bmp = new Bitmap(Width, Height)) {
-				DrawToBitmap(bmp, new Rectangle(0, 0, Width, Height));
+				DrawToBitmap(bmp);
 				DrawOSD(this, new DrawOSDEventArgs(bmp));
 			}
 		}

@@ -12,8 +12,9 @@ namespace DaldeRix.Skins
 			IsRealClick = isRealClick;
 		}
 
-		/// <summary>True when the user clicked, false when code changed the value.</summary>
-		public bool IsRealClick { get; private set; }
+		/// <summary>True when the user clicked, false when code changed the value; a menu click
+		/// handler sets it when the click is done and the menu can close.</summary>
+		public bool IsRealClick { get; set; }
 	}
 
 	public delegate void RealClickEventHandler(object sender, RealClickEventArgs e);

@@ -23,7 +23,7 @@ namespace ElmeVex.CD
     {
 
         ElmeVex.CD.Options.UICWrapperOptionsPage _RightPanel = null;
-        private UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter _CurrentFilter = UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter.all_dev;
+        private UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter _CurrentFilter = UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter.All;
 
         private Panel LeftPanel;
         private TableLayoutPanel FiltersPanel;
@@ -47,7 +47,7 @@ namespace ElmeVex.CD
             // Runs before MinimumSize is set, so a saved size below the DIP minimum is enlarged to
             // that minimum.
             ApplyDefaultSizeFromIni();
-            if (IsManualScale)
+            if (NotModalForm.IsManualScale)
             {
                 MinimumSize = new Size(AppWindowsManager.ProgDVBWindow.DisplayState.DipToPixels(400), AppWindowsManager.ProgDVBWindow.DisplayState.DipToPixels(300));
             }
@@ -126,7 +126,7 @@ namespace ElmeVex.CD
                     b.Text = TvSourcesRootMenu.GetCaption(filter);
                     // The digital cable filter stays visible but disabled when no DVB device is
                     // present.
-                    if (filter==TvSourcesDevicesSorter.EFilter.digitalCable_dev && !TvSourcesDialogState._m.IsDvbPresent())
+                    if (filter==TvSourcesDevicesSorter.EFilter.DVB && !TvSourcesDialogState._m.IsDvbPresent())
                         b.Enabled = false;
                     b.Click += (object sender, EventArgs e) => { SetFilter(filter); };
 

@@ -74,18 +74,12 @@ namespace ElmeVex.Diseq
         }
 
         /// <summary>
-        /// Walks up to the nearest CTuner to get the device id. This requires a tuner ancestor.
+        /// Opens the positioner dialog of the tuner sources.
         /// </summary>
         public override bool ShowDialog(IWin32Window owner)
         {
-            CObject p = GetParent();
-            while (p.GetID() != EObjID.Tuner)
-            {
-                p = p.GetParent();
-            }
-
-            DiseqPositionerForm dlg = new DiseqPositionerForm(((CTuner)p).m_DeviceID);
-            return dlg.ShowDialog(owner) == DialogResult.OK;
+            Providers.TvSourcesManager._m.ShowDiseqPositionerDialog(new CPC.PEWrapper.DialogOwner(owner));
+            return true;
         }
     }
 }

@@ -114,7 +114,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm.m_MFConfig.bShowStatusBar = m_MainForm.StatusBarPanel.Visible;
         }
         //----------------------------------------------------------
-        internal void MosaicStateChanged(MosaicChannels mm, int current, int all)
+        internal void MosaicStateChanged(object mm, int current, int all)
         {
             StatusBarManager.SetMosaicStatus(current, all);
         }

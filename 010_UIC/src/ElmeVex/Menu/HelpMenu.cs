@@ -4,14 +4,10 @@ using System.Text;
 using System.IO;
 using System.Diagnostics;
 
-using UIC.Central;
-using UIC.GUIList;
 using UIC.Helpers;
-using UIC.Menu;
 using UIC.MenuModels;
 using UIC.MenuModels.TopMenus;
-using UIC.MenuModels.MenuItems;
-using UIC.Skins;
+using ElmeVex.CD;
 using ExchangeHub;
 
 

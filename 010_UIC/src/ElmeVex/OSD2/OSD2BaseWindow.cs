@@ -43,6 +43,17 @@ namespace ElmeVex.OSD2
 
         public virtual bool IsPossibleForAutoHide() { return true; }
 
+        /// <summary>Radio windows hide the other radio windows when shown.</summary>
+        public virtual bool IsRadioWindows() { return true; }
+        public virtual bool IsAutoHideMode() { return IsPossibleForAutoHide(); }
+
+        /// <summary>An auto-hide window closes visible_time after it was shown.</summary>
+        public virtual bool IsRequestClose(DateTime now, TimeSpan visible_time)
+        {
+            return IsAutoHideMode() && _ShowedTime + visible_time < now;
+        }
+        protected DateTime _ShowedTime = DateTime.UtcNow;
+
         /// <summary>
         /// Empty means no bounds have been recorded.
         /// </summary>

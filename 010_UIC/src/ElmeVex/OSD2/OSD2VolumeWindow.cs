@@ -12,7 +12,6 @@ using CPC.Engines;
 using CPC.Engines.Settings;
 using ProgSharedRes;
 using System.Windows.Forms;
-using ProgSharedRes.Helpers;
 
 namespace ElmeVex.OSD2
 {

@@ -31,7 +31,7 @@ namespace ElmeVex.OSD2
             _OSD2Window.OnDestroy();
         }
 
-        protected override bool IsNeedProgDVBSkin()
+        protected override bool IsNeedMeldaTraSkin()
         {
             return false;
         }
@@ -80,7 +80,7 @@ namespace ElmeVex.OSD2
             Size szMax = GetMaxWindowSize();
             // Falls back to the maximum window size when the configured OSD size cannot be read or
             // scaling to the maximum is requested; the latter is always false here.
-            if (CommonWin32.ProgDvbExtAPI.OSD.GetOSDWindowSize(ref nNewOSDWIndowWidth, ref nNewOSDWIndowHeight) == false ||
+            if (CommonWin32.MeldaTraExtAPI.OSD.GetOSDWindowSize(ref nNewOSDWIndowWidth, ref nNewOSDWIndowHeight) == false ||
                 IsNeedScaleOSDtoMaxResolution())
             {
                 nNewOSDWIndowWidth = szMax.Width;

@@ -611,7 +611,7 @@ namespace UIC.Actions
             try
             {
                 UnicodeEncoding enc = new UnicodeEncoding();
-                stream = clf.CreateStreamForWrite();
+                stream = clf.OpenOrCreateStreamForWrite();
                 writer = new BinaryWriter(stream);
                 // The signature is written as raw bytes with no length prefix; Load reads exactly
                 // FILE_SIGN.Length bytes back, so both signatures must keep the same length.

@@ -83,7 +83,7 @@ namespace UIC.ChannelList
         {
           if (n.Type == Node.EType.Channel)
           {
-            if (CPC.Helpers.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
+            if (global::Tools.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
             {
               return true;
             }

@@ -662,7 +662,7 @@ namespace UIC.ChannelList
                                 {
                                     // Returns false when the flag could not be switched or saved;
                                     // the item is then not redrawn.
-                                    if (!ToggleAdultFlag.SwitchAdultStateAndSave(item)) return false;
+                                    if (!ToggleAdultFlag.SwitchAdultStateAndSave(item, false)) return false;
                                     _ChannelListModel.NotifyItemChanged(index);
                                     return true;
                                 }

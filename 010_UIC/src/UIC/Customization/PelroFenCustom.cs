@@ -90,7 +90,7 @@ namespace UIC.Customization
                     var prov = Providers.ProvidersManager._m.FindProviderForDeviceID(ProviderMetaID.m_BaseDeviceID.m_ID);
                     if (prov != null)
                     {
-                        DMichaelProviderType dt = prov.GetProviderType() as DMichaelProviderType;
+                        OTTBaseProviderType dt = prov.GetProviderType() as OTTBaseProviderType;
                         // Cast assumes the operator's provider is always a DMichaelProviderType;
                         // another type would make dt null and throw here. An empty login means no
                         // sign-in yet, so the sign-in dialog is shown instead of a list update.
@@ -510,7 +510,7 @@ namespace UIC.Customization
                 {
                     {
                         // Grouping offered here is limited to by frequency and by provider.
-                        UicMenuItem it = new UicMenuItem(list.OwnerAppWindow, CPC.Loc.g.GetString("GroupBy"), () => api.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.ChannelList_GroupBy2, RightSide.ERightSideMode.NoneExt2, new DlgPanelInitParams() { ObjectParam = new Tree.EGroupType[] { Tree.EGroupType.ByFreq, Tree.EGroupType.ByProvider } }));
+                        UicMenuItem it = new UicMenuItem(list.OwnerAppWindow, CPC.Loc.g.GetString("GroupBy"), () => api.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.ChannelList_GroupBy2, RightSide.ERightSideMode.NoneExt2, new DlgPanelInitParams() { ObjectParam = new ChList.Tree.EGroupType[] { ChList.Tree.EGroupType.ByFreq, ChList.Tree.EGroupType.ByProvider } }));
                         list.Add(it);
                     }
                 }

@@ -21,6 +21,6 @@ namespace CPC.Customization
         win_old_2,
         // spellings the UIC layer uses
         Apple_iOSiPad_arm64, Apple_macOS, Apple_macOSm1, BlackBerry10, CPC_APP_ANDROID_20_KITKAT_STBOLD, CPC_APP_ANDROID_PHONE, CPC_APP_ANDROID_STB, CPC_APP_ANDROID_TV, CPE_WP8, Desktop, LinuxGTK, MacOs, ProgDVB_WinPc, ProgDVB_WinPhone, UWP, Unknown, WPF_WinForms, Win10UWP, Win32, Win64, Win9Xwmp, WinCE, WinMsCe, WinPhone, WinX64, WindowWin, WindowsForms, WindowsFormsARM, Zentevik903, win32_chromecast, win32_playerOnly,
-        Cydanor, ProgTVWindows, SysatiaCairo, SysatiaOslo, SysatiaPelbeDex, another, Win32_XP,
+        Cydanor, ProgTVWindows, SysatiaCairo, SysatiaOslo, SysatiaPelbeDex, another, Win32_XP, Android_v3,
     }
 }

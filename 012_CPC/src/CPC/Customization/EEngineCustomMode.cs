@@ -11,5 +11,8 @@ namespace CPC.Customization
         Elravik = 3,
         AnyCustom = 4,
         Telvolor = 5,
+        FreeWithAds = 6,
+        ProgMusic = 7,
+        cpcOpenMax = 8,
     }
 }

@@ -153,7 +153,11 @@ namespace CPC.Engines
             switch (p.Operation)
             {
                 case SetChannelParams.EOperation.StopAll:
-                    e.Engine_Stop();
+                    // every graph stops its channel; the engine runs on (OnExit stops it)
+                    GraphDescriptionList all = e.Engine_GetGraphDescriptionList();
+                    if (all != null && all.m_List != null)
+                        foreach (GraphDescription d in all.m_List)
+                            e.Engine_SetChannel(d.m_GraphID, null, pp, DateTime.MinValue, ESetChildChannelMode.Normal, EChannelPlaybackModeTag.None);
                     CurrentChannelStore.OnStop(true);
                     DnSetChannelOrFile(null, null);
                     return GraphID.Invalid();
@@ -239,7 +243,7 @@ namespace CPC.Engines
             if (Engines.Current != null)
             {
                 Stop(true);
-                Engines.Current.DestroyUIPartOfEngineWithoutAPI(false);
+                Engines.Current.Engine_Stop();
             }
         }
 

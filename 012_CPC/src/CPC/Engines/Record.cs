@@ -42,8 +42,8 @@ namespace CPC.Engines
         }
 
         /// <summary>
-        /// Records the graph to fname (made from the channel name and time in the record folder
-        /// when empty); durationOr0 limits the record, then finalAction runs.
+        /// Records the graph to fname (made from the record name format in the record folder when
+        /// empty); durationOr0 limits the record, then finalAction runs.
         /// </summary>
         public static RecordProcessID DoRecord(bool isScheduler, Graph graph, ref string fname, TimeSpan durationOr0,
             ESchedulerCommand finalAction, string recordFormat, out ERecordResult res, bool isDownloadMode)
@@ -66,14 +66,10 @@ namespace CPC.Engines
             return id;
         }
 
-        static string MakeFileName(Channel ch, string ext)
+        static string MakeFileName(Channel ch, string format)
         {
-            string name = ch == null || string.IsNullOrEmpty(ch.m_Caption) ? "record" : ch.m_Caption;
-            foreach (char c in Path.GetInvalidFileNameChars())
-                name = name.Replace(c, '_');
-            if (string.IsNullOrEmpty(ext))
-                ext = "ts";
-            return Path.Combine(EnginesSettings.Record.RecordPath, name + DateTime.Now.ToString(" yyyy-MM-dd HH-mm-ss") + "." + ext.TrimStart('.'));
+            Tools.RecordFileNameGenerator.EpgParams epg = ch == null ? null : EPG.EpgInstance.GetEpgItemForRecord(ch.m_ID, DateTime.UtcNow);
+            return Path.Combine(EnginesSettings.Record.RecordPath, Tools.RecordFileNameGenerator._m.Make(format, ch, epg, DateTime.Now) + ".ts");
         }
     }
 }

@@ -9,6 +9,8 @@ namespace ChList.Tree
 		SortType,
 		Ungrouped,
 		Category,
-		City
+		City,
+		ByFreq,
+		ByProvider
 	}
 }

@@ -59,7 +59,7 @@ namespace ElmeVex.CD.TvSources
                 }
                 if (bSimple && CMyDialogsInterface.bGenMode)
                 {
-                    dr = ElmeVex.CD.UICWrapper.UicDialogsManager._m.ShowDialog(CPC.UI.ELeftPanelMode.TV, CPC.UI.EVideoPanelMode.Tunners, new CPC.UI.MenuPanelInitParams());
+                    dr = ElmeVex.CD.UICWrapper.UicDialogsManager._m.ShowDialog(UIC.LeftSide.ELeftSideMode.EditProviders, UIC.RightSide.ERightSideMode.NoChange, new UIC.DialogPanels.DlgPanelInitParams());
                 }
                 else
                 {

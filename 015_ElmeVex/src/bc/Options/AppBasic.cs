@@ -3,9 +3,7 @@ using Tools;
 using System.IO;
 using System.Drawing;
 using PritaRio;
-using CommonIpDevelib;
 using ElmeVex.bc.Options;
-using ElmeVex.bc.MultiChannel.FavSearch;
 using System.Windows.Forms;
 
 

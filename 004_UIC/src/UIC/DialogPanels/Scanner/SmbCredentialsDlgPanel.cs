@@ -99,7 +99,7 @@ namespace UIC.DialogPanels.Scanner
                     // After OnOk the panel stays open on every platform but Android_v3; Normal is
                     // returned there, and also when already processed or when no OK callback is
                     // set.
-                    if (CPC.Customization.GlobalCPC.CpcPlatform != BaseTypes.CpcPlatformEnum.Android_v3)
+                    if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android_v3)
                         return EResult.NoClose;
                 }               
             }            

@@ -47,7 +47,7 @@ namespace DaldeRix.Skins.Menu
 		[Browsable(false)]
 		public MenuNode Parent { get; internal set; }
 
-		public event EventHandler Click;
+		public event RealClickEventHandler Click;
 		/// <summary>Raised before the node's sub menu is shown, so it can be filled.</summary>
 		public event OpeningEventHandler Opening;
 
@@ -57,10 +57,13 @@ namespace DaldeRix.Skins.Menu
 				Opening(this, new OpeningEventArgs());
 		}
 
-		internal void RaiseClick()
+		/// <summary>True when a handler reports the click done (the menu can close).</summary>
+		internal bool RaiseClick()
 		{
+			RealClickEventArgs e = new RealClickEventArgs(false);
 			if (Click != null)
-				Click(this, EventArgs.Empty);
+				Click(this, e);
+			return e.IsRealClick;
 		}
 	}
 

@@ -54,11 +54,11 @@ namespace UIC.Actions.Items
 				ELetterBox cur = gr.VideoWindow_GetLetterBox();
 				// The next mode is computed from what the graph reports, not from the value stored
 				// on the channel.
-				ELetterBox nextLb = cur.GetNext();
+				ELetterBox nextLb = CPC.Helpers.LetterBoxFunctions.GetNext(cur);
 
 				SetLetterBox(gr, nextLb);
 
-				var STR = g.GetString("LetterBox") + " " + nextLb.ToLocString();
+				var STR = g.GetString("LetterBox") + " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(nextLb);
 				
 
                 if (ActionsWindow.OSD != null)
@@ -76,7 +76,7 @@ namespace UIC.Actions.Items
 		/// </summary>
 		public static bool SetLetterBox(ELetterBox lb)
 		{
-			Log.WriteLine("LetterBox " + lb.ToString());
+			CPC.Engines.Log.WriteLine("LetterBox " + lb.ToString());
 
 			BaseTypes.Channel curch = CurrentChannelStore.UI_GetCurrent_Channel();
 			if (curch != null)

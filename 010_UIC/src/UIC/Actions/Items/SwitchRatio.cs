@@ -51,7 +51,7 @@ namespace UIC.Actions.Items
 				if (ch == null) return;
 
 				Ratio cur = ch.m_Ratio;
-				Ratio nextRat = cur.GetNextRatio();
+				Ratio nextRat = RatioFunctions.GetNextRatio(cur);
 
                 SetRatio(nextRat);
 
@@ -85,7 +85,7 @@ namespace UIC.Actions.Items
 		/// </summary>
 		public static bool SetRatio(Ratio ratio)
 		{
-			Log.WriteLine("ratio " + ratio.ToString());
+			CPC.Engines.Log.WriteLine("ratio " + ratio.ToString());
 
 			BaseTypes.Channel curch = CurrentChannelStore.UI_GetCurrent_Channel();
 			if (curch != null)

@@ -100,7 +100,7 @@ namespace UIC.Actions.Items
             // channel through the EPG/channel list instead of switching windows.
             if (gd != null && CPC.Engines.Main.GetGraph(gd.m_GraphID).GetCurrentChannel() != null)
             {
-                CPC.Engines.Main.Engines.Current.Engine_SetChannel(new BaseEngine.BaseEngineSetChannelParams(BaseEngine.ESetChildChannelMode.UiEpg));
+                CPC.Engines.Main.Engines.Current.Engine_SetChannel(BaseEngine.GraphID.Current(), null, null, System.DateTime.MinValue, BaseEngine.ESetChildChannelMode.AddBlankGraph, BaseTypes.EChannelPlaybackModeTag.None);
                 // The list is shown later on the UI thread, after the engine call has returned.
                 CPC.PlatformDepended.Sync.UIRunAsync(() =>
                     UIC.MenuModels.MenuPanelFunctions.ShowEpgOrTvChannelList(ActionsWindow));

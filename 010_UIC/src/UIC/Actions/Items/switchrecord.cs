@@ -19,7 +19,7 @@ namespace UIC.Actions.Items
 		public SwitchRecord()
         {
 			// Swaps the user and OS key bindings depending on the platform.
-			if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.EPlatform.NetFramework)
+			if (CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform)
             {
                 _BindKey_User = MyKeycode.MediaRecord;
                 _BindKey_OS = MyKeycode.R;

@@ -20,6 +20,15 @@ namespace CPC.Engines.AP
             "Treble:0,0,0,0,0,20,50,80,100,110",
         };
 
+        static NoPCL.PclFile g_LoadFile, g_SaveFile;
+
+        /// <summary> the files the user's presets are read from and saved to </summary>
+        public static void SetPresetsFileName(NoPCL.PclFile load, NoPCL.PclFile save)
+        {
+            g_LoadFile = load;
+            g_SaveFile = save;
+        }
+
         /// <summary>
         /// Fills list with the "disabled" preset (all zero) and the built-in ones; userCaption, when
         /// given, adds the settings' current bands under that name.

@@ -62,6 +62,12 @@ namespace CPC.Engines.ProgEngine
             return this._OwnerEngine;
         }
 
+        /// <summary> the channel the core set on this graph </summary>
+        public override BaseTypes.Channel GetCurrentChannel()
+        {
+            return CurrentChannelStore.UI_GetCurrent_Channel(ID);
+        }
+
         #region public void Pause()
 
         /// <summary>

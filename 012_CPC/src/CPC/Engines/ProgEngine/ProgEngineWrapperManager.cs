@@ -361,6 +361,48 @@ namespace CPC.Engines.ProgEngine
 			return CpcApi2.Owner.CreatePlayerForProgEngineManager(this, this._EnginePlatformApi.OsWrapper);
 		}
 
+		/// <summary> the engine answers "recording now[TAB]record possible" as 1/0 </summary>
+		public override RecordPossibility GetRecordPossibility()
+		{
+			string s = this._EnginePlatformApi.OsWrapper.EnAPI_Record_GetPossibility(this.ID);
+			if (s == null)
+				return null;
+			string[] a = s.Split('\t');
+			RecordPossibility rp = new RecordPossibility();
+			rp.m_bIsRecodingNow = a[0] == "1";
+			rp.m_bPossibleRecord = a.Length > 1 && a[1] == "1";
+			return rp;
+		}
+
+		public override string CreateScreenShot(string fname)
+		{
+			return this._EnginePlatformApi.OsWrapper.EnAPI_Graph_CreateScreenShot(this.ID, fname);
+		}
+
+		public override RecordProcessID StartRecord(string name, ref ERecordResult result)
+		{
+			return StartRecord(name, DateTime.MinValue, 0, ref result);
+		}
+
+		/// <summary>
+		/// The engine records on its own thread and answers the record number; a record without an
+		/// end time is the manual one.
+		/// </summary>
+		public override RecordProcessID StartRecord(string name, DateTime utcEndOfClip, int finalAction, ref ERecordResult result)
+		{
+			bool open = utcEndOfClip == DateTime.MinValue;
+			int seconds = open ? -1 : (int)Math.Max(0, (utcEndOfClip - DateTime.UtcNow).TotalSeconds);
+			string id = this._EnginePlatformApi.OsWrapper.EnAPI_Record_ThStart(this.ID, name, open, seconds, finalAction, false);
+			int n;
+			if (id == null || !int.TryParse(id, out n))
+			{
+				result = ERecordResult.Error;
+				return null;
+			}
+			result = ERecordResult.OK;
+			return new EngineWrapper.ProgEngine.XtvRecordProcessID(this.ID, n);
+		}
+
 		/// <summary>
 		/// Each handler added here has a matching removal in DoneEvents; keep the two lists in
 		/// step.

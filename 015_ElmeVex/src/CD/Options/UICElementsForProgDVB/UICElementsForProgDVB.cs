@@ -50,7 +50,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// <summary>
         /// Starts from the current GUI skin file and is set to the new file on apply.
         /// </summary>
-        protected string m_OldSkinFileName = CPC.UIOptions.SkinFileName;
+        protected string m_OldSkinFileName = UIC.Options.SkinFileName;
 
         protected Dictionary<string, string > m_SkinsMapFile2Caption = new Dictionary<string, string>();
         protected Dictionary<string, string> m_SkinsMapCaption2File = new Dictionary<string, string>();
@@ -137,7 +137,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             string res;
             // A skin file that is not in the list shows as an empty choice.
-            if (m_SkinsMapFile2Caption.TryGetValue(CPC.UIOptions.SkinFileName.ToLower(), out res))
+            if (m_SkinsMapFile2Caption.TryGetValue(UIC.Options.SkinFileName.ToLower(), out res))
             {
                 return res;
             }
@@ -185,12 +185,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                 return EApplyDialogResult.eadrcrNotChanged;
 
             // Exact compare, so a change in letter case alone counts as a new skin.
-            if (CPC.UIOptions.SkinFileName != newFileName)
+            if (UIC.Options.SkinFileName != newFileName)
             {
                try
                 {
                     m_OldSkinFileName = newFileName;
-                    CPC.UIOptions.SkinFileName = newFileName;
+                    UIC.Options.SkinFileName = newFileName;
                     g_NewFileName = newFileName;
                 }
                 catch
@@ -224,7 +224,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             : base(context)
         {
             // Passes the starting OSD skin to the OSD settings before any change is made.
-            CommonWin32.ProgDvbExtAPI.OSDSettings.g_OptionsHelperOsdSkin = m_OldSkinFileName;
+            CommonWin32.MeldaTraExtAPI.OSDSettings.g_OptionsHelperOsdSkin = m_OldSkinFileName;
         }
 
         protected override string GetSkinExt()
@@ -258,8 +258,8 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                 try
                 {
                     m_OldSkinFileName = newFileName;
-                    CommonWin32.ProgDvbExtAPI.OSDSettings.g_OptionsHelperOsdSkin = newFileName;
-                    CommonWin32.ProgDvbExtAPI.OSDSettings.g_OptionsHelperChanged = true;
+                    CommonWin32.MeldaTraExtAPI.OSDSettings.g_OptionsHelperOsdSkin = newFileName;
+                    CommonWin32.MeldaTraExtAPI.OSDSettings.g_OptionsHelperChanged = true;
                 }
                 catch
                 {

@@ -45,7 +45,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 			_PictureBox.Left = parentFrame.Width - captionWidth;
 			_PictureBox.Width = captionWidth;
 			_PictureBox.Height = captionWidth;
-			_PictureBox.Image = ElmeVex.CD.Properties.Resources.toolbar_menu;
+			_PictureBox.Image = ElmeVex.Properties.Resources.toolbar_menu;
 			_PictureBox.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
 			_MainLayout.Controls.Add(_PictureBox);
 

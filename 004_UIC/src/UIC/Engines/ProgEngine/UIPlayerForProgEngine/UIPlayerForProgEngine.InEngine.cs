@@ -53,7 +53,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                     if (_MeldaTraGraph != null)
                     {
                         CPC.Engines.Main.DoRequestRecreateOfSurface(_MeldaTraGraph.ID);
-                        BaseEngineCP.MySurfaceWrapper surface = CPC.Engines.Main.RequestSendOfSurface(_MeldaTraGraph.ID);
+                        MySurfaceWrapper surface = CPC.Engines.Main.RequestSendOfSurface(_MeldaTraGraph.ID);
                         // The engine is handed the surface only if one was actually returned.
                         if (surface != null)
                             _EnginePlatformApi.EnAPI_Graph_SetSurfaceOrParentWnd(_MeldaTraGraph.ID, surface, "PlayURL");

@@ -100,9 +100,9 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
 
         public void EnginePlusImpOwner_SetState(bool sameThread, ENetworkConnectionStatus state, int buffering)
         {
-            if (state == ENetworkConnectionStatus.Playback || state == ENetworkConnectionStatus.Buffering)
+            if (state == ENetworkConnectionStatus.Playing || state == ENetworkConnectionStatus.Buffering)
             {
-                GraphStatusCPC status = GraphStatusCPC.g_CurrentStatus;
+                GraphStatus status = GraphStatus.g_CurrentStatus;
                 if (status.IsPlaybackOrBuffering)
                 {
                     _m.SetBufferingStateIfNeed(state == ENetworkConnectionStatus.Buffering);

@@ -40,12 +40,12 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                 {
                     // Playback is forwarded only on the first Playback after a start or after
                     // buffering. Repeated Playback states are dropped.
-                    if (state == ENetworkConnectionStatus.Playback && (_bPlayState == false || _BufferingOrMinux >= 0))
+                    if (state == ENetworkConnectionStatus.Playing && (_bPlayState == false || _BufferingOrMinux >= 0))
                     {
                         _bPlayState = true;
                         _BufferingOrMinux = -1;
                         // -1 tells the platform that buffering has ended.
-                        EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(-1);
+                        CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(-1);
                     }
                 }
                 else
@@ -54,7 +54,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                     if (_BufferingOrMinux != buffering)
                     {
                         _BufferingOrMinux = buffering;
-                        EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(buffering);
+                        CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(buffering);
                     }
                 }
             }
@@ -123,9 +123,9 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             bool bMinus = url != null && (url == "mute" || url == "unmute" || url == "pause" || url == "play");
             // A play request from an older channel switch is dropped, so a late url cannot replace
             // the current channel. IDs of zero or less and commands skip this check.
-            if (EngineWrapper.ProgEngine.MeldaTraEngine.g_IDOfSetChannelOperation != setChannelID && setChannelID > 0 && !bMinus)
+            if (CPC.Engines.ProgEngine.MeldaTraEngine2.g_IDOfSetChannelOperation != setChannelID && setChannelID > 0 && !bMinus)
             {
-                CPC.Engines.Log.WriteLine(string.Format("!!!!!!!!!! Skip play {0} (must be {1}) !!!!!!!!!!!!!!!!!!!! {2}", setChannelID, EngineWrapper.ProgEngine.MeldaTraEngine.g_IDOfSetChannelOperation,
+                CPC.Engines.Log.WriteLine(string.Format("!!!!!!!!!! Skip play {0} (must be {1}) !!!!!!!!!!!!!!!!!!!! {2}", setChannelID, CPC.Engines.ProgEngine.MeldaTraEngine2.g_IDOfSetChannelOperation,
                     url == null ? "null" : url));
                 CPC.Engines.Log.WriteLine("");
                 return;
@@ -192,7 +192,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
 
         public bool Engine_Pause(GraphID id)
         {            
-            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Graph_Pause(id);
+            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Graph_Pause(id);
         }
 
         public void SetSurface(MySurfaceWrapper surface, string debugStr)
@@ -256,7 +256,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             {
                 // Without force, and with the previous channel's picture kept, the player stays in
                 // place and is only stopped, so the last frame stays on screen.
-                if (!force && EnginesSettings.bSavePictureFromPreviousChannel)
+                if (!force && CPC.Engines.Settings.EnginesSettings.bSavePictureFromPreviousChannel)
                 {
                     _Player = old;
                     CPC.CpcApi.Owner.Threads_AlwaysAsyncUIRun(()=> 

@@ -150,7 +150,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         public IMenuItemPanelView CreateMenuItemPanelView(IGroup group, MenuItemModel model, UicMenuItem item,
             int index, int radioIndexIndex)
         {
-            return null;
+            return new MenuItemPanelWFView(group.IGroup_GetParent() as Control, item, index);
         }
 
         public IChannelListViewBeforeCreate CreateChannelListView(ChannelListModel model, IGroup group, bool readOnly,

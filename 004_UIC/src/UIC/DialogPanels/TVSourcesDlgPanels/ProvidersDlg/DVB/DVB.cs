@@ -449,7 +449,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			Providers.TvSourceItem tun = _Lnb.GetParent();
 			// The LNB's position under its parent tuner is used as the port index.
-			_LnbPropertiesHelper.Init(this, Creator.RootGroup, BaseTypes.ETunerType.TT1_DiSEqC, tun,
+			_LnbPropertiesHelper.Init(this, Creator.RootGroup, BaseTypes.ETunerTypes.DVB_S, tun,
 				tun.FindObject(_Lnb), _Lnb.GetTuner() as Providers.DvbTunerProviderType, _Lnb);
 
 			AddCustomModels();

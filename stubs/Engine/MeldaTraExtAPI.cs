@@ -1,0 +1,33 @@
+// Stand-in for the native engine's OSD overlay API (overlay windows drawn over the video of a
+// graph). Without the native renderer no overlay can be made: Create gives a zero handle, so the
+// OSD forms skip native drawing; the OSD size is unknown and the GUI OSD mode is off.
+using System;
+
+namespace CommonWin32
+{
+	public static class MeldaTraExtAPI
+	{
+		public static class OSD
+		{
+			public static IntPtr Create(int graphID, int left, int top, int right, int bottom, bool radio, string name, int transparency, int windowID) { return IntPtr.Zero; }
+			public static void Destroy(IntPtr id) { }
+			public static void Show(IntPtr id, bool visible) { }
+			public static bool Draw2(IntPtr id, int width, int height, IntPtr bits, int left, int top, bool scaleToMax) { return false; }
+			public static bool GetOSDWindowSize(ref int width, ref int height) { return false; }
+		}
+
+		public static class OSDSettings
+		{
+			public static bool IsGuiMode() { return false; }
+			// OSD skin chosen in the options, handed to the engine's OSD.
+			public static string g_OptionsHelperOsdSkin;
+			public static bool g_OptionsHelperChanged;
+		}
+
+		// The engine's remote-control launcher: there is none to close.
+		public static class RemoteControlOptions
+		{
+			public static void ForceCloseLuancher() { }
+		}
+	}
+}

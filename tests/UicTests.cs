@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BaseTypes;
+using ChList;
+using CPC.Engines;
+using IniFiles;
+using NoPCLImp;
+using UIC.Actions;
+using UIC.AppWindows;
+using UIC.ChannelList.CpcOwner;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using UIC.UIElementModels;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// The UIC layer: actions found by key and remote code and their saved bindings, an options page
+	/// on the settings ini, the channel list search by number.
+	/// </summary>
+	public class UicTests
+	{
+		static readonly string Home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		static readonly string DataDir;
+
+		static UicTests()
+		{
+			// The program keeps its data (ini, key bindings, lists) under the user's local data
+			// folder; here that is a new temp folder.
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Home);
+			NoPLCImpementation.Init(null);
+			DataDir = Tools.MyFolders.GetDataPath().GetPath();
+			// Settings first, as at the program's start.
+			UIC.Options.LoadSettingsIfFirstTime(false);
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+		}
+
+		static void InTempData()
+		{
+			Assert.StartsWith(Home, DataDir);
+		}
+
+		[Fact]
+		public void Key_and_remote_code_run_the_bound_action_and_a_learned_binding_is_saved_and_loaded()
+		{
+			InTempData();
+			ActionsManager am = ActionsManager._m;
+			am.Init();
+			BaseAction mute = am.FindByAlias(ECommandStrings.Mute);
+			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.M));
+			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.VolumeMute));
+
+			// A key-up of a bound key is taken without running the action; the key-down runs it.
+			bool muted = Audio._m.bMute;
+			Assert.True(am.TryExecuteByKeycode(MyKeycode.M, false, true));
+			Assert.Equal(muted, Audio._m.bMute);
+			Assert.True(am.TryExecuteByKeycode(MyKeycode.M, true, true));
+			Assert.Equal(!muted, Audio._m.bMute);
+			Assert.False(am.TryExecuteByKeycode(MyKeycode.F24, true, true));
+			// A remote-control code from the engine runs the action with that RC key, in any case.
+			StaticEngineEvents.OnRemoteControl("MUTE");
+			Assert.Equal(muted, Audio._m.bMute);
+
+			// The key page learns F7 and the red button for Mute; OK binds them, Save writes them.
+			BindKeyItemModel row = new BindKeyItemModel(null, null, mute, null);
+			row.OnClear();
+			row.OnLearnKey(MyKeycode.F7);
+			row.OnLearnRcKey(RcKeys.F1_Red);
+			row.OnOK();
+			am.Save();
+			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.F7));
+			Assert.Null(am.FindActionByKeycode(MyKeycode.M));
+			Assert.True(File.Exists(Path.Combine(DataDir, "ActionsKeys.bin")));
+
+			// The next start loads the learned keys.
+			ActionsManager next = new ActionsManager();
+			next.Init();
+			BaseAction loaded = next.FindByAlias(ECommandStrings.Mute);
+			Assert.Equal(MyKeycode.F7, loaded.BindUserKey);
+			Assert.Equal(MyKeycode.Unknown, loaded.BindKey_OS);
+			Assert.Equal(RcKeys.F1_Red, loaded.RcKey);
+			StaticEngineEvents.OnRemoteControl(RcKeys.F1_Red);
+			Assert.Equal(!muted, Audio._m.bMute);
+		}
+
+		/// <summary>Opens an options page as the left side does, on the program's WinForms views.</summary>
+		static BaseDlgPanel OpenPage(ELeftSideMode mode)
+		{
+			Assembly app = typeof(MainForm).Assembly;
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			IGroup root = (IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
+			var creator = new UIElementModelsViewCreator(root, null, null);
+			return DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(mode, new DlgPanelInitParams(), null, creator, AppWindowsManager.MainWindow, false, 0), null);
+		}
+
+		static UIC.UIElementModels.CheckBox.BaseModel CheckBox(BaseDlgPanel page, string name)
+		{
+			return page.List.OfType<UIC.UIElementModels.CheckBox.BaseModel>().Single(m => m.GetType().Name == name);
+		}
+
+		[Fact]
+		public void The_controls_page_shows_a_setting_from_the_ini_and_writes_the_change_back()
+		{
+			InTempData();
+			string ini = Path.Combine(DataDir, "ProgTV.ini");
+			// Advanced mode shows the whole page; cyclic moving is on.
+			File.WriteAllText(ini, "[UI]\r\nAdvanced=1\r\n[Controls]\r\nCyclicMoving=1\r\n");
+			UIC.Options.BeforeReload();
+			UIC.Options.LoadSettingsIfFirstTime(true);
+
+			BaseDlgPanel page = OpenPage(ELeftSideMode.Options_Controls);
+			var box = CheckBox(page, "CyclicMoving");
+			Assert.True(box.GetValueFromUI());
+
+			box.SetValue(false);
+			Assert.NotEqual(EApplyDialogResult.NoChanged, page.ApplyOptions());
+			Assert.False(UIC.Options.bCyclicMoving);
+			Assert.False(new CIniFile(ini).ReadBool(UIC.Options.ControlKey, "CyclicMoving", true));
+
+			// Read again from the file, a new page shows the new value.
+			UIC.Options.BeforeReload();
+			UIC.Options.LoadSettingsIfFirstTime(true);
+			Assert.False(CheckBox(OpenPage(ELeftSideMode.Options_Controls), "CyclicMoving").GetValueFromUI());
+		}
+
+		static Node Ch(int number, string name)
+		{
+			return new Node(new Channel { m_ChannelNumber = number, m_Caption = name });
+		}
+
+		[Fact]
+		public void Typed_digits_list_the_channels_whose_number_starts_with_them()
+		{
+			InTempData();
+			var lists = new UiChannelList(new PclFolderImp(Path.Combine(DataDir, "Channels")));
+			var tree = new ChannelTree();
+			var folder = new NodesCollection();
+			foreach (Node n in new[] { Ch(120, "Music"), Ch(5, "Sport"), Ch(12, "News"), Ch(21, "Kids") })
+				folder.Add(n);
+			tree.Nodes.Add(new Node("Digital", folder));
+			lists.AddNewTree(tree, "numbers.txt", false);
+			Assert.True(lists.SelectList("numbers.txt"));
+			var state = AppWindowsManager.MainWindow.ChannelListState;
+
+			// Digits typed on the remote search by channel number: in number order, first is current.
+			bool set;
+			state.OnSearchOrNull("12", true, out set);
+			Node current;
+			var found = state.GetCurrentItems(out current);
+			Assert.True(state.IsSearching);
+			Assert.Equal(new[] { 12, 120 }, found.Select(n => n.Channel.m_ChannelNumber));
+			Assert.Equal("News", current.Text);
+			state.OnSearchOrNull("7", true, out set);
+			Assert.Empty(state.GetCurrentItems(out current));
+
+			// Clearing the digits gives back the whole list.
+			state.OnSearchOrNull("", true, out set);
+			Assert.False(state.IsSearching);
+			Assert.Equal(4, lists.GetCurrentTree().Enums_GetAllChannelsNodes().Count);
+		}
+	}
+}
