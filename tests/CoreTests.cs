@@ -112,7 +112,7 @@ namespace ElmeVex.Tests
 			if (Main.Engines.Current == null)
 			{
 				// The program's start: owner, settings, TV sources, engine.
-				new ElmeVex.CD.ProgDVBCpcOwner();
+				new UIC.CpcOwnerInUIC(true);
 				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(dir, MyFolders.OsDependedIniFileName)));
 				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
 				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(dir, "ProgTV.ini"))), "");

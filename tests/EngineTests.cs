@@ -30,7 +30,7 @@ namespace ElmeVex.Tests
 			Directory.CreateDirectory(_Dir);
 			if (Main.Engines.Current != null)
 				return;
-			new ElmeVex.CD.ProgDVBCpcOwner();
+			new UIC.CpcOwnerInUIC(true);
 			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(_Dir, MyFolders.OsDependedIniFileName)));
 			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
 			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(_Dir, "ProgTV.ini"))), "");

@@ -18,7 +18,7 @@ namespace ElmeVex
                                         IComparer<BaseTypes.NewEpgEventParams>
     {
             public static string             m_IniSection = "EPGFormParams";
-            public static EpgDataStorage     MainStorage = new EpgDataStorage();
+            public static EpgDataStorage     MainStorage = global::EPG.EpgInstance.MainStorage;
             /// <summary>
             /// Must stay declared above g_StaticChannelsIDCache: static field initializers run in
             /// textual order, and the cache is built with this instance as its comparer, so
@@ -96,7 +96,7 @@ namespace ElmeVex
                     return;
                 }
                 // Non-EIT events for aliased channels still reach storage.
-                if (rawID.FromEIT && !String.IsNullOrEmpty(c.m_EpgAlias))
+                if (rawID.FromEIT && c.m_EpgAlias != null && !c.m_EpgAlias.IsEmpty())
                     return; //do not accepte eit for channel withs epg alias.
                 MainStorage.AddNewEIT(c, ev, rawID.m_bIsStateText);
             }
@@ -273,36 +273,36 @@ namespace ElmeVex
             {
                 switch (s)
                 {
-                    case ELocalStrings.Encrypted: return EPG.UIForms.CommonFunctions.GetString("EPG_Encrypted");
-                    case ELocalStrings.Unknown:   return EPG.UIForms.CommonFunctions.GetString("EPG_unknown");
+                    case ELocalStrings.EPG_Encrypted: return CPC.Loc.GetString("EPG_Encrypted");
+                    case ELocalStrings.EPG_unknown:   return CPC.Loc.GetString("EPG_unknown");
                 }
                 // Any other string ID yields an empty string.
                 return "";
             }
             /// <summary>
             /// Never returns null. Scheduler entries other than Record and Remind are reported as
-            /// Scheduler.
+            /// Command.
             /// </summary>
             public List<SchedulerTimeInterval>                               IEpgRenderBackAPI_GetSchedulerIntervals(List<BaseTypes.ChannelID> listID, DateTime begin, DateTime end)
             {
                 List<SchedulerTimeInterval> ret = new List<SchedulerTimeInterval>();
-                List<Win.Scheduler.STimeInterval> l = Win.Scheduler.List.GetIntervals(listID, begin, end);
+                List<CPC.Scheduler.STimeInterval> l = CPC.Scheduler.SchedulerProcessor.GetIntervals(listID, begin, end);
                 if (l != null)
                 {
                     SchedulerTimeInterval stri;
-                    foreach (Win.Scheduler.STimeInterval sti in l)
+                    foreach (CPC.Scheduler.STimeInterval sti in l)
                     {
                         stri = new SchedulerTimeInterval();
                         stri.ChannelID = sti.m_ChannelID;
                         stri.UtcStart = sti.m_UtcStart;
                         stri.UtcEnd = sti.m_UtcEnd;
-                        stri.Type = ESchedulerEventTypes.Scheduler;
+                        stri.Type = ESchedulerEventTypes.Command;
                         switch (sti.m_Type)
                         {
-                            case ElmeVex.Win.Scheduler.EType.Record:
+                            case CPC.Scheduler.EType.Record:
                                 stri.Type = ESchedulerEventTypes.Record; break;
-                            case ElmeVex.Win.Scheduler.EType.Remind:
-                                stri.Type = ESchedulerEventTypes.Remind; break;
+                            case CPC.Scheduler.EType.Reminder:
+                                stri.Type = ESchedulerEventTypes.Reminder; break;
                         }
                         ret.Add(stri);
                     }

@@ -1,6 +1,7 @@
 // Stand-in for the native engine's OSD overlay API (overlay windows drawn over the video of a
 // graph). Without the native renderer no overlay can be made: Create gives a zero handle, so the
-// OSD forms skip native drawing; the OSD size is unknown and the GUI OSD mode is off.
+// OSD forms skip native drawing; the OSD size is unknown and the GUI OSD mode is off. Its option
+// helpers only hold values; there is no remote-control launcher.
 using System;
 
 namespace CommonWin32
@@ -24,9 +25,12 @@ namespace CommonWin32
 			public static bool g_OptionsHelperChanged;
 		}
 
-		// The engine's remote-control launcher: there is none to close.
-		public static class RemoteControlOptions
+		// Options of the engine's remote-control launcher: there is no launcher, so Get gives null.
+		public class RemoteControlOptions
 		{
+			public bool m_StartupTreyTool;
+			public static RemoteControlOptions Get(bool create) { return null; }
+			public void Set() { }
 			public static void ForceCloseLuancher() { }
 		}
 	}

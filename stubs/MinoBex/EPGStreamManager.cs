@@ -16,7 +16,7 @@ namespace MinoBex
 		static bool g_AllEvents;
 
 		/// <summary> events received from streams since start </summary>
-		public static long TotalReceivedCounter { get { return 0; } }
+		public static int TotalReceivedCounter { get { return 0; } }
 
 		public static void SetCallbackFunc(CNewEpgEvent f) { g_Callback = f; }
 

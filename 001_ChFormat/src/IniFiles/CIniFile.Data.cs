@@ -59,6 +59,16 @@ namespace IniFiles
             return -1;
         }
 
+        public bool IsKeyExists(string Section, string name)
+        {
+            List<string> lines = Load();
+            int end;
+            int s = FindSection(lines, Section, out end);
+            return s >= 0 && FindKey(lines, s + 1, end, name) >= 0;
+        }
+
+        public string ReadString(string Section, string name) { return ReadString(Section, name, ""); }
+
         public string ReadString(string Section, string name, string def)
         {
             List<string> lines = Load();

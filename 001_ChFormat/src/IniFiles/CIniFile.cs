@@ -3,6 +3,7 @@ namespace IniFiles
     public partial class CIniFile
     {
         public CIniFile(string name) { m_IniName = name; }
+        public bool ReadBool(string Section, string name) { return ReadBool(Section, name, false); }
         public bool ReadBool(string Section, string name, bool def)
         {
             // Any stored value other than zero reads as true, and a missing key falls back to def

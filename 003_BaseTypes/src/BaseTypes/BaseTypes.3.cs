@@ -29,6 +29,10 @@ namespace BaseTypes
         /// If false, the event was found in EIT_PF and SourceID  relate to ATSC terrestrial SourceID. 
         /// </summary>
 		public bool FromEIT;
+        /// <summary>
+        /// True when the event is a status text of the channel (ChannelID names it fully), not a telecast.
+        /// </summary>
+		public bool m_bIsStateText;
     };
 }
 
@@ -89,6 +93,11 @@ namespace BaseEngine
 
         // netaddres of adapter to use for the network connectivity
         public uint m_NetInterface;
+
+        /// <summary> the adapter by its IPv4 address (network byte order; Any is 0) </summary>
+        public void SetNetworkIDFromNetInterfaceIP(System.Net.IPAddress ip) { m_NetInterface = NetInterfaceOf(ip); }
+        public bool IsSameNetworkIDFromNetInterfaceIP(System.Net.IPAddress ip) { return m_NetInterface == NetInterfaceOf(ip); }
+        static uint NetInterfaceOf(System.Net.IPAddress ip) { return System.BitConverter.ToUInt32(ip.GetAddressBytes(), 0); }
 
         /// <summary>
         /// Leaves m_LnbType as KuUniversal, the two DiSEqC slots as DT_NONE and the strings empty

@@ -678,6 +678,24 @@ namespace BaseTypes
         {
             return m_LanguageID.UIntValue;
         }
+        /// <summary> name of the CA system family (high byte of CA_system_id), "" when unknown </summary>
+        public string GetCaName()
+        {
+            switch (GetCaType() >> 8)
+            {
+                case 0x01: return "Seca";
+                case 0x05: return "Viaccess";
+                case 0x06: return "Irdeto";
+                case 0x09: return "NDS";
+                case 0x0B: return "Conax";
+                case 0x0D: return "Cryptoworks";
+                case 0x0E: return "PowerVu";
+                case 0x17: return "Betacrypt";
+                case 0x18: return "Nagravision";
+                case 0x26: return "BISS";
+            }
+            return "";
+        }
         public bool IsSameID(ChannelLngStream s)
         {
             return m_Pid == s.m_Pid && m_StreamType == s.m_StreamType;

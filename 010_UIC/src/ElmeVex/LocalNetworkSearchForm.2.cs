@@ -11,7 +11,7 @@ using ElmeVex.PEWrapper;
 using IxroTor;
 using UIC.DialogPanels.Scanner;
 using VOD.NetworkSearch;
-using VOD.VodProviders;
+using CPC.PEWrapper;
 using VOD.VodSources.VodSources.VodSMB;
 
 namespace ElmeVex

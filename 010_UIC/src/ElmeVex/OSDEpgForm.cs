@@ -160,7 +160,7 @@ namespace ElmeVex
 			new_item.SubItems.Add(ev.GetCaption());
 			new_item.Tag = ev;
 			EventList.Items.Insert(i,new_item);
-			ReiseDrawOSD();
+			RaiseDrawOSD("EventList");
 		}
 
 		private void OSDEpgForm_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
@@ -189,11 +189,11 @@ namespace ElmeVex
 			EventList.FocusedItem.Selected = true;
 			EventList.FocusedItem.EnsureVisible();
 		}
-		public override bool SendRcKey(COSDManager.EKeys key)
+		public override bool SendRcKey(CPC.Actions.BaseAction.EOsdKeys key)
 		{
 			switch(key)
 			{
-				case COSDManager.EKeys.OK:
+				case CPC.Actions.BaseAction.EOsdKeys.OK:
 				{
 					// Picks the first event whose start to start plus duration span holds the
 					// current time, both ends included. It beeps when no event matches.
@@ -211,7 +211,7 @@ namespace ElmeVex
 						SelectItem(index_cur_event);
 					break;
 				}
-				case COSDManager.EKeys.Up:
+				case CPC.Actions.BaseAction.EOsdKeys.Up:
 					if (EventList.Items.Count > 0)
 					{
 						// With nothing focused, Up first focuses the last item and then steps back
@@ -224,7 +224,7 @@ namespace ElmeVex
 						SelectItem(index);
 					}
 					break;
-				case COSDManager.EKeys.Down:
+				case CPC.Actions.BaseAction.EOsdKeys.Down:
 					if (EventList.Items.Count > 0)
 					{
 						// With nothing focused, Down first focuses item 0 and then steps on. It

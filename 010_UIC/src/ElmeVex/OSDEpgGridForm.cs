@@ -22,9 +22,9 @@ namespace ElmeVex
         private DaldeRix.Skins.SkinLabel skinLabel1;
         private Timer refreshTimer;
         private SkinPanel EpgPanel;
-        private GridEpgRender GridEpgRender2;
+        private ElmeVex.UiEpg.EpgRenderers.GridEpgRender GridEpgRender2;
 
-        private EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
+        private ElmeVex.UiEpg.EpgRenderers.EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
         private bool m_bNewDataPressent = false;
         
     	/// <summary>
@@ -38,7 +38,7 @@ namespace ElmeVex
             // GridEpgRender2 is created.
             if (this.DesignMode || m_bInEditorMode)
             {
-                EPG.UI.BaseEpgRender.MyDesignMode = true;
+                ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.MyDesignMode = true;
             }
 
     		//
@@ -67,7 +67,7 @@ namespace ElmeVex
 
         private void OSDEpgGridForm_Load(object sender, System.EventArgs e)
         {
-            m_EPGChannelListHelperParams = EpgCD.EpgHelper.MakeEPGChannelListHelperParams(ChannelList._m.GetCurrentTree());
+            m_EPGChannelListHelperParams = EpgHelper.MakeEPGChannelListHelperParams(ChannelList._m.GetCurrentTree());
 
             // An image list that was already assigned and holds images is kept. The global one is
             // used only when none is set or it is empty.
@@ -76,11 +76,11 @@ namespace ElmeVex
 
             // Init must come before LoadData, which passes the same params object to
             // UpdateChannelList.
-            this.GridEpgRender2.Init(m_EPGChannelListHelperParams, EpgCD.EpgHelper._m);
+            this.GridEpgRender2.Init(m_EPGChannelListHelperParams, EpgHelper._m);
             LoadData();
 
             //inicializace renderu
-            int zoom = int.Parse(CMyOptions.MeldaTraonly.ReadString(EpgCD.EpgHelper.m_IniSection, "Zoom", "4"));
+            int zoom = int.Parse(CMyOptions.ProgDVB_Ini.ReadString(EpgHelper.m_IniSection, "Zoom", "4"));
             // The stored Zoom setting is an index into this array, not the zoom itself. The
             // default "4" selects 500, and only 0 to 4 map to an entry.
             int[] zoomarray = { 60, 100, 200, 300, 500 };
@@ -191,7 +191,7 @@ namespace ElmeVex
             this.skinLabel1 = new DaldeRix.Skins.SkinLabel();
             this.refreshTimer = new System.Windows.Forms.Timer(this.components);
             this.EpgPanel = new DaldeRix.Skins.SkinPanel();
-            this.GridEpgRender2 = new EPG.UI.GridEpgRender();
+            this.GridEpgRender2 = new ElmeVex.UiEpg.EpgRenderers.GridEpgRender();
             this.EpgPanel.SuspendLayout();
             this.SuspendLayout();
             // 

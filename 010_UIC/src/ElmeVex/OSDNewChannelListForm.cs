@@ -140,7 +140,7 @@ namespace ElmeVex
             ChannelInfo ci = new ChannelInfo();
             Channel ch = node.Channel;
             ci.Caption = ch.m_Caption;
-            ci.Logo = GlobalResources.ConvertFromMyChLogoSource( ChannelLogosManagerBC._m.GetImage( ch ) );
+            ci.Logo = ChannelLogosManagerBC._m.GetImage( ch );
             ci.Type = (int)ch.GetImageIndex();
 
             if ( tree != null )
@@ -151,7 +151,7 @@ namespace ElmeVex
             // When EPG has no current state, an ITV channel shows its own status text instead.
             if ( EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel( ch.m_ID, out description, out state, false, true ) == false )
             {
-                if (ch.m_TunerType == ETunerTypes.ItvChannel)
+                if (ch.m_TunerType == ETunerTypes.IPTV)
                 {
                     description = Tools.ItvFunctions.GetStatusText(ch);
                 }
@@ -431,7 +431,7 @@ namespace ElmeVex
         ChList.ChannelList._m.SelectList( node.ParentChannelTree.m_Parameters.m_FileName, false );
       }
 
-      Functions.DoNode( node, BaseEngine.ESetChildChannelMode.AlwaysFirst, true );
+      CPC.Engines.Main.SetCurrentChannel( new CPC.Engines.SetChannelParams( node, true ) );
 
       if ( Form.ActiveForm != null )
         Form.ActiveForm.ActiveControl = null;//для скинов
@@ -525,7 +525,7 @@ namespace ElmeVex
               else if ( m_Level == ELevel.ChannelLists )
               {
                 // Back at the top level hands over to the main menu and skips the base handling.
-                ActionsManager._m.ExecuteByAlias( "ShowOSDMainMenu", "" );
+                UIC.Actions.ActionsManager._m.ExecuteByAlias( "ShowOSDMainMenu", "" );
                 return true;
               }
 
@@ -539,9 +539,9 @@ namespace ElmeVex
           }
           break;
 
-        case BaseAction.EOsdKeys.RC_Forward:
+        case BaseAction.EOsdKeys.Right:
         case BaseAction.EOsdKeys.OK:
-          if ( CMyOptions._m.UI.m_bOldStyleOsdChannelListControl == true && key == BaseAction.EOsdKeys.RC_Forward )
+          if ( CMyOptions._m.UI.m_bOldStyleOsdChannelListControl == true && key == BaseAction.EOsdKeys.Right )
           {
             ChangeList( 1 );
           }

@@ -27,7 +27,7 @@ namespace ElmeVex
 		/// Called once after a correct password and then cleared. The channel switch on ENTER/OK
 		/// happens only while this is set.
 		/// </summary>
-		public static PritaRio.MultiChannel.ParentControlBC.AfterShowAskPasswordDialog g_ParentPasswordTagProc;
+		public static CPC.Engines.Storage.ParentControlBC.AfterShowAskPasswordDialog g_ParentPasswordTagProc;
 
         OSDWindowHelper_OSDPasswordForm m_helper;
         DaldeRix.Skins.SkinLabel TextLabel1;

@@ -81,7 +81,7 @@ namespace ElmeVex
             // TeletextPictureBox.Image.
             TeletextPictureBox.Image = new Bitmap(m_TeletextRender.GetTeletextImageWidth(), m_TeletextRender.GetTeletextImageHeight());
 
-            m_CurrentCodePage = TeletextFunctions.GetCodePageByChannel(BaseEngine.CurrentGraph.GetCurrentChannel());
+            m_CurrentCodePage = UIC.Teletext.TeletextFunctions.GetCodePageByChannel(BaseEngine.CurrentGraph.GetCurrentChannel());
             // The parser gets the current channel's code page before the first page is requested.
             _API.EnableParser(true, m_CurrentCodePage);
             CodePageLabel1.Text = m_CurrentCodePage.ToString();

@@ -9,7 +9,7 @@ namespace ElmeVex
     /// <summary>
     /// Класс для формы таймшифта.
     /// </summary>
-    public class OSDTimeshiftForm : OSDWindow
+    public class OSDTimeshiftForm : BaseOsdForm
     {
         /// <summary>
         /// Конструктор.
@@ -20,16 +20,15 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// Reads the shared timeshift status kept on OSDChannelCaptionForm, so this form holds no
-        /// state of its own.
+        /// Reads the shared timeshift status (HybridTimeShift), so this form holds no state of its own.
         /// </summary>
         public override void UpdateImformation()
         {
-            timeshiftTrackBar1.SetTimeshiftParameters(OSDChannelCaptionForm.m_TsStatus.ListID, OSDChannelCaptionForm.m_TsStatus.ChannelId,
-                OSDChannelCaptionForm.m_TsStatus.CurrentTime, OSDChannelCaptionForm.m_TsStatus.BufferSize, OSDChannelCaptionForm.m_TsBufferLevel);
+            var ts = CPC.Engines.HybridTimeShift._m;
+            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPecent / 100.0);
             // ToLongTimeString follows the current culture, so the text width can vary within the
             // fixed 83-pixel label.
-            ClockLabel.Text = OSDChannelCaptionForm.m_TsStatus.CurrentTime.ToLongTimeString();
+            ClockLabel.Text = ts.CurrentLongTime;
             base.UpdateImformation();
         }
 
@@ -48,10 +47,10 @@ namespace ElmeVex
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            timeshiftTrackBar1.SetTimeshiftParameters(OSDChannelCaptionForm.m_TsStatus.ListID, OSDChannelCaptionForm.m_TsStatus.ChannelId,
-                OSDChannelCaptionForm.m_TsStatus.CurrentTime, OSDChannelCaptionForm.m_TsStatus.BufferSize, OSDChannelCaptionForm.m_TsBufferLevel);
-            ClockLabel.Text = OSDChannelCaptionForm.m_TsStatus.CurrentTime.ToLongTimeString();
-            RaiseDrawOSD();
+            var ts = CPC.Engines.HybridTimeShift._m;
+            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPecent / 100.0);
+            ClockLabel.Text = ts.CurrentLongTime;
+            RaiseDrawOSD("timer");
         }
 
         #region Код, созданный конструктором форм

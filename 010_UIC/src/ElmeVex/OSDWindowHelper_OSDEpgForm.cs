@@ -4,7 +4,7 @@ namespace ElmeVex
 {
     class OSDWindowHelper_OSDEpgForm : OSDWindowHelper
     {
-        public override string GetCaption()
+        public override string GetName()
         {
             return PLoc.P.GetString("OSDEPG");
         }

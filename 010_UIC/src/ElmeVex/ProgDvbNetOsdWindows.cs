@@ -19,7 +19,7 @@ namespace ElmeVex
 
         private string m_Message = null;
 
-        public static SReminderParams g_ReminderParams = null;
+        public static SReminderParams g_ReminderParams;
 
         private System.ComponentModel.IContainer components = null;
 

@@ -60,7 +60,7 @@ namespace ElmeVex
 				{
 				ShowErrorDialog();
 				}
-			else if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.AcceptError &&
+			else if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.NetError_NoAdsOnly &&
 				!g_bAceNoNoAdsProcessed)
 				{
 				// The flag is set before the dialog opens, so each prompt appears at most once per
@@ -72,7 +72,7 @@ namespace ElmeVex
 
 				ShowNotInstalledErrorMessage(txt, url);
 				}
-			else if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.UnknownError &&
+			else if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.NetError_AceNotInstalled &&
 				!g_bAceNotInstalledProcessed)
 				{
 				g_bAceNotInstalledProcessed = true;
@@ -82,7 +82,7 @@ namespace ElmeVex
 				ShowNotInstalledErrorMessage(txt, url);
 				}
 			else
-			if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.ConnectionEstablishTimeout &&
+			if (si.m_NetworkStatus == BaseEngine.ENetworkConnectionStatus.NetError_WindowsMediaNotInstalled &&
 				!g_bWindowsMediaNotInstalledProcessed)
 				{
 				g_bWindowsMediaNotInstalledProcessed = true;

@@ -58,7 +58,7 @@ namespace ElmeVex
 			{
 				List<Task> l = new List<Task>();
 
-				DownloadingProgressForm.MyShowDialog(StatusBar_ChannelStatus.FindForm(), l, true);
+				CD.DownloadingProgressForm.MyShowDialog(StatusBar_ChannelStatus.FindForm(), l, true);
 				
 			}
 		}

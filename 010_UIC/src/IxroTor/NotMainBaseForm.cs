@@ -33,6 +33,29 @@ namespace IxroTor
 		/// <summary>
 		/// Whether the dialog's position and size are stored and restored.
 		/// </summary>
+		/// <summary>
+		/// Gives controls added after start-up the current theme.
+		/// </summary>
+		protected void ApplyThemeToControl(Control c)
+		{
+			if (IsDarkThemeActive)
+				ApplyDark(c);
+		}
+
+		protected void ApplyThemeNow()
+		{
+			ApplyThemeToControl(this);
+			OnThemeApplied();
+		}
+
+		/// <summary>
+		/// Scale the dialog scaler has applied to this form; controls made later at design size need it too.
+		/// </summary>
+		protected double UiScaleApplied
+		{
+			get { return Tools.DialogScaler.GetAppliedScale(this); }
+		}
+
 		protected virtual bool UseDialogPositionStore
 		{
 			get { return true; }

@@ -29,6 +29,12 @@ namespace Tools
 		/// <summary>
 		/// The channel's sub-streams that pass the filter; m_Current is the one the channel plays.
 		/// </summary>
+		/// <summary> the same, refilling c </summary>
+		public static void GetAdditionStreamUrlCollecttion(Channel ch, GraphID graph, EFilter filter, ref AdditionStreamUrlCollection c)
+		{
+			c = GetAdditionStreamUrlCollecttion(ch, graph, filter);
+		}
+
 		public static AdditionStreamUrlCollection GetAdditionStreamUrlCollecttion(Channel ch, GraphID graph, EFilter filter)
 		{
 			AdditionStreamUrlCollection r = new AdditionStreamUrlCollection();

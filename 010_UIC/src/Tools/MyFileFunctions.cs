@@ -11,6 +11,24 @@ namespace Tools
 	/// </summary>
 	public static class MyFileFunctions
 	{
+		/// <summary> the same for the zip file zipFile; false when it cannot be read </summary>
+		public static bool ExtractZip(string zipFile, string destDir)
+		{
+			try
+			{
+				using (ZipArchive a = new ZipArchive(File.OpenRead(zipFile)))
+					return ExtractZip(a, destDir);
+			}
+			catch (IOException)
+			{
+				return false;
+			}
+			catch (InvalidDataException)
+			{
+				return false;
+			}
+		}
+
 		/// <summary>
 		/// Writes every entry under destDir, replacing existing files; false on any error.
 		/// </summary>

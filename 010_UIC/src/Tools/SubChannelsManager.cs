@@ -64,5 +64,15 @@ namespace Tools
 					return true;
 			return false;
 		}
+
+		/// <summary>
+		/// Order by quality, best first: picture height, then bitrate.
+		/// </summary>
+		public int SortCompare(AdditionStreamUrl a, AdditionStreamUrl b)
+		{
+			if (a.m_VideoHeight != b.m_VideoHeight)
+				return b.m_VideoHeight.CompareTo(a.m_VideoHeight);
+			return b.m_BitrateBPS.CompareTo(a.m_BitrateBPS);
+		}
 	}
 }

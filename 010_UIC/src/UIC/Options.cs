@@ -190,7 +190,7 @@ namespace UIC
 			if (CPC.Scanner.DvbHardwareScannerBandsManager._m != null)
 				CPC.Scanner.DvbHardwareScannerBandsManager._m.Load();
 
-			CpcEnginesOptions.LoadSettingsIfFirstTime(OsIni, CommonIni);
+			CpcEnginesOptions.LoadSettingsIfFirstTime(CommonIni);
 			EnginesSettings.Load2(OsIni, CommonIni, sLocalRegion);
 
 			VideoTapMode.LoadSettings();

@@ -39,6 +39,17 @@ namespace BaseEngine
                 Api.EnAPI_Video_SetParam(d.m_GraphID, IEnginePlatformApi.EVideoParamID.MultiChannelRendering, on ? 1 : 0);
         }
 
+        /// <summary> closes every graph of the engine </summary>
+        public static void CloseAllGraphs()
+        {
+            foreach (GraphDescription d in GraphDescriptionListStorage._m.GetGraphDescriptions())
+            {
+                Graph g = Main.GetGraph(d.m_GraphID);
+                if (g != null)
+                    g.Close();
+            }
+        }
+
         /// <summary> changes name, end time and final action of a running record </summary>
         public static bool Record_SetClipParameters(RecordProcessID id, string fname, DateTime endTime, int finishAction)
         {

@@ -31,6 +31,8 @@ namespace BaseEngine
         bool Engine_IsSubtitlesPossible();
         bool Engine_IsAudioSwitchPossible();
         bool Engine_IsEqualizerPossible();
+        /// <summary> the playback view must be rebuilt even when graph and channel are the same </summary>
+        bool Engine_IsRequestTotalRecreate();
 
         EngineScannerApi Engine_GetScannerAPI();
         TeletextApi Engine_GetTeletextAPI();

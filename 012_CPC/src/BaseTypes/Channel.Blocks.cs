@@ -138,6 +138,14 @@ namespace BaseTypes
         public EChannelType ChannelType
         {
             get { return GetChannelType(); }
+            /// <summary> radio drops the video pid; tv without one gets the stand-in pid 0x100 </summary>
+            set
+            {
+                if (value == EChannelType.Radio)
+                    m_VideoPID = 0;
+                else if (value == EChannelType.Tv && !IsPidPresent(m_VideoPID))
+                    m_VideoPID = 0x100;
+            }
         }
     }
 }

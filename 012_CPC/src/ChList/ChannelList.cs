@@ -287,6 +287,21 @@ namespace ChList
 			Save(ch);
 			if (saveNow) SaveFile(CurrentPath); else m_bChanged = true;
 		}
+		public void TrySaveSingleChannelFromBase(Channel ch, ChannelsStorage.EQickSaveFields fields)
+		{
+			TrySaveSingleChannelFromBase(ch, fields, true);
+		}
+		/// <summary>Gives the base channel's caption to the other copies of the channel in the lists.</summary>
+		public void OnCaptionUpdate(ChannelID id)
+		{
+			Channel c = FindChannel(id);
+			if (c == null) return;
+			foreach (var t in m_Trees)
+				foreach (Node n in t)
+					if (n.Channel != null && n.Channel != c && n.Channel.m_ID.Equals(id))
+						n.Channel.m_Caption = c.m_Caption;
+			m_bChanged = true;
+		}
 		public void TrySaveSingleChannelFromBase(Channel ch, ChannelID oldID, int number)
 		{
 			ch.m_ChannelNumber = number;

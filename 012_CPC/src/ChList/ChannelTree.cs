@@ -224,9 +224,27 @@ namespace ChList
 			if (ui != null) ui.TotalRecreate();
 		}
 
+		/// <summary>A new folder inside the target folder, after any other target, or at the end of the list.</summary>
+		public Node Creator_InsertNewFolder(Node target)
+		{
+			BeforeChanges();
+			var f = new Node(CPC.Loc.g.GetString("Folder"), new NodesCollection());
+			if (target != null && target.Type == Node.EType.Folder) target.Nodes.Add(f);
+			else if (target != null && target.ParentNodes != null) target.ParentNodes.Insert(target.Index + 1, f);
+			else Nodes.Add(f);
+			AfterChanges(true);
+			return f;
+		}
+
 		public virtual bool OnRename(Node n, string newName)
 		{
-			n.Text = newName;
+			// A channel is renamed in the base (as its properties dialog does): lists keep only ids.
+			if (n.Channel != null)
+			{
+				n.Channel.m_Caption = newName;
+				n.Channel.SetUserChangedFlag(EUserChangedFlags.Caption, true);
+			}
+			else n.Text = newName;
 			m_bChanged = true;
 			return true;
 		}
@@ -234,7 +252,12 @@ namespace ChList
 		public virtual void DeleteSelectedOrList(List<Node> selected) { DeleteSelectedOrList(selected, EDeleteChannelsMode.None); }
 		public virtual void DeleteSelectedOrList(List<Node> selected, EDeleteChannelsMode mode)
 		{
-			if (selected == null) selected = NodesForRemove;
+			// No list given: the view's selection, as CopyToText takes it (Move To).
+			if (selected == null)
+			{
+				var ui = ChannelList._m == null ? null : ChannelList._m.GetUiChannelTreeIfCurrent(this);
+				selected = ui == null ? NodesForRemove : ui.GetSelectedNodes();
+			}
 			if (selected.Count == 0) return;
 			BeforeChanges();
 			var ids = new List<ChannelID>();
@@ -296,6 +319,8 @@ namespace ChList
 			BeforeChanges();
 			var coll = node == null || node.ParentNodes == null ? Nodes : node.ParentNodes;
 			int pos = node == null ? coll.Count : node.Index + (after ? 1 : 0);
+			// A folder target (Move To / Copy To a folder) takes the channels inside it.
+			if (node != null && node.Type == Node.EType.Folder) { coll = node.Nodes; pos = coll.Count; }
 			foreach (var n in list) coll.Insert(pos++, n);
 			AfterChanges(true);
 			return true;

@@ -726,6 +726,11 @@ namespace ChList
 
     #endregion
 
+    public List<ChannelID> GetDeletedChannels()
+    {
+      return new List<ChannelID>(m_DeletedChannels);
+    }
+
     public bool IsDeleted(ChannelID id)
     {
       return m_DeletedChannels.BinarySearch(id, this) >= 0;

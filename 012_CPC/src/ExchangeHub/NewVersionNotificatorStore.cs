@@ -26,10 +26,22 @@ namespace ExchangeHub
 
         public VersionParams GetLastVersionOnSite() { return _Last; }
 
+        HistoryBaseDownloaderTask.NewVersionEventHandler _OnNewVersion;
+
+        /// <summary>onNewVersion hears of each newer version data from the site.</summary>
+        public void Init(HistoryBaseDownloaderTask.NewVersionEventHandler onNewVersion)
+        {
+            _OnNewVersion = onNewVersion;
+        }
+
         public void AfterReceiveNewVersionData(VersionParams vp)
         {
             if (vp != null && new VersionInfo(vp.LastVersionOnSite) > new VersionInfo(_Last.LastVersionOnSite))
+            {
                 _Last = vp;
+                if (_OnNewVersion != null)
+                    _OnNewVersion(vp);
+            }
         }
 
         /// <summary>The skipped version; with bOrCurrent the running version when nothing was skipped.</summary>

@@ -56,5 +56,9 @@ namespace ExchangeHub
         public virtual void OnFinish(EResult result, List<Task> newTasks)
         {
         }
+
+        /// <summary>Raised on the worker thread after OnFinish.</summary>
+        public event NoPCL.SimpleEventHandler OnFinishEvent;
+        internal void RaiseOnFinishEvent() { var e = OnFinishEvent; if (e != null) e(); }
     }
 }

@@ -133,6 +133,7 @@ namespace ExchangeHub
                 try
                 {
                     t.OnFinish(r, newTasks);
+                    t.RaiseOnFinishEvent();
                 }
                 catch (Exception e)
                 {

@@ -21,6 +21,10 @@ namespace VOD
 
         public abstract string GetCaption();
 
+        /// <summary>Cover pictures of a film; null for other items.</summary>
+        public string GetSmallCoverUrl() { var f = this as VodFilm; return f == null ? null : f.FilmInfo.SmallLogoUrl; }
+        public string GetBigCoverUrl() { var f = this as VodFilm; return f == null ? null : f.FilmInfo.BigLogoUrl; }
+
         /// <summary>Id of the item inside its folder (for paths).</summary>
         public virtual string IRequestPathItem_GetItemID()
         {

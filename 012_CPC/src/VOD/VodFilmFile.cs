@@ -8,6 +8,11 @@ namespace VOD
         /// <summary>file extension or stream type, e.g. "mp4"</summary>
         public string Format;
 
+        public string GetCaptionOrFormat()
+        {
+            return string.IsNullOrEmpty(Caption) ? Format : Caption;
+        }
+
         public VodFilmFile(string url)
         {
             Url = url;

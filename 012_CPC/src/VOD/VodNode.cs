@@ -85,6 +85,20 @@ namespace VOD
                 Updated(this, flags);
         }
 
+        /// <summary>Files or episodes to choose from: the loaded children, else the film's files.</summary>
+        public int GetChildFilmCount()
+        {
+            if (Childs != null && Childs.Count > 0)
+                return Childs.Count;
+            var f = Item as VodFilm;
+            return f == null ? 0 : f.SubStreams.Count;
+        }
+
+        public bool IsSame(VodNode n)
+        {
+            return n != null && (n == this || (n.ID == ID && n.Item == Item));
+        }
+
         public bool IsReadyDescription
         {
             get { return Item != null && (Item.PresentFlags & VodBaseItem.EPresentFlags.Description) != 0; }

@@ -168,7 +168,7 @@ namespace CPC.Customization
                     if(GetDeviceType()== EDeviceType.DroidlogicNEXT)
                     {
                         CPC.Engines.Settings.EnginesSettings.DeinterlaceOfMpeg2 = GetDefault_Deinterlace_Mpeg2();
-                        CPC.Engines.Settings.EnginesSettings.bDeinterlaceOfH264 = GetDefault_Deinterlace_H264() != EnginesSettings.EDeinterlaceMode.Disabled;
+                        CPC.Engines.Settings.EnginesSettings.bDeinterlaceOfH264 = GetDefault_Deinterlace_H264();
                     }
                 }
             }

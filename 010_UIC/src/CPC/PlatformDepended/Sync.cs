@@ -4,16 +4,19 @@ namespace CPC
 {
 	public static partial class PlatformDepended
 	{
+		/// <summary> the UI thread runner; InitUIC clears it in a release build made with the debug flag </summary>
+		public static SyncFunctions Sync = new SyncFunctions();
+
 		/// <summary>
 		/// Runs code on the UI thread through the host (CpcApi.Owner); before the host is set the
 		/// code runs at once on the calling thread.
 		/// </summary>
-		public static class Sync
+		public class SyncFunctions
 		{
 			/// <summary>
 			/// Runs at once when called on the UI thread, else waits until the UI thread ran it.
 			/// </summary>
-			public static void UIRun(Action a)
+			public void UIRun(Action a)
 			{
 				if (CpcApi.Owner != null)
 					CpcApi.Owner.Threads_UIRun(a);
@@ -21,7 +24,7 @@ namespace CPC
 					a();
 			}
 
-			public static void UIRunSyncAndWait(Action a)
+			public void UIRunSyncAndWait(Action a)
 			{
 				UIRun(a);
 			}
@@ -29,7 +32,7 @@ namespace CPC
 			/// <summary>
 			/// Queues the code for the UI thread without waiting.
 			/// </summary>
-			public static void AsyncUIRun(Action a)
+			public void AsyncUIRun(Action a)
 			{
 				if (CpcApi.Owner != null)
 					CpcApi.Owner.Threads_AsyncUIRun(a);
@@ -37,7 +40,7 @@ namespace CPC
 					a();
 			}
 
-			public static void UIRunAsync(Action a)
+			public void UIRunAsync(Action a)
 			{
 				AsyncUIRun(a);
 			}
@@ -45,7 +48,7 @@ namespace CPC
 			/// <summary>
 			/// Queued even when called on the UI thread, so it runs after the current code.
 			/// </summary>
-			public static void AlwaysAsyncUIRun(Action a)
+			public void AlwaysAsyncUIRun(Action a)
 			{
 				if (CpcApi.Owner != null)
 					CpcApi.Owner.Threads_AlwaysAsyncUIRun(a);

@@ -8,10 +8,8 @@ using UIC.LeftSide;
 using IxroTor.Tools;
 using ElmeVex.CD.Options;
 using ElmeVex.CD.UICWrapper;
-using UIC.Scan;
 using Providers;
 using CPC;
-using UIC.LocalNetworkSearch;
 
 namespace ElmeVex.CD
 {

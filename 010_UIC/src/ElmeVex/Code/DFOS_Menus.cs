@@ -132,7 +132,7 @@ namespace ElmeVex.Code
 						});
 				}
 				else
-					if (sr.ActionSubMenu != UIC.Actions.UicActionNames.None)
+					if (sr.ActionSubMenu != UIC.LeftSide.EMenuMode.None)
 				{
 					// Action submenus are built up front and recursively, unlike the lazy
 					// opening-event ones.

@@ -43,7 +43,7 @@ namespace ElmeVex.OSD2
 				SizeF ts = gr.MeasureString(time, font);
 				gr.DrawString(time, font, b, bounds.Right - border - ts.Width, bounds.Top + border);
 				if (ch != null)
-					gr.DrawString(ch.m_ChannelNumber + "  " + ch.m_Caption, font, b, bounds.Left + border, bounds.Top + border);
+					gr.DrawString((ch.m_ChannelNumber > 0 ? ch.m_ChannelNumber + "  " : "") + ch.m_Caption, font, b, bounds.Left + border, bounds.Top + border);
 			}
 		}
 	}

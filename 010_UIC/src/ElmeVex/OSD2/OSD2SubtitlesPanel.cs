@@ -15,11 +15,8 @@ using CPC.Engines.Settings;
 using ProgSharedRes;
 using UIC.AppWindows;
 using ElmeVex.bc;
-using Tools.PInvokeWin32Types;
-using ProgSharedRes.Helpers;
 using System.Drawing.Imaging;
 using UIC.Actions;
-using UIC.OsdWindow;
 
 namespace ElmeVex.OSD2
 {

@@ -292,7 +292,7 @@ namespace ElmeVex.VideoPanels
             {
                 // This appends to the current text, so it must follow a fresh assignment of
                 // MainCaption.Text, or the transponder part repeats.
-                MainCaption.Text += ch.GetTransponderCaption();
+                MainCaption.Text += global::Tools.ChannelsInfoExt.GetTransponderCaption(ch);
             }
         }
 

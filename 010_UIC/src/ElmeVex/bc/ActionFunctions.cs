@@ -14,7 +14,7 @@ namespace ElmeVex.bc
     /// </summary>
     static public void SetCurrentStream( StreamItem item)
       {
-      PritaRio.AudioTypes.SetCurrentStream( item);
+      global::Tools.AudioTypes.SetCurrentStream( item);
       //-----------------
       if( item.IsSubtitles)
         {

@@ -63,6 +63,20 @@ namespace ElmeVex.bc
         {
             return CMyOptions.ProgDVB_Ini.ReadString(KEY_NAME, GetFormName(form) + "_" + name, def_value);
         }
+        /// <summary>
+        /// A size of the form kept in device independent pixels, so it follows a change of scale.
+        /// </summary>
+        public int ReadDipParam(Form form, string name, int def_pixels)
+        {
+            int dip;
+            if (!int.TryParse(ReadAddtionFormParam(form, name, ""), out dip))
+                return def_pixels;
+            return (int)Math.Round(dip * IxroTor.Tools.UiScale.GeometryFactor(form));
+        }
+        public void WriteDipParam(Form form, string name, int pixels)
+        {
+            WriteAddtionFormParam(form, name, ((int)Math.Round(pixels / IxroTor.Tools.UiScale.GeometryFactor(form))).ToString());
+        }
         private void FromLine2(Form form, string line)
         {
             string[] parts = line.Split(new char[] { ',' });

@@ -194,6 +194,13 @@ namespace IxroTor.Tools {
             }
         }
 
+        /// <summary>Geometry scale applied to the form since registration; 1 before the first pass.</summary>
+        public static double GetAppliedScale(Form form) {
+            State st;
+            if (form == null || !_states.TryGetValue(form, out st) || st.LastDpi <= 0 || st.InitialDpi <= 0) return 1.0;
+            return st.LastDpi / st.InitialDpi * st.LastRelFont;
+        }
+
         public static bool IsRegistered(Form form) {
             State st;
             return form != null && _states.TryGetValue(form, out st);

@@ -263,7 +263,7 @@ namespace UIC.LifeCycle
             if (ProgTVMultiChannelManager._m != null)
                 ProgTVMultiChannelManager._m.CloseAllPanels();
 
-            BaseEngine.StaticEngine.Finalization();
+            CPC.Engines.Main.OnExit();
             // All tasks except saving are stopped, so the EPG save task added below can still run.
             TaskManager._m.StopAllExludeSave();
 

@@ -179,7 +179,7 @@ namespace UIC.MultiChannel
 		public void DoCloseAllGraphs()
 		{
 			// The engine graphs are closed before the UI state is cleared.
-			Graph.CloseAllGraphs();
+			AllGraphs.CloseAllGraphs();
 			UIClearAllGraphs();
 		}
 

@@ -12,6 +12,18 @@ namespace CPC.Customization
     public class CpcEnginesBaseCustom
     {
         public virtual bool GetDefault_BoolValue(ECpcBool v) { return false; }
+
+        /// <summary> adds an enabled new source of kind m and gives its provider </summary>
+        protected Providers.Provider AddProvider(Providers.Devices.NetProviders.MetaProvider m)
+        {
+            DeviceIDWT id = Providers.Devices.VirtualDevID.GetUniqDeviceID(m.m_BaseDeviceID);
+            var t = Providers.Devices.NetProviders.CreateProviderTypeDeviceID(id);
+            Providers.ProvidersManager.AddNewProviderTypeBeforeAction(t);
+            var l = Providers.Devices.EnabledNetDevicesList.ReadNetDeviceList();
+            l.Add(id);
+            Providers.Devices.EnabledNetDevicesList.SaveNetDeviceList(l);
+            return t.m_SingleProvider;
+        }
         public virtual void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list) { }
         public virtual void GetForcedDevices(List<DeviceIDWT> forceEnabledList) { }
         public virtual void OnFirstTvSourcesInit(bool firstTimeForApp) { }

@@ -78,7 +78,7 @@ namespace CPC.Engines
             }
         }
 
-        public enum EErrorHint { None, ConnectionOrUrl, Url, ProgTVSettings };
+        public enum EErrorHint { None, ConnectionOrUrl, Url, ProgTVSettings, FileNameFromDeviceID, NotEnableProfile };
         public EErrorHint GetErrorHint()
         {
             EErrorHint eh = EErrorHint.None;

@@ -38,6 +38,38 @@ namespace CPC.Engines
                 Main.SetCurrentChannel(p);
         }
 
+        public static void SetPlaybackTagOfChannelAndSetChannel(SetChannelParams p, EPlayerWay way, bool permanent = false, bool setChannel = true)
+        {
+            SetPlaybackTagOfChannelAndSetChannel(p, PlayerWayToTag(way), permanent, setChannel);
+        }
+
+        /// <summary> the channel tag of a player way; None (the engine's own choice) for the rest </summary>
+        public static EChannelPlaybackModeTag PlayerWayToTag(EPlayerWay w)
+        {
+            switch (w)
+            {
+                case EPlayerWay.MediaCodec: case EPlayerWay.MediaCodecs: case EPlayerWay.c_MediaCodecs: case EPlayerWay.H264:
+                    return EChannelPlaybackModeTag.MediaCodec;
+                case EPlayerWay.FFMpeg: case EPlayerWay.c_FFMpeg: case EPlayerWay.FFMpegHardware: case EPlayerWay.FFMpeg_HW1: case EPlayerWay.c_HardFFMpeg:
+                    return EChannelPlaybackModeTag.FFmpeg;
+                case EPlayerWay.OpenMAX: case EPlayerWay.OpenMax: case EPlayerWay.Android_OpenMAX:
+                    return EChannelPlaybackModeTag.OpenMAX;
+                case EPlayerWay.MediaPlayer: case EPlayerWay.Android_MediaPlayer:
+                    return EChannelPlaybackModeTag.MediaPlayer;
+                case EPlayerWay.MPPlus: case EPlayerWay.c_MPPlus: case EPlayerWay.MPlusPlus: case EPlayerWay.MediaPlayerPlusTS:
+                    return EChannelPlaybackModeTag.MediaPlayerPlusTS;
+                case EPlayerWay.MPPlusHLS: case EPlayerWay.MPlusPlusHLS: case EPlayerWay.MediaPlayerPlusHls:
+                    return EChannelPlaybackModeTag.MediaPlayerPlusHLS;
+                case EPlayerWay.External: case EPlayerWay.c_External:
+                    return EChannelPlaybackModeTag.ExternalPlayer;
+                case EPlayerWay.Exoplayer: case EPlayerWay.c_ExoplayerV2: case EPlayerWay.Android_Exoplayer:
+                    return EChannelPlaybackModeTag.UiExoPlayer;
+                case EPlayerWay.LibVLC: case EPlayerWay.c_LibVLC: case EPlayerWay.Internal_LibVLC: case EPlayerWay.Vlc:
+                    return EChannelPlaybackModeTag.uiVlcPlayerDecoder;
+            }
+            return EChannelPlaybackModeTag.None;
+        }
+
         public static EPlayerWay GetCurrentPlaybackMode()
         {
             SetChannelParams p = CurrentChannelStore.GetCurrentPlaybackParams();

@@ -81,6 +81,19 @@ namespace CPC.Engines
         /// Display name for a player way; MediaCodec shows the codec set for the codec class
         /// when there is one. Ways with no name of their own show the enum name.
         /// </summary>
+        public static string GetPlaybackModeCaption(Settings.PlaybackWay.EWay way, Settings.EChannelCodecClass codecClass, bool bShort)
+        {
+            switch (way)
+            {
+                case Settings.PlaybackWay.EWay.OpenMAX: return GetPlaybackModeCaption(EPlayerWay.OpenMAX, codecClass, bShort);
+                case Settings.PlaybackWay.EWay.FFmpeg: return GetPlaybackModeCaption(EPlayerWay.FFMpeg, codecClass, bShort);
+                case Settings.PlaybackWay.EWay.MediaCodec: return GetPlaybackModeCaption(EPlayerWay.MediaCodec, codecClass, bShort);
+                case Settings.PlaybackWay.EWay.MediaPlayerPlusTS: return GetPlaybackModeCaption(EPlayerWay.MediaPlayerPlusTS, codecClass, bShort);
+                case Settings.PlaybackWay.EWay.MediaPlayerPlusHLS: return GetPlaybackModeCaption(EPlayerWay.MediaPlayerPlusHls, codecClass, bShort);
+            }
+            return way.ToString();
+        }
+
         public static string GetPlaybackModeCaption(EPlayerWay way, Settings.EChannelCodecClass codecClass, bool bShort)
         {
             switch (way)

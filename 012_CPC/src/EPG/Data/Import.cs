@@ -11,6 +11,8 @@ namespace EPG.Data
     public class Import
     {
         public static XmlInfo m_LastXmlInfo = null;
+        /// <summary> the options' switch for XmlReader parsing; XMLTV is always read with XmlReader here </summary>
+        public static bool bUseXmlReaderAlways = true;
 
         enum EType
         {

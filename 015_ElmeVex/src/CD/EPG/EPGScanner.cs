@@ -49,8 +49,7 @@ namespace ElmeVex.CD.EPG
 
         private EPGScanner(List<BaseTypes.Channel> channels)
         {
-            MinoBex.COptions opt = MinoBex.COptions.Get();
-            m_DelayAfterSetChannel = opt.m_AdditionDelayAfterSetTransponder;
+            m_DelayAfterSetChannel = CPC.Engines.Settings.EnginesSettings.DVBEngine.m_AdditionDelayAfterSetTransponder;
             //
             MakeScanPointList(channels);
         }
@@ -68,14 +67,14 @@ namespace ElmeVex.CD.EPG
             Hashtable t = new Hashtable();
             foreach (BaseTypes.Channel c in channels)
             {
-                if (!String.IsNullOrEmpty(c.m_EpgAlias))
+                if (c.m_EpgAlias != null && !c.m_EpgAlias.IsEmpty())
                 {
                     RequestUpdateXmlTV = true;
                     continue;
                 }
-                if (c.m_ID.m_DevID.m_Type == BaseTypes.ETunerTypes.TunerBDA_StaticChannel ||
-                    c.m_ID.m_DevID.m_Type == BaseTypes.ETunerTypes.TunerStream_HTTP ||
-                    c.m_ID.m_DevID.m_Type == BaseTypes.ETunerTypes.TunerStream_RTSP)
+                // HTTP and RTSP streams carry no guide to scan.
+                if (c.m_ID.m_DevID.IsNetDevice && c.m_Url != null &&
+                    (c.m_Url.StartsWith("http", StringComparison.OrdinalIgnoreCase) || c.m_Url.StartsWith("rtsp", StringComparison.OrdinalIgnoreCase)))
                 {
                     continue;
                 }
@@ -116,26 +115,21 @@ namespace ElmeVex.CD.EPG
                 // both lists, so they must stay aligned.
                 foreach (BaseTypes.Channel chInfo in sp.TransponderChannels)
                 {
-                    BaseTypes.CTransponderInfo tp = new BaseTypes.CTransponderInfo();
+                    BaseTypes.TransponderInfo tp = new BaseTypes.TransponderInfo();
                     tp.m_Frequency = chInfo.m_Frequency;
                     tp.m_SymbolRate = chInfo.m_SymbolRate;
                     tp.m_IsVertPol = chInfo.m_IsVertPol;
-                    tp.m_Modulation = chInfo.m_Modulation;
-                    tp.m_DeviceID = chInfo.m_ID.m_DevID;
-                    tp.m_FEC = chInfo.m_FEC;
+                    tp.m_DvbModulationPack = chInfo.m_DvbModulationPack;
+                    tp.m_S2Ext = chInfo.m_S2Ext;
                     tp.m_Url = chInfo.m_Url;
-                    tp.m_RollOff = chInfo.m_RollOff;
-                    tp.m_Pilot = chInfo.m_Pilot;
                     sp.Transponders.Add(tp);
                 }
                 //diseq
                 BaseTypes.Channel tpChannel = sp.TransponderChannels[0];
-                sp.Provider = Diseq.CManager._m.FlexyFindProviderForChannelID(tpChannel.m_ID, EObjectFindMode.SerchOnly);
-                List<CProviderParams> dis = Diseq.CManager._m.FindSameDiseqTreeItems(sp.Provider, tpChannel.m_ID);
-                // Only the first matching diseq item is used. With none, the default item from the
-                // field initializer remains.
-                if (dis.Count > 0)
-                    sp.DiseqTreeItem = dis[0];
+                sp.Provider = global::Providers.ProvidersManager._m.FindProviderForDeviceID(tpChannel.m_ID.m_DevID);
+                // Without a provider the default item from the field initializer remains.
+                if (sp.Provider != null)
+                    sp.DiseqTreeItem = sp.Provider.ProviderParams;
                 else
                     UILog.Log("EPG scanner - no good diseq item");
             }
@@ -158,7 +152,7 @@ namespace ElmeVex.CD.EPG
             }
             else if (EpgScanPointList.Count > 0)
             {
-                using (EpgScannerForm form = new EpgScannerForm(this))
+                using (ElmeVex.UiEpg.EpgScannerForm form = new ElmeVex.UiEpg.EpgScannerForm(this))
                 {
                     form.ShowDialog(parent);
                 }
@@ -179,23 +173,29 @@ namespace ElmeVex.CD.EPG
         {
             return m_StepNumber;
         }
-        internal BaseTypes.CTransponderInfo GetCurrentTransponder()
+        internal BaseTypes.TransponderInfo GetCurrentTransponder()
         {
             if (CurrentEpgScanPoint == null)
                 return null;
             return CurrentEpgScanPoint.Transponders[CurrentTransponderIndex];
         }
+        internal BaseTypes.DeviceID GetCurrentDeviceID()
+        {
+            if (CurrentEpgScanPoint == null)
+                return BaseTypes.DeviceID.Empty();
+            return CurrentEpgScanPoint.TransponderChannels[CurrentTransponderIndex].m_ID.m_DevID;
+        }
+        internal BaseTypes.ETunerTypes GetTunerType()
+        {
+            if (CurrentEpgScanPoint == null)
+                return BaseTypes.ETunerTypes.UNKNOW;
+            return CurrentEpgScanPoint.TransponderChannels[CurrentTransponderIndex].m_TunerType;
+        }
         internal string GetCurrentSourceCaption()
         {
             if (CurrentEpgScanPoint == null)
                 return "";
-            return global::Providers.ProvidersManager.stGetProviderCaptionByDynamicListFilterItem(
-                new ChFormat.CDynamicListFilterItem()
-                {
-                    m_DeviceID = CurrentEpgScanPoint.DiseqTreeItem.m_DeviceID,
-                    m_Lnb = CurrentEpgScanPoint.DiseqTreeItem.GetDiseqPort(),
-                    m_Position = CurrentEpgScanPoint.DiseqTreeItem.m_AngularPositionX10
-                });
+            return CurrentEpgScanPoint.Provider == null ? "" : CurrentEpgScanPoint.Provider.GetCaption();
         }
         /// <summary>
         /// Counts events received since StartScanner took its baseline.
@@ -219,7 +219,7 @@ namespace ElmeVex.CD.EPG
         internal void StopScanner()
         { 
             if (SaveChannelBeforeScanner != null)
-                UIApi._m.ActionList_SetChannel(new ElmeVex.UIApi.CSetChannelParams(SaveChannelBeforeScanner.m_ID, MinoBex.ESetChildChannelMode.SetMain)); 
+                UIApi._m.ActionList_SetChannel(new ElmeVex.UIApi.CSetChannelParams(SaveChannelBeforeScanner.m_ID, BaseEngine.ESetChildChannelMode.Normal)); 
         }
 
         /// <summary>
@@ -253,7 +253,9 @@ namespace ElmeVex.CD.EPG
                 if (FindNextTransponder())
                     return true;
                 // Same index for the transponder and its channel, as built in MakeScanPointList.
-                MinoBex.Engine.SetTransponder2(CurrentEpgScanPoint.Transponders[CurrentTransponderIndex], CurrentEpgScanPoint.DiseqTreeItem, CurrentEpgScanPoint.TransponderChannels[CurrentTransponderIndex]);
+                BaseEngine.IBaseEngine engine = CPC.Engines.Main.Engines.Current;
+                if (engine != null)
+                    engine.Engine_SetTransponder(CurrentEpgScanPoint.Transponders[CurrentTransponderIndex], CurrentEpgScanPoint.DiseqTreeItem, CurrentEpgScanPoint.TransponderChannels[CurrentTransponderIndex]);
                 // Blocks the calling thread for the extra delay.
                 Thread.Sleep(m_DelayAfterSetChannel);
                 // The idle windows start when the wait ends. For example, with a 2 s delay and the
@@ -305,8 +307,8 @@ namespace ElmeVex.CD.EPG
         private class CEpgScanPoint
         {
             public Providers.Provider Provider;
-            public CProviderParams DiseqTreeItem = new CProviderParams();
-            public List<BaseTypes.CTransponderInfo> Transponders = new List<BaseTypes.CTransponderInfo>();
+            public BaseEngine.ProviderParams DiseqTreeItem = new BaseEngine.ProviderParams();
+            public List<BaseTypes.TransponderInfo> Transponders = new List<BaseTypes.TransponderInfo>();
             public List<BaseTypes.Channel> TransponderChannels = new List<BaseTypes.Channel>();
         }
     }

@@ -57,16 +57,10 @@ namespace ElmeVex.CD.TvSources
                 {
                     MessageBox.Show(UIApi._m.ActionList_GetDialogParent(), Loc.GetString("TvSourcesSomeAdditionSettinsNeeded"), Loc.GetString("MessageBoxCaption_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                if (bSimple && CMyDialogsInterface.bGenMode)
-                {
-                    dr = ElmeVex.CD.UICWrapper.UicDialogsManager._m.ShowDialog(UIC.LeftSide.ELeftSideMode.EditProviders, UIC.RightSide.ERightSideMode.NoChange, new UIC.DialogPanels.DlgPanelInitParams());
-                }
-                else
-                {
-                    var dlgw = (Form)(!bSimple ? new AdvancedDeviceListForm() : new SimpleDeviceListForm());
-                    dr = dlgw.ShowDialog(owner);
-                    dlgw.Dispose();
-                }
+                // Main-line TV sources dialogs: the simple one (its advanced-mode button answers Retry) and the advanced one.
+                var dlgw = !bSimple ? (Form)new ElmeVex.CD.ProgDVBTvSourcesForm() : new ElmeVex.CD.TvSourcesForm();
+                dr = dlgw.ShowDialog(owner);
+                dlgw.Dispose();
                 
                 // Retry swaps between the simple and advanced forms and remembers the choice for
                 // the next time.

@@ -11,7 +11,7 @@ namespace ElmeVex.CD.UICWrapper
     /// Общие для всех контроллеров страниц опций алгоритмы:
     /// содержит в себе элементы, которые одинаковы для любых контроллеров страниц
     /// </summary>
-    internal class UicDialogPanelBase 
+    internal class UicDialogPanelBase : UIElementModelsViewCreator.ILeftMenuPageOwnerApi
     {
         protected UIC.UIElementModels.UIElementModelsViewCreator _Creator;
 
@@ -35,9 +35,10 @@ namespace ElmeVex.CD.UICWrapper
             // The root panel is attached to the parent at construction, before any content exists.
             parent.Controls.Add(_RootPanel);
 
+            // A host that has dialog buttons lets the panels drive them.
             _Creator = new UIElementModelsViewCreator(
                 new WFRootGroup(_RootPanel),
-                null,null);
+                this as UIElementModelsViewCreator.IButtonsControl, this);
         }
 
         /// <summary>
@@ -79,6 +80,30 @@ namespace ElmeVex.CD.UICWrapper
         public int UpdateElementsHeight()
         {
             return MyGroupWFLayout.PanelUpdateElementsHeight(_RootPanel);
+        }
+
+        public void ILeftMenuPageOwnerApi_SetFocus(int index)
+        {
+            if (index >= 0 && index < _RootPanel.Controls.Count)
+                _RootPanel.Controls[index].Focus();
+        }
+
+        public void ILeftMenuPageOwnerApi_UpdateAfterVisibleChange()
+        {
+            UpdateElementsHeight();
+        }
+
+        /// <summary>
+        /// The dialog's buttons belong to the form that hosts the panel.
+        /// </summary>
+        public void ILeftMenuPageOwnerApi_AddButtonsTo(BaseDlgPanel context, IGroup panel)
+        {
+        }
+
+        public System.IntPtr GetParentWndForDialog()
+        {
+            Form f = _RootPanel.FindForm();
+            return f != null ? f.Handle : System.IntPtr.Zero;
         }
     }
 }

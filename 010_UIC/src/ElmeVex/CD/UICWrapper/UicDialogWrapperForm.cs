@@ -22,7 +22,7 @@ namespace ElmeVex.CD.UICWrapper
 		readonly Button _Cancel = new Button();
 
 		/// <summary>The panel model made by DlgPanelsFactory; empty when the mode has none.</summary>
-		class Host : UicDialogPanelBase
+		class Host : UicDialogPanelBase, UIC.UIElementModels.UIElementModelsViewCreator.IButtonsControl
 		{
 			readonly UicDialogWrapperForm _Owner;
 			BaseDlgPanel _Model;
@@ -42,6 +42,25 @@ namespace ElmeVex.CD.UICWrapper
 				IsEmpty = _Model == null;
 				if (IsEmpty)
 					_Model = new BaseDlgPanel(cp.cp);
+			}
+
+			Button GetButton(ELeftSideDialogButton btn)
+			{
+				return btn == ELeftSideDialogButton.OK ? _Owner._OK : btn == ELeftSideDialogButton.Cancel ? _Owner._Cancel : null;
+			}
+
+			public void SetButtonVisible(ELeftSideDialogButton btn, bool visible)
+			{
+				Button b = GetButton(btn);
+				if (b != null)
+					b.Visible = visible;
+			}
+
+			public void SetButtonText(ELeftSideDialogButton btn, string text)
+			{
+				Button b = GetButton(btn);
+				if (b != null)
+					b.Text = text;
 			}
 		}
 

@@ -551,7 +551,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public static void InitBeforStep()
     {
-      Base._SignalInfo = SignalStatesManager._m.GetTunerState( DeviceID.Empty );
+      Base._SignalInfo = SignalStatesManager._m.GetTunerState( DeviceID.Empty() );
       Base._IsNetwork = StaticDevice.StaticCheckAttributes( DeviceID.Empty, DeviceInfo.EAttributes.aNetwork );
     }
 

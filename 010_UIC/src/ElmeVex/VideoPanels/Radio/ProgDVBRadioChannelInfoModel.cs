@@ -1,12 +1,10 @@
 using System.Windows.Forms;
 
-using UIC.OSD.OSDSupport;
 using BaseEngine;
 using UIC.AppWindows;
 using UIC.Actions;
 using IxroTor.Tools;
 using UIC.OSD;
-using UIC.OSD.Boxes;
 using UIC.OSD.GuideInfo;
 using UIC.OSD.ChannelInfo;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using ElmeVex.Improvers;
 using UIC.Actions;
 using DaldeRix.Skins;
-using UIC.Config;
 
 namespace ElmeVex.VideoPanels.Radio
 {

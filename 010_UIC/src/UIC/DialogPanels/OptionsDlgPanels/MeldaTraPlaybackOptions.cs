@@ -116,7 +116,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
         private void AppleSettingsToEngine()
         {
-            MeldaTraEngineSettings.ApplyCodecSettings();
+            CPC.Engines.Settings.ProgDvbEngineSettings.ApplyCodecSettings();
         }
 
         #endregion

@@ -147,10 +147,10 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             {
                 ERecordFormat code = _FormatOfTvRecord.GetUIFormat();
 
-                // Splitting and the minimum file size only apply to formats other than Container
-                // and File, so they are disabled for those two.
-                bool bEnable = code != ERecordFormat.Container 
-                    && code != ERecordFormat.File;
+                // Splitting and the minimum file size only apply to formats other than the MKV
+                // and MP4 containers, so they are disabled for those two.
+                bool bEnable = code != ERecordFormat.RT_MKV 
+                    && code != ERecordFormat.RT_MP4;
 
 
                 if (_RecordSplitterSize != null) _RecordSplitterSize.Enable(bEnable);

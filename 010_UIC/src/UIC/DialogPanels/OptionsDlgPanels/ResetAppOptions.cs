@@ -125,7 +125,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             if (_Channels.GetValueFromUI())
             {
-                ChList.ChannelList._m.ResetBase();
+                ChList.ChannelList._m.ResetBase(true);
                 _Channels.SetValue(false);
             }
 

@@ -328,7 +328,7 @@ namespace UIC.DialogPanels.Other
 			// is gone.
 			if (m_CheckVersionTask != null)
 			{
-				m_CheckVersionTask.Abort();
+				m_CheckVersionTask.Cancel();
 			}
 
 			base.BeforeDestroy();

@@ -405,7 +405,7 @@ namespace UIC.DialogPanels.Other
                 if (!_ScannerProcessor.Provider.GetDeviceID().IsNetDevice)
                 {
                     // Polling here overlaps the ordinary signal polling that runs in DlgPanel.
-                    GraphPlaybackInfo.UpdateStaticByTimer(null);//!!!! пересекается с обычной инфой сигнала, которая бежит в DlgPanel
+                    GraphPlaybackInfo.UpdateStaticByTimer();//!!!! пересекается с обычной инфой сигнала, которая бежит в DlgPanel
                 }
             }
             catch { }

@@ -211,7 +211,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             // Filled by the call below but not read afterwards.
             List<Providers.Provider> newProvidersOrNull = new List<Providers.Provider>();
 
-            Providers.TvSourcesManager._m.StartupInitSettingsAndUpdateProvidersIfNeed(newProvidersOrNull);
+            Providers.TvSourcesManager._m.StartupInitSettingsAndUpdateProvidersIfNeed_FromStartApplication(new CPC.PEWrapper.DialogOwner(null));
         }
     }
 }

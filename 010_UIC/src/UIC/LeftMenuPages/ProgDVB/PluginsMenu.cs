@@ -1,5 +1,4 @@
 using System.Text;
-using CPC.UI.MenuPanels;
 using UIC.MenuModels;
 
 

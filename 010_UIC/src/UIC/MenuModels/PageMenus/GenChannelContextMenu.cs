@@ -20,7 +20,7 @@ using UIC.Managers;
 using UIC.RightSide;
 using UIC.UIElementModels.ComboBox;
 using UIC.MenuModels.PlaybackMenusSubs;
-using Sync = CPC.PlatformDepended.Sync;
+using static CPC.PlatformDepended;
 
 namespace UIC.MenuModels.PageMenus
 {

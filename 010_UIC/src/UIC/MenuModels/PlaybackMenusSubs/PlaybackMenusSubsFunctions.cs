@@ -134,7 +134,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 				SaveParameters sp = new SaveParameters();
 				sp.bIncludeExt = false;
 				sp.bIncludeTrees = false;
-				sp.DevIDList = deviceIDList;
+				sp.DevIDList = new SortedDictionary<uint, bool>(System.Linq.Enumerable.ToDictionary(deviceIDList, x => x, x => true));
 				ChList.ChannelList._m.Save(sp);
 			}
 		}

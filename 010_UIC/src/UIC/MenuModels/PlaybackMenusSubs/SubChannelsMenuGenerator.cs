@@ -211,7 +211,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
                             // written only into an existing block.
                             if (sub.m_ID != 0)
                             {
-                                if (chForSave.SubStreams == null) chForSave.SubStreams = new Channel.SubStreamsBlock();
+                                if (chForSave.SubStreams == null) chForSave.m_SubChannelID = sub.m_ID;
                             }
                             if (chForSave.SubStreams != null) chForSave.SubStreams.m_SubChannelID = sub.m_ID;
 
@@ -232,7 +232,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
                             }
                             if (sub.m_ID != 0)
                             {
-                                if (nCh.SubStreams == null) nCh.SubStreams = new Channel.SubStreamsBlock();
+                                if (nCh.SubStreams == null) nCh.m_SubChannelID = sub.m_ID;
                             }
                             if (nCh.SubStreams != null) nCh.SubStreams.m_SubChannelID = sub.m_ID;
                             var parms = new SetChannelParams(nCh, false);

@@ -122,9 +122,9 @@ namespace UIC.MenuModels.TopMenus
 		static void OnClickProc(int id)
 		{
 			if (id < 0)
-				ChannelsHistory._m.Back(-id, true);
+				ChannelsHistory._m.Back(-id - 1);
 			else
-				ChannelsHistory._m.Forward(id, true);
+				ChannelsHistory._m.Forward(id - 1);
 		}
 
 		/// <summary>
@@ -137,7 +137,7 @@ namespace UIC.MenuModels.TopMenus
 
 			List<ChannelsHistory.HistoryItem> cbl;
 			if (isback)
-				cbl = ChannelsHistory._m.GetBackList(false);
+				cbl = ChannelsHistory._m.GetBackList();
 			else
 				cbl = ChannelsHistory._m.GetForwardList();
 

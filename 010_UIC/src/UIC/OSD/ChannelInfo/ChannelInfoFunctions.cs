@@ -235,10 +235,10 @@ namespace UIC.OSD.ChannelInfo
 			GraphStatus.EErrorHint hint = gs.GetErrorHint();
 			switch (hint)
 			{
-				case GraphStatus.EErrorHint.ConnectionOfUrl:
+				case GraphStatus.EErrorHint.ConnectionOrUrl:
 					return g.GetString("ErrorHint.ConnectionOrUrl");
 					
-				case GraphStatus.EErrorHint.CustomUrl:
+				case GraphStatus.EErrorHint.Url:
 					return Manager.Current.GetUrlErrorHint();
 					
 				case GraphStatus.EErrorHint.FileNameFromDeviceID:

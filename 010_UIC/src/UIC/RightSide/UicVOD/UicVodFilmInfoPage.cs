@@ -202,7 +202,7 @@ namespace UIC.RightSide.UicVOD
 
         public override void AfterCreateLeftPanel()
         {
-            if (!_FilmBase.IsReadyDescription())
+            if (!_FilmBase.IsReadyDescription)
             {
                 // Details requested now; the result comes back through FileDetailsReceived.
                 UicVodManager._m.VodProcessor.RequestDetails(_FilmBase, ERequestDetailsTag.Description, TimeSpan.Zero);
@@ -254,7 +254,7 @@ namespace UIC.RightSide.UicVOD
 
             SetAllFields();
 
-            if (!item.IsReadyDescription())
+            if (!item.IsReadyDescription)
             {
                 UicVodManager._m.VodProcessor.RequestDetails(_FilmBase, ERequestDetailsTag.Description, TimeSpan.Zero);
             }

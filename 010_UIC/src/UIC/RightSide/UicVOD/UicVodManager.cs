@@ -163,7 +163,7 @@ namespace UIC.RightSide.UicVOD
             if (item.FilmInfo_Get() != null) //не null типа 
             {
                 //есть данные для отображения - успешно их читаем и показываем
-                if (item.IsReadyDescription())
+                if (item.IsReadyDescription)
                 {
                     _m.VodProcessor.StopCurrentDownloadProcess();
                     // The description is shown in the first place that is possible: an open info
@@ -361,7 +361,7 @@ namespace UIC.RightSide.UicVOD
             if (dir == null)
                 return false;
             PclFolder froot = new NoPCLImp.PclFolderImp(dir);
-            ExchangeHub.ClipsDownloadManager._m.DownloadClip((Channel0)ch, "", _VodProcessor.GetDefaultExtForDownload(), froot);
+            ExchangeHub.ClipsDownloadManager._m.DownloadClip(ch, "", _VodProcessor.GetDefaultExtForDownload(), froot);
             return true;
         }
 
@@ -378,7 +378,7 @@ namespace UIC.RightSide.UicVOD
             return _VodProcessor.RequestReceiveFilmsByIndexes(nodes);
         }
 
-        public bool DoRequestReceiveFilmsByIndex(System.Collections.Generic.List<Node> nodes, int index)
+        public bool DoRequestReceiveFilmsByIndex(System.Collections.Generic.List<VOD.VodNode> nodes, int index)
         {
             return _VodProcessor.RequestReceiveFilmsByIndex(nodes, index);
         }

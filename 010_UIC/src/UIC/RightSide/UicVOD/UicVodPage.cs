@@ -173,7 +173,7 @@ namespace UIC.RightSide.UicVOD
         }
         public void IVodFilmsCollectionViewOwner_OnLockPress(VOD.VodNode item)
         {
-            if (!item.IsReadyDescription())
+            if (!item.IsReadyDescription)
             {
                 UicVodManager._m.VodProcessor.RequestDetails(item, VOD.ERequestDetailsTag.OpenLongPress, System.TimeSpan.Zero);
             }

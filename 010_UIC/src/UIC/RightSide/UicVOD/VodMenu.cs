@@ -93,7 +93,7 @@ namespace UIC.RightSide.UicVOD
 
 					if (CPC.Customization.GlobalUI.IsVodFavoritesSupported)
 					{
-						IVodFavorites favList = UicVodManager._m.VodProcessor.GetVodFavoritesList();
+						var favList = UicVodManager._m.VodProcessor.GetVodFavoritesList();
 						// The toggle needs an owner to refresh the item's favourite mark
 						// afterwards, so it is left out when no owner is given, as in the
 						// long-press menu.

@@ -196,11 +196,11 @@ namespace UIC.UIElementModels.ComboBox
             {
                 if(Tag == BaseTypes.EPlayerWay.MediaCodecs)
                 {
-                   return Tag == CPC.Engines.PlaybackEnginesManager.GetChannelPlaybackTag(ch);
+                   return CPC.Engines.PlaybackEnginesManager.PlayerWayToTag(Tag) == CPC.Engines.PlaybackEnginesManager.GetChannelPlaybackTag(ch);
                 }
                 else
                 {
-                    return Tag == CPC.Engines.PlaybackEnginesManager.GetChannelPlaybackTag(ch);
+                    return CPC.Engines.PlaybackEnginesManager.PlayerWayToTag(Tag) == CPC.Engines.PlaybackEnginesManager.GetChannelPlaybackTag(ch);
                 }
             }
         }
@@ -216,7 +216,7 @@ namespace UIC.UIElementModels.ComboBox
             {
                 if (v.Caption == cap)
                 {
-                    if ((byte)v.Tag != _Channel.m_PlaybackTag)
+                    if ((byte)CPC.Engines.PlaybackEnginesManager.PlayerWayToTag(v.Tag) != _Channel.m_PlaybackTag)
                     {
                         CPC.Engines.PlaybackEnginesManager.SetPlaybackTagOfChannelAndSetChannel(new CPC.Engines.SetChannelParams(_Channel, false), v.Tag);
                         return EApplyDialogResult.ChangedNeedRefreshChannel;

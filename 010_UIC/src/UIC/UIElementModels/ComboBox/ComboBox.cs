@@ -723,7 +723,7 @@ namespace UIC.UIElementModels.ComboBox
             // Picks the CA stream whose ECM equals the channel's ECM PID, or the first CA stream
             // when none matches. A later match overrides the first stream, so the last matching
             // stream wins.
-            if (firstItem || _Channel.DVB.m_ECM_PID == stream.ECM)
+            if (firstItem || _Channel.DVB.m_ECM_PID == stream.GetECM())
             {
               firstItem = false;
               _InitValue = GetItemCaption(stream);
@@ -776,7 +776,7 @@ namespace UIC.UIElementModels.ComboBox
           {
             string caption = GetItemCaption(stream);
             if (caption == val)
-              return stream.ECM;
+              return stream.GetECM();
           }
 
       // Zero is returned when the UI text matches no CA stream caption.
@@ -786,9 +786,9 @@ namespace UIC.UIElementModels.ComboBox
     private string GetItemCaption(ChannelLngStream stream)
     {
       // The ECM is shown both in decimal and in hex, for example 1234 becomes "1234 (0x4D2)".
-      string ecmC = string.Format("{0} (0x{1:X})", stream.ECM, stream.ECM);
-      string emmC = string.Format("0x{0:X}", stream.ECM);
-      return string.Format("ECM={0}, EMM={1},{2}(0x{3:X}", ecmC, emmC, stream.GetCaName(), stream.CaType);
+      string ecmC = string.Format("{0} (0x{1:X})", stream.GetECM(), stream.GetECM());
+      string emmC = string.Format("0x{0:X}", stream.GetEMM());
+      return string.Format("ECM={0}, EMM={1},{2}(0x{3:X}", ecmC, emmC, stream.GetCaName(), stream.GetCaType());
     }
   }
 

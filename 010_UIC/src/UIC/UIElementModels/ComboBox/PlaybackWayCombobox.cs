@@ -14,7 +14,7 @@ namespace UIC.UIElementModels.ComboBox
     /// </summary>
     internal class PlaybackWayCombobox : BaseModel
     {
-        protected BaseTypes.EPlayerWay[] _Modes;
+        protected PlaybackWay.EWay[] _Modes;
         protected List<string> _CodecList;
         private string _Caption;
         private string _ToolTip;
@@ -54,9 +54,9 @@ namespace UIC.UIElementModels.ComboBox
             // caption wins.
             if(_CodecList != null && _CodecList.IndexOf(v) >= 0)
             {
-                if (_Way.Way != BaseTypes.EPlayerWay.CodecName || _Way.CodecName != v)
+                if (_Way.Way != PlaybackWay.EWay.MediaCodec || _Way.CodecName != v)
                 {
-                    _Way.Way = BaseTypes.EPlayerWay.CodecName;
+                    _Way.Way = PlaybackWay.EWay.MediaCodec;
                     _Way.CodecName = v;
                     return EApplyDialogResult.ChangedNeedRefreshChannel;
                 }
@@ -82,7 +82,7 @@ namespace UIC.UIElementModels.ComboBox
 
         protected override string GetValue()
         {
-            if (_Way.Way == BaseTypes.EPlayerWay.CodecName )
+            if (_Way.Way == PlaybackWay.EWay.MediaCodec && !string.IsNullOrEmpty(_Way.CodecName))
             {
                 return _Way.CodecName;
             }
@@ -121,7 +121,7 @@ namespace UIC.UIElementModels.ComboBox
                 foreach (var p in _CodecList)
                 {
                     // A codec is marked selected only while the way is in CodecName mode.
-                    if (_Way.Way == BaseTypes.EPlayerWay.CodecName)
+                    if (_Way.Way == PlaybackWay.EWay.MediaCodec)
                     {
                         if (p == _Way.CodecName) current = list.Count;
                     }

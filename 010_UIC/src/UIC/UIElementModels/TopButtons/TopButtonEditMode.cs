@@ -1,4 +1,3 @@
-using Gma.QrCodeNet.Encoding;
 using System.Text;
 using UIC.AppWindows;
 using UIC.DialogPanels;

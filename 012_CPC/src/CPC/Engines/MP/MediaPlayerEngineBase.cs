@@ -24,6 +24,7 @@ namespace CPC.Engines.MP
 		private BaseEngine.TimeShiftStatus _LastResult;
 
 		public abstract bool Engine_IsEqualizerPossible();
+		public bool Engine_IsRequestTotalRecreate() { return false; }
 
 		public MediaPlayerEngineBase(BaseEngine.GraphID id)
 			: base(id)

@@ -227,6 +227,11 @@ namespace CPC.Engines.ProgEngine
             return true;
         }
 
+        public bool Engine_IsRequestTotalRecreate()
+        {
+            return false;
+        }
+
         #endregion
 
         #region void Engine_Stop(), ..., 

@@ -38,6 +38,8 @@ namespace CPC.Engines.ProgEngine
     public abstract bool EnAPI_Preinit(bool bNoGraphMode, string configPath, bool bRestartApplication, bool bEnableCrashReport, bool bServiceMode, int customMode, string customParams, bool isMeldaTra);
     public virtual IntPtr EnAPI_Graph_GetTimeshiftIconUtc(DateTime st) { return IntPtr.Zero; }
     public virtual void EnAPI_Graph_UpdatePmtAgain(GraphID graphID) { }
+    /// <summary> the engine reports each channel's stream text info as new again </summary>
+    public virtual void EnAPI_ResetChannelTextInfoHistory() { }
     public virtual bool EnAPI_Graph_SetECMPid(GraphID graphID, int pid) { return false; }
 
     public abstract bool EnAPI_Start();
@@ -775,6 +777,11 @@ namespace CPC.Engines.ProgEngine
 {
   public class ProgEngineWrapperManager
   {
+    public static void ResetChannelTextInfoHistory()
+    {
+      EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_ResetChannelTextInfoHistory();
+    }
+
     public static void Init()
     {
       // The handlers bound to the owner are attached only when an owner exists; Done detaches them

@@ -40,7 +40,7 @@ namespace CPC.Engines.Settings
         public static string ExternalPlayerPackageName = "";
         public static EPlayerWay Ac3PlaybackWay = EPlayerWay.Default;
         public static EPlayerWay VodPlaybackWay = EPlayerWay.Default;
-        public static bool bDeinterlaceOfH264;
+        public static EDeinterlaceMode bDeinterlaceOfH264;
         public static EDeinterlaceMode DeinterlaceOfMpeg2 = EDeinterlaceMode.RecommendedForBest1080i;
         public static bool VideoRenderer32bppMode;
         public static bool bRemuxForOpenMAX;
@@ -69,7 +69,7 @@ namespace CPC.Engines.Settings
             ExternalPlayerPackageName = _Ini.ReadString(SECTION, "ExternalPlayer", "");
             Ac3PlaybackWay = (EPlayerWay)_Ini.ReadInt(SECTION, "Ac3PlaybackWay", 0);
             VodPlaybackWay = (EPlayerWay)_Ini.ReadInt(SECTION, "VodPlaybackWay", 0);
-            bDeinterlaceOfH264 = _Ini.ReadBool(SECTION, "bDeinterlaceOfH264", false);
+            bDeinterlaceOfH264 = (EDeinterlaceMode)_Ini.ReadInt(SECTION, "bDeinterlaceOfH264", (int)EDeinterlaceMode.Disabled);
             DeinterlaceOfMpeg2 = (EDeinterlaceMode)_Ini.ReadInt(SECTION, "DeinterlaceOfMpeg2", (int)DeinterlaceOfMpeg2);
             VideoRenderer32bppMode = _Ini.ReadBool(SECTION, "VideoRenderer32bppMode", false);
             bRemuxForOpenMAX = _Ini.ReadBool(SECTION, "bRemuxForOpenMAX", false);
@@ -93,7 +93,7 @@ namespace CPC.Engines.Settings
             _Ini.WriteString(SECTION, "ExternalPlayer", ExternalPlayerPackageName);
             _Ini.WriteInt(SECTION, "Ac3PlaybackWay", (int)Ac3PlaybackWay);
             _Ini.WriteInt(SECTION, "VodPlaybackWay", (int)VodPlaybackWay);
-            _Ini.WriteBool(SECTION, "bDeinterlaceOfH264", bDeinterlaceOfH264);
+            _Ini.WriteInt(SECTION, "bDeinterlaceOfH264", (int)bDeinterlaceOfH264);
             _Ini.WriteInt(SECTION, "DeinterlaceOfMpeg2", (int)DeinterlaceOfMpeg2);
             _Ini.WriteBool(SECTION, "VideoRenderer32bppMode", VideoRenderer32bppMode);
             _Ini.WriteBool(SECTION, "bRemuxForOpenMAX", bRemuxForOpenMAX);

@@ -76,6 +76,15 @@ namespace CPC.Engines.Storage
 
 			public DateTime m_UtcLastPlaybackTime = DateTime.MinValue;
 
+			/// <summary> a menu line under the channel name: the file, or when it was last watched </summary>
+			public string GetChannelDescription(Channel ch, DateTime today)
+			{
+				if (!String.IsNullOrEmpty(m_FileUri)) return GetFileUriCaption();
+				if (m_UtcLastPlaybackTime == DateTime.MinValue) return "";
+				DateTime t = m_UtcLastPlaybackTime.ToLocalTime();
+				return t.Date == today ? t.ToString("HH:mm") : t.ToString("dd.MM HH:mm");
+			}
+
 			#region Constructors
 
 			public HistoryItem()

@@ -14,7 +14,7 @@ namespace Providers.Satellite.Objects
 		public ELnbTypes m_LnbType;
 		public bool m_bPower = true;
 		List<int> m_Positions = new List<int>();
-		readonly Dictionary<int, string> m_Aliases = new Dictionary<int, string>();
+		readonly Dictionary<int, int> m_Aliases = new Dictionary<int, int>();
 
 		public Lnb(TvSourceItem parent)
 		{
@@ -35,10 +35,11 @@ namespace Providers.Satellite.Objects
 			l.Insert(0, pos);
 			SetPositionsList(l);
 		}
-		public string GetAliasForPosition(int pos)
+		/// <summary>The user's number (0..99) for the satellite at pos; 0 when none.</summary>
+		public int GetAliasForPosition(int pos)
 		{
-			string s;
-			return m_Aliases.TryGetValue(pos, out s) ? s : CTransponderListID.PositionToString(pos);
+			int a;
+			return m_Aliases.TryGetValue(pos, out a) ? a : 0;
 		}
 
 		/// <summary>The tuner this LNB is wired to, through switches and positioners.</summary>

@@ -1,5 +1,4 @@
 using UIC.DialogPanels;
-using UIC.ToolsUIC;
 using UIC.UIElementModels;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB

@@ -6,7 +6,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// Read once when the model is built and may be null. In that case the box shows unchecked
         /// and OK stores nothing.
         /// </summary>
-        CommonWin32.ProgDvbExtAPI.RemoteControlOptions _RCS = CommonWin32.ProgDvbExtAPI.RemoteControlOptions.Get(false);
+        CommonWin32.MeldaTraExtAPI.RemoteControlOptions _RCS = CommonWin32.MeldaTraExtAPI.RemoteControlOptions.Get(false);
 
         public ProgLauncherEnable(UIC.DialogPanels.BaseDlgPanel context)
             : base(context, null)

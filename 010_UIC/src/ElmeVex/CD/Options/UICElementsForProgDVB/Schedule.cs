@@ -93,9 +93,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     class SchedulerMode : UIC.UIElementModels.ComboBox.BaseModel
     {
-        CPC.Scheduler.ESchedulerMode[] _List = new CPC.Scheduler.ESchedulerMode[] { CPC.Scheduler.ESchedulerMode._Nothing,
-                                                                                    CPC.Scheduler.ESchedulerMode.Microsoft,
-                                                                                    CPC.Scheduler.ESchedulerMode.ProgService };
+        CPC.Scheduler.ESchedulerMode[] _List = new CPC.Scheduler.ESchedulerMode[] { CPC.Scheduler.ESchedulerMode.Simple,
+                                                                                    CPC.Scheduler.ESchedulerMode.MsScheduler,
+                                                                                    CPC.Scheduler.ESchedulerMode.Service_Client };
 
         public SchedulerMode(UIC.DialogPanels.BaseDlgPanel context)
             : base(context)
@@ -159,11 +159,11 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             switch (m)
             {
-                case CPC.Scheduler.ESchedulerMode._Nothing:
+                case CPC.Scheduler.ESchedulerMode.Simple:
                     return ElmeVex.PLoc.P.GetString("Scheduler_Mode_nothing");
-                case CPC.Scheduler.ESchedulerMode.Microsoft:
+                case CPC.Scheduler.ESchedulerMode.MsScheduler:
                     return ElmeVex.PLoc.P.GetString("Scheduler_Mode_Microsoft");
-                case CPC.Scheduler.ESchedulerMode.ProgService:
+                case CPC.Scheduler.ESchedulerMode.Service_Client:
                     return ElmeVex.PLoc.P.GetString("Scheduler_Mode_ProgService");
             }
             // Unknown modes get an empty caption, which OnOK never matches.

@@ -1,5 +1,4 @@
 using System.Text;
-using UIC.UIElementModels.Button;
 using ElmeVex.CD.UICWrapper;
 using UIC.DialogPanels;
 
@@ -12,7 +11,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
   {
 
 		public SetParentControlPassword(UIC.DialogPanels.BaseDlgPanel context)
-      : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("Set password"),"")
+      : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("Set password"),"", null)
 		{ }
 
     /// <summary>

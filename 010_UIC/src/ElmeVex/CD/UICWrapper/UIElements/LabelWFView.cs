@@ -27,6 +27,8 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _Label.Text = caption;
             HelperFunctions.SetTopOfControl(parentFrame, _Label);
             _Label.Tag = this;
+            if (isWrapContent)
+                _Label.SizeChanged += delegate { IWfUiElementSize_UpdateSize(-1); };
             IWfUiElementSize_UpdateSize(-1);
         }
 

@@ -96,7 +96,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public IBindKeyItemView CreateBindKeyView(IGroup group, BindKeyItemModel model, BaseAction a)
         {
-            return null;
+            BindKeyItemWFView v = new BindKeyItemWFView(group.IGroup_GetParent() as Control, model);
+            // The model never sets the caption: the row shows the action's name.
+            v.SetCaption(a.GetCaption());
+            return v;
         }
 
         public IFolderView CreateFolderView(IGroup group, UIC.UIElementModels.Folder.BaseModel model)
@@ -156,28 +159,28 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         public IChannelListViewBeforeCreate CreateChannelListView(ChannelListModel model, IGroup group, bool readOnly,
             ChannelListModel.EColumnMode columnMode, bool needPackToGrid)
         {
-            return null;
+            return new ChannelListWFView(group.IGroup_GetParent() as Control, model);
         }
 
         public IScannerLayoutView CreateScannerLayoutView(IGroup group, ScannerLayoutModel model)
         {
-            return null;
+            return new ScannerLayoutWFView(group.IGroup_GetParent() as Control);
         }
 
         public IScanerRightLabelView CreateScannerRightLabelView(ScanerRightLabelModel model, IGroup place, string caption)
         {
-            return null;
+            return new ScannerIndicatorWFView(place.IGroup_GetParent() as Control, caption, 0);
         }
 
 
         public IScanerSignalLevelView CreateScannerSignalLevelView(ScanerSignalLevelModel model, IGroup place, string caption)
         {
-            return null;
+            return new ScannerIndicatorWFView(place.IGroup_GetParent() as Control, caption, 100);
         }
 
         public IScanerStateView CreateScannerStateView(ScanerStateModel model, IGroup place, int stepsCount)
         {
-            return null;
+            return new ScannerIndicatorWFView(place.IGroup_GetParent() as Control, "", stepsCount - 1);
         }
 
 

@@ -26,7 +26,7 @@ namespace ElmeVex.Code.Actions.HotKeyActions
             // Without options access nothing opens, and false is returned.
             if (Customization._m.IsAccessToOptions())
             {
-                TVSourcesDialogsManager.ShowTvSourcesDialog(MainForm._m);
+                TVSourcesDialogsManager.ShowDiseqDialog(MainForm._m, false);
                 return true;
             }
             return false;

@@ -488,10 +488,10 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             // The scanner fills a clone; the channel is updated from that clone only when the scan
             // succeeds.
-            BaseTypes.Channel0 chTo = _Channel.CloneMe();
+            BaseTypes.Channel chTo = _Channel.CloneMe();
             if (Main.Engines.Current.Engine_GetScannerAPI().UpdateChannel(_Channel, ref chTo))
             {
-                _Channel.UpdateParametersFromScannedOrImporterChannel(chTo, false, ELogoSourceOfProvider.None);
+                _Channel.UpdateParametersFromScannedChannel(chTo, false);
 
                 FromChannelToUi();
             }

@@ -22,7 +22,7 @@ public class VodFilesFolderProperties : BaseProviderProperties
 	{
 		VodFilesFolderProvider prov = _Provider as VodFilesFolderProvider;
 
-		_FolderPanel = new SimplePath( this, "Folder", prov.m_Folder, "path", "");
+		_FolderPanel = new SimplePath( this, "Folder", prov.Settings.m_Folder, "path", "");
 
 		_CaptionTextBox = new CaptionTextBox(this, Creator.RootGroup, _Provider.GetCaption());
 
@@ -38,7 +38,7 @@ public class VodFilesFolderProperties : BaseProviderProperties
 	protected override bool ApplyProviderParams()
 	{
 		VodFilesFolderProvider prov = _Provider as VodFilesFolderProvider;
-		prov.m_Folder = _FolderPanel.GetValueFromUI();
+		prov.Settings.m_Folder = _FolderPanel.GetValueFromUI();
 		// Always returns true, so every OK counts as a change and the folder and caption are
 		// written back.
 		prov.SetUserCaption( _CaptionTextBox.GetValueFromUI(), true);

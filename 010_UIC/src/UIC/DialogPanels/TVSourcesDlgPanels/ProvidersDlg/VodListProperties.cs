@@ -23,7 +23,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         
         public VodListProperties(ContextParams cp, DlgPanelInitParams imps) : base(cp, imps)
         {
-            var prov = _Provider as VodListProvider;
+            var prov = _Provider as VOD.VodSources.VODList.VodListProvider;
             // The history list is also handed to the URL box as its suggestions, so the sample
             // links below show up next to the user's own entries.
             var vod_list = CPC.Engines.Storage.InputHistory._m.GetHistory(CPC.Engines.Storage.InputHistory.Aliases.VodListUrl);
@@ -50,7 +50,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         /// </summary>
         protected override bool ApplyProviderParams()
         {
-            var prov = _Provider as VodListProvider;
+            var prov = _Provider as VOD.VodSources.VODList.VodListProvider;
 
             var url = _UrlBox.GetValueFromUI();
             prov.SetUrl(url);
