@@ -5,7 +5,6 @@ using BaseEngine;
 using BaseTypes;
 using ChList;
 using CPC.Engines;
-using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using NoPCLImp;
 using ProvidersEngine;
