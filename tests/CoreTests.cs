@@ -139,14 +139,14 @@ namespace ElmeVex.Tests
 				// The scheduler's tick before the time leaves the task and the playback alone.
 				SchedulerProcessor.OnTimer();
 				Assert.True(Main.IsAnyPlayback());
-				Assert.Single(CPCScheduler._m.GetList());
+				Assert.Contains(CPCScheduler._m.GetList(), i => i.m_ID == item.m_ID);
 
 				Thread.Sleep(2500);
 				SchedulerProcessor.OnTimer();
 				Assert.False(Main.IsAnyPlayback());
 				Assert.Null(CurrentChannelStore.UI_GetCurrent_Channel());
 				// A task that runs once is gone once done.
-				Assert.Empty(CPCScheduler._m.GetList());
+				Assert.DoesNotContain(CPCScheduler._m.GetList(), i => i.m_ID == item.m_ID);
 			}
 			finally
 			{

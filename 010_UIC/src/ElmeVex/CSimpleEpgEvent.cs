@@ -28,7 +28,7 @@ namespace ElmeVex
         /// </summary>
         public void Set(EpgEvent ev)
         {
-            lock (EpgHelper.MainStorage)
+            lock (EPG.EpgInstance.MainStorage)
             {
                 m_Text = GetEpgLine(ev);
                 m_UtcStart = (ev == null) ? DateTime.MinValue : ev.UtcTime;
@@ -81,7 +81,7 @@ namespace ElmeVex
             String s = "";
             if (args != null)
             {
-                EpgEventText text = args.GetDefaultEpgText(EpgHelper.MainStorage.MainBaseDefaultLanguage);
+                EpgEventText text = args.GetDefaultEpgText(EPG.EpgInstance.MainStorage.MainBaseDefaultLanguage);
                 s = text.Caption;
                 if (text.Description.Length > 0)
                 {

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using EPG.UI;
+using ElmeVex.UiEpg.EpgRenderers;
 using EPG.Data;
 using EPG.UIForms;
 using ChList;
@@ -437,6 +437,7 @@ namespace ElmeVex
 		}
 		
 		#region PrivateData
+		public const string m_IniSection = "EPGFormParams";
 		private System.Windows.Forms.Button recordButton;
 		private System.Windows.Forms.Button findNextButton;
 		private System.Windows.Forms.Button findButton;
@@ -492,7 +493,7 @@ namespace ElmeVex
 		private System.Windows.Forms.ToolStripMenuItem recordingToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem reminderToolStripMenuItem;
 	
-		private EChannelsFilter m_lastFilter = EChannelsFilter.CurrentPage;
+		private EChannelsFilter m_lastFilter = EChannelsFilter.CurrentChannelList;
 		private System.Windows.Forms.Panel EpgPlacePanel1;
 		private System.Windows.Forms.ContextMenuStrip EventContextMenu;
 		private System.Windows.Forms.ToolStripMenuItem FindToolStripMenuItem3;
@@ -590,7 +591,7 @@ namespace ElmeVex
 		
 		protected void CreateLanguagePopup()
 		{
-			System.Collections.Hashtable languages = EpgHelper.MainStorage.GetLanguageList( EpgRender.GetEpgChannelList() );
+			System.Collections.Hashtable languages = EPG.EpgInstance.MainStorage.GetLanguageList( EpgRender.GetEpgChannelList() );
 			System.Collections.ArrayList languages2 = new System.Collections.ArrayList();
 			
 			foreach( LanguageID id in languages.Keys )
@@ -641,7 +642,7 @@ namespace ElmeVex
 			RefreshTotalStatusLabelWidth();
 			
 			if( EpgRender != null )
-				EpgRender.RefreshAfterLaguageChanged();
+				EpgRender.SetDefaultLanguageID( EpgEvent.DefaultLanguage );
 		}
 		
 		private void AddButton_Click(object sender, EventArgs e)
@@ -743,7 +744,7 @@ namespace ElmeVex
 		{
 			// "0" means grid and anything else means list. The default "0" makes the grid view the
 			// first-run mode, overriding the designer's list check.
-			if( m_ini.ReadString( EpgHelper.m_IniSection, "ViewMode", "0" ) == "0" )
+			if( m_ini.ReadString( m_IniSection, "ViewMode", "0" ) == "0" )
 			{
 				GridViewButton.Checked = true;
 			}
@@ -760,13 +761,13 @@ namespace ElmeVex
 			UpdateTotalEventsText();
 			
 			RefreshTotalStatusLabelWidth();
-			EpgHelper.MainStorage.DataChangedEvent += new EPG.Data.EpgDataChangedEvent( OnUpdateEpgEvent );
+			EPG.EpgInstance.MainStorage.DataChangedEvent += new EPG.Data.EpgDataChangedEvent( OnUpdateEpgEvent );
 			SelectSchedulerEvent();
 		}
 
 		private void UpdateTotalEventsText()
 		{
-			statusInfoLabel.Text = PLoc.P.GetString("EPG_Total") + ": " + EpgHelper.MainStorage.TotalEventsCount;
+			statusInfoLabel.Text = PLoc.P.GetString("EPG_Total") + ": " + EPG.EpgInstance.MainStorage.TotalEventsCount;
 		}
 		
 		private void ExportButton_Click(object sender, System.EventArgs e)
@@ -790,7 +791,8 @@ namespace ElmeVex
 					EpgExport.ExportToHTML(
 						exportDialog.FileName,
 						EpgRender.EpgStorage,
-						EpgRender.GetEpgChannelList() );
+						EpgRender.GetEpgChannelList(),
+						EpgEvent.DefaultLanguage );
 				}
 			}
 		}
@@ -798,15 +800,15 @@ namespace ElmeVex
 		private void OnFilterChange(object sender, EventArgs e)
 		{
 			// Any sender other than the two filter items, including null, selects CurrentPage.
-			EChannelsFilter ef = EChannelsFilter.CurrentPage;
+			EChannelsFilter ef = EChannelsFilter.CurrentChannelList;
 			
 			if( sender == FilterCurrentPageItem )
 			{
-				ef = EChannelsFilter.CurrentPage;
+				ef = EChannelsFilter.CurrentChannelList;
 			}
 			else if( sender == FilterCurrentTreeFolderItem )
 			{
-				ef = EChannelsFilter.CurrentTreeFolder;
+				ef = EChannelsFilter.CurrentFolder;
 			}
 			
 			foreach( ToolStripMenuItem item in FilterDropDownButton.DropDownItems )
@@ -833,8 +835,8 @@ namespace ElmeVex
 		
 		private void OnViewModeChange(object sender, System.EventArgs e)
 		{
-			ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender crt = EpgRender == null ? default(ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender) : EpgRender.GetRenderType();
-			ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender newRender = GridViewButton.Checked ? ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.GridView : ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.ListView;
+			ERender crt = EpgRender == null ? default(ERender) : EpgRender.GetRenderType();
+			ERender newRender = GridViewButton.Checked ? ERender.Grid : ERender.EpgCaptionsList;
 			
 			// A real click on the already active view does nothing.
 			if( sender != null && newRender == crt )
@@ -860,12 +862,12 @@ namespace ElmeVex
 			}
 			
 			EpgRender = BaseEpgRender.CreateByID( newRender );
-			EPGChannelListHelperParams eparams = EpgHelper.MakeEPGChannelListHelperParams( ChannelList._m.GetCurrentTree() );
+			EPGChannelListHelperParams eparams = new ElmeVex.UiEpg.EpgFormChannelTree().MakeEPGChannelListHelperParams();
 			EpgRender.SelectionChanged += new BaseEpgRender.SelectionChangedEvent( SelectionChangedProc );
 			EpgRender.EventContextMenu = EventContextMenu;
 			EpgRender.ChannelTypesImageList = GlobalResources.m_ChannelTreeImageList;
 			EpgRender.SchedulerFunctions = m_schedulerFunctions;
-			EpgRender.Init( eparams, EpgHelper._m );
+			EpgRender.Init( eparams );
 			EpgPlacePanel1.Controls.Add( EpgRender );
 			EpgRender.Dock = DockStyle.Fill;
 			
@@ -874,7 +876,7 @@ namespace ElmeVex
 			// A fresh render has no filter, so the last one is reapplied.
 			EpgRender.AfterSetFilter( m_lastFilter );
 			
-			if( newRender == ElmeVex.UiEpg.EpgRenderers.BaseEpgRender.ERender.GridView )
+			if( newRender == ERender.Grid )
 			{
 				ZoomDropDownButton.Enabled = true;
 			}
@@ -913,16 +915,16 @@ namespace ElmeVex
 		protected void SaveData()
 		{
 			// These values must match the encodings read back in EpgForm_Load and LoadData.
-			m_ini.WriteString( EpgHelper.m_IniSection, "ViewMode", GridViewButton.Checked ? "0" : "1" );
-			m_ini.WriteString( EpgHelper.m_IniSection, "Zoom", m_zoom.ToString() );
-			m_ini.WriteString( EpgHelper.m_IniSection, "Filter", ((int)m_lastFilter).ToString() );
+			m_ini.WriteString( m_IniSection, "ViewMode", GridViewButton.Checked ? "0" : "1" );
+			m_ini.WriteString( m_IniSection, "Zoom", m_zoom.ToString() );
+			m_ini.WriteString( m_IniSection, "Filter", ((int)m_lastFilter).ToString() );
 		}
 		
 		protected void LoadData()
 		{
 			try
 			{	
-				m_zoom = int.Parse( m_ini.ReadString( EpgHelper.m_IniSection, "Zoom", "4" ) );
+				m_zoom = int.Parse( m_ini.ReadString( m_IniSection, "Zoom", "4" ) );
 				if( m_zoom < 0 ) m_zoom = 0;
 				// This clamps to the five zoom items, which matches the five entries in the
 				// SetZoom table.
@@ -952,7 +954,7 @@ namespace ElmeVex
 				
 				// Any parse failure skips the remaining steps, including centering, because of the
 				// catch below.
-				EChannelsFilter ef = (EChannelsFilter)int.Parse( m_ini.ReadString( EpgHelper.m_IniSection, "Filter", "0" ) );
+				EChannelsFilter ef = (EChannelsFilter)int.Parse( m_ini.ReadString( m_IniSection, "Filter", "0" ) );
 				
 				// Stored filter values other than 0 and 1 fall back to the tree-folder filter.
 				obj = FilterCurrentTreeFolderItem;
@@ -979,7 +981,7 @@ namespace ElmeVex
 		{
 			// Delegates compare by target and method, so this removes the handler added in
 			// EpgForm_Load.
-			EpgHelper.MainStorage.DataChangedEvent -= new EPG.Data.EpgDataChangedEvent( OnUpdateEpgEvent );
+			EPG.EpgInstance.MainStorage.DataChangedEvent -= new EPG.Data.EpgDataChangedEvent( OnUpdateEpgEvent );
 			CommonFunctions.SaveRenderSettins( EpgRender, CMyOptions.GetConfigName() );
 			SaveData();
 		}
@@ -1019,9 +1021,9 @@ namespace ElmeVex
 				EPG.Data.EpgEvent ev = null;
 
 				// The storage is locked while its event list is walked.
-				lock( EpgHelper.MainStorage )
+				lock( EPG.EpgInstance.MainStorage )
 				{
-					ch = EpgHelper.MainStorage.Find( m_evScheduler.m_ChannelID );
+					ch = EPG.EpgInstance.MainStorage.Find( m_evScheduler.m_ChannelID );
 
 					if( ch != null )
 					{
@@ -1042,7 +1044,7 @@ namespace ElmeVex
 				
 				// When no channel or event is found, it falls back to the scheduler item's own
 				// channel and start time.
-				this.EpgRender.Goto( ch == null ? m_evScheduler.m_ChannelID : ch.ChannelID,
+				this.EpgRender.Goto( ch == null ? m_evScheduler.m_ChannelID : ch.OrigenalChannel.m_ID,
 				    ev == null ? m_evScheduler.m_UtcStartTime : ev.UtcTime );
 				
 				// The scheduler item is cleared so it is applied only once.
@@ -1071,7 +1073,7 @@ namespace ElmeVex
 
 			if( ev != null && ev != null )
 			{
-				ti.m_ChannelID = ch.ChannelID ;
+				ti.m_ChannelID = ch.OrigenalChannel.m_ID ;
 				ti.m_UtcStart = ev.UtcTime;
 				ti.m_UtcEnd = ev.UtcTime + ev.Duration;
 			}
@@ -1134,7 +1136,7 @@ namespace ElmeVex
 					{
 						List<EpgChannel> epgChannelsRo = ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList( epgChannels, importDialog.FileName, out bNeedForm );
 						pf.Progress++;
-						EpgHelper.MainStorage.ImportList( epgChannelsRo );
+						EPG.EpgInstance.MainStorage.ImportList( epgChannelsRo );
 						pf.Progress++;
 					}
 				}
@@ -1160,7 +1162,7 @@ namespace ElmeVex
 							if( form.IsUpdated )
 							{
 								List<EpgChannel> epgChannelsRo = ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList( epgChannels, importDialog.FileName, out bNeedForm );
-								EpgHelper.MainStorage.ImportList( epgChannelsRo );
+								EPG.EpgInstance.MainStorage.ImportList( epgChannelsRo );
 							}
 						}
 					}
@@ -1206,7 +1208,7 @@ namespace ElmeVex
 			EPG.Data.EpgChannel ch = EpgRender.GetCurrentEpgChannel();
 			if( ch != null )
 			{
-				CActionList._m.m_pInterfaceApi.ActionList_SetChannel( new CSetChannelParams( ch.ChannelID ) );
+				SchedulerEvents.IEpgRenderBackAPI_SetCurrentChannel( ch.OrigenalChannel.m_ID, DateTime.MinValue );
 			}
 		}
 	}

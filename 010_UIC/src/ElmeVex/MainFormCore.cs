@@ -101,6 +101,10 @@ namespace ElmeVex
             _MainFormAudio = new MainFormAudio(this);
             _MainFormChannelsTabs = new MainFormChannelsTabs(this);
             _FullScreenVideoPanelsManager = new FullScreenVideoPanelsManager(this);
+            // classic OSD: channel banner on channel change, recording indicator
+            Caption.TryInit();
+            CPC.Engines.StaticEngineEvents.MediaPropertiesChanged += OnMediaPropertiesChanged;
+            CPC.Engines.StaticEngineEvents.UpdateRecordState += OnUpdateRecordState;
             MainFormNavigationPanel.AfterSkin(this);
             m_MFConfig.ApplyPanels();
             _MainFormToolBar.OnShow();
@@ -155,6 +159,27 @@ namespace ElmeVex
         {
             MainFormNavigationPanel?.OnTimer();
             _FullScreenVideoPanelsManager?.OnTimer();
+            Caption.OnTimer();
+        }
+
+        static OSDWindowHelper_ChannelCaption Caption { get { return (OSDWindowHelper_ChannelCaption)COSDManager.manager.osdCaption; } }
+
+        // media properties come once the renderer plays: a waiting banner shows now
+        void OnMediaPropertiesChanged(BaseEngine.GraphID graphID, BaseEngine.MediaProperties mp)
+        {
+            CPC.PlatformDepended.Sync.UIRunAsync(() => Caption.OnAfterRenderInit());
+        }
+
+        void OnUpdateRecordState(BaseEngine.RecordProcessID id, BaseEngine.ERecordUpdateType state, string fname, CPC.Scheduler.ESchedulerCommand finishCommand)
+        {
+            if (state == BaseEngine.ERecordUpdateType.Update) return;
+            CPC.PlatformDepended.Sync.UIRunAsync(() =>
+            {
+                bool rec = BaseEngine.RecordProcessID.IsAnyRecording();
+                _MainFormToolBar.OnRecordState(rec);
+                if (rec) COSDManager.manager.osdRecordInd.Show(null);
+                else COSDManager.manager.osdRecordInd.Hide();
+            });
         }
 
         public bool LeftPanelVisible

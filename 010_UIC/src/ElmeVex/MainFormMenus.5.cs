@@ -107,7 +107,7 @@ namespace ElmeVex
                 ClipRecordToolStripMenuItem.Text = Loc.GetWFMenuString("MF_MM_Service_Record Clip");
 
                 ClipRecordToolStripMenuItem.Enabled = true;
-                var list = EpgHelper.MainStorage.GetEventsForClipRecoring();
+                var list = EPG.EpgInstance.MainStorage.GetEventsForClipRecoring();
 
                 if (list.Count > 0)
                 {
@@ -118,7 +118,7 @@ namespace ElmeVex
                     var dt = DateTime.UtcNow.Date;
                     foreach (EPG.Data.EpgEvent ev in list)
                     {
-                        var dtxt = ev.GetDefaultEpgText(EpgHelper.MainStorage.MainBaseDefaultLanguage);
+                        var dtxt = ev.GetDefaultEpgText(EPG.EpgInstance.MainStorage.MainBaseDefaultLanguage);
                         String info = dtxt.Caption + " " + dtxt.Description;
 
                         // The text is cut to 80 characters at a word boundary before technical

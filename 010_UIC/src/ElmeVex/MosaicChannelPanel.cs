@@ -60,7 +60,7 @@ namespace ElmeVex
                 string sEpg = "";
                 int progress = 0;
 
-                if (ElmeVex.EpgHelper.MainStorage.GetCurrentStateOfChannel(m_Channel.m_ID, out sEpg, out progress))
+                if (EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel(m_Channel.m_ID, out sEpg, out progress))
                 {
                     EpgLineskinLabel1.Text = sEpg;
                     // The progress value is kept in Tag and read back by the Paint handler.

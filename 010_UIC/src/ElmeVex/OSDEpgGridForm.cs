@@ -67,7 +67,7 @@ namespace ElmeVex
 
         private void OSDEpgGridForm_Load(object sender, System.EventArgs e)
         {
-            m_EPGChannelListHelperParams = EpgHelper.MakeEPGChannelListHelperParams(ChannelList._m.GetCurrentTree());
+            m_EPGChannelListHelperParams = new ElmeVex.UiEpg.EpgFormChannelTree().MakeEPGChannelListHelperParams();
 
             // An image list that was already assigned and holds images is kept. The global one is
             // used only when none is set or it is empty.
@@ -76,11 +76,11 @@ namespace ElmeVex
 
             // Init must come before LoadData, which passes the same params object to
             // UpdateChannelList.
-            this.GridEpgRender2.Init(m_EPGChannelListHelperParams, EpgHelper._m);
+            this.GridEpgRender2.Init(m_EPGChannelListHelperParams);
             LoadData();
 
             //inicializace renderu
-            int zoom = int.Parse(CMyOptions.ProgDVB_Ini.ReadString(EpgHelper.m_IniSection, "Zoom", "4"));
+            int zoom = int.Parse(CMyOptions.ProgDVB_Ini.ReadString(EpgForm.m_IniSection, "Zoom", "4"));
             // The stored Zoom setting is an index into this array, not the zoom itself. The
             // default "4" selects 500, and only 0 to 4 map to an entry.
             int[] zoomarray = { 60, 100, 200, 300, 500 };
@@ -102,7 +102,7 @@ namespace ElmeVex
             {
                 // The filter is forced to the current channel list on every load, whatever the
                 // helper params held before.
-                m_EPGChannelListHelperParams.ChannelsFilter = EChannelsFilter.CurrentChannelList;
+                m_EPGChannelListHelperParams.ChannelsFilter = ElmeVex.UiEpg.EpgRenderers.EChannelsFilter.CurrentChannelList;
                 this.GridEpgRender2.UpdateChannelList(m_EPGChannelListHelperParams);
             }
             catch (System.Exception)

@@ -24,14 +24,14 @@ namespace ElmeVex
 		{
 			// The helper params are built from the channel tree current at load time; LoadData and
 			// Init both depend on this running first.
-			m_EPGChannelListHelperParams = ElmeVex.EpgHelper.MakeEPGChannelListHelperParams(ChList.ChannelList._m.GetCurrentTree());
+			m_EPGChannelListHelperParams = new ElmeVex.UiEpg.EpgFormChannelTree().MakeEPGChannelListHelperParams();
 
 			// The image list may already be set by the constructor; it is assigned only when empty
 			// so an existing one is kept.
 			if (EpgListRender.ChannelTypesImageList == null || EpgListRender.ChannelTypesImageList.Images.Count == 0)
 				EpgListRender.ChannelTypesImageList = ElmeVex.GlobalResources.m_ChannelTreeImageList;
 
-			EpgListRender.Init(m_EPGChannelListHelperParams, ElmeVex.EpgHelper._m);
+			EpgListRender.Init(m_EPGChannelListHelperParams);
 
 			LoadData();
 
@@ -51,7 +51,7 @@ namespace ElmeVex
 			// the render already shows.
 			try
 			{
-				m_EPGChannelListHelperParams.ChannelsFilter = EPG.UI.EChannelsFilter.CurrentChannelList;
+				m_EPGChannelListHelperParams.ChannelsFilter = ElmeVex.UiEpg.EpgRenderers.EChannelsFilter.CurrentChannelList;
 				EpgListRender.UpdateChannelList(m_EPGChannelListHelperParams);
 			}
 			catch (Exception)

@@ -31,7 +31,7 @@ namespace ElmeVex
         private DaldeRix.Skins.SkinLabel PageLabel1;
         private DaldeRix.Skins.SkinLabel NumberLabel1;
         private string m_OldPageLabel;
-		private BaseEngine.TeletextApi.ECodePage m_CurrentCodePage = BaseEngine.TeletextApi.ECodePage.CodePage_472;
+		private BaseEngine.TeletextApi.ECodePage m_CurrentCodePage = BaseEngine.TeletextApi.ECodePage.Unknow;
         private Timer _Timer = new Timer();
         private UInt32 _LastNumberUfUpdate = 0;
         private BaseEngine.TeletextApi _API;
@@ -93,7 +93,7 @@ namespace ElmeVex
         {
             // Polling stops before the parser is turned off.
             _Timer.Stop();
-            _API.EnableParser(false, BaseEngine.TeletextApi.ECodePage.CodePage_472);
+            _API.EnableParser(false, BaseEngine.TeletextApi.ECodePage.Unknow);
         }
 
         void _Timer_Tick(object sender, EventArgs e)
@@ -142,10 +142,10 @@ namespace ElmeVex
         {
             switch (key)
             {
-                case BaseAction.EOsdKeys.evRed:
+                case BaseAction.EOsdKeys.OK:
                     SetPage(100, 0);
                     break;
-                case BaseAction.EOsdKeys.evNext:
+                case BaseAction.EOsdKeys.Up:
                     // Next and Previous keep the page within 100 to 999 and carry the current
                     // subpage along.
                     if (m_TeletextRender.GetCurrentPageNumber() < 999)
@@ -153,7 +153,7 @@ namespace ElmeVex
                         SetPage(m_TeletextRender.GetCurrentPageNumber() + 1, m_TeletextRender.GetCurrentSubPageNumber());
                     }
                     break;
-                case BaseAction.EOsdKeys.evPrevious:
+                case BaseAction.EOsdKeys.Down:
                     if (m_TeletextRender.GetCurrentPageNumber() > 100)
                     {
                         SetPage(m_TeletextRender.GetCurrentPageNumber() - 1, m_TeletextRender.GetCurrentSubPageNumber());
@@ -341,8 +341,8 @@ namespace ElmeVex
         {
             // Must stay in step with the keys SendRcKey handles.
             return (key >= BaseAction.EOsdKeys.Num0 && key <= BaseAction.EOsdKeys.Num9) ||
-                   key == BaseAction.EOsdKeys.evRed || key == BaseAction.EOsdKeys.evNext ||
-                   key == BaseAction.EOsdKeys.evPrevious || key == BaseAction.EOsdKeys.Left || key == BaseAction.EOsdKeys.Right;
+                   key == BaseAction.EOsdKeys.OK || key == BaseAction.EOsdKeys.Up ||
+                   key == BaseAction.EOsdKeys.Down || key == BaseAction.EOsdKeys.Left || key == BaseAction.EOsdKeys.Right;
         }
     }
 

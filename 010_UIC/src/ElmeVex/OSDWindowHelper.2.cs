@@ -29,7 +29,7 @@ namespace ElmeVex
         /// These fields are static, so every caption form instance shares the same status objects.
         /// </summary>
         static CPlayback.CTimeShiftStatus m_TsStatus = new CPlayback.CTimeShiftStatus(true);
-        static CMediaChannelStatus m_MediaChannelStatus = null;
+        static BaseEngine.MediaChannelStatus m_MediaChannelStatus = null;
         static double m_TsBufferLevel = 0.0;
         bool m_bNewFields = false;
         bool m_bTv = false;

@@ -125,14 +125,10 @@ namespace ElmeVex
 
         public override bool CreateForm()
         {
-            if (CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode)
-            {
-                OSD2ChannelCaptionWindow osd2wnd = new OSD2ChannelCaptionWindow();
-                m_Form = new OldRenderingOSDForm(osd2wnd);
-                osd2wnd.SetOSD2BaseWindowOwnderForm(m_Form as OldRenderingOSDForm);
-            }
-            else
-                m_Form = new OSDChannelCaptionForm();
+            // The classic OSDChannelCaptionForm (old engine) is out of the build: both modes use the OSD2 banner.
+            OSD2ChannelCaptionWindow osd2wnd = new OSD2ChannelCaptionWindow();
+            m_Form = new OldRenderingOSDForm(osd2wnd);
+            osd2wnd.SetOSD2BaseWindowOwnderForm(m_Form as OldRenderingOSDForm);
             return true;
         }
 

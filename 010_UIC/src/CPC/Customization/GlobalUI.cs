@@ -53,6 +53,8 @@ namespace CPC.Customization
         public static bool bSymbolRateX1000 = false;
         public static bool bOsdButtonsInBottom = false;
         public static bool bHideChannelTypeLogos = false;
+        /// <summary> Raised while a click lands on an already checked TV source. </summary>
+        public static bool bNeedDisableOfSourceButton = false;
 
         /// <summary>
         /// Guide search follows the guide grid switch and cannot be turned on by itself.

@@ -5,7 +5,7 @@ namespace ElmeVex.UiEpg
   using ElmeVex.Actions;
 
   using global::ElmeVex;
-  using global::CPC.Scheduler;
+  using global::BaseEngineCP;
 
   /// <summary>
   /// List of post-completion actions associated
@@ -28,20 +28,8 @@ namespace ElmeVex.UiEpg
       // silently overwrite, so two commands sharing a caption keep only the later one.
       m_FinalCommands.Add("", ESchedulerCommand.None);
 
-      m_FinalCommands[MeldaTraActionList.g_MeldaTraActionList.Sch_GetCaptionOfCommand(ESchedulerCommand.StandBy)] =
-        ESchedulerCommand.StandBy;
-
-      m_FinalCommands[MeldaTraActionList.g_MeldaTraActionList.Sch_GetCaptionOfCommand(ESchedulerCommand.ShutDown)] =
-        ESchedulerCommand.ShutDown;
-
-      m_FinalCommands[MeldaTraActionList.g_MeldaTraActionList.Sch_GetCaptionOfCommand(ESchedulerCommand.Restart)] =
-        ESchedulerCommand.Restart;
-
-      m_FinalCommands[MeldaTraActionList.g_MeldaTraActionList.Sch_GetCaptionOfCommand(ESchedulerCommand.Quit)] =
-        ESchedulerCommand.Quit;
-
-      m_FinalCommands[MeldaTraActionList.g_MeldaTraActionList.Sch_GetCaptionOfCommand(ESchedulerCommand.Extinguish)] =
-        ESchedulerCommand.Extinguish;
+      foreach (ESchedulerCommand cmd in new[] { ESchedulerCommand.StandBy, ESchedulerCommand.Hibernate, ESchedulerCommand.PowerOff, ESchedulerCommand.Exit })
+        m_FinalCommands[CActionList._m.Sch_GetCaptionOfCommand(cmd, BaseEngine.ESetChildChannelMode.Normal)] = cmd;
     }
 
     /// <summary>

@@ -329,7 +329,7 @@ namespace ElmeVex.VideoPanels
 
 			// Falls back to the current graph ID when this panel's graph no longer exists.
 			if (CMyOptions._m.m_MediaServer != null)
-				CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(MainForm._m.Handle, EModuleListType.DynamicLoadableMediaServers, CMyOptions._m.m_MediaServer.ID, graph == null ? BaseEngine.GraphID.Current() : graph.ID);
+				CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.Module_ShowDialog(MainForm._m.Handle, EModuleListType.Plugins, CMyOptions._m.m_MediaServer.ID, graph == null ? BaseEngine.GraphID.Current() : graph.ID);
         }
 
         //-------------------------------------------------------------------------

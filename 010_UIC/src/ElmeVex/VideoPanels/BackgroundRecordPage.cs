@@ -160,7 +160,7 @@ namespace ElmeVex.VideoPanels
         {
             if (g_IsMediaServerDetected) return;
             int c;
-            var coll = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.channel_engine_player, out c);
+            var coll = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Module_GetList(EModuleListType.Plugins, out c);
             // Cleared first so a value from an earlier scan cannot survive when no module matches.
             CMyOptions._m.m_MediaServer = null;
             for (int k = 0; k < coll.Count; k++)

@@ -139,7 +139,7 @@ namespace ElmeVex.VideoPanels
             {
                 var doDescription = true;
                 var chn = _NodeForRemove.ParentChannelTree;
-                if (_NodeForRemove.Type == ChList.Node.EType.CHANNEL && _NodeForRemove.Channel.m_TunerType == BaseTypes.ETunerType.MEDIA_FILE)
+                if (_NodeForRemove.Type == ChList.Node.EType.CHANNEL && Providers.Devices.NetProviders.IsLocalFilesDevice(_NodeForRemove.Channel.m_ID.m_DevID))
                 {
                     // For media files, OnDelete can clear doDescription, and then the channel tree
                     // is left unchanged.
@@ -256,7 +256,7 @@ namespace ElmeVex.VideoPanels
                             var f = VodItem.Item as VOD.VodSources.VodChListFolder;
                             if (f != null)
                             {
-                                var fileName = ChList.ChannelList._m._FoldersLogosManager.GetNameOrUrl(f.DevID, f.GetCaption());
+                                var fileName = ChList.ChannelList._m._FoldersLogosManager.GetNameOrUrl(f.GetCaption());
                                 if (fileName != null) { }
                             }
                             Image = ElmeVex.OSD2.HelperFunctions.LoadGuiImageFromResourceID("list_folder");
@@ -322,7 +322,7 @@ namespace ElmeVex.VideoPanels
                 var isOrsTvChannel = false;
                 if (vf != null && vf._Node != null)
                 {
-                    isOrsTvChannel = vf._Node.Type == ChList.Node.EType.CHANNEL && vf._Node.Channel.m_TunerType == BaseTypes.ETunerType.MEDIA_FILE;
+                    isOrsTvChannel = vf._Node.Type == ChList.Node.EType.CHANNEL && Providers.Devices.NetProviders.IsLocalFilesDevice(vf._Node.Channel.m_ID.m_DevID);
                 }
 
 

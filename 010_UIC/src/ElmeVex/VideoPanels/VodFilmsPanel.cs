@@ -158,7 +158,7 @@ namespace ElmeVex.VideoPanels
 
 				if(!lastIDFound.IsEmpty())
 				{
-					VodSources.VodChListFilm nodeCh = node.Item as VodSources.VodChListFilm;
+					VOD.VodSources.VodChListFilm nodeCh = node.Item as VOD.VodSources.VodChListFilm;
 					if(nodeCh!=null && nodeCh._Node.Type==ChList.Node.EType.Leaf)
 					{
 						BaseTypes.Channel ch = nodeCh._Node.Channel;

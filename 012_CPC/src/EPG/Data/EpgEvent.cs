@@ -13,6 +13,7 @@ namespace EPG.Data
         const ushort FLAG_ADDITION_DESCRIPTION = 16384;
         const ushort FLAG_FAKE_DAY_HEADER = 8192;
         const ushort FLAG_ARCHIVE = 4096;
+        const ushort FLAG_CRYPTED = 2048;
         const ushort MASK_PARENT_CONTROL = 0xFF;
 
         static readonly DateTime g_Base = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -49,6 +50,13 @@ namespace EPG.Data
         }
         public bool IsFakeEventForDayHeader { get { return (m_ContentFlags & FLAG_FAKE_DAY_HEADER) != 0; } }
         public bool IsGeneredForArchive { get { return (m_ContentFlags & FLAG_ARCHIVE) != 0; } }
+        public bool IsCrypted { get { return (m_ContentFlags & FLAG_CRYPTED) != 0; } }
+
+        /// <summary>Genre text for the guide; these events store no genre, so null.</summary>
+        public string GetContentAsString(LanguageID lng)
+        {
+            return null;
+        }
 
         public void SetAdditionDescriptorFlag()
         {

@@ -242,11 +242,11 @@ namespace ElmeVex.CD.EPG
             else
                 LastCounterChangeTime = now;
             //
-            if (LastBaseCounter == EpgHelper.MainStorage.TotalEventsCount)
+            if (LastBaseCounter == global::EPG.EpgInstance.MainStorage.TotalEventsCount)
                 isTransponderChanged = (now - LastBaseChangedTime > MaxTime_InBase) ? true : isTransponderChanged;
             isTransponderChanged = isTransponderChanged || now - LastSetChannelTime > MaxTime_Transponder;
             // These snapshots are what the next tick compares against.
-            LastBaseCounter = EpgHelper.MainStorage.TotalEventsCount;
+            LastBaseCounter = global::EPG.EpgInstance.MainStorage.TotalEventsCount;
             LastReceivedCount = MinoBex.EPGStreamManager.TotalReceivedCounter;
             if (isTransponderChanged)
             {

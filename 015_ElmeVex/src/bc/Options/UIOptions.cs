@@ -46,6 +46,10 @@ namespace ElmeVex.bc.Options
 
         public bool m_bEnableGuiSounds;
 
+        public enum EDarkModeToggle { Audo, Enable, Disable }
+        public EDarkModeToggle m_DarkModeToggle;
+        public UIC.Actions.EAction m_ProgDVBVideoClick;
+
         public static bool bChannelListListVod
         {
             get
@@ -231,6 +235,8 @@ namespace ElmeVex.bc.Options
             m_bChPlusKeyAsUpDown10x = m_ini.ReadBool("Options", "ChPlusKeyAsUpDown10x", m_bChPlusKeyAsUpDown10x);
             
             m_bEnableGuiSounds = m_ini.ReadBool("Options", "EnableGuiSounds", m_bEnableGuiSounds);
+            m_DarkModeToggle = (EDarkModeToggle)m_ini.ReadInt("Options", "DarkModeToggle", (int)m_DarkModeToggle);
+            m_ProgDVBVideoClick = (UIC.Actions.EAction)m_ini.ReadInt("Options", "VideoClick", (int)m_ProgDVBVideoClick);
             
             Tools.TimeFormat.b24HTimeMode = m_ini.ReadBool("Options", "24HTimeFormat", Tools.TimeFormat.b24HTimeMode);
             
@@ -269,6 +275,8 @@ namespace ElmeVex.bc.Options
             m_ini.WriteBool("Options", "ChPlusKeyAsUpDown10x", m_bChPlusKeyAsUpDown10x);
 
             m_ini.WriteBool("Options", "EnableGuiSounds", m_bEnableGuiSounds);
+            m_ini.WriteInt("Options", "DarkModeToggle", (int)m_DarkModeToggle);
+            m_ini.WriteInt("Options", "VideoClick", (int)m_ProgDVBVideoClick);
             m_ini.WriteBool("Options", "24HTimeFormat", Tools.TimeFormat.b24HTimeMode);
         }
         public void SetDefault()

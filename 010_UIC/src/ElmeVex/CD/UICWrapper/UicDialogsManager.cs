@@ -103,16 +103,6 @@ namespace ElmeVex.CD.UICWrapper
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.ECUUndelete:
-                ChList.ChannelTree ct = ChList.ChannelList._m.GetCurrentTree();
-                if (ct != null)
-                {
-                    using (var w = new UndeleteChannelsForm(ct))
-                        w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
-                }
-                dres = DialogResult.Ignore;
-                break;
-
                 case UIC.LeftSide.ELeftSideMode.ECUAbout:
                 IxroTor.Forms.AboutMeForm2.ShowAboutDialog();
                 dres = DialogResult.Ignore;

@@ -6,7 +6,6 @@ using Tools;
 using BaseTypes;
 using DaldeRix.Skins;
 using System.Drawing.Imaging;
-using Tools.WinApi;
 using static BaseTypes.Channel0;
 
 namespace ElmeVex.UiEpg.EpgRenderers
@@ -28,6 +27,8 @@ namespace ElmeVex.UiEpg.EpgRenderers
 				m_schedulerFunctions = value;
 			}
 		}
+		/// <summary>Set by the OSD windows while the skin editor edits them.</summary>
+		public static bool MyDesignMode = false;
 		public bool DescriptionAutoSize { get { return m_DescriptionAutoSize; } set { m_DescriptionAutoSize = value; } }
 
 		protected bool m_schedulerFunctions = false;
@@ -168,6 +169,15 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			EPGChannelListHelperParams = p;
 		}
 
+		/// <summary>Shows the channels the filter selects.</summary>
+		public virtual void AfterSetFilter(EChannelsFilter filter)
+		{
+			if (EPGChannelListHelperParams == null)
+				return;
+			EPGChannelListHelperParams.ChannelsFilter = filter;
+			UpdateChannelList(EPGChannelListHelperParams);
+		}
+
 		public virtual List<EpgChannel> GetEpgChannelList()
 		{
 			return null;
@@ -195,7 +205,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		private void AssignEventHandlers()
 		{
 			EpgStorage.DataChangedEvent += OnUpdateEpgEvent;
-			EpgStorage.ChannelChangedEvent += OnChannelChangedEvent;
+			EpgStorage.ActiveTelecastChanged += OnChannelChangedEvent;
 			// The scheduler subscription depends on SchedulerFunctions at the moment of Init;
 			// changing the flag afterwards makes unsubscribe skip or attempt a removal that does
 			// not match.
@@ -208,7 +218,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		private void UnAssignEventHandlers()
 		{
 			EpgStorage.DataChangedEvent -= OnUpdateEpgEvent;
-			EpgStorage.ChannelChangedEvent -= OnChannelChangedEvent;
+			EpgStorage.ActiveTelecastChanged -= OnChannelChangedEvent;
             
 			if (m_schedulerFunctions)
 			{
@@ -250,7 +260,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			}
 		}
 
-		protected virtual void OnChannelChangedEvent(EpgDataStorage storage, EpgChannelChangedEventArgs args)
+		protected virtual void OnChannelChangedEvent(EpgDataStorage storage, EpgDataChangedEventArgs args)
 		{
 
 		}

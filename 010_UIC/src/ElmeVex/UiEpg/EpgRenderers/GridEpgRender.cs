@@ -11,7 +11,6 @@ using CPC.Engines;
 using CPC;
 using EPG.Data;
 using Tools;
-using Tools.Help;
 
 namespace ElmeVex.UiEpg.EpgRenderers
 {
@@ -738,7 +737,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 
 
 		
-		protected override void OnChannelChangedEvent( EpgDataStorage storage, EpgChannelChangedEventArgs args )
+		protected override void OnChannelChangedEvent( EpgDataStorage storage, EpgDataChangedEventArgs args )
 		{
 			GridPanel.ProcessChannelChange();
 		}

@@ -68,7 +68,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			// to for tuning without a time.
 			SetChannelParams p = SetChannelParams.ParamsForChannelID(id, false);
 			p.utcTime = utcTimeOrMin;
-			EPlayerError error = Main.SetCurrentChannel(p);
+			BaseEngine.GraphID error = Main.SetCurrentChannel(p);
 			return !error.IsInvalid;
 		}
 	}

@@ -52,6 +52,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 		/// Device to open and click once the left panel exists; cleared after use so it fires once.
 		/// </summary>
 		DeviceID _DeviceIDForOpen = default(DeviceID);
+        /// <summary>Raised after RecreateTvSourcesAndSwitchToSource rebuilt the list in place.</summary>
+        public event Action OnAfterRecreatePanels;
 
 		public TvSourcesSettingsDlgPanel(BaseDlgPanel.ContextParams cp, DlgPanelInitParams imps) : base(cp)
 		{
@@ -99,6 +101,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             {
                 TvSourcesDialogState._m.Init();
                 CreatePanels();
+                if (OnAfterRecreatePanels != null) OnAfterRecreatePanels();
             }
         }
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
-using UIC.UIElementModels.CustomeElementModels;
-using UIC.Views;
-using static ElmeVex.bc.ProgDvbOptionsUI;
+using static ElmeVex.bc.Options.UIOptions;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
@@ -18,7 +16,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
           : base(context)
         {
             CreateView(context);
-            this.SetMinWidthID(ESetMinWidthIDParam.MaxOneLine);
+            this.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
         }
 
         #endregion
@@ -26,7 +24,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetValue()
         {
-            return GetCaption(ProgDVBOptions._m.UI.m_DarkModeToggle);
+            return GetCaption(CMyOptions._m.UI.m_DarkModeToggle);
         }
 
         protected override string GetValueName()
@@ -59,10 +57,10 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                 color = EDarkModeToggle.Enable;
             // An unchanged mode reports NoChange. A changed mode is stored and reported as
             // RestartApply, not Apply.
-            if (ProgDVBOptions._m.UI.m_DarkModeToggle == color) return EApplyDialogResult.NoChange;
+            if (CMyOptions._m.UI.m_DarkModeToggle == color) return EApplyDialogResult.NoChanged;
 
-            ProgDVBOptions._m.UI.m_DarkModeToggle = color;
-            return EApplyDialogResult.RestartApply;
+            CMyOptions._m.UI.m_DarkModeToggle = color;
+            return EApplyDialogResult.ChangedNeedRefreshRestartApp;
         }
 
 
@@ -76,7 +74,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             EDarkModeToggle[] modes = { EDarkModeToggle.Audo, EDarkModeToggle.Enable, EDarkModeToggle.Disable };
             foreach (EDarkModeToggle m in modes)
             {
-                if (ProgDVBOptions._m.UI.m_DarkModeToggle == m) current = list.Count;
+                if (CMyOptions._m.UI.m_DarkModeToggle == m) current = list.Count;
                 list.Add(GetCaption(m));
             }
         }

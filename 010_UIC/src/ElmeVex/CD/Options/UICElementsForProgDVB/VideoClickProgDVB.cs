@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using UIC.Actions;
 using UIC.DialogPanels;
-using UIC.Ini;
-using UIC.ToolsUIC;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
-using UIC.Views;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
@@ -16,13 +13,13 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         /// OnOK and the popup both iterate this array, so only these three actions can be offered
         /// or saved.
         /// </summary>
-        EAction[] _Modes = { EAction.NoAction, EAction.OpenMainMenu, EAction.EHP };
+        EAction[] _Modes = { EAction.None, EAction.ChannelInfo, EAction.TogglePause };
         public VideoClickProgDVB(BaseDlgPanel context):base(context){ CreateView(context); }
         #endregion
         #region Override
         protected override string GetValue()
         {
-            return ShortClick.GetCaption(ProgDVBOptions._m.UI.m_ProgDVBVideoClick);
+            return ShortClick.GetCaption(CMyOptions._m.UI.m_ProgDVBVideoClick);
         }
 
         protected override string GetValueName()
@@ -43,15 +40,15 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             {
                 if (sClick == ShortClick.GetCaption(m))
                 {
-                    if (ProgDVBOptions._m.UI.m_ProgDVBVideoClick != m)
+                    if (CMyOptions._m.UI.m_ProgDVBVideoClick != m)
                     {
-                        ProgDVBOptions._m.UI.m_ProgDVBVideoClick = m;
-                        return EApplyDialogResult.Apply;
+                        CMyOptions._m.UI.m_ProgDVBVideoClick = m;
+                        return EApplyDialogResult.Changed;
                     }
                     break;
                 }
             }
-            return EApplyDialogResult.NoChange;
+            return EApplyDialogResult.NoChanged;
         }
 
         public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)

@@ -17,15 +17,15 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         public override UIC.DialogPanels.EApplyDialogResult OnOK()
         {
-            if (CMyOptions._m.bConfigNoGraphMode2 == GetValueFromUI())
+            if (CMyOptions._m.bConfigNoGraphMode == GetValueFromUI())
                 return UIC.DialogPanels.EApplyDialogResult.NoChanged;
-            CMyOptions._m.bConfigNoGraphMode2 = GetValueFromUI();
+            CMyOptions._m.bConfigNoGraphMode = GetValueFromUI();
             return UIC.DialogPanels.EApplyDialogResult.ChangedNeedRefreshRestartApp;
         }
 
         protected override bool GetValue()
         {
-            return CMyOptions._m.bConfigNoGraphMode2;
+            return CMyOptions._m.bConfigNoGraphMode;
         }
 
         protected override string GetValueName()
