@@ -51,41 +51,41 @@ namespace ElmeVex.Tests
 			InTempData();
 			ActionsManager am = ActionsManager._m;
 			am.Init();
-			BaseAction mute = am.FindByAlias(ECommandStrings.Mute);
-			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.M));
-			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.VolumeMute));
+			BaseAction down = am.FindByAlias(ECommandStrings.VolumeDown);
+			Assert.Same(down, am.FindActionByKeycode(MyKeycode.Minus));
+			Assert.Same(down, am.FindActionByKeycode(MyKeycode.VolumeDown));
 
 			// A key-up of a bound key is taken without running the action; the key-down runs it.
-			bool muted = Audio._m.bMute;
-			Assert.True(am.TryExecuteByKeycode(MyKeycode.M, false, true));
-			Assert.Equal(muted, Audio._m.bMute);
-			Assert.True(am.TryExecuteByKeycode(MyKeycode.M, true, true));
-			Assert.Equal(!muted, Audio._m.bMute);
+			Audio._m.ProgDVBSetVolume(50, false);
+			Assert.True(am.TryExecuteByKeycode(MyKeycode.Minus, false, true));
+			Assert.Equal(50, Audio._m.VolumeRaw);
+			Assert.True(am.TryExecuteByKeycode(MyKeycode.Minus, true, true));
+			Assert.Equal(45, Audio._m.VolumeRaw);
 			Assert.False(am.TryExecuteByKeycode(MyKeycode.F24, true, true));
 			// A remote-control code from the engine runs the action with that RC key, in any case.
-			StaticEngineEvents.OnRemoteControl("MUTE");
-			Assert.Equal(muted, Audio._m.bMute);
+			StaticEngineEvents.OnRemoteControl("vol+");
+			Assert.Equal(50, Audio._m.VolumeRaw);
 
-			// The key page learns F7 and the red button for Mute; OK binds them, Save writes them.
-			BindKeyItemModel row = new BindKeyItemModel(null, null, mute, null);
+			// The key page learns F7 and the red button for it; OK binds them, Save writes them.
+			BindKeyItemModel row = new BindKeyItemModel(null, null, down, null);
 			row.OnClear();
 			row.OnLearnKey(MyKeycode.F7);
 			row.OnLearnRcKey(RcKeys.F1_Red);
 			row.OnOK();
 			am.Save();
-			Assert.Same(mute, am.FindActionByKeycode(MyKeycode.F7));
-			Assert.Null(am.FindActionByKeycode(MyKeycode.M));
+			Assert.Same(down, am.FindActionByKeycode(MyKeycode.F7));
+			Assert.Null(am.FindActionByKeycode(MyKeycode.Minus));
 			Assert.True(File.Exists(Path.Combine(DataDir, "ActionsKeys.bin")));
 
 			// The next start loads the learned keys.
 			ActionsManager next = new ActionsManager();
 			next.Init();
-			BaseAction loaded = next.FindByAlias(ECommandStrings.Mute);
+			BaseAction loaded = next.FindByAlias(ECommandStrings.VolumeDown);
 			Assert.Equal(MyKeycode.F7, loaded.BindUserKey);
 			Assert.Equal(MyKeycode.Unknown, loaded.BindKey_OS);
 			Assert.Equal(RcKeys.F1_Red, loaded.RcKey);
 			StaticEngineEvents.OnRemoteControl(RcKeys.F1_Red);
-			Assert.Equal(!muted, Audio._m.bMute);
+			Assert.Equal(45, Audio._m.VolumeRaw);
 		}
 
 		/// <summary>Opens an options page as the left side does, on the program's WinForms views.</summary>

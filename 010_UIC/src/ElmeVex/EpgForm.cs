@@ -1054,7 +1054,7 @@ namespace ElmeVex
 
 		private void TimeOffsetButton_Click(object sender, System.EventArgs e)
 		{
-			using( XmlTvChannelsRelationsForm form = new XmlTvChannelsRelationsForm( ChannelList._m.m_EpgChannelsRelations ) )
+			using( ElmeVex.UiEpg.XmlTvChannelsRelationsForm form = new ElmeVex.UiEpg.XmlTvChannelsRelationsForm( ChannelList._m.m_EpgChannelsRelations, new DeviceID() ) )
 			{
 				if( form.ShowDialog(this) == DialogResult.OK )
 				{
@@ -1100,37 +1100,19 @@ namespace ElmeVex
 			{
 				bool bNeedForm = false;
 				XmlTVProgressForm pf = null;
-				List<EpgChannel> epgChannels = null;
+				ImportEpgChannelsList epgChannels = null;
 				
 				try
 				{
 					pf = XmlTVProgressForm.CreateAndShow( this, PLoc.P.GetString("EPG_Import_Importing_file"), 100 );
 					Cursor = Cursors.WaitCursor;
 					
-					//read xml file
-					if( System.IO.Path.GetExtension( importDialog.FileName ) == ".ndx" || System.IO.Path.GetExtension( importDialog.FileName ) == ".pdt" )
-					{
-						// JTV input is read from the file's folder, with a trailing separator. The
-						// extension test is case-sensitive.
-						epgChannels = JtvImport.ReadJTV( System.IO.Path.GetDirectoryName(importDialog.FileName)+"\\" );
-						// Two steps remain on this path: the relation update and the storage
-						// import.
-						pf.Max = 2;
-					}
-					else
-					{
-						XmlTVImport import = new XmlTVImport();
-						// The three extra steps are the file read, the relation update and the
-						// storage import.
-						pf.Max = 3 + import.MaxStepsCount;
-						import.IncProgressEvent += new EventHandler(pf.OnIncProcess);
-						
-						if( import.ReadXmlFile( importDialog.FileName ) )
-						{
-							pf.Progress++;
-							epgChannels = import.GetEpgChannelList();
-						}
-					}
+					// The three steps are the file read (XMLTV, gz, zip or JTV), the relation
+					// update and the storage import.
+					pf.Max = 3;
+					string error = "";
+					epgChannels = Import.ReadEpgFile( new NoPCLImp.PclFileImp( importDialog.FileName ), null, importDialog.FileName, null, ref error, ImportEpgChannelsList.RequestAllData() );
+					pf.Progress++;
 					
 					if( epgChannels != null && epgChannels.Count > 0 )
 					{
@@ -1155,7 +1137,7 @@ namespace ElmeVex
 				// when the mapping was actually updated.
 				if( bNeedForm )
 				{
-					using( XmlTvChannelsRelationsForm form = new XmlTvChannelsRelationsForm( ChannelList._m.m_EpgChannelsRelations ) )
+					using( ElmeVex.UiEpg.XmlTvChannelsRelationsForm form = new ElmeVex.UiEpg.XmlTvChannelsRelationsForm( ChannelList._m.m_EpgChannelsRelations, new DeviceID() ) )
 					{
 						if( form.ShowDialog( this ) == DialogResult.OK )
 						{

@@ -148,7 +148,7 @@ namespace ElmeVex
             // spaces.
             text = text.Replace("\r\n", " ");
             EpgTextSkinLabel1.Text = TextWithTime(g_ReminderParams.m_UtcStartTime, text);
-            ChannelCaptioLabel.Text = CSchedulerClass.GetChannelCaptionIfPossible(g_ReminderParams.m_ChannelID);
+            ChannelCaptioLabel.Text = UIC.RightSide.Scheduler.DoReminderDlgPanel.GetChannelCaptionIfPossible(g_ReminderParams.m_ChannelID);
 
             // The label holds the localized format with {0} here. It is kept before the first tick
             // overwrites the label with a number.

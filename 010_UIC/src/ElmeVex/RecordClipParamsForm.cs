@@ -102,7 +102,7 @@ namespace ElmeVex
                 FileNameTextBox1.ReadOnly = !m_RecordStatus.m_bPossibleForRename;
                 FinalizationActionComboBox.Items.AddRange(m_FinalActionsList.GetCaptions());
                 FinalizationActionComboBox.Text = ElmeVex.Actions.CActionList._m.
-                    Sch_GetCaptionOfCommand(m_RecordStatus.m_FinishCommand);
+                    Sch_GetCaptionOfCommand((BaseEngineCP.ESchedulerCommand)m_RecordStatus.m_FinishCommand, BaseEngine.ESetChildChannelMode.Normal);
 
                 //get epg events:
                 DateTime currDate = DateTime.MinValue;

@@ -66,5 +66,38 @@ namespace EPG
             if (bNotify && OnEpgAliasUpdated != null)
                 OnEpgAliasUpdated(ch);
         }
+
+        /// <summary>
+        /// Guide channels of an imported file for the list channels: matched by guide alias, else
+        /// by name, and moved by the channel's guide shift. bNeedForm: some file channels matched none.
+        /// </summary>
+        public List<Data.EpgChannel> UpdateChannelIDinEpgList(Data.ImportEpgChannelsList list, string fileName, out bool bNeedForm)
+        {
+            var ret = new List<Data.EpgChannel>();
+            var used = new HashSet<Data.ImportEpgChannel>();
+            EpgAliasFileID fid = EpgAliasFileID.FromFileName(fileName);
+            if (ChList.ChannelList._m != null)
+                foreach (var ch in ChList.ChannelList._m.m_Storage.GetAll())
+                {
+                    Data.ImportEpgChannel found = list.Find(ich => ch.m_EpgAlias != null && !ch.m_EpgAlias.IsEmpty()
+                        ? ch.m_EpgAlias.IsSameWithoutFileID(new EpgAlias(fid, ich.Captions.Count > 0 ? ich.Captions[0] : "", ich.Xmltv_TvgID))
+                        : ich.Captions.Exists(c => string.Equals(c, ch.m_Caption, StringComparison.OrdinalIgnoreCase)));
+                    if (found == null)
+                        continue;
+                    used.Add(found);
+                    if (found.EpgEvents.Count == 0)
+                        continue;
+                    var imp = new Data.ImportEpgChannel();
+                    foreach (var ev in found.EpgEvents)
+                    {
+                        var e = ev.Clone();
+                        e.UtcTime += ch.m_EpgShift;
+                        imp.EpgEvents.Add(e);
+                    }
+                    ret.Add(new Data.EpgChannel(ch, imp, null));
+                }
+            bNeedForm = used.Count < list.Count;
+            return ret;
+        }
     }
 }

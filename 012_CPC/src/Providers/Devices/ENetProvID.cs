@@ -106,6 +106,7 @@ namespace Providers.Devices
 		PresetM3u,
 		VelrenorTV,
 		FendeVel,
-		DMichael
+		DMichael,
+		VodSmb
 	}
 }

@@ -68,6 +68,7 @@ namespace Providers.Devices
 				case ENetProvID.GenUrlIptv: return new GenUrlIptvProviderType(id);
 				case ENetProvID.XStrm: return new XtreamCodesProviderType(id);
 				case ENetProvID.SatIP: return new SatIpProviderType(id);
+				case ENetProvID.VodSmb: return new VOD.VodSources.VodSources.VodSMB.VodSmbProviderType(id);
 			}
 			var t = new IptvProviderType(id);
 			switch (Kind(id.m_ID))

@@ -139,12 +139,6 @@ namespace ElmeVex.CD.UICWrapper
                     dres = w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.EUnSatDefinitionsEditor:
-                // This direct cast throws if ObjectParam is not a TransponderListEditorParams.
-                using (var w = new TransponderListEditorForm((UIC.AppWindows.TransponderListEditorParams)(imps.ObjectParam)))
-                    dres = w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
-                break;
-
                 case UIC.LeftSide.ELeftSideMode.ECUProperties:
                 if (!NotModalFormManager.ShowPropertiesDialog(MainForm._m, MainForm._m.GetUIChannelTree()))
                     ElmeVex.GuiSounds.ErrorBeep();

@@ -742,6 +742,13 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			GridPanel.ProcessChannelChange();
 		}
 
+		/// <summary>New guide data only needs a redraw of the grid; nothing is queued.</summary>
+		protected override void OnUpdateEpgEvent( EpgDataStorage storage, EpgDataChangedEventArgs e )
+		{
+			if( IsHandleCreated )
+				BeginInvoke( (MethodInvoker)GridPanel.Invalidate );
+		}
+
 		protected override void OnSchedulerListChanged( object sender, EventArgs e)
 		{
 			GridPanel.OnSchedulerListChanged(sender, e);

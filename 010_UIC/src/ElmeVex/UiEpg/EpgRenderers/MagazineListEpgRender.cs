@@ -91,6 +91,15 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		}
 
 		#region data
+		/// <summary>Fills the list and selects what runs now on the playing channel.</summary>
+		public override void Init(EPGChannelListHelperParams p)
+		{
+			base.Init(p);
+			UpdateChannelList(p);
+			Channel cur = CurrentChannelStore.UI_GetCurrent_Channel();
+			if (cur != null) Goto(cur.m_ID, DateTime.UtcNow);
+		}
+
 		public override void UpdateChannelList(EPGChannelListHelperParams p)
 		{
 			base.UpdateChannelList(p);
@@ -126,6 +135,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			{
 				m_ChItem = m_Items.FindIndex(i => i.Channel != null);
 				m_Ev = -1;
+				m_FirstEv = 0;
 			}
 			m_FirstItem = Math.Max(0, Math.Min(m_FirstItem, m_Items.Count - 1));
 			LoadScheduler();
@@ -169,9 +179,9 @@ namespace ElmeVex.UiEpg.EpgRenderers
 				return m_Ev >= 0 && m_Ev < ec.Events.Count ? ec.Events[m_Ev] : null;
 		}
 
+		/// <summary>New data only needs a redraw; nothing is queued.</summary>
 		protected override void OnUpdateEpgEvent(EpgDataStorage storage, EpgDataChangedEventArgs e)
 		{
-			base.OnUpdateEpgEvent(storage, e);
 			if (IsHandleCreated) BeginInvoke((MethodInvoker)Invalidate);
 		}
 
@@ -235,7 +245,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 				if (item >= m_FirstItem + rows) m_FirstItem = item - rows + 1;
 			}
 			if (chChanged) LoadScheduler();
-			if (ev >= 0 && ev < m_FirstEv || chChanged) m_FirstEv = Math.Max(0, ev);
+			if (chChanged || ev >= 0 && (ev < m_FirstEv || m_EvRects.Count == 0)) m_FirstEv = Math.Max(0, ev);
 			else if (ev >= 0 && m_EvRects.Count > 0 && ev > m_EvRects[m_EvRects.Count - 1].Value - 1) m_FirstEv = Math.Max(0, ev - Math.Max(0, m_EvRects.Count - 2));
 			Invalidate();
 			RaiseSelectionChangedEvent(GetCurrentEpgEvent());

@@ -255,9 +255,6 @@ namespace ElmeVex.CD.UICWrapper.UIElements
                 case EProgDVBElements.eMuteMinization:
                     return new MuteMinization(context);
 
-                case EProgDVBElements.eOSDProgTVHint:
-                    return new OSDProgTVHint(context);
-
                 case EProgDVBElements.eOpenLogsFolder:
                     return new OpenLogsFolder(context);
 
