@@ -14,6 +14,7 @@ namespace ChList
 		public List<ShortProviderID> m_ScanPoints;
 		public EUpdateChannelsMode m_Mode;
 		public Providers.Provider m_Provider;
+		public ChannelList.ESelectPersistence m_SelectPersistence;
 
 		public ImportChannelsParams()
 		{
@@ -33,6 +34,16 @@ namespace ChList
 			m_Mode = mode;
 			m_Provider = prov;
 			m_ScanPoint = prov.GetShortProviderID();
+		}
+		/// <summary>prov may be null (channels of several sources).</summary>
+		public ImportChannelsParams(Providers.Provider prov, List<Channel> channels, EUpdateChannelsMode mode, ChannelList.ESelectPersistence persistence)
+		{
+			Channels = channels;
+			m_Mode = mode;
+			m_Provider = prov;
+			if (prov != null)
+				m_ScanPoint = prov.GetShortProviderID();
+			m_SelectPersistence = persistence;
 		}
 	}
 }

@@ -89,7 +89,7 @@ namespace ElmeVex.CD.UICWrapper
 
                 case UIC.LeftSide.ELeftSideMode.ECUAboutRegProUpgrade:
                 // Lite licences get an information box instead of the registration dialog.
-                if(UIC.Engines.ProgEngine.EngineParamsCache.AboutEngineInfo.m_LicenseType != UIC.Engines.ProgEngine.EngineParamsCache.EnumLicenseTypes.Lite)
+                if(UIC.Engines.ProgEngine.EngineParamsCache.AboutEngineInfo.m_LicenseType != BaseEngine.ELicenseType.Lite)
                 {
                     MainForm._m.ShowRegistrationDialog(false);
                 }
