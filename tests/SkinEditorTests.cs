@@ -89,6 +89,23 @@ namespace ElmeVex.Tests
 			string packed = Path.Combine(_dir, "New.xskinz");
 			Assert.Equal(0, Run("--convert", xskin, packed));
 			Assert.True(File.Exists(Path.Combine(Unpack(packed), "skin.json")));
+
+			// the skin library loads the packed skin and applies it to the form of that name
+			using (DaldeRix.Skins.SkinForm form = new DaldeRix.Skins.SkinForm()) {
+				form.Name = "mainForm";
+				form.SetSkins(packed);
+				Assert.Equal(Color.Navy.ToArgb(), form.BackColor.ToArgb());
+			}
+		}
+
+		[Fact]
+		public void AMalformedSkinIsRefused()
+		{
+			string xskin = Path.Combine(_dir, "Bad.xskin");
+			File.WriteAllText(xskin, "<Skin><Object name=\"mainForm\">");
+			string folder = Path.Combine(_dir, "Bad");
+			Assert.Equal(1, Run("--convert", xskin, folder));
+			Assert.False(File.Exists(Path.Combine(folder, "skin.json")));
 		}
 
 		[Fact]

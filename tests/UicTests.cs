@@ -22,33 +22,37 @@ namespace ElmeVex.Tests
 	/// The UIC layer: actions found by key and remote code and their saved bindings, an options page
 	/// on the settings ini, the channel list search by number.
 	/// </summary>
-	public class UicTests
+	public class UicTests : IDisposable
 	{
-		static readonly string Home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		static readonly string DataDir;
+		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		static readonly string DataDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly object m_OldDataPath = DataPath.GetValue(null);
 
 		static UicTests()
 		{
-			// The program keeps its data (ini, key bindings, lists) under the user's local data
-			// folder; here that is a new temp folder.
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Home);
+			Directory.CreateDirectory(DataDir);
 			NoPLCImpementation.Init(null);
-			DataDir = Tools.MyFolders.GetDataPath().GetPath();
-			// Settings first, as at the program's start.
-			UIC.Options.LoadSettingsIfFirstTime(false);
+			new UIC.LifeCycle.AppLoading().PrePrePreInit_InitFileSystem();
 			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
 			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
 		}
 
-		static void InTempData()
+		// The program's data folder (ini, key bindings, lists) is a temp folder; settings are read
+		// first, as the UIC start does.
+		public UicTests()
 		{
-			Assert.StartsWith(Home, DataDir);
+			DataPath.SetValue(null, new PclFolderImp(DataDir));
+			UIC.Options.LoadSettingsIfFirstTime(false);
+		}
+
+		public void Dispose()
+		{
+			DataPath.SetValue(null, m_OldDataPath);
 		}
 
 		[Fact]
 		public void Key_and_remote_code_run_the_bound_action_and_a_learned_binding_is_saved_and_loaded()
 		{
-			InTempData();
 			ActionsManager am = ActionsManager._m;
 			am.Init();
 			BaseAction down = am.FindByAlias(ECommandStrings.VolumeDown);
@@ -108,7 +112,6 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void The_controls_page_shows_a_setting_from_the_ini_and_writes_the_change_back()
 		{
-			InTempData();
 			string ini = Path.Combine(DataDir, "ProgTV.ini");
 			// Advanced mode shows the whole page; cyclic moving is on.
 			File.WriteAllText(ini, "[UI]\r\nAdvanced=1\r\n[Controls]\r\nCyclicMoving=1\r\n");
@@ -138,7 +141,6 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void Typed_digits_list_the_channels_whose_number_starts_with_them()
 		{
-			InTempData();
 			var lists = new UiChannelList(new PclFolderImp(Path.Combine(DataDir, "Channels")));
 			var tree = new ChannelTree();
 			var folder = new NodesCollection();

@@ -19,6 +19,8 @@ namespace ElmeVex
     {
         private CMyOptions()
         {
+            // SetDefault looks up the data path, which records the appx flag on _m
+            _m = this;
             SetDefault();
         }
 

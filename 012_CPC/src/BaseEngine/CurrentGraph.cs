@@ -32,13 +32,13 @@ namespace BaseEngine
             return g == null ? null : g.GetMediaProperties(details == EGetMediaPropertiesDetaisl.Short);
         }
 
+        /// <summary>
+        /// The engine's timeshift state; null while it reports none (the stand-in has none). The
+        /// graph's XtvGraph_UpdateTimeShiftStatus asks here, so this must not ask the graph.
+        /// </summary>
         public static TimeShiftStatus GetTimeShiftStatus()
         {
-            TimeShiftStatus s = new TimeShiftStatus(true);
-            Graph g = Main.GetCurrentGraph();
-            if (g != null)
-                g.XtvGraph_UpdateTimeShiftStatus(ref s);
-            return s;
+            return null;
         }
 
         public static void SetEcmPid(int pid)

@@ -430,6 +430,8 @@ namespace EPG.Data {
                         break;
                 }
             }
+            // the last programme has no next one to apply it
+            ApplyCurrentProgram ();
             this.RaiseIncProgress();
 
             // True for All and OnlyChannels; both add channel objects to the result list.

@@ -17,10 +17,9 @@ namespace UIC.UIElementModels.ComboBox
 		public InputTextType(BaseDlgPanel context)
 			: base(context)
 		{
-			// The view is made before _Modes is filled, so anything using _Modes during CreateView
-			// sees null.
-			CreateView(context);
+			// The modes first: the view fills its list from them when it is made.
 			_Modes = InputTypeManager.GetInputTypesList();
+			CreateView(context);
 		}
 
 		protected override string GetValue()
