@@ -35,6 +35,8 @@ namespace NetSchedulerService
             p.ApplicationDataPath = data;
             p.LogsPath = MyFolders.GetLogsPath();
             ProvidersEngineInterface.Init(p, null);
+            // The program's engine owner (record limit check, players of graphs), as its start does.
+            new ElmeVex.CD.ProgDVBCpcOwner();
             Main.Start3();
 
             SchedulerProcessor.InitLog(MyFolders.GetLogsPath(), true);
@@ -87,7 +89,12 @@ namespace NetSchedulerService
             Channel ch = ChList.ChannelList._m.FindChannel(id);
             SetChannelParams p = ch != null ? new SetChannelParams(ch, false) : SetChannelParams.ParamsForStopCurrent();
             p.SetChildChannelMode = mode;
-            return Main.SetCurrentChannel(p);
+            GraphID g = Main.SetCurrentChannel(p);
+            // No window's graph list here: take the engine's graphs as that list does.
+            GraphDescriptionList gl = Main.Engines.Current == null ? null : Main.Engines.Current.Engine_GetGraphDescriptionList();
+            if (gl != null)
+                Main.AddNewGraphsIfNeedAndSelectCurrent(gl.m_List, gl.m_CurrentGraph);
+            return g;
         }
 
         #region ICommandPerformance
