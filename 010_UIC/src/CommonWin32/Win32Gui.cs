@@ -9,11 +9,16 @@ namespace CommonWin32
 	/// </summary>
 	public static class Win32Gui
 	{
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetParent(IntPtr hWnd);
-
-		[DllImport("user32.dll")]
-		static extern bool ClientToScreen(IntPtr hWnd, ref Point p);
+		/// <summary>
+		/// The window's parent control, or the owner of a top-level form (as user32 GetParent); through
+		/// WinForms, so that it also works where user32 is missing (Mono).
+		/// </summary>
+		public static IntPtr GetParent(IntPtr hWnd)
+		{
+			System.Windows.Forms.Control c = System.Windows.Forms.Control.FromHandle(hWnd);
+			System.Windows.Forms.Control p = c == null ? null : (c.Parent ?? (c is System.Windows.Forms.Form ? ((System.Windows.Forms.Form)c).Owner : null));
+			return p == null ? IntPtr.Zero : p.Handle;
+		}
 
 		[StructLayout(LayoutKind.Sequential)]
 		class MEMORYSTATUSEX
@@ -38,8 +43,8 @@ namespace CommonWin32
 		{
 			int v = unchecked((int)lParam.ToInt64());
 			var p = new Point((short)(v & 0xFFFF), (short)((v >> 16) & 0xFFFF));
-			ClientToScreen(hWnd, ref p);
-			return p;
+			System.Windows.Forms.Control c = System.Windows.Forms.Control.FromHandle(hWnd);
+			return c == null ? p : c.PointToScreen(p);
 		}
 
 		[DllImport("gdi32.dll", CharSet = CharSet.Unicode)]

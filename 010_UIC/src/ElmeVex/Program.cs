@@ -29,6 +29,9 @@ namespace ElmeVex
             MyDebug.RemoveConfigsIfMarkedForDelete();
             if (!MyDebug.RegisterForRestartIfNeed()) return 0;
             CMyOptions._m.Load();
+            // the UIC and engine settings, read as the UIC start reads them
+            new UIC.LifeCycle.AppLoading().PrePrePreInit_InitFileSystem();
+            UIC.Helpers.ShortFunctions.LoadAllSettings(false);
 
             UIApi.m_pOsdManager = COSDManager.manager;
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
