@@ -19,6 +19,8 @@ namespace ElmeVex.Tests
 	{
 		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
 		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
 		const string M3U = "#EXTM3U\n#EXTINF:-1 tvg-id=\"one\" group-title=\"News\",World News\nhttp://example.invalid/one.m3u8\n" +
@@ -38,8 +40,8 @@ namespace ElmeVex.Tests
 		public void Dispose()
 		{
 			DataPath.SetValue(null, m_OldDataPath);
-			ProvidersManager._m = null;
-			ChannelList._m = null;
+			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
 			Directory.Delete(m_Dir, true);
 		}
 

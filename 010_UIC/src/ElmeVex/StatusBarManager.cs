@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BaseEngine;
 using Tools;
 using BaseTypes;
-using Tools;
 using ExchangeHub;
 using IxroTor.Tools;
 using EPG;

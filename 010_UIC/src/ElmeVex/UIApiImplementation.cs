@@ -14,7 +14,6 @@ using ElmeVex.PEWrapper;
 using System.Drawing;
 using System.Resources;
 using CPC.Engines;
-using Tools;
 using IxroTor.Tools;
 
 namespace ElmeVex

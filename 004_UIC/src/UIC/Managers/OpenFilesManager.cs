@@ -17,7 +17,6 @@ namespace UIC.Managers {
     using global::Tools;
     using PopupDialogs;
     using ProvidersEngine;
-    using Providers;
     using Providers.LocalFiles;
     using UIC.AppWindows;
     using UIC.Helpers;

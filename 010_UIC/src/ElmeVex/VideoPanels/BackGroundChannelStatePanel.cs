@@ -22,7 +22,6 @@ using BaseEngine;
 using Tools;
 using UIC.Engines;
 using UIC.MultiChannel;
-using Tools;
 namespace ElmeVex.VideoPanels
 {
     //-------------------------------------------------------------------------

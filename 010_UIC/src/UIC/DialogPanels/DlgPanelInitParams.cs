@@ -16,7 +16,6 @@ using CPC.Scheduler;
 using UIC.MultiChannel;
 using VOD;
 using BaseEngine;
-using Providers;
 using CPC.Engines.Settings;
 using CPC.Customization;
 using EMenuMode = UIC.LeftSide.EMenuMode;

@@ -12,7 +12,6 @@ using UIC.UIElementModels;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using EPG;
 using CPC.Scheduler;
 
 namespace UIC.LifeCycle {

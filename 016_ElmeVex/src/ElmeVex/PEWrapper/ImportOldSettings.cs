@@ -1,6 +1,5 @@
 using IniFiles;
 using Tools;
-using Tools;
 
 namespace ElmeVex.PEWrapper
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.LongList;
-using Providers;
 using UIC.Helpers;
 using GlobalImages = CPC.Customization.GlobalImages;
 

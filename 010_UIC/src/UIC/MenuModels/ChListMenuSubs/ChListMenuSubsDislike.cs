@@ -18,7 +18,6 @@ using UIC.PopupDialogs;
 using UIC.DialogPanels;
 using UIC.PlatformDepended;
 using Providers.Devices;
-using Providers;
 using Providers.LocalFiles;
 
 namespace UIC.MenuModels.ChListMenuSubs

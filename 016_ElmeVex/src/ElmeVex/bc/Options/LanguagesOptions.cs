@@ -3,7 +3,6 @@ using BaseTypes;
 using ElmeVex;
 using Tools;
 using ProgDvbNet.Win;
-using Tools;
 
 namespace ElmeVex.bc.Options
 {
