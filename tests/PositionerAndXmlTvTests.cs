@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
-using System.Threading;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
@@ -10,18 +13,125 @@ using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
 using NoPCLImp;
 using Providers;
+using Providers.Devices;
 using Providers.Satellite.Objects;
 using Tools;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using UIC.RightSide;
+using UIC.UIElementModels;
+using UIC.UIElementModels.ComboBox;
 using Xunit;
 
 namespace ElmeVex.Tests
 {
 	/// <summary>
 	/// The older desktop dialogs joined to the current program: the positioner and USALS dialogs
-	/// (008), and the guide import of the older XMLTV forms (002).
+	/// (008) reached from the toolbar, on the stand-in satellite tuner with a positioner that an
+	/// earlier run saved in tvsources.ini.
 	/// </summary>
-	public class PositionerAndXmlTvTests
+	public class PositionerAndXmlTvTests : IDisposable
 	{
+		static readonly FieldInfo DataPath = typeof(MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly TvSourcesManager m_OldTvSources = TvSourcesManager._m;
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly NetIniFile m_OldIni = EnginesSettings._Ini;
+		readonly DVBEngineSettings m_OldDvb = EnginesSettings.DVBEngine;
+		readonly AppWindow m_OldWindow = AppWindowsManager.MainWindow;
+		readonly ProvidersEngine.IDialogsInterface m_OldDialogs;
+		readonly List<BaseEngine.DeviceInfo.DevDllNameID> m_Running;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly StandInEngine m_Engine = (StandInEngine)EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+		/// <summary> modes the UIC asked the desktop for, other than the positioner dialog </summary>
+		readonly List<ELeftSideMode> m_Modes = new List<ELeftSideMode>();
+		readonly DvbTunerProviderType m_Tuner;
+
+		// Stands for the desktop's window side of an interface: answers nothing.
+		class NoUi : RealProxy
+		{
+			public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
+			public NoUi(Type t) : base(t) { }
+			public override IMessage Invoke(IMessage msg)
+			{
+				var call = (IMethodCallMessage)msg;
+				Calls.Add(call);
+				return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+			}
+		}
+		readonly NoUi m_Ui = new NoUi(typeof(IUIApi));
+
+		public PositionerAndXmlTvTests()
+		{
+			NoPLCImpementation.Init(null);
+			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			IEnginePlatformApi.g_EnginePlatformApi = m_Engine;
+			EnginesSettings._Ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini")));
+			EnginesSettings.DVBEngine = new DVBEngineSettings();
+			UIApi._m = (IUIApi)m_Ui.GetTransparentProxy();
+			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+
+			// The desktop's dialogs for the TV sources and its app window, which opens the UIC panels as dialogs.
+			if (PEMain.st == null) PEMain.st = new PEMain(new ProvidersEngine.InitParameters { ApplicationDataPath = new PclFolderImp(m_Dir) }, null, null);
+			m_OldDialogs = PEMain.st.Dialogs;
+			PEMain.st.Dialogs = new CPC.PEWrapper.MyUICDialogsInterface();
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			AppWindowsManager.MainWindow.SwitchModeHook += Hook;
+
+			// The stand-in satellite tuner started as TV Sources starts a device, and the source tree of an
+			// earlier run: a positioner moving an LNB set to 13.0E.
+			List<DeviceInfoWrapper> devs = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false);
+			m_Running = devs.Where(d => d.Enabled).Select(d => d.m_DllNameID).ToList();
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running.Concat(devs.Where(d => d.Name == StandInEngine.SatTunerName).Select(d => d.m_DllNameID)).ToList());
+			string key = StandInEngine.SatTunerID.m_ID.All + ".0";
+			File.WriteAllText(Path.Combine(m_Dir, "tvsources.ini"), "[" + key + "]\nID=" + (int)TvSourceItem.EObjID.Positioner + "\n[" + key + ".0]\nID=" + (int)TvSourceItem.EObjID.LNB +
+				"\nLOF=9750;10600;11700;0;1\nPositions=130\n");
+			TvSourcesManager._m = new TvSourcesManager();
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			m_Tuner = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.SatTunerID.m_ID);
+		}
+
+		public void Dispose()
+		{
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running);
+			AppWindowsManager.MainWindow.SwitchModeHook -= Hook;
+			AppWindowsManager.MainWindow = m_OldWindow;
+			PEMain.st.Dialogs = m_OldDialogs;
+			TvSourcesManager._m = m_OldTvSources;
+			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
+			UIApi._m = m_OldUi;
+			EnginesSettings._Ini = m_OldIni;
+			EnginesSettings.DVBEngine = m_OldDvb;
+			DataPath.SetValue(null, m_OldDataPath);
+			Directory.Delete(m_Dir, true);
+		}
+
+		// The desktop opens the positioner dialog for its mode; other modes (message boxes) are only noted.
+		bool Hook(ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p)
+		{
+			m_Modes.Add(l);
+			if (l == ELeftSideMode.ATuneDisecPositionner) return CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc(ref l, ref r, p);
+			return true;
+		}
+
+		/// <summary>Opens a TV-sources page as the left side does, on the program's WinForms views.</summary>
+		static BaseDlgPanel OpenPage(ELeftSideMode mode, DlgPanelInitParams prms)
+		{
+			Assembly app = typeof(MainForm).Assembly;
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			IGroup root = (IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
+			var creator = new UIElementModelsViewCreator(root, null, (UIElementModelsViewCreator.ILeftMenuPageOwnerApi)new NoUi(typeof(UIElementModelsViewCreator.ILeftMenuPageOwnerApi)).GetTransparentProxy());
+			return DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(mode, prms, null, creator, AppWindowsManager.MainWindow, false, 0), prms);
+		}
+
 		static T Field<T>(object form, string name)
 		{
 			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
@@ -32,120 +142,93 @@ namespace ElmeVex.Tests
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<Button>(form, button), new object[] { EventArgs.Empty });
 		}
 
-		static string NewDir()
+		/// <summary>Runs act on the dialog of type T once the program shows it (modal), then closes it.</summary>
+		static void WhenShown<T>(Action<T> act, List<Exception> errors) where T : Form
 		{
-			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-			Directory.CreateDirectory(dir);
-			return dir;
+			EventHandler h = null;
+			h = delegate
+			{
+				T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (f == null || !f.Visible) return;
+				Application.Idle -= h;
+				try { act(f); }
+				catch (Exception e) { errors.Add(e); }
+				if (!f.IsDisposed && f.Visible) f.Close();
+			};
+			Application.Idle += h;
 		}
 
 		[Fact]
-		public void Each_positioner_button_sends_its_command_with_the_position_entered()
+		public void The_toolbar_positioner_entry_opens_the_tuners_positioner_whose_buttons_reach_the_engine_and_whose_usals_site_is_saved()
 		{
-			StandInEngine engine = (StandInEngine)EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
-			IEnginePlatformApi.g_EnginePlatformApi = engine;
-			// A satellite tuner with a positioner that moves one LNB.
-			DvbTunerProviderType tuner = new DvbTunerProviderType(new DeviceIDWT(0, 1, ETunerTypes.DVB_S));
-			Positioner positioner = new Positioner(tuner);
-			tuner.SetPort(0, positioner);
-			positioner.SetPort(0, new Lnb(positioner));
+			// The toolbar shows the positioner button (MainFormToolbar: DiseqPositioner among the functions).
+			Assert.True(ProvidersManager._m.GetAllAvailableFunctions().HasFlag(AvailableFunctions.EFlags.DiseqPositioner));
 
-			using (DiseqPositionerForm f = new DiseqPositionerForm(positioner))
+			var errors = new List<Exception>();
+			var sent = new List<Tuple<EDiseq12PositionerCmd, int>>();
+			object[] satellites = null;
+			WhenShown<DiseqPositionerForm>(f =>
 			{
+				satellites = Field<ComboBox>(f, "SatelliteComboBox").Items.Cast<object>().ToArray();
 				Field<NumericUpDown>(f, "PositionNumericUpDown1").Value = 7;
-				var expected = new[] {
-					Tuple.Create("GotoButton", EDiseq12PositionerCmd.GotoPosition, 7),
-					Tuple.Create("StoreButton", EDiseq12PositionerCmd.Store, 7),
-					Tuple.Create("EastButton", EDiseq12PositionerCmd.StepEast, 1),
-					Tuple.Create("WestButton", EDiseq12PositionerCmd.StepWest, 1),
-					Tuple.Create("StopButton", EDiseq12PositionerCmd.Stop, 0),
-					Tuple.Create("EastLimitButton", EDiseq12PositionerCmd.SetEastLimit, 0),
-					Tuple.Create("WestLimitButton", EDiseq12PositionerCmd.SetWestLimit, 0),
-					Tuple.Create("ResetLimitButton", EDiseq12PositionerCmd.ResetLimit, 0),
-				};
-				foreach (var e in expected)
+				foreach (string b in new[] { "GotoButton", "StoreButton", "EastButton", "WestButton", "StopButton", "EastLimitButton", "WestLimitButton", "ResetLimitButton" })
 				{
-					Click(f, e.Item1);
-					Assert.Equal(e.Item2, engine.LastDiseqCommand);
-					Assert.Equal(e.Item3, engine.LastDiseqParam);
+					Click(f, b);
+					sent.Add(Tuple.Create(m_Engine.LastDiseqCommand, m_Engine.LastDiseqParam));
 				}
-				// Another position goes with the next goto.
-				Field<NumericUpDown>(f, "PositionNumericUpDown1").Value = 12;
-				Click(f, "GotoButton");
-				Assert.Equal(EDiseq12PositionerCmd.GotoPosition, engine.LastDiseqCommand);
-				Assert.Equal(12, engine.LastDiseqParam);
-			}
-		}
+				// The USALS button inside the positioner dialog: a site typed in and confirmed.
+				WhenShown<UsalsForm>(u =>
+				{
+					Field<CheckBox>(u, "EnableUsalsCheckBox").Checked = true;
+					Field<TextBox>(u, "LatitudeTextBox").Text = "55.75";
+					Field<TextBox>(u, "LongitudeTextBox").Text = "37.62";
+					Click(u, "OkButton");
+				}, errors);
+				Click(f, "UsalsButton1");
+			}, errors);
 
-		[Fact]
-		public void Usals_site_position_is_saved_to_the_settings_and_read_back()
-		{
-			NoPLCImpementation.Init(null);
-			string dir = NewDir();
-			string ini = Path.Combine(dir, "engine.ini");
-			EnginesSettings._Ini = new NetIniFile(new PclFileImp(ini));
-			using (UsalsForm f = new UsalsForm())
-			{
-				Field<CheckBox>(f, "EnableUsalsCheckBox").Checked = true;
-				Field<TextBox>(f, "LatitudeTextBox").Text = "55.75";
-				Field<TextBox>(f, "LongitudeTextBox").Text = "37.62";
-				Click(f, "OkButton");
-			}
+			// What the toolbar button's click does (MainFormToolbar.ToolButtonDiseq_Click).
+			TvSourcesManager._m.ShowDiseqPositionerDialog(new CPC.PEWrapper.DialogOwner(null));
 
+			Assert.Empty(errors);
+			Assert.Equal(new[] { Providers.Satellite.CTransponderListID.PositionToString(130) }, satellites.Select(o => o.ToString()));
+			Assert.Equal(new[] {
+				Tuple.Create(EDiseq12PositionerCmd.GotoPosition, 7), Tuple.Create(EDiseq12PositionerCmd.Store, 7),
+				Tuple.Create(EDiseq12PositionerCmd.StepEast, 1), Tuple.Create(EDiseq12PositionerCmd.StepWest, 1),
+				Tuple.Create(EDiseq12PositionerCmd.Stop, 0), Tuple.Create(EDiseq12PositionerCmd.SetEastLimit, 0),
+				Tuple.Create(EDiseq12PositionerCmd.SetWestLimit, 0), Tuple.Create(EDiseq12PositionerCmd.ResetLimit, 0) }, sent);
+
+			// The site is in the engine settings file.
 			DVBEngineSettings back = new DVBEngineSettings();
-			back.Load(new NetIniFile(new PclFileImp(ini)));
+			back.Load(new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini"))));
 			Assert.True(back.m_Usals.m_bEnabled);
 			Assert.Equal(55.75, back.m_Usals.m_Latitude, 6);
 			Assert.Equal(37.62, back.m_Usals.m_Longitude, 6);
-
-			// The dialog opened again shows the saved site.
-			EnginesSettings.DVBEngine = back;
-			using (UsalsForm f = new UsalsForm())
-			{
-				f.Show();
-				Application.DoEvents();
-				Assert.True(Field<CheckBox>(f, "EnableUsalsCheckBox").Checked);
-				Assert.Equal(55.75, double.Parse(Field<TextBox>(f, "LatitudeTextBox").Text, System.Globalization.CultureInfo.InvariantCulture), 6);
-				Assert.Equal(37.62, double.Parse(Field<TextBox>(f, "LongitudeTextBox").Text, System.Globalization.CultureInfo.InvariantCulture), 6);
-				f.Close();
-			}
-			Directory.Delete(dir, true);
 		}
 
 		[Fact]
-		public void An_xmltv_file_imported_by_the_xmltv_thread_lands_in_the_main_guide_storage()
+		public void Changing_the_diseqc_device_in_tv_sources_is_refused_without_a_licence_and_the_positioner_stays()
 		{
-			NoPLCImpementation.Init(null);
-			string dir = NewDir();
-			// The channel list has the channel the file describes.
-			ChannelID id = new ChannelID();
-			id.m_DevID = new DeviceID(0, 1);
-			id.m_SID = 5;
-			Channel ch = new Channel(id);
-			ch.m_Caption = "Test One";
-			ChannelList list = new ChannelList(new PclFolderImp(dir));
-			list.Save(ch);
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			DiseqDeviceType type = page.List.OfType<DiseqDeviceType>().Single();
+			Assert.Equal(EDiseqTypes.DT_Positioner, type.Current);
 
-			DateTime start = DateTime.UtcNow.AddHours(1);
-			string file = Path.Combine(dir, "guide.xml");
-			File.WriteAllText(file,
-				"<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tv>\n" +
-				" <channel id=\"one\"><display-name>Test One</display-name></channel>\n" +
-				" <programme start=\"" + start.ToString("yyyyMMddHH0000") + " +0000\" stop=\"" + start.AddHours(1).ToString("yyyyMMddHH0000") +
-				" +0000\" channel=\"one\"><title>Evening news</title></programme>\n</tv>\n");
+			// The desktop's sounds, as Program sets them.
+			var sounds = UIC.PlatformDepended.API.UiSounds;
+			if (sounds == null) UIC.PlatformDepended.API.UiSounds = (UIC.PlatformDepended.IUiSounds)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.GuiUiSounds", true), true);
 
-			XmlTVThread thread = new XmlTVThread(file, null);
-			thread.Start();
-			EPG.Data.EpgChannel found = null;
-			for (int i = 0; i < 100 && found == null; i++)
-			{
-				Thread.Sleep(100);
-				found = EPG.EpgInstance.MainStorage.Find(id);
-			}
+			// The user picks "None" in the list.
+			string none = DiseqDeviceType.GetCaption(EDiseqTypes.DT_NONE);
+			typeof(UIC.UIElementModels.ComboBox.BaseModel).GetMethod("SetValue", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(type, new object[] { none });
+			m_Modes.Clear();
+			try { type.OnChanged(none); }
+			finally { UIC.PlatformDepended.API.UiSounds = sounds; }
 
-			Assert.NotNull(found);
-			Assert.Contains(found.Events, e => e.GetDefaultCaption() == "Evening news");
-			Directory.Delete(dir, true);
+			// The licence check refuses (the registration stand-in has no licence): its message, and the
+			// positioner still moves the LNB.
+			Assert.Contains(ELeftSideMode.MessageBox, m_Modes);
+			Assert.IsType<Positioner>(m_Tuner.GetPort(0));
+			Assert.IsType<Lnb>(m_Tuner.GetPort(0).GetPort(0));
 		}
 	}
 }

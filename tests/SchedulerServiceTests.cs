@@ -62,7 +62,10 @@ namespace ElmeVex.Tests
 			SchedulerProcessor.AddItem(task);
 			SchedulerProcessor.Stop();
 
-			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "017_NetSchedulerService", "bin", "NetSchedulerService.exe");
+			// Next to the tests when all build into one folder, else in the service's own bin.
+			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NetSchedulerService.exe");
+			if (!File.Exists(exe))
+				exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "017_NetSchedulerService", "bin", "NetSchedulerService.exe");
 			ProcessStartInfo si = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\" --console");
 			si.UseShellExecute = false;
 			si.RedirectStandardInput = true;
@@ -82,7 +85,9 @@ namespace ElmeVex.Tests
 			Assert.False(File.Exists(rec));
 			Assert.False(File.Exists(Path.Combine(dir, "missing.ts")));
 			string text = File.ReadAllText(log);
-			Assert.Contains("Error: task #1 record not started", text);
+			// Refused cleanly: the limit message reaches the log (no window), the reason is the limit.
+			Assert.Contains("ErrorMessageBox: ", text);
+			Assert.Contains("Error: task #1 record not started GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE", text);
 			Assert.Contains("Error: task #1 StartRecordError", text);
 			Assert.Contains("Error: task #2 SetChannelError", text);
 			SchedulerProcessor.Start(p);

@@ -31,10 +31,20 @@ namespace NetSchedulerService
             EnginesSettings.Load2(osIni, new NetIniFile(data.OpenFileInfo("ProgTV.ini")), "");
 
             InitParameters p = new InitParameters();
-            p.BackApi = new ServiceBackApiImplementation(this);
+            ServiceBackApiImplementation back = new ServiceBackApiImplementation(this);
+            p.BackApi = back;
             p.ApplicationDataPath = data;
             p.LogsPath = MyFolders.GetLogsPath();
             ProvidersEngineInterface.Init(p, null);
+            // The owner's dialogs (the licence limit message among them) open on the UIC app
+            // window; the service has no window to show them, so they go to the back API's log.
+            UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+            UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+            UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += (ref UIC.LeftSide.ELeftSideMode l, ref UIC.RightSide.ERightSideMode r, UIC.DialogPanels.DlgPanelInitParams pip) =>
+            {
+                back.ShowErrorMessageBox(pip.Caption + ": " + pip.DialogText);
+                return true;
+            };
             // The program's engine owner (record limit check, players of graphs), as its start does.
             new ElmeVex.CD.ProgDVBCpcOwner();
             Main.Start3();
@@ -124,15 +134,8 @@ namespace NetSchedulerService
             ERecordResult rr = ERecordResult.Error;
             RecordProcessID id = null;
             // The program's record call, with its licence limit check (done by the engines' owner).
-            try
-            {
-                id = CPC.Actions.ActionsHelperFunctions.Record(true, graph, ref fname, item.UtcEndTime, BaseEngineCP.ESchedulerCommand.None,
-                    CpcEnginesOptions.RecordFormat, out rr, false);
-            }
-            catch (Exception e)
-            {
-                ServiceTools.Log("Error: " + e.Message);
-            }
+            id = CPC.Actions.ActionsHelperFunctions.Record(true, graph, ref fname, item.UtcEndTime, BaseEngineCP.ESchedulerCommand.None,
+                CpcEnginesOptions.RecordFormat, out rr, false);
             ServiceTools.Log(id == null ? "Error: task #" + item.m_ID + " record not started " + rr : "Record " + item.TextLogID + " to " + fname);
             return id;
         }

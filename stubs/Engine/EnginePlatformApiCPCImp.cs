@@ -68,7 +68,7 @@ namespace CPC.Engines.ProgEngine
 			return _Engine.EnAPI_Devices_StartDevices(String.Join("\n", names.ToArray()));
 		}
 
-		/// <summary> the one stand-in device </summary>
+		/// <summary> the stand-in device and the stand-in satellite tuner </summary>
 		public List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetDevices(EModuleListType type)
 		{
 			BaseEngine.DeviceInfo.DeviceInfo d = new BaseEngine.DeviceInfo.DeviceInfo();
@@ -79,6 +79,12 @@ namespace CPC.Engines.ProgEngine
 			d.m_State = _Engine.DeviceStarted ? EState.Started : EState.None;
 			List<BaseEngine.DeviceInfo.DeviceInfo> r = new List<BaseEngine.DeviceInfo.DeviceInfo>();
 			r.Add(d);
+			BaseEngine.DeviceInfo.DeviceInfo s = new BaseEngine.DeviceInfo.DeviceInfo(StandInEngine.SatTunerID);
+			s.m_Name2 = StandInEngine.SatTunerName;
+			s.m_DllNameID = new DevDllNameID();
+			s.m_DllNameID.DllNameID = StandInEngine.SatTunerName;
+			s.m_State = _Engine.SatTunerStarted ? EState.Started : EState.None;
+			r.Add(s);
 			return r;
 		}
 

@@ -1,8 +1,10 @@
 // Stand-in for the native TV engine (tuners, DVB device, video renderer, recorder, teletext
 // decoder) behind CPC.Engines.ProgEngine.IEnginePlatformApi. It keeps what the program tells it:
 // the graphs it opens, the channel each plays, pause/volume/video params, and records by copying
-// the played source into the file the core names. It has one software device and no hardware:
-// CAM, positioner motor, blind scan, codecs dialogs answer "not available".
+// the played source into the file the core names. It has one software device and a satellite
+// tuner with no hardware behind it (off until started; the started devices are kept in
+// StandInDevices.txt in the data folder): CAM, positioner motor, blind scan, codecs dialogs answer
+// "not available".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,9 @@ namespace CPC.Engines.ProgEngine
 	public class StandInEngine : IEnginePlatformApi
 	{
 		public const string DeviceName = "Stand-in device";
+		/// <summary> a satellite tuner with no hardware behind it (DiSEqC commands are only kept) </summary>
+		public const string SatTunerName = "Stand-in DVB-S tuner";
+		public static readonly DeviceIDWT SatTunerID = new DeviceIDWT(1, 1, ETunerTypes.DVB_S);
 
 		internal class GraphState
 		{
@@ -46,7 +51,7 @@ namespace CPC.Engines.ProgEngine
 		readonly Dictionary<int, GraphState> _Graphs = new Dictionary<int, GraphState>();
 		readonly Dictionary<int, RecordState> _Records = new Dictionary<int, RecordState>();
 		int _CurrentKey = 1, _NextRecordID = 1, _Volume = 100, _DisplayW, _DisplayH;
-		bool _Preinit, _Started, _DeviceStarted, _SyncRecord;
+		bool _Preinit, _Started, _DeviceStarted, _SatTunerStarted, _DevicesRead, _SyncRecord;
 		string _LogPath, _ConfigPath;
 		int _LogLevel;
 
@@ -70,7 +75,8 @@ namespace CPC.Engines.ProgEngine
 			}
 		}
 
-		internal bool DeviceStarted { get { return _DeviceStarted; } }
+		internal bool DeviceStarted { get { ReadStartedDevices(); return _DeviceStarted; } }
+		internal bool SatTunerStarted { get { ReadStartedDevices(); return _SatTunerStarted; } }
 
 		// The source a channel plays: the first URL or existing file path in its parameters.
 		static string FindSource(params string[] texts)
@@ -208,7 +214,7 @@ namespace CPC.Engines.ProgEngine
 			int key;
 			lock (_cs)
 			{
-				bool newGraph = setmode == ESetChildChannelMode.AddBlankGraph || setmode == ESetChildChannelMode.BackgroundRecord || setmode == ESetChildChannelMode.Background2;
+				bool newGraph = setmode == ESetChildChannelMode.Child || setmode == ESetChildChannelMode.AddBlankGraph || setmode == ESetChildChannelMode.BackgroundRecord || setmode == ESetChildChannelMode.Background2;
 				key = newGraph ? NewKey() : Key(graphID);
 				if (!_Graphs.TryGetValue(key, out g))
 				{
@@ -549,16 +555,35 @@ namespace CPC.Engines.ProgEngine
 		#region devices and modules
 		public override string EnAPI_Devices_GetList(EModuleListType typeofList)
 		{
-			// One device, no plugins or other modules.
-			return typeofList == EModuleListType.Plugins ? "" : DeviceName;
+			// Two devices, no plugins or other modules.
+			return typeofList == EModuleListType.Plugins ? "" : DeviceName + "\n" + SatTunerName;
 		}
 
 		public override bool EnAPI_Devices_StartDevices(string devices)
 		{
-			if (devices == null || devices.IndexOf(DeviceName, StringComparison.Ordinal) < 0) return false;
-			_DeviceStarted = true;
-			return true;
+			// The devices listed run, the others stop; the list is kept for the next start.
+			if (devices == null) return false;
+			SetStartedDevices(devices);
+			File.WriteAllText(StartedDevicesFile(), devices);
+			return _DeviceStarted || _SatTunerStarted;
 		}
+
+		// The devices started last time, read at the first device query.
+		void ReadStartedDevices()
+		{
+			if (_DevicesRead) return;
+			_DevicesRead = true;
+			if (File.Exists(StartedDevicesFile())) SetStartedDevices(File.ReadAllText(StartedDevicesFile()));
+		}
+
+		void SetStartedDevices(string devices)
+		{
+			_DevicesRead = true;
+			_DeviceStarted = devices.IndexOf(DeviceName, StringComparison.Ordinal) >= 0;
+			_SatTunerStarted = devices.IndexOf(SatTunerName, StringComparison.Ordinal) >= 0;
+		}
+
+		static string StartedDevicesFile() { return Tools.MyFolders.GetDataPath().OpenFileInfo("StandInDevices.txt").GetLongFileName(); }
 
 		public override int EnApi_Device_StaticCheckAttributes(DeviceID dev, BaseEngine.DeviceInfo.EAttributes attr)
 		{

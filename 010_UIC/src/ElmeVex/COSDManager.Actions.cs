@@ -97,6 +97,15 @@ namespace ElmeVex
 
         public void Actions_Scheduler(CAction act) { NotModalForms.Scheduler.Show(MainForm._m); }
 
+        /// <summary>The OSD guide in the view last used in the guide window: the grid, or the list for the list views.</summary>
+        public void ShowOsdEpg()
+        {
+            if (EPG.UIForms.CommonFunctions.GetDefaultRenderType(CMyOptions.GetConfigName()) == EPG.UI.ERender.Grid)
+                osdEPGGrid.Show();
+            else
+                osdEPGList.Show();
+        }
+
         /// <summary>A digit outside a dialog opens the channel list in number entry mode with that digit.</summary>
         public void Actions_ShowGlobalNumberMode(EKeys Key)
         {

@@ -101,6 +101,18 @@ namespace ElmeVex
             }
         }
 
+        /// <summary>Hides the windows shown longer than the OSD display time (the native overlay hid them).</summary>
+        public void HideExpiredWindows()
+        {
+            foreach (var w in m_Windows)
+            {
+                var f = w.Form as BaseOsdForm;
+                if (f != null) Console.WriteLine("DBG13 " + w.GetName() + " " + f.Visible + " " + f.IsRequestClose(DateTime.UtcNow, CMyOptions._m.UI.m_AutoHidePanelsTime) + " " + f.Bounds);
+                if (f != null && f.Visible && f.IsRequestClose(DateTime.UtcNow, CMyOptions._m.UI.m_AutoHidePanelsTime))
+                    w.Hide();
+            }
+        }
+
         public OSDWindowHelper GetDialogForm()
         {
             foreach (var w in m_Windows)

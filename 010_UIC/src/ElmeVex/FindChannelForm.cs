@@ -13,6 +13,8 @@ namespace ElmeVex
     {
         readonly TextBox m_Text = new TextBox();
         Node m_Found;
+        // the last text searched for: Find next (F3) looks for it again
+        static string g_Text = "";
 
         public FindChannelForm()
         {
@@ -30,23 +32,45 @@ namespace ElmeVex
 
         void Find(string txt)
         {
-            m_Found = null;
+            g_Text = txt;
             var list = ChannelList._m;
             var tree = list == null ? null : list.GetCurrentTree();
-            if (tree != null && txt.Length > 0)
-            {
-                foreach (Node n in tree)
-                {
-                    if (n.Channel != null && n.Text != null && n.Text.IndexOf(txt, StringComparison.CurrentCultureIgnoreCase) >= 0)
-                    {
-                        m_Found = n;
-                        break;
-                    }
-                }
-            }
+            m_Found = tree != null && txt.Length > 0 ? FindAfter(tree, txt, null) : null;
             if (m_Found != null && list.m_UiChannelTree != null)
                 list.m_UiChannelTree.SelectNode(m_Found);
             m_Text.BackColor = m_Found != null || txt.Length == 0 ? SystemColors.Window : Color.MistyRose;
+        }
+
+        /// <summary>
+        /// The first channel after the node 'after' (or from the top) whose name holds the text; past
+        /// the end it starts again from the top.
+        /// </summary>
+        internal static Node FindAfter(ChannelTree tree, string txt, Node after)
+        {
+            Node first = null;
+            bool passed = after == null;
+            foreach (Node n in tree)
+            {
+                if (n.Channel != null && n.Text != null && n.Text.IndexOf(txt, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                {
+                    if (passed) return n;
+                    if (first == null) first = n;
+                }
+                if (n == after) passed = true;
+            }
+            return first;
+        }
+
+        /// <summary>Find next (F3): selects the next channel of the current list that holds the last text.</summary>
+        internal static bool FindNext()
+        {
+            var list = ChannelList._m;
+            var tree = list == null ? null : list.GetCurrentTree();
+            if (tree == null || g_Text.Length == 0 || list.m_UiChannelTree == null) return false;
+            Node n = FindAfter(tree, g_Text, list.m_UiChannelTree.GetSelectedNode());
+            if (n == null) return false;
+            list.m_UiChannelTree.SelectNode(n);
+            return true;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

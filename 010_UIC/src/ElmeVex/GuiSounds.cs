@@ -20,4 +20,15 @@ namespace ElmeVex
 			SystemSounds.Asterisk.Play();
 			}
 		}
+
+	/// <summary>
+	/// The UIC layer's sounds on the desktop: the error beep.
+	/// </summary>
+	class GuiUiSounds : UIC.PlatformDepended.IUiSounds
+		{
+		public override void PlayError()
+			{
+			GuiSounds.ErrorBeep();
+			}
+		}
 	}

@@ -44,6 +44,8 @@ namespace ElmeVex
             InProcess = true;
             m_Form.Bounds = m_NormalBounds;
             InProcess = false;
+            if (CMyOptions._m.m_bStartup_RestoreWindowMode)
+                SetMode((EAppMainWindowFullScreenMode)ini.ReadInt(SECTION, "Mode", (int)Mode));
         }
 
         public void Save(NetIniFile ini)
@@ -59,6 +61,7 @@ namespace ElmeVex
             ini.WriteInt(SECTION, "Top", m_NormalBounds.Top);
             ini.WriteInt(SECTION, "Width", m_NormalBounds.Width);
             ini.WriteInt(SECTION, "Height", m_NormalBounds.Height);
+            ini.WriteInt(SECTION, "Mode", (int)Mode);
         }
 
         /// <summary>Remembers the user's window bounds in normal mode.</summary>
@@ -94,6 +97,8 @@ namespace ElmeVex
         public void ApplyPanels()
         {
             bool normal = Mode == EAppMainWindowFullScreenMode.Normal || Mode == EAppMainWindowFullScreenMode.Maximization;
+            // hidden panels write their state back here (FormHidden): the mode hides them, not the user
+            bool tb = bShowToolBar, sb = bShowStatusBar, nb = bShowNavigatorBar;
             m_Form.MainMenu.Visible = normal;
             m_Form.ToolBar.Visible = normal && bShowToolBar;
             m_Form.StatusBarPanel.Visible = normal && bShowStatusBar;
@@ -102,6 +107,7 @@ namespace ElmeVex
             m_Form.QuickUrlPanel.Visible = normal && bShowQuickLinePanel;
             m_Form.m_LeftPanel.Visible = m_Form.skinSpliter1.Visible = normal && bShowChannelListPanel;
             if (normal) m_Form.m_LeftPanel.Dock = DockStyle.Left;
+            bShowToolBar = tb; bShowStatusBar = sb; bShowNavigatorBar = nb;
         }
 
         /// <summary>True while the mouse stays where it was when full screen started.</summary>

@@ -171,6 +171,7 @@ namespace ElmeVex
             ToolButtonOptions = Item(ToolBar, new SkinToolStripButton(), "ToolButtonOptions");
             foreach (ToolStripItem b in ToolBar.Items) b.DisplayStyle = ToolStripItemDisplayStyle.Image;
             ToolButtonSubtitle.CheckOnClick = true;
+            ToolButtonScreenShot.Tag = "ScreenShot";
 
             MainMenu = Add(this, new SkinMenuStrip(), DockStyle.Top, "MainMenu");
             fileToolStripMenuItem = Item(MainMenu, new SkinToolStripMenuItem(), "fileToolStripMenuItem");

@@ -76,6 +76,7 @@ namespace ElmeVex
             // the UIC menus and dialogs work on the current app window
             UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
             UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+            UIC.AppWindows.AppWindowsManager.MainWindow.PlatformDependedWindowApi = new MainAppWindowApi(this);
             // here the UIC panels open as dialogs (the positioner dialog among them)
             UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
             MainCDManager._m.Parent = this;
@@ -84,10 +85,12 @@ namespace ElmeVex
             _MainFormToolBar = new MainFormToolbar(this);
             MainFormNavigationPanel = new MainFormNavigationPanel(this);
             MainFormMenus.InitMainMenu(this);
+            new MainFormHelpers.DropFromExternalApp(this);
             Improvers.ImproverBase._m.UpdateBeforeLoadSkin(this);
             string skin = Improvers.MainFormSkinOptions.GetFileNameOfSkin();
             if (System.IO.File.Exists(skin)) SetSkins(skin);
             Improvers.ImproverBase._m.UpdateAfterLoadSkin(this);
+            Improvers.ImproverBase._m.UpdateMainMenu(MainMenu.DefaultMenuItem, this);
             TrayIcon1.Visible = CMyOptions._m.UI.m_bShowIconInTreyBar;
             ShowInTaskbar = CMyOptions._m.UI.m_bShowIconInTaskBar;
         }
@@ -100,9 +103,15 @@ namespace ElmeVex
             _MainFormStatusBar = new MainFormStatusBar(this);
             _MainFormAudio = new MainFormAudio(this);
             _MainFormChannelsTabs = new MainFormChannelsTabs(this);
+            // the lists were loaded before the tabs had a window: select the tab again so its tree is shown
+            int tab = ChannelsTabControl.SelectedIndex;
+            ChannelsTabControl.SelectedIndex = -1;
+            ChannelsTabControl.SelectedIndex = tab;
             _FullScreenVideoPanelsManager = new FullScreenVideoPanelsManager(this);
             // classic OSD: channel banner on channel change, recording indicator
             Caption.TryInit();
+            // the OSD guide (E, alias EPG) opens through the OSD manager's ShowEpgDialog
+            COSDManager.manager.ShowEpgDialog += COSDManager.manager.ShowOsdEpg;
             CPC.Engines.StaticEngineEvents.MediaPropertiesChanged += OnMediaPropertiesChanged;
             CPC.Engines.StaticEngineEvents.UpdateRecordState += OnUpdateRecordState;
             MainFormNavigationPanel.AfterSkin(this);
@@ -110,6 +119,21 @@ namespace ElmeVex
             _MainFormToolBar.OnShow();
             UpdateControlsState();
             MainTimer.Start();
+            if (CMyOptions._m.m_bStartup_SetLastChannel)
+                CPC.Engines.Storage.ChannelsHistory._m.SetLastPlayedItem();
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            if (m_bInEditorMode) return;
+            // first start, or no channels and no VODs: the TV sources open, as at the UIC start (MainLifeCycle.OnResume2)
+            var custom = CPC.Customization.Manager.Current;
+            bool first = UIC.Options.IsFirstStart();
+            bool empty = ChList.ChannelList._m.IsEmptyList() && global::Providers.ProvidersManager._m.IsEmptyVods()
+                && !custom.IsHide(CPC.Customization.BaseCustom.EHideFlags.Vostok_TVSourcesOnStartIfNoChannels);
+            if ((first || empty) && !custom.IsHide(CPC.Customization.BaseCustom.EHideFlags.TvSourcesOnFirstStart))
+                BeginInvoke(new Action(() => custom.OnShowTvSources(BaseTypes.DeviceID.Empty())));
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)
@@ -141,6 +165,15 @@ namespace ElmeVex
             base.WndProc(ref m);
         }
 
+        // menu shortcuts (Alt+O...) run the menu hotkey action of their key
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            var hk = m_bInEditorMode ? null : ActionsManager._m.FindMenuHotkeyAction(bc.KeyConvertor.ToCPC(keyData));
+            if (hk == null) return base.ProcessCmdKey(ref msg, keyData);
+            if (!hk.Execute()) GuiSounds.ErrorBeep();
+            return true;
+        }
+
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
@@ -158,8 +191,12 @@ namespace ElmeVex
         private void MainTimer_Tick(object sender, EventArgs e)
         {
             MainFormNavigationPanel?.OnTimer();
+            m_StatusBarManager.UpdateStatusBarPerSecond();
             _FullScreenVideoPanelsManager?.OnTimer();
             Caption.OnTimer();
+            COSDManager.manager.HideExpiredWindows();
+            // the sleep timer counts the idle time the action list's input resets
+            Actions.CActionList._m.m_SleepTimer.OnTimer();
         }
 
         static OSDWindowHelper_ChannelCaption Caption { get { return (OSDWindowHelper_ChannelCaption)COSDManager.manager.osdCaption; } }

@@ -38,6 +38,21 @@ namespace ElmeVex
             Bind(f.pluginsToolStripMenuItem, "Plugins", () => PluginsMenu.Create(w()));
             Bind(f.settingsToolStripMenuItem, "Settings", () => Menu.SettingsMenu.Create());
             Bind(f.helpToolStripMenuItem, "Help", () => new Menu.HelpMenu().Create(w()));
+            InitUicPopupMenu(f.TrayContextMenuStrip1, () => UIC.MenuModels.PopupContextMenus.TrayBarMenu.Create(w()));
+            // the channel tree's right-click menu: the UIC menu of the node under the mouse
+            PEWrapper.ChTreeGuiControl.m_ChannelListMenu = f.ChannelListContextMenu;
+            InitUicPopupMenu(f.ChannelListContextMenu, () => new UIC.MenuModels.PopupContextMenus.ChannelContextMenu(false).Create(w(), NodeUnderMouse(f)));
+        }
+
+        static ChList.Node NodeUnderMouse(MainForm f)
+        {
+            var tree = f.GetUIChannelTree();
+            if (tree == null) return null;
+            var node = tree.GetNodeAt(tree.PointToClient(Control.MousePosition));
+            // a node outside the selection becomes the selection; inside it, the menu is for the selection
+            if (node != null && (tree.SelectedNodes == null || Array.IndexOf(tree.SelectedNodes, node) < 0))
+                tree.SelectedNode = node;
+            return PEWrapper.ChTreeGuiControl.GetMyNode(node ?? tree.SelectedNode);
         }
 
         static void Bind(ToolStripMenuItem item, string caption, Func<UicMenuItemList> source)

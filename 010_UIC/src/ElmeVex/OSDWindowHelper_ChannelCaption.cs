@@ -24,6 +24,7 @@ namespace ElmeVex
 
         public void OnChangeChannel(bool needShow)
         {
+Console.WriteLine("DBG13 change " + needShow + " " + UIC.Options.bShowChannelInfoAfterSelectFromList + " " + CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode);
             if (needShow && UIC.Options.bShowChannelInfoAfterSelectFromList)
             {
                 // In these modes m_LastChannelChange stays unset, so OnTimer and OnAfterRenderInit
@@ -76,7 +77,9 @@ namespace ElmeVex
 
         public void TryInit()
         {
-            if (CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase != null)
+Console.WriteLine("DBG13 tryinit " + (UIC.MultiChannel.MultiChannelManagerBase._mBase != null) + _bInited);
+            // the video panels manager (VideoPanels.Manager) is the UIC multi-channel manager
+            if (UIC.MultiChannel.MultiChannelManagerBase._mBase != null)
             {
                 // This guard keeps the handler subscribed only once. TryInit does nothing until
                 // the manager exists, so OnAfterRenderInit retries it.
@@ -84,8 +87,8 @@ namespace ElmeVex
                 {
                     _bInited = true;
 
-                    CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase.OnUpdateCurrentGraph2
-                        += new CPC.Engines.MultiChannel.MultiChannelManagerBase.OnUpdateCurrentGraphHandler(G_MultiChannelManagerBase_OnUpdateCurrentGraph2);
+                    UIC.MultiChannel.MultiChannelManagerBase._mBase.OnUpdateCurrentGraph0
+                        += new UIC.MultiChannel.MultiChannelManagerBase.OnUpdateCurrentGraphHandler(G_MultiChannelManagerBase_OnUpdateCurrentGraph2);
                 }
             }
         }
@@ -147,7 +150,7 @@ namespace ElmeVex
 
         bool _bInited = false;
 
-        private void G_MultiChannelManagerBase_OnUpdateCurrentGraph2(BaseEngine.GraphDescription graphDescr, bool isNew)
+        private void G_MultiChannelManagerBase_OnUpdateCurrentGraph2(BaseEngine.GraphDescription graphDescr)
         {
             // External, EPGtime and Embedded graphs show no caption and cancel any pending show.
             OnChangeChannel(!(graphDescr.m_Type == BaseEngine.GraphDescription.EType.External

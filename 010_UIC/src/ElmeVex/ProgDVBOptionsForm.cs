@@ -46,7 +46,8 @@ namespace ElmeVex
             AddPage(ELeftSideMode.Options_Scheduler, "Scheduler");
             AddPage(ELeftSideMode.Options_ParentControl, "Parent control");
 
-            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+            // as wide as the form, so the right-anchored buttons keep their place
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 36, Width = ClientSize.Width };
             var ok = new Button { Text = g.GetString("Button_OK") };
             var cancel = new Button { Text = g.GetString("Button_Cancel"), DialogResult = DialogResult.Cancel };
             cancel.SetBounds(ClientSize.Width - 88, 6, 80, 24);

@@ -35,6 +35,9 @@ namespace ElmeVex
 
             UIApi.m_pOsdManager = COSDManager.manager;
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
+            UIC.PlatformDepended.API.PlatformDialogs = new CD.UICWrapper.WinFormsPlatformDialogs();
+            UIC.PlatformDepended.API.UiSounds = new GuiUiSounds();
+            UIC.PlatformDepended.API.DisplayPlatformApi = new CD.UICWrapper.WinFormsDisplayPlatformApi();
             UIC.UIElementModels.UIElementModelsViewCreator.Factory = new CD.UICWrapper.UIElements.WinFormsUIElementsFactory();
             PritaRio.EngineFunctions.Owner = MainCDManager._m;
             CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
@@ -46,20 +49,32 @@ namespace ElmeVex
             new UIApiImplementation(form);
             new VideoPanels.Manager(form).InitEvents();
             new TaskReportManagerEventDialogs(form);
+            // the TV-source engine's questions back to the program (record folder...)
+            ProvidersEngine.ProvidersEngineInterface.BackApi = new PEWrapper.ProviderEngineBackApiWF();
             UicCPCMainManager.Start2(new UicCPCMainManager.Parameters
             {
                 m_Dialogs = new CPC.PEWrapper.MyUICDialogsInterface(),
-                m_ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath()),
+                m_ChannelList = new PEWrapper.ChannelListWF(form.ChannelsTabControl, ChList.ChannelList.GetDefaultChannelsPath()),
                 m_pTimeshiftEpgApi = form.MainFormNavigationPanel
             }, null);
+            // a protected channel or programme asks for the parental password in a dialog
+            CPC.Engines.Storage.ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, UIC.LifeCycle.MainLifeCycle.OnAskParentControlPasswordShowDialog);
             PEMain.st.InitParameters.SyncController = form;
             PEMain.st.InitParameters.ApplicationName = CPC.Customization.GlobalCPC.ApplicationName;
+            CPC.Engines.Storage.ChannelsHistory._m.OnStart(UIC.Options.CommonIni);
+            // the scheduler runs its saved tasks from the start (the UIC life cycle's resume step)
+            CPC.Engines.StaticEngineEvents.UpdateRecordState += CPC.Scheduler.CPCScheduler._m.OnUpdateRecordStateProc;
+            CPC.Scheduler.CPCScheduler._m.Resume();
 
             CActionList._m.Load();
             CActionList._m.Enable();
             Application.AddMessageFilter(CActionList._m);
+            // the first start runs its own command line once the window is up (switches, then files)
+            form.Shown += (o, e) => UIC.Actions.ActionsManager._m.ExecuteCommandLine(new CPC.PEWrapper.DialogOwner(form), args, false);
             Application.Run(form);
 
+            CPC.Engines.Storage.ChannelsHistory._m.OnExit(UIC.Options.CommonIni);
+            CPC.Scheduler.CPCScheduler._m.Done();
             MainCDManager._m.Stop();
             UicCPCMainManager.Stop();
             CMyOptions._m.Save();

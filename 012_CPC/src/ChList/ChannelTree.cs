@@ -58,7 +58,8 @@ namespace ChList
 		public readonly ChannelTreeRootNode RootNode;
 		public UndoHistory m_History;
 		internal CDeletedChannels DeletedChannels = new CDeletedChannels();
-		public NodesCollection NodesForRemove = new NodesCollection();
+		/// <summary>The list's own nodes, as the guide and the UIC list states read and fill them.</summary>
+		public NodesCollection NodesForRemove { get { return Nodes; } }
 		/// <summary>The UI state of the list (scroll, selection), kept by the view.</summary>
 		public object m_SavedState;
 		public bool m_bChanged;
@@ -256,7 +257,7 @@ namespace ChList
 			if (selected == null)
 			{
 				var ui = ChannelList._m == null ? null : ChannelList._m.GetUiChannelTreeIfCurrent(this);
-				selected = ui == null ? NodesForRemove : ui.GetSelectedNodes();
+				selected = ui == null ? new List<Node>() : ui.GetSelectedNodes();
 			}
 			if (selected.Count == 0) return;
 			BeforeChanges();
@@ -268,7 +269,6 @@ namespace ChList
 				else Nodes.Remove(n);
 			}
 			if (ids.Count > 0) DeletedChannels.Delete(ids);
-			NodesForRemove.Clear();
 			AfterChanges(true);
 		}
 

@@ -58,6 +58,8 @@ namespace ChList
 		{
 			if (!IsPasswordEmpty() && Hash(oldPw) != CurrentHash) return false;
 			m_PasswordHash = string.IsNullOrEmpty(newPw) ? "" : Hash(newPw);
+			// the options page has no switch of its own: a password set is the lock on
+			m_bEnabled = m_PasswordHash.Length > 0;
 			if (save) ChListOptions._m.Save();
 			return true;
 		}

@@ -1,3 +1,4 @@
+using System.Linq;
 using BaseTypes;
 using Providers.Satellite;
 
@@ -20,7 +21,13 @@ namespace Providers
 			if (!m_bProviderNameByUser) m_Caption = null;
 		}
 
-		public override AvailableFunctions GetAvailableFunctions() { return AvailableFunctions.EFlags.Scan | AvailableFunctions.EFlags.DVBMainProvider | AvailableFunctions.EFlags.Teletext; }
+		public override AvailableFunctions GetAvailableFunctions()
+		{
+			var f = AvailableFunctions.EFlags.Scan | AvailableFunctions.EFlags.DVBMainProvider | AvailableFunctions.EFlags.Teletext;
+			// A tuner wired to a positioner offers the positioner dialog.
+			if (m_ProviderType != null && m_ProviderType.GetAllChildren().OfType<Satellite.Objects.Positioner>().Any()) f |= AvailableFunctions.EFlags.DiseqPositioner;
+			return f;
+		}
 
 		public override void Save(ProvidersConfigFile ini, string key)
 		{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UIC.Actions;
 
 namespace ElmeVex.Actions
@@ -5,7 +6,8 @@ namespace ElmeVex.Actions
     /// <summary>
     /// The UIC action list of the desktop: the UIC actions, then the CActionList actions whose
     /// save names the UIC list lacks (Play, Normal, ShowOSDMainMenu, CancelRecord...), so
-    /// ExecuteByAlias from the toolbar and the forms reaches them. Set as ActionsManager._m
+    /// ExecuteByAlias from the toolbar and the forms reaches them; and the desktop options dialog.
+    /// Set as ActionsManager._m
     /// before its Init.
     /// </summary>
     public class DesktopActionsManager : ActionsManager
@@ -13,11 +15,27 @@ namespace ElmeVex.Actions
         protected override void InitList()
         {
             base.InitList();
+            // this host has no UIC life cycle to close: Exit (menu, tray, alias) closes the main window as the desktop's Exit does
+            int exit = _ActionsList.FindIndex(a => a.GetID() == EAction.Exit);
+            if (exit >= 0) _ActionsList[exit] = new DesktopAction(CActionList._m.FindByAlias(ECommandStrings.Exit), EAction.Exit);
+            // nor a guide panel: Guide (Service menu) opens the desktop's guide window
+            int guide = _ActionsList.FindIndex(a => a.GetID() == EAction.Guide);
+            if (guide >= 0) _ActionsList[guide] = new DesktopAction(CActionList._m.FindByAlias("EPG_Gui"), EAction.Guide);
             foreach (CAction a in CActionList._m.m_Actions)
             {
                 if (FindByAlias(a.GetSaveName()) == null)
                     _ActionsList.Add(new DesktopAction(a));
             }
+            // the desktop's options dialog replaces the UIC options menu under the same key (Alt+O)
+            var options = new Menu.SettingsMenu.OptionsMenuHotKeyAction();
+            _MenuActionList[options.Key] = options;
+            // and its TV sources, device options and CAM dialogs (Settings menu), the Edit menu's keys on the channel tree; Update EPG base (Service menu)
+            var hks = new List<UIC.Actions.MenuHotKeysActions.BaseMenuHotKeyAction> { new Menu.SettingsMenu.TVSourcesMenuHotKeyAction(),
+                new Menu.SettingsMenu.CurrentDeviceOptionsHotKeyAction(), new Menu.SettingsMenu.CamMenuHotKeyAction(),
+                new Code.Actions.HotKeyActions.UpdateAndScanGuideMenuHotKeyAction() };
+            hks.AddRange(Menu.EditMenuHotKeyActions.Create());
+            foreach (var hk in hks)
+                _MenuActionList[hk.Key] = hk;
         }
 
         /// <summary>
@@ -26,9 +44,10 @@ namespace ElmeVex.Actions
         class DesktopAction : BaseAction
         {
             readonly CAction m_Action;
+            readonly EAction m_ID;
 
-            public DesktopAction(CAction a) { m_Action = a; }
-            public override EAction GetID() { return EAction.None; }
+            public DesktopAction(CAction a, EAction id = EAction.None) { m_Action = a; m_ID = id; }
+            public override EAction GetID() { return m_ID; }
             public override EActionType GetActionType() { return EActionType.None; }
             public override string GetECommandString() { return m_Action.GetSaveName(); }
             public override string GetCaption() { return m_Action.GetCaption(); }

@@ -20,6 +20,8 @@ namespace ElmeVex.PEWrapper
     {
         static public string m_TreeViewDefaultName = "TreeViewName";
         static public string m_TabPageDefaultName = "TabPageName";
+        /// <summary>The right-click menu of the tree, set by the main window.</summary>
+        static public ContextMenuStrip m_ChannelListMenu = null;
         /// <summary>Any wheel turn over a tree control.</summary>
         public static event EventHandler AnyMouseWheel;
 
@@ -35,6 +37,7 @@ namespace ElmeVex.PEWrapper
         {
             Name = m_TreeViewDefaultName;
             Dock = DockStyle.Fill;
+            ContextMenuStrip = m_ChannelListMenu;
             ImageList = GlobalResources.m_ChannelTreeImageList;
             UpdateInterval = 2500;
             NodeTextChanged += LabelEditEventProc;

@@ -21,6 +21,18 @@ namespace DaldeRix.Skins
 				bitmap.MakeTransparent(Color.FromArgb(255, ClearColor));
 		}
 
+		/// <summary>A form that renders its own overlay picture (DrawToBitmap overridden) shows it in its window too.</summary>
+		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			if (GetType().GetMethod("DrawToBitmap", new[] { typeof(Bitmap) }).DeclaringType == typeof(OSDForm) || Width <= 0 || Height <= 0)
+				return;
+			using (Bitmap bmp = new Bitmap(Width, Height)) {
+				DrawToBitmap(bmp);
+				e.Graphics.DrawImage(bmp, 0, 0);
+			}
+		}
+
 		/// <summary>Renders the form and hands the picture to DrawOSD; dbg names the caller.</summary>
 		public void RaiseDrawOSD(string dbg)
 		{

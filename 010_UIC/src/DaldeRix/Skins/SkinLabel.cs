@@ -27,10 +27,14 @@ namespace DaldeRix.Skins
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Image img = Image;
-			if (img == null && ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count)
-				img = ImageList.Images[ImageIndex];
-			if (img == null || (_stretch == ImageStretchType.NoStretch && _opacity == ImageOpacity.Opaque)) {
+			// from a list by ImageIndex (which takes an index past the end as the last image): Mono's Image
+			// getter and Label painting throw on such an index
+			Image img = ImageList == null ? Image : ImageIndex >= 0 ? ImageList.Images[ImageIndex] : null;
+			if (img == null && ImageList != null) {
+				DrawText(e.Graphics);
+				return;
+			}
+			if (img == null || (ImageList == null && _stretch == ImageStretchType.NoStretch && _opacity == ImageOpacity.Opaque)) {
 				base.OnPaint(e);
 				return;
 			}

@@ -59,7 +59,7 @@ namespace ElmeVex.CD
             // click handler calls OnCancel.
             CancelButton = CancelButton2;
 
-            _RightPanel = new ElmeVex.CD.Options.UICWrapperOptionsPage(ELeftSideMode.AddProvider041, Loc.g.GetString("All"), 0);
+            _RightPanel = new ElmeVex.CD.Options.UICWrapperOptionsPage(ELeftSideMode.TvSources2, Loc.g.GetString("All"), 0);
             InitFilterMenu();
 
             SetPage(_RightPanel);
@@ -301,7 +301,7 @@ namespace ElmeVex.CD
         public ELeftSideMode GetLeftSizeMode()
         {
             // Same mode the right page is created with in the constructor.
-            return ELeftSideMode.AddProvider041;
+            return ELeftSideMode.TvSources2;
         }
 
         public void Close(DialogResult result)

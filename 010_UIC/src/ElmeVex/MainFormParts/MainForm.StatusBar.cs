@@ -56,6 +56,7 @@ namespace ElmeVex.MainFormParts
             // Same manager as mng, reached through the property.
             StatusBarManager.StatusBar_ToolTip = m_MainForm.toolTip1;
             mng.m_UpdateImageList = m_MainForm.UpdateIndicatorImageList;
+            mng.Init(MainForm.m_ChannelTreeImageList, GraphID.Current());
 
 
             // Clicking the EPG line does the same as the toolbar EPG button.
@@ -81,6 +82,8 @@ namespace ElmeVex.MainFormParts
             StaticEngineEvents.TunerStatusChanged += mng.OnNetworkStatusChanged;
             // Engine and EPG events are subscribed last, after the manager's controls are set.
             StaticEngineEvents.OnTimeshiftOverfill += OnTimeShiftOverfill;
+            CPC.Engines.Main.OnAfterChannelOrFileChange += (graph, ch, fname, isFile, isCurrent, usedEngine) =>
+                CPC.PlatformDepended.Sync.UIRunAsync(() => OnUpdateGraphCollection(ch, graph));
 
             //---
             EpgInstance.MainStorage.ActiveTelecastChanged += EpgLineUpdateProc2;

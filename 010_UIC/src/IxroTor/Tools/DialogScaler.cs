@@ -173,8 +173,7 @@ namespace IxroTor.Tools {
 
             form.HandleCreated += Form_HandleCreated;
             form.Load += Form_Load;
-            form.DpiChanged += Form_DpiChanged;
-            form.DpiChangedAfterParent += Form_DpiChangedAfterParent;
+            if (HasDpiEvents) HookDpiEvents(form, true);
             form.FormClosed += Form_FormClosed;
             form.Activated += Form_Activated;
             HookControlTreeEvents(form);
@@ -232,6 +231,21 @@ namespace IxroTor.Tools {
             Apply((Form)sender);
         }
 
+        // Mono's WinForms has no DpiChanged events (the FormHook sees the same DPI messages), so
+        // they are named only in a method that runs where the runtime has them.
+        static readonly bool HasDpiEvents = typeof(Form).GetEvent("DpiChanged") != null;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void HookDpiEvents(Form form, bool on) {
+            if (on) {
+                form.DpiChanged += new DpiChangedEventHandler(Form_DpiChanged);
+                form.DpiChangedAfterParent += new EventHandler(Form_DpiChangedAfterParent);
+            } else {
+                form.DpiChanged -= new DpiChangedEventHandler(Form_DpiChanged);
+                form.DpiChangedAfterParent -= new EventHandler(Form_DpiChangedAfterParent);
+            }
+        }
+
         private static void Form_DpiChanged(object sender, DpiChangedEventArgs e) {
             Apply((Form)sender, true);
         }
@@ -266,8 +280,7 @@ namespace IxroTor.Tools {
             Form form = (Form)sender;
             form.HandleCreated -= Form_HandleCreated;
             form.Load -= Form_Load;
-            form.DpiChanged -= Form_DpiChanged;
-            form.DpiChangedAfterParent -= Form_DpiChangedAfterParent;
+            if (HasDpiEvents) HookDpiEvents(form, false);
             form.FormClosed -= Form_FormClosed;
             form.ControlAdded -= Form_ControlAdded;
             form.Activated -= Form_Activated;

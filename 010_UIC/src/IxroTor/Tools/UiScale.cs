@@ -133,12 +133,19 @@ namespace IxroTor.Tools
         //  окна, на котором живёт контрол. Не зависит от Font-coupling.
         // ---------------------------------------------------------------
 
+        // Mono's WinForms has no DeviceDpi: the call fails here, inside DpiOf's try.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static int DeviceDpiOf(Control c)
+        {
+            return c.DeviceDpi;
+        }
+
         public static double DpiOf(Control control)
         {
             if (control != null)
             {
                 // Контрол с созданным окном — берём его DeviceDpi.
-                try { if (control.IsHandleCreated) return (double)control.DeviceDpi / DesignDpi; }
+                try { if (control.IsHandleCreated) return (double)DeviceDpiOf(control) / DesignDpi; }
                 catch { }
 
                 // Контролы без созданного окна — берём DPI от родительской формы.
@@ -149,7 +156,7 @@ namespace IxroTor.Tools
                     // contains them.
                     if (f == null) f = control.FindForm();
                     if (f != null && f.IsHandleCreated)
-                        return (double)f.DeviceDpi / DesignDpi;
+                        return (double)DeviceDpiOf(f) / DesignDpi;
                 }
                 catch { }
             }

@@ -179,6 +179,9 @@ namespace CPC.Engines
             }
             else
             {
+                // a protected channel plays only after the parental password (the dialog sets it again)
+                if (!Storage.ParentControlBC._m.PCCheckChannel(p.Channel.m_ID, p))
+                    return GraphID.Invalid();
                 if (TryForecastVideoWindowBeforeSetChannel != null)
                     TryForecastVideoWindowBeforeSetChannel(p.Channel.GetChannelType() == EChannelType.Radio);
                 CrashChannelProtection.OnSetChannel();
@@ -192,6 +195,10 @@ namespace CPC.Engines
             }
 
             CurrentChannelStore.OnSetChannel(p, g);
+            // the history (back/forward, last channel) and the list position Ch+/- steps from
+            if (p.Channel != null) Storage.ChannelsHistory._m.OnChannelChange(p.Channel.m_ID);
+            else Storage.ChannelsHistory._m.OnFilePlayback(p.Url);
+            Storage.RemoteControlPosition.OnSetChListPosition(p);
             HybridTimeShift._m.OnChannelChange3(g, p.Channel);
             if (OnSetChannelOrFile != null)
                 OnSetChannelOrFile(p.Channel, p.Url, p.SetChildChannelMode);

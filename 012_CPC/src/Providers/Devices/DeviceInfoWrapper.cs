@@ -26,7 +26,8 @@ namespace Providers.Devices
 			m_Meta = meta;
 			IsNetProvider = true;
 			Enabled = enabled;
-			m_Info = new DeviceInfo(meta.m_BaseDeviceID) { m_Name2 = meta.m_Caption, m_DllNameID = new DevDllNameID { DllNameID = "net", SubID = meta.m_BaseDeviceID.m_ID.SubID } };
+			// a network source has no device that could be missing: the TV sources list shows it (state not None)
+			m_Info = new DeviceInfo(meta.m_BaseDeviceID) { m_Name2 = meta.m_Caption, m_DllNameID = new DevDllNameID { DllNameID = "net", SubID = meta.m_BaseDeviceID.m_ID.SubID }, m_State = EState.Started };
 		}
 
 		public ref DeviceIDWT m_ID { get { return ref m_Info.m_ID; } }

@@ -76,6 +76,8 @@ namespace ElmeVex.CD.UICWrapper
 
 			_Buttons.Dock = DockStyle.Bottom;
 			_Buttons.Height = 36;
+			// as wide as the form, so the right-anchored buttons keep their place
+			_Buttons.Width = ClientSize.Width;
 			_Cancel.SetBounds(ClientSize.Width - 88, 6, 80, 24);
 			_OK.SetBounds(ClientSize.Width - 176, 6, 80, 24);
 			_OK.Anchor = _Cancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;

@@ -88,6 +88,7 @@ namespace ElmeVex.CD.UICWrapper
                 break;
 
                 case UIC.LeftSide.ELeftSideMode.ECUAboutRegProUpgrade:
+                case UIC.LeftSide.ELeftSideMode.AppRegistration:
                 // Lite licences get an information box instead of the registration dialog.
                 if(UIC.Engines.ProgEngine.EngineParamsCache.AboutEngineInfo.m_LicenseType != BaseEngine.ELicenseType.Lite)
                 {
@@ -104,6 +105,7 @@ namespace ElmeVex.CD.UICWrapper
                 break;
 
                 case UIC.LeftSide.ELeftSideMode.ECUAbout:
+                case UIC.LeftSide.ELeftSideMode.AboutMe:
                 IxroTor.Forms.AboutMeForm2.ShowAboutDialog();
                 dres = DialogResult.Ignore;
                 break;
@@ -114,6 +116,7 @@ namespace ElmeVex.CD.UICWrapper
                 break;
 
                 case UIC.LeftSide.ELeftSideMode.ECUScheduler:
+                case UIC.LeftSide.ELeftSideMode.SchedulerCommandsMenu:
                 NotModalForms.Scheduler.InvertShow(MainForm._m);
                 dres = DialogResult.Ignore;
                 break;
@@ -134,6 +137,7 @@ namespace ElmeVex.CD.UICWrapper
                 break;
 
                 case UIC.LeftSide.ELeftSideMode.ATuneDisecPositionner:
+                case UIC.LeftSide.ELeftSideMode.ProgDvb_PositionerCommandsDialog:
                 // The 'as' cast passes null to the form when ObjectParam is not a Positioner.
                 using (var w = new DiseqPositionerForm(imps.ObjectParam as Providers.Satellite.Objects.Positioner))
                     dres = w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
@@ -148,6 +152,7 @@ namespace ElmeVex.CD.UICWrapper
                 break;
 
                 case UIC.LeftSide.ELeftSideMode.Shortcuts:
+                case UIC.LeftSide.ELeftSideMode.Options_Controls_Bind:
                 using(var w = new ControlsForm())
                     dres = w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
                 break;

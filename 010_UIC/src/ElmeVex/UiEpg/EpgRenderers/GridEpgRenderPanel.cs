@@ -264,8 +264,8 @@ namespace ElmeVex.UiEpg.EpgRenderers
 
 		/// <summary>
 		/// Next event whose caption or description holds the text, after the one running at
-		/// utcLastTime on channel (from the start without channel). The end time is returned so a
-		/// next call goes on after it.
+		/// utcLastTime on channel (from the start without channel). Its start time is returned, so
+		/// Goto selects it and a next call goes on after it.
 		/// </summary>
 		public bool Find(string text, bool ignoreCase, EpgChannel channel, DateTime utcLastTime, out ChannelID resultID, out DateTime resultTime, LanguageID lngID)
 		{
@@ -291,7 +291,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 						if ((t.Caption ?? "").IndexOf(text, comp) >= 0 || (t.Description ?? "").IndexOf(text, comp) >= 0)
 						{
 							resultID = ec.OrigenalChannel.m_ID;
-							resultTime = evs[i].UtcEndTime;
+							resultTime = evs[i].UtcTime;
 							return true;
 						}
 					}

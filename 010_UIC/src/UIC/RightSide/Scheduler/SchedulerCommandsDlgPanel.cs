@@ -28,7 +28,8 @@ namespace UIC.RightSide.Scheduler
 
 			_EPG = new MenuItemModel(this, 2, new UicMenuItem(OwnerAppWindow, CPC.Customization.Manager.Current.GetStringValue(CPC.Customization.BaseCustom.EString.GuideMenu), () => GuideClick()), -1);
 
-			if (ProgTVMultiChannelManager._m.IsPlayback && OwnerAppWindow.WindowClassID == AppWindows.MultiAppWindow.EWCID.Main)
+			// the desktop window has no UIC playback panels (no manager), as the guide's menu allows for
+			if (ProgTVMultiChannelManager._m != null && ProgTVMultiChannelManager._m.IsPlayback && OwnerAppWindow.WindowClassID == AppWindows.MultiAppWindow.EWCID.Main)
 			{
 				_BackToChannel = new MenuItemModel(this, 3, new UicMenuItem(OwnerAppWindow, CPC.Loc.g.GetString("Back to channel"), () => Actions.Items.LastChannel.BackToChannelClick()), -1);
 			}

@@ -428,6 +428,15 @@ namespace CPC.Engines.Storage
 			return (_HistoryBack[idx].SetChannel().IndexOf("!") < 0);
 		}
 
+		/// <summary> plays again the item played last (the newest back entry): the start restores it </summary>
+		public string SetLastPlayedItem()
+		{
+			if (_HistoryBack.Count == 0)
+				return "No history!";
+
+			return _HistoryBack[_HistoryBack.Count - 1].SetChannel();
+		}
+
 		public string DoLastChannel()
 		{
 			if (m_LastChannelID == null)

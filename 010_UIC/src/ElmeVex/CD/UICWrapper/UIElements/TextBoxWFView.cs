@@ -36,7 +36,8 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             List<string> list = _Model.GetItemsList(out selected);
             string text = c.Text;
             c.Items.Clear();
-            c.Items.AddRange(list.ToArray());
+            // A model with nothing to offer (no satellite tables yet) gives no list.
+            if (list != null) c.Items.AddRange(list.ToArray());
             c.Text = text;
         }
 

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using UIC.PlatformDepended;
+
+namespace ElmeVex.CD.UICWrapper
+{
+	/// <summary>
+	/// The desktop's system dialogs for the UIC layer (File→Open file, Local folder).
+	/// </summary>
+	class WinFormsPlatformDialogs : IPlatformDialogs
+	{
+		public override bool IsOsOpenMultiFilesPossible()
+		{
+			return true;
+		}
+
+		public override void OsOpenMultiFiles(string extMaskList, SelectMultiFileEventHandler ev)
+		{
+			using (OpenFileDialog dlg = new OpenFileDialog())
+			{
+				dlg.Multiselect = true;
+				if (!string.IsNullOrEmpty(extMaskList)) dlg.Filter = extMaskList;
+				if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
+					ev(new List<string>(dlg.FileNames));
+			}
+		}
+
+		public override void SelectFolderDialogAsync(string inFolder, SelectFolderEventHandler SelectFileEvent)
+		{
+			using (FolderBrowserDialog dlg = new FolderBrowserDialog())
+			{
+				dlg.SelectedPath = inFolder;
+				if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
+					SelectFileEvent(dlg.SelectedPath);
+			}
+		}
+	}
+}

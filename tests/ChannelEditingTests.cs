@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ChList;
+using ElmeVex.Actions;
+using NoPCLImp;
+using Providers;
+using UIC.Actions;
+using UIC.Actions.MenuHotKeysActions;
+using UIC.AppWindows;
+using UIC.MenuModels;
+using UIC.MenuModels.TopMenus;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// Editing and finding in the channel list of the main window, as its Edit menu and keys do it,
+	/// on a list opened from an M3U file in a temp data folder.
+	/// </summary>
+	public class ChannelEditingTests : IDisposable
+	{
+		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly ActionsManager m_OldActions = ActionsManager._m;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly ChannelTree m_Tree;
+		readonly Selection m_View = new Selection();
+
+		const string M3U = "#EXTM3U\n#EXTINF:-1,World News\nhttp://example.invalid/one.m3u8\n#EXTINF:-1,Sport Live\nhttp://example.invalid/two.m3u8\n" +
+			"#EXTINF:-1,news 24\nhttp://example.invalid/three.m3u8\n";
+
+		// The program's start with the desktop action list, then File > Open of a playlist.
+		public ChannelEditingTests()
+		{
+			NoPLCImpementation.Init(null);
+			new UIC.LifeCycle.AppLoading().PrePrePreInit_InitFileSystem();
+			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			UIC.Options.LoadSettingsIfFirstTime(false);
+			ActionsManager._m = new DesktopActionsManager();
+			ActionsManager._m.Init();
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			ProvidersManager._m.Load();
+			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+			string file = Path.Combine(m_Dir, "mylist.m3u");
+			File.WriteAllText(file, M3U);
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			m_Tree = ChannelList._m.GetTreesList().Single(t => t.GetTreeCaption() == "mylist");
+			ChannelList._m.SelectList(m_Tree, false);
+			ChannelList._m.m_UiChannelTree = m_View;
+		}
+
+		public void Dispose()
+		{
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close();
+			DataPath.SetValue(null, m_OldDataPath);
+			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
+			ActionsManager._m = m_OldActions;
+			Directory.Delete(m_Dir, true);
+		}
+
+		Node Channel(string name)
+		{
+			return m_Tree.Enums_GetAllChannelsNodes().Single(n => n.Text == name);
+		}
+
+		// Edit > Delete removes the channel as the UIC delete item does; Ctrl+Z brings it back.
+		[Fact]
+		public void After_a_delete_the_Edit_menu_offers_Undo_and_Undelete_and_Undo_restores_the_channel()
+		{
+			Node ch = Channel("Sport Live");
+			m_Tree.DeleteSelectedOrList(new List<Node> { ch }, ChannelTree.EDeleteChannelsMode.NoSync);
+			m_Tree.Save(null);
+			Assert.DoesNotContain(m_Tree.Enums_GetAllChannelsNodes(), n => n.Text == "Sport Live");
+			Assert.Contains(m_Tree.GetDeletedChannels(), c => c.m_Caption == "Sport Live");
+
+			Node node = Channel("news 24");
+			ChList.Tree.EGroupType[] groups;
+			EListCaps caps = m_Tree.Info_GetCaps(node, false, out groups);
+			UicMenuItemList menu = new UicEditTopMenu().Create(AppWindowsManager.MainWindow, caps, groups, m_Tree, false, node);
+			UicMenuItem undo = menu.Single(i => i.Hotkey == Shortcuts.Undo);
+			Assert.True(undo.bEnabled);
+			Assert.Contains(menu, i => i.Hotkey == Shortcuts.Rename);
+			Assert.Contains(menu, i => i.Hotkey == Shortcuts.FindNext);
+
+			m_Tree.m_History.Undo();
+			Assert.Contains(m_Tree.Enums_GetAllChannelsNodes(), n => n.Text == "Sport Live");
+		}
+
+		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.
+		[Fact]
+		public void Find_selects_the_first_channel_with_the_text_and_Find_next_the_following_ones_then_from_the_top()
+		{
+			Assert.True(ActionsManager._m.FindMenuHotkeyAction(Shortcuts.Find).Execute());
+			Form find = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "FindChannelForm");
+			find.Controls.OfType<TextBox>().Single().Text = "NEWS";
+			Node first = m_View.GetSelectedNode();
+			Assert.Contains("news", first.Text, StringComparison.OrdinalIgnoreCase);
+
+			BaseMenuHotKeyAction next = ActionsManager._m.FindMenuHotkeyAction(Shortcuts.FindNext);
+			Assert.True(next.Execute());
+			Node second = m_View.GetSelectedNode();
+			Assert.NotSame(first, second);
+			Assert.Contains("news", second.Text, StringComparison.OrdinalIgnoreCase);
+			Assert.True(next.Execute());
+			Assert.Same(first, m_View.GetSelectedNode());
+
+			find.Controls.OfType<TextBox>().Single().Text = "weather";
+			Assert.False(next.Execute());
+		}
+
+		/// <summary>The view's selection, as the list control gives it to the edit commands.</summary>
+		class Selection : IUIChannelTree
+		{
+			Node m_Selected;
+			public List<Node> GetSelectedNodes(Node currentNode = null) { return m_Selected == null ? new List<Node>() : new List<Node> { m_Selected }; }
+			public Node GetSelectedNode() { return m_Selected; }
+			public void BeginUpdate() { }
+			public void EndUpdate() { }
+			public void TotalRecreate() { }
+			public void RefreshDataInNodes(Node node) { }
+			public void SelectNode(Node node) { m_Selected = node; }
+			public void UpdateStyle() { }
+			public void OnChangeCaption(string caption, ChannelTree tree) { }
+			public ChannelTree GetSourceTree() { return null; }
+		}
+	}
+}

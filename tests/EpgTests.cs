@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BaseTypes;
+using ChList;
+using CPC.Scheduler;
+using ElmeVex.Actions;
+using ElmeVex.UiEpg.EpgRenderers;
+using EPG;
+using EPG.Data;
+using ExchangeHub;
+using NoPCLImp;
+using Providers;
+using UIC.Actions;
+using UIC.Actions.MenuHotKeysActions;
+using UIC.AppWindows;
+using UIC.MenuModels.TopMenus;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// The programme guide of the main window: the guide window and its search, the OSD guide,
+	/// reminders, and Update EPG base; on a list opened from an M3U file whose guide comes from an
+	/// XMLTV file imported as the guide window's import does it.
+	/// </summary>
+	public class EpgTests : IDisposable
+	{
+		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly ActionsManager m_OldActions = ActionsManager._m;
+		readonly IOSDManager m_OldOsd = UIApi.m_pOsdManager;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly ChannelTree m_Tree;
+		readonly DateTime m_Hour = DateTime.UtcNow.Date.AddHours(DateTime.UtcNow.Hour);
+
+		const string M3U = "#EXTM3U\n#EXTINF:-1,Guide One\nhttp://example.invalid/one.m3u8\n#EXTINF:-1,Guide Two\nhttp://example.invalid/two.m3u8\n";
+
+		// The program's start with the desktop action list and OSD manager, File > Open of a playlist,
+		// and the guide window's import of an XMLTV file for its channels.
+		public EpgTests()
+		{
+			NoPLCImpementation.Init(null);
+			new UIC.LifeCycle.AppLoading().PrePrePreInit_InitFileSystem();
+			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			UIC.Options.LoadSettingsIfFirstTime(false);
+			UIApi.m_pOsdManager = COSDManager.manager;
+			ActionsManager._m = new DesktopActionsManager();
+			ActionsManager._m.Init();
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			ProvidersManager._m.Load();
+			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+			string m3u = Path.Combine(m_Dir, "guidelist.m3u");
+			File.WriteAllText(m3u, M3U);
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, m3u));
+			m_Tree = ChannelList._m.GetTreesList().Single(t => t.GetTreeCaption() == "guidelist");
+			ChannelList._m.SelectList(m_Tree, false);
+
+			string xml = Path.Combine(m_Dir, "guide.xml");
+			File.WriteAllText(xml, Guide("one", "Guide One", "Morning news", "Film: The long road", "Late film") +
+				Guide("two", "Guide Two", "Cartoons", "Sport tonight", "Film club"));
+			string error = "";
+			ImportEpgChannelsList read = Import.ReadEpgFile(new PclFileImp(xml), null, xml, null, ref error, ImportEpgChannelsList.RequestAllData());
+			bool needForm;
+			EpgInstance.MainStorage.ImportList(ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList(read, xml, out needForm));
+		}
+
+		/// <summary>One XMLTV channel with hour-long programmes from the current hour on.</summary>
+		string Guide(string id, string name, params string[] titles)
+		{
+			string s = (id == "one" ? "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tv>\n" : "") +
+				" <channel id=\"" + id + "\"><display-name>" + name + "</display-name></channel>\n";
+			for (int i = 0; i < titles.Length; i++)
+				s += " <programme start=\"" + m_Hour.AddHours(i).ToString("yyyyMMddHHmmss") + " +0000\" stop=\"" + m_Hour.AddHours(i + 1).ToString("yyyyMMddHHmmss") +
+					" +0000\" channel=\"" + id + "\"><title>" + titles[i] + "</title></programme>\n";
+			return s + (id == "two" ? "</tv>\n" : "");
+		}
+
+		public void Dispose()
+		{
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close();
+			DataPath.SetValue(null, m_OldDataPath);
+			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
+			ActionsManager._m = m_OldActions;
+			UIApi.m_pOsdManager = m_OldOsd;
+			Directory.Delete(m_Dir, true);
+		}
+
+		static EpgForm OpenGuideWindow()
+		{
+			var menu = ServiceMenu.Create(AppWindowsManager.MainWindow);
+			menu.Single(i => i.Text == ActionsManager._m.FintByID(EAction.Guide).GetCaption()).RaiseAction(0);
+			return Application.OpenForms.OfType<EpgForm>().Single();
+		}
+
+		static BaseEpgRender Render(EpgForm f)
+		{
+			return (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+		}
+
+		// Service > Guide opens the guide window on the channels of the current list that have a guide.
+		[Fact]
+		public void Service_Guide_opens_the_guide_window_with_the_guide_of_the_current_list()
+		{
+			BaseEpgRender render = Render(OpenGuideWindow());
+			Assert.Equal(ERender.Grid, render.GetRenderType());
+			Assert.Equal(new[] { "Guide One", "Guide Two" }, render.GetEpgChannelList().Select(c => c.OrigenalChannel.m_Caption));
+			Assert.Equal(3, render.GetEpgChannelList()[1].Events.Count);
+		}
+
+		// Find selects the first event holding the text, Find next the following ones, then reports the end.
+		[Fact]
+		public void Find_in_the_guide_selects_the_matching_events_one_after_another()
+		{
+			BaseEpgRender render = Render(OpenGuideWindow());
+			Assert.True(render.FindText("FILM", true, false));
+			Assert.Equal("Film: The long road", render.GetCurrentEpgEvent().GetDefaultCaption());
+			Assert.True(render.FindText("FILM", true, true));
+			Assert.Equal("Late film", render.GetCurrentEpgEvent().GetDefaultCaption());
+			Assert.True(render.FindText("FILM", true, true));
+			Assert.Equal("Film club", render.GetCurrentEpgEvent().GetDefaultCaption());
+			Assert.Equal("Guide Two", render.GetCurrentEpgChannel().OrigenalChannel.m_Caption);
+			Assert.False(render.FindText("FILM", true, true));
+			Assert.False(render.FindText("FILM", false, false));
+		}
+
+		// E (alias EPG) opens the OSD guide as the main window wires it, in the view last used in the guide window.
+		[Fact]
+		public void The_EPG_key_opens_the_OSD_guide_in_the_view_last_used()
+		{
+			COSDManager osd = COSDManager.manager;
+			string old = EPG.UIForms.CommonFunctions.Ini.ReadString("EPGRender", "Render", "");
+			osd.ShowEpgDialog += osd.ShowOsdEpg;
+			try
+			{
+				CActionList._m.FindByAlias("EPG").Execute("");
+				Assert.True(osd.osdEPGGrid.IsVisible);
+				osd.osdEPGGrid.Hide();
+
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", ((int)ERender.EpgCaptionsList).ToString());
+				CActionList._m.FindByAlias("EPG").Execute("");
+				Assert.True(osd.osdEPGList.IsVisible);
+				Assert.False(osd.osdEPGGrid.IsVisible);
+				osd.osdEPGList.Hide();
+			}
+			finally
+			{
+				osd.ShowEpgDialog -= osd.ShowOsdEpg;
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", old);
+			}
+		}
+
+		/// <summary>The dialog panels the desktop is asked to raise.</summary>
+		class Popups
+		{
+			public readonly List<KeyValuePair<UIC.LeftSide.ELeftSideMode, object>> Raised = new List<KeyValuePair<UIC.LeftSide.ELeftSideMode, object>>();
+			public bool Hook(ref UIC.LeftSide.ELeftSideMode m, ref UIC.RightSide.ERightSideMode v, UIC.DialogPanels.DlgPanelInitParams p)
+			{
+				lock (Raised) Raised.Add(new KeyValuePair<UIC.LeftSide.ELeftSideMode, object>(m, p.ObjectParam));
+				return true;
+			}
+		}
+
+		// A reminder set on a guide event shows its reminder 30 s before the start, not earlier.
+		[Fact]
+		public void A_reminder_pops_up_half_a_minute_before_its_event_with_the_channel()
+		{
+			if (CPC.CpcApi2.Owner == null) new CD.ProgDVBCpcOwner();
+			EpgChannel ch = EpgInstance.MainStorage.Find(m_Tree.Enums_GetAllChannelsNodes()[1].Channel.m_ID);
+			var popups = new Popups();
+			AppWindowsManager.MainWindow.SwitchModeHook += popups.Hook;
+			SchedulerItem item = new SchedulerItem(EType.Reminder, DateTime.UtcNow.AddSeconds(33));
+			item.m_ChannelID = ch.OrigenalChannel.m_ID;
+			item.m_Name = "Sport tonight";
+			CPCScheduler._m.AddSchedulerItem(item);
+			try
+			{
+				SchedulerProcessor.OnTimer();
+				Assert.Empty(popups.Raised);
+				System.Threading.Thread.Sleep(3500);
+				SchedulerProcessor.OnTimer();
+				var shown = popups.Raised.Single(p => p.Key == UIC.LeftSide.ELeftSideMode.DoReminder);
+				var rp = (SReminderParams)shown.Value;
+				Assert.Equal("Sport tonight", rp.m_Text);
+				Assert.Equal(0, rp.m_ChannelID.CompareIDes(ch.OrigenalChannel.m_ID));
+			}
+			finally
+			{
+				AppWindowsManager.MainWindow.SwitchModeHook -= popups.Hook;
+				CPCScheduler._m.Done();
+			}
+		}
+
+		// Service > Update EPG base (Ctrl+Alt+G) with a channel that takes its guide from a link
+		// downloads the guide links instead of scanning, and the channel gets the linked guide.
+		[Fact]
+		public void Update_EPG_base_downloads_the_guide_links_when_a_channel_takes_its_guide_from_one()
+		{
+			string file = Path.Combine(m_Dir, "linked.xml");
+			DateTime t = m_Hour.AddDays(1);
+			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tv>\n <channel id=\"x1\"><display-name>Other</display-name></channel>\n" +
+				" <programme start=\"" + t.ToString("yyyyMMddHHmmss") + " +0000\" stop=\"" + t.AddHours(1).ToString("yyyyMMddHHmmss") +
+				" +0000\" channel=\"x1\"><title>Linked show</title></programme>\n</tv>\n");
+			Channel one = m_Tree.Enums_GetAllChannelsNodes()[0].Channel;
+			EpgInstance.g_Relations.Set3(one, new EpgAlias(EpgAliasFileID.FromFileName(file), "", "x1"), EChangesSourceType.Manual, true);
+			TaskManager._m.Start(null);
+			TaskManager._m.Settings.m_EpgLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource { Url = file });
+			try
+			{
+				Assert.True(ActionsManager._m.FindMenuHotkeyAction(Shortcuts.UpdateAndScanEpg).Execute());
+			}
+			finally
+			{
+				TaskManager._m.Settings.m_EpgLinks.Clear();
+			}
+			Assert.Contains(EpgInstance.MainStorage.Find(one.m_ID).Events, e => e.GetDefaultCaption() == "Linked show");
+		}
+	}
+}

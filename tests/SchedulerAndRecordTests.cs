@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using BaseEngine;
+using BaseTypes;
+using ChList;
+using CPC.Engines;
+using CPC.Engines.Settings;
+using CPC.Scheduler;
+using ElmeVex.Actions;
+using NoPCLImp;
+using ProvidersEngine;
+using Tools;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using UIC.RightSide;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// The program's scheduler (a reminder task kept over a restart and raised at its time), its
+	/// record call (file name from the format, refused by the licence check) and the sleep timer.
+	/// </summary>
+	public class SchedulerAndRecordTests
+	{
+		/// <summary>The UIC panels raised on the main app window while it runs; handled (not shown).</summary>
+		static LeftSideMode_Log Watch(Action body)
+		{
+			NoPLCImpementation.Init(null);
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			var log = new LeftSideMode_Log();
+			AppWindow.SwitchModeHookHandler hook = (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p) => { log.Add(l, p); return true; };
+			AppWindowsManager.MainWindow.SwitchModeHook += hook;
+			try { body(); }
+			finally { AppWindowsManager.MainWindow.SwitchModeHook -= hook; }
+			return log;
+		}
+
+		class LeftSideMode_Log : System.Collections.Generic.List<Tuple<ELeftSideMode, DlgPanelInitParams>>
+		{
+			public void Add(ELeftSideMode m, DlgPanelInitParams p) { Add(Tuple.Create(m, p)); }
+		}
+
+		static string NewDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>The engine as the program starts it (CoreTests does the same when first).</summary>
+		static void StartEngine(string dir)
+		{
+			if (Main.Engines.Current != null)
+				return;
+			new UIC.CpcOwnerInUIC(true);
+			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(dir, MyFolders.OsDependedIniFileName)));
+			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
+			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(dir, "ProgTV.ini"))), "");
+			InitParameters p = new InitParameters();
+			p.ApplicationDataPath = p.LogsPath = new PclFolderImp(dir);
+			p.ChannelList = new ChannelList(new PclFolderImp(dir));
+			ProvidersEngineInterface.Init(p, null);
+			Main.Start3();
+		}
+
+		[Fact]
+		public void A_reminder_task_is_kept_over_a_restart_and_raised_at_its_time()
+		{
+			string dir = NewDir();
+			StartEngine(dir);
+			SchedulerProcessor.InitLog(null, false);
+			SCreateInstanceParams2 p = new SCreateInstanceParams2();
+			p.m_DataPath = new PclFolderImp(dir);
+			p.m_Mode = ESchedulerMode.Simple;
+			p.m_pCommandPerformance = CPCScheduler._m;
+			ChannelID id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 9);
+			id.m_SID = 77;
+
+			SchedulerProcessor.Start(p);
+			// a reminder is raised 30 s before its start
+			SchedulerItem task = new SchedulerItem(EType.Reminder, DateTime.UtcNow.AddSeconds(30 + 1.5));
+			task.m_ChannelID = id;
+			task.m_Name = "Match";
+			SchedulerProcessor.AddItem(task);
+			SchedulerProcessor.Stop();
+
+			// the next start reads it back from the data folder
+			SchedulerProcessor.Start(p);
+			try
+			{
+				Assert.Equal("Match", SchedulerProcessor.GetList().Single(i => i.m_Type == EType.Reminder).m_Name);
+				var early = Watch(SchedulerProcessor.OnTimer);
+				Assert.Empty(early);
+				Thread.Sleep(2000);
+				var raised = Watch(SchedulerProcessor.OnTimer);
+				var shown = raised.Single(r => r.Item1 == ELeftSideMode.DoReminder);
+				SReminderParams rp = (SReminderParams)shown.Item2.ObjectParam;
+				Assert.Equal("Match", rp.m_Text);
+				Assert.Equal(0, rp.m_ChannelID.CompareIDes(id));
+				Assert.Empty(SchedulerProcessor.GetList());
+			}
+			finally
+			{
+				SchedulerProcessor.Stop();
+			}
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void A_record_gets_its_name_from_the_format_and_is_refused_by_the_licence_check()
+		{
+			string dir = NewDir();
+			StartEngine(dir);
+			IProviderEngineBackApi oldBack = ProvidersEngineInterface.BackApi;
+			ProvidersEngineInterface.BackApi = new PEWrapper.ProviderEngineBackApiWF();
+			try
+			{
+				string src = Path.Combine(dir, "source.ts");
+				File.WriteAllBytes(src, new byte[188 * 20]);
+				ChannelID id = new ChannelID();
+				id.m_DevID = new DeviceID(0, 9);
+				id.m_SID = 78;
+				Channel ch = new Channel(id);
+				ch.m_Caption = "Film: one";
+				ch.m_Url = new Uri(src).AbsoluteUri;
+				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+				GraphDescriptionList list = Main.Engines.Current.Engine_GetGraphDescriptionList();
+				Main.AddNewGraphsIfNeedAndSelectCurrent(list.m_List, list.m_CurrentGraph);
+
+				string fname = "";
+				ERecordResult rr = ERecordResult.OK;
+				RecordProcessID rec = null;
+				var raised = Watch(() => rec = CPC.Actions.ActionsHelperFunctions.Record(false, Main.GetCurrentGraph(), ref fname, DateTime.MinValue,
+					BaseEngineCP.ESchedulerCommand.None, "%channel%_%date%", out rr, false));
+
+				// the name is made before the check: the caption's ':' is not allowed in a file name
+				Assert.Equal("Film_ one_" + DateTime.Now.ToString("yyyy-MM-dd"), fname);
+				Assert.Null(rec);
+				Assert.Equal(ERecordResult.GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE, rr);
+				Assert.Contains(raised, r => r.Item1 == ELeftSideMode.MessageBox);
+				Assert.False(RecordProcessID.IsAnyRecording());
+			}
+			finally
+			{
+				ProvidersEngineInterface.BackApi = oldBack;
+				Main.SetCurrentChannel(SetChannelParams.ParamsForStopAll());
+			}
+		}
+
+		[Fact]
+		public void The_sleep_timer_asks_after_the_idle_time_and_then_runs_its_action()
+		{
+			// the action list as ActionListTests sets it up (temp data folder)
+			RuntimeHelpers.RunClassConstructor(typeof(ActionListTests).TypeHandle);
+			if (CpcEnginesOptions.Ini == null)
+				CpcEnginesOptions.LoadSettingsIfFirstTime(new NetIniFile(new PclFileImp(Path.GetTempFileName())));
+			IOSDManager oldOsd = UIApi.m_pOsdManager;
+			SleepTimerClass timer = CActionList._m.m_SleepTimer;
+			UIApi.m_pOsdManager = COSDManager.manager;
+			try
+			{
+				timer.m_Command = "Mute";
+				timer.m_MinDelay = TimeSpan.Zero;
+				CpcEnginesOptions.Mute = false;
+				timer.OnTimer();
+				Assert.False(COSDManager.manager.osdExitConfirmation.IsVisible);
+
+				timer.m_Mode = SleepTimerClass.EMode.Enabled;
+				timer.OnTimer();
+				Assert.True(COSDManager.manager.osdExitConfirmation.IsVisible);
+				Assert.False(CpcEnginesOptions.Mute);
+
+				// the confirmation counts down its delay, then runs the timer's action
+				var ask = Application.OpenForms.OfType<OSDExitConfirmationForm>().Single();
+				Assert.False(ask.IsRequestClose(DateTime.Now, TimeSpan.Zero));
+				Assert.True(ask.IsRequestClose(DateTime.Now.AddSeconds(timer.GetDelayBeforeDoOperationInSeconds() + 1), TimeSpan.Zero));
+				Assert.True(CpcEnginesOptions.Mute);
+			}
+			finally
+			{
+				COSDManager.manager.osdExitConfirmation.Hide();
+				COSDManager.manager.osdVolume.Hide();
+				UIApi.m_pOsdManager = oldOsd;
+				timer.SetDefault();
+				CpcEnginesOptions.Mute = false;
+			}
+		}
+	}
+}

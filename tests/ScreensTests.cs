@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using BaseEngine;
+using BaseTypes;
+using ChList;
+using CPC.Engines;
+using CPC.Engines.ProgEngine;
+using CPC.Engines.Settings;
+using ElmeVex.Actions;
+using NoPCLImp;
+using ProvidersEngine;
+using Tools;
+using UIC.Actions;
+using UIC.Actions.MenuHotKeysActions;
+using UIC.AppWindows;
+using UIC.PlatformDepended;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// Screens and commands around playback: open a file, the navigation bar, snapshot, PIP, the
+	/// status and teletext windows, plugins. The core plays on the engine stand-in.
+	/// </summary>
+	public class ScreensTests : IDisposable
+	{
+		static string _Dir;
+		readonly IPlatformDialogs m_OldDialogs = API.PlatformDialogs;
+		readonly IUiSounds m_OldSounds = API.UiSounds;
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly ActionsManager m_OldActions = ActionsManager._m;
+
+		/// <summary>The file dialog answers with the files it was given; counts beeps.</summary>
+		class Dialogs : IPlatformDialogs
+		{
+			public string[] Files;
+			public override bool IsOsOpenMultiFilesPossible() { return true; }
+			public override void OsOpenMultiFiles(string extMaskList, SelectMultiFileEventHandler ev) { ev(Files.ToList()); }
+		}
+
+		class Beeps : IUiSounds
+		{
+			public int Errors;
+			public override void PlayError() { Errors++; }
+		}
+
+		readonly Beeps m_Beeps = new Beeps();
+		/// <summary>the panels the program asked the main window to show (the desktop opens them as dialogs)</summary>
+		readonly List<UIC.LeftSide.ELeftSideMode> m_Panels = new List<UIC.LeftSide.ELeftSideMode>();
+
+		bool OnSwitchMode(ref UIC.LeftSide.ELeftSideMode left, ref UIC.RightSide.ERightSideMode right, UIC.DialogPanels.DlgPanelInitParams p)
+		{
+			m_Panels.Add(left);
+			return true;
+		}
+
+		// The program's start: owner, settings, TV sources, engine; the desktop's UI API and actions.
+		public ScreensTests()
+		{
+			NoPLCImpementation.Init(null);
+			// the main window's app window (MainForm sets it), where UIC actions show their panels
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			AppWindowsManager.MainWindow.SwitchModeHook += OnSwitchMode;
+			// no OSD dialog open (as ActionListTests sets it up)
+			RuntimeHelpers.RunClassConstructor(typeof(ActionListTests).TypeHandle);
+			if (_Dir == null)
+			{
+				_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+				Directory.CreateDirectory(_Dir);
+			}
+			if (Main.Engines.Current == null)
+			{
+				new UIC.CpcOwnerInUIC(true);
+				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(_Dir, MyFolders.OsDependedIniFileName)));
+				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
+				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(_Dir, "ProgTV.ini"))), "");
+				InitParameters p = new InitParameters();
+				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(_Dir);
+				p.ChannelList = new ChannelList(new PclFolderImp(_Dir));
+				ProvidersEngineInterface.Init(p, null);
+				Main.Start3();
+			}
+			API.UiSounds = m_Beeps;
+			UIApi._m = (IUIApi)Activator.CreateInstance(typeof(UIApi).Assembly.GetType("ElmeVex.UIApiImplementation"), new object[] { null });
+			ActionsManager._m = new DesktopActionsManager();
+			ActionsManager._m.Init();
+		}
+
+		public void Dispose()
+		{
+			Main.SetCurrentChannel(SetChannelParams.ParamsForStopCurrent());
+			AppWindowsManager.MainWindow.SwitchModeHook -= OnSwitchMode;
+			API.PlatformDialogs = m_OldDialogs;
+			API.UiSounds = m_OldSounds;
+			UIApi._m = m_OldUi;
+			ActionsManager._m = m_OldActions;
+		}
+
+		static string NewFile(string name, int size)
+		{
+			string f = Path.Combine(_Dir, name);
+			byte[] data = new byte[size];
+			new Random(size).NextBytes(data);
+			File.WriteAllBytes(f, data);
+			return f;
+		}
+
+		/// <summary>File→Open file (Ctrl+O) as the menu runs it: the chosen file plays.</summary>
+		Graph OpenFile(string name)
+		{
+			string file = NewFile(name, 188 * 100);
+			API.PlatformDialogs = new Dialogs { Files = new[] { file } };
+			Assert.True(ActionsManager._m.FindMenuHotkeyAction(Shortcuts.OpenFile).Execute());
+			// What the video window list does when the engine reports its graphs.
+			GraphDescriptionList list = Main.Engines.Current.Engine_GetGraphDescriptionList();
+			Main.AddNewGraphsIfNeedAndSelectCurrent(list.m_List, list.m_CurrentGraph);
+			Graph g = Main.GetCurrentGraph();
+			Assert.NotNull(g);
+			return g;
+		}
+
+		[Fact]
+		public void File_Open_plays_the_chosen_file_on_the_engine()
+		{
+			Graph g = OpenFile("open.ts");
+			Assert.True(Main.IsAnyPlayback());
+			Assert.Equal(Path.Combine(_Dir, "open.ts"), IEnginePlatformApi.g_EnginePlatformApi.EnAPI_ThGetState((uint)g.ID.UnsafeID, IEnginePlatformApi.EStateMode.PlaybackFileName));
+		}
+
+		[Fact]
+		public void Navigation_bar_Stop_ends_the_file_and_Pause_waits_for_the_engines_timeshift_state()
+		{
+			Graph g = OpenFile("nav.ts");
+			HybridTimeShift._m.Init();
+			// the engine reports no timeshift state (its format is defined nowhere): pause and the section buttons stay off
+			Assert.False(HybridTimeShift._m.IsPausePossible);
+			Assert.True(ActionsManager._m.ExecuteByAlias("Pause", ""));
+			Assert.False(g.IsPaused());
+			Assert.True(ActionsManager._m.ExecuteByAlias("Stop", ""));
+			Assert.False(Main.IsAnyPlayback());
+		}
+
+		[Fact]
+		public void Snapshot_of_a_playing_file_asks_the_engine_and_reports_that_no_picture_came()
+		{
+			OpenFile("shot.ts");
+			string old = EnginesSettings.Record.m_ScreenShortsFolder;
+			EnginesSettings.Record.m_ScreenShortsFolder = Path.Combine(_Dir, "shots");
+			try {
+				Assert.False(ActionsManager._m.ExecuteByAlias("ScreenShot", ""));
+				Assert.Equal(1, m_Beeps.Errors);
+				Assert.Empty(Directory.GetFiles(EnginesSettings.Record.m_ScreenShortsFolder));
+			} finally {
+				EnginesSettings.Record.m_ScreenShortsFolder = old;
+			}
+		}
+
+		[Fact]
+		public void PIP_is_refused_by_the_licence_check_and_ChNew_opens_a_channel_in_a_second_graph()
+		{
+			OpenFile("pip.ts");
+			int graphs = Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count();
+			Assert.False(ActionsManager._m.ExecuteByAlias("TogglePIP", ""));
+			Assert.Equal(UIC.LeftSide.ELeftSideMode.MessageBox, m_Panels.Single());
+			Assert.Equal(graphs, Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count());
+
+			ChannelID id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 9);
+			id.m_SID = 321;
+			Channel ch = new Channel(id);
+			ch.m_Caption = "Second";
+			ch.m_Url = new Uri(NewFile("second.ts", 188 * 10)).AbsoluteUri;
+			ChannelList._m.Save(ch);
+			CActionList._m.FindByAlias("ChNew").Execute(id.GetAsString());
+			Assert.Equal(graphs + 1, Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count());
+		}
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using ElmeVex;
+using ElmeVex.Actions;
+using NoPCLImp;
+using Providers;
+using Tools;
+using UIC.Actions;
+using UIC.AppWindows;
+using Xunit;
+
+namespace ElmeVexTests
+{
+	/// <summary>
+	/// The main window and its action lists as Program.Main joins them (no engine started): the
+	/// first start's command line, Exit, and the window mode kept in MeldaTra.ini.
+	/// </summary>
+	public class StartAndWindowTests : IDisposable
+	{
+		static readonly FieldInfo OptionsIni = typeof(CMyOptions).GetField("m_ini", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly string m_IniPath = Path.GetTempFileName();
+		readonly object m_OldIni = OptionsIni.GetValue(null);
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly ActionsManager m_OldActions = ActionsManager._m;
+		readonly AppWindowsManager m_OldWindows = AppWindowsManager._m;
+		readonly AppWindow m_OldMainWindow = AppWindowsManager.MainWindow;
+		readonly MainForm m_OldForm = MainForm._m;
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+
+		public StartAndWindowTests()
+		{
+			// the action list as ActionListTests sets it up (temp data folder, no OSD dialog open)
+			RuntimeHelpers.RunClassConstructor(typeof(ElmeVex.Tests.ActionListTests).TypeHandle);
+			OptionsIni.SetValue(null, new NetIniFile(new PclFileImp(m_IniPath)));
+			// no TV sources: the toolbar's state asks the sources for their functions
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(Path.GetTempPath()), null);
+		}
+
+		public void Dispose()
+		{
+			OptionsIni.SetValue(null, m_OldIni);
+			UIApi._m = m_OldUi;
+			ActionsManager._m = m_OldActions;
+			AppWindowsManager.MainWindow = m_OldMainWindow;
+			AppWindowsManager._m = m_OldWindows;
+			ProvidersManager._m = m_OldSources;
+			MainForm._m = m_OldForm;
+			File.Delete(m_IniPath);
+		}
+
+		/// <summary>The window, its UI API and the desktop action list, as Program.Main makes them.</summary>
+		static MainForm Start()
+		{
+			var f = new MainForm();
+			Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.UIApiImplementation", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { f }, null);
+			ActionsManager._m = new DesktopActionsManager();
+			ActionsManager._m.Init();
+			return f;
+		}
+
+		int SavedMode()
+		{
+			return new NetIniFile(new PclFileImp(m_IniPath)).ReadInt("MainTVWindow", "Mode", 0);
+		}
+
+		[Fact]
+		public void The_first_start_runs_its_own_command_line()
+		{
+			using (MainForm f = Start())
+			{
+				ActionsManager._m.ExecuteCommandLine(new CPC.PEWrapper.DialogOwner(f), new[] { "/WindowMode" }, false);
+				Assert.Equal(EMainFormMode.TvWindow, UIApi._m.ActionList_GetMainWindowMode());
+			}
+		}
+
+		[Fact]
+		public void Exit_closes_the_window_and_saves_its_mode()
+		{
+			MainForm f = Start();
+			IntPtr handle = f.Handle;
+			ActionsManager._m.ExecuteByAlias(ECommandStrings.FullScreen);
+			Assert.True(ActionsManager._m.ExecuteByAlias(ECommandStrings.Exit));
+			var sw = Stopwatch.StartNew();
+			while (!f.IsDisposed && sw.ElapsedMilliseconds < 5000) Application.DoEvents();
+			Assert.True(f.IsDisposed);
+			Assert.Equal(2, SavedMode()); // Fullscreen
+		}
+
+		[Fact]
+		public void The_saved_mode_comes_back_and_a_mode_change_keeps_the_panels()
+		{
+			File.WriteAllText(m_IniPath, "[MainTVWindow]\r\nMode=3\r\n");
+			using (MainForm f = Start())
+			{
+				Assert.Equal(EMainFormMode.TvWindow, UIApi._m.ActionList_GetMainWindowMode());
+				// full screen hides the toolbar and navigation bar; back in normal mode they are shown again
+				ActionsManager._m.ExecuteByAlias("Normal");
+				ActionsManager._m.ExecuteByAlias(ECommandStrings.FullScreen);
+				ActionsManager._m.ExecuteByAlias("Normal");
+				Assert.Equal(EMainFormMode.Normal, UIApi._m.ActionList_GetMainWindowMode());
+				object config = typeof(MainForm).GetField("m_MFConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				foreach (string flag in new[] { "bShowToolBar", "bShowNavigatorBar" })
+					Assert.True((bool)config.GetType().GetField(flag).GetValue(config), flag);
+			}
+		}
+	}
+}
