@@ -118,6 +118,49 @@ namespace ElmeVex.Tests
 			Assert.False(next.Execute());
 		}
 
+		// Settings > TV Sources lists the network sources; a click on one not in use yet makes its
+		// source and opens that source's properties panel (for IPTV: the playlist URL page).
+		[Fact]
+		public void TV_sources_list_the_network_sources_and_adding_an_IPTV_source_opens_its_properties_page()
+		{
+			var shown = UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.UI_GetSortedListOfDevices(true)
+				.Where(UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesSettingsDlgPanel.IsGoodDeviceForList).ToList();
+			Providers.Devices.DeviceInfoWrapper iptv = shown.Single(d => d.IsNetProvider && d.m_Meta == Providers.Devices.NetProviders.g_FendeVel);
+
+			PEMain old = PEMain.st;
+			Dialogs dialogs = new Dialogs();
+			PEMain.st = new PEMain(null, dialogs, null);
+			try
+			{
+				ProvidersManager.ShowDialogForAddNewProvider(null, iptv, "", null);
+			}
+			finally
+			{
+				PEMain.st = old;
+			}
+			Assert.Equal(UIC.LeftSide.ELeftSideMode.IPTV_Properties, dialogs.Shown);
+		}
+
+		// Settings > CAM interface (Alt+C) opens the CAM window; the stand-in device has no CI.
+		[Fact]
+		public void Alt_C_opens_the_CAM_window_and_the_sources_offer_no_CI()
+		{
+			Assert.True(ActionsManager._m.FindMenuHotkeyAction(Shortcuts.SettingsCAM).Execute());
+			Assert.Contains(Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "CIForm");
+			Assert.False(ProvidersManager._m.GetAllAvailableFunctions().HasFlag(AvailableFunctions.EFlags.ProvidersEngine_CI));
+		}
+
+		/// <summary>The program's dialogs, keeping the panel a source's properties open in.</summary>
+		class Dialogs : CPC.PEWrapper.MyUICDialogsInterface
+		{
+			public UIC.LeftSide.ELeftSideMode Shown;
+			protected override bool ShowDialog(UIC.LeftSide.ELeftSideMode mode, UIC.DialogPanels.DlgPanelInitParams p, ProvidersEngine.DialogResultAction result)
+			{
+				Shown = mode;
+				return true;
+			}
+		}
+
 		/// <summary>The view's selection, as the list control gives it to the edit commands.</summary>
 		class Selection : IUIChannelTree
 		{

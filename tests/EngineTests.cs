@@ -28,7 +28,11 @@ namespace ElmeVex.Tests
 			_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(_Dir);
 			if (Main.Engines.Current != null)
+			{
+				// the channel history reads the current list (another test may have put its own back)
+				if (ChannelList._m == null) new ChannelList(new PclFolderImp(_Dir));
 				return;
+			}
 			new UIC.CpcOwnerInUIC(true);
 			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(_Dir, MyFolders.OsDependedIniFileName)));
 			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);

@@ -117,7 +117,14 @@ namespace ElmeVex.Tests
 			Assert.Equal(3, render.GetEpgChannelList()[1].Events.Count);
 		}
 
-		// Find selects the first event holding the text, Find next the following ones, then reports the end.
+		/// <summary>Left edge of the grid's time scale.</summary>
+		static DateTime GridStart(BaseEpgRender render)
+		{
+			return (DateTime)typeof(GridEpgRenderPanel).GetField("m_UtcStart", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(((GridEpgRender)render).GridPanel);
+		}
+
+		// Find selects the first event holding the text, Find next the following ones, then reports the end;
+		// a found event off the grid's time range brings the grid to half an hour before it.
 		[Fact]
 		public void Find_in_the_guide_selects_the_matching_events_one_after_another()
 		{
@@ -126,6 +133,7 @@ namespace ElmeVex.Tests
 			Assert.Equal("Film: The long road", render.GetCurrentEpgEvent().GetDefaultCaption());
 			Assert.True(render.FindText("FILM", true, true));
 			Assert.Equal("Late film", render.GetCurrentEpgEvent().GetDefaultCaption());
+			Assert.Equal(m_Hour.AddHours(1.5), GridStart(render));
 			Assert.True(render.FindText("FILM", true, true));
 			Assert.Equal("Film club", render.GetCurrentEpgEvent().GetDefaultCaption());
 			Assert.Equal("Guide Two", render.GetCurrentEpgChannel().OrigenalChannel.m_Caption);
@@ -174,7 +182,8 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void A_reminder_pops_up_half_a_minute_before_its_event_with_the_channel()
 		{
-			if (CPC.CpcApi2.Owner == null) new CD.ProgDVBCpcOwner();
+			CPC.CpcApi2.ICpcOwnerApi oldOwner = CPC.CpcApi2.Owner;
+			if (oldOwner == null) new CD.ProgDVBCpcOwner();
 			EpgChannel ch = EpgInstance.MainStorage.Find(m_Tree.Enums_GetAllChannelsNodes()[1].Channel.m_ID);
 			var popups = new Popups();
 			AppWindowsManager.MainWindow.SwitchModeHook += popups.Hook;
@@ -197,6 +206,7 @@ namespace ElmeVex.Tests
 			{
 				AppWindowsManager.MainWindow.SwitchModeHook -= popups.Hook;
 				CPCScheduler._m.Done();
+				CPC.CpcApi2.Init(oldOwner);
 			}
 		}
 

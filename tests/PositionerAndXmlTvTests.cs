@@ -143,12 +143,12 @@ namespace ElmeVex.Tests
 		}
 
 		/// <summary>Runs act on the dialog of type T once the program shows it (modal), then closes it.</summary>
-		static void WhenShown<T>(Action<T> act, List<Exception> errors) where T : Form
+		static void WhenShown<T>(Action<T> act, List<Exception> errors, Func<T, bool> which = null) where T : Form
 		{
 			EventHandler h = null;
 			h = delegate
 			{
-				T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+				T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => which == null || which(x));
 				if (f == null || !f.Visible) return;
 				Application.Idle -= h;
 				try { act(f); }
@@ -204,6 +204,43 @@ namespace ElmeVex.Tests
 			Assert.True(back.m_Usals.m_bEnabled);
 			Assert.Equal(55.75, back.m_Usals.m_Latitude, 6);
 			Assert.Equal(37.62, back.m_Usals.m_Longitude, 6);
+		}
+
+		[Fact]
+		public void An_xmltv_file_imported_from_the_guide_window_lands_in_the_main_guide_storage()
+		{
+			// A channel of the list and a guide file that names it.
+			ChannelID id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 1);
+			id.m_SID = 5;
+			ChannelList._m.m_Storage.Save(new Channel(id) { m_Caption = "Test One" });
+			DateTime start = DateTime.UtcNow.AddHours(1);
+			string file = Path.Combine(m_Dir, "guide.xml");
+			File.WriteAllText(file,
+				"<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tv>\n" +
+				" <channel id=\"one\"><display-name>Test One</display-name></channel>\n" +
+				" <programme start=\"" + start.ToString("yyyyMMddHH0000") + " +0000\" stop=\"" + start.AddHours(1).ToString("yyyyMMddHH0000") +
+				" +0000\" channel=\"one\"><title>Evening news</title></programme>\n</tv>\n");
+
+			// The guide window's import button; the file is chosen in the open dialog.
+			var errors = new List<Exception>();
+			using (EpgForm f = new EpgForm())
+			{
+				f.Show();
+				OpenFileDialog open = Field<OpenFileDialog>(f, "importDialog");
+				WhenShown<Form>(d =>
+				{
+					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open)).Text = file;
+					typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(open, new object[] { null, EventArgs.Empty });
+				}, errors, d => d != f && d.Modal);
+				Click(f, "importButton");
+				f.Close();
+			}
+
+			Assert.Empty(errors);
+			EPG.Data.EpgChannel found = EPG.EpgInstance.MainStorage.Find(id);
+			Assert.NotNull(found);
+			Assert.Contains(found.Events, e => e.GetDefaultCaption() == "Evening news");
 		}
 
 		[Fact]

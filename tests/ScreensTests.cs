@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
 using ChList;
@@ -16,6 +18,7 @@ using Tools;
 using UIC.Actions;
 using UIC.Actions.MenuHotKeysActions;
 using UIC.AppWindows;
+using UIC.MenuModels;
 using UIC.PlatformDepended;
 using Xunit;
 
@@ -32,6 +35,7 @@ namespace ElmeVex.Tests
 		readonly IUiSounds m_OldSounds = API.UiSounds;
 		readonly IUIApi m_OldUi = UIApi._m;
 		readonly ActionsManager m_OldActions = ActionsManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
 
 		/// <summary>The file dialog answers with the files it was given; counts beeps.</summary>
 		class Dialogs : IPlatformDialogs
@@ -84,6 +88,8 @@ namespace ElmeVex.Tests
 				ProvidersEngineInterface.Init(p, null);
 				Main.Start3();
 			}
+			// the channel base and lists of our data folder
+			new ChannelList(new PclFolderImp(_Dir));
 			API.UiSounds = m_Beeps;
 			UIApi._m = (IUIApi)Activator.CreateInstance(typeof(UIApi).Assembly.GetType("ElmeVex.UIApiImplementation"), new object[] { null });
 			ActionsManager._m = new DesktopActionsManager();
@@ -98,6 +104,7 @@ namespace ElmeVex.Tests
 			API.UiSounds = m_OldSounds;
 			UIApi._m = m_OldUi;
 			ActionsManager._m = m_OldActions;
+			ChannelList._m = m_OldList;
 		}
 
 		static string NewFile(string name, int size)
@@ -107,6 +114,19 @@ namespace ElmeVex.Tests
 			new Random(size).NextBytes(data);
 			File.WriteAllBytes(f, data);
 			return f;
+		}
+
+		/// <summary>A channel of the channel base whose source is a new local file.</summary>
+		static Channel NewChannel(string caption, ushort sid)
+		{
+			ChannelID id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 9);
+			id.m_SID = sid;
+			Channel ch = new Channel(id);
+			ch.m_Caption = caption;
+			ch.m_Url = new Uri(NewFile(caption + ".ts", 188 * 10)).AbsoluteUri;
+			ChannelList._m.Save(ch);
+			return ch;
 		}
 
 		/// <summary>File→Open file (Ctrl+O) as the menu runs it: the chosen file plays.</summary>
@@ -129,6 +149,17 @@ namespace ElmeVex.Tests
 			Graph g = OpenFile("open.ts");
 			Assert.True(Main.IsAnyPlayback());
 			Assert.Equal(Path.Combine(_Dir, "open.ts"), IEnginePlatformApi.g_EnginePlatformApi.EnAPI_ThGetState((uint)g.ID.UnsafeID, IEnginePlatformApi.EStateMode.PlaybackFileName));
+		}
+
+		[Fact]
+		public void A_drop_takes_media_files_and_playlists_and_two_files_play_as_a_playlist_from_the_first()
+		{
+			Assert.False(UIC.Managers.OpenFilesManager.IsSupported(new[] { "notes.txt" }));
+			Assert.True(UIC.Managers.OpenFilesManager.IsSupported(new[] { "notes.txt", "list.m3u8" }));
+			string a = NewFile("drop1.ts", 188 * 20), b = NewFile("drop2.ts", 188 * 30);
+			Assert.True(UIC.Managers.OpenFilesManager.IsSupported(new[] { a, b }));
+			Assert.True(UIC.Managers.OpenFilesManager.Do(null, new[] { a, b }));
+			Assert.Contains("drop1.ts", IEnginePlatformApi.g_EnginePlatformApi.EnAPI_GraphsGetList());
 		}
 
 		[Fact]
@@ -163,20 +194,86 @@ namespace ElmeVex.Tests
 		public void PIP_is_refused_by_the_licence_check_and_ChNew_opens_a_channel_in_a_second_graph()
 		{
 			OpenFile("pip.ts");
-			int graphs = Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count();
+			List<GraphID> before = Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Select(d => d.m_GraphID).ToList();
 			Assert.False(ActionsManager._m.ExecuteByAlias("TogglePIP", ""));
 			Assert.Equal(UIC.LeftSide.ELeftSideMode.MessageBox, m_Panels.Single());
-			Assert.Equal(graphs, Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count());
+			Assert.Equal(before.Count, Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count());
 
-			ChannelID id = new ChannelID();
-			id.m_DevID = new DeviceID(0, 9);
-			id.m_SID = 321;
-			Channel ch = new Channel(id);
-			ch.m_Caption = "Second";
-			ch.m_Url = new Uri(NewFile("second.ts", 188 * 10)).AbsoluteUri;
-			ChannelList._m.Save(ch);
-			CActionList._m.FindByAlias("ChNew").Execute(id.GetAsString());
-			Assert.Equal(graphs + 1, Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Count());
+			Channel second = NewChannel("Second", 321);
+			CActionList._m.FindByAlias("ChNew").Execute(second.m_ID.GetAsString());
+			GraphID child = Main.Engines.Current.Engine_GetGraphDescriptionList().m_List.Select(d => d.m_GraphID).Except(before).Single();
+			Assert.Contains("Second.ts", IEnginePlatformApi.g_EnginePlatformApi.EnAPI_GraphsGetList());
+			IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Graph_Close(child);
+		}
+			static UicMenuItem Item(UicMenuItemList list, string captionKey)
+		{
+			return list.FirstOrDefault(i => i.Text == CPC.Loc.g.GetString(captionKey));
+		}
+
+		[Fact]
+		public void A_file_without_teletext_gets_no_Teletext_entry_and_the_Teletext_key_is_not_taken()
+		{
+			OpenFile("text.ts");
+			Assert.Null(Item(UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow), "Teletext"));
+			Assert.False(ActionsManager._m.TryExecuteByKeycode(MyKeycode.T, true, true));
+		}
+
+		[Fact]
+		public void Playback_Information_asks_for_the_traffic_panel_and_the_timeshift_window_shows_no_buffer()
+		{
+			Main.SetCurrentChannel(new SetChannelParams(NewChannel("Info", 322), false));
+			Item(UIC.MenuModels.TopMenus.PlaybackTopMenu.Create(AppWindowsManager.MainWindow), "Information").RaiseAction(0);
+			Assert.Equal(UIC.LeftSide.ELeftSideMode.ChFormatInfo, m_Panels.Single());
+
+			// the navigation bar's status button
+			NotModalForms.TimeShiftBufferStatus.InvertShow(null);
+			try {
+				Assert.True(NotModalForms.TimeShiftBufferStatus.IsVisible());
+				Form f = Application.OpenForms.Cast<Form>().Last();
+				Assert.Contains(f.Controls.Cast<Control>(), c => c.Text == "--:--:-- - --:--:--");
+			} finally {
+				NotModalForms.TimeShiftBufferStatus.InvertShow(null);
+			}
+			Assert.False(NotModalForms.TimeShiftBufferStatus.IsVisible());
+		}
+
+		[Fact]
+		public void The_Plugins_menu_lists_the_engines_plugins_and_the_stand_in_has_none()
+		{
+			Assert.False(UIC.MenuModels.TopMenus.PluginsMenu.IsPressent());
+			Assert.Empty(UIC.MenuModels.TopMenus.PluginsMenu.Create(AppWindowsManager.MainWindow));
+		}
+
+		[Fact]
+		public void The_Visualization_menu_picks_the_visualization_the_radio_display_draws()
+		{
+			// the visualization settings live in the common ini, here one of our own data folder
+			FieldInfo dataPath = typeof(MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+			FieldInfo commonIni = typeof(UIC.Options).GetField("_CommonIni", BindingFlags.NonPublic | BindingFlags.Static);
+			object oldPath = dataPath.GetValue(null), oldIni = commonIni.GetValue(null);
+			dataPath.SetValue(null, new PclFolderImp(_Dir));
+			commonIni.SetValue(null, null);
+			IAudioVisualizationFactory old = API.AudioVisualizationFactory;
+			API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
+			try {
+			var list = new UicMenuItemList(AppWindowsManager.MainWindow);
+			Channel radio = new Channel(new ChannelID());
+			UIC.MenuModels.PopupContextMenus.ProgDvbVideoContextMenu.AddVisualisations(list, radio);
+			UicMenuItemList names = list.Single().DoOpeningEvent();
+			// "Disabled", then the desktop's visualizations
+			Assert.Equal(11, names.Count);
+			names[3].RaiseAction(3);
+			int current;
+			string[] all = API.AudioVisualizationFactory.GetNames(out current);
+			Assert.Equal(names[3].Text, all[current]);
+			Assert.True(UIC.OptionsElements.AudioVisualizationOptions.GetCurrentVisible(AppWindowsManager.MainWindow));
+			names[0].RaiseAction(0);
+			Assert.False(UIC.OptionsElements.AudioVisualizationOptions.GetCurrentVisible(AppWindowsManager.MainWindow));
+			} finally {
+				API.AudioVisualizationFactory = old;
+				dataPath.SetValue(null, oldPath);
+				commonIni.SetValue(null, oldIni);
+			}
 		}
 	}
 }

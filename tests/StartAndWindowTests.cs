@@ -82,13 +82,31 @@ namespace ElmeVexTests
 		public void Exit_closes_the_window_and_saves_its_mode()
 		{
 			MainForm f = Start();
-			IntPtr handle = f.Handle;
+			_ = f.Handle; // Exit closes the window through its message queue
 			ActionsManager._m.ExecuteByAlias(ECommandStrings.FullScreen);
 			Assert.True(ActionsManager._m.ExecuteByAlias(ECommandStrings.Exit));
+			WaitClosed(f);
+			Assert.Equal(2, SavedMode()); // Fullscreen
+		}
+
+		[Fact]
+		public void The_tray_menu_ends_with_Exit_which_closes_the_window()
+		{
+			MainForm f = Start();
+			_ = f.Handle;
+			var tray = (ContextMenuStrip)typeof(MainForm).GetField("TrayContextMenuStrip1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+			tray.Show(0, 0);
+			ToolStripItem exit = tray.Items[tray.Items.Count - 1];
+			tray.Close();
+			exit.PerformClick();
+			WaitClosed(f);
+		}
+
+		static void WaitClosed(MainForm f)
+		{
 			var sw = Stopwatch.StartNew();
 			while (!f.IsDisposed && sw.ElapsedMilliseconds < 5000) Application.DoEvents();
 			Assert.True(f.IsDisposed);
-			Assert.Equal(2, SavedMode()); // Fullscreen
 		}
 
 		[Fact]
@@ -98,9 +116,10 @@ namespace ElmeVexTests
 			using (MainForm f = Start())
 			{
 				Assert.Equal(EMainFormMode.TvWindow, UIApi._m.ActionList_GetMainWindowMode());
-				// full screen hides the toolbar and navigation bar; back in normal mode they are shown again
+				// full screen (the toolbar's button) hides the toolbar and navigation bar; back in normal mode they are shown again
 				ActionsManager._m.ExecuteByAlias("Normal");
-				ActionsManager._m.ExecuteByAlias(ECommandStrings.FullScreen);
+				((ToolStripItem)typeof(MainForm).GetField("ToolButtonFullScreen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).PerformClick();
+				Assert.Equal(EMainFormMode.Fullscreen, UIApi._m.ActionList_GetMainWindowMode());
 				ActionsManager._m.ExecuteByAlias("Normal");
 				Assert.Equal(EMainFormMode.Normal, UIApi._m.ActionList_GetMainWindowMode());
 				object config = typeof(MainForm).GetField("m_MFConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);

@@ -27,6 +27,9 @@ namespace ElmeVex.Tests
 		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
 		static readonly string DataDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		readonly object m_OldDataPath = DataPath.GetValue(null);
+		// The settings ini files are opened once, in the data folder of the moment: the test's are its own.
+		static readonly FieldInfo[] IniFields = { typeof(UIC.Options).GetField("_CommonIni", BindingFlags.NonPublic | BindingFlags.Static), typeof(UIC.Options).GetField("_OsIni", BindingFlags.NonPublic | BindingFlags.Static) };
+		readonly object[] m_OldIni = Array.ConvertAll(IniFields, f => f.GetValue(null));
 
 		static UicTests()
 		{
@@ -42,12 +45,14 @@ namespace ElmeVex.Tests
 		public UicTests()
 		{
 			DataPath.SetValue(null, new PclFolderImp(DataDir));
+			foreach (FieldInfo f in IniFields) f.SetValue(null, null);
 			UIC.Options.LoadSettingsIfFirstTime(false);
 		}
 
 		public void Dispose()
 		{
 			DataPath.SetValue(null, m_OldDataPath);
+			for (int i = 0; i < IniFields.Length; i++) IniFields[i].SetValue(null, m_OldIni[i]);
 		}
 
 		[Fact]

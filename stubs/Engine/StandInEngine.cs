@@ -32,6 +32,7 @@ namespace CPC.Engines.ProgEngine
 			public DateTime UtcStart;
 			public bool Paused;
 			public int Width, Height, Generation;
+			public int AudioPid = -1, SubtitlesPid = -1;
 			public Dictionary<EVideoParamID, int> Video = new Dictionary<EVideoParamID, int>();
 			public Dictionary<EObjectType, IntPtr> Objects = new Dictionary<EObjectType, IntPtr>();
 		}
@@ -284,10 +285,20 @@ namespace CPC.Engines.ProgEngine
 		public override bool EnAPI_SetSubtitles(bool en, int pid, bool isTeletext)
 		{
 			GraphState g = Find(GraphID.Current());
+			if (g != null && !isTeletext) g.SubtitlesPid = en ? pid : -1;
 			return g != null && !isTeletext && pid >= 0 && en;
 		}
 
-		public override bool EnAPI_SetAudioPid(GraphID graphID, int type, int pid) { return Find(graphID) != null; }
+		public override bool EnAPI_SetAudioPid(GraphID graphID, int type, int pid)
+		{
+			GraphState g = Find(graphID);
+			if (g != null) g.AudioPid = pid;
+			return g != null;
+		}
+
+		/// <summary> the audio and subtitles PIDs the graph plays (-1: none chosen, subtitles off) </summary>
+		public int GetAudioPid(GraphID graphID) { GraphState g = Find(graphID); return g == null ? -1 : g.AudioPid; }
+		public int GetSubtitlesPid(GraphID graphID) { GraphState g = Find(graphID); return g == null ? -1 : g.SubtitlesPid; }
 
 		public override string EnAPI_Graph_GetChannel(GraphID graphID)
 		{

@@ -107,7 +107,6 @@ namespace ElmeVex
             foreach (var w in m_Windows)
             {
                 var f = w.Form as BaseOsdForm;
-                if (f != null) Console.WriteLine("DBG13 " + w.GetName() + " " + f.Visible + " " + f.IsRequestClose(DateTime.UtcNow, CMyOptions._m.UI.m_AutoHidePanelsTime) + " " + f.Bounds);
                 if (f != null && f.Visible && f.IsRequestClose(DateTime.UtcNow, CMyOptions._m.UI.m_AutoHidePanelsTime))
                     w.Hide();
             }

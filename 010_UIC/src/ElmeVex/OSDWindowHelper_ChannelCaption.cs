@@ -24,7 +24,6 @@ namespace ElmeVex
 
         public void OnChangeChannel(bool needShow)
         {
-Console.WriteLine("DBG13 change " + needShow + " " + UIC.Options.bShowChannelInfoAfterSelectFromList + " " + CPC.Engines.Settings.AVSettings.bProgDvbOsd2Mode);
             if (needShow && UIC.Options.bShowChannelInfoAfterSelectFromList)
             {
                 // In these modes m_LastChannelChange stays unset, so OnTimer and OnAfterRenderInit
@@ -77,7 +76,6 @@ Console.WriteLine("DBG13 change " + needShow + " " + UIC.Options.bShowChannelInf
 
         public void TryInit()
         {
-Console.WriteLine("DBG13 tryinit " + (UIC.MultiChannel.MultiChannelManagerBase._mBase != null) + _bInited);
             // the video panels manager (VideoPanels.Manager) is the UIC multi-channel manager
             if (UIC.MultiChannel.MultiChannelManagerBase._mBase != null)
             {

@@ -36,6 +36,7 @@ namespace ElmeVex
             UIApi.m_pOsdManager = COSDManager.manager;
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
             UIC.PlatformDepended.API.PlatformDialogs = new CD.UICWrapper.WinFormsPlatformDialogs();
+            UIC.PlatformDepended.API.Clipboard = new CD.UICWrapper.WinFormsClipboard();
             UIC.PlatformDepended.API.UiSounds = new GuiUiSounds();
             UIC.PlatformDepended.API.DisplayPlatformApi = new CD.UICWrapper.WinFormsDisplayPlatformApi();
             UIC.UIElementModels.UIElementModelsViewCreator.Factory = new CD.UICWrapper.UIElements.WinFormsUIElementsFactory();

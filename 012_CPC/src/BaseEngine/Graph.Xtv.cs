@@ -217,6 +217,7 @@ namespace BaseEngine
         public virtual void VideoWindow_SetRatio(Ratio r)
         {
             _Ratio = r;
+            SetEngineVideoParam(IEnginePlatformApi.EVideoParamID.Ratio, r.Value);
         }
 
         public virtual ELetterBox VideoWindow_GetLetterBox()
@@ -227,6 +228,7 @@ namespace BaseEngine
         public virtual void VideoWindow_SetLetterBox(ELetterBox lb)
         {
             _LetterBox = lb;
+            SetEngineVideoParam(IEnginePlatformApi.EVideoParamID.LetterBox, (int)lb);
         }
 
         public virtual int VideoWindow_GetZoom()
@@ -237,6 +239,15 @@ namespace BaseEngine
         public virtual void VideoWindow_SetZoom2(int percent)
         {
             _Zoom = percent;
+            SetEngineVideoParam(IEnginePlatformApi.EVideoParamID.Zoom, percent);
+        }
+
+        /// <summary> the engine's video window of this graph takes the value (as ParentControlDialogMode) </summary>
+        void SetEngineVideoParam(IEnginePlatformApi.EVideoParamID id, int value)
+        {
+            EnginePlatformApiCPCImp a = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+            if (!_ID.IsMediaPlayer && a != null && a.OsWrapper != null)
+                a.OsWrapper.EnAPI_Video_SetParam(_ID, id, value);
         }
 
         public virtual E3DFormat VideoWindow_Get3DFormat()

@@ -56,7 +56,8 @@ namespace ChList
 
 		public bool SetAdminPassword(string oldPw, string newPw, bool save)
 		{
-			if (!IsPasswordEmpty() && Hash(oldPw) != CurrentHash) return false;
+			// the old password is asked only while the lock is on (the options page shows its field then)
+			if (!IsDisabledProtection() && Hash(oldPw) != CurrentHash) return false;
 			m_PasswordHash = string.IsNullOrEmpty(newPw) ? "" : Hash(newPw);
 			// the options page has no switch of its own: a password set is the lock on
 			m_bEnabled = m_PasswordHash.Length > 0;

@@ -63,6 +63,8 @@ namespace CPC.Engines
             : this(node == null ? null : node.Channel, fAutorun)
         {
             Node = node;
+            // a playlist entry (file or link) plays by its url
+            Url = node == null ? null : node.Url;
             ChListPosition = new ChListPos { Node = node };
         }
 

@@ -292,7 +292,7 @@ namespace EPG.Data
                 lock (ec.Events.csEvents)
                     foreach (var ev in ec.Events)
                         foreach (var k in ev.Strings.Keys)
-                            ret[k] = new LanguageID(k);
+                            ret[new LanguageID(k)] = new LanguageID(k);
             return ret;
         }
         /// <summary>Languages of the guide of the given list channels, by name.</summary>

@@ -17,7 +17,8 @@ namespace Providers.LocalFiles
 			if (t == null)
 				return;
 			ChList.ChannelList._m.SelectList(t, true);
-			ChList.Node n = t.GetGlobalNextNode(null);
+			// the playlist's entries are url nodes
+			ChList.Node n = t.FirstOrDefault(x => x.Url != null);
 			if (n != null)
 				CPC.Engines.Main.SetCurrentChannel(new CPC.Engines.SetChannelParams(n, true));
 		}

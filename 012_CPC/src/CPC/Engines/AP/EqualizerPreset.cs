@@ -30,8 +30,8 @@ namespace CPC.Engines.AP
         }
 
         /// <summary>
-        /// Fills list with the "disabled" preset (all zero) and the built-in ones; userCaption, when
-        /// given, adds the settings' current bands under that name.
+        /// Fills list with the "disabled" preset (all zero), the built-in ones and the user's from the
+        /// presets file; userCaption, when given, adds the settings' current bands under that name.
         /// </summary>
         public static void LoadPresets(List<EqualizerPreset> list, string disabledCaption, string userCaption, AudioProcessorSettings s)
         {
@@ -47,6 +47,14 @@ namespace CPC.Engines.AP
                     e.m_Band[i] = int.Parse(v[i]);
                 list.Add(e);
             }
+            // the user's presets, as the desktop writes them ("name":preamp:b0,...,b9)
+            if (g_LoadFile != null && g_LoadFile.IsExists())
+                foreach (string line in g_LoadFile.ReadAllLines())
+                {
+                    var f = new ElmeVex.bc.EqualizerPreset();
+                    if (f.SetFromString(line))
+                        list.Add(new EqualizerPreset { m_Name = f.m_Name, m_Band = f.m_Band });
+                }
             if (!string.IsNullOrEmpty(userCaption))
             {
                 var u = new EqualizerPreset { m_Name = userCaption };

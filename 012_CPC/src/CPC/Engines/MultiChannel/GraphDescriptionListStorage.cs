@@ -37,7 +37,7 @@ namespace CPC.Engines.MultiChannel
             // the core takes the engine's graphs and current graph first (as GraphListManager.RefreshGraphList2 does)
             GraphDescriptionList l = GetList();
             if (l != null)
-            {System.Console.WriteLine("DBG13 changed " + id.UnsafeID + " " + l.m_CurrentGraph.UnsafeID + " " + (_Changed == null));
+            {
                 Main.AddNewGraphsIfNeedAndSelectCurrent(l.m_List, l.m_CurrentGraph);
                 Main.Engines.OnSelectGraph(l.m_CurrentGraph);
                 CurrentChannelStore.OnUpdateGraphList(l.m_CurrentGraph, l.m_List);

@@ -53,6 +53,9 @@ namespace CPC.Engines.Storage
                 bWaitingAddChannelToList = false;
                 return false;
             }
+            // it plays: the UI offers the new channel for the list
+            if (addChannel)
+                CpcApi2.Owner.Dlg_OnNewNetworkChannel(ch);
             return true;
         }
     }

@@ -1,0 +1,342 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
+using BaseEngine;
+using BaseTypes;
+using ChList;
+using CPC.Engines;
+using CPC.Engines.ProgEngine;
+using CPC.Engines.Settings;
+using CPC.Engines.Storage;
+using ElmeVex.Actions;
+using ElmeVex.CD.UICWrapper;
+using IniFiles;
+using NoPCLImp;
+using ProvidersEngine;
+using Tools;
+using UIC.Actions;
+using UIC.Actions.MenuHotKeysActions;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using UIC.RightSide;
+using UIC.UIElementModels;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// The options dialog (Alt+O), key bindings from Options→Controls, parental control, the licence
+	/// check of pro functions and the main window's skin from the settings ini.
+	/// </summary>
+	public class OptionsAndControlsTests : IDisposable
+	{
+		static readonly Assembly App = typeof(MainForm).Assembly;
+		static readonly FieldInfo DataPath = typeof(MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		static readonly string DataDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly UIC.PlatformDepended.IDisplayPlatformApi m_OldDisplay = UIC.PlatformDepended.API.DisplayPlatformApi;
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly ChannelList m_OldList = ChannelList._m;
+
+		/// <summary>Requests the UIC makes for a dialog, taken instead of showing it.</summary>
+		readonly List<KeyValuePair<ELeftSideMode, DlgPanelInitParams>> m_Asked = new List<KeyValuePair<ELeftSideMode, DlgPanelInitParams>>();
+
+		static OptionsAndControlsTests()
+		{
+			Directory.CreateDirectory(DataDir);
+			NoPLCImpementation.Init(null);
+			new UIC.LifeCycle.AppLoading().PrePrePreInit_InitFileSystem();
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			// the action list on its data folder, no OSD dialog open (as ActionListTests sets it)
+			RuntimeHelpers.RunClassConstructor(typeof(ActionListTests).TypeHandle);
+		}
+
+		// The program's data folder is a temp folder; the UIC settings are read first, as at start.
+		public OptionsAndControlsTests()
+		{
+			DataPath.SetValue(null, new PclFolderImp(DataDir));
+			UIC.Options.BeforeReload();
+			UIC.Options.LoadSettingsIfFirstTime(true);
+			UIC.PlatformDepended.API.DisplayPlatformApi = (UIC.PlatformDepended.IDisplayPlatformApi)Activator.CreateInstance(App.GetType("ElmeVex.CD.UICWrapper.WinFormsDisplayPlatformApi", true), true);
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(App.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			AppWindowsManager.DefaultDialogWindow.SwitchModeHook += TakeDialog;
+		}
+
+		public void Dispose()
+		{
+			AppWindowsManager.DefaultDialogWindow.SwitchModeHook -= TakeDialog;
+			UIC.PlatformDepended.API.DisplayPlatformApi = m_OldDisplay;
+			UIApi._m = m_OldUi;
+			ChannelList._m = m_OldList;
+			DataPath.SetValue(null, m_OldDataPath);
+		}
+
+		bool TakeDialog(ref ELeftSideMode mode, ref ERightSideMode vmode, DlgPanelInitParams imps)
+		{
+			m_Asked.Add(new KeyValuePair<ELeftSideMode, DlgPanelInitParams>(mode, imps));
+			return true;
+		}
+
+		/// <summary>A UIC page or dialog panel on the program's WinForms views.</summary>
+		static BaseDlgPanel OpenPanel(ELeftSideMode mode, DlgPanelInitParams imps)
+		{
+			IGroup root = (IGroup)Activator.CreateInstance(App.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
+			var creator = new UIElementModelsViewCreator(root, null, null);
+			return DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(mode, imps, null, creator, AppWindowsManager.MainWindow, false, 0), imps);
+		}
+
+		/// <summary>The panel of the options dialog's first page (user interface).</summary>
+		static BaseDlgPanel FirstPage(ProgDVBOptionsForm f)
+		{
+			object page = ((System.Collections.IList)typeof(ProgDVBOptionsForm).GetField("_Pages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f))[0];
+			return (BaseDlgPanel)page.GetType().GetProperty("ModelContext").GetValue(page);
+		}
+
+		static UIC.UIElementModels.CheckBox.BaseModel HiContrast(ProgDVBOptionsForm f)
+		{
+			return FirstPage(f).List.OfType<UIC.UIElementModels.CheckBox.BaseModel>().Single(m => m.GetType().Name == "HiContrastFocusOptions");
+		}
+
+		[Fact]
+		public void AltO_opens_the_options_dialog_whose_changed_setting_is_saved_and_read_back()
+		{
+			// Alt+O, as the main window converts it, is the desktop options dialog in the program's action list.
+			var am = new DesktopActionsManager();
+			am.Init();
+			var altO = (MyKeycode)App.GetType("ElmeVex.bc.KeyConvertor", true).GetMethod("ToCPC").Invoke(null, new object[] { Keys.Alt | Keys.O });
+			Assert.Equal("OptionsMenuHotKeyAction", am.FindMenuHotkeyAction(altO).GetType().Name);
+
+			bool before = UIC.Options.bHiContrastFocus;
+			using (var f = new ProgDVBOptionsForm(CPC.PlatformDepended.EOptionsPages.Opt_Default))
+			{
+				f.Show();
+				HiContrast(f).SetValue(!before);
+				((Button)f.AcceptButton).PerformClick();
+				Assert.Equal(DialogResult.OK, f.DialogResult);
+			}
+			// The next start reads it from the settings file, and the dialog shows it.
+			UIC.Options.BeforeReload();
+			Assert.Equal(!before, UIC.Options.CommonIni.ReadBool(UIC.Options.UiKey, "HiContrastFocus", before));
+			UIC.Options.LoadSettingsIfFirstTime(true);
+			Assert.Equal(!before, UIC.Options.bHiContrastFocus);
+			using (var f = new ProgDVBOptionsForm(CPC.PlatformDepended.EOptionsPages.Opt_Default))
+				Assert.Equal(!before, HiContrast(f).GetValueFromUI());
+		}
+
+		/// <summary>The main window's API with no dialog parent (dialogs open without an owner).</summary>
+		class NoParentUi : RealProxy
+		{
+			public NoParentUi() : base(typeof(IUIApi)) { }
+			public override IMessage Invoke(IMessage msg)
+			{
+				var call = (IMethodCallMessage)msg;
+				return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+			}
+		}
+
+		[Fact]
+		public void A_key_set_in_Options_Controls_runs_its_action()
+		{
+			if (CpcEnginesOptions.Ini == null)
+				CpcEnginesOptions.LoadSettingsIfFirstTime(new NetIniFile(new PclFileImp(Path.GetTempFileName())));
+			IEnginePlatformApi.g_EnginePlatformApi = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+			UIApi._m = (IUIApi)new NoParentUi().GetTransparentProxy();
+			CActionList._m.Load();
+			CAction mute = CActionList._m.FindByAlias("Mute");
+			Keys oldKey = mute.m_Key, oldMod = mute.m_KbModifer;
+
+			// The key editor the Controls page's "bind keys" opens: Mute's row, "Set key", F7 through
+			// the program's key filter, OK.
+			bool filtered = false;
+			int ticks = 0;
+			var t = new Timer { Interval = 100 };
+			t.Tick += delegate
+			{
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ControlsForm");
+				if (f == null)
+				{
+					// another window opened instead: close it, so the test fails rather than waits
+					if (++ticks > 30) foreach (Form o in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) o.Close();
+					return;
+				}
+				t.Stop();
+				ListView list = f.Controls.OfType<ListView>().Single();
+				list.Items[CActionList._m.m_Actions.IndexOf(mute)].Selected = true;
+				f.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == PLoc.P.GetString("Set key")).PerformClick();
+				var key = Message.Create(list.Handle, 0x0100, (IntPtr)(int)Keys.F7, IntPtr.Zero);
+				filtered = ((IMessageFilter)CActionList._m).PreFilterMessage(ref key);
+				((Button)f.AcceptButton).PerformClick();
+			};
+			t.Start();
+			try
+			{
+				Assert.Equal(DialogResult.OK, UicDialogsManager._m.ShowDialog(ELeftSideMode.Options_Controls_Bind, ERightSideMode.NoneNone, new DlgPanelInitParams()));
+				Assert.True(filtered);
+				Assert.Equal((int)Keys.F7, ActionListTests_ControlsIni().ReadInt("Mute", "KeyboardKeyCmd", 0));
+
+				CpcEnginesOptions.Mute = false;
+				bool handled;
+				CActionList._m.SendKey(Keys.F7, out handled);
+				Assert.True(handled);
+				Assert.True(CpcEnginesOptions.Mute);
+			}
+			finally
+			{
+				t.Dispose();
+				mute.m_Key = oldKey;
+				mute.m_KbModifer = oldMod;
+				CActionList._m.Save();
+			}
+		}
+
+		static CIniFile ActionListTests_ControlsIni()
+		{
+			return new CIniFile(PEMain.st.InitParameters.ApplicationDataPath.OpenFileInfo("Controls.ini").GetLongFileName());
+		}
+
+		/// <summary>The engine on its stand-in and a channel base with one adult channel playing a local file.</summary>
+		static Channel AdultChannel()
+		{
+			if (Main.Engines.Current == null)
+			{
+				new UIC.CpcOwnerInUIC(true);
+				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(DataDir, MyFolders.OsDependedIniFileName)));
+				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
+				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(DataDir, "ProgTV.ini"))), "");
+				InitParameters p = new InitParameters();
+				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(DataDir);
+				p.ChannelList = new ChannelList(new PclFolderImp(DataDir));
+				ProvidersEngineInterface.Init(p, null);
+				Main.Start3();
+			}
+			string source = Path.Combine(DataDir, "adult.ts");
+			File.WriteAllBytes(source, new byte[188 * 4]);
+			ChannelID id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 9);
+			id.m_SID = 777;
+			Channel ch = new Channel(id) { m_Caption = "Late", m_Url = new Uri(source).AbsoluteUri };
+			ch.m_Flags |= EChFlags.AdultChannel;
+			new ChannelList(new PclFolderImp(DataDir)).Import(new ImportChannelsParams(new List<Channel> { ch }));
+			return ch;
+		}
+
+		/// <summary>Options→Parental control: the new password, applied as OK does.</summary>
+		static void SetParentalPassword(string pw)
+		{
+			BaseDlgPanel page = OpenPanel(ELeftSideMode.Options_ParentControl, new DlgPanelInitParams());
+			page.List.OfType<PasswordModel>().Last().SetValueFromUI(pw);
+			Assert.NotEqual(EApplyDialogResult.Error, page.ApplyOptions());
+		}
+
+		/// <summary>Asks for the channel as the program does, with its parental callback; returns the password dialog asked for.</summary>
+		DlgPanelInitParams SetProtectedChannel(Channel ch)
+		{
+			SetParentalPassword("1234");
+			Assert.True(ChListOptions.g_ParentControl.IsParentControlRequested());
+			ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, UIC.LifeCycle.MainLifeCycle.OnAskParentControlPasswordShowDialog);
+
+			Assert.False(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+			Assert.NotSame(ch, CurrentChannelStore.UI_GetCurrent_Channel());
+			Assert.Equal(ELeftSideMode.ParentControl, m_Asked.Last().Key);
+			return m_Asked.Last().Value;
+		}
+
+		void UnlockAgain()
+		{
+			ChListOptions.g_ParentControl.SetPassword("1234");
+			SetParentalPassword("");
+			ChListOptions.g_ParentControl.ResetCurrentPassword();
+		}
+
+		[Fact]
+		public void A_protected_channel_asks_for_the_parental_password_and_plays_after_the_right_one()
+		{
+			Channel ch = AdultChannel();
+			try
+			{
+				DlgPanelInitParams asked = SetProtectedChannel(ch);
+				BaseDlgPanel dlg = OpenPanel(ELeftSideMode.ParentControl, asked);
+				dlg.List.OfType<PasswordModel>().Single().SetValueFromUI("1234");
+				dlg.DoSelfOK(false);
+				Assert.Same(ch, CurrentChannelStore.UI_GetCurrent_Channel());
+			}
+			finally { UnlockAgain(); }
+		}
+
+		[Fact]
+		public void A_wrong_parental_password_is_refused_and_the_channel_stays_closed()
+		{
+			Channel ch = AdultChannel();
+			try
+			{
+				DlgPanelInitParams asked = SetProtectedChannel(ch);
+				BaseDlgPanel dlg = OpenPanel(ELeftSideMode.ParentControl, asked);
+				dlg.List.OfType<PasswordModel>().Single().SetValueFromUI("4321");
+				dlg.DoSelfOK(false);
+				Assert.NotSame(ch, CurrentChannelStore.UI_GetCurrent_Channel());
+				Assert.True(ChListOptions.g_ParentControl.IsParentControlRequested());
+
+				// Nor may the options page change the password without the old one.
+				BaseDlgPanel page = OpenPanel(ELeftSideMode.Options_ParentControl, new DlgPanelInitParams());
+				page.List.OfType<PasswordModel>().Last().SetValueFromUI("");
+				Assert.Equal(EApplyDialogResult.Error, page.ApplyOptions());
+				Assert.True(ChListOptions.g_ParentControl.IsParentControlRequested());
+			}
+			finally { UnlockAgain(); }
+		}
+
+		[Fact]
+		public void A_pro_function_is_refused_by_the_licence_check()
+		{
+			// What the PIP actions ask before opening a second picture: the engine's licence is free.
+			Assert.False(CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage());
+			Assert.Equal(ELeftSideMode.MessageBox, m_Asked.Last().Key);
+			Assert.Contains("ThisFunctionNotSupportedInThisVersion", m_Asked.Last().Value.DialogText);
+			int days = 0;
+			Assert.NotEqual(CPC.PlatformDepended.IAppBilling.ERegState.ERegisterPayed, CPC.PlatformDepended.AppBilling.GetRegState(ref days));
+		}
+
+		[Fact]
+		public void The_main_window_skin_named_in_the_settings_ini_is_found_in_the_Skins_folder()
+		{
+			Type options = App.GetType("ElmeVex.Improvers.MainFormSkinOptions", true);
+			Func<string, object> call = name => options.GetMethod(name).Invoke(null, null);
+			string skins = Path.Combine(CMyOptions.GetMyRootPath(), "Skins");
+			string file = Path.Combine(skins, "S12aBlue.xskinz");
+			string old = CMyOptions.ProgDVB_Ini.ReadString("MainTVWindow", "Skin", "");
+			Directory.CreateDirectory(skins);
+			File.WriteAllText(file, "");
+			try
+			{
+				// A bare name takes the packed skin's extension.
+				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "S12aBlue");
+				call("Init");
+				Assert.Equal("XSkin", options.GetProperty("SkinType").GetValue(null).ToString());
+				Assert.Equal(Path.GetFullPath(file), Path.GetFullPath((string)call("GetFileNameOfSkin")));
+				Assert.Equal("XSkinFileImprover", App.GetType("ElmeVex.Improvers.ImproverBase", true).GetField("_m").GetValue(null).GetType().Name);
+
+				// "No skin" in any case is the plain window.
+				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "no SKIN");
+				call("Init");
+				Assert.Equal("None", options.GetProperty("SkinType").GetValue(null).ToString());
+				Assert.Equal("", call("GetFileNameOfSkin"));
+			}
+			finally
+			{
+				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", old);
+				call("Init");
+				File.Delete(file);
+			}
+		}
+	}
+}
