@@ -118,6 +118,21 @@ namespace ElmeVex.Tests
 			Assert.False(next.Execute());
 		}
 
+		// The list state behind channel +/- and the list panels, on a channel at the top of a list:
+		// its folder is the list's root, so the list's channels are its neighbours.
+		[Fact]
+		public void A_channel_at_the_top_of_a_list_is_selected_in_the_list_state_among_the_list_channels()
+		{
+			Node ch = Channel("Sport Live");
+			var state = AppWindowsManager.MainWindow.ChannelListState;
+			Assert.True(state.Set2(ch, true));
+			Assert.Same(ch, state.CurrentNode);
+			Node current;
+			Assert.Equal(m_Tree.Nodes, state.GetCurrentItems(out current));
+			Assert.Same(m_Tree, ch.ParentChannelTree);
+			Assert.True(ch.IsTopLevel);
+		}
+
 		// Settings > TV Sources lists the network sources; a click on one not in use yet makes its
 		// source and opens that source's properties panel (for IPTV: the playlist URL page).
 		[Fact]

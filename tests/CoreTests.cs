@@ -130,6 +130,9 @@ namespace ElmeVex.Tests
 			ch.m_Url = new Uri(src).AbsoluteUri;
 			Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
 
+			// tasks saved in the data folder by an earlier run are not this test's
+			foreach (SchedulerItem old in CPCScheduler._m.GetList().ToArray())
+				CPCScheduler._m.DeleteSchedulerItem(old);
 			SchedulerItem item = new SchedulerItem(EType.Command, DateTime.UtcNow.AddSeconds(2));
 			item.m_FinishCommand = ESchedulerCommand.Stop;
 			item.m_ChannelID = id;

@@ -102,6 +102,18 @@ namespace ElmeVex.Tests
 			return Application.OpenForms.OfType<EpgForm>().Single();
 		}
 
+		/// <summary>Clicks the window's Grid or List button (the window keeps the last one in the settings).</summary>
+		static BaseEpgRender View(EpgForm f, string button)
+		{
+			((RadioButton)typeof(EpgForm).GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick();
+			return Render(f);
+		}
+
+		string[] ListIDs()
+		{
+			return m_Tree.Enums_GetAllChannelsNodes().Select(n => n.Channel.m_ID.GetAsString()).ToArray();
+		}
+
 		static BaseEpgRender Render(EpgForm f)
 		{
 			return (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
@@ -111,10 +123,14 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void Service_Guide_opens_the_guide_window_with_the_guide_of_the_current_list()
 		{
-			BaseEpgRender render = Render(OpenGuideWindow());
-			Assert.Equal(ERender.Grid, render.GetRenderType());
-			Assert.Equal(new[] { "Guide One", "Guide Two" }, render.GetEpgChannelList().Select(c => c.OrigenalChannel.m_Caption));
-			Assert.Equal(3, render.GetEpgChannelList()[1].Events.Count);
+			EpgForm f = OpenGuideWindow();
+			BaseEpgRender list = View(f, "ListViewButton");
+			Assert.Equal(ERender.EpgCaptionsList, list.GetRenderType());
+			Assert.Equal(ListIDs(), list.GetEpgChannelList().Select(c => c.OrigenalChannel.m_ID.GetAsString()));
+			BaseEpgRender grid = View(f, "GridViewButton");
+			Assert.Equal(ERender.Grid, grid.GetRenderType());
+			Assert.Equal(ListIDs(), grid.GetEpgChannelList().Select(c => c.OrigenalChannel.m_ID.GetAsString()));
+			Assert.Equal(3, grid.GetEpgChannelList()[1].Events.Count);
 		}
 
 		/// <summary>Left edge of the grid's time scale.</summary>
@@ -128,7 +144,7 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void Find_in_the_guide_selects_the_matching_events_one_after_another()
 		{
-			BaseEpgRender render = Render(OpenGuideWindow());
+			BaseEpgRender render = View(OpenGuideWindow(), "GridViewButton");
 			Assert.True(render.FindText("FILM", true, false));
 			Assert.Equal("Film: The long road", render.GetCurrentEpgEvent().GetDefaultCaption());
 			Assert.True(render.FindText("FILM", true, true));
@@ -136,9 +152,30 @@ namespace ElmeVex.Tests
 			Assert.Equal(m_Hour.AddHours(1.5), GridStart(render));
 			Assert.True(render.FindText("FILM", true, true));
 			Assert.Equal("Film club", render.GetCurrentEpgEvent().GetDefaultCaption());
-			Assert.Equal("Guide Two", render.GetCurrentEpgChannel().OrigenalChannel.m_Caption);
+			Assert.Equal(ListIDs()[1], render.GetCurrentEpgChannel().OrigenalChannel.m_ID.GetAsString());
 			Assert.False(render.FindText("FILM", true, true));
 			Assert.False(render.FindText("FILM", false, false));
+		}
+
+		// The guide base is written on exit and read at the next start, without what ended over a day ago.
+		[Fact]
+		public void The_guide_base_is_read_back_at_the_next_start_without_events_ended_over_a_day_ago()
+		{
+			Channel one = m_Tree.Enums_GetAllChannelsNodes()[0].Channel;
+			var saved = new EpgDataStorage();
+			saved.Init(null, null, new PclFolderImp(m_Dir));
+			var imported = new EpgChannel(one, null);
+			imported.Events.AddRange(EpgInstance.MainStorage.Find(one.m_ID).Events.Select(e => e.Clone()));
+			EpgEvent old = imported.Events[0].Clone();
+			old.UtcTime = m_Hour.AddDays(-2);
+			imported.Events.Insert(0, old);
+			saved.ImportList(new List<EpgChannel> { imported });
+			Assert.Equal(4, saved.Find(one.m_ID).Events.Count);
+			saved.SaveAll("exit");
+
+			var next = new EpgDataStorage();
+			next.Init(null, null, new PclFolderImp(m_Dir));
+			Assert.Equal(new[] { "Morning news", "Film: The long road", "Late film" }, next.Find(one.m_ID).Events.Select(e => e.GetDefaultCaption()));
 		}
 
 		// E (alias EPG) opens the OSD guide as the main window wires it, in the view last used in the guide window.
@@ -150,6 +187,7 @@ namespace ElmeVex.Tests
 			osd.ShowEpgDialog += osd.ShowOsdEpg;
 			try
 			{
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", ((int)ERender.Grid).ToString());
 				CActionList._m.FindByAlias("EPG").Execute("");
 				Assert.True(osd.osdEPGGrid.IsVisible);
 				osd.osdEPGGrid.Hide();

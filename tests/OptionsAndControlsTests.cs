@@ -296,6 +296,20 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void The_satellite_aliases_page_keeps_the_positions_the_LNB_receives()
+		{
+			var lnb = new Providers.Satellite.Objects.Lnb(null);
+			lnb.SetFirstPosition(new List<int> { 130 }, 192);
+			BaseDlgPanel page = OpenPanel(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = lnb });
+			SatPositionItemModel row = page.List.OfType<SatPositionItemModel>().FirstOrDefault();
+			if (row != null) row.SetValue(7);
+
+			page.ApplyOptions();
+			Assert.Equal(new[] { 192, 130 }, lnb.GetLnbPositionsList());
+			if (row != null) Assert.Equal(7, lnb.GetAliasForPosition(row._Position));
+		}
+
+		[Fact]
 		public void A_pro_function_is_refused_by_the_licence_check()
 		{
 			// What the PIP actions ask before opening a second picture: the engine's licence is free.

@@ -29,7 +29,7 @@ namespace ElmeVex.Tests
 	/// <summary>
 	/// The older desktop dialogs joined to the current program: the positioner and USALS dialogs
 	/// (008) reached from the toolbar, on the stand-in satellite tuner with a positioner that an
-	/// earlier run saved in tvsources.ini.
+	/// earlier run saved in tvsources.ini; the guide window's import (002 progress form) and find dialog.
 	/// </summary>
 	public class PositionerAndXmlTvTests : IDisposable
 	{
@@ -53,12 +53,10 @@ namespace ElmeVex.Tests
 		// Stands for the desktop's window side of an interface: answers nothing.
 		class NoUi : RealProxy
 		{
-			public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
 			public NoUi(Type t) : base(t) { }
 			public override IMessage Invoke(IMessage msg)
 			{
 				var call = (IMethodCallMessage)msg;
-				Calls.Add(call);
 				return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
 			}
 		}
@@ -143,7 +141,7 @@ namespace ElmeVex.Tests
 		}
 
 		/// <summary>Runs act on the dialog of type T once the program shows it (modal), then closes it.</summary>
-		static void WhenShown<T>(Action<T> act, List<Exception> errors, Func<T, bool> which = null) where T : Form
+		static EventHandler WhenShown<T>(Action<T> act, List<Exception> errors, Func<T, bool> which = null) where T : Form
 		{
 			EventHandler h = null;
 			h = delegate
@@ -156,6 +154,7 @@ namespace ElmeVex.Tests
 				if (!f.IsDisposed && f.Visible) f.Close();
 			};
 			Application.Idle += h;
+			return h;
 		}
 
 		[Fact]
@@ -207,13 +206,25 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void An_xmltv_file_imported_from_the_guide_window_lands_in_the_main_guide_storage()
+		public void A_tuner_whose_lnb_hangs_on_it_directly_has_no_positioner_button_and_the_entry_opens_nothing()
 		{
-			// A channel of the list and a guide file that names it.
-			ChannelID id = new ChannelID();
-			id.m_DevID = new DeviceID(0, 1);
-			id.m_SID = 5;
-			ChannelList._m.m_Storage.Save(new Channel(id) { m_Caption = "Test One" });
+			Lnb lnb = (Lnb)m_Tuner.GetPort(0).GetPort(0);
+			lnb.SetParent(m_Tuner);
+			m_Tuner.SetPort(0, lnb);
+
+			Assert.False(ProvidersManager._m.GetAllAvailableFunctions().HasFlag(AvailableFunctions.EFlags.DiseqPositioner));
+			TvSourcesManager._m.ShowDiseqPositionerDialog(new CPC.PEWrapper.DialogOwner(null));
+			Assert.Empty(m_Modes);
+		}
+
+		[Fact]
+		public void An_xmltv_file_imported_from_the_guide_window_lands_in_the_main_guide_storage_and_its_find_dialog_finds_it()
+		{
+			// A channel list opened from a playlist (File - Open) and a guide file that names its channel.
+			string m3u = Path.Combine(m_Dir, "mylist.m3u");
+			File.WriteAllText(m3u, "#EXTM3U\n#EXTINF:-1 tvg-id=\"one\",Test One\nhttp://example.invalid/one.m3u8\n");
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, m3u));
+			ChannelID id = ChannelList._m.m_Storage.GetAll().Single(c => c.m_Caption == "Test One").m_ID;
 			DateTime start = DateTime.UtcNow.AddHours(1);
 			string file = Path.Combine(m_Dir, "guide.xml");
 			File.WriteAllText(file,
@@ -234,6 +245,19 @@ namespace ElmeVex.Tests
 					typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(open, new object[] { null, EventArgs.Empty });
 				}, errors, d => d != f && d.Modal);
 				Click(f, "importButton");
+
+				// The guide window's find dialog: the text, any case.
+				WhenShown<FindDialog>(d =>
+				{
+					Field<TextBox>(d, "findTextBox").Text = "EVENING";
+					Field<CheckBox>(d, "ignoreCaseBox").Checked = true;
+					Click(d, "okButton");
+				}, errors);
+				// A "not found" message would be a modal box too.
+				EventHandler notFound = WhenShown<Form>(d => errors.Add(new Exception("message: " + d.Text)), errors, d => d.Modal && !(d is FindDialog));
+				Click(f, "findButton");
+				Application.Idle -= notFound;
+				Assert.Equal("Evening news", Field<UiEpg.EpgRenderers.BaseEpgRender>(f, "EpgRender").GetCurrentEpgEvent().GetDefaultCaption());
 				f.Close();
 			}
 
@@ -241,6 +265,8 @@ namespace ElmeVex.Tests
 			EPG.Data.EpgChannel found = EPG.EpgInstance.MainStorage.Find(id);
 			Assert.NotNull(found);
 			Assert.Contains(found.Events, e => e.GetDefaultCaption() == "Evening news");
+			// The guide storage is shared by the tests: this list's channel ids come again in others.
+			EPG.EpgInstance.MainStorage.ResetBase();
 		}
 
 		[Fact]

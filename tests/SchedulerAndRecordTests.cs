@@ -58,7 +58,11 @@ namespace ElmeVex.Tests
 		static void StartEngine(string dir)
 		{
 			if (Main.Engines.Current != null)
+			{
+				// the scheduler and the channel history read the current list (another test may have put its own back)
+				if (ChannelList._m == null) new ChannelList(new PclFolderImp(dir));
 				return;
+			}
 			new UIC.CpcOwnerInUIC(true);
 			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(dir, MyFolders.OsDependedIniFileName)));
 			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);

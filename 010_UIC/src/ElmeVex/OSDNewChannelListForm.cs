@@ -120,7 +120,7 @@ namespace ElmeVex
 
         switch ( node.Type )
         {
-          case Node.EType.ChannelFolder:
+          case Node.EType.Folder:
             e.Node = new ChannelNode( node.Text );
             // A folder row shows its child count as virtual size.
             e.Node.VirtualSize = node.Nodes.Count;
@@ -258,12 +258,12 @@ namespace ElmeVex
           // flattened into the list.
           foreach ( Node node in temp )
           {
-            if ( node.Type == Node.EType.ChannelFolder )
+            if ( node.Type == Node.EType.Folder )
             {
               // папка в заголовке
               foreach ( Node nn in node.Nodes )
               {
-                Node source = ( Node )( nn.Source );
+                Node source = nn.SourceNode;
 
                 m_SourceNodeList.Add( source );
 
@@ -275,7 +275,7 @@ namespace ElmeVex
             }
             else
             {
-              Node source = ( Node )( node.Source );
+              Node source = node.SourceNode;
 
               m_SourceNodeList.Add( source );
 
@@ -298,7 +298,7 @@ namespace ElmeVex
 
             if ( m_CurrentNode != null )
             {
-              if ( m_CurrentNode.Type == Node.EType.ChannelFolder )
+              if ( m_CurrentNode.Type == Node.EType.Folder )
               {
                 from = m_CurrentNode;
               }
@@ -563,7 +563,7 @@ namespace ElmeVex
               }
               else
               {
-                if ( m_CurrentNode.Type == Node.EType.ChannelFolder )
+                if ( m_CurrentNode.Type == Node.EType.Folder )
                 {
                   m_Level = ELevel.Channels2;
                   CreateListForCurrentLevel();

@@ -49,9 +49,10 @@ namespace ElmeVex
 
         public bool IsVisible { get { return m_Form != null && m_Form.Visible; } }
 
+        /// <summary>The form is closed: forms take their mode and show time when made (number entry, OSD2 windows).</summary>
         public virtual void Hide()
         {
-            if (m_Form != null && m_Form.Visible) m_Form.Hide();
+            if (m_Form != null && m_Form.Visible) m_Form.Close();
         }
     }
 }

@@ -71,6 +71,8 @@ namespace ChList
 			Type = EType.ChannelTree;
 			Nodes = new NodesCollection();
 			RootNode = new ChannelTreeRootNode { Tree = this, Type = EType.TreeRoot, Nodes = Nodes };
+			// the list's root is the parent of its top-level nodes (the UIC list state walks up to it)
+			Nodes.Parent = RootNode;
 			m_History = new UndoHistory(this);
 		}
 

@@ -135,7 +135,7 @@ namespace ChList
 		public object Source { get { return _Object; } set { _Object = value; } }
 		public object SourceNodeOrTag { get { return (object)SourceNode ?? _Object; } }
 		public Node Parent { get { return ParentNodes == null ? null : ParentNodes.Parent; } }
-		public bool IsTopLevel { get { return Parent == null; } }
+		public bool IsTopLevel { get { return Parent == null || Parent.Type == EType.TreeRoot; } }
 		public int Index { get { return ParentNodes == null ? -1 : ParentNodes.IndexOf(this); } }
 		public bool IsLocalFile { get { return !string.IsNullOrEmpty(Url) && Url.IndexOf("://") < 0 && System.IO.Path.IsPathRooted(Url); } }
 
@@ -145,7 +145,7 @@ namespace ChList
 			get
 			{
 				Node n = this;
-				while (n.Parent != null) n = n.Parent;
+				while (!n.IsTopLevel) n = n.Parent;
 				return n.ParentNodes == null || ChannelList._m == null ? null : ChannelList._m.FindTreeByNodes(n.ParentNodes);
 			}
 		}

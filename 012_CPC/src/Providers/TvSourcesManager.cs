@@ -137,7 +137,7 @@ namespace Providers
 					}
 					var pos = new List<int>();
 					foreach (var s in ini.ReadString(key, "Positions", "").Split(';')) { int x; if (int.TryParse(s, out x)) pos.Add(x); }
-					lnb.SetPositionsList(pos);
+					lnb.SetLnbPositionsList(pos);
 					it = lnb;
 					break;
 				case TvSourceItem.EObjID.Switch:

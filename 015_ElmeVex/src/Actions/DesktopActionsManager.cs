@@ -6,8 +6,8 @@ namespace ElmeVex.Actions
     /// <summary>
     /// The UIC action list of the desktop: the UIC actions, then the CActionList actions whose
     /// save names the UIC list lacks (Play, Normal, ShowOSDMainMenu, CancelRecord...), so
-    /// ExecuteByAlias from the toolbar and the forms reaches them; and the desktop options dialog.
-    /// Set as ActionsManager._m
+    /// ExecuteByAlias from the toolbar and the forms reaches them; and the menu hotkeys of the
+    /// desktop options dialog and the online manual. Set as ActionsManager._m
     /// before its Init.
     /// </summary>
     public class DesktopActionsManager : ActionsManager
@@ -26,9 +26,11 @@ namespace ElmeVex.Actions
                 if (FindByAlias(a.GetSaveName()) == null)
                     _ActionsList.Add(new DesktopAction(a));
             }
-            // the desktop's options dialog replaces the UIC options menu under the same key (Alt+O)
-            var options = new Menu.SettingsMenu.OptionsMenuHotKeyAction();
-            _MenuActionList[options.Key] = options;
+            // the desktop's options dialog replaces the UIC options menu under the same key (Alt+O);
+            // the online manual (F1) of the Help menu
+            foreach (var hk in new UIC.Actions.MenuHotKeysActions.BaseMenuHotKeyAction[] {
+                new Menu.SettingsMenu.OptionsMenuHotKeyAction(), new UIC.MenuModels.TopMenus.UicHelpMenu.OnlineHelpMenuHotKeyAction() })
+                _MenuActionList[hk.Key] = hk;
             // and its TV sources, device options and CAM dialogs (Settings menu), the Edit menu's keys on the channel tree; Update EPG base (Service menu)
             var hks = new List<UIC.Actions.MenuHotKeysActions.BaseMenuHotKeyAction> { new Menu.SettingsMenu.TVSourcesMenuHotKeyAction(),
                 new Menu.SettingsMenu.CurrentDeviceOptionsHotKeyAction(), new Menu.SettingsMenu.CamMenuHotKeyAction(),

@@ -51,8 +51,12 @@ namespace ElmeVex.PEWrapper
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) m_CompitedUpdateTimer.Dispose();
-            ClearAndDisposeNodes();
+            // the nodes are managed objects: not touched from the finalizer
+            if (disposing)
+            {
+                m_CompitedUpdateTimer.Dispose();
+                ClearAndDisposeNodes();
+            }
             base.Dispose(disposing);
         }
 

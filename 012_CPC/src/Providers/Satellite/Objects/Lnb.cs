@@ -28,12 +28,19 @@ namespace Providers.Satellite.Objects
 		}
 
 		public List<int> GetLnbPositionsList() { return new List<int>(m_Positions); }
-		public void SetPositionsList(List<int> l) { m_Positions = new List<int>(l); }
+		public void SetLnbPositionsList(List<int> l) { m_Positions = new List<int>(l); }
+		/// <summary>The aliases of the satellite positions, as the satellite list page gives them: position, alias, position, alias...</summary>
+		public void SetPositionsList(List<int> l)
+		{
+			m_Aliases.Clear();
+			for (int i = 0; i + 1 < l.Count; i += 2)
+				if (l[i + 1] != 0) m_Aliases[l[i]] = l[i + 1];
+		}
 		public void SetFirstPosition(List<int> l, int pos)
 		{
 			l.Remove(pos);
 			l.Insert(0, pos);
-			SetPositionsList(l);
+			SetLnbPositionsList(l);
 		}
 		/// <summary>The user's number (0..99) for the satellite at pos; 0 when none.</summary>
 		public int GetAliasForPosition(int pos)

@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BaseEngine;
+using BaseTypes;
+using ChList;
+using CPC.Engines;
+using CPC.Engines.MultiChannel;
+using CPC.Engines.ProgEngine;
+using CPC.Engines.Settings;
+using CPC.Engines.Storage;
+using DaldeRix.Skins;
+using ElmeVex.Actions;
+using ElmeVex.PEWrapper;
+using NoPCLImp;
+using ProvidersEngine;
+using Tools;
+using Xunit;
+
+namespace ElmeVex.Tests
+{
+	/// <summary>
+	/// Watching and switching channels, the channel list view, the classic OSD, sound, streams and
+	/// picture, as the main window joins them, on the engine stand-in. The data folder is a temp
+	/// folder with three numbered channels in two lists.
+	/// </summary>
+	public class PlaybackAndOsdTests : IDisposable
+	{
+		static readonly FieldInfo DataPath = typeof(MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly IOSDManager m_OldOsd = UIApi.m_pOsdManager;
+		readonly ChannelsHistory m_OldHistory = ChannelsHistory._m;
+		readonly bool m_OldSubtitles = EnginesSettings.bEnableSubtitles;
+		readonly int m_OldVolume = CpcEnginesOptions.Volume;
+		readonly TimeSpan m_OldOsdTime = CMyOptions._m.UI.m_AutoHidePanelsTime;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly MainForm m_Form;
+		readonly ChannelListWF m_List;
+		readonly Channel A, B, C;
+		static readonly StandInEngine Engine = (StandInEngine)EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+
+		public PlaybackAndOsdTests()
+		{
+			NoPLCImpementation.Init(null);
+			string ch = Path.Combine(m_Dir, "Channels");
+			Directory.CreateDirectory(ch);
+			var ids = new List<string>();
+			var lines = new List<string>();
+			int[] numbers = { 1, 2, 12 };
+			foreach (string name in new[] { "Alpha", "Beta", "Gamma" })
+			{
+				string src = Path.Combine(m_Dir, name + ".ts");
+				File.WriteAllBytes(src, new byte[188 * 10]);
+				ChannelID id = new ChannelID();
+				id.m_DevID = new DeviceID(0, 9);
+				id.m_SID = (ushort)(1001 + ids.Count);
+				ids.Add(id.GetAsString());
+				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]);
+			}
+			File.WriteAllLines(Path.Combine(ch, "channelbase.txt"), lines);
+			File.WriteAllLines(Path.Combine(ch, "lists.txt"), new[] { "all.txt", "news.txt" });
+			File.WriteAllLines(Path.Combine(ch, "all.txt"), new[] { "#caption=All", "#all=1" }.Concat(ids.Select(i => "|" + i)));
+			File.WriteAllLines(Path.Combine(ch, "news.txt"), new[] { "#caption=News", "|" + ids[2] });
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			StartCore();
+
+			// as Program.Main: the main window, its API, the OSD, the lists on the tabs, the video panels' graph list
+			m_Form = new MainForm(true);
+			CActionList._m.Enable();
+			Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.UIApiImplementation"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { m_Form }, null);
+			UIApi.m_pOsdManager = COSDManager.manager;
+			m_List = new ChannelListWF((SkinTabControl)m_Form.Controls.Find("ChannelsTabControl", true)[0], new PclFolderImp(ch));
+			m_List.Load(null, false, null);
+			GraphDescriptionListStorage._m.Changed += OnGraphs;
+			ChannelsHistory._m = new ChannelsHistory();
+			A = ChannelList._m.GetAll()[0];
+			B = ChannelList._m.GetAll()[1];
+			C = ChannelList._m.GetAll()[2];
+		}
+
+		static void OnGraphs(GraphID id) { }
+
+		public void Dispose()
+		{
+			foreach (OSDWindowHelper w in new[] { COSDManager.manager.osdChannelList, COSDManager.manager.osdSmallMainDialog, COSDManager.manager.osdCaption, COSDManager.manager.osdVolume })
+				w.Hide();
+			GraphDescriptionListStorage._m.Changed -= OnGraphs;
+			m_List.GetUITreeControl().Dispose();
+			m_Form.Dispose();
+			DataPath.SetValue(null, m_OldDataPath);
+			ChannelList._m = m_OldList;
+			UIApi._m = m_OldUi;
+			UIApi.m_pOsdManager = m_OldOsd;
+			ChannelsHistory._m = m_OldHistory;
+			EnginesSettings.bEnableSubtitles = m_OldSubtitles;
+			CpcEnginesOptions.Volume = m_OldVolume;
+			CMyOptions._m.UI.m_AutoHidePanelsTime = m_OldOsdTime;
+			Directory.Delete(m_Dir, true);
+		}
+
+		/// <summary> The core's start (as EngineTests): owner, settings, TV sources, engine. </summary>
+		void StartCore()
+		{
+			if (Main.Engines.Current != null)
+				return;
+			new UIC.CpcOwnerInUIC(true);
+			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, MyFolders.OsDependedIniFileName)));
+			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
+			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "ProgTV.ini"))), "");
+			InitParameters p = new InitParameters();
+			p.ApplicationDataPath = p.LogsPath = new PclFolderImp(m_Dir);
+			ProvidersEngineInterface.Init(p, null);
+			Main.Start3();
+		}
+
+		static ChannelID Current() { return Main.GetCurrentGraph().GetCurrentChannel().m_ID; }
+
+		/// <summary> A double click (or Enter) on the channel in the list's tree. </summary>
+		void Click(Channel ch)
+		{
+			ChTreeGuiControl tree = m_List.GetUITreeControl();
+			Assert.True(tree.ClickOnChannel2(tree.GetControlNode(tree.m_SourceTree.FindChannel(ch)), ESetChildChannelMode.Normal));
+		}
+
+		static object Run(string alias)
+		{
+			return CActionList._m.FindByAlias(alias).Execute("");
+		}
+
+		[Fact]
+		public void A_channel_clicked_in_the_list_plays_and_the_next_start_plays_it_again()
+		{
+			Click(B);
+			Assert.Equal(B.m_ID, Current());
+			Assert.Equal(B.m_ID, CurrentChannelStore.UI_GetCurrent_Channel().m_ID);
+
+			// exit, another channel, then the next start with "set last channel"
+			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "ProgTV.ini")));
+			ChannelsHistory._m.OnExit(ini);
+			Click(A);
+			ChannelsHistory._m = new ChannelsHistory();
+			ChannelsHistory._m.OnStart(ini);
+			Assert.Equal("OK", ChannelsHistory._m.SetLastPlayedItem());
+			Assert.Equal(B.m_ID, Current());
+		}
+
+		[Fact]
+		public void A_digit_opens_the_number_entry_that_tunes_its_channel_and_back_forward_and_last_go_through_the_history()
+		{
+			Click(B);
+			bool handled;
+			// "1" fits 1 and 12: the number form waits; "12" fits one channel: it plays at once
+			CActionList._m.SendKey(Keys.D1, out handled);
+			Assert.True(handled);
+			BaseOsdForm numbers = (BaseOsdForm)COSDManager.manager.osdChannelList.Form;
+			Assert.True(numbers.Visible);
+			Assert.Equal(B.m_ID, Current());
+			CActionList._m.SendKey(Keys.D2, out handled);
+			Assert.Equal(C.m_ID, Current());
+
+			// "1" alone: three seconds after the digit the form plays the first that fits
+			COSDManager.manager.osdChannelList.Hide();
+			CActionList._m.SendKey(Keys.D1, out handled);
+			numbers = (BaseOsdForm)COSDManager.manager.osdChannelList.Form;
+			Assert.False(numbers.IsRequestClose(DateTime.Now, TimeSpan.FromHours(1)));
+			Assert.True(numbers.IsRequestClose(DateTime.Now.AddSeconds(4), TimeSpan.FromHours(1)));
+			Assert.Equal(A.m_ID, Current());
+
+			// history: B, C, A
+			Assert.True((bool)Run("BackChannel"));
+			Assert.Equal(C.m_ID, Current());
+			Assert.True((bool)Run("BackChannel"));
+			Assert.Equal(B.m_ID, Current());
+			Assert.True((bool)Run("ForwardChannel"));
+			Assert.Equal(C.m_ID, Current());
+			Run("LastChannel");
+			Assert.Equal(B.m_ID, Current());
+		}
+
+		[Fact]
+		public void Each_list_is_a_tab_whose_tree_shows_its_channels_and_the_OSD_list_opens_by_alias()
+		{
+			SkinTabControl tabs = (SkinTabControl)m_List.GetTabControl();
+			Assert.Equal(new[] { "All", "News" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+			Assert.NotEqual(IntPtr.Zero, tabs.Handle);
+
+			Assert.True(m_List.SelectList("news.txt", false));
+			ChTreeGuiControl tree = m_List.GetUITreeControl();
+			Assert.Same(tabs.TabPages[1], tree.Parent);
+			Assert.Equal(new[] { "Gamma" }, tree.m_SourceTree.Enums_GetAllChannelsNodes().Select(n => n.Text));
+			Assert.Equal("News", ChannelList._m.GetCurrentTree().GetTreeCaption());
+
+			Run("ChannelList");
+			Assert.True(COSDManager.manager.osdChannelList.IsVisible);
+			Run("OsdCancel");
+			Assert.False(COSDManager.manager.osdChannelList.IsVisible);
+		}
+
+		[Fact]
+		public void The_OSD_main_menu_and_the_channel_banner_open_by_alias_and_the_banner_hides_after_the_display_time()
+		{
+			Click(A);
+			Run("ShowOSDMainMenu");
+			Assert.True(COSDManager.manager.osdSmallMainDialog.IsVisible);
+			Run("ShowOSDMainMenu");
+			Assert.False(COSDManager.manager.osdSmallMainDialog.IsVisible);
+
+			Run("ChannelInfo");
+			Assert.True(COSDManager.manager.osdCaption.IsVisible);
+			CMyOptions._m.UI.m_AutoHidePanelsTime = TimeSpan.FromHours(1);
+			COSDManager.manager.HideExpiredWindows();
+			Assert.True(COSDManager.manager.osdCaption.IsVisible);
+			CMyOptions._m.UI.m_AutoHidePanelsTime = TimeSpan.FromSeconds(1);
+			System.Threading.Thread.Sleep(1100);
+			COSDManager.manager.HideExpiredWindows();
+			Assert.False(COSDManager.manager.osdCaption.IsVisible);
+		}
+
+		[Fact]
+		public void Volume_keys_reach_the_engine_and_show_the_volume_OSD_and_the_user_presets_file_is_read()
+		{
+			Click(A);
+			CpcEnginesOptions.Volume = 50;
+			Run("VolumeUp");
+			Assert.Equal(50 + CMyOptions._m.UI.m_VolumeStep, CpcEnginesOptions.Volume);
+			Assert.True(COSDManager.manager.osdVolume.IsVisible);
+			Run("VolumeDown");
+			Assert.Equal(50, CpcEnginesOptions.Volume);
+
+			// the presets file the start names (UicCPCMainManager.Start2), in the desktop's format
+			var file = CPC.UicCPCMainManager.GetPresetsFileName();
+			file.WriteAllLinesDef(new[] { "\"Mine\":0:10,20,30,40,50,60,70,80,90,100" });
+			CPC.Engines.AP.EqualizerPreset.SetPresetsFileName(file, file);
+			var list = new List<CPC.Engines.AP.EqualizerPreset>();
+			CPC.Engines.AP.EqualizerPreset.LoadPresets(list, "Off", "", null);
+			Assert.Equal(new[] { 10, 20, 30, 40, 50, 60, 70, 80, 90, 100 }, list.Single(p => p.m_Name == "Mine").m_Band);
+		}
+
+		static ChannelLngStream Stream(EStreamTypes type, int pid)
+		{
+			return new ChannelLngStream { m_StreamType = type, m_Pid = (ushort)pid };
+		}
+
+		[Fact]
+		public void The_audio_key_steps_to_the_next_track_on_the_engine()
+		{
+			B.m_LngStreams = new[] { Stream(EStreamTypes.Audio, 101), Stream(EStreamTypes.Audio, 102) };
+			Click(B);
+			// the first track plays: the key goes to the second, then round to the first
+			Assert.True((bool)Run("ChangeAudio"));
+			Assert.Equal(102, Engine.GetAudioPid(GraphID.Current()));
+			Assert.True((bool)Run("ChangeAudio"));
+			Assert.Equal(101, Engine.GetAudioPid(GraphID.Current()));
+		}
+
+		[Fact]
+		public void The_subtitles_key_turns_them_on_with_the_first_stream_on_the_engine_and_off_after_the_last()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Subtitle, 201) };
+			Click(C);
+			EnginesSettings.bEnableSubtitles = false;
+			Assert.True((bool)Run("Subtitle"));
+			Assert.True(EnginesSettings.bEnableSubtitles);
+			Assert.Equal(201, Engine.GetSubtitlesPid(GraphID.Current()));
+			Assert.True((bool)Run("Subtitle"));
+			Assert.False(EnginesSettings.bEnableSubtitles);
+		}
+
+		[Fact]
+		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
+		{
+			Click(A);
+			Graph g = Main.GetCurrentGraph();
+			int zoom = g.VideoWindow_GetZoom();
+			Run("ZoomIn");
+			Assert.Equal(zoom + 1, g.VideoWindow_GetZoom());
+			Assert.Equal(zoom + 1, Engine.EnAPI_Video_GetParam(g.ID, IEnginePlatformApi.EVideoParamID.Zoom));
+
+			g.VideoWindow_SetRatio(Ratio.Unknow());
+			Run("Ratio");
+			Assert.Equal(new Ratio(4, 3).Value, g.VideoWindow_GetRatio().Value);
+			Assert.Equal(new Ratio(4, 3).Value, Engine.EnAPI_Video_GetParam(g.ID, IEnginePlatformApi.EVideoParamID.Ratio));
+
+			g.VideoWindow_SetLetterBox(ELetterBox.LBM_NONE);
+			Run("LetterBox");
+			Assert.Equal(ELetterBox.LBM_4_3, g.VideoWindow_GetLetterBox());
+			Assert.Equal((int)ELetterBox.LBM_4_3, Engine.EnAPI_Video_GetParam(g.ID, IEnginePlatformApi.EVideoParamID.LetterBox));
+			Assert.Equal(ELetterBox.LBM_4_3, A.m_LetterBox);
+		}
+	}
+}
