@@ -232,6 +232,14 @@ namespace ElmeVex.Tests
 			Run("VolumeDown");
 			Assert.Equal(50, CpcEnginesOptions.Volume);
 
+			// the mute button and the command line run the UIC Mute: the mute flips and the volume OSD shows it
+			COSDManager.manager.osdVolume.Hide();
+			bool mute = CPC.Engines.Audio._m.bMute;
+			new UIC.Actions.Items.Mute().Execute(new UIC.Actions.BaseAction.ExecuteParam(""));
+			Assert.Equal(!mute, CpcEnginesOptions.Mute);
+			Assert.True(COSDManager.manager.osdVolume.IsVisible);
+			CPC.Engines.Audio._m.bMute = mute;
+
 			// the presets file the start names (UicCPCMainManager.Start2), in the desktop's format
 			var file = CPC.UicCPCMainManager.GetPresetsFileName();
 			file.WriteAllLinesDef(new[] { "\"Mine\":0:10,20,30,40,50,60,70,80,90,100" });

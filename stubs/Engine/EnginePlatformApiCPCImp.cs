@@ -68,23 +68,25 @@ namespace CPC.Engines.ProgEngine
 			return _Engine.EnAPI_Devices_StartDevices(String.Join("\n", names.ToArray()));
 		}
 
-		/// <summary> the stand-in device and the stand-in satellite tuner </summary>
+		/// <summary> the stand-in device and the stand-in satellite tuner; one not started stays
+		/// listed (not started: ImpossibleForStart) so TV Sources can turn it on </summary>
 		public List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetDevices(EModuleListType type)
 		{
-			BaseEngine.DeviceInfo.DeviceInfo d = new BaseEngine.DeviceInfo.DeviceInfo();
+			BaseEngine.DeviceInfo.DeviceInfo d = new BaseEngine.DeviceInfo.DeviceInfo(StandInEngine.DeviceID);
 			d.m_Name2 = StandInEngine.DeviceName;
 			d.m_DllNameID = new DevDllNameID();
 			d.m_DllNameID.DllNameID = StandInEngine.DeviceName;
 			d.m_Caps = ECaps.NoTuner;
-			d.m_State = _Engine.DeviceStarted ? EState.Started : EState.None;
+			d.m_State = _Engine.DeviceStarted ? EState.Started : EState.ImpossibleForStart;
 			List<BaseEngine.DeviceInfo.DeviceInfo> r = new List<BaseEngine.DeviceInfo.DeviceInfo>();
 			r.Add(d);
 			BaseEngine.DeviceInfo.DeviceInfo s = new BaseEngine.DeviceInfo.DeviceInfo(StandInEngine.SatTunerID);
 			s.m_Name2 = StandInEngine.SatTunerName;
 			s.m_DllNameID = new DevDllNameID();
 			s.m_DllNameID.DllNameID = StandInEngine.SatTunerName;
-			s.m_State = _Engine.SatTunerStarted ? EState.Started : EState.None;
+			s.m_State = _Engine.SatTunerStarted ? EState.Started : EState.ImpossibleForStart;
 			r.Add(s);
+			if (type == EModuleListType.OnlyStartedDevices || type == EModuleListType.StartedNotNet) r.RemoveAll(x => x.m_State != EState.Started);
 			return r;
 		}
 

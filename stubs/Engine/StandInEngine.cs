@@ -21,6 +21,8 @@ namespace CPC.Engines.ProgEngine
 	public class StandInEngine : IEnginePlatformApi
 	{
 		public const string DeviceName = "Stand-in device";
+		/// <summary> a device id (not a network source's: high bit set) with no tuner type </summary>
+		public static readonly DeviceIDWT DeviceID = new DeviceIDWT(0x8000, 1, ETunerTypes.UNKNOW);
 		/// <summary> a satellite tuner with no hardware behind it (DiSEqC commands are only kept) </summary>
 		public const string SatTunerName = "Stand-in DVB-S tuner";
 		public static readonly DeviceIDWT SatTunerID = new DeviceIDWT(1, 1, ETunerTypes.DVB_S);
@@ -236,7 +238,8 @@ namespace CPC.Engines.ProgEngine
 			g.Paused = false;
 			g.UtcStart = utcStartTime == 0 ? DateTime.UtcNow : DateTime.FromFileTimeUtc(utcStartTime);
 			Log("SetChannel " + g.ID + " " + g.Source);
-			if (added) _Back.DoAfterChangeGraph(g.ID);
+			// the graph changed: a new graph or another channel on it
+			if (added || isChannelChanged) _Back.DoAfterChangeGraph(g.ID);
 			Notify(g);
 			return g.ID;
 		}
@@ -630,9 +633,24 @@ namespace CPC.Engines.ProgEngine
 		#endregion
 
 		#region scanner, teletext, misc
-		public override bool EnAPI_Scanner_Create(string providerParams, bool blindSearchMode) { return false; }
-		public override void EnAPI_Scanner_Destroy() { }
-		public override bool EnAPI_Scanner_ScanTransponder(TransponderInfo tr) { return false; }
+		bool _Scanner;
+		/// <summary> the transponders the scanner was asked to tune, in order </summary>
+		public readonly List<TransponderInfo> ScannedTransponders = new List<TransponderInfo>();
+
+		// A started device scans the transponders it is given (there is no signal, so it finds no
+		// channels); blind search needs hardware it has not.
+		public override bool EnAPI_Scanner_Create(string providerParams, bool blindSearchMode)
+		{
+			_Scanner = !blindSearchMode && (DeviceStarted || SatTunerStarted);
+			return _Scanner;
+		}
+		public override void EnAPI_Scanner_Destroy() { _Scanner = false; }
+		public override bool EnAPI_Scanner_ScanTransponder(TransponderInfo tr)
+		{
+			if (!_Scanner) return false;
+			lock (ScannedTransponders) ScannedTransponders.Add(tr);
+			return true;
+		}
 		public override string EnAPI_Scanner_GetChannels(int fromIndex) { return null; }
 		public override string EnAPI_Scanner_GetDeliverySystemInfo() { return null; }
 		public override bool EnAPI_Scanner_DoAbort() { return true; }

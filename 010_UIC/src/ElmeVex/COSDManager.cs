@@ -40,6 +40,8 @@ namespace ElmeVex
             m_SkinFileName = ini.ReadString("OSD", "SkinFileName", "");
             m_HdMode = (EUseHDSkinMode)ini.ReadInt("OSD", "HDSkinMode", (int)EUseHDSkinMode.HdIfGoodSize);
             LoadSkin();
+            // the volume and mute the user sets through the UIC actions and the volume bar (as the UIC OSD shows them)
+            CPC.Engines.Audio._m.VolumeManualChanging += s => { if (s == CPC.Engines.Audio.EVolumeChangingSource.User) osdVolume.Show(); };
         }
 
         /// <summary>

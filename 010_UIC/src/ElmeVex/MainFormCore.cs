@@ -113,6 +113,8 @@ namespace ElmeVex
             // the OSD guide (E, alias EPG) opens through the OSD manager's ShowEpgDialog
             COSDManager.manager.ShowEpgDialog += COSDManager.manager.ShowOsdEpg;
             CPC.Engines.StaticEngineEvents.MediaPropertiesChanged += OnMediaPropertiesChanged;
+            // toolbar and navigation bar follow the channel (history back/forward, record...)
+            CPC.Engines.Main.OnAfterChannelOrFileChange += (g, ch, f, isFile, isCurrent, usedEngine) => CPC.PlatformDepended.Sync.UIRunAsync(UpdateControlsState);
             CPC.Engines.StaticEngineEvents.UpdateRecordState += OnUpdateRecordState;
             MainFormNavigationPanel.AfterSkin(this);
             m_MFConfig.ApplyPanels();

@@ -60,7 +60,7 @@ namespace Providers.Devices
 			catch (Exception e) { ChList.ChannelList.g_Log.WriteLine("devices: " + e.Message); }
 			if (hw != null)
 				foreach (var d in hw)
-					res.Add(new DeviceInfoWrapper(d, d.m_State != EState.None));
+					res.Add(new DeviceInfoWrapper(d, d.m_State == EState.Started || d.m_State == EState.EnabledButError));
 			if (withNet)
 				foreach (var m in NetProviders.GetAll())
 					res.Add(new DeviceInfoWrapper(m, enabledNet.Exists(x => x.m_ID.All == m.m_BaseDeviceID.m_ID.All)));

@@ -25,7 +25,7 @@ namespace ElmeVex.CD.UICWrapper
                                        ref UIC.RightSide.ERightSideMode vmode,
                                        UIC.DialogPanels.DlgPanelInitParams imps)
         {
-            ShowDialog(panelmode, vmode, imps);
+            try { ShowDialog(panelmode, vmode, imps); } catch (System.Exception e) { System.Console.WriteLine("S8BDBG " + e); throw; }
             return true;
         }
         public DialogResult ShowDialog(UIC.LeftSide.ELeftSideMode panelmode,
@@ -45,7 +45,7 @@ namespace ElmeVex.CD.UICWrapper
                 }
             }
 
-            DialogResult dres;
+            DialogResult dres; System.Console.WriteLine("S8BDBG ShowDialog " + panelmode + " " + vmode);
             switch (panelmode)
             {
                 case UIC.LeftSide.ELeftSideMode.ENone:

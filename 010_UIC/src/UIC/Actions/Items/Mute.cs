@@ -22,7 +22,6 @@ namespace UIC.Actions.Items
             Audio._m.bMute = !Audio._m.bMute;
             // Same volume again, so the volume panel shows the new state.
             Audio._m.ProgDVBSetVolume(Audio._m.VolumeRaw, false);
-            ElmeVex.COSDManager.manager.osdMute.Show();
         }
     }
 }
