@@ -202,9 +202,17 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void The_OSD_main_menu_and_the_channel_banner_open_by_alias_and_the_banner_hides_after_the_display_time()
+		public void Keys_move_in_the_OSD_list_and_the_main_menu_and_banner_open_by_alias_and_the_banner_hides_after_the_display_time()
 		{
+			// arrows and OK go to the open OSD list: the next channel plays and the list closes
 			Click(A);
+			Run("ChannelList");
+			bool handled;
+			Assert.True(CActionList._m.SendKey(Keys.Down, out handled) && handled);
+			CActionList._m.SendKey(Keys.Enter, out handled);
+			Assert.Equal(B.m_ID, Current());
+			Assert.False(COSDManager.manager.osdChannelList.IsVisible);
+
 			Run("ShowOSDMainMenu");
 			Assert.True(COSDManager.manager.osdSmallMainDialog.IsVisible);
 			Run("ShowOSDMainMenu");

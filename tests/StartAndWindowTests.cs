@@ -4,8 +4,11 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using ChList;
+using DaldeRix.Skins;
 using ElmeVex;
 using ElmeVex.Actions;
+using ElmeVex.PEWrapper;
 using NoPCLImp;
 using Providers;
 using Tools;
@@ -30,6 +33,7 @@ namespace ElmeVexTests
 		readonly AppWindow m_OldMainWindow = AppWindowsManager.MainWindow;
 		readonly MainForm m_OldForm = MainForm._m;
 		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
 
 		public StartAndWindowTests()
 		{
@@ -48,6 +52,7 @@ namespace ElmeVexTests
 			AppWindowsManager.MainWindow = m_OldMainWindow;
 			AppWindowsManager._m = m_OldWindows;
 			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
 			MainForm._m = m_OldForm;
 			File.Delete(m_IniPath);
 		}
@@ -125,6 +130,40 @@ namespace ElmeVexTests
 				object config = typeof(MainForm).GetField("m_MFConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
 				foreach (string flag in new[] { "bShowToolBar", "bShowNavigatorBar" })
 					Assert.True((bool)config.GetType().GetField(flag).GetValue(config), flag);
+			}
+		}
+
+		[Fact]
+		public void Deleting_the_shown_list_moves_the_channel_tree_onto_the_next_tab()
+		{
+			FieldInfo dataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+			object oldPath = dataPath.GetValue(null);
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			dataPath.SetValue(null, new PclFolderImp(dir));
+			try
+			{
+				using (MainForm f = Start())
+				{
+					// the channel lists on the window's tabs, as Program.Main joins them
+					var tabs = (SkinTabControl)typeof(MainForm).GetField("ChannelsTabControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+					var list = new ChannelListWF(tabs, ChannelList.GetDefaultChannelsPath());
+					list.Load(null, false, null);
+					f.Show();
+					ChannelTree shown = new ChannelTree(), next = new ChannelTree();
+					list.AddNewTree(shown, "shown.txt", true);
+					list.AddNewTree(next, "next.txt", false);
+					list.DeleteTree(shown);
+					// the tree control sits on the page now selected (not on the removed one, where nothing disposes it) and shows its list
+					Assert.Same(next, ChannelListWF.GetTabPageChannelTree(tabs.SelectedTab));
+					Assert.Same(tabs.SelectedTab, list.GetUITreeControl().Parent);
+					Assert.Same(next, list.GetCurrentTree());
+				}
+			}
+			finally
+			{
+				dataPath.SetValue(null, oldPath);
+				Directory.Delete(dir, true);
 			}
 		}
 	}

@@ -21,8 +21,9 @@ namespace CPC.Engines.ProgEngine
 	public class StandInEngine : IEnginePlatformApi
 	{
 		public const string DeviceName = "Stand-in device";
-		/// <summary> a device id (not a network source's: high bit set) with no tuner type </summary>
-		public static readonly DeviceIDWT DeviceID = new DeviceIDWT(0x8000, 1, ETunerTypes.UNKNOW);
+		/// <summary> a device id (not a network source's: high bit set); the program shows its options
+		/// as a terrestrial tuner's (transponder list) </summary>
+		public static readonly DeviceIDWT DeviceID = new DeviceIDWT(0x8000, 1, ETunerTypes.DVB_T);
 		/// <summary> a satellite tuner with no hardware behind it (DiSEqC commands are only kept) </summary>
 		public const string SatTunerName = "Stand-in DVB-S tuner";
 		public static readonly DeviceIDWT SatTunerID = new DeviceIDWT(1, 1, ETunerTypes.DVB_S);
@@ -620,8 +621,9 @@ namespace CPC.Engines.ProgEngine
 
 		#region audio processor, codecs, settings
 		public override void EnAPI_AP_SetSettings(bool enabled, bool equalizerEnabled, int agcPeriudMS, bool agcFirstPeriud) { }
-		public override bool EnAPI_AP_Equalizer_SetBands(int master, int b0, int b1, int b2, int b3, int b4, int b5, int b6, int b7, int b8, int b9) { return false; }
-		public override EAPState EnAPI_AP_IsPressent() { return EAPState.None; }
+		// an audio processor is there: its equalizer takes the bands (no sound to change)
+		public override bool EnAPI_AP_Equalizer_SetBands(int master, int b0, int b1, int b2, int b3, int b4, int b5, int b6, int b7, int b8, int b9) { return true; }
+		public override EAPState EnAPI_AP_IsPressent() { return EAPState.Present; }
 		public override bool EnAPI_AP_Specter_Enable(bool en) { return false; }
 		public override string EnAPI_AP_Specter_GetValues(int count, int max) { return null; }
 

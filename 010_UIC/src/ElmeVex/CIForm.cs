@@ -45,8 +45,9 @@ namespace ElmeVex
         void Command(ECIMenuCmd cmd, int item, string text)
         {
             var api = IEnginePlatformApi.g_EnginePlatformApi;
-            if (api != null)
-                api.EnAPI_CIMenuCommand(cmd, (int)m_Slot.Value, item, text);
+            // a device with no CAM slot refuses the menu
+            if ((api == null || !api.EnAPI_CIMenuCommand(cmd, (int)m_Slot.Value, item, text)) && cmd != ECIMenuCmd.CloseMenu)
+                GuiSounds.ErrorBeep();
         }
     }
 }

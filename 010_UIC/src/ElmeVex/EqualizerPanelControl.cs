@@ -17,8 +17,10 @@ namespace ElmeVex
         {
             m_bSkinDesign = isSkinDesign;
             Controls.Add(m_Bands);
-            ContextMenuStrip = PresetsContextMenuStrip;
+            ContextMenuStrip = m_Bands.ContextMenuStrip = PresetsContextMenuStrip;
             PresetsContextMenuStrip.Opening += (o, e) => e.Cancel = !FillPresets();
+            // shown: the sliders take the current channel's equalizer
+            VisibleChanged += (o, e) => { if (Visible) InitPanel(); };
         }
 
         IEqualizerImplementation GetEqualizer()

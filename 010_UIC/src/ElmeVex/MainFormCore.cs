@@ -102,6 +102,7 @@ namespace ElmeVex
             // these parts listen to the engine, the EPG and the channel list, which exist by now
             _MainFormStatusBar = new MainFormStatusBar(this);
             _MainFormAudio = new MainFormAudio(this);
+            EqualizerskinButton.Click += equalizerToolStripMenuItem_Click;
             _MainFormChannelsTabs = new MainFormChannelsTabs(this);
             // the lists were loaded before the tabs had a window: select the tab again so its tree is shown
             int tab = ChannelsTabControl.SelectedIndex;
@@ -127,15 +128,16 @@ namespace ElmeVex
 
         protected override void OnShown(EventArgs e)
         {
-            base.OnShown(e);
-            if (m_bInEditorMode) return;
-            // first start, or no channels and no VODs: the TV sources open, as at the UIC start (MainLifeCycle.OnResume2)
+            if (m_bInEditorMode) { base.OnShown(e); return; }
+            // first start, or no channels and no VODs: the TV sources open, as at the UIC start (MainLifeCycle.OnResume2),
+            // before the Shown handlers run the command line (UIC: OnResume2, then the parameters)
             var custom = CPC.Customization.Manager.Current;
             bool first = UIC.Options.IsFirstStart();
             bool empty = ChList.ChannelList._m.IsEmptyList() && global::Providers.ProvidersManager._m.IsEmptyVods()
                 && !custom.IsHide(CPC.Customization.BaseCustom.EHideFlags.Vostok_TVSourcesOnStartIfNoChannels);
             if ((first || empty) && !custom.IsHide(CPC.Customization.BaseCustom.EHideFlags.TvSourcesOnFirstStart))
-                BeginInvoke(new Action(() => custom.OnShowTvSources(BaseTypes.DeviceID.Empty())));
+                custom.OnShowTvSources(BaseTypes.DeviceID.Empty());
+            base.OnShown(e);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

@@ -268,6 +268,7 @@ namespace ElmeVex.Actions
         public bool SendKey(Keys key, out bool handled)
         {
                 UILog.Log("SendKey:" + key.ToString());
+Console.WriteLine("DBG11 key " + key);
 
                 handled = false;
                 if (m_bEnabled && key != Keys.None)
@@ -316,6 +317,7 @@ namespace ElmeVex.Actions
                                 {
                                         handled = true;
                                         UILog.Log("Execute action (key):" + w.GetSaveName());
+Console.WriteLine("DBG11 keyact " + w.GetSaveName() + " " + w.GetType());
                                         return w.Execute() != null;
                                 }
 		        }

@@ -224,6 +224,7 @@ namespace ElmeVex.PEWrapper
                     // After the removal, the tab that followed now sits at rIndex. If the removed
                     // tab was the last one, the previous tab is chosen. If no tabs are left, the
                     // selection is not changed.
+                    m_TabControl.SelectedIndex = -1; // as in Load: the index below then changes, so the tree moves off the removed page
                     if (rIndex < m_TabControl.TabPages.Count)
                     {
                         m_TabControl.SelectedIndex = rIndex;

@@ -45,6 +45,12 @@ namespace CPC.Scanner
         {
             if (_Params == null || Provider == null)
                 return false;
+            // A provider scan tunes the transponders of the provider's list.
+            if (_Params.m_TransponderList == null && !Provider.GetTransponderListID().IsEmpty())
+            {
+                _Params.m_TransponderList = new List<TransponderInfo>();
+                Providers.Satellite.TranspondersBase.MuxTablesManager._m.LoadTranspondersList(new Providers.Satellite.TranspondersBase.LoadTranspondersListParams(Provider.GetDeviceID(), Provider.GetTransponderListID(), _Params.m_TransponderList));
+            }
             _Api = CPC.Engines.Main.Engines.Current.Engine_GetScannerAPI();
             if (_Api == null || !_Api.Create(Provider.ProviderParams, _Params.m_bBlindSearchMode))
                 return false;

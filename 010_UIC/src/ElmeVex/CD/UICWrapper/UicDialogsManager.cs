@@ -25,7 +25,7 @@ namespace ElmeVex.CD.UICWrapper
                                        ref UIC.RightSide.ERightSideMode vmode,
                                        UIC.DialogPanels.DlgPanelInitParams imps)
         {
-            try { ShowDialog(panelmode, vmode, imps); } catch (System.Exception e) { System.Console.WriteLine("S8BDBG " + e); throw; }
+            ShowDialog(panelmode, vmode, imps);
             return true;
         }
         public DialogResult ShowDialog(UIC.LeftSide.ELeftSideMode panelmode,
@@ -45,12 +45,13 @@ namespace ElmeVex.CD.UICWrapper
                 }
             }
 
-            DialogResult dres; System.Console.WriteLine("S8BDBG ShowDialog " + panelmode + " " + vmode);
+            DialogResult dres;
             switch (panelmode)
             {
                 case UIC.LeftSide.ELeftSideMode.ENone:
                 case UIC.LeftSide.ELeftSideMode.ECUOneProvider:
                 case UIC.LeftSide.ELeftSideMode.EFTAOneProvider:
+                case UIC.LeftSide.ELeftSideMode.ChannelList_TvRadio:
                 dres = DialogResult.Ignore;
                 break;
 

@@ -38,12 +38,7 @@ namespace CPC.Engines.Storage
             if (string.IsNullOrEmpty(url))
                 return false;
             url = url.Trim();
-            Channel ch = new Channel();
-            ch.m_TunerType = ETunerTypes.IPTV;
-            ch.m_ID.m_DevID = DeviceID.Empty();
-            ch.m_ID.GenTransponderID(url);
-            ch.m_Url = url;
-            ch.m_Caption = string.IsNullOrEmpty(caption) ? url : caption;
+            Channel ch = ItvFunctions.GetChannelForCustomUrl(url, caption);
 
             bCurrentAddChannelToList = addChannel;
             bWaitingAddChannelToList = addChannel;
