@@ -5,5 +5,9 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build ElmeVex.csproj -c Release -nologo -v q
 dotnet build tests/ElmeVex.Tests.csproj -c Release -nologo -v q
+# Each run starts from clean data folders: the UIC data under a new XDG_DATA_HOME, and the desktop
+# settings the program keeps beside the exe.
+export XDG_DATA_HOME="$(mktemp -d)"
+rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 xvfb-run -a mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -parallel none

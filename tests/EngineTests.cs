@@ -9,6 +9,10 @@ using CPC.Engines.Settings;
 using NoPCLImp;
 using ProvidersEngine;
 using Tools;
+using UIC.AppWindows;
+using UIC.DialogPanels;
+using UIC.LeftSide;
+using UIC.RightSide;
 using Xunit;
 
 namespace ElmeVex.Tests
@@ -81,7 +85,7 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void A_record_started_and_stopped_leaves_the_file_the_record_options_name()
+		public void A_record_through_the_core_gets_its_file_name_and_is_refused_by_the_licence_check()
 		{
 			string source;
 			Play("Engine Two", 188 * 300, out source);
@@ -90,24 +94,27 @@ namespace ElmeVex.Tests
 			EnginesSettings.Record.m_Folder = folder;
 			EnginesSettings.Record.Save();
 			CpcEnginesOptions.RecordFormat = "%channel%_rec";
-
-			Graph graph = Main.GetCurrentGraph();
-			string fname = "";
-			ERecordResult res;
-			RecordProcessID id = CPC.Engines.Record.DoRecord(false, graph, ref fname, TimeSpan.Zero, CPC.Scheduler.ESchedulerCommand.None, CpcEnginesOptions.RecordFormat, out res, false);
-			Assert.NotNull(id);
-			Assert.Equal(ERecordResult.OK, res);
-			Assert.Equal(Path.Combine(folder, "Engine Two_rec.ts"), fname);
-			Assert.Same(id, graph.m_ManualRecordProcessID);
-
-			long size = new FileInfo(source).Length;
-			for (int i = 0; i < 50 && (id.GetStatus() == null || id.GetStatus().m_FileSize < size); i++)
-				Thread.Sleep(100);
-			Assert.True(id.Stop());
-			for (int i = 0; i < 50 && graph.GetRecordPossibility().m_bIsRecodingNow; i++)
-				Thread.Sleep(100);
-			Assert.False(graph.GetRecordPossibility().m_bIsRecodingNow);
-			Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(fname));
+			// the refusal is told in a message box on the main app window (handled here, not shown)
+			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
+			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
+			bool told = false;
+			AppWindow.SwitchModeHookHandler hook = (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p) => { told |= l == ELeftSideMode.MessageBox; return true; };
+			AppWindowsManager.MainWindow.SwitchModeHook += hook;
+			try
+			{
+				string fname = "";
+				ERecordResult res;
+				RecordProcessID id = CPC.Engines.Record.DoRecord(false, Main.GetCurrentGraph(), ref fname, TimeSpan.Zero, CPC.Scheduler.ESchedulerCommand.None, CpcEnginesOptions.RecordFormat, out res, false);
+				Assert.Null(id);
+				Assert.Equal(ERecordResult.GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE, res);
+				Assert.True(told);
+				Assert.Equal(Path.Combine(folder, "Engine Two_rec.ts"), fname);
+				Assert.False(File.Exists(fname));
+			}
+			finally
+			{
+				AppWindowsManager.MainWindow.SwitchModeHook -= hook;
+			}
 		}
 	}
 }

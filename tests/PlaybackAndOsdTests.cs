@@ -187,6 +187,7 @@ namespace ElmeVex.Tests
 		{
 			SkinTabControl tabs = (SkinTabControl)m_List.GetTabControl();
 			Assert.Equal(new[] { "All", "News" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+			// the tabs raise their events once they have a window, as on screen
 			Assert.NotEqual(IntPtr.Zero, tabs.Handle);
 
 			Assert.True(m_List.SelectList("news.txt", false));

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Windows.Forms;
 using BaseEngine;
@@ -11,12 +15,16 @@ using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Scheduler;
 using ElmeVex.Actions;
+using ElmeVex.UiEpg.EpgRenderers;
+using ExchangeHub;
+using ExchangeHub.AppUpdate;
 using NoPCLImp;
 using ProvidersEngine;
 using Tools;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.LeftSide;
+using UIC.MenuModels.TopMenus;
 using UIC.RightSide;
 using Xunit;
 
@@ -195,6 +203,145 @@ namespace ElmeVex.Tests
 				UIApi.m_pOsdManager = oldOsd;
 				timer.SetDefault();
 				CpcEnginesOptions.Mute = false;
+			}
+		}
+
+		/// <summary>The desktop's window side answering the current graph only (as UIApiImplementation does).</summary>
+		class CurrentGraphUi : RealProxy
+		{
+			public CurrentGraphUi() : base(typeof(IUIApi)) { }
+			public override IMessage Invoke(IMessage msg)
+			{
+				var call = (IMethodCallMessage)msg;
+				Type t = ((MethodInfo)call.MethodBase).ReturnType;
+				object r = call.MethodName == "ActionList_GetCurrentGraph" ? Main.GetCurrentGraph() : t.IsValueType && t != typeof(void) ? Activator.CreateInstance(t) : null;
+				return new ReturnMessage(r, null, 0, call.LogicalCallContext, call);
+			}
+		}
+
+		// Service > Guide, an event selected, Add > Recording: the record task panel opens through the
+		// licence check, which refuses (no licence registered); no task is added.
+		[Fact]
+		public void Recording_an_event_from_the_guide_window_reaches_the_licence_check_and_adds_no_task()
+		{
+			var guide = new EpgTests();
+			AppWindow w = AppWindowsManager.CurrentWindow;
+			var raised = new List<ELeftSideMode>();
+			DlgPanelInitParams task = null;
+			AppWindow.SwitchModeHookHandler hook = (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p) =>
+			{
+				raised.Add(l);
+				if (l != ELeftSideMode.SchedulerTask) return true;
+				task = p;
+				// as the desktop opens it: a dialog holding the UIC panel
+				return CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc(ref l, ref r, p);
+			};
+			w.SwitchModeHook += hook;
+			try
+			{
+				ServiceMenu.Create(w).Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
+				BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+				((RadioButton)typeof(EpgForm).GetField("GridViewButton", field).GetValue(f)).PerformClick();
+				var render = (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", field).GetValue(f);
+				Assert.True(render.FindText("Sport tonight", true, false));
+				ChannelID id = render.GetCurrentEpgChannel().OrigenalChannel.m_ID;
+				DateTime start = render.GetCurrentEpgEvent().UtcTimeAsDT;
+
+				((ToolStripMenuItem)typeof(EpgForm).GetField("recordingToolStripMenuItem", field).GetValue(f)).PerformClick();
+
+				// a new record task over the event, widened by the addition time on both sides
+				Assert.True(task.BoolParam);
+				Assert.Equal(EType.Record, task.SchedulerItem.m_Type);
+				Assert.Equal(0, task.SchedulerItem.m_ChannelID.CompareIDes(id));
+				Assert.Equal(start - UIC.OptionsElements.SchedulerOptions.AdditionTime, task.SchedulerItem.m_UtcStartTime);
+				Assert.Equal(new[] { ELeftSideMode.SchedulerTask, ELeftSideMode.MessageBox }, raised.ToArray());
+				Assert.DoesNotContain(CPCScheduler._m.GetList(), i => i.m_Type == EType.Record && i.m_ChannelID.CompareIDes(id) == 0);
+			}
+			finally
+			{
+				w.SwitchModeHook -= hook;
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
+
+		// R (alias Record) while a channel plays: the desktop's record action asks the licence check,
+		// which refuses; nothing records.
+		[Fact]
+		public void The_record_key_while_a_channel_plays_is_refused_by_the_licence_check()
+		{
+			string dir = NewDir();
+			StartEngine(dir);
+			RuntimeHelpers.RunClassConstructor(typeof(ActionListTests).TypeHandle);
+			IUIApi oldUi = UIApi._m;
+			IOSDManager oldOsd = UIApi.m_pOsdManager;
+			UIApi._m = (IUIApi)new CurrentGraphUi().GetTransparentProxy();
+			UIApi.m_pOsdManager = COSDManager.manager;
+			try
+			{
+				string src = Path.Combine(dir, "source.ts");
+				File.WriteAllBytes(src, new byte[188 * 20]);
+				ChannelID id = new ChannelID();
+				id.m_DevID = new DeviceID(0, 9);
+				id.m_SID = 79;
+				Channel ch = new Channel(id);
+				ch.m_Caption = "Keyed";
+				ch.m_Url = new Uri(src).AbsoluteUri;
+				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+				GraphDescriptionList list = Main.Engines.Current.Engine_GetGraphDescriptionList();
+				Main.AddNewGraphsIfNeedAndSelectCurrent(list.m_List, list.m_CurrentGraph);
+
+				bool handled = false;
+				var raised = Watch(() => CActionList._m.SendKey(Keys.R, out handled));
+
+				Assert.True(handled);
+				Assert.Contains(raised, r => r.Item1 == ELeftSideMode.MessageBox);
+				Assert.Null(Main.GetCurrentGraph().IsAnyRecordingInGraph());
+			}
+			finally
+			{
+				UIApi._m = oldUi;
+				UIApi.m_pOsdManager = oldOsd;
+				Main.SetCurrentChannel(SetChannelParams.ParamsForStopAll());
+			}
+		}
+
+		// Help > Update with no update source: the update runs its tasks and shows its status; the version
+		// check the program makes has no address to ask (none in this build) and finds nothing.
+		[Fact]
+		public void Help_Update_and_the_version_check_end_cleanly_without_an_update_source()
+		{
+			var guide = new EpgTests();
+			AppWindow w = AppWindowsManager.CurrentWindow;
+			var raised = new List<ELeftSideMode>();
+			AppWindow.SwitchModeHookHandler hook = (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p) => { raised.Add(l); return true; };
+			w.SwitchModeHook += hook;
+			try
+			{
+				TaskManager._m.Start(null);
+				int channels = ChannelList._m.GetAll().Count;
+				var help = (UicHelpMenu)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.Menu.HelpMenu"), true);
+				help.Create(w).Single(i => i.Text == CPC.Loc.g.GetString("Update")).RaiseAction(0);
+
+				var checks = new List<Task>();
+				bool found = false;
+				VersionCheckerCreator._m.Create2(checks, Task.EForceMode.ForceNo, vp => found = true);
+				Assert.Equal("", checks.Single().m_Url);
+				var done = new ManualResetEvent(false);
+				checks[0].OnFinishEvent += () => done.Set();
+				Assert.True(TaskManager._m.AddTasks(checks));
+				Assert.True(done.WaitOne(20000));
+
+				Assert.Equal(new[] { ELeftSideMode.UpdatingStatus }, raised.ToArray());
+				Assert.False(found);
+				Assert.False(TaskManager._m.NewVersionNotificator.IsNewVersionAvailable());
+				Assert.Equal(channels, ChannelList._m.GetAll().Count);
+			}
+			finally
+			{
+				w.SwitchModeHook -= hook;
+				guide.Dispose();
 			}
 		}
 	}

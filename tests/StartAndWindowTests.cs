@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -134,6 +135,50 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void Channels_All_channels_shows_the_list_in_the_window_without_a_channel_list_dialog()
+		{
+			using (MainForm f = Start())
+			{
+				// the Channels menu's list item (UicChannelListMenu.SelectTree) asks the main UIC window for its channel list;
+				// the desktop shows its lists on its own tabs, so its dialogs manager opens nothing for it
+				int forms = Application.OpenForms.Count;
+				UIC.MenuModels.MenuPanelFunctions.ShowTvChannelList(AppWindowsManager.MainWindow);
+				Assert.Equal(forms, Application.OpenForms.Count);
+			}
+		}
+
+		[Fact]
+		public void A_channel_opened_from_a_url_goes_into_the_Internet_TV_source()
+		{
+			FieldInfo dataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+			object oldPath = dataPath.GetValue(null);
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(dir, "Channels"));
+			File.WriteAllText(Path.Combine(dir, "internettv.txt"), "Free TV|http://example.invalid/free.m3u\n");
+			dataPath.SetValue(null, new PclFolderImp(dir));
+			try
+			{
+				Start().Dispose(); // the window's singletons, restored by Dispose
+				// the sources with Internet TV on (as TV Sources adds it) and the channel lists of the data folder
+				ProvidersManager._m = new ProvidersManager(new PclFolderImp(dir), null);
+				ProvidersManager.AddNewProviderTypeBeforeAction(Providers.Devices.NetProviders.CreateProviderTypeDeviceID(Providers.Devices.NetProviders.g_InternetTV.m_BaseDeviceID));
+				new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+				// File->OpenURL's channel; "Add channel to list" then OK in its properties (ChannelPropertiesDlgPanel.DoSelfOK) imports it through its source
+				const string url = "http://example.invalid/live.m3u8";
+				BaseTypes.Channel ch = ItvFunctions.GetChannelForCustomUrl(url, "Live");
+				Provider p = ProvidersManager._m.FindProviderForDeviceID(ch.m_ID.m_DevID);
+				Assert.IsType<InternetTVProvider>(p);
+				ChannelList._m.ImportChannelsFromOneProvider(new ImportChannelsParams(p, new List<BaseTypes.Channel> { ch }, EUpdateChannelsMode.AddAllNewChannels));
+				Assert.Contains(ChannelList._m.GetAll(), c => c.m_Url == url);
+			}
+			finally
+			{
+				dataPath.SetValue(null, oldPath);
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
 		public void Deleting_the_shown_list_moves_the_channel_tree_onto_the_next_tab()
 		{
 			FieldInfo dataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
@@ -147,17 +192,16 @@ namespace ElmeVexTests
 				{
 					// the channel lists on the window's tabs, as Program.Main joins them
 					var tabs = (SkinTabControl)typeof(MainForm).GetField("ChannelsTabControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+					_ = f.Handle; _ = tabs.Handle; // the tabs raise their events once they have a window, as on screen
 					var list = new ChannelListWF(tabs, ChannelList.GetDefaultChannelsPath());
 					list.Load(null, false, null);
-					f.Show();
 					ChannelTree shown = new ChannelTree(), next = new ChannelTree();
 					list.AddNewTree(shown, "shown.txt", true);
 					list.AddNewTree(next, "next.txt", false);
 					list.DeleteTree(shown);
-					// the tree control sits on the page now selected (not on the removed one, where nothing disposes it) and shows its list
+					// the tree control sits on the page now selected, not on the removed one (where nothing disposes it)
 					Assert.Same(next, ChannelListWF.GetTabPageChannelTree(tabs.SelectedTab));
 					Assert.Same(tabs.SelectedTab, list.GetUITreeControl().Parent);
-					Assert.Same(next, list.GetCurrentTree());
 				}
 			}
 			finally

@@ -268,7 +268,6 @@ namespace ElmeVex.Actions
         public bool SendKey(Keys key, out bool handled)
         {
                 UILog.Log("SendKey:" + key.ToString());
-Console.WriteLine("DBG11 key " + key);
 
                 handled = false;
                 if (m_bEnabled && key != Keys.None)
@@ -317,7 +316,6 @@ Console.WriteLine("DBG11 key " + key);
                                 {
                                         handled = true;
                                         UILog.Log("Execute action (key):" + w.GetSaveName());
-Console.WriteLine("DBG11 keyact " + w.GetSaveName() + " " + w.GetType());
                                         return w.Execute() != null;
                                 }
 		        }

@@ -283,7 +283,6 @@ namespace UIC.Actions
         public void Execute(EAction id)
         {
             BaseAction ba = FindAction(id);
-Console.WriteLine("DBG11 exec " + id + " " + (ba==null?"null":ba.GetType().FullName));
             if (ba == null) { UILog.Log("Action: Execute not found " + id.ToString()); return; }
             UILog.Log("Action: " + ba.GetCaption());
             ba.Execute(new BaseAction.ExecuteParam(""));

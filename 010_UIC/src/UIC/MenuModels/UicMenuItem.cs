@@ -68,7 +68,7 @@ namespace UIC.MenuModels {
 				} else {
 					Method.DynamicInvoke();
 				}
-			} catch (Exception e) { Console.WriteLine("DBG11 " + e); UILog.Log("UicMenuItem Action Crash " + e.ToString()); }
+			} catch (Exception e) { UILog.Log("UicMenuItem Action Crash " + e.ToString()); }
 		}
 		public bool IsCheckable, Checked;
 		public bool IsRecordInd;

@@ -43,7 +43,7 @@ namespace CPC.Engines
 
         /// <summary>
         /// Records the graph to fname (made from the record name format in the record folder when
-        /// empty); durationOr0 limits the record, then finalAction runs.
+        /// empty) if the licence allows; durationOr0 limits the record, then finalAction runs.
         /// </summary>
         public static RecordProcessID DoRecord(bool isScheduler, Graph graph, ref string fname, TimeSpan durationOr0,
             ESchedulerCommand finalAction, string recordFormat, out ERecordResult res, bool isDownloadMode)
@@ -57,6 +57,12 @@ namespace CPC.Engines
             if (!string.IsNullOrEmpty(dir))
                 Directory.CreateDirectory(dir);
 
+            // the licence limit, checked as the fuller record call (ActionsHelperFunctions.Record) does
+            if (!CpcApi2.Owner.CheckAndShowLimitMessage(false))
+            {
+                res = ERecordResult.GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE;
+                return null;
+            }
             res = ERecordResult.OK;
             RecordProcessID id = durationOr0 > TimeSpan.Zero
                 ? graph.StartRecord(fname, DateTime.UtcNow + durationOr0, (int)finalAction, ref res)

@@ -52,7 +52,6 @@ namespace UIC.Actions.Items
                 () =>
                 {
                     Graph graph = prm.Graph != null ? prm.Graph : Main.GetCurrentGraph();
-Console.WriteLine("DBG11 StartRecord " + (graph==null?"null":graph.ID.IsInvalid.ToString()));
                     if (graph != null && !graph.ID.IsInvalid)
                     {
                         bool IsScheduler = false;
@@ -83,7 +82,6 @@ Console.WriteLine("DBG11 StartRecord " + (graph==null?"null":graph.ID.IsInvalid.
                                 out res1, 
                                 IsScheduler || IsDownloadMode()
                             );
-Console.WriteLine("DBG11 res " + res1 + " " + fname + " " + (recordProc!=null));
                         // Error_try_lock produces no message box. Every other non-OK result does.
                         if (res1 != ERecordResult.OK && res1 != ERecordResult.Error_try_lock)
                             CPC.PlatformDepended.Dialogs.ShowRecordErrorMessage(res1, fname);
