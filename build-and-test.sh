@@ -10,4 +10,4 @@ dotnet build tests/ElmeVex.Tests.csproj -c Release -nologo -v q
 export XDG_DATA_HOME="$(mktemp -d)"
 rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -parallel none
+xvfb-run -a mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none

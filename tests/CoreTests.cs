@@ -120,6 +120,9 @@ namespace ElmeVex.Tests
 				ProvidersEngineInterface.Init(p, null);
 				Main.Start3();
 			}
+			// another test may have put back the list and sources it replaced: the core reads the program's own
+			if (ChannelList._m == null) new ChannelList(new PclFolderImp(dir));
+			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(dir), null);
 			string src = Path.Combine(dir, "source.ts");
 			File.WriteAllBytes(src, new byte[188 * 20]);
 			ChannelID id = new ChannelID();

@@ -33,8 +33,9 @@ namespace ElmeVex.Tests
 			Directory.CreateDirectory(_Dir);
 			if (Main.Engines.Current != null)
 			{
-				// the channel history reads the current list (another test may have put its own back)
+				// another test may have put back the list and sources it replaced: the core reads the program's own
 				if (ChannelList._m == null) new ChannelList(new PclFolderImp(_Dir));
+				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(_Dir), null);
 				return;
 			}
 			new UIC.CpcOwnerInUIC(true);

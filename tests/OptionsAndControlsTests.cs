@@ -151,6 +151,8 @@ namespace ElmeVex.Tests
 				CpcEnginesOptions.LoadSettingsIfFirstTime(new NetIniFile(new PclFileImp(Path.GetTempFileName())));
 			IEnginePlatformApi.g_EnginePlatformApi = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
 			UIApi._m = (IUIApi)new NoParentUi().GetTransparentProxy();
+			// the action list opens Controls.ini once, in the data folder of the moment: this test's
+			typeof(CAction).GetField("m_IniFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			CActionList._m.Load();
 			CAction mute = CActionList._m.FindByAlias("Mute");
 			Keys oldKey = mute.m_Key, oldMod = mute.m_KbModifer;
@@ -219,6 +221,9 @@ namespace ElmeVex.Tests
 				ProvidersEngineInterface.Init(p, null);
 				Main.Start3();
 			}
+			// another test may have put back the list and sources it replaced: the core reads the program's own
+			if (ChannelList._m == null) new ChannelList(new PclFolderImp(DataDir));
+			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(DataDir), null);
 			string source = Path.Combine(DataDir, "adult.ts");
 			File.WriteAllBytes(source, new byte[188 * 4]);
 			ChannelID id = new ChannelID();

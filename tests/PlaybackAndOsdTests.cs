@@ -107,7 +107,12 @@ namespace ElmeVex.Tests
 		void StartCore()
 		{
 			if (Main.Engines.Current != null)
+			{
+				// another test may have put back the list and sources it replaced: the core reads the program's own
+				if (ChannelList._m == null) new ChannelList(new PclFolderImp(m_Dir));
+				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(m_Dir), null);
 				return;
+			}
 			new UIC.CpcOwnerInUIC(true);
 			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, MyFolders.OsDependedIniFileName)));
 			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);

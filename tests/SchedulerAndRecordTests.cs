@@ -67,8 +67,9 @@ namespace ElmeVex.Tests
 		{
 			if (Main.Engines.Current != null)
 			{
-				// the scheduler and the channel history read the current list (another test may have put its own back)
+				// another test may have put back the list and sources it replaced: the core reads the program's own
 				if (ChannelList._m == null) new ChannelList(new PclFolderImp(dir));
+				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(dir), null);
 				return;
 			}
 			new UIC.CpcOwnerInUIC(true);

@@ -63,9 +63,10 @@ namespace ElmeVex.Tests
 			SchedulerProcessor.Stop();
 
 			// Next to the tests when all build into one folder, else in the service's own bin.
-			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NetSchedulerService.exe");
+			string here = Path.GetDirectoryName(typeof(SchedulerServiceTests).Assembly.Location);
+			string exe = Path.Combine(here, "NetSchedulerService.exe");
 			if (!File.Exists(exe))
-				exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "017_NetSchedulerService", "bin", "NetSchedulerService.exe");
+				exe = Path.Combine(here, "..", "..", "017_NetSchedulerService", "bin", "NetSchedulerService.exe");
 			ProcessStartInfo si = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\" --console");
 			si.UseShellExecute = false;
 			si.RedirectStandardInput = true;

@@ -88,6 +88,9 @@ namespace ElmeVex.Tests
 				ProvidersEngineInterface.Init(p, null);
 				Main.Start3();
 			}
+			// another test may have put back the list and sources it replaced: the core reads the program's own
+			if (ChannelList._m == null) new ChannelList(new PclFolderImp(_Dir));
+			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(_Dir), null);
 			// the channel base and lists of our data folder
 			new ChannelList(new PclFolderImp(_Dir));
 			API.UiSounds = m_Beeps;

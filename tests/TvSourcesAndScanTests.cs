@@ -55,6 +55,9 @@ namespace ElmeVex.Tests
 				ProvidersEngineInterface.Init(p, null);
 				Main.Start3();
 			}
+			// another test may have put back the list and sources it replaced: the core reads the program's own
+			if (ChannelList._m == null) new ChannelList(new PclFolderImp(m_Dir));
+			if (ProvidersManager._m == null) ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
 			m_Running = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Where(d => d.Enabled).Select(d => d.m_DllNameID).ToList();
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
