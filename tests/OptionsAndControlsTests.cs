@@ -301,6 +301,27 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void The_password_popup_closes_its_desktop_dialog_after_OK()
+		{
+			// the adult mark asks as the channel menu does: an AskPassword popup, closed by its panel
+			SetParentalPassword("1234");
+			try
+			{
+				bool done = false;
+				var imps = new DlgPanelInitParams { PopupOKEvent = () => done = true };
+				var f = new UicDialogWrapperForm(ELeftSideMode.AskPassword, imps);
+				f.Show();
+				object host = typeof(UicDialogWrapperForm).GetField("_Host", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				var dlg = (BaseDlgPanel)host.GetType().GetProperty("ModelContext", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host);
+				dlg.List.OfType<PasswordModel>().Single().SetValueFromUI("1234");
+				((Button)typeof(UicDialogWrapperForm).GetField("_OK", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).PerformClick();
+				Assert.True(done);
+				Assert.True(f.IsDisposed);
+			}
+			finally { UnlockAgain(); }
+		}
+
+		[Fact]
 		public void The_satellite_aliases_page_keeps_the_positions_the_LNB_receives()
 		{
 			var lnb = new Providers.Satellite.Objects.Lnb(null);

@@ -278,5 +278,45 @@ namespace ElmeVex.Tests
 				commonIni.SetValue(null, oldIni);
 			}
 		}
+
+		[Fact]
+		public void Back_in_a_UIC_panel_closes_the_window_on_top_through_the_desktop_hook()
+		{
+			// as MainForm joins the desktop's dialogs to the UIC panels
+			AppWindowsManager.MainWindow.SwitchModeHook += ElmeVex.CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+			Form top = new Form();
+			top.Show();
+			try {
+				AppWindowsManager.MainWindow.IUIMainApi_Back(EBackType.Normal);
+				Assert.True(top.IsDisposed);
+			} finally {
+				AppWindowsManager.MainWindow.SwitchModeHook -= ElmeVex.CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+				top.Dispose();
+			}
+		}
+
+		[Fact]
+		public void Subtitles_off_from_the_subtitles_menu_and_from_the_desktop_actions_reaches_the_engine()
+		{
+			Graph g = OpenFile("subs.ts");
+			StandInEngine engine = (StandInEngine)EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+			bool old = EnginesSettings.bEnableSubtitles;
+			try {
+				// the menu of the video window: "Disabled", then the engine's tracks
+				IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetSubtitles(true, 201, false);
+				int current;
+				UicMenuItemList list = MenuModelsFactory.CreateMenus3(AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.ChannelSubtitles,
+					new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.ChannelSubtitles) { Node = new ChList.Node(g.GetCurrentChannel()) }, out current);
+				list[0].RaiseAction(0);
+				Assert.False(EnginesSettings.bEnableSubtitles);
+				Assert.Equal(-1, engine.GetSubtitlesPid(GraphID.Current()));
+				// the Subtitle and SubtitleOnOff actions tell the OSD manager
+				IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetSubtitles(true, 201, false);
+				COSDManager.manager.Actions_EnableSubtitles(false);
+				Assert.Equal(-1, engine.GetSubtitlesPid(GraphID.Current()));
+			} finally {
+				EnginesSettings.bEnableSubtitles = old;
+			}
+		}
 	}
 }

@@ -69,8 +69,17 @@ namespace ElmeVex
             if (osdSmallMainDialog.IsVisible) osdSmallMainDialog.Show();
         }
 
-        /// <summary>No classic subtitle window here: the engine draws the subtitles.</summary>
-        public void Actions_EnableSubtitles(bool en) { }
+        /// <summary>No classic subtitle window here: the engine draws the subtitles; off stops them there,
+        /// on sends it the channel's chosen subtitle track again.</summary>
+        public void Actions_EnableSubtitles(bool en)
+        {
+            int current;
+            var subs = Tools.AudioTypes.GetAllAudioStreamsOfChannel(BaseEngine.CurrentGraph.GetCurrentChannel(), null, out current, true, false);
+            if (!en)
+                UIC.Actions.Items.SwitchAudioTrack.SetSubtitlesTrack(null);
+            else if (current >= 0)
+                Tools.AudioTypes.SetCurrentStream(subs[current]);
+        }
 
         /// <summary>Hides the open dialog; false without one.</summary>
         public bool Actions_Cancel()

@@ -39,6 +39,7 @@ namespace ElmeVex.Actions
 			var osd = UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD;
 			if (osd != null) 
 				osd.ShowMsgInfoTextIfPossible (st,OSDManager.ETextInfoType.Subtitles, false, true);
+			UIApi.m_pOsdManager.Actions_EnableSubtitles (CPC.Engines.Settings.EnginesSettings.bEnableSubtitles);
 			UIApi._m.ActionList_OnSubtitleChangeStatus ();
 			return true;
 		}

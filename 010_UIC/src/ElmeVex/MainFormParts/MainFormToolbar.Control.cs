@@ -478,6 +478,7 @@ namespace ElmeVex.MainFormParts
             // This item toggles subtitles; it does not only switch them off. The action list is
             // notified so the other subtitle controls follow.
             EnginesSettings.bEnableSubtitles = !EnginesSettings.bEnableSubtitles;
+            UIApi.m_pOsdManager.Actions_EnableSubtitles(EnginesSettings.bEnableSubtitles);
             UIApi._m.ActionList_OnSubtitleChangeStatus();
         }
         #endregion

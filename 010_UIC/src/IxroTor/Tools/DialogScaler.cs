@@ -127,7 +127,7 @@ namespace IxroTor.Tools {
                         RefreshFromSystemSettings();
                         break;
                     case WM_RBUTTONUP:
-                        PrepareMenuUnderCursor(GetMessageScreenPoint());
+                        PrepareMenuUnderCursor(null);
                         break;
                     case WM_CONTEXTMENU:
                         // The low and high words are cast through short so that negative screen
@@ -817,8 +817,10 @@ namespace IxroTor.Tools {
             }
         }
 
-        private static void PrepareMenuUnderCursor(Point position) {
+        private static void PrepareMenuUnderCursor(Point? at) {
             try {
+                // read here: user32's GetMessagePos, like WindowFromPoint, may be missing (Mono)
+                Point position = at ?? GetMessageScreenPoint();
                 POINT pt = new POINT();
                 pt.X = position.X;
                 pt.Y = position.Y;

@@ -68,6 +68,8 @@ namespace ElmeVex.CD.UICWrapper
 		{
 			_Mode = mode;
 			_Imps = imps ?? new DlgPanelInitParams();
+			// popup panels (password, open URL, learn key) close their owner through this
+			_Imps.PopupDoCloseOnwer2 += Close;
 			Name = "UicDialog_" + mode;
 			StartPosition = FormStartPosition.CenterParent;
 			ShowInTaskbar = false;

@@ -48,18 +48,18 @@ namespace ElmeVex.CD.UICWrapper
             DialogResult dres;
             switch (panelmode)
             {
-                case UIC.LeftSide.ELeftSideMode.ENone:
+                case UIC.LeftSide.ELeftSideMode.None:
                 case UIC.LeftSide.ELeftSideMode.ECUOneProvider:
                 case UIC.LeftSide.ELeftSideMode.EFTAOneProvider:
                 case UIC.LeftSide.ELeftSideMode.ChannelList_TvRadio:
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.ECUControlCenter:
+                case UIC.LeftSide.ELeftSideMode.WaitingSavingData:
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.EVODList:
+                case UIC.LeftSide.ELeftSideMode.MeldaTra_DoBack:
                 // The count check avoids indexing -1 when no form is open. This closes the last
                 // form in OpenForms.
                 if (System.Windows.Forms.Application.OpenForms.Count > 0)
@@ -67,17 +67,17 @@ namespace ElmeVex.CD.UICWrapper
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.EVODGo:
+                case UIC.LeftSide.ELeftSideMode.VOD:
                 ElmeVex.VideoPanels.Manager._m.m_VodStatic.StartOrStop();
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.EVODInfo:
+                case UIC.LeftSide.ELeftSideMode.VODInfo:
                 ElmeVex.VideoPanels.Manager._m.m_VodStatic.ShowFilmDetails(imps.ObjectParam as VOD.VodNode);
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.ECUXmlTvDownload:
+                case UIC.LeftSide.ELeftSideMode.UpdatingStatus:
                 // This stays empty unless BoolParam is set, and in that case the progress form
                 // gets an empty task list.
                 List<global::ExchangeHub.Task> updatingtasks = new List<global::ExchangeHub.Task>();
@@ -111,7 +111,7 @@ namespace ElmeVex.CD.UICWrapper
                 dres = DialogResult.Ignore;
                 break;
   
-                case UIC.LeftSide.ELeftSideMode.ECUTeletext:
+                case UIC.LeftSide.ELeftSideMode.TeletextMenu:
                 NotModalForms.Teletext.InvertShow(MainForm._m);
                 dres = DialogResult.Ignore;
                 break;
@@ -122,7 +122,7 @@ namespace ElmeVex.CD.UICWrapper
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.ECUMainMenuExit:
+                case UIC.LeftSide.ELeftSideMode.MeldaTra_TvSourcesAdvanced:
                 // The count check covers an empty stack. The topmost attached dialog is closed
                 // with Retry.
                 if (_Stack.Count > 0)
@@ -130,10 +130,10 @@ namespace ElmeVex.CD.UICWrapper
                 dres = DialogResult.Ignore;
                 break;
 
-                case UIC.LeftSide.ELeftSideMode.ANodePlayStopUnlock:
+                case UIC.LeftSide.ELeftSideMode.MeldaTra_TvRecordFormatWmv:
                 // The argument is always true here, since this case matches only
                 // ANodePlayStopUnlock.
-                using (var w = new TranscoderSettingsForm(panelmode == UIC.LeftSide.ELeftSideMode.ANodePlayStopUnlock))
+                using (var w = new TranscoderSettingsForm(panelmode == UIC.LeftSide.ELeftSideMode.MeldaTra_TvRecordFormatWmv))
                     dres = w.ShowDialog(UIApi._m.ActionList_GetDialogParent());
                 break;
 
@@ -186,7 +186,7 @@ namespace ElmeVex.CD.UICWrapper
                 // Left-side modes not listed above are dispatched on the right-side mode.
                 switch (vmode)
                 {
-                    case UIC.RightSide.ERightSideMode.ModeO7:
+                    case UIC.RightSide.ERightSideMode.ChannelsRelations:
                     global::EPG.EpgChannelsRelations cr = global::EPG.EpgInstance.g_Relations;
                     // Without a provider, the default DeviceID is passed.
                     BaseTypes.DeviceID did = imps.Provider == null ? default(BaseTypes.DeviceID) : imps.Provider.GetDeviceID();

@@ -54,6 +54,8 @@ namespace UIC.Actions.Items
                 item.Channel = CurrentChannelStore.UI_GetCurrent_Channel();
                 Tools.AudioTypes.SetCurrentStream(item);
             }
+            else
+                CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_SetSubtitles(false, -1, false);
         }
 
         public override void Execute(ExecuteParam prm)
