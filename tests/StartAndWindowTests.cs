@@ -210,5 +210,24 @@ namespace ElmeVexTests
 				Directory.Delete(dir, true);
 			}
 		}
+
+		[Fact]
+		public void A_click_on_the_equalizer_button_shows_the_equalizer_panel_and_the_next_hides_it()
+		{
+			using (MainForm f = Start())
+			{
+				// the window's load, as its first show runs it (the show itself would open TV sources)
+				typeof(Form).GetMethod("OnLoad", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { EventArgs.Empty });
+				var button = (SkinButton)typeof(MainForm).GetField("EqualizerskinButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic); // a click (the window is not on screen)
+				object config = typeof(MainForm).GetField("m_MFConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				FieldInfo shown = config.GetType().GetField("bShowEqualizerPanel");
+				bool before = (bool)shown.GetValue(config);
+				click.Invoke(button, new object[] { EventArgs.Empty });
+				Assert.Equal(!before, (bool)shown.GetValue(config));
+				click.Invoke(button, new object[] { EventArgs.Empty });
+				Assert.Equal(before, (bool)shown.GetValue(config));
+			}
+		}
 	}
 }

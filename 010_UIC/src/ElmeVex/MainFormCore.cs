@@ -102,7 +102,6 @@ namespace ElmeVex
             // these parts listen to the engine, the EPG and the channel list, which exist by now
             _MainFormStatusBar = new MainFormStatusBar(this);
             _MainFormAudio = new MainFormAudio(this);
-            EqualizerskinButton.Click += equalizerToolStripMenuItem_Click;
             _MainFormChannelsTabs = new MainFormChannelsTabs(this);
             // the lists were loaded before the tabs had a window: select the tab again so its tree is shown
             int tab = ChannelsTabControl.SelectedIndex;

@@ -149,6 +149,7 @@ namespace ElmeVex.CD.UICWrapper
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			UicDialogsManager._m.DettachDialog(this);
+			_Imps.PopupDoCloseOnwer2 -= Close;
 			_Host.BeforeDestroy();
 			base.OnFormClosed(e);
 		}
