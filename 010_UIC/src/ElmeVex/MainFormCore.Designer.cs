@@ -8,6 +8,13 @@ namespace ElmeVex
     {
         private System.ComponentModel.IContainer components;
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
         internal SkinMenuStrip MainMenu;
         internal SkinToolStripMenuItem fileToolStripMenuItem, editToolStripMenuItem, viewToolStripMenuItem, navigationToolStripMenuItem,
             channelListToolStripMenuItem, serviceToolStripMenuItem, pluginsToolStripMenuItem, settingsToolStripMenuItem, helpToolStripMenuItem,
