@@ -46,8 +46,11 @@ namespace CPC.Scheduler
                 {
                     SchedulerProcessor.OnTimer();
                 }
-                catch (Exception)
-                { }
+                catch (Exception e)
+                {
+                    // a fault of one tick goes to the scheduler's log (a timer thread must not end the program)
+                    SchedulerProcessor.g_Log.WriteLine("Error: " + e);
+                }
             }
         }
 
