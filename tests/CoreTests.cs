@@ -107,22 +107,7 @@ namespace ElmeVex.Tests
 		{
 			NoPLCImpementation.Init(null);
 			string dir = NewDir();
-			if (Main.Engines.Current == null)
-			{
-				// The program's start: owner, settings, TV sources, engine.
-				new UIC.CpcOwnerInUIC(true);
-				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(dir, MyFolders.OsDependedIniFileName)));
-				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(dir, "ProgTV.ini"))), "");
-				InitParameters p = new InitParameters();
-				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(dir);
-				p.ChannelList = new ChannelList(new PclFolderImp(dir));
-				ProvidersEngineInterface.Init(p, null);
-				Main.Start3();
-			}
-			// another test may have put back the list and sources it replaced: the core reads the program's own
-			if (ChannelList._m == null) new ChannelList(new PclFolderImp(dir));
-			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(dir), null);
+			CoreStart.Start(dir);
 			string src = Path.Combine(dir, "source.ts");
 			File.WriteAllBytes(src, new byte[188 * 20]);
 			ChannelID id = new ChannelID();

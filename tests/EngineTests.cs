@@ -31,22 +31,7 @@ namespace ElmeVex.Tests
 			NoPLCImpementation.Init(null);
 			_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(_Dir);
-			if (Main.Engines.Current != null)
-			{
-				// another test may have put back the list and sources it replaced: the core reads the program's own
-				if (ChannelList._m == null) new ChannelList(new PclFolderImp(_Dir));
-				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(_Dir), null);
-				return;
-			}
-			new UIC.CpcOwnerInUIC(true);
-			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(_Dir, MyFolders.OsDependedIniFileName)));
-			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(_Dir, "ProgTV.ini"))), "");
-			InitParameters p = new InitParameters();
-			p.ApplicationDataPath = p.LogsPath = new PclFolderImp(_Dir);
-			p.ChannelList = new ChannelList(new PclFolderImp(_Dir));
-			ProvidersEngineInterface.Init(p, null);
-			Main.Start3();
+			CoreStart.Start(_Dir);
 		}
 
 		/// <summary> Plays a channel whose source is a new file of the given size. </summary>

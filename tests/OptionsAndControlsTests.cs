@@ -209,21 +209,7 @@ namespace ElmeVex.Tests
 		/// <summary>The engine on its stand-in and a channel base with one adult channel playing a local file.</summary>
 		static Channel AdultChannel()
 		{
-			if (Main.Engines.Current == null)
-			{
-				new UIC.CpcOwnerInUIC(true);
-				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(DataDir, MyFolders.OsDependedIniFileName)));
-				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(DataDir, "ProgTV.ini"))), "");
-				InitParameters p = new InitParameters();
-				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(DataDir);
-				p.ChannelList = new ChannelList(new PclFolderImp(DataDir));
-				ProvidersEngineInterface.Init(p, null);
-				Main.Start3();
-			}
-			// another test may have put back the list and sources it replaced: the core reads the program's own
-			if (ChannelList._m == null) new ChannelList(new PclFolderImp(DataDir));
-			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(DataDir), null);
+			CoreStart.Start(DataDir);
 			string source = Path.Combine(DataDir, "adult.ts");
 			File.WriteAllBytes(source, new byte[188 * 4]);
 			ChannelID id = new ChannelID();

@@ -106,21 +106,7 @@ namespace ElmeVex.Tests
 		/// <summary> The core's start (as EngineTests): owner, settings, TV sources, engine. </summary>
 		void StartCore()
 		{
-			if (Main.Engines.Current != null)
-			{
-				// another test may have put back the list and sources it replaced: the core reads the program's own
-				if (ChannelList._m == null) new ChannelList(new PclFolderImp(m_Dir));
-				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(m_Dir), null);
-				return;
-			}
-			new UIC.CpcOwnerInUIC(true);
-			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, MyFolders.OsDependedIniFileName)));
-			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "ProgTV.ini"))), "");
-			InitParameters p = new InitParameters();
-			p.ApplicationDataPath = p.LogsPath = new PclFolderImp(m_Dir);
-			ProvidersEngineInterface.Init(p, null);
-			Main.Start3();
+			CoreStart.Start(m_Dir, false);
 		}
 
 		static ChannelID Current() { return Main.GetCurrentGraph().GetCurrentChannel().m_ID; }

@@ -65,22 +65,7 @@ namespace ElmeVex.Tests
 		/// <summary>The engine as the program starts it (CoreTests does the same when first).</summary>
 		static void StartEngine(string dir)
 		{
-			if (Main.Engines.Current != null)
-			{
-				// another test may have put back the list and sources it replaced: the core reads the program's own
-				if (ChannelList._m == null) new ChannelList(new PclFolderImp(dir));
-				if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(dir), null);
-				return;
-			}
-			new UIC.CpcOwnerInUIC(true);
-			NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(dir, MyFolders.OsDependedIniFileName)));
-			CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-			EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(dir, "ProgTV.ini"))), "");
-			InitParameters p = new InitParameters();
-			p.ApplicationDataPath = p.LogsPath = new PclFolderImp(dir);
-			p.ChannelList = new ChannelList(new PclFolderImp(dir));
-			ProvidersEngineInterface.Init(p, null);
-			Main.Start3();
+			CoreStart.Start(dir);
 		}
 
 		[Fact]

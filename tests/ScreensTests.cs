@@ -76,21 +76,7 @@ namespace ElmeVex.Tests
 				_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 				Directory.CreateDirectory(_Dir);
 			}
-			if (Main.Engines.Current == null)
-			{
-				new UIC.CpcOwnerInUIC(true);
-				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(_Dir, MyFolders.OsDependedIniFileName)));
-				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(_Dir, "ProgTV.ini"))), "");
-				InitParameters p = new InitParameters();
-				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(_Dir);
-				p.ChannelList = new ChannelList(new PclFolderImp(_Dir));
-				ProvidersEngineInterface.Init(p, null);
-				Main.Start3();
-			}
-			// another test may have put back the list and sources it replaced: the core reads the program's own
-			if (ChannelList._m == null) new ChannelList(new PclFolderImp(_Dir));
-			if (Providers.ProvidersManager._m == null) Providers.ProvidersManager._m = new Providers.ProvidersManager(new PclFolderImp(_Dir), null);
+			CoreStart.Start(_Dir);
 			// the channel base and lists of our data folder
 			new ChannelList(new PclFolderImp(_Dir));
 			API.UiSounds = m_Beeps;

@@ -42,22 +42,7 @@ namespace ElmeVex.Tests
 		{
 			NoPLCImpementation.Init(null);
 			Directory.CreateDirectory(m_Dir);
-			if (Main.Engines.Current == null)
-			{
-				// The program's start: owner, settings, TV sources, engine.
-				new UIC.CpcOwnerInUIC(true);
-				NetIniFile ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, MyFolders.OsDependedIniFileName)));
-				CpcEnginesOptions.LoadSettingsIfFirstTime(ini);
-				EnginesSettings.Load2(ini, new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "ProgTV.ini"))), "");
-				InitParameters p = new InitParameters();
-				p.ApplicationDataPath = p.LogsPath = new PclFolderImp(m_Dir);
-				p.ChannelList = new ChannelList(new PclFolderImp(m_Dir));
-				ProvidersEngineInterface.Init(p, null);
-				Main.Start3();
-			}
-			// another test may have put back the list and sources it replaced: the core reads the program's own
-			if (ChannelList._m == null) new ChannelList(new PclFolderImp(m_Dir));
-			if (ProvidersManager._m == null) ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			CoreStart.Start(m_Dir);
 			m_Running = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Where(d => d.Enabled).Select(d => d.m_DllNameID).ToList();
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
