@@ -45,11 +45,12 @@ namespace Tools
 		}
 
 		/// <summary>
-		/// Network streams: any url other than a local file.
+		/// Multicast IPTV streams: rtp://, udp:// and multicast:// urls (as OnlineTV.IsIptvUrl).
 		/// </summary>
 		public static bool IsIptvUrl(string s)
 		{
-			return IsUrlStrict(s);
+			s = (s ?? "").ToLower();
+			return s.StartsWith("rtp://") || s.StartsWith("udp://") || s.StartsWith("multicast://");
 		}
 
 		public static void UnpackUri(string s, out string url, out string login, out string password)
