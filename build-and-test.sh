@@ -10,4 +10,5 @@ dotnet build tests/ElmeVex.Tests.csproj -c Release -nologo -v q
 export XDG_DATA_HOME="$(mktemp -d)"
 rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none
+# a server number picked at random: a server of an earlier run may still be going away
+xvfb-run -a -n $((100 + RANDOM % 800)) mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none

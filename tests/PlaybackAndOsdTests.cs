@@ -171,6 +171,13 @@ namespace ElmeVex.Tests
 			Assert.Equal(C.m_ID, Current());
 			Run("LastChannel");
 			Assert.Equal(B.m_ID, Current());
+
+			// "2" as the first digit fits one channel: it plays and the number form is done
+			Run("ForwardChannel");
+			COSDManager.manager.osdChannelList.Hide();
+			CActionList._m.SendKey(Keys.D2, out handled);
+			Assert.Equal(B.m_ID, Current());
+			Assert.False(COSDManager.manager.osdChannelList.IsVisible);
 		}
 
 		[Fact]

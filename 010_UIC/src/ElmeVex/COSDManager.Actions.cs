@@ -122,7 +122,8 @@ namespace ElmeVex
             osdChannelList.Show();
             m_bCreateChannelListInGlobalMode = false;
             var f = osdChannelList.Form as BaseOsdForm;
-            if (f != null) f.SendRcKey((BaseAction.EOsdKeys)Key);
+            // a digit that picks one channel tunes it and is done (as Actions_SendRcKey)
+            if (f != null && f.SendRcKey((BaseAction.EOsdKeys)Key)) osdChannelList.Hide();
         }
 
         /// <summary>
