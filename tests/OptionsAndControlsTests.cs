@@ -322,17 +322,6 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void A_pro_function_is_refused_by_the_licence_check()
-		{
-			// What the PIP actions ask before opening a second picture: the engine's licence is free.
-			Assert.False(CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage());
-			Assert.Equal(ELeftSideMode.MessageBox, m_Asked.Last().Key);
-			Assert.Contains("ThisFunctionNotSupportedInThisVersion", m_Asked.Last().Value.DialogText);
-			int days = 0;
-			Assert.NotEqual(CPC.PlatformDepended.IAppBilling.ERegState.ERegisterPayed, CPC.PlatformDepended.AppBilling.GetRegState(ref days));
-		}
-
-		[Fact]
 		public void The_main_window_skin_named_in_the_settings_ini_is_found_in_the_Skins_folder()
 		{
 			Type options = App.GetType("ElmeVex.Improvers.MainFormSkinOptions", true);

@@ -194,7 +194,8 @@ namespace ElmeVex.Tests
 			Assert.Contains("Second.ts", IEnginePlatformApi.g_EnginePlatformApi.EnAPI_GraphsGetList());
 			IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Graph_Close(child);
 		}
-			static UicMenuItem Item(UicMenuItemList list, string captionKey)
+
+		static UicMenuItem Item(UicMenuItemList list, string captionKey)
 		{
 			return list.FirstOrDefault(i => i.Text == CPC.Loc.g.GetString(captionKey));
 		}
