@@ -135,6 +135,20 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void The_View_menu_switches_to_the_TV_window_and_full_screen()
+		{
+			using (MainForm f = Start())
+			{
+				UIC.MenuModels.UicMenuItemList view = new UIC.MenuModels.TopMenus.UicViewMenu().Create(AppWindowsManager.CurrentWindow);
+				foreach (var mode in new[] { Tuple.Create(EAction.TvModeWindow, EMainFormMode.TvWindow), Tuple.Create(EAction.AppWindowFullScreen, EMainFormMode.Fullscreen) })
+				{
+					view.Find(i => i.Text == ActionsManager._m.FintByID(mode.Item1).GetCaption()).RaiseAction(0);
+					Assert.Equal(mode.Item2, UIApi._m.ActionList_GetMainWindowMode());
+				}
+			}
+		}
+
+		[Fact]
 		public void Channels_All_channels_shows_the_list_in_the_window_without_a_channel_list_dialog()
 		{
 			using (MainForm f = Start())

@@ -24,7 +24,7 @@ namespace ElmeVex.Actions
             foreach (CAction a in CActionList._m.m_Actions)
             {
                 if (FindByAlias(a.GetSaveName()) == null)
-                    _ActionsList.Add(new DesktopAction(a));
+                    _ActionsList.Add(new DesktopAction(a, WindowModeIDs.TryGetValue(a.GetSaveName(), out EAction id) ? id : EAction.None));
             }
             // the desktop's options dialog replaces the UIC options menu under the same key (Alt+O);
             // the online manual (F1) of the Help menu
@@ -39,6 +39,10 @@ namespace ElmeVex.Actions
             foreach (var hk in hks)
                 _MenuActionList[hk.Key] = hk;
         }
+
+        // the desktop's window modes under the ids the View menu asks for
+        static readonly Dictionary<string, EAction> WindowModeIDs = new Dictionary<string, EAction> {
+            { "FullScreen", EAction.AppWindowFullScreen }, { "WindowMode", EAction.TvModeWindow } };
 
         /// <summary>
         /// A desktop action under the UIC interface; its keys stay in Controls.ini.
