@@ -85,6 +85,23 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void A_command_line_handed_over_as_the_window_text_is_run()
+		{
+			using (MainForm f = Start())
+			{
+				// what a second start sends the first copy's window (CommandLineSender)
+				IntPtr text = System.Runtime.InteropServices.Marshal.StringToHGlobalAuto(CommonWin32.CommandLineSender.CMD_LINE_PREFIX + "\"ElmeVex.exe\" /WindowMode");
+				try {
+					var wndProc = typeof(MainForm).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+					wndProc.Invoke(f, new object[] { Message.Create(f.Handle, 0x000C, IntPtr.Zero, text) });
+				} finally {
+					System.Runtime.InteropServices.Marshal.FreeHGlobal(text);
+				}
+				Assert.Equal(EMainFormMode.TvWindow, UIApi._m.ActionList_GetMainWindowMode());
+			}
+		}
+
+		[Fact]
 		public void Exit_closes_the_window_and_saves_its_mode()
 		{
 			MainForm f = Start();
