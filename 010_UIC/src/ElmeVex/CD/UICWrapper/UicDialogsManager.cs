@@ -51,7 +51,13 @@ namespace ElmeVex.CD.UICWrapper
                 case UIC.LeftSide.ELeftSideMode.None:
                 case UIC.LeftSide.ELeftSideMode.ECUOneProvider:
                 case UIC.LeftSide.ELeftSideMode.EFTAOneProvider:
+                dres = DialogResult.Ignore;
+                break;
+
                 case UIC.LeftSide.ELeftSideMode.ChannelList_TvRadio:
+                // the channel list is always on the main window; the guide beside it is the guide window
+                if (UIC.RightSide.RightSideMode.IsEpgPanel(vmode) || vmode == UIC.RightSide.ERightSideMode.EPG_GridCompact)
+                    NotModalForms.Epg.Show(MainForm._m);
                 dres = DialogResult.Ignore;
                 break;
 

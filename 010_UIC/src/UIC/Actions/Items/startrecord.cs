@@ -82,8 +82,9 @@ namespace UIC.Actions.Items
                                 out res1, 
                                 IsScheduler || IsDownloadMode()
                             );
-                        // Error_try_lock produces no message box. Every other non-OK result does.
-                        if (res1 != ERecordResult.OK && res1 != ERecordResult.Error_try_lock)
+                        // Error_try_lock produces no message box, nor the licence refusal (its message
+                        // was shown by the check). Every other non-OK result does.
+                        if (res1 != ERecordResult.OK && res1 != ERecordResult.Error_try_lock && res1 != ERecordResult.GRAPH_RECORD_LIMIT_NOTIFICATION_CLIPS_SAVE)
                             CPC.PlatformDepended.Dialogs.ShowRecordErrorMessage(res1, fname);
                     }
                 }
