@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using CPC.Actions;
 
@@ -29,13 +30,19 @@ namespace ElmeVex
             };
         }
 
-        /// <summary>Creates the form on first use and shows it; the bound action stays.</summary>
+        /// <summary>Creates the form on first use and shows it; the bound action stays. The form stands
+        /// in for the native overlay, so its overlay place (Left, Top) counts from the current video panel
+        /// (from the screen's top-left without one).</summary>
         public void Show()
         {
             if (!m_IsFormCreated && !CreateOSDForm()) return;
             var w = m_Form as IOSDWindowPropertiresForHelper;
             if (w != null) w.UpdateImformation();
-            if (!m_Form.Visible) m_Form.Show();
+            if (m_Form.Visible) return;
+            Rectangle video = VideoPanels.Manager._m?.GetMainDisplayRectangle() ?? Rectangle.Empty;
+            m_Form.StartPosition = FormStartPosition.Manual;
+            m_Form.Location = new Point(video.Left + m_Form.Left, video.Top + m_Form.Top);
+            m_Form.Show();
         }
 
         /// <summary>Shows the form bound to the action (null: none).</summary>
