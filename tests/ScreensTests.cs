@@ -152,12 +152,17 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void Navigation_bar_Stop_ends_the_file_and_Pause_waits_for_the_engines_timeshift_state()
+		public void Navigation_bar_Pause_toggles_a_step_back_stops_at_the_buffer_start_and_Stop_ends_the_file()
 		{
 			Graph g = OpenFile("nav.ts");
 			HybridTimeShift._m.Init();
-			// the engine reports no timeshift state (its format is defined nowhere): pause and the section buttons stay off
-			Assert.False(HybridTimeShift._m.IsPausePossible);
+			Assert.True(HybridTimeShift._m.IsPausePossible);
+			Assert.True(ActionsManager._m.ExecuteByAlias("Pause", ""));
+			Assert.True(g.IsPaused());
+			Assert.True(HybridTimeShift._m.UtcViewTime > HybridTimeShift._m.UtcBeginTime);
+			// the file began under a step ago
+			HybridTimeShift._m.Play("-");
+			Assert.Equal(HybridTimeShift._m.UtcBeginTime, HybridTimeShift._m.UtcViewTime);
 			Assert.True(ActionsManager._m.ExecuteByAlias("Pause", ""));
 			Assert.False(g.IsPaused());
 			Assert.True(ActionsManager._m.ExecuteByAlias("Stop", ""));
@@ -209,18 +214,20 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void Playback_Information_asks_for_the_traffic_panel_and_the_timeshift_window_shows_no_buffer()
+		public void Playback_Information_asks_for_the_traffic_panel_and_the_timeshift_window_shows_the_buffer()
 		{
 			Main.SetCurrentChannel(new SetChannelParams(NewChannel("Info", 322), false));
 			Item(UIC.MenuModels.TopMenus.PlaybackTopMenu.Create(AppWindowsManager.MainWindow), "Information").RaiseAction(0);
 			Assert.Equal(UIC.LeftSide.ELeftSideMode.ChFormatInfo, m_Panels.Single());
 
-			// the navigation bar's status button
+			// the navigation bar's status button: the engine keeps all of the playing channel's buffer
+			HybridTimeShift._m.Init();
 			NotModalForms.TimeShiftBufferStatus.InvertShow(null);
 			try {
 				Assert.True(NotModalForms.TimeShiftBufferStatus.IsVisible());
 				Form f = Application.OpenForms.Cast<Form>().Last();
-				Assert.Contains(f.Controls.Cast<Control>(), c => c.Text == "--:--:-- - --:--:--");
+				Assert.Equal(100, f.Controls.OfType<ProgressBar>().Single().Value);
+				Assert.DoesNotContain(f.Controls.Cast<Control>(), c => c.Text.Contains("--:--:--"));
 			} finally {
 				NotModalForms.TimeShiftBufferStatus.InvertShow(null);
 			}

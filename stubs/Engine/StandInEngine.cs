@@ -1,10 +1,11 @@
 // Stand-in for the native TV engine (tuners, DVB device, video renderer, recorder, teletext
 // decoder) behind CPC.Engines.ProgEngine.IEnginePlatformApi. It keeps what the program tells it:
 // the graphs it opens, the channel each plays, pause/volume/video params, and records by copying
-// the played source into the file the core names. It has one software device and a satellite
-// tuner with no hardware behind it (off until started; the started devices are kept in
-// StandInDevices.txt in the data folder): CAM, positioner motor, blind scan, codecs dialogs answer
-// "not available".
+// the played source into the file the core names. A playing graph's timeshift buffer runs from
+// its start to now; pause freezes the view, position changes move it. It has one software device
+// and a satellite tuner with no hardware behind it (off until started; the started devices are
+// kept in StandInDevices.txt in the data folder): CAM, positioner motor, blind scan, codecs
+// dialogs answer "not available".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +33,9 @@ namespace CPC.Engines.ProgEngine
 		{
 			public GraphID ID;
 			public string Channel, Provider, ExtFields, Source, FileName;
-			public DateTime UtcStart;
+			public DateTime UtcStart, PausedAt;
+			/// <summary> how far the view is behind the buffer end (paused: behind PausedAt) </summary>
+			public TimeSpan Behind;
 			public bool Paused;
 			public int Width, Height, Generation;
 			public int AudioPid = -1, SubtitlesPid = -1;
@@ -237,6 +240,7 @@ namespace CPC.Engines.ProgEngine
 			g.Source = FindSource(chParams, extFields);
 			g.FileName = null;
 			g.Paused = false;
+			g.Behind = TimeSpan.Zero;
 			g.UtcStart = utcStartTime == 0 ? DateTime.UtcNow : DateTime.FromFileTimeUtc(utcStartTime);
 			Log("SetChannel " + g.ID + " " + g.Source);
 			// the graph changed: a new graph or another channel on it
@@ -275,6 +279,7 @@ namespace CPC.Engines.ProgEngine
 			g.Channel = null; g.Provider = null; g.ExtFields = null;
 			g.Source = g.FileName = fname;
 			g.Paused = false;
+			g.Behind = TimeSpan.Zero;
 			g.UtcStart = DateTime.UtcNow;
 			Notify(g);
 			return true;
@@ -326,6 +331,7 @@ namespace CPC.Engines.ProgEngine
 		{
 			GraphState g = Find(graphID);
 			if (g == null || g.Source == null) return false;
+			if (g.Paused) g.Behind += DateTime.UtcNow - g.PausedAt; else g.PausedAt = DateTime.UtcNow;
 			g.Paused = !g.Paused;
 			return true;
 		}
@@ -379,10 +385,17 @@ namespace CPC.Engines.ProgEngine
 		public override bool EnAPI_Graph_ChangePosition(GraphID graphID, int deltaSeconds, int generation)
 		{
 			GraphState g = Find(graphID);
-			if (g == null || g.FileName == null) return false;
+			// a file's or a live channel's timeshift buffer: the view stays within [begin, end]
+			if (g == null || StatusOf(g) != ENetworkConnectionStatus.Playing) return false;
+			DateTime end = DateTime.UtcNow, view = ViewOf(g).AddSeconds(deltaSeconds);
+			if (view > end) view = end;
+			if (view < g.UtcStart) view = g.UtcStart;
+			g.Behind = (g.Paused ? g.PausedAt : end) - view;
 			g.Generation = generation;
 			return true;
 		}
+
+		static DateTime ViewOf(GraphState g) { return (g.Paused ? g.PausedAt : DateTime.UtcNow) - g.Behind; }
 
 		public override void EnAPI_MediaPlayerPlusPlayState(int bufferingOrMinusForPlay)
 		{
@@ -446,6 +459,10 @@ namespace CPC.Engines.ProgEngine
 			{
 				case EStateMode.UtcStartTime: return g.UtcStart.ToFileTimeUtc().ToString();
 				case EStateMode.PlaybackFileName: return g.FileName;
+				// begin, end, view (FILETIME), buffer percent (all of it is kept), type (1 file, 0 channel), generation
+				case EStateMode.Timeshift:
+					if (StatusOf(g) != ENetworkConnectionStatus.Playing) return null;
+					return g.UtcStart.ToFileTimeUtc() + "\t" + DateTime.UtcNow.ToFileTimeUtc() + "\t" + ViewOf(g).ToFileTimeUtc() + "\t100\t" + (g.FileName != null ? 1 : 0) + "\t" + g.Generation;
 				case EStateMode.MediaParamsShort:
 				case EStateMode.MediaParamsLong: return g.Width + "x" + g.Height;
 				case EStateMode.TunerStateForGraph:

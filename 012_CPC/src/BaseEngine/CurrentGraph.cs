@@ -33,12 +33,25 @@ namespace BaseEngine
         }
 
         /// <summary>
-        /// The engine's timeshift state; null while it reports none (the stand-in has none). The
-        /// graph's XtvGraph_UpdateTimeShiftStatus asks here, so this must not ask the graph.
+        /// The engine's timeshift state of the current graph (tab-separated: begin, end, view as
+        /// FILETIME, buffer percent, type, generation); null when it reports none. The graph's
+        /// XtvGraph_UpdateTimeShiftStatus asks here, so this must not ask the graph.
         /// </summary>
         public static TimeShiftStatus GetTimeShiftStatus()
         {
-            return null;
+            IEnginePlatformApi api = IEnginePlatformApi.g_EnginePlatformApi;
+            string s = api == null ? null : api.EnAPI_ThGetState((UInt32)GraphID.Current().UnsafeID, IEnginePlatformApi.EStateMode.Timeshift);
+            if (s == null)
+                return null;
+            string[] p = s.Split('\t');
+            TimeShiftStatus t = new TimeShiftStatus(true);
+            t.m_UtcBeginTime = JniTextConvertor.DateTimeFromStateString(p[0]);
+            t.m_UtcEndTime = JniTextConvertor.DateTimeFromStateString(p[1]);
+            t.m_UtcViewTime = JniTextConvertor.DateTimeFromStateString(p[2]);
+            t.m_BufferUsedPercent = float.Parse(p[3], System.Globalization.CultureInfo.InvariantCulture);
+            t.m_Type = (EPlaybackType)int.Parse(p[4]);
+            t.m_Generation = int.Parse(p[5]);
+            return t;
         }
 
         public static void SetEcmPid(int pid)

@@ -71,9 +71,11 @@ namespace BaseEngine
             return _bPaused;
         }
 
+        /// <summary> the engine moves this graph's timeshift view (as SetEngineVideoParam) </summary>
         public virtual bool NavChangePosition(TimeSpan delta_time, int generation)
         {
-            return false;
+            EnginePlatformApiCPCImp a = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+            return !_ID.IsMediaPlayer && a != null && a.OsWrapper != null && a.OsWrapper.EnAPI_Graph_ChangePosition(_ID, (int)delta_time.TotalSeconds, generation);
         }
 
         public virtual DateTime GetUtcStartChannelTime()

@@ -21,6 +21,12 @@ namespace ElmeVex.Actions
             // nor a guide panel: Guide (Service menu) opens the desktop's guide window
             int guide = _ActionsList.FindIndex(a => a.GetID() == EAction.Guide);
             if (guide >= 0) _ActionsList[guide] = new DesktopAction(CActionList._m.FindByAlias("EPG_Gui"), EAction.Guide);
+            // nor a UIC OSD time window: playback First/Prev/Next/Last run the desktop's navigation actions
+            foreach (EAction id in new[] { EAction.TimeShiftStart, EAction.TimeShiftLeft, EAction.TimeShiftRight, EAction.TimeShiftEnd })
+            {
+                int i = _ActionsList.FindIndex(a => a.GetID() == id);
+                if (i >= 0) _ActionsList[i] = new DesktopAction(CActionList._m.FindByAlias(_ActionsList[i].GetECommandString()), id);
+            }
             foreach (CAction a in CActionList._m.m_Actions)
             {
                 if (FindByAlias(a.GetSaveName()) == null)

@@ -7,6 +7,12 @@ namespace DaldeRix.Skins
 	{
 		public event DrawOSDEventHandler DrawOSD;
 
+		/// <summary>OSD forms take a see-through back colour (the designer's alpha-0 key colour).</summary>
+		public OSDForm()
+		{
+			SetStyle(System.Windows.Forms.ControlStyles.SupportsTransparentBackColor, true);
+		}
+
 		/// <summary>Pixels of this colour (alpha ignored) come out transparent on the overlay; Empty: none.</summary>
 		public Color ClearColor = Color.Empty;
 

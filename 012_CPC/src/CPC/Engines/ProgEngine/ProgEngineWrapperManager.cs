@@ -547,6 +547,12 @@ namespace CPC.Engines.ProgEngine
       return DateTime.MinValue;
     }
 
+		/// <summary> Pause goes to the engine, so its pause state is read there </summary>
+		public override bool IsPaused()
+		{
+			return this._EnginePlatformApi.OsWrapper.EnAPI_Graph_IsPaused(this.ID);
+		}
+
 		public override BaseEngine.IEqualizerImplementation XtvGraph_GetEqualizer(bool force, out bool isPossibleNow)
 		{
 			MeldaTraEngineCPC e = (MeldaTraEngineCPC)this.XtvGraph_GetEngine();
