@@ -229,6 +229,30 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void The_OSD_main_menu_opens_over_the_video_panel_of_the_played_channel()
+		{
+			// as Program.Main: the video panels follow the played graph
+			VideoPanels.Manager oldVideos = VideoPanels.Manager._m;
+			UIC.MultiChannel.MultiChannelManagerBase oldVideosBase = UIC.MultiChannel.MultiChannelManagerBase._mBase;
+			VideoPanels.Manager videos = new VideoPanels.Manager(m_Form);
+			videos.InitEvents();
+			m_Form.Show();
+			try {
+				Click(A);
+				Application.DoEvents();
+				System.Drawing.Rectangle video = videos.GetMainDisplayRectangle();
+				Assert.False(video.IsEmpty);
+				Run("ShowOSDMainMenu");
+				System.Drawing.Point menu = COSDManager.manager.osdSmallMainDialog.Form.Location;
+				Assert.True(video.Contains(menu), video + " does not hold " + menu);
+			} finally {
+				videos.DoneEvents();
+				VideoPanels.Manager._m = oldVideos;
+				UIC.MultiChannel.MultiChannelManagerBase._mBase = oldVideosBase;
+			}
+		}
+
+		[Fact]
 		public void Volume_keys_reach_the_engine_and_show_the_volume_OSD_and_the_user_presets_file_is_read()
 		{
 			Click(A);
