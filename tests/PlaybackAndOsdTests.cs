@@ -158,8 +158,8 @@ namespace ElmeVex.Tests
 			COSDManager.manager.osdChannelList.Hide();
 			CActionList._m.SendKey(Keys.D1, out handled);
 			numbers = (BaseOsdForm)COSDManager.manager.osdChannelList.Form;
-			Assert.False(numbers.IsRequestClose(DateTime.Now, TimeSpan.FromHours(1)));
-			Assert.True(numbers.IsRequestClose(DateTime.Now.AddSeconds(4), TimeSpan.FromHours(1)));
+			Assert.False(numbers.IsRequestClose(DateTime.UtcNow, TimeSpan.FromHours(1)));
+			Assert.True(numbers.IsRequestClose(DateTime.UtcNow.AddSeconds(4), TimeSpan.FromHours(1)));
 			Assert.Equal(A.m_ID, Current());
 
 			// history: B, C, A

@@ -178,8 +178,8 @@ namespace ElmeVex.Tests
 
 				// the confirmation counts down its delay, then runs the timer's action
 				var ask = Application.OpenForms.OfType<OSDExitConfirmationForm>().Single();
-				Assert.False(ask.IsRequestClose(DateTime.Now, TimeSpan.Zero));
-				Assert.True(ask.IsRequestClose(DateTime.Now.AddSeconds(timer.GetDelayBeforeDoOperationInSeconds() + 1), TimeSpan.Zero));
+				Assert.False(ask.IsRequestClose(DateTime.UtcNow, TimeSpan.Zero));
+				Assert.True(ask.IsRequestClose(DateTime.UtcNow.AddSeconds(timer.GetDelayBeforeDoOperationInSeconds() + 1), TimeSpan.Zero));
 				Assert.True(CpcEnginesOptions.Mute);
 			}
 			finally

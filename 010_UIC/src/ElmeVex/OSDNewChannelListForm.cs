@@ -480,7 +480,7 @@ namespace ElmeVex
             }
           }
 
-          m_LastNumberEnter = System.DateTime.Now;
+          m_LastNumberEnter = System.DateTime.UtcNow;
           break;
 
         case BaseAction.EOsdKeys.Escape:

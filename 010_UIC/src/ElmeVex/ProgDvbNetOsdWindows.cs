@@ -99,7 +99,7 @@ namespace ElmeVex
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            TimeSpan ts = DateTime.Now - m_StartTime;
+            TimeSpan ts = DateTime.UtcNow - m_StartTime;
             // The countdown is the sleep timer's delay minus the seconds since the form was shown,
             // cut toward zero. With a delay of 30 and 12.4 s elapsed it shows 17. At 30.5 s it
             // still shows 0, and only from 31 s does it go negative.
@@ -155,7 +155,7 @@ namespace ElmeVex
             m_Message = MessageLabel.Text;
             // The start time is set before the timer starts and before the direct tick, so the
             // first shown value is already correct.
-            m_StartTime = DateTime.Now;
+            m_StartTime = DateTime.UtcNow;
             timer1.Enabled = true;
 
             GuiSounds.NotificationBeep();
@@ -409,7 +409,7 @@ namespace ElmeVex
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            TimeSpan ts = DateTime.Now - m_StartTime;
+            TimeSpan ts = DateTime.UtcNow - m_StartTime;
             int seconds = (int)(CActionList._m.m_SleepTimer.GetDelayBeforeDoOperationInSeconds() - ts.TotalSeconds);
 
             if (seconds >= 0)
@@ -429,7 +429,7 @@ namespace ElmeVex
             // The localized text must contain {0}, because every tick formats it with the
             // remaining seconds.
             m_Message = MessageLabel.Text;
-            m_StartTime = DateTime.Now;
+            m_StartTime = DateTime.UtcNow;
             timer1.Enabled = true;
             GuiSounds.NotificationBeep();
             timer1_Tick(null, null);

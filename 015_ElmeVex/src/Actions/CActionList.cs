@@ -319,6 +319,10 @@ namespace ElmeVex.Actions
                                         return w.Execute() != null;
                                 }
 		        }
+
+                        // third - the keys of the UIC action list (Space: Pause, media keys), as the UIC window hands them on
+                        handled = UIC.Actions.ActionsManager._m.TryExecuteByKeycode(bc.KeyConvertor.ToCPC(key | modifers), true, CPC.Engines.Main.IsAnyPlayback());
+                        return handled;
 		}
                 return false;
         }

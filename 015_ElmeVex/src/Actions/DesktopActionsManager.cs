@@ -25,7 +25,11 @@ namespace ElmeVex.Actions
             foreach (EAction id in new[] { EAction.TimeShiftStart, EAction.TimeShiftLeft, EAction.TimeShiftRight, EAction.TimeShiftEnd })
             {
                 int i = _ActionsList.FindIndex(a => a.GetID() == id);
-                if (i >= 0) _ActionsList[i] = new DesktopAction(CActionList._m.FindByAlias(_ActionsList[i].GetECommandString()), id);
+                if (i < 0) continue;
+                BaseAction uic = _ActionsList[i];
+                _ActionsList[i] = new DesktopAction(CActionList._m.FindByAlias(uic.GetECommandString()), id);
+                // keeping the UIC action's keys and remote code
+                _ActionsList[i].SimpleSetBindUserKey(uic.BindUserKey, uic.BindKey_OS, uic.RcKey);
             }
             foreach (CAction a in CActionList._m.m_Actions)
             {
