@@ -16,20 +16,14 @@ namespace ElmeVex.Actions
         {
             base.InitList();
             // this host has no UIC life cycle to close: Exit (menu, tray, alias) closes the main window as the desktop's Exit does
-            int exit = _ActionsList.FindIndex(a => a.GetID() == EAction.Exit);
-            if (exit >= 0) _ActionsList[exit] = new DesktopAction(CActionList._m.FindByAlias(ECommandStrings.Exit), EAction.Exit);
+            Replace(EAction.Exit, CActionList._m.FindByAlias(ECommandStrings.Exit));
             // nor a guide panel: Guide (Service menu) opens the desktop's guide window
-            int guide = _ActionsList.FindIndex(a => a.GetID() == EAction.Guide);
-            if (guide >= 0) _ActionsList[guide] = new DesktopAction(CActionList._m.FindByAlias("EPG_Gui"), EAction.Guide);
+            Replace(EAction.Guide, CActionList._m.FindByAlias("EPG_Gui"));
             // nor a UIC OSD time window: playback First/Prev/Next/Last run the desktop's navigation actions
             foreach (EAction id in new[] { EAction.TimeShiftStart, EAction.TimeShiftLeft, EAction.TimeShiftRight, EAction.TimeShiftEnd })
             {
-                int i = _ActionsList.FindIndex(a => a.GetID() == id);
-                if (i < 0) continue;
-                BaseAction uic = _ActionsList[i];
-                _ActionsList[i] = new DesktopAction(CActionList._m.FindByAlias(uic.GetECommandString()), id);
-                // keeping the UIC action's keys and remote code
-                _ActionsList[i].SimpleSetBindUserKey(uic.BindUserKey, uic.BindKey_OS, uic.RcKey);
+                BaseAction uic = FintByID(id);
+                if (uic != null) Replace(id, CActionList._m.FindByAlias(uic.GetECommandString()));
             }
             foreach (CAction a in CActionList._m.m_Actions)
             {
@@ -48,6 +42,16 @@ namespace ElmeVex.Actions
             hks.AddRange(Menu.EditMenuHotKeyActions.Create());
             foreach (var hk in hks)
                 _MenuActionList[hk.Key] = hk;
+        }
+
+        /// <summary>The listed UIC action of this id runs the desktop action instead, keeping its keys and remote code.</summary>
+        void Replace(EAction id, CAction a)
+        {
+            int i = _ActionsList.FindIndex(x => x.GetID() == id);
+            if (i < 0) return;
+            BaseAction uic = _ActionsList[i];
+            _ActionsList[i] = new DesktopAction(a, id);
+            _ActionsList[i].SimpleSetBindUserKey(uic.BindUserKey, uic.BindKey_OS, uic.RcKey);
         }
 
         // the desktop's window modes under the ids the View menu asks for
