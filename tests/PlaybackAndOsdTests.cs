@@ -47,6 +47,9 @@ namespace ElmeVex.Tests
 		public PlaybackAndOsdTests()
 		{
 			NoPLCImpementation.Init(null);
+			// the main window's app window (MainForm sets it): the OSD2 windows measure with its density
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
 			string ch = Path.Combine(m_Dir, "Channels");
 			Directory.CreateDirectory(ch);
 			var ids = new List<string>();
@@ -229,7 +232,7 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void The_OSD_main_menu_opens_over_the_video_panel_of_the_played_channel()
+		public void OSD_windows_open_over_the_video_panel_and_OSD2_windows_in_their_own_strips_inside_it()
 		{
 			// as Program.Main: the video panels follow the played graph
 			VideoPanels.Manager oldVideos = VideoPanels.Manager._m;
@@ -245,6 +248,13 @@ namespace ElmeVex.Tests
 				Run("ShowOSDMainMenu");
 				System.Drawing.Point menu = COSDManager.manager.osdSmallMainDialog.Form.Location;
 				Assert.True(video.Contains(menu), video + " does not hold " + menu);
+				// each OSD2 window hides the other: looked at as it opens
+				foreach (var osd in new[] { Tuple.Create("ChannelInfo", COSDManager.manager.osdCaption), Tuple.Create("VolumeUp", COSDManager.manager.osdVolume) })
+				{
+					Run(osd.Item1);
+					System.Drawing.Rectangle bounds = osd.Item2.Form.Bounds;
+					Assert.True(video.Contains(bounds), osd.Item1 + ": " + video + " does not hold " + bounds);
+				}
 			} finally {
 				videos.DoneEvents();
 				VideoPanels.Manager._m = oldVideos;

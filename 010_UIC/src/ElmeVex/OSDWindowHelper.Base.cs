@@ -39,6 +39,8 @@ namespace ElmeVex
             var w = m_Form as IOSDWindowPropertiresForHelper;
             if (w != null) w.UpdateImformation();
             if (m_Form.Visible) return;
+            // An OSD2 window takes its own bounds in the OSD area, measured as the overlay's draw does.
+            (m_Form as OSD2.OldRenderingOSDForm)?.RaiseDrawOSD("Show");
             Rectangle video = VideoPanels.Manager._m?.GetMainDisplayRectangle() ?? Rectangle.Empty;
             m_Form.StartPosition = FormStartPosition.Manual;
             m_Form.Location = new Point(video.Left + m_Form.Left, video.Top + m_Form.Top);
