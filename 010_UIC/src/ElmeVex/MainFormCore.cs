@@ -79,6 +79,8 @@ namespace ElmeVex
             UIC.AppWindows.AppWindowsManager.MainWindow.PlatformDependedWindowApi = new MainAppWindowApi(this);
             // here the UIC panels open as dialogs (the positioner dialog among them)
             UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+            // the UIC audio menus' equalizer item asks the video panel for the equalizer: here it is the window's panel
+            UIC.AppWindows.AppWindowsManager.MainWindow.VideoPanelCommandHook += cmd => { if (cmd == UIC.AppWindows.EUICSimpleCommands.Equalizer) equalizerToolStripMenuItem_Click(null, EventArgs.Empty); };
             MainCDManager._m.Parent = this;
             m_MFConfig.Load(CMyOptions.ProgDVB_Ini);
             Improvers.MainFormSkinOptions.Init();

@@ -41,8 +41,10 @@ namespace ElmeVex
             InitUicPopupMenu(f.TrayContextMenuStrip1, () => UIC.MenuModels.PopupContextMenus.TrayBarMenu.Create(w()));
             // the audio button's menu: the UIC audio menu (tracks, gain control, equalizer)
             InitUicPopupMenu(f.AudioStreamsContextMenuStrip1, () => { int cur; return UIC.MenuModels.MenuModelsFactory.CreateMenus3(w(), UIC.LeftSide.EMenuMode.Audio, new UIC.DialogPanels.DlgPanelInitParams(), out cur); });
-            // the video area's right-click menu (picture, streams, window, record)
-            InitUicPopupMenu(f.VideoPanelPopupMenu, () => UIC.MenuModels.PopupContextMenus.ProgDvbVideoContextMenu.Create(w(), BaseEngine.GraphID.Current()));
+            // the video area's right-click menu (picture, streams, window, record); played graphs show
+            // on the all-channels page's video control, whose menu nothing else fills
+            foreach (var m in new[] { f.VideoPanelPopupMenu, f.MultiVideoWindowControlContextMenuStrip })
+                InitUicPopupMenu(m, () => UIC.MenuModels.PopupContextMenus.ProgDvbVideoContextMenu.Create(w(), BaseEngine.GraphID.Current()));
             // the channel tree's right-click menu: the UIC menu of the node under the mouse
             PEWrapper.ChTreeGuiControl.m_ChannelListMenu = f.ChannelListContextMenu;
             InitUicPopupMenu(f.ChannelListContextMenu, () => new UIC.MenuModels.PopupContextMenus.ChannelContextMenu(false).Create(w(), NodeUnderMouse(f)));

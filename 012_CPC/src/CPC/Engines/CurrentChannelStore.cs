@@ -124,7 +124,7 @@ namespace CPC.Engines
                 OnAfterCurrentChannelChangedOrSelectGraph(graph, p == null ? null : p.Channel);
         }
 
-        internal static void OnStop(bool all)
+        internal static void OnStop(SetChannelParams p, bool all)
         {
             lock (_Lock)
             {
@@ -135,7 +135,7 @@ namespace CPC.Engines
                 _Current = null;
             }
             if (CurrentChannelChanged != null)
-                CurrentChannelChanged(null);
+                CurrentChannelChanged(p); // the stop's parameters: the subscribers read them
         }
 
         /// <summary>

@@ -158,12 +158,12 @@ namespace CPC.Engines
                     if (all != null && all.m_List != null)
                         foreach (GraphDescription d in all.m_List)
                             e.Engine_SetChannel(d.m_GraphID, null, pp, DateTime.MinValue, ESetChildChannelMode.Normal, EChannelPlaybackModeTag.None);
-                    CurrentChannelStore.OnStop(true);
+                    CurrentChannelStore.OnStop(p, true);
                     DnSetChannelOrFile(null, null);
                     return GraphID.Invalid();
                 case SetChannelParams.EOperation.StopCurrent:
                     e.Engine_SetChannel(GraphID.Current(), null, pp, DateTime.MinValue, p.SetChildChannelMode, EChannelPlaybackModeTag.None);
-                    CurrentChannelStore.OnStop(false);
+                    CurrentChannelStore.OnStop(p, false);
                     DnSetChannelOrFile(null, null);
                     return GraphID.Current();
             }

@@ -34,5 +34,17 @@ namespace ElmeVex.CD.UICWrapper
 					SelectFileEvent(dlg.SelectedPath);
 			}
 		}
+
+		/// <summary>The save dialog (File→Save playlist, the options' exports).</summary>
+		public override void CreateFileDlg(string folder, string defFileName, SelectFileEventHandler SelectFileEvent)
+		{
+			using (SaveFileDialog dlg = new SaveFileDialog())
+			{
+				dlg.InitialDirectory = folder;
+				dlg.FileName = defFileName;
+				if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
+					SelectFileEvent(dlg.FileName, null, System.IO.Path.GetFileName(dlg.FileName));
+			}
+		}
 	}
 }

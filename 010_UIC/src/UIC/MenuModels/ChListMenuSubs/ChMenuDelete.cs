@@ -130,7 +130,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 							// otherwise edit mode is turned off.
 							currentTreeAndDevice_src.DeleteSelectedOrList(selectedNodes,
 								ChList.ChannelTree.EDeleteChannelsMode.NoSync);
-							OwnerAppWindow.LeftSideManager.SendSimpleCommand(AppWindows.EUICSimpleCommands.RefreshChannelList, null);
+							OwnerAppWindow.IUIMainApi_SendSimpleCommand(AppWindows.EUICSimpleCommands.RefreshChannelList);
 							currentTreeAndDevice_src.Save(null);
 							if (bPage)
 								OwnerAppWindow.IUIMainApi_Back(AppWindows.EBackType.NormalAndNoCloseMessageBox, ELeftSideDialogButton.OK, false);
