@@ -166,6 +166,32 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void Double_click_and_middle_click_on_the_video_area_switch_the_window_mode()
+		{
+			var oldPanels = ElmeVex.VideoPanels.Manager._m;
+			var oldMultiChannel = UIC.MultiChannel.MultiChannelManagerBase._mBase;
+			using (MainForm f = Start())
+			try {
+				// the all-channels page's video control, its events as its messages raise them
+				var panels = new ElmeVex.VideoPanels.Manager(f);
+				var tab = (Control)typeof(ElmeVex.VideoPanels.Manager).GetField("m_AllTabPage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panels);
+				Control video = tab.Controls[0];
+				MethodInfo dbl = typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic);
+				MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+
+				dbl.Invoke(video, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0) });
+				Assert.Equal(EMainFormMode.Fullscreen, UIApi._m.ActionList_GetMainWindowMode());
+				dbl.Invoke(video, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0) });
+				Assert.Equal(EMainFormMode.Normal, UIApi._m.ActionList_GetMainWindowMode());
+				down.Invoke(video, new object[] { new MouseEventArgs(MouseButtons.Middle, 1, 10, 10, 0) });
+				Assert.Equal(EMainFormMode.TvWindow, UIApi._m.ActionList_GetMainWindowMode());
+			} finally {
+				ElmeVex.VideoPanels.Manager._m = oldPanels;
+				UIC.MultiChannel.MultiChannelManagerBase._mBase = oldMultiChannel;
+			}
+		}
+
+		[Fact]
 		public void Channels_All_channels_shows_the_list_in_the_window_without_a_channel_list_dialog()
 		{
 			using (MainForm f = Start())

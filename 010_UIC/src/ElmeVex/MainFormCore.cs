@@ -75,8 +75,7 @@ namespace ElmeVex
             _m = this;
             // the UIC menus and dialogs work on the current app window
             UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
-            UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
-            UIC.AppWindows.AppWindowsManager.MainWindow.PlatformDependedWindowApi = new MainAppWindowApi(this);
+            UIC.AppWindows.AppWindowsManager.MainWindow = new MainAppWindow(new MainAppWindowApi(this));
             // here the UIC panels open as dialogs (the positioner dialog among them)
             UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
             // the UIC audio menus' equalizer item asks the video panel for the equalizer: here it is the window's panel
@@ -345,6 +344,8 @@ namespace ElmeVex
         internal void m_VideoPanel_MouseDown(object sender, MouseEventArgs e)
         {
             ((Control)sender).Focus();
+            // the action list's mouse bindings (middle: TV window)
+            Actions.CActionList._m.SendMouseEvent(false, e.Button, e.Delta);
         }
 
         internal void m_VideoPanel_MouseUp(object sender, MouseEventArgs e)

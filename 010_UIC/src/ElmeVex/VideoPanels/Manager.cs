@@ -34,7 +34,11 @@ namespace ElmeVex.VideoPanels
             m_TabControl = f.m_VideoTabControl;
             m_GlobalStatusBar = f.m_StatusBarManager;
             m_AllTabPage = new SkinTabPage();
-            m_AllTabPage.Controls.Add(new MultiVideoControl { Dock = DockStyle.Fill });
+            var mvc = new MultiVideoControl { Dock = DockStyle.Fill };
+            // the form's video panel handlers: left double-click toggles full screen, a press goes to the mouse bindings
+            mvc.MouseDown += f.m_VideoPanel_MouseDown;
+            mvc.MouseDoubleClick += f.m_VideoPanel_MouseDoubleClick;
+            m_AllTabPage.Controls.Add(mvc);
             m_TabControl.SelectedIndexChanged += (s, e) =>
             {
                 var p = GetCurrentPage();

@@ -24,6 +24,13 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _List.Dock = DockStyle.Fill;
             parentFrame.Controls.Add(_List);
             _List.BringToFront();
+            // a click on a row is the row's touch, as the UIC list rows hand it to the model
+            _List.MouseClick += (s, e) =>
+            {
+                int i = _List.IndexFromPoint(e.Location);
+                if (i >= 0 && i < _Model.GetItemCount())
+                    new UIC.ChannelList.ChannelItemBaseModel(new UIC.ChannelList.ChannelItemBaseModel.CreateParams(_Model.ListStateAndBackground, _Model, null, default), _Model.GetNode(i)).OnClick(UIC.UIElementModels.List.EClickSource.ShortTouch);
+            };
         }
 
         void Fill()
