@@ -200,6 +200,9 @@ namespace CPC.Engines
             else Storage.ChannelsHistory._m.OnFilePlayback(p.Url);
             Storage.RemoteControlPosition.OnSetChListPosition(p);
             HybridTimeShift._m.OnChannelChange3(g, p.Channel);
+            // the guide follows the channel (its current event, the status line), as the graph list refresh does
+            if (p.Channel != null && EPG.EpgInstance.MainStorage.CurrentChannelID2.CompareIDes(p.Channel.m_ID) != 0)
+                EPG.EpgInstance.OnChannelChange(p.Channel.m_ID, p.Channel.m_TunerType);
             if (OnSetChannelOrFile != null)
                 OnSetChannelOrFile(p.Channel, p.Url, p.SetChildChannelMode);
             if (OnAfterChannelOrFileChange != null)

@@ -313,6 +313,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			// GridPanel.Init. For example, a factor of 1.5 gives 225.
 			GridPanel.ChNamesWidth = UiScale.Round(150 * UiScale.NoSkinKoof);
 			GridPanel.Init(this, p);
+			GridPanel.ContextMenuStrip = EventContextMenu;
 		}	   
 
 		protected override void DestoryAllGdiResources()

@@ -95,6 +95,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		public override void Init(EPGChannelListHelperParams p)
 		{
 			base.Init(p);
+			ContextMenuStrip = EventContextMenu;
 			UpdateChannelList(p);
 			Channel cur = CurrentChannelStore.UI_GetCurrent_Channel();
 			if (cur != null) Goto(cur.m_ID, DateTime.UtcNow);

@@ -51,7 +51,7 @@ namespace UIC.MenuModels.TopMenus
 			list.AddSeparatorMark();
 
 			// RTSP channels get no Guide item; with no current channel the item is still shown.
-			if (ch == null || ch.m_TunerType != BaseTypes.ETunerTypes.IPTV)
+			if (ch == null || ch.m_Url == null || !ch.m_Url.StartsWith("rtsp", StringComparison.OrdinalIgnoreCase))
 				list.AddActionItem(Actions.EAction.Guide);
 			list.AddMenuHotkeyAction(Actions.MenuHotKeysActions.Shortcuts.UpdateAndScanEpg);
 
