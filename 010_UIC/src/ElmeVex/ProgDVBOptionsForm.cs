@@ -26,6 +26,7 @@ namespace ElmeVex
         /// </summary>
         public ProgDVBOptionsForm(EOptionsPages start_page)
         {
+            Name = "ProgDVBOptionsForm";
             Text = g.GetString("UI Options");
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
@@ -101,6 +102,9 @@ namespace ElmeVex
                 if (r != EApplyDialogResult.Error && (r & EApplyDialogResult.NeedRestartApp) != 0)
                     m_bRestartRequest = true;
             }
+            // the scanner and subtitles models change engine settings that none of these pages writes
+            CPC.Engines.Settings.EnginesSettings.AV.Save();
+            CPC.Engines.Settings.EnginesSettings.DVBEngine.Save();
             DialogResult = DialogResult.OK;
         }
     }

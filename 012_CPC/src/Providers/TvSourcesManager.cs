@@ -80,7 +80,7 @@ namespace Providers
 			var root = new MenuTree.Item();
 			if (withAll) root.Nodes.Add(new MenuTree.Item { Text = CPC.Loc.g.GetString("All"), IsAll = true });
 			var types = new List<ProviderType>(m_Tuners);
-			if (mode == MenuTree.EMode.All && ProvidersManager._m != null) types.AddRange(ProvidersManager._m.GetProviderTypes());
+			if (mode == MenuTree.EMode.All && ProvidersManager._m != null) types.AddRange(ProvidersManager._m.GetProviderTypes().Where(t => !types.Contains(t))); // a tuner set up in TV Sources is in both
 			foreach (var t in types)
 			{
 				var it = new MenuTree.Item { Text = t.GetCaption(), Tag = t };

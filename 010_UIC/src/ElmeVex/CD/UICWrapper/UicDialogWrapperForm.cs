@@ -20,6 +20,7 @@ namespace ElmeVex.CD.UICWrapper
 		readonly Panel _Buttons = new Panel();
 		readonly Button _OK = new Button();
 		readonly Button _Cancel = new Button();
+		readonly Button _Custom = new Button();
 
 		/// <summary>The panel model made by DlgPanelsFactory; empty when the mode has none.</summary>
 		class Host : UicDialogPanelBase, UIC.UIElementModels.UIElementModelsViewCreator.IButtonsControl
@@ -46,7 +47,7 @@ namespace ElmeVex.CD.UICWrapper
 
 			Button GetButton(ELeftSideDialogButton btn)
 			{
-				return btn == ELeftSideDialogButton.OK ? _Owner._OK : btn == ELeftSideDialogButton.Cancel ? _Owner._Cancel : null;
+				return btn == ELeftSideDialogButton.OK ? _Owner._OK : btn == ELeftSideDialogButton.Cancel ? _Owner._Cancel : btn == ELeftSideDialogButton.Custom ? _Owner._Custom : null;
 			}
 
 			public void SetButtonVisible(ELeftSideDialogButton btn, bool visible)
@@ -82,11 +83,14 @@ namespace ElmeVex.CD.UICWrapper
 			_Buttons.Width = ClientSize.Width;
 			_Cancel.SetBounds(ClientSize.Width - 88, 6, 80, 24);
 			_OK.SetBounds(ClientSize.Width - 176, 6, 80, 24);
-			_OK.Anchor = _Cancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			_Custom.SetBounds(ClientSize.Width - 264, 6, 80, 24);
+			_OK.Anchor = _Cancel.Anchor = _Custom.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			_Buttons.Controls.Add(_OK);
 			_Buttons.Controls.Add(_Cancel);
+			_Buttons.Controls.Add(_Custom);
 			_OK.Click += OK_Click;
 			_Cancel.Click += Cancel_Click;
+			_Custom.Click += Custom_Click;
 
 			var content = new Panel();
 			content.Dock = DockStyle.Fill;
@@ -106,6 +110,9 @@ namespace ElmeVex.CD.UICWrapper
 			Text = m.GetCaption();
 			_OK.Text = m.GetOKButtonCaptionOrNull() ?? CPC.Loc.g.GetString("Button_OK");
 			_Cancel.Text = m.GetCancelCaption() ?? CPC.Loc.g.GetString("Button_Cancel");
+			// the panel's own third button (Scan, Update, Apply...)
+			_Custom.Text = m.GetCustomButtonCaptionOrNull();
+			_Custom.Visible = _Custom.Text != "";
 			_Buttons.Visible = m.IsNeedButtons();
 		}
 
@@ -138,6 +145,13 @@ namespace ElmeVex.CD.UICWrapper
 		{
 			if (_Host.ModelContext.DoSelfOK(false) == BaseDlgPanel.EResult.Normal)
 				Close(DialogResult.OK);
+		}
+
+		void Custom_Click(object sender, EventArgs e)
+		{
+			// false: nothing more to do here (skip, message box choice)
+			if (!_Host.ModelContext.DoCustomButton())
+				Close(DialogResult.Cancel);
 		}
 
 		void Cancel_Click(object sender, EventArgs e)

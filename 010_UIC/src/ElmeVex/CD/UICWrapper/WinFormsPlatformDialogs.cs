@@ -25,6 +25,17 @@ namespace ElmeVex.CD.UICWrapper
 			}
 		}
 
+		/// <summary>The open dialog (a source's Select file, TV sources Import); folder is the last file.</summary>
+		public override void OpenFileDialog(string folder, string extMask, string extMaskList, SelectFileEventHandler SelectFileEvent, bool notReturnFocusAfterSelect = false)
+		{
+			using (OpenFileDialog dlg = new OpenFileDialog())
+			{
+				dlg.FileName = folder;
+				if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
+					SelectFileEvent(dlg.FileName, null, System.IO.Path.GetFileName(dlg.FileName));
+			}
+		}
+
 		public override void SelectFolderDialogAsync(string inFolder, SelectFolderEventHandler SelectFileEvent)
 		{
 			using (FolderBrowserDialog dlg = new FolderBrowserDialog())

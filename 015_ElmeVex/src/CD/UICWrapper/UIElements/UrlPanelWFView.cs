@@ -95,7 +95,6 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _EditPanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             _Description.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             IWfUiElementSize_UpdateSize(-1);
-            _MainLayout.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 
             List<string> history = _Model.GetHistory();
             // A null history leaves the drop-down empty.
