@@ -149,9 +149,9 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// Navigation keys the focused channel tree handles itself.
+        /// Navigation keys the focused channel tree handles itself (Enter: CActionList clicks the focused channel).
         /// </summary>
-        private static Keys[] KMPreview_UsedKeysArray = new Keys[] { Keys.Up, Keys.Down, Keys.Return, Keys.Prior, Keys.Next, Keys.End };
+        private static Keys[] KMPreview_UsedKeysArray = new Keys[] { Keys.Up, Keys.Down, Keys.Prior, Keys.Next, Keys.End };
         public void ActionList_RcNumberKey(int n)
         {
             if (_MainForm.QuickUrlPanel.Visible)

@@ -301,6 +301,7 @@ namespace ChList
 					if (n.Channel != null && n.Channel != c && n.Channel.m_ID.Equals(id))
 						n.Channel.m_Caption = c.m_Caption;
 			m_bChanged = true;
+			if (m_UiChannelTree != null) m_UiChannelTree.RefreshDataInNodes(null);
 		}
 		public void TrySaveSingleChannelFromBase(Channel ch, ChannelID oldID, int number)
 		{

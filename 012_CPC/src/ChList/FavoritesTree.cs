@@ -44,7 +44,7 @@ namespace ChList
 			if (tree == null && ChannelList._m != null)
 			{
 				tree = new FavoritesTreeView(bit);
-				ChannelList._m.m_Trees.Add(tree);
+				ChannelList._m.AddNewTree(tree, tree.m_NameForSave3, false); // through the list: the window adds its tab
 			}
 			foreach (var n in nodes)
 			{

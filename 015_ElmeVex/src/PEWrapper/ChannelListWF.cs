@@ -190,6 +190,8 @@ namespace ElmeVex.PEWrapper
             {
                 GetUITreeControl().ApplyNewChannelTree(ctree);
             }
+            // the list's own current tree (read by GetUiChannelTreeIfCurrent...) follows the tab
+            if (ctree != null) SelectList(ctree, false);
 
             // Listeners are told of the change even when no tree is selected.
             if (AfterChangeChannelList != null)

@@ -122,9 +122,9 @@ namespace UIC.MenuModels.TopMenus
 		static void OnClickProc(int id)
 		{
 			if (id < 0)
-				ChannelsHistory._m.Back(-id - 1);
+				ChannelsHistory._m.Back(-id);
 			else
-				ChannelsHistory._m.Forward(id - 1);
+				ChannelsHistory._m.Forward(id);
 		}
 
 		/// <summary>
