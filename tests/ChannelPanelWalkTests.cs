@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ChList;
+using DaldeRix.Skins;
+using ElmeVex;
+using ElmeVex.PEWrapper;
+using NoPCLImp;
+using Xunit;
+
+namespace ElmeVexTests
+{
+	/// <summary>
+	/// The main window's channel panel: the tree's keys, the history drop-downs and the favourites
+	/// lists, on channel lists read from a data folder.
+	/// </summary>
+	public class ChannelPanelWalkTests : IDisposable
+	{
+		const string One = "00000009.0000000000000001.1B59", Two = "00000009.0000000000000001.1B5A", Three = "00000009.0000000000000001.1B5B";
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly CPC.Engines.Storage.ChannelsHistory m_OldHistory = CPC.Engines.Storage.ChannelsHistory._m;
+		readonly string m_Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+		/// <summary>Three channels in the all-channels list and a second list "B" holding the second.</summary>
+		public ChannelPanelWalkTests()
+		{
+			File.WriteAllLines(Path.Combine(m_Dir, "channelbase.txt"), new[] { "id=" + One + "\tname=One\turl=file:///one.ts\tnum=1", "id=" + Two + "\tname=Two\turl=file:///two.ts\tnum=2", "id=" + Three + "\tname=Three\turl=file:///three.ts\tnum=3" });
+			File.WriteAllLines(Path.Combine(m_Dir, "lists.txt"), new[] { "all.txt", "b.txt" });
+			File.WriteAllLines(Path.Combine(m_Dir, "all.txt"), new[] { "#caption=All", "#all=1", "|" + One, "|" + Two, "|" + Three });
+			File.WriteAllLines(Path.Combine(m_Dir, "b.txt"), new[] { "#caption=B", "|" + Two });
+			ElmeVex.Tests.CoreStart.Start(m_Dir, false);
+		}
+
+		public void Dispose()
+		{
+			ChannelList._m = m_OldList;
+			CPC.Engines.Storage.ChannelsHistory._m = m_OldHistory;
+			Directory.Delete(m_Dir, true);
+		}
+
+		class KeyTree : ChTreeGuiControl
+		{
+			public void Key(Keys k) { OnKeyDown(new KeyEventArgs(k)); }
+			public bool Input(Keys k) { return IsInputKey(k); }
+		}
+
+		// The keys the main window leaves to the focused tree (Up, Down, Page Up/Down, End) move its selection.
+		[Fact]
+		public void Down_Up_and_End_move_the_selection_of_the_channel_tree()
+		{
+			new ChannelList(new PclFolderImp(m_Dir)).Load(null, false, null);
+			using (var tree = new KeyTree())
+			{
+				tree.ApplyNewChannelTree(ChannelList._m.GetTreesList()[0]);
+				Assert.True(tree.Input(Keys.Down));
+				tree.Key(Keys.Down);
+				Assert.Equal("One", tree.GetSelectedNode().Text);
+				tree.Key(Keys.End);
+				tree.Key(Keys.Up);
+				Assert.Equal("Two", tree.GetSelectedNode().Text);
+			}
+		}
+
+		// The Back drop-down lists the earlier channels, newest first: its second entry goes two steps back.
+		[Fact]
+		public void The_second_entry_of_the_Back_drop_down_goes_two_channels_back()
+		{
+			new ChannelList(new PclFolderImp(m_Dir)).Load(null, false, null);
+			var h = CPC.Engines.Storage.ChannelsHistory._m = new CPC.Engines.Storage.ChannelsHistory();
+			foreach (string id in new[] { One, Two, Three })
+			{
+				var cid = new BaseTypes.ChannelID();
+				cid.PutFromString(id);
+				h.OnChannelChange(cid);
+			}
+			var items = UIC.MenuModels.TopMenus.PlaybackTopMenu.GetHistoryList(new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main), true);
+			Assert.StartsWith("One", items[1].Text);
+			items[1].RaiseAction(0);
+			Assert.Empty(h.GetBackList());
+			Assert.Equal(2, h.GetForwardList().Count);
+		}
+
+		class CountingLists : ChannelList
+		{
+			public int m_Added;
+			public CountingLists(NoPCL.PclFolder path) : base(path) { }
+			public override bool AddNewTree(ChannelTree tree, string name, bool select) { m_Added++; return base.AddNewTree(tree, name, select); }
+		}
+
+		// The first favourite of a favourites list makes that list through the channel list, whose
+		// window adds the list's tab (ChannelListWF.AddNewTree).
+		[Fact]
+		public void A_first_favourite_adds_its_favourites_list_through_the_channel_list()
+		{
+			var lists = new CountingLists(new PclFolderImp(m_Dir));
+			lists.Load(null, false, null);
+			Node two = lists.GetTreesList()[0].Nodes[1];
+			two.Channel.m_Favorites1_9 |= 1 << 1;
+			FavoritesTree.stAfterChangeAttr(new System.Collections.Generic.List<Node> { two }, 2);
+			Assert.Equal(1, lists.m_Added);
+			Assert.Contains(lists.GetTreesList(), t => t is FavoritesTree && t.Nodes.Count == 1);
+		}
+	}
+}
