@@ -13,14 +13,18 @@ using Xunit;
 namespace ElmeVexTests
 {
 	/// <summary>
-	/// The main window's channel panel: the tree's keys, the history drop-downs and the favourites
-	/// lists, on channel lists read from a data folder.
+	/// The main window's channel panel: the tree's keys, the lists' tabs, the history drop-downs and
+	/// the favourites lists, on channel lists read from a data folder.
 	/// </summary>
 	public class ChannelPanelWalkTests : IDisposable
 	{
 		const string One = "00000009.0000000000000001.1B59", Two = "00000009.0000000000000001.1B5A", Three = "00000009.0000000000000001.1B5B";
 		readonly ChannelList m_OldList = ChannelList._m;
 		readonly CPC.Engines.Storage.ChannelsHistory m_OldHistory = CPC.Engines.Storage.ChannelsHistory._m;
+		readonly IUIApi m_OldUi = UIApi._m;
+		readonly MainForm m_OldForm = MainForm._m;
+		readonly UIC.AppWindows.AppWindowsManager m_OldWindows = UIC.AppWindows.AppWindowsManager._m;
+		readonly UIC.AppWindows.AppWindow m_OldMainWindow = UIC.AppWindows.AppWindowsManager.MainWindow;
 		readonly string m_Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 
 		/// <summary>Three channels in the all-channels list and a second list "B" holding the second.</summary>
@@ -37,6 +41,11 @@ namespace ElmeVexTests
 		{
 			ChannelList._m = m_OldList;
 			CPC.Engines.Storage.ChannelsHistory._m = m_OldHistory;
+			UIApi._m = m_OldUi;
+			MainForm._m = m_OldForm;
+			if (UIC.AppWindows.AppWindowsManager.MainWindow != m_OldMainWindow)
+				UIC.AppWindows.AppWindowsManager.MainWindow = m_OldMainWindow;
+			UIC.AppWindows.AppWindowsManager._m = m_OldWindows;
 			Directory.Delete(m_Dir, true);
 		}
 
@@ -60,6 +69,25 @@ namespace ElmeVexTests
 				tree.Key(Keys.End);
 				tree.Key(Keys.Up);
 				Assert.Equal("Two", tree.GetSelectedNode().Text);
+			}
+		}
+
+		// A switch of tab makes its list the lists' current one: List properties then renames the
+		// tab of the list shown (it looks the tree control up through the current list).
+		[Fact]
+		public void After_a_tab_switch_the_shown_list_is_the_current_one_for_List_properties()
+		{
+			// the window and its UI API as Program.Main makes them, its lists from the data folder
+			using (var f = new MainForm())
+			{
+				Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.UIApiImplementation", true),
+					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { f }, null);
+				var tabs = (SkinTabControl)typeof(MainForm).GetField("ChannelsTabControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				var lists = new ChannelListWF(tabs, new PclFolderImp(m_Dir));
+				lists.Load(null, false, null);
+				tabs.SelectedIndex = 1;
+				lists.UpdateCurrentTreeValue();
+				Assert.Same(lists.GetUITreeControl(), ChannelList._m.GetUiChannelTreeIfCurrent(lists.GetTreesList()[1]));
 			}
 		}
 
