@@ -5,13 +5,19 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build ElmeVex.csproj -c Release -nologo -v q
 dotnet build tests/ElmeVex.Tests.csproj -c Release -nologo -v q
-# Each run starts from clean data folders: the UIC data under a new XDG_DATA_HOME, and the desktop
-# settings the program keeps beside the exe.
-export XDG_DATA_HOME="$(mktemp -d)"
-rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-# a server number picked at random: a server of an earlier run may still be going away; a run
-# that found no X display runs once more
-run() { xvfb-run -a -n $((100 + RANDOM % 800)) mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none; }
+# Each run starts from clean data folders: the UIC data under a new XDG_DATA_HOME, and the desktop
+# settings the program keeps beside the exe. The server number is picked at random (a server of an
+# earlier run may still be going away) and the server is not reset when its last client (a program
+# a test starts) goes; a run that found no X display runs again (up to three runs).
+run() {
+	export XDG_DATA_HOME="$(mktemp -d)"
+	rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
+	xvfb-run -a -n $((100 + RANDOM % 800)) -s "-screen 0 1280x1024x24 -noreset" mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none
+}
 LOG="$(mktemp)"
-run 2>&1 | tee "$LOG" || { grep -q "Could not open display" "$LOG" && run; }
+for try in 1 2 3; do
+	run 2>&1 | tee "$LOG" && exit 0
+	grep -q "Could not open display" "$LOG" || exit 1
+done
+exit 1
