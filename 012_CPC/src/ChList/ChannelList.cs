@@ -269,6 +269,7 @@ namespace ChList
 			if (removed.Count == 0) return;
 			foreach (var t in m_Trees) t.DeleteLostChannels(removed);
 			m_bChanged = true;
+			RefreshChannelLists(null);
 			Save();
 		}
 

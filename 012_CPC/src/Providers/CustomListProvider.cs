@@ -95,6 +95,24 @@ namespace Providers
 			return ImportChannels();
 		}
 
+		/// <summary>Re-reads the playlist in the background (its url as it is now).</summary>
+		class UpdateTask : ExchangeHub.CustomByProviderTask
+		{
+			readonly CustomListProvider m_Provider;
+			public UpdateTask(CustomListProvider p) : base(EForceMode.Default)
+			{
+				m_Provider = p;
+				m_Url = p.GetChannelListM3uUrl();
+				m_UniqClassID += p.GetDeviceID().All;
+			}
+			protected internal override EResult Execute() { return m_Provider.ImportChannels() ? EResult.OK : EResult.Error; }
+		}
+
+		public override void GetTaskListForProviderUpdate(List<ExchangeHub.Task> tasks)
+		{
+			if (!string.IsNullOrEmpty(GetChannelListM3uUrl())) tasks.Add(new UpdateTask(this));
+		}
+
 		public override void Save(ProvidersConfigFile ini, string key)
 		{
 			base.Save(ini, key);

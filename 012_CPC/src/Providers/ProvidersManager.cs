@@ -57,15 +57,11 @@ namespace Providers
 				if (custom != null) ids.AddRange(custom.Where(c => !ids.Exists(x => x.m_ID.All == c.m_ID.All)));
 			}
 			var ini = ProvidersConfigFile.Load(File());
-			foreach (var s in ini.Sections())
-			{
-				uint v;
-				if (uint.TryParse(s, out v) && !ids.Exists(x => x.m_ID.All == v) && NetProviders.GetAll().Exists(m => m.m_BaseDeviceID.m_ID.SubID == (ushort)v))
-					ids.Add(new DeviceIDWT { m_ID = new DeviceID(v), m_TunerType = ETunerTypes.IPTV });
-			}
+			// only the enabled ones: a source turned off in TV Sources stays off
 			foreach (var id in ids)
 			{
 				var t = NetProviders.CreateProviderTypeDeviceID(id);
+				t.DeviceInfo = DeviceInfoWrapper.ForNetDevice(id);
 				t.Load(ini, id.m_ID.All.ToString());
 				m_Types.Add(t);
 			}
@@ -146,6 +142,7 @@ namespace Providers
 		public static void AddNewProviderTypeBeforeAction(ProviderType t)
 		{
 			if (_m != null && !_m.m_Types.Contains(t)) _m.m_Types.Add(t);
+			if (t.DeviceInfo == null && t.GetDeviceID().IsNetDevice) t.DeviceInfo = DeviceInfoWrapper.ForNetDevice(t.GetDeviceIDWT());
 		}
 
 		/// <summary>Sources that need no properties dialog when added.</summary>
@@ -163,6 +160,13 @@ namespace Providers
 			if (clp != null && !string.IsNullOrEmpty(url)) clp.SetUrl(url);
 			if (ra != null) ra._Provider = t.m_SingleProvider;
 			AddNewProviderTypeBeforeAction(t);
+			if (dev.IsNetProvider)
+			{
+				// enabled as a device of its own (TV Sources lists it; a cancel turns it off again)
+				var l = EnabledNetDevicesList.ReadNetDeviceList();
+				l.Add(id);
+				EnabledNetDevicesList.SaveNetDeviceList(l);
+			}
 			if (silent || IsNoDialog(id.m_ID)) { if (ra != null) ra.Action(true); return; }
 			t.ShowBasicDialog(new ProviderType.ShowBasicDialogParams(owner, ra));
 		}

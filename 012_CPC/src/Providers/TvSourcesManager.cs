@@ -55,6 +55,11 @@ namespace Providers
 			foreach (var tu in m_Tuners)
 				foreach (var p in tu.GetProvidersOfTuner(t))
 					if (!list.Contains(p)) list.Add(p);
+			// and the network sources, which ProvidersManager holds (the TV Sources comparer reads them here)
+			if (ProvidersManager._m != null)
+				foreach (var pt in ProvidersManager._m.GetProviderTypes())
+					foreach (var p in pt.GetProvidersOfTuner(t))
+						if (!list.Contains(p)) list.Add(p);
 		}
 
 		public Provider FlexyFindProviderForChannelID(ChannelID id, ETunerTypes type) { return FlexyFindProviderForChannelID(id, type, TvSourceItem.EObjectFindMode.Default); }

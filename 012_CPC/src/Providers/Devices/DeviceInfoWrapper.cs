@@ -49,6 +49,14 @@ namespace Providers.Devices
 			return t.ToString();
 		}
 
+		/// <summary>The device of an enabled net source: its kind's, else one made for its own id.</summary>
+		public static DeviceInfoWrapper ForNetDevice(DeviceIDWT id)
+		{
+			var kind = NetProviders.GetAll().FirstOrDefault(m => m.m_BaseDeviceID.m_ID.SubID == id.m_ID.SubID);
+			if (kind != null && kind.m_BaseDeviceID.m_ID.All == id.m_ID.All) return new DeviceInfoWrapper(kind, true);
+			return new DeviceInfoWrapper(new NetProviders.MetaProvider(kind == null ? id.m_ID.NetProviderID.ToString() : kind.m_Caption, id.m_ID.NetProviderID, id.m_TunerType) { m_BaseDeviceID = id }, true);
+		}
+
 		/// <summary>The engine's devices (through the engine api) and the network sources, with
 		/// their enabled state from the saved lists.</summary>
 		public static List<DeviceInfoWrapper> GetDeviceList(EGetParams p, bool withNet)
@@ -62,8 +70,13 @@ namespace Providers.Devices
 				foreach (var d in hw)
 					res.Add(new DeviceInfoWrapper(d, d.m_State == EState.Started || d.m_State == EState.EnabledButError));
 			if (withNet)
+			{
 				foreach (var m in NetProviders.GetAll())
 					res.Add(new DeviceInfoWrapper(m, enabledNet.Exists(x => x.m_ID.All == m.m_BaseDeviceID.m_ID.All)));
+				// the sources added to a kind have ids of their own: each is a device of the list
+				foreach (var id in enabledNet)
+					if (!res.Exists(d => d.IsNetProvider && d.m_ID.m_ID.All == id.m_ID.All)) res.Add(ForNetDevice(id));
+			}
 			var filter = ProvidersManager._m == null ? null : ProvidersManager._m.m_DeviceFilter;
 			if (filter != null) res.RemoveAll(d => d.IsNetProvider && !filter.IDeviceFilter_IsGood(d.m_ID.m_ID));
 			if (p == EGetParams.ONLY_ENABLED) res.RemoveAll(d => !d.Enabled);

@@ -88,9 +88,10 @@ namespace ElmeVex.CD.TvSources
                     }
                 }
             }
-            else
+            else if (!bSimple)
             {
-                // Any result other than Cancel runs the DiSEqC tree check.
+                // Any result other than Cancel runs the DiSEqC tree check; the simple dialog
+                // (TvSourcesForm) has run its own on OK.
                 comparer.Check(new NetDiseqTreeComparerDialogs(UIApi._m.ActionList_GetDialogParent()), null);
             }
             return true;

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BaseEngine.DeviceInfo;
+using BaseTypes;
+using CPC.Engines.ProgEngine;
+using NoPCLImp;
+using Providers;
+using Providers.Devices;
+using Tools;
+using UIC.DialogPanels.TVSourcesDlgPanel;
+using Xunit;
+using WF = System.Windows.Forms;
+
+namespace ElmeVexTests
+{
+	/// <summary>
+	/// Settings > TV Sources with network sources: a source added there, turned off there, its url
+	/// changed there; the dialog state and comparer as the TV Sources page runs them on OK.
+	/// </summary>
+	public class TvSourcesWalkTests : IDisposable
+	{
+		static readonly FieldInfo DataPath = typeof(MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly TvSourcesManager m_OldTvSources = TvSourcesManager._m;
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly TvSourcesDialogState m_OldState = TvSourcesDialogState._m;
+		readonly ChList.ChannelList m_OldList = ChList.ChannelList._m;
+		readonly EnginePlatformApiCPCImp m_Engine = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+		readonly List<DevDllNameID> m_Running;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+		public TvSourcesWalkTests()
+		{
+			Directory.CreateDirectory(m_Dir);
+			ElmeVex.Tests.CoreStart.Start(m_Dir);
+			m_Running = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Where(d => d.Enabled).Select(d => d.m_DllNameID).ToList();
+			m_Engine.StartDevices(new List<DevDllNameID>());
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			ProvidersManager._m.Load();
+			TvSourcesManager._m = new TvSourcesManager();
+			TvSourcesDialogState._m = new TvSourcesDialogState();
+			new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+		}
+
+		public void Dispose()
+		{
+			m_Engine.StartDevices(m_Running);
+			TvSourcesDialogState._m = m_OldState;
+			ChList.ChannelList._m = m_OldList;
+			TvSourcesManager._m = m_OldTvSources;
+			ProvidersManager._m = m_OldSources;
+			DataPath.SetValue(null, m_OldDataPath);
+			Directory.Delete(m_Dir, true);
+		}
+
+		/// <summary>The TV Sources page's questions: records the update tasks it hands on.</summary>
+		class Dialogs : IDiseqTreeComparerDialogs
+		{
+			public readonly List<ExchangeHub.Task> Tasks = new List<ExchangeHub.Task>();
+			public bool IDiseqTreeComparerDialogs_RemoveChannelsConfirmation(string msg) { return true; }
+			public void IDiseqTreeComparerDialogs_TvSourcesSomeSourcesAddOrUpdate2(string msg, List<Provider> list) { }
+			public void IDiseqTreeComparerDialogs_ShowDownloadingProgressForm(List<ExchangeHub.Task> list) { Tasks.AddRange(list); }
+		}
+
+		/// <summary>The channel panel: counts its redraws.</summary>
+		class View : ChList.IUIChannelTree
+		{
+			public int Redrawn;
+			public void BeginUpdate() { }
+			public void EndUpdate() { }
+			public void TotalRecreate() { Redrawn++; }
+			public void RefreshDataInNodes(ChList.Node node) { }
+			public void SelectNode(ChList.Node node) { }
+			public ChList.Node GetSelectedNode() { return null; }
+			public List<ChList.Node> GetSelectedNodes(ChList.Node currentNode = null) { return new List<ChList.Node>(); }
+			public void UpdateStyle() { }
+			public void OnChangeCaption(string caption, ChList.ChannelTree tree) { }
+			public ChList.ChannelTree GetSourceTree() { return null; }
+		}
+
+		string Playlist(string name, string channel)
+		{
+			string f = Path.Combine(m_Dir, name + ".m3u");
+			File.WriteAllText(f, "#EXTM3U\n#EXTINF:-1," + channel + "\nhttp://127.0.0.1:9/" + name + ".ts\n");
+			return new Uri(f).AbsoluteUri;
+		}
+
+		// A click on the unchecked IPTV row of the list: a new source of that kind, set up silently.
+		static Provider AddIptvSource(string url)
+		{
+			DeviceInfoWrapper kind = TvSourcesDialogState._m.Devices.Single(d => d.IsNetProvider && d.m_ID.m_ID.All == NetProviders.g_Iptv.m_BaseDeviceID.m_ID.All);
+			var ra = new ProvidersManager.MyProviderResultAction(null, null);
+			ProvidersManager.ShowDialogForAddNewProvider(null, kind, url, ra, true);
+			return ra._Provider;
+		}
+
+		// An IPTV source added in TV Sources is a row of the list and its dialog's Disable button has
+		// its device; turned off there, it is gone at the next start.
+		[Fact]
+		public void An_IPTV_source_added_in_TV_Sources_can_be_turned_off_there_and_stays_off_at_the_next_start()
+		{
+			TvSourcesDialogState state = TvSourcesDialogState._m;
+			state.Init();
+			Provider added = AddIptvSource(Playlist("a", "Walk A"));
+			DeviceID id = added.GetDeviceID();
+			Assert.True(added.ScanOrUpdate(null, new List<ExchangeHub.Task>(), true));
+			Assert.Contains(ChList.ChannelList._m.GetAll(), c => c.m_ID.m_DevID.All == id.All);
+			ProvidersManager._m.Save();
+
+			// TV Sources opened again
+			state = TvSourcesDialogState._m = new TvSourcesDialogState();
+			state.Init();
+			Assert.Contains(state.Devices, d => d.m_ID.m_ID.All == id.All && d.Enabled);
+
+			// what the source's properties dialog hands to its "Disable of a source" button
+			DeviceInfoWrapper dev = added.GetProviderType().DeviceInfo;
+			Assert.NotNull(dev);
+			dev.Enabled = false;
+			state.DisableDevice(dev.m_ID.m_ID);
+			var view = new View();
+			ChList.ChannelList._m.m_UiChannelTree = view;
+			state.Apply(new Dialogs(), new List<Provider>());
+			// TV Sources OK: its channels are gone, also from the channel panel
+			Assert.DoesNotContain(ChList.ChannelList._m.GetAll(), c => c.m_ID.m_DevID.All == id.All);
+			Assert.True(view.Redrawn > 0);
+
+			var next = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			next.Load();
+			Assert.DoesNotContain(next.GetProviderTypes(), t => t.GetDeviceID().All == id.All);
+			Assert.DoesNotContain(EnabledNetDevicesList.ReadNetDeviceList(), d => d.m_ID.All == id.All);
+		}
+
+		// The url of a playlist source changed in its dialog and closed with OK: TV Sources OK hands
+		// the source on for an update of its list from the new url.
+		[Fact]
+		public void A_changed_playlist_url_is_updated_when_TV_Sources_is_closed_with_OK()
+		{
+			TvSourcesDialogState._m.Init();
+			var added = (CustomListProvider)AddIptvSource(Playlist("a", "Walk A"));
+			ProvidersManager._m.Save();
+			TvSourcesDialogState._m = new TvSourcesDialogState();
+			TvSourcesDialogState._m.Init();
+
+			string url = Playlist("b", "Walk B");
+			added.SetUrl(url);
+			var dialogs = new Dialogs();
+			TvSourcesDialogState._m.Apply(dialogs, new List<Provider>());
+
+			Assert.Equal(url, dialogs.Tasks.Single().m_Url);
+		}
+
+		// Settings > TV Sources, a device turned on, OK: the page's own check has run on OK, so the
+		// dialogs manager does not ask again whether to scan (a second question, a second scan).
+		[Fact]
+		public void After_TV_Sources_OK_the_scan_question_is_not_asked_a_second_time()
+		{
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			DevDllNameID standIn = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Single(d => d.Name == StandInEngine.DeviceName).m_DllNameID;
+			var asked = new List<string>();
+			bool ok = false;
+			var timer = new WF.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				WF.Form dlg = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault(f => f.Modal);
+				if (dlg == null) return;
+				if (dlg is ElmeVex.CD.TvSourcesForm)
+				{
+					if (ok) return;
+					ok = true;
+					// the stand-in device turned on, then OK
+					m_Engine.StartDevices(new List<DevDllNameID> { standIn });
+					TvSourcesManager._m.UpdateTreeObjects();
+					Controls(dlg).OfType<WF.Button>().First(b => b.DialogResult == WF.DialogResult.OK).PerformClick();
+				}
+				else
+				{
+					asked.Add(dlg.GetType().Name + ":" + dlg.Text);
+					dlg.Close();
+				}
+			};
+			// the page's question goes to its window (the desktop shows it in the dialog)
+			UIC.AppWindows.AppWindow wnd = UIC.AppWindows.AppWindowsManager.CurrentWindow;
+			UIC.AppWindows.AppWindow.SwitchModeHookHandler page = delegate (ref UIC.LeftSide.ELeftSideMode m, ref UIC.RightSide.ERightSideMode v, UIC.DialogPanels.DlgPanelInitParams imps)
+			{
+				if (m != UIC.LeftSide.ELeftSideMode.MessageBox) return false;
+				asked.Add(imps.DialogText);
+				return true;
+			};
+			wnd.SwitchModeHook += page;
+			ElmeVex.IUIApi oldUi = ElmeVex.UIApi._m;
+			ElmeVex.UIApi._m = (ElmeVex.IUIApi)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.UIApiImplementation"), new object[] { null });
+			try
+			{
+				timer.Start();
+				ElmeVex.CD.TvSources.TVSourcesDialogsManager.ShowDiseqDialog(null, false);
+			}
+			finally
+			{
+				timer.Dispose();
+				wnd.SwitchModeHook -= page;
+				ElmeVex.UIApi._m = oldUi;
+			}
+			Assert.True(ok);
+			Assert.Single(asked);
+			Assert.Contains(StandInEngine.DeviceName, asked[0]);
+		}
+
+		static IEnumerable<WF.Control> Controls(WF.Control c)
+		{
+			foreach (WF.Control x in c.Controls)
+			{
+				yield return x;
+				foreach (var y in Controls(x)) yield return y;
+			}
+		}
+	}
+}
