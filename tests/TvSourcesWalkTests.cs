@@ -134,6 +134,20 @@ namespace ElmeVexTests
 			Assert.DoesNotContain(EnabledNetDevicesList.ReadNetDeviceList(), d => d.m_ID.All == id.All);
 		}
 
+		// A media server found by the network search is registered as a source of its own: the next
+		// start loads it again.
+		[Fact]
+		public void A_media_server_found_by_the_network_search_is_a_source_at_the_next_start()
+		{
+			bool created;
+			ProviderType t = VOD.VodSources.VodSources.VodDLNA.DlnaProviderCreator.PrepareServerProvider("http://127.0.0.1:1/desc.xml", null, "Server", out created);
+			Assert.True(created && VOD.VodSources.VodSources.VodDLNA.DlnaProviderCreator.AddServerProvider(t));
+			ProvidersManager._m.Save();
+			var next = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			next.Load();
+			Assert.Contains(next.GetProviderTypes(), x => x.GetDeviceID().All == t.GetDeviceID().All);
+		}
+
 		// The url of a playlist source changed in its dialog and closed with OK: TV Sources OK hands
 		// the source on for an update of its list from the new url.
 		[Fact]

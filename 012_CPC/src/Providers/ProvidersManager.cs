@@ -142,7 +142,13 @@ namespace Providers
 		public static void AddNewProviderTypeBeforeAction(ProviderType t)
 		{
 			if (_m != null && !_m.m_Types.Contains(t)) _m.m_Types.Add(t);
-			if (t.DeviceInfo == null && t.GetDeviceID().IsNetDevice) t.DeviceInfo = DeviceInfoWrapper.ForNetDevice(t.GetDeviceIDWT());
+			if (!t.GetDeviceID().IsNetDevice) return;
+			if (t.DeviceInfo == null) t.DeviceInfo = DeviceInfoWrapper.ForNetDevice(t.GetDeviceIDWT());
+			// enabled as a device of its own (TV Sources lists it, the next start loads it)
+			var l = EnabledNetDevicesList.ReadNetDeviceList();
+			if (l.Exists(x => x.m_ID.All == t.GetDeviceID().All)) return;
+			l.Add(t.GetDeviceIDWT());
+			EnabledNetDevicesList.SaveNetDeviceList(l);
 		}
 
 		/// <summary>Sources that need no properties dialog when added.</summary>
@@ -160,13 +166,6 @@ namespace Providers
 			if (clp != null && !string.IsNullOrEmpty(url)) clp.SetUrl(url);
 			if (ra != null) ra._Provider = t.m_SingleProvider;
 			AddNewProviderTypeBeforeAction(t);
-			if (dev.IsNetProvider)
-			{
-				// enabled as a device of its own (TV Sources lists it; a cancel turns it off again)
-				var l = EnabledNetDevicesList.ReadNetDeviceList();
-				l.Add(id);
-				EnabledNetDevicesList.SaveNetDeviceList(l);
-			}
 			if (silent || IsNoDialog(id.m_ID)) { if (ra != null) ra.Action(true); return; }
 			t.ShowBasicDialog(new ProviderType.ShowBasicDialogParams(owner, ra));
 		}

@@ -19,9 +19,6 @@ namespace CPC.Customization
             DeviceIDWT id = Providers.Devices.VirtualDevID.GetUniqDeviceID(m.m_BaseDeviceID);
             var t = Providers.Devices.NetProviders.CreateProviderTypeDeviceID(id);
             Providers.ProvidersManager.AddNewProviderTypeBeforeAction(t);
-            var l = Providers.Devices.EnabledNetDevicesList.ReadNetDeviceList();
-            l.Add(id);
-            Providers.Devices.EnabledNetDevicesList.SaveNetDeviceList(l);
             return t.m_SingleProvider;
         }
         public virtual void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list) { }

@@ -28,9 +28,6 @@ namespace Providers.TvSourcesTemplates
 			t.SetCaption(templ.Name);
 			g_Installed.Add(templ);
 			ProvidersManager.AddNewProviderTypeBeforeAction(t);
-			var l = Devices.EnabledNetDevicesList.ReadNetDeviceList();
-			l.Add(templ.m_DeviceID);
-			Devices.EnabledNetDevicesList.SaveNetDeviceList(l);
 			if (ProvidersManager._m != null) ProvidersManager._m.Save();
 			return true;
 		}

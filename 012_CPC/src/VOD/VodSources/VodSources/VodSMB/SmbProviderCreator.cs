@@ -36,9 +36,6 @@ namespace VOD.VodSources.VodSources.VodSMB
             t.DeviceInfo = new DeviceInfoWrapper(meta, true) { Enabled = true };
             t.Configure(folder, login, password, caption);
             ProvidersManager.AddNewProviderTypeBeforeAction(t);
-            var l = EnabledNetDevicesList.ReadNetDeviceList();
-            l.Add(id);
-            EnabledNetDevicesList.SaveNetDeviceList(l);
             ProvidersManager._m.Save();
             return t;
         }
