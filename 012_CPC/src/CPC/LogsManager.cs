@@ -38,6 +38,8 @@ namespace CPC
 
             StartupLog._mWR = new StartupLog(path, "UI_Startup.txt", en);
             UILog._m = new Log(path, "UI.txt", en);
+            // the desktop's own UILog (ElmeVex namespace) writes to the same UI.txt
+            ElmeVex.UILog._m = UILog._m;
 
             return true;
         }

@@ -59,9 +59,6 @@ namespace ElmeVex.MainFormParts
             // the saved setting follows the user's choice.
             m_MainForm.ToolBar.FormHidden += delegate { m_MainForm.m_MFConfig.bShowToolBar = m_MainForm.ToolBar.Visible; };
             
-            // ScreenShot is subscribed here and again below, so one click runs TagButtomsClick
-            // twice.
-            m_MainForm.ToolButtonScreenShot.Click += TagButtomsClick;
             m_MainForm.ToolButtonFind.Click += ShowFindChannelDialog;
             m_MainForm.ToolButtonOptions.Click += delegate(object o, EventArgs e) { Menu.SettingsMenu.OptionsMenuHotKeyAction.ShowOptionsDialog(EOptionsPages.OptPage_GENERAL); };
             m_MainForm.ToolButtonScreenShot.Click += TagButtomsClick;

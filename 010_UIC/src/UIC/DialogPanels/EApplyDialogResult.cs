@@ -11,7 +11,7 @@ namespace UIC.DialogPanels
         ChangedNeedRefreshRestartApp = 4,
         ReopenGraph = 8,
         ReclickPlay = 16,
-        RefreshTree = 32,
+        RefreshTree = Changed, // compared by order: at or above it List properties save, below NeedRestartApp
         ChangedNeedReLoadGraphEngine = 64,
         NotSave = 128,
         Audio = 256,
