@@ -59,9 +59,16 @@ namespace UIC.UIElementModels.ComboBox
 
     public override List<string> GetItemsList(out int selected)
     {
-      selected = -1;
-      // No inline items; selection happens only in the dialog.
-      return new List<string>();
+      // The desktop has no channel dialog: its drop-down lists the channels.
+      List<string> list = ChList.ChannelList._m.GetAll().ConvertAll(c => c.m_Caption);
+      selected = _Channel == null ? -1 : list.IndexOf(_Channel.m_Caption);
+      return list;
+    }
+
+    public override void OnChanged(string v)
+    {
+      _Channel = ChList.ChannelList._m.FindBy(0, v);
+      base.OnChanged(v);
     }
   }
 }

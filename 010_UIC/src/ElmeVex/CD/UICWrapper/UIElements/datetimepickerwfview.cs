@@ -23,9 +23,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         {
             _DateTimePicker = new DateTimePicker();
             // Time format with up-down arrows edits only the time of day, without a calendar
-            // drop-down.
-            _DateTimePicker.Format = DateTimePickerFormat.Time;
-            _DateTimePicker.ShowUpDown = true;
+            // drop-down; a date field (DatePickerModel) shows the date with the calendar.
+            bool date = _Model is DatePickerModel;
+            _DateTimePicker.Format = date ? DateTimePickerFormat.Short : DateTimePickerFormat.Time;
+            _DateTimePicker.ShowUpDown = !date;
             place.Controls.Add(_DateTimePicker);
             return _DateTimePicker;
         }

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BaseTypes;
+using ChList;
+using CPC.Scheduler;
+using ElmeVex;
+using ElmeVex.CD.UICWrapper;
+using ElmeVex.Tests;
+using ElmeVex.UiEpg.EpgRenderers;
+using UIC.AppWindows;
+using UIC.LeftSide;
+using UIC.UIElementModels;
+using Xunit;
+
+namespace ElmeVexTests
+{
+	/// <summary>
+	/// The reminder panel as the desktop shows it (a dialog holding the UIC panel), opened from the
+	/// guide window's Add > Reminder and from the scheduler window's Set a reminder.
+	/// </summary>
+	public class ReminderPanelTests
+	{
+		static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+		public ReminderPanelTests()
+		{
+			// the WinForms views of the UIC panels, as Program.Main sets them
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+		}
+
+		static IEnumerable<Control> Controls(Control c)
+		{
+			return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
+		}
+
+		/// <summary>
+		/// Runs body with the UIC panels shown as the desktop shows them (MainFormCore's hook); the
+		/// reminder panel, when up, is handed to act once; any other dialog after that is closed.
+		/// </summary>
+		static void WithReminderPanel(Action<UicDialogWrapperForm> act, Action body)
+		{
+			AppWindow w = AppWindowsManager.CurrentWindow;
+			AppWindow.SwitchModeHookHandler hook = UicDialogsManager._m.SwitchModeHookProc;
+			bool done = false;
+			EventHandler idle = delegate
+			{
+				UicDialogWrapperForm top = Application.OpenForms.OfType<UicDialogWrapperForm>()
+					.LastOrDefault(f => f.Visible && f.GetLeftSizeMode() != ELeftSideMode.SchedulerCommandsMenu);
+				if (top == null) return;
+				if (done || top.GetLeftSizeMode() != ELeftSideMode.ReminderPropertiesTask) { top.Close(); return; }
+				done = true;
+				act(top);
+			};
+			w.SwitchModeHook += hook;
+			Application.Idle += idle;
+			try { body(); }
+			finally
+			{
+				Application.Idle -= idle;
+				w.SwitchModeHook -= hook;
+			}
+		}
+
+		static void OK(Form panel)
+		{
+			((Button)typeof(UicDialogWrapperForm).GetField("_OK", Private).GetValue(panel)).PerformClick();
+		}
+
+		// Service > Guide, an event selected, Add > Reminder: the panel's Date field shows the event's
+		// date (not a time) and its Time field the start; OK stores the reminder at the event's start.
+		[Fact]
+		public void The_guides_Add_Reminder_shows_the_events_date_and_time_and_OK_stores_the_reminder()
+		{
+			var guide = new EpgTests();
+			CPCScheduler._m.Done(); // starts again on the guide's data folder
+			try
+			{
+				UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
+					.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
+				((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
+				var render = (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f);
+				Assert.True(render.FindText("Sport tonight", true, false));
+				ChannelID id = render.GetCurrentEpgChannel().OrigenalChannel.m_ID;
+				DateTime start = render.GetCurrentEpgEvent().UtcTimeAsDT;
+
+				string[] fields = null;
+				WithReminderPanel(panel =>
+				{
+					fields = Controls(panel).OfType<DateTimePicker>().OrderBy(p => p.PointToScreen(System.Drawing.Point.Empty).Y).Select(p => p.Text).ToArray();
+					OK(panel);
+				}, () => ((ToolStripMenuItem)typeof(EpgForm).GetField("reminderToolStripMenuItem", Private).GetValue(f)).PerformClick());
+
+				DateTime local = start.ToLocalTime();
+				Assert.Equal(new[] { local.ToShortDateString(), local.ToLongTimeString() }, fields);
+				SchedulerItem task = CPCScheduler._m.GetList().Single(i => i.m_Type == EType.Reminder);
+				Assert.Equal(0, task.m_ChannelID.CompareIDes(id));
+				Assert.Equal(start, task.m_UtcStartTime);
+			}
+			finally
+			{
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
+
+		// Service > Scheduler, Set a reminder with no channel playing: the Channel drop-down lists the
+		// channels; the one picked is the reminder's channel after OK.
+		[Fact]
+		public void The_scheduler_windows_Set_a_reminder_lists_the_channels_and_OK_stores_the_picked_one()
+		{
+			var guide = new EpgTests();
+			CPCScheduler._m.Done(); // starts again on the guide's data folder
+			try
+			{
+				List<string> listed = null;
+				WithReminderPanel(panel =>
+				{
+					ComboBox channel = Controls(panel).OfType<ComboBox>().Single();
+					listed = channel.Items.Cast<string>().ToList();
+					channel.SelectedIndex = listed.IndexOf("Guide Two");
+					typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Private).Invoke(channel, new object[] { EventArgs.Empty });
+					OK(panel);
+				}, () =>
+				{
+					NotModalForms.Scheduler.Show(null);
+					Controls(Application.OpenForms.OfType<UicDialogWrapperForm>().Single(x => x.GetLeftSizeMode() == ELeftSideMode.SchedulerCommandsMenu)).OfType<Button>().Single(b => b.Text == CPC.Loc.g.GetString("Set a reminder")).PerformClick();
+				});
+
+				Assert.Equal(new[] { "Guide One", "Guide Two" }, listed.Where(c => c.StartsWith("Guide")).ToArray());
+				ChannelID two = ChannelList._m.FindBy(0, "Guide Two").m_ID;
+				Assert.Equal(0, CPCScheduler._m.GetList().Single(i => i.m_Type == EType.Reminder).m_ChannelID.CompareIDes(two));
+			}
+			finally
+			{
+				NotModalForms.Scheduler.Hide();
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
+	}
+}
