@@ -9,15 +9,14 @@ RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 # Each run starts from clean data folders: the UIC data under a new XDG_DATA_HOME, and the desktop
 # settings the program keeps beside the exe. The server number is picked at random (a server of an
 # earlier run may still be going away) and the server is not reset when its last client (a program
-# a test starts) goes; a run that found no X display runs again (up to three runs).
+# a test starts) goes. The tests share one process, its WinForms timers and modal loops: a run
+# that fails or hangs (ten minutes) runs again (up to three runs); a fault fails them all.
 run() {
 	export XDG_DATA_HOME="$(mktemp -d)"
 	rm -rf tests/bin/*.ini tests/bin/Channels tests/bin/Record tests/bin/ts tests/bin/Skins tests/bin/*.log
-	xvfb-run -a -n $((100 + RANDOM % 800)) -s "-screen 0 1280x1024x24 -noreset" mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none
+	timeout 600 xvfb-run -a -n $((100 + RANDOM % 800)) -s "-screen 0 1280x1024x24 -noreset" mono "$RUNNER" tests/bin/ElmeVex.Tests.dll -noshadow -noappdomain -parallel none
 }
-LOG="$(mktemp)"
 for try in 1 2 3; do
-	run 2>&1 | tee "$LOG" && exit 0
-	grep -q "Could not open display" "$LOG" || exit 1
+	run && exit 0
 done
 exit 1

@@ -5,9 +5,22 @@ using CPC.Engines.Settings;
 using NoPCLImp;
 using ProvidersEngine;
 using Tools;
+using Xunit;
+
+// The test classes share one process and its singletons: they run in one order, by name (the
+// default order is new at each run).
+[assembly: TestCollectionOrderer("ElmeVex.Tests.ByName", "ElmeVex.Tests")]
 
 namespace ElmeVex.Tests
 {
+	public class ByName : ITestCollectionOrderer
+	{
+		public System.Collections.Generic.IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(System.Collections.Generic.IEnumerable<Xunit.Abstractions.ITestCollection> collections)
+		{
+			return System.Linq.Enumerable.OrderBy(collections, c => c.DisplayName, System.StringComparer.Ordinal);
+		}
+	}
+
 	/// <summary>
 	/// The core's start as the program makes it (owner, settings, TV sources, engine), once for the
 	/// test run; later calls put back the channel list and sources another test took away.

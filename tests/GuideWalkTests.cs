@@ -38,6 +38,12 @@ namespace ElmeVexTests
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		readonly ChannelTree m_Tree;
 
+		// the action list's setup (its OSD) before the fields above keep what they put back
+		static GuideWalkTests()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ElmeVex.Tests.ActionListTests).TypeHandle);
+		}
+
 		// File→Open of a playlist of two files, the guide of its first channel from an XMLTV file
 		// (as Update EPG base reads a guide link), the desktop action list.
 		public GuideWalkTests()
@@ -51,7 +57,6 @@ namespace ElmeVexTests
 			ElmeVex.Tests.CoreStart.Start(core, false);
 			if (AppWindowsManager._m == null) AppWindowsManager._m = new AppWindowsManager();
 			if (AppWindowsManager.MainWindow == null) AppWindowsManager.MainWindow = new AppWindow(MultiAppWindow.EWCID.Main);
-			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ElmeVex.Tests.ActionListTests).TypeHandle);
 			UIApi.m_pOsdManager = COSDManager.manager;
 			ActionsManager._m = new DesktopActionsManager();
 			ActionsManager._m.Init();
