@@ -13,6 +13,8 @@ namespace EPG
         public static event EpgAliasUpdatedEventHandler OnEpgAliasUpdated;
 
         readonly SortedDictionary<string, EpgAlias> _ShortNames = new SortedDictionary<string, EpgAlias>();
+        // Guide channels of the read guide files and links, offered for linking.
+        static readonly Dictionary<string, EpgAlias> _FileChannels = new Dictionary<string, EpgAlias>();
 
         public static void SetShift(Channel ch, TimeSpan shift, bool bUserChanged)
         {
@@ -36,7 +38,21 @@ namespace EPG
                         continue;
                     _ShortNames[GetShortAlias(al)] = al;
                 }
+                lock (_FileChannels)
+                    foreach (var kv in _FileChannels)
+                        _ShortNames[kv.Key] = kv.Value;
             }
+        }
+
+        /// <summary>Notes the guide channels of a read guide file for the relations lists.</summary>
+        public static void AddFileChannels(Data.ImportEpgChannelsList list, EpgAliasFileID fid)
+        {
+            lock (_FileChannels)
+                foreach (var ich in list)
+                {
+                    var al = new EpgAlias(fid, ich.Captions.Count > 0 ? ich.Captions[0] : "", ich.Xmltv_TvgID);
+                    _FileChannels[al.GetUiCaption(false)] = al;
+                }
         }
 
         public List<string> GetEpgAliases()
@@ -76,6 +92,7 @@ namespace EPG
             var ret = new List<Data.EpgChannel>();
             var used = new HashSet<Data.ImportEpgChannel>();
             EpgAliasFileID fid = EpgAliasFileID.FromFileName(fileName);
+            AddFileChannels(list, fid);
             if (ChList.ChannelList._m != null)
                 foreach (var ch in ChList.ChannelList._m.m_Storage.GetAll())
                 {

@@ -168,6 +168,13 @@ namespace ExchangeHub
             var p = new UpdateProviderRequestParams(list, mode);
             p.IntervalMode = bOnlyExpired ? UpdateProviderRequestParams.EIntervalMode.ActualIntervals : UpdateProviderRequestParams.EIntervalMode.CheckAlways;
             GetGlobalGuideLinks(p);
+            // and the guide links of the playlists (TV sources)
+            if (Providers.ProvidersManager._m != null)
+                foreach (var prov in Providers.ProvidersManager._m.GetProviders())
+                    if (prov is Providers.CustomListProvider)
+                        foreach (var src in ((Providers.CustomListProvider)prov).m_XmlTvLinks)
+                            if (!string.IsNullOrEmpty(src.Url))
+                                p.Result.Add(new XmlTvDownloadTask(p.ForceMode, src));
         }
 
         /// <summary>Update tasks of the providers (channel lists) and of the guide links.</summary>

@@ -51,6 +51,7 @@ namespace ExchangeHub
                 TaskReportManager._m.AddItem(TaskReport.EType.Error, GetUICaption(), error, this, m_Url);
                 return EResult.Error;
             }
+            EPG.EpgChannelsRelations.AddFileChannels(list, EpgAliasFileID.FromFileName(m_Url));
             var result = Match(list, EpgAliasFileID.FromFileName(m_Url));
             EPG.EpgInstance.MainStorage.ImportList(result);
             TaskManager._m.Settings.m_UtcLastGuideUpdate = DateTime.UtcNow;

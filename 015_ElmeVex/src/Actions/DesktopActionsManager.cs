@@ -35,10 +35,10 @@ namespace ElmeVex.Actions
             foreach (var hk in new UIC.Actions.MenuHotKeysActions.BaseMenuHotKeyAction[] {
                 new Menu.SettingsMenu.OptionsMenuHotKeyAction(), new UIC.MenuModels.TopMenus.UicHelpMenu.OnlineHelpMenuHotKeyAction() })
                 _MenuActionList[hk.Key] = hk;
-            // and its TV sources, device options and CAM dialogs (Settings menu), the Edit menu's keys on the channel tree; Update EPG base (Service menu)
+            // and its TV sources, device options and CAM dialogs (Settings menu), the Edit menu's keys on the channel tree; Update EPG base (Service menu); Quick line (View menu)
             var hks = new List<UIC.Actions.MenuHotKeysActions.BaseMenuHotKeyAction> { new Menu.SettingsMenu.TVSourcesMenuHotKeyAction(),
                 new Menu.SettingsMenu.CurrentDeviceOptionsHotKeyAction(), new Menu.SettingsMenu.CamMenuHotKeyAction(),
-                new Code.Actions.HotKeyActions.UpdateAndScanGuideMenuHotKeyAction() };
+                new Code.Actions.HotKeyActions.UpdateAndScanGuideMenuHotKeyAction(), new Code.Actions.HotKeyActions.QuickLineMenuHotKeyAction() };
             hks.AddRange(Menu.EditMenuHotKeyActions.Create());
             foreach (var hk in hks)
                 _MenuActionList[hk.Key] = hk;

@@ -95,6 +95,9 @@ namespace ElmeVex.UiEpg
 					IsUpdated = true;
 				}
 			}
+			// links and shifts are channel fields: kept in the channel base for the next start
+			if (IsUpdated)
+				ChList.ChannelList._m.Save();
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace UIC.MenuModels.PopupContextMenus
                 var status = CPC.Engines.GraphStatus.g_CurrentStatus;
                 // A null status counts as no error, so the stream menus are still offered.
                 var bErrors = (status != null && status.IsError);
-                if (ch.ChannelType == BaseTypes.EChannelType.Other)
+                if (ch.ChannelType == BaseTypes.EChannelType.Tv)
                 {
                     if (bErrors)
                     {
@@ -249,7 +249,7 @@ namespace UIC.MenuModels.PopupContextMenus
         internal static void AddStreams(BaseTypes.Channel ch, UicMenuItemList list)
         {
             list.AddSubMenu(LeftSide.EMenuMode.Audio, EAction.SwitchAudioTrack);
-            if (ch.ChannelType == BaseTypes.EChannelType.Other)
+            if (ch.ChannelType == BaseTypes.EChannelType.Tv)
             {
                 list.AddSubMenu(LeftSide.EMenuMode.ChannelSubtitles, EAction.Subtitles);
             }

@@ -35,6 +35,8 @@ namespace UIC.MenuModels.TopMenus
             Channel ch = CurrentChannelStore.UI_GetCurrent_Channel();
             Providers.AvailableFunctions providerFunctions = ProvidersManager._m.GetAllAvailableFunctions();
 
+            // the quick line where the host has one (the desktop)
+            list.AddMenuHotkeyAction(UIC.Actions.MenuHotKeysActions.Shortcuts.ShowQuickLine);
             list.AddSeparatorMark();//-------------------
 
             list.AddActionItem(EAction.AppWindowFullScreen);

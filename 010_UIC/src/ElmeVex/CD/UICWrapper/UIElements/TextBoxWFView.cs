@@ -56,6 +56,9 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         public void SetValue(string s)
         {
             _Helper._Text.Text = s;
+            // a drop-down list keeps its old pick for a value not in it (the age limit's "0+"): none is shown
+            ComboBox c = _Helper._Text as ComboBox;
+            if (c != null && c.DropDownStyle == ComboBoxStyle.DropDownList && c.FindStringExact(s) < 0) c.SelectedIndex = -1;
         }
 
         public string GetValue()
