@@ -144,7 +144,10 @@ namespace ElmeVex.Tests
 		[Fact]
 		public void Find_in_the_guide_selects_the_matching_events_one_after_another()
 		{
-			BaseEpgRender render = View(OpenGuideWindow(), "GridViewButton");
+			EpgForm f = OpenGuideWindow();
+			BaseEpgRender render = View(f, "GridViewButton");
+			// the shortest time span (zoom 1, an hour): the later events lie off the grid
+			((ToolStripMenuItem)typeof(EpgForm).GetField("zoomItem1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick();
 			Assert.True(render.FindText("FILM", true, false));
 			Assert.Equal("Film: The long road", render.GetCurrentEpgEvent().GetDefaultCaption());
 			Assert.True(render.FindText("FILM", true, true));

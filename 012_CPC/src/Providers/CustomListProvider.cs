@@ -82,9 +82,17 @@ namespace Providers
 			if (f == null) return false;
 			var pr = new ImportParams { File = f, Codepage = M3uCodepage, M3uUrl = GetChannelListM3uUrl(), bIsRadioChannels = m_bImportChannelsAsRadio, Filter = m_Filter };
 			List<Channel> chs;
+			var info = new M3uFormat.M3uFileInfo();
 			if (W3U.IsW3U(f)) chs = W3U.ReadChannels(pr, new W3U.W3UInfo(), this);
-			else chs = M3uFormat.ReadChannelsFromM3u(pr, new M3uFormat.M3uFileInfo(), this);
+			else chs = M3uFormat.ReadChannelsFromM3u(pr, info, this);
 			if (chs == null || ChList.ChannelList._m == null) return false;
+			// the header's url-tvg links take the empty or playlist-made guide links, in order
+			var free = m_XmlTvLinks.Where(x => x.bFromM3u || string.IsNullOrEmpty(x.Url)).ToList();
+			for (int i = 0; m_bImportXmlTVFromM3u && i < info.XmlTVLinks.Count; i++)
+			{
+				if (i == free.Count) { free.Add(new ElmeVex.ExchangeHub.XmlTvSource()); m_XmlTvLinks.Add(free[i]); }
+				free[i].TrySetUrlFromM3u(info.XmlTVLinks[i]);
+			}
 			foreach (var ch in chs) if (m_CatchupType != ECatchupType.None && ch.m_CatchupType == ECatchupType.None) ch.m_CatchupType = m_CatchupType;
 			ChList.ChannelList._m.ImportChannels(new ChList.ImportChannelsParams(chs) { m_ScanPoint = GetShortProviderID(), m_ScanPoints = new List<ShortProviderID> { GetShortProviderID() } });
 			return true;
@@ -125,6 +133,13 @@ namespace Providers
 			ini.WriteString(key, "Radio", m_bImportChannelsAsRadio ? "1" : "0");
 			ini.WriteString(key, "Login", ProviderParams.m_Login);
 			ini.WriteString(key, "Password", ProviderParams.m_Password);
+			ini.WriteString(key, "XmlTvCount", m_XmlTvLinks.Count.ToString());
+			for (int i = 0; i < m_XmlTvLinks.Count; i++)
+			{
+				ini.WriteString(key, "XmlTvSource" + i, m_XmlTvLinks[i].Url);
+				ini.WriteString(key, "XmlTvSource" + i + "_Alias", m_XmlTvLinks[i].Alias);
+				ini.WriteString(key, "XmlTvSource" + i + "_FromM3u", m_XmlTvLinks[i].bFromM3u ? "1" : "0");
+			}
 		}
 		public override void Load(ProvidersConfigFile ini, string key)
 		{
@@ -139,6 +154,10 @@ namespace Providers
 			m_bImportChannelsAsRadio = ini.ReadString(key, "Radio", "0") == "1";
 			ProviderParams.m_Login = ini.ReadString(key, "Login", "");
 			ProviderParams.m_Password = ini.ReadString(key, "Password", "");
+			int n;
+			int.TryParse(ini.ReadString(key, "XmlTvCount", "0"), out n);
+			for (int i = 0; i < n; i++)
+				m_XmlTvLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource { Url = ini.ReadString(key, "XmlTvSource" + i, ""), Alias = ini.ReadString(key, "XmlTvSource" + i + "_Alias", ""), bFromM3u = ini.ReadString(key, "XmlTvSource" + i + "_FromM3u", "0") == "1" });
 		}
 	}
 }

@@ -122,9 +122,6 @@ namespace Providers
 				t.m_SingleProvider = p;
 				p.SetUrl(url);
 				AddNewProviderTypeBeforeAction(t);
-				var l = EnabledNetDevicesList.ReadNetDeviceList();
-				l.Add(id);
-				EnabledNetDevicesList.SaveNetDeviceList(l);
 				Save();
 			}
 			var tasks = new List<ExchangeHub.Task>();

@@ -743,11 +743,11 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			GridPanel.ProcessChannelChange();
 		}
 
-		/// <summary>New guide data only needs a redraw of the grid; nothing is queued.</summary>
+		/// <summary>New guide data may bring a channel that had none, so the rows are rebuilt; nothing is queued.</summary>
 		protected override void OnUpdateEpgEvent( EpgDataStorage storage, EpgDataChangedEventArgs e )
 		{
 			if( IsHandleCreated )
-				BeginInvoke( (MethodInvoker)GridPanel.Invalidate );
+				BeginInvoke( (MethodInvoker)delegate { UpdateChannelList( EPGChannelListHelperParams ); } );
 		}
 
 		protected override void OnSchedulerListChanged( object sender, EventArgs e)

@@ -41,7 +41,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		public Color TelecastSpaceColor { get; set; } = Color.OldLace;
 		public Color TelecastLineColor { get; set; } = Color.Silver;
 		public int TimeScaleHeight { get; set; } = 40;
-		/// <summary>Pixels per minute at 100% zoom.</summary>
+		/// <summary>Pixels per minute at zoom 100.</summary>
 		public int TimeScaleScale2 { get; set; } = 5;
 		public Font TimeScaleFont { get; set; } = new Font("Arial", 8F);
 		public Font TimeScaleDateFont { get; set; } = new Font("Arial", 8F, FontStyle.Bold);
@@ -88,7 +88,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			return new DateTime(t.Year, t.Month, t.Day, t.Hour, t.Minute < 30 ? 0 : 30, 0, t.Kind);
 		}
 
-		double PixelsPerMinute { get { return Math.Max(1, TimeScaleScale2) * m_Zoom / 100.0; } }
+		double PixelsPerMinute { get { return Math.Max(1, TimeScaleScale2) * 100.0 / m_Zoom; } }
 		int RowHeight { get { return Math.Max(TelecastFont.Height, ChNamesFont.Height) * 2 + 4; } }
 		int VisibleRows { get { return Math.Max(1, (ClientSize.Height - TimeScaleHeight) / RowHeight); } }
 		int TimeToX(DateTime utc) { return ChNamesWidth + (int)((utc - m_UtcStart).TotalMinutes * PixelsPerMinute); }
@@ -178,7 +178,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			Invalidate();
 		}
 
-		/// <summary>100 is the normal time scale; the left edge keeps its time.</summary>
+		/// <summary>The zoom is a time span (the guide window's 60..500): 100 is the normal time scale, more shows more time; the left edge keeps its time.</summary>
 		public void SetZoom(int pesent)
 		{
 			m_Zoom = Math.Max(10, pesent);
