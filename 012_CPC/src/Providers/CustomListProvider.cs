@@ -131,6 +131,7 @@ namespace Providers
 			ini.WriteString(key, "Interval", m_IntervalBetweenUpdatesInMinutes.ToString());
 			ini.WriteString(key, "Proxy", (m_bProxyEnable ? "1" : "0") + ";" + m_ProxyHost + ";" + m_ProxyPort);
 			ini.WriteString(key, "Radio", m_bImportChannelsAsRadio ? "1" : "0");
+			ini.WriteString(key, "XmlTvFromM3u", m_bImportXmlTVFromM3u ? "1" : "0");
 			ini.WriteString(key, "Login", ProviderParams.m_Login);
 			ini.WriteString(key, "Password", ProviderParams.m_Password);
 			ini.WriteString(key, "XmlTvCount", m_XmlTvLinks.Count.ToString());
@@ -152,6 +153,7 @@ namespace Providers
 			var p = ini.ReadString(key, "Proxy", "0;;0").Split(';');
 			if (p.Length == 3) { m_bProxyEnable = p[0] == "1"; m_ProxyHost = p[1]; int.TryParse(p[2], out m_ProxyPort); }
 			m_bImportChannelsAsRadio = ini.ReadString(key, "Radio", "0") == "1";
+			m_bImportXmlTVFromM3u = ini.ReadString(key, "XmlTvFromM3u", "1") == "1";
 			ProviderParams.m_Login = ini.ReadString(key, "Login", "");
 			ProviderParams.m_Password = ini.ReadString(key, "Password", "");
 			int n;

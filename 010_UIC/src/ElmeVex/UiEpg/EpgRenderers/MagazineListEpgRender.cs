@@ -180,10 +180,10 @@ namespace ElmeVex.UiEpg.EpgRenderers
 				return m_Ev >= 0 && m_Ev < ec.Events.Count ? ec.Events[m_Ev] : null;
 		}
 
-		/// <summary>New data only needs a redraw; nothing is queued.</summary>
+		/// <summary>New guide data may bring a channel that had none, so the list is rebuilt; nothing is queued.</summary>
 		protected override void OnUpdateEpgEvent(EpgDataStorage storage, EpgDataChangedEventArgs e)
 		{
-			if (IsHandleCreated) BeginInvoke((MethodInvoker)Invalidate);
+			if (IsHandleCreated) BeginInvoke((MethodInvoker)delegate { UpdateChannelList(EPGChannelListHelperParams); });
 		}
 
 		protected override void OnChannelChangedEvent(EpgDataStorage storage, EpgDataChangedEventArgs args)
