@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BaseTypes;
+using ChList;
+using NoPCLImp;
+using Providers;
+using Xunit;
+
+namespace ElmeVexTests
+{
+	/// <summary>
+	/// A channel's TV/radio type as set in its Properties, kept in the channel base over a restart.
+	/// </summary>
+	public class ChannelTypeAndSchedulerModeTests : IDisposable
+	{
+		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+		readonly object m_OldDataPath = DataPath.GetValue(null);
+		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly ChannelList m_OldList = ChannelList._m;
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+		public ChannelTypeAndSchedulerModeTests()
+		{
+			NoPLCImpementation.Init(null);
+			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			ProvidersManager._m.Load();
+			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+		}
+
+		public void Dispose()
+		{
+			DataPath.SetValue(null, m_OldDataPath);
+			ProvidersManager._m = m_OldSources;
+			ChannelList._m = m_OldList;
+			Directory.Delete(m_Dir, true);
+		}
+
+		[Fact]
+		public void An_m3u_channel_made_TV_in_its_properties_is_still_TV_after_a_restart()
+		{
+			string file = Path.Combine(m_Dir, "my.m3u");
+			File.WriteAllText(file, "#EXTM3U\n#EXTINF:-1,Alpha One\nhttp://example.invalid/a.m3u8\n");
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			Channel ch = ChannelList._m.GetAll().Single();
+			Assert.Equal(EChannelType.Radio, ch.ChannelType);
+
+			// What the Properties' Radio box and OK do: the type, then the quick save of the channel.
+			ch.ChannelType = EChannelType.Tv;
+			ChannelList._m.TrySaveSingleChannelFromBase(ch, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
+
+			ChannelList again = new ChannelList(ChannelList.GetDefaultChannelsPath());
+			again.Load(null, false, null);
+			Assert.Equal(EChannelType.Tv, again.FindChannel(ch.m_ID).ChannelType);
+		}
+	}
+}
