@@ -13,7 +13,6 @@ namespace ElmeVex.Code.Actions.HotKeyActions
         public override bool Execute()
         {
             MainForm f = MainForm._m;
-            if (f == null) return false;
             f.m_MFConfig.bShowQuickLinePanel = !f.m_MFConfig.bShowQuickLinePanel;
             f.m_MFConfig.ApplyPanels();
             if (f.QuickUrlPanel.Visible) f.m_QuickUrlPanelControl.QuickUrlTextBox.Focus();
