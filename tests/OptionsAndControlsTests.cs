@@ -133,6 +133,25 @@ namespace ElmeVex.Tests
 				Assert.Equal(!before, HiContrast(f).GetValueFromUI());
 		}
 
+		[Fact]
+		public void The_options_dialogs_Modules_page_lists_the_plugin_files()
+		{
+			string dir = ScreensTests.PutPlugins();
+			try {
+				using (var f = new ProgDVBOptionsForm(CPC.PlatformDepended.EOptionsPages.Opt_Default))
+				{
+					var list = (ListBox)typeof(ProgDVBOptionsForm).GetField("_List", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+					list.SelectedIndex = list.Items.IndexOf(CPC.Loc.g.GetString("Modules"));
+					object page = ((System.Collections.IList)typeof(ProgDVBOptionsForm).GetField("_Pages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f))[list.SelectedIndex];
+					var ctx = (BaseDlgPanel)page.GetType().GetProperty("ModelContext").GetValue(page);
+					Assert.Equal(new[] { "a.dll", "b.dll" }, ctx.List.Where(m => m.GetType().Name == "ModuleCheckBox")
+						.Select(m => ((ModuleInfo)m.GetType().GetField("Info").GetValue(m)).Name));
+				}
+			} finally {
+				Directory.Delete(dir, true);
+			}
+		}
+
 		/// <summary>The main window's API with no dialog parent (dialogs open without an owner).</summary>
 		class NoParentUi : RealProxy
 		{

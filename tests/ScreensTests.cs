@@ -234,11 +234,28 @@ namespace ElmeVex.Tests
 			Assert.False(NotModalForms.TimeShiftBufferStatus.IsVisible());
 		}
 
-		[Fact]
-		public void The_Plugins_menu_lists_the_engines_plugins_and_the_stand_in_has_none()
+		/// <summary>Two plugin files in the Plugins folder beside the exe, as a user puts them.</summary>
+		internal static string PutPlugins()
 		{
-			Assert.False(UIC.MenuModels.TopMenus.PluginsMenu.IsPressent());
-			Assert.Empty(UIC.MenuModels.TopMenus.PluginsMenu.Create(AppWindowsManager.MainWindow));
+			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "b.dll"), "");
+			File.WriteAllText(Path.Combine(dir, "a.dll"), "");
+			return dir;
+		}
+
+		[Fact]
+		public void Two_plugin_files_are_in_the_Plugins_menu_and_a_click_reaches_the_engine()
+		{
+			string dir = PutPlugins();
+			try {
+				UicMenuItemList menu = UIC.MenuModels.TopMenus.PluginsMenu.Create(AppWindowsManager.MainWindow);
+				Assert.Equal(new[] { "a.dll", "b.dll" }, menu.Select(i => i.Text));
+				menu[1].RaiseAction(0);
+				Assert.Equal("2 b.dll", ((StandInEngine)IEnginePlatformApi.g_EnginePlatformApi).LastPluginCommand);
+			} finally {
+				Directory.Delete(dir, true);
+			}
 		}
 
 		[Fact]

@@ -92,9 +92,12 @@ namespace CPC.Engines.ProgEngine
 
 		public List<ModuleInfo> Module_GetList(EModuleListType type, out int count)
 		{
-			// The stand-in loads no modules.
-			count = 0;
-			return new List<ModuleInfo>();
+			// The plugin files are its only modules (it loads none of them).
+			List<ModuleInfo> r = new List<ModuleInfo>();
+			if (type == EModuleListType.Plugins || type == EModuleListType.ProgDvbModule_All)
+				foreach (string f in _Engine.PluginFiles()) r.Add(new ModuleInfo { ID = f, Name = f, bEnabled = _Engine.ModuleEnabled(f) });
+			count = r.Count;
+			return r;
 		}
 
 		public GraphDescriptionList EnAPI_GraphsGetList2()

@@ -587,8 +587,65 @@ namespace CPC.Engines.ProgEngine
 		#region devices and modules
 		public override string EnAPI_Devices_GetList(EModuleListType typeofList)
 		{
-			// Two devices, no plugins or other modules.
-			return typeofList == EModuleListType.Plugins ? "" : DeviceName + "\n" + SatTunerName;
+			// Two devices; the plugins' menu: one item a plugin file, id = its place in the list + 1.
+			if (typeofList != EModuleListType.Plugins) return DeviceName + "\n" + SatTunerName;
+			List<string> files = PluginFiles();
+			StringBuilder sb = new StringBuilder();
+			for (int i = 0; i < files.Count; i++) sb.Append(i + 1).Append('\t').Append(files[i]).Append("\t\n");
+			return sb.ToString();
+		}
+
+		/// <summary> the plugins are the files the user puts in the Plugins folder beside the exe, by
+		/// file name; no code is loaded: menu commands and module calls are only logged, the modules
+		/// turned off are kept in StandInModulesOff.txt in the data folder </summary>
+		internal List<string> PluginFiles()
+		{
+			List<string> r = new List<string>();
+			string dir = Path.Combine(Tools.MyFolders.GetApplicationPath().GetPath(), "Plugins");
+			if (Directory.Exists(dir)) foreach (string f in Directory.GetFiles(dir)) r.Add(Path.GetFileName(f));
+			r.Sort(StringComparer.OrdinalIgnoreCase);
+			return r;
+		}
+
+		static string ModulesOffFile() { return Tools.MyFolders.GetDataPath().OpenFileInfo("StandInModulesOff.txt").GetLongFileName(); }
+
+		internal bool ModuleEnabled(string id)
+		{
+			return !File.Exists(ModulesOffFile()) || Array.IndexOf(File.ReadAllLines(ModulesOffFile()), id) < 0;
+		}
+
+		/// <summary> the plugin menu command sent last ("id file name") </summary>
+		public string LastPluginCommand { get; private set; }
+
+		public override IntPtr EnAPI_SendWmMessage(int msg, IntPtr wParam, IntPtr lParam)
+		{
+			// WM_COMMAND from the Plugins menu: the item's id names a plugin file.
+			List<string> files = PluginFiles();
+			int id = wParam.ToInt32();
+			if (msg != 273 || id < 1 || id > files.Count) return IntPtr.Zero;
+			LastPluginCommand = id + " " + files[id - 1];
+			Log("Plugin menu command " + LastPluginCommand);
+			return IntPtr.Zero;
+		}
+
+		public override bool Module_Set(EModuleListType type, List<ModuleInfo> list)
+		{
+			// The modules' on/off states: the ones turned off are kept for the next start.
+			List<string> off = new List<string>();
+			foreach (ModuleInfo m in list)
+			{
+				Log("Module_Set " + type + " " + m.ID + (m.bEnabled ? " on" : " off"));
+				if (!m.bEnabled) off.Add(m.ID);
+			}
+			File.WriteAllLines(ModulesOffFile(), off.ToArray());
+			return true;
+		}
+
+		public override bool Module_ShowDialog(IntPtr wndOr0, EModuleListType type, string id, GraphID graphID)
+		{
+			// A plugin file has no dialog: the call is logged.
+			Log("Module_ShowDialog " + type + " " + id);
+			return PluginFiles().Contains(id);
 		}
 
 		public override bool EnAPI_Devices_StartDevices(string devices)

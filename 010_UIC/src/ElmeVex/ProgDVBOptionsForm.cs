@@ -46,6 +46,7 @@ namespace ElmeVex
             AddPage(ELeftSideMode.Options_Scanner, "Scanner");
             AddPage(ELeftSideMode.Options_Scheduler, "Scheduler");
             AddPage(ELeftSideMode.Options_ParentControl, "Parent control");
+            AddPage(ELeftSideMode.Options_Modules, "Modules");
 
             // as wide as the form, so the right-anchored buttons keep their place
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 36, Width = ClientSize.Width };
