@@ -315,7 +315,7 @@ namespace ElmeVex
 					{
 						// The first column also reserves one image width per indent level plus
 						// one. For example, a 16-pixel image with IndentCount 1 adds 32 pixels.
-						newVal = newVal + GlobalResources.m_ChannelTreeImageList.ImageSize.Width * (item.IndentCount+1);
+						newVal = newVal + ElmeVex.CC.ProgDvb.m_ChannelTreeImageList.ImageSize.Width * (item.IndentCount+1);
 					}
 					else
 						newVal = newVal + smallImages.ImageSize.Width * (item.IndentCount+1);
@@ -576,14 +576,14 @@ namespace ElmeVex
 			{
 				Find(FindDialog.m_Text, FindDialog.m_IgnoreCase, true);
 				if (telecastList.SelectedIndices.Count <= 0)
-					MessageBox.Show(PLoc.P.GetString("cSearchString") + FindDialog.m_Text + PLoc.P.GetString("cMsgSearchFail"), PLoc.P.GetString("cWarning"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(ElmeVex.CC.ProgDvb.Strings.GetString("cSearchString") + FindDialog.m_Text + ElmeVex.CC.ProgDvb.Strings.GetString("cMsgSearchFail"), ElmeVex.CC.ProgDvb.Strings.GetString("cWarning"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 		public void FindNext()
 		{
 			Find(FindDialog.m_Text, FindDialog.m_IgnoreCase, false);
 			if (telecastList.SelectedIndices.Count <= 0)
-				MessageBox.Show(PLoc.P.GetString("cSearchString") + FindDialog.m_Text + PLoc.P.GetString("cMsgSearchFailNext"), PLoc.P.GetString("cWarning"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(ElmeVex.CC.ProgDvb.Strings.GetString("cSearchString") + FindDialog.m_Text + ElmeVex.CC.ProgDvb.Strings.GetString("cMsgSearchFailNext"), ElmeVex.CC.ProgDvb.Strings.GetString("cWarning"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
 		public void MarkForRecord()
 		{
@@ -977,7 +977,7 @@ namespace ElmeVex
 				}
 				if (m_epgStorage != null)
 					m_epgStorage.Lock();
-				channelList.SmallImageList = GlobalResources.m_ChannelTreeImageList;
+				channelList.SmallImageList = ElmeVex.CC.ProgDvb.m_ChannelTreeImageList;
 				ChannelStorageUpdated();
 				curTimeTimer.Start();
 			}
@@ -1117,7 +1117,7 @@ namespace ElmeVex
 		protected ListViewItemEx CreateChannelItem(EpgChannelData ch, bool isHeader, Graphics graphics)
 		{
 			ListViewItemEx item = new ListViewItemEx();
-			item.Text = isHeader ? (ch.m_Provider != "" ? ch.m_Provider : PLoc.P.GetString("cProviderUnknown")) : (ch.m_Caption != "" ? ch.m_Caption : PLoc.P.GetString("cProviderUnknown"));
+			item.Text = isHeader ? (ch.m_Provider != "" ? ch.m_Provider : ElmeVex.CC.ProgDvb.Strings.GetString("cProviderUnknown")) : (ch.m_Caption != "" ? ch.m_Caption : ElmeVex.CC.ProgDvb.Strings.GetString("cProviderUnknown"));
 			item.Group = null;
 			item.Selectable = !isHeader;
 			item.IndentCount = isHeader ? 0 : 1;
@@ -1148,7 +1148,7 @@ namespace ElmeVex
 		{
 			DateTime tcTime = tc.m_Time;
 			TimeSpan tcDuration = tc.m_Duration;
-			return string.Format(PLoc.P.GetString("cTelecastListFormat"),  
+			return string.Format(ElmeVex.CC.ProgDvb.Strings.GetString("cTelecastListFormat"),  
 				tcTime.Hour, tcTime.Minute, tcDuration.Hours, tcDuration.Minutes,
 				tc.Caption);
 		}
@@ -1164,10 +1164,10 @@ namespace ElmeVex
 			if (!m_NoHScrollMode)
 			{
 				item.SubItems.Add(new ListViewItem.ListViewSubItem(item, tc.Content));
-				item.SubItems.Add(new ListViewItem.ListViewSubItem(item, tc.m_Crypted ? PLoc.P.GetString("cCrypted") : ""));
+				item.SubItems.Add(new ListViewItem.ListViewSubItem(item, tc.m_Crypted ? ElmeVex.CC.ProgDvb.Strings.GetString("cCrypted") : ""));
 				// The age column shows the parental rating with a suffix when it is above zero,
 				// and stays empty otherwise.
-				item.SubItems.Add(new ListViewItem.ListViewSubItem(item, tc.m_ParentControl > 0 ? tc.m_ParentControl + PLoc.P.GetString("cPlus") : ""));
+				item.SubItems.Add(new ListViewItem.ListViewSubItem(item, tc.m_ParentControl > 0 ? tc.m_ParentControl + ElmeVex.CC.ProgDvb.Strings.GetString("cPlus") : ""));
 			}
 			else
 			{
@@ -1189,7 +1189,7 @@ namespace ElmeVex
 		protected ListViewItemEx CreateItem(DateTime dateTime, Graphics graphics)
 		{
 			ListViewItemEx item = new ListViewItemEx();
-			item.Text = dateTime.ToString(PLoc.P.GetString("cDateFormat"));
+			item.Text = dateTime.ToString(ElmeVex.CC.ProgDvb.Strings.GetString("cDateFormat"));
 			item.Group = null;
 			item.Selectable = false;
 			item.IndentCount = 0;
@@ -1705,7 +1705,7 @@ namespace ElmeVex
 				if (index < m_channelItems.Count)
 				{
 					EpgChannelData ch = (EpgChannelData)((ListViewItemEx)m_channelItems[index]).Tag;
-					SchedulerSimpleEvent simpleEvent = new SchedulerSimpleEvent(DateTime.Now, PLoc.P.GetString("cActionTune"), ch.m_ChannelID.ToUShortVector());
+					SchedulerSimpleEvent simpleEvent = new SchedulerSimpleEvent(DateTime.Now, ElmeVex.CC.ProgDvb.Strings.GetString("cActionTune"), ch.m_ChannelID.ToUShortVector());
 					simpleEvent.Execute();
 				}
 			}

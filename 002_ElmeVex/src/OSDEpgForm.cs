@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using ProgDvbEngineAPI;
 using MinoBex;
 using DaldeRix.Skins;
 
@@ -234,9 +235,9 @@ namespace ElmeVex
 			EventList.FocusedItem.EnsureVisible();
 		}
 
-		public override bool SendRcKey(CPC.Actions.BaseAction.EOsdKeys key)
+		public override bool SendRcKey(COSDManager.EKeys key)
 		{
-			switch((COSDManager.EKeys)key)
+			switch(key)
 			{
 				case COSDManager.EKeys.Key_NOW:
 				{

@@ -32,7 +32,7 @@ namespace ElmeVex
         }
         else
         {
-          m_caption = "<" + PLoc.P.GetString("Noparameter") + ">";
+          m_caption = "<" + GlobalGui.Strings.GetString("Noparameter") + ">";
         }
       }
 
@@ -330,7 +330,7 @@ namespace ElmeVex
        // Names that FilterFileName would alter are rejected; an empty name is allowed.
        if (CSchedulerClass.FilterFileName(NewEv.m_FileName) != NewEv.m_FileName && NewEv.m_FileName != "")
        {
-          MessageBox.Show(PLoc.P.GetString("IllegalFileNameCharacters"), PLoc.P.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          MessageBox.Show(GlobalGui.Strings.GetString("IllegalFileNameCharacters"), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
            return;
        }
        SchedulerRecordEvent FindEv = null;
@@ -365,10 +365,10 @@ namespace ElmeVex
                    // In a do-while, continue jumps to the condition; FindEv is not null, so the
                    // same search runs again and finds the same event.
                    if (!isIntersect) continue;
-                   MessageBox.Show(PLoc.P.GetString("IntersectMessage") + "\n" + FindEv.ToString(), PLoc.P.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                   MessageBox.Show(GlobalGui.Strings.GetString("IntersectMessage") + "\n" + FindEv.ToString(), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                    break;
                }
-               isIntersect = DialogResult.Yes == MessageBox.Show(PLoc.P.GetString("IntersectMessage")+"\n"+FindEv.ToString()+"\n"+PLoc.P.GetString("Accept"), PLoc.P.GetString("Error"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+               isIntersect = DialogResult.Yes == MessageBox.Show(GlobalGui.Strings.GetString("IntersectMessage")+"\n"+FindEv.ToString()+"\n"+GlobalGui.Strings.GetString("Accept"), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                if (!isIntersect) break;
                // On accept the two recordings merge: the span widens to cover both and the old one
                // is removed from the list.
@@ -400,10 +400,10 @@ namespace ElmeVex
            // The task is set 10 seconds before the start, e.g. a 20:00:00 start gives 19:59:50.
            m_Event.m_MsSchedulerID = EpgStorage._m.m_MsScheduler.CreateTask(m_Event.m_StartTime - new TimeSpan(0, 0, 10));
            if (m_Event.m_MsSchedulerID == "")
-               MessageBox.Show(PLoc.P.GetString("ErrorCreateTaskInWindowsScheduler"), PLoc.P.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+               MessageBox.Show(GlobalGui.Strings.GetString("ErrorCreateTaskInWindowsScheduler"), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Information);
        }
        CIniFile Ini = new CIniFile(GlobalSettings.GetIniFileName());
-       Ini.WriteBool(EpgStorage.m_IniSection, "StartMeldaTraByOsTasks", StartMeldaTraByMsSchedulerCheckBox1.Checked);
+       Ini.IniWriteBool(EpgStorage.m_IniSection, "StartMeldaTraByOsTasks", StartMeldaTraByMsSchedulerCheckBox1.Checked);
 
         DialogResult = DialogResult.OK;
     }
@@ -430,7 +430,7 @@ namespace ElmeVex
         // index 0.
         if (SetChannelTypeComboBox1.SelectedIndex > 0 && GlobalGui.m_RegState == GlobalGui.ERegState.RegStateNone)
         {
-            MessageBox.Show(PLoc.P.GetString("SetChannelTypeRegRequired"));
+            MessageBox.Show(GlobalGui.Strings.GetString("SetChannelTypeRegRequired"));
             SetChannelTypeComboBox1.SelectedIndex = 0;
         }
     }

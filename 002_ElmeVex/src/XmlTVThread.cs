@@ -82,33 +82,44 @@ namespace ElmeVex
 
     protected void ProcessFile(string fileName)
     {
-      System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(System.IO.Path.GetDirectoryName(fileName));
-      // GetFiles with the file name as pattern lets masks such as "*.jtv" match many files; a
-      // plain name matches at most itself.
-      System.IO.FileInfo[] fs = di.GetFiles(System.IO.Path.GetFileName(fileName));
-      if (fs != null)
+      // A non-.jtv path goes to the JTV reader when CSchedulerClass accepts its directory;
+      // everything else is treated as a file mask for XmlTV files.
+      if (System.IO.Path.GetExtension(fileName) != ".jtv" && CSchedulerClass.IsValidExtension(System.IO.Path.GetDirectoryName(fileName)))
       {
-        foreach (System.IO.FileInfo f in fs)
+        try
         {
-          // Each file is read in its own try so one bad file does not stop the rest.
-          try
+          XmlTV xmltv = XmlTV.FromJTV(fileName, null, 0);
+          EpgStorage._m.AddXmlTV(null, xmltv, null, 0, false, false);
+        }
+        catch (Exception)
+        {
+        }
+      }
+      else
+      {
+        System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(System.IO.Path.GetDirectoryName(fileName));
+        // GetFiles with the file name as pattern lets masks such as "*.jtv" match many files; a
+        // plain name matches at most itself.
+        System.IO.FileInfo[] fs = di.GetFiles(System.IO.Path.GetFileName(fileName));
+        if (fs != null)
+        {
+          foreach (System.IO.FileInfo f in fs)
           {
-            ImportToMainStorage(f.FullName);
-          }
-          catch (Exception)
-          {
+            // Each file is parsed in its own try so one bad file does not stop the rest.
+            try
+            {
+              XmlTV xmltv = XmlTV.FromFile(f.FullName);
+              if (xmltv.IsValid)
+              {
+                EpgStorage._m.AddXmlTV(null, xmltv, null, 0, false, false);
+              }
+            }
+            catch (Exception)
+            {
+            }
           }
         }
       }
-    }
-
-    /// <summary>
-    /// The program's guide import (XMLTV, gz, zip or JTV, told by content and extension): the
-    /// channels that match the channel list go into the main guide storage.
-    /// </summary>
-    static void ImportToMainStorage(string fileOrUrl)
-    {
-      new global::ExchangeHub.XmlTvDownloadTask(global::ExchangeHub.Task.EForceMode.ForceNow, new ElmeVex.ExchangeHub.XmlTvSource { Url = fileOrUrl }).Execute();
     }
 
     protected void ProcessArchive(string fileName, string folderName)
@@ -298,8 +309,13 @@ namespace ElmeVex
             }
             else
             {
-              // The import reads the address itself (a second download).
-              ImportToMainStorage(m_xmlTVAddress);
+              // The data is decoded as ASCII, so any byte above 127 turns into '?'.
+              string s = System.Text.Encoding.ASCII.GetString(data);
+              XmlTV xmltv = XmlTV.FromString(s);
+              if (xmltv.IsValid)
+              {
+                EpgStorage._m.AddXmlTV(null, xmltv, null, 0, false, false);
+              }
             }
           }
         }

@@ -12,7 +12,7 @@ using UI = ElmeVex;
 using System.Collections;
 using PritaRio;
 using CommonWin32;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace ProgDvbNet .Actions
   {

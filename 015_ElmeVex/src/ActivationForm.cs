@@ -33,7 +33,7 @@ namespace ElmeVex
             ResetButton1.Enabled = ActivationBinKeyAccess.IsKeyExists();
 
             m_Registration =
-                    CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_GetStatus2();
+                    EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_GetStatus2();
             if (null == m_Registration)
             {
                 KeyTextBox1.Text = "Protection error!";
@@ -183,7 +183,7 @@ namespace ElmeVex
                 x.m_Name = OwnerTextBox1.Text;
                 x.m_Key = p.ResultKey.ToString();
 
-                if (CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.ParamsNotCorrect == CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(x))
+                if (BaseEngineCP.IEnginePlatformApi.EDialogResult.ParamsNotCorrect == EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(x))
                 {
                     MessageBox.Show(this, Loc.GetString("Registration_Invalid_Key"), Loc.GetString("MessageBoxCaption_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     // None keeps the modal dialog open after the error.
@@ -352,8 +352,8 @@ namespace ElmeVex
             x.m_Name = m_Registration.m_Name;
             x.m_Key = key;
 
-            if (CPC.Engines.ProgEngine.IEnginePlatformApi.EDialogResult.ParamsNotCorrect ==
-                CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(x))
+            if (BaseEngineCP.IEnginePlatformApi.EDialogResult.ParamsNotCorrect ==
+                EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.Reg_Set(x))
             {
                 MessageBox.Show(this, Loc.GetString("Registration_Invalid_Key"), Loc.GetString("MessageBoxCaption_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 DialogResult = DialogResult.None; // keep dialog open

@@ -8,7 +8,7 @@ using Microsoft.Win32;
 using System.Web;
 using ProgDvbNet.Proxy;
 using ElmeVex;
-using Tools;
+using ProgDvbNet.Tools;
 using ElmeVex.Properties;
 using ProgDvbNet.Drawing;
 using ProgDvbNet.Skins;

@@ -53,7 +53,7 @@ namespace ElmeVex
         {
             if (evFunc == CEventDatabase.EFunction.ClearEventDatabase)
             {
-                System.Windows.Forms.MessageBox.Show(PLoc.P.GetString("ClearDB"), PLoc.P.GetString("Warning"),
+                System.Windows.Forms.MessageBox.Show(Strings.GetString("ClearDB"), Strings.GetString("Warning"),
                     System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
             }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using MinoBex;
+using MeldaTraEngine;
 
 namespace ElmeVex
 {

@@ -6,7 +6,6 @@ using EPG;
 using EPG.UI;
 using EPG.Data;
 using ChFormat;
-using Tools;
 
 namespace ElmeVex
 {
@@ -15,10 +14,10 @@ namespace ElmeVex
     /// channel cache below.
     /// </summary>
     public class EpgHelper : EPG.UI.IEpgRenderBackAPI,
-                                        IComparer<BaseTypes.NewEpgEventParams>
+                                        IComparer<MinoBex.EPGStreamManager.NewEpgEventParams>
     {
             public static string             m_IniSection = "EPGFormParams";
-            public static EpgDataStorage     MainStorage = global::EPG.EpgInstance.MainStorage;
+            public static EpgDataStorage     MainStorage = new EpgDataStorage();
             /// <summary>
             /// Must stay declared above g_StaticChannelsIDCache: static field initializers run in
             /// textual order, and the cache is built with this instance as its comparer, so
@@ -29,13 +28,13 @@ namespace ElmeVex
             /// Maps a raw event source to its channel, including null for sources with no channel,
             /// so a failed lookup is not repeated. Emptied on every channel change.
             /// </summary>
-            private static SortedDictionary<BaseTypes.NewEpgEventParams, BaseTypes.Channel> g_StaticChannelsIDCache = new SortedDictionary<BaseTypes.NewEpgEventParams, BaseTypes.Channel>(_m);
+            private static SortedDictionary<MinoBex.EPGStreamManager.NewEpgEventParams, BaseTypes.Channel> g_StaticChannelsIDCache = new SortedDictionary<MinoBex.EPGStreamManager.NewEpgEventParams, BaseTypes.Channel>(_m);
 
             /// <summary>
             /// Orders by ChannelID, then NID_SourceID, then TID. No other field is part of the key,
             /// so sources that differ only in m_bIsStateText or FromEIT share one cache entry.
             /// </summary>
-            public int Compare(BaseTypes.NewEpgEventParams x, BaseTypes.NewEpgEventParams y)
+            public int Compare(MinoBex.EPGStreamManager.NewEpgEventParams x, MinoBex.EPGStreamManager.NewEpgEventParams y)
             {
                 int r = x.ChannelID.CompareIDes(y.ChannelID);
                 if (r != 0)
@@ -67,7 +66,7 @@ namespace ElmeVex
                         MainStorage.CurrentChannelID2 = id;
                 }
             }
-            public static void              AddNewEvent(BaseTypes.NewEpgEventParams rawID, EPG.Data.EpgEvent ev)
+            public static void              AddNewEvent(MinoBex.EPGStreamManager.NewEpgEventParams rawID, BaseTypes.EpgEvent ev)
             {
                 BaseTypes.Channel c = null;
                 // A hit can be a cached null, which takes the no-channel path below without a new
@@ -96,7 +95,7 @@ namespace ElmeVex
                     return;
                 }
                 // Non-EIT events for aliased channels still reach storage.
-                if (rawID.FromEIT && c.m_EpgAlias != null && !c.m_EpgAlias.IsEmpty())
+                if (rawID.FromEIT && !String.IsNullOrEmpty(c.m_EpgAlias))
                     return; //do not accepte eit for channel withs epg alias.
                 MainStorage.AddNewEIT(c, ev, rawID.m_bIsStateText);
             }
@@ -104,7 +103,7 @@ namespace ElmeVex
             /// A null tree yields params holding only the storage, with no number mode flags and an
             /// empty node list.
             /// </summary>
-            public static EPGChannelListHelperParams     MakeEPGChannelListHelperParams(global::ChList.ChannelTree tree)
+            public static EPGChannelListHelperParams     MakeEPGChannelListHelperParams(ElmeVex.ChList.ChannelTree tree)
             {
                 EPGChannelListHelperParams ret = new EPGChannelListHelperParams();
                 ret.Storage = MainStorage;
@@ -194,7 +193,7 @@ namespace ElmeVex
                 // it back.
                 MainStorage.MainBaseDefaultLanguage.SetLanguageID3(ini.ReadString("EPG", "DefaultLanguage", "eng"));
                 MinoBex.EPGStreamManager.SetCallbackFunc(AddNewEvent);
-                global::EPG.EpgChannelsRelations.OnEpgAliasUpdated += new global::EPG.EpgChannelsRelations.EpgAliasUpdatedEventHandler(MainStorage.OnEpgAliasUpdated);
+                ElmeVex.ChList.EpgChannelsRelations.OnEpgAliasUpdated += new ElmeVex.ChList.EpgChannelsRelations.EpgAliasUpdatedEventHandler(MainStorage.OnEpgAliasUpdated);
                 ElmeVex.COSDManager osdManager = ElmeVex.COSDManager.manager;
                 osdManager.ShowEpgDialog += _m.ShowOsdDialog;
             }
@@ -227,7 +226,7 @@ namespace ElmeVex
             }
 
             //XmlTV import
-            public static void               ImportItems(List<EPG.Data.EpgChannel> epgList, string realUrl, string alias, global::Providers.Provider prov)
+            public static void               ImportItems(List<EPG.Data.EpgChannel> epgList, string realUrl, string alias, ElmeVex.Providers.Provider prov)
             {
                 // A null or empty list imports nothing and does not run alias linking.
                 if (epgList != null && epgList.Count > 0)
@@ -237,9 +236,9 @@ namespace ElmeVex
                     {
                         // Linking runs before the IDs are rewritten so that the rewrite uses the
                         // fresh links.
-                        global::ChList.ChannelList._m.m_EpgChannelsRelations.AutoLinkEpgAlieas(null, true, BaseTypes.EChangesSourceType.SourceDownloader, prov); //link channels
+                        ElmeVex.ChList.ChannelList._m.m_EpgChannelsRelations.AutoLinkEpgAlieas(null, true, BaseTypes.EChangesSourceType.SourceDownloader, prov); //link channels
                         bool fIsConverted;
-                        epgList = global::ChList.ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList(epgList, realUrl, alias, out fIsConverted, prov);
+                        epgList = ElmeVex.ChList.ChannelList._m.m_EpgChannelsRelations.UpdateChannelIDinEpgList(epgList, realUrl, alias, out fIsConverted, prov);
                     }
                     MainStorage.ImportList(epgList);
                 }
@@ -273,36 +272,36 @@ namespace ElmeVex
             {
                 switch (s)
                 {
-                    case ELocalStrings.EPG_Encrypted: return CPC.Loc.GetString("EPG_Encrypted");
-                    case ELocalStrings.EPG_unknown:   return CPC.Loc.GetString("EPG_unknown");
+                    case ELocalStrings.Encrypted: return EPG.UIForms.CommonFunctions.GetString("EPG_Encrypted");
+                    case ELocalStrings.Unknown:   return EPG.UIForms.CommonFunctions.GetString("EPG_unknown");
                 }
                 // Any other string ID yields an empty string.
                 return "";
             }
             /// <summary>
             /// Never returns null. Scheduler entries other than Record and Remind are reported as
-            /// Command.
+            /// Scheduler.
             /// </summary>
             public List<SchedulerTimeInterval>                               IEpgRenderBackAPI_GetSchedulerIntervals(List<BaseTypes.ChannelID> listID, DateTime begin, DateTime end)
             {
                 List<SchedulerTimeInterval> ret = new List<SchedulerTimeInterval>();
-                List<CPC.Scheduler.STimeInterval> l = CPC.Scheduler.SchedulerProcessor.GetIntervals(listID, begin, end);
+                List<Win.Scheduler.STimeInterval> l = Win.Scheduler.List.GetIntervals(listID, begin, end);
                 if (l != null)
                 {
                     SchedulerTimeInterval stri;
-                    foreach (CPC.Scheduler.STimeInterval sti in l)
+                    foreach (Win.Scheduler.STimeInterval sti in l)
                     {
                         stri = new SchedulerTimeInterval();
                         stri.ChannelID = sti.m_ChannelID;
                         stri.UtcStart = sti.m_UtcStart;
                         stri.UtcEnd = sti.m_UtcEnd;
-                        stri.Type = ESchedulerEventTypes.Command;
+                        stri.Type = ESchedulerEventTypes.Scheduler;
                         switch (sti.m_Type)
                         {
-                            case CPC.Scheduler.EType.Record:
+                            case ElmeVex.Win.Scheduler.EType.Record:
                                 stri.Type = ESchedulerEventTypes.Record; break;
-                            case CPC.Scheduler.EType.Reminder:
-                                stri.Type = ESchedulerEventTypes.Reminder; break;
+                            case ElmeVex.Win.Scheduler.EType.Remind:
+                                stri.Type = ESchedulerEventTypes.Remind; break;
                         }
                         ret.Add(stri);
                     }
@@ -311,7 +310,7 @@ namespace ElmeVex
             }
             public bool                                                      IEpgRenderBackAPI_GetArchiveBounds(BaseTypes.ChannelID id, ref DateTime utcBegin, ref DateTime utcEnd)
             {
-                global::Providers.Provider p = global::Providers.ProvidersManager._m.FindProviderForDeviceID(id.m_DevID);
+                ElmeVex.Providers.Provider p = ElmeVex.Providers.ProvidersManager._m.FindProviderForDeviceID(id.m_DevID);
                 // Without a provider for the device, the bounds are left unchanged.
                 if (p == null)
                     return false;

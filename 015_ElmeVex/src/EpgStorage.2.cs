@@ -5,11 +5,10 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 using System.Threading;
-using Tools;
 
 namespace ElmeVex
 {
-	public class EpgStorage:global::ChList.ChannelList.IEpgChannelStateRequest
+	public class EpgStorage:ElmeVex.ChList.ChannelList.IEpgChannelStateRequest
 	{
 		public static string m_IniSection = "EPG";
 		public static EpgStorage _m = new EpgStorage();
@@ -68,7 +67,7 @@ namespace ElmeVex
 		protected EpgChannelData			m_NotFoundChannelData = null;
 		private List<EpgChannelData>		m_Channels = new List<EpgChannelData>();
 		protected int						m_telecastCount = 0;
-		protected uint 						m_defaultLanguage = CPC.Engines.Settings.EnginesSettings.Languages.m_DefaultAudioLng1.UIntValue;
+		protected uint 						m_defaultLanguage = ElmeVex.CMyOptions._m.m_DefaultAudioLng1.UIntValue;
 		public Hashtable					Languages = new Hashtable();
 
 		protected EpgTelecastData.IEpgTelecastDataComparer	m_epgTelecastDataComparer = new EpgTelecastData.IEpgTelecastDataComparer();
@@ -78,17 +77,6 @@ namespace ElmeVex
 		protected bool	m_enabled = false;
 		protected System.Windows.Forms.Timer	m_activeTelecastTimer;
 		protected System.Threading.AutoResetEvent m_dataChanged = new System.Threading.AutoResetEvent(true);
-
-		// Default language as the int key of EpgTelecastData.m_Text.
-		public static int m_DefaultLanguage { get { return (int)_m.m_defaultLanguage; } }
-
-		// Key of EpgTelecastData.m_Text for a language code ("en", "eng") or name.
-		public static int GetLanguageID(string lang)
-		{
-			BaseTypes.LanguageID id = new BaseTypes.LanguageID();
-			id.SetLanguageID3(ElmeVex.bc.MyLanguageList._m.ConvertTo3(lang));
-			return (int)id.UIntValue;
-		}
 
 		public MinoBex.CLanguageID DefaultLanguage
 		{
@@ -632,19 +620,19 @@ namespace ElmeVex
 			{
 				if (nid>=0)
 				{
-					ch = global::ChList.ChannelList._m.FindChannelWithoutFreqForAtscEpg(channel_id,nid,tid);
+					ch = ElmeVex.ChList.ChannelList._m.FindChannelWithoutFreqForAtscEpg(channel_id,nid,tid);
 				}
 				else
 				{
-					ch = global::ChList.ChannelList._m.FindChannel(channel_id);
+					ch = ElmeVex.ChList.ChannelList._m.FindChannel(channel_id);
 				}
 			}
 			else
 			{
-				ch = global::ChList.ChannelList._m.FindChannel(channel_id);
+				ch = ElmeVex.ChList.ChannelList._m.FindChannel(channel_id);
 				// A lookup without frequency is tried only when the exact match fails and tid is
 				// non-negative.
-				if (ch==null && tid>=0) ch = global::ChList.ChannelList._m.FindChannelWithoutFreq(channel_id,nid,tid);
+				if (ch==null && tid>=0) ch = ElmeVex.ChList.ChannelList._m.FindChannelWithoutFreq(channel_id,nid,tid);
 			}
 			if (ch!=null) channel_id = ch.m_ID;
 			return ch;

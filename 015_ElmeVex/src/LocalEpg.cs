@@ -19,7 +19,7 @@ namespace ElmeVex
 			public virtual int Compare(EpgChannelData ch1, EpgChannelData ch2)
 			{
 				// Orders by m_ChannelID alone, so channels with equal IDs compare as equal.
-				return ch1.m_ChannelID.CompareID(ch2.m_ChannelID);
+				return ch1.m_ChannelID.CompareTo(ch2.m_ChannelID);
 			}
 		}
 	

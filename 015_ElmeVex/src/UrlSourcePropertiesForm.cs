@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Providers;
+using ElmeVex.Providers;
 using ElmeVex.bc;
 using ElmeVex.MuxTables;
 

@@ -6,6 +6,9 @@ using System.Reflection.Emit;
 using BaseTypes;
 using BaseEngine;
 
+using ProvidersCommon;
+using ProvidersEngine.Sources;
+using ProvidersEngine.Sources.SourceProgs;
 
 using PritaRio.EngineFunctions;
 
@@ -163,7 +166,7 @@ namespace UIC
             }));
         }
 
-        public virtual void Dlg_OnReminder(CPC.Scheduler.SReminderParams p)
+        public virtual void Dlg_OnReminder(ProvidersEngine.Scheduler.SReminderParams p)
         {
             // A reminder for the channel already playing on the current graph is only logged.
             // Nothing is shown for it.
@@ -256,7 +259,7 @@ namespace UIC
         {
             return CPC.CpcApi.Owner.GetMainWinHandleForEngineStart();
         }
-        public virtual BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api)
+        public virtual BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(EngineWrapper.ProgEngine.MeldaTraGraph en, BaseEngineCP.IEnginePlatformApi api)
         {
             return new Engines.UIPlayerForProgEngineManager(en, api);
         }

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using Tools;
 using UIC.AppWindows;
 using UIC.Managers;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 namespace UIC

@@ -1,6 +1,6 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.PlatformDepended.API;
 using NoPCL;
 using Tools;

@@ -1,6 +1,6 @@
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Tools;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using System;
 using System.Globalization;
 using BaseTypes;

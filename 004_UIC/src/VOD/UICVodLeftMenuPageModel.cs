@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC;
 using UIC.LeftMenuPages;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
-using UIC.RightSide.UicVOD;
 
 //////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////
 

@@ -3,14 +3,14 @@ using BaseTypes;
 using ChList;
 using CPC;
 using CPC.Customization;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using ExchangeHub;
 using NoPCL;
 using NoPCLImp;
 using UIC;
 using UIC.AppWindows;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 
 //////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////

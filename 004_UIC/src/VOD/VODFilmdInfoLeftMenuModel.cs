@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages;

@@ -38,7 +38,7 @@ namespace ElmeVex
 				SkinPanel panel;
 				// tabPage1
 				tabPage1 = new SkinTabPage();
-				((System.Windows.Forms.Control)(tabPage1)).Text = PLoc.P.GetString("BackgroundRecords");//"Фоновые записи";
+				((System.Windows.Forms.Control)(tabPage1)).Text = GlobalResources.Strings.GetString("BackgroundRecords");//"Фоновые записи";
 				((System.Windows.Forms.Control)(tabPage1)).Name = "tabPage1";
 				((System.Windows.Forms.Control)(tabPage1)).BackColor = System.Drawing.SystemColors.Control;
 				// panel

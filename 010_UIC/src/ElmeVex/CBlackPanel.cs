@@ -10,6 +10,7 @@ using MinoBex;
 using DaldeRix.Skins;
 using DaldeRix.Winapi;
 // ReSharper disable RedundantUsingDirective
+using GlobalResources;
 // ReSharper restore RedundantUsingDirective
 
 namespace ElmeVex

@@ -3,11 +3,10 @@ using System.Collections;
 using System.IO;
 using ElmeVex.Actions;
 using IniFiles;
-using MinoBex;
+using MeldaTraEngine;
 
 namespace ElmeVex
 {
-#if DUPLICATE // built from 015_ElmeVex/src/actions.cs
 	class SchedulerEvent
 	{
 		public SchedulerEvent(DateTime tm, string cmd, string param)
@@ -58,7 +57,6 @@ namespace ElmeVex
             return true;
         }
 	}
-#endif
 
 
 

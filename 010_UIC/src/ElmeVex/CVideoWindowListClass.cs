@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
 using DaldeRix.Skins;
-using MinoBex;
+using MeldaTraEngine;
 
-using CGraphDescription = MinoBex.CGraphDescription;
-using CVideoWindow = MinoBex.CVideoWindow; 
+using CGraphDescription = MeldaTraEngine.CGraphDescription;
+using CVideoWindow = MeldaTraEngine.CVideoWindow; 
 
 namespace ElmeVex
 {

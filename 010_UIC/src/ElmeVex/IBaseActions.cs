@@ -5,7 +5,7 @@ using ProgDVB;
 using IxroTor.Tools;
 using UIC.Actions;
 using UIC.OSD;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace ElmeVex
 {

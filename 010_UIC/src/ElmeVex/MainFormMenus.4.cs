@@ -211,7 +211,7 @@ namespace ElmeVex
 
                 // Mosaic stays disabled while any recording is active, and this is re-evaluated on
                 // each opening, not at creation.
-                mosaicToolStripMenuItem.Enabled = MinoBex.Record.API.IsAnyRecording() == false;
+                mosaicToolStripMenuItem.Enabled = MinoBex.CRecord.IsAnyRecording() == false;
             }
 
             #endregion

@@ -107,7 +107,7 @@ namespace ElmeVex
                 ClipRecordToolStripMenuItem.Text = Loc.GetWFMenuString("MF_MM_Service_Record Clip");
 
                 ClipRecordToolStripMenuItem.Enabled = true;
-                var list = EPG.EpgInstance.MainStorage.GetEventsForClipRecoring();
+                var list = EpgHelper.MainStorage.GetEventsForClipRecoring();
 
                 if (list.Count > 0)
                 {
@@ -116,9 +116,9 @@ namespace ElmeVex
                     // date differs from today's UTC date, and again at each date change after
                     // that.
                     var dt = DateTime.UtcNow.Date;
-                    foreach (EPG.Data.EpgEvent ev in list)
+                    foreach (BaseTypes.EpgEvent ev in list)
                     {
-                        var dtxt = ev.GetDefaultEpgText(EPG.EpgInstance.MainStorage.MainBaseDefaultLanguage);
+                        var dtxt = ev.GetDefaultEpgText(EpgHelper.MainStorage.MainBaseDefaultLanguage);
                         String info = dtxt.Caption + " " + dtxt.Description;
 
                         // The text is cut to 80 characters at a word boundary before technical
@@ -280,7 +280,7 @@ namespace ElmeVex
                 // device and provider list can change.
                 m_ProvidersOptionsMenus.OnShowMenu(deviceOptionsToolStripMenuItem, cAMInterfaceToolStripMenuItem, toolStripMenuItem18, m_MainForm);
                 // Options are disabled while any recording is running.
-                aduioAndVideoSettinsgToolStripMenuItem.Enabled = !MinoBex.Record.API.IsAnyRecording();
+                aduioAndVideoSettinsgToolStripMenuItem.Enabled = !MinoBex.CRecord.IsAnyRecording();
             }
         }
         class HelpMenu : Base

@@ -26,7 +26,7 @@ namespace ElmeVex
         private SkinLabel ImageLabel;
         private SkinLabel EpgStateBackSkinLabel1;
 
-        private BaseTypes.Channel m_Channel = null;
+        private ElmeVex.BaseTypes.Channel m_Channel = null;
         private bool m_bComplited = false;
 
         private System.ComponentModel.IContainer components = null;
@@ -49,7 +49,7 @@ namespace ElmeVex
             ImageLabel.Cursor = Cursors.WaitCursor;
 
 
-            m_Channel = global::ChList.ChannelList._m.FindChannel(chID);
+            m_Channel = ElmeVex.ChList.ChannelList._m.FindChannel(chID);
 
             EpgStateBackSkinLabel1.Visible = false;
 
@@ -60,7 +60,7 @@ namespace ElmeVex
                 string sEpg = "";
                 int progress = 0;
 
-                if (EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel(m_Channel.m_ID, out sEpg, out progress))
+                if (ElmeVex.EpgHelper.MainStorage.GetCurrentStateOfChannel(m_Channel.m_ID, out sEpg, out progress))
                 {
                     EpgLineskinLabel1.Text = sEpg;
                     // The progress value is kept in Tag and read back by the Paint handler.

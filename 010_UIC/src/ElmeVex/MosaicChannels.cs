@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using DaldeRix.Skins;
 
+using ProgDvbNet.Player;
 using ElmeVex.Diseq;
 using MinoBex;
 using ElmeVex.Actions;
@@ -279,7 +280,7 @@ namespace ElmeVex
                 m_LastPerRow = -1;
 
                 SkinTabPage newTabPage = new SkinTabPage();
-                newTabPage.Text = PLoc.P.GetString("MosaicPanel");
+                newTabPage.Text = GlobalResources.Strings.GetString("MosaicPanel");
                 newTabPage.Name = "tabPage1";
                 newTabPage.BackColor = System.Drawing.SystemColors.Control;
 

@@ -7,7 +7,7 @@ namespace ElmeVex
 	using System.Windows.Forms;
 	using MinoBex;
 	using ElmeVex.Actions;
-	using ChList;
+	using ElmeVex.ChList;
 
 	public class OSDChannelNumberForm : BaseOsdForm , IComparer
 	{
@@ -110,10 +110,10 @@ namespace ElmeVex
 			InitializeComponent();
 		}
 
-		public override Boolean SendRcKey(CPC.Actions.BaseAction.EOsdKeys key)
+		public override Boolean SendRcKey(COSDManager.EKeys key)
 		{
 			// only numbers work in this windows
-			switch ((COSDManager.EKeys)key) {
+			switch (key) {
 				case COSDManager.EKeys.Zero:
 				case COSDManager.EKeys.One:
 				case COSDManager.EKeys.Two:

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using DaldeRix.Skins;
 using ElmeVex.Diseq;
-using EPG;
+using ProgDvbNet.EPG;  
 
 using DShowNET;
 

@@ -1,35 +1,32 @@
 using System;
 using System.Threading;
+using Gui;
 using System.Windows.Forms;
 using System.Drawing;
-using MinoBex;
+using MeldaTraEngine;
 using Win;
 
 namespace ElmeVex
 {
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDNewMainDialogForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_NewMain; }
         public override bool CreateForm() { m_Form = new OSDNewMainDialogForm(); return true; }
     }
-#endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDNewChannelListForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_NewChannelList; }
         public override bool CreateForm() { m_Form = new OSDNewChannelListForm(); return true; }
     }
-#endif
 
-    public class OSDChannelCaptionForm : BaseOsdForm
+    public class OSDChannelCaptionForm : OSDCaptionForm 
     {
         /// <summary>
         /// These fields are static, so every caption form instance shares the same status objects.
         /// </summary>
         static CPlayback.CTimeShiftStatus m_TsStatus = new CPlayback.CTimeShiftStatus(true);
-        static BaseEngine.MediaChannelStatus m_MediaChannelStatus = null;
+        static CMediaChannelStatus m_MediaChannelStatus = null;
         static double m_TsBufferLevel = 0.0;
         bool m_bNewFields = false;
         bool m_bTv = false;
@@ -315,7 +312,7 @@ namespace ElmeVex
             ClockLabel.Text = m_TsStatus.m_ViewTime.ToLongTimeString();
 
             // The redraw is raised after all fields are updated, so it shows the new values.
-            base.RaiseDrawOSD("timer");
+            base.RaiseDrawOSD();
         }
 
         private void OnSkinned(object sender, EventArgs e)
@@ -577,7 +574,6 @@ namespace ElmeVex
         private DaldeRix.Skins.SkinLabel TransponderInformationLabel;
     }
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_ChannelCaption : OSDWindowHelper
     {
         /// <summary>
@@ -629,21 +625,16 @@ namespace ElmeVex
        public override String GetName() { return MeldaTraResources.Names.OSD_ChannelCaption; }
        public override bool CreateForm() { m_Form = new OSDChannelCaptionForm(); return true; }
     }
-#endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_VolumeForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_Volume; }
         public override bool CreateForm() { m_Form = new OSDVolumeForm(); return true; }
     }
-#endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/<Type>.cs (RecordStatistic: OSDRecordStatisticForm.cs, Volume: OSDVolumeForm.cs)
     class OSDWindowHelper_OSDRecordStatisticForm : OSDWindowHelper
     {
         public override String GetName() { return MeldaTraResources.Names.OSD_RecordStatistic; }
         public override bool CreateForm() { m_Form = new OSDRecordStatisticForm(); return true; }
     }
-#endif
 }

@@ -98,27 +98,27 @@ namespace ElmeVex
 		{
 			// This is written and saved before the backups, so the flag reaches disk even if every
 			// copy fails.
-			ElmeVex.CMyOptions.ProgDVB_Ini.WriteInt("Options", "ExitCheck", 1);
-			ElmeVex.CMyOptions.ProgDVB_Ini.Save();
+			IxroTorOptions.Ini.WriteInt("Options", "ExitCheck", 1);
+			IxroTorOptions.Ini.Save();
 
 			try
 			{//backup the last known good configs
-				File.Copy(CMyOptions.GetEngineConfigName(), CMyOptions.GetEngineConfigName() + "_copy", true);
+				File.Copy(MeldaTraOptions.GetEngineConfigName(), MeldaTraOptions.GetEngineConfigName() + "_copy", true);
 			}
 			catch{}
 
 			try
 			{
-				if(File.Exists(CMyOptions.GetEngineModulesConfigName()))
+				if(File.Exists(MeldaTraOptions.GetEngineModulesConfigName()))
 				{
-					File.Copy(CMyOptions.GetEngineModulesConfigName(), CMyOptions.GetEngineModulesConfigName() + "_copy", true);
+					File.Copy(MeldaTraOptions.GetEngineModulesConfigName(), MeldaTraOptions.GetEngineModulesConfigName() + "_copy", true);
 				}
 			}
 			catch{}
 
 			try
 			{
-				string uiOsConfig = CMyOptions.GetUIOsConfigName();
+				string uiOsConfig = MeldaTraOptions.GetUIOsConfigName();
 				if (File.Exists(uiOsConfig))
 					File.Copy(uiOsConfig, uiOsConfig + "_copy", true);
 			}
@@ -126,7 +126,7 @@ namespace ElmeVex
 
 			try
 			{
-				File.Copy(CMyOptions.GetUICommonConfigName(), CMyOptions.GetUICommonConfigName() + "_copy", true);
+				File.Copy(MeldaTraOptions.GetUICommonConfigName(), MeldaTraOptions.GetUICommonConfigName() + "_copy", true);
 			}
 			catch{}
 		}
@@ -135,7 +135,7 @@ namespace ElmeVex
 		{
 			// Restore is offered only when the UI common backup exists. Otherwise reset is
 			// preselected and restore is greyed out.
-			if(File.Exists(CMyOptions.GetUICommonConfigName() + "_copy"))
+			if(File.Exists(MeldaTraOptions.GetUICommonConfigName() + "_copy"))
 			{
 				LastGoodCfgradioButton1.Checked = true;
 			}
@@ -154,12 +154,12 @@ namespace ElmeVex
 				{//restore the last known good configs
 					// The engine and UI common backups are copied without an existence check. If
 					// either throws, the catch below skips every later restore.
-					File.Copy(CMyOptions.GetEngineConfigName() + "_copy", CMyOptions.GetEngineConfigName(), true);
-					if(File.Exists(CMyOptions.GetEngineModulesConfigName() + "_copy"))
-						File.Copy(CMyOptions.GetEngineModulesConfigName() + "_copy", CMyOptions.GetEngineModulesConfigName(), true);
-					if(File.Exists(CMyOptions.GetUIOsConfigName() + "_copy"))
-						File.Copy(CMyOptions.GetUIOsConfigName() + "_copy", CMyOptions.GetUIOsConfigName(), true);
-					File.Copy(CMyOptions.GetUICommonConfigName() + "_copy", CMyOptions.GetUICommonConfigName(), true);
+					File.Copy(MeldaTraOptions.GetEngineConfigName() + "_copy", MeldaTraOptions.GetEngineConfigName(), true);
+					if(File.Exists(MeldaTraOptions.GetEngineModulesConfigName() + "_copy"))
+						File.Copy(MeldaTraOptions.GetEngineModulesConfigName() + "_copy", MeldaTraOptions.GetEngineModulesConfigName(), true);
+					if(File.Exists(MeldaTraOptions.GetUIOsConfigName() + "_copy"))
+						File.Copy(MeldaTraOptions.GetUIOsConfigName() + "_copy", MeldaTraOptions.GetUIOsConfigName(), true);
+					File.Copy(MeldaTraOptions.GetUICommonConfigName() + "_copy", MeldaTraOptions.GetUICommonConfigName(), true);
 				}
 				else
 				{
@@ -167,10 +167,10 @@ namespace ElmeVex
 					{
 						// File.Delete does not throw for a missing file, so absent optional
 						// configs do not abort the reset.
-						File.Delete(CMyOptions.GetEngineModulesConfigName());
-						File.Delete(CMyOptions.GetEngineConfigName());
-						File.Delete(CMyOptions.GetUIOsConfigName());
-						File.Delete(CMyOptions.GetUICommonConfigName());
+						File.Delete(MeldaTraOptions.GetEngineModulesConfigName());
+						File.Delete(MeldaTraOptions.GetEngineConfigName());
+						File.Delete(MeldaTraOptions.GetUIOsConfigName());
+						File.Delete(MeldaTraOptions.GetUICommonConfigName());
 					}
 					else
 					{//normal start - do nothing cause everything is copied near

@@ -184,7 +184,7 @@ namespace ElmeVex
                 gr = Graphics.FromImage(renderBmp);
             }
             string page = m_LastPage;
-            int psevdo_code = MinoBex.Teletext.GetPsevdoCodepage();
+            int psevdo_code = MeldaTraEngine.Teletext.GetPsevdoCodepage();
             SolidBrush font_brush = new SolidBrush (Color.White);
             SolidBrush back_brush = new SolidBrush (Color.Black);
             Point point = new Point(0, 0);
@@ -358,7 +358,7 @@ namespace ElmeVex
         }
         public bool UpdatePage ()
         {
-            string page = MinoBex.Teletext.GetPage(m_CurrentPageNumber, m_CurrentSubPageNumber);
+            string page = MeldaTraEngine.Teletext.GetPage(m_CurrentPageNumber, m_CurrentSubPageNumber);
             // Returns false only when the page is unchanged. A missing page, where page is null,
             // always reports a change.
             if (m_LastPage != null && page != null && page.CompareTo (m_LastPage) == 0) return false;
@@ -376,12 +376,12 @@ namespace ElmeVex
         /// </summary>
         public bool RenderCurrentPage(System.Drawing.Graphics gr, int count)
         {
-            m_LastPage = MinoBex.Teletext.GetPage(m_CurrentPageNumber, m_CurrentSubPageNumber);
+            m_LastPage = MeldaTraEngine.Teletext.GetPage(m_CurrentPageNumber, m_CurrentSubPageNumber);
             if (m_LastPage == null)
             {
                 for (int i = 0; i < count && m_LastPage == null; i++)
                 {
-                    m_LastPage = MinoBex.Teletext.GetPage(m_CurrentPageNumber, i);
+                    m_LastPage = MeldaTraEngine.Teletext.GetPage(m_CurrentPageNumber, i);
                     if (m_LastPage!= null)
                         m_CurrentSubPageNumber = i;
                 }
@@ -411,12 +411,12 @@ namespace ElmeVex
             TeletextRenderClass TeletextRender = new TeletextRenderClass();
             bool[] ttp = new bool[1000];
             bool[] ttsp = new bool[1000];
-            MinoBex.Teletext.GetPresentPageArray(ttp);
+            MeldaTraEngine.Teletext.GetPresentPageArray(ttp);
             for (int page = 100; page < 900; page++)
             {
                 if (ttp[page])
                 {
-                    MinoBex.Teletext.GetPresentSubPageArray(page, ttsp);
+                    MeldaTraEngine.Teletext.GetPresentSubPageArray(page, ttsp);
                     // Subpage 0 is never exported; only subpages 1..99 of pages 100..899 are
                     // included.
                     for (int subpage = 1; subpage < 100; subpage++)

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using EPG;
+using ProgDvbNet.EPG;
 using ElmeVex;
 
 namespace OsdForms

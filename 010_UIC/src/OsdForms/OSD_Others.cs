@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.Timers;
 
 using ElmeVex;
-using EPG;
+using ProgDvbNet.EPG;
 using DiseqD45;
 
 namespace OsdForms

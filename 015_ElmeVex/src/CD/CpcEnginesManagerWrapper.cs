@@ -30,7 +30,7 @@ namespace ElmeVex.CD
                 case CPC.Engines.EPlaybackEngineType.eElmeVex:
                 {
                     bool bOK;
-                    var engine = new MeldaTraEngineCPC(graphID, out bOK, out error, way == CPC.Engines.EPlaybackEngineType.eMeldaTraCsNet, CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi);
+                    var engine = new MeldaTraEngineCPC(graphID, out bOK, out error, way == CPC.Engines.EPlaybackEngineType.eMeldaTraCsNet, EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi);
                     // On failure the caller gets null, with the message left in error by the
                     // engine constructor.
                     if (!bOK)
@@ -107,7 +107,7 @@ namespace ElmeVex.CD
             System.Console.WriteLine("CreatePDlg_NotSupportErrorlayerForProgEngineManager not impl!");
         }
 
-        public void Dlg_OnReminder(CPC.Scheduler.SReminderParams p) => UIApi._m.ActionList_DoReminder(p);
+        public void Dlg_OnReminder(ProvidersEngine.Scheduler.SReminderParams p) => UIApi._m.ActionList_DoReminder(p);
 
         public bool GetUIChListStateIsAllChannels()
         {
@@ -183,7 +183,7 @@ namespace ElmeVex.CD
         /// <summary>
         /// Both arguments are ignored and every call returns a new player.
         /// </summary>
-        public BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(CPC.Engines.ProgEngine.MeldaTraGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api) => new MeldaTraUIPlayerForProgEngineManager();
+        public BaseEngineCP.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(EngineWrapper.ProgEngine.MeldaTraGraph en, BaseEngineCP.IEnginePlatformApi api) => new MeldaTraUIPlayerForProgEngineManager();
 
         #endregion
     }

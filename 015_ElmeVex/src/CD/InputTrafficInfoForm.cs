@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MinoBex;
+using MeldaTraEngine;
 using ElmeVex.bc;
 using ElmeVex.Win;
 

@@ -5,7 +5,6 @@ using PritaRio;
 using System.Windows.Forms;
 using DaldeRix.Skins.Common;
 using DaldeRix.Skins;
-using CPC;
 
 namespace ElmeVex.TvSources
 {
@@ -84,7 +83,7 @@ namespace ElmeVex.TvSources
             if (device.Enabled)
             {
                 Providers.ProvidersManager._m.BeforeRemoveProviderType(device.m_ID.m_ID);
-                device.Enabled = false;
+                device.m_State = BaseEngine.DeviceInfo.EState.None;
                 m_Form.ActionManager_AplyDeviceList(true);
                 Changed = true;
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using MinoBex;
+using MeldaTraEngine;
 using IniFiles;
 using ElmeVex.Diseq;
 using GlobalResources;
@@ -258,20 +258,20 @@ namespace ElmeVex.TvSources
             if (info != null)
             {
                 if ((info.m_Caps & ETunerCaps.CanDiseq) != 0)
-                    s += PLoc.P.GetString("Device_Caps_DiseqCmd") + ", ";
+                    s += Strings.GetString("Device_Caps_DiseqCmd") + ", ";
                 if ((info.m_Caps & ETunerCaps.CanRemoteControl) != 0)
-                    s += PLoc.P.GetString("Device_Caps_RemoteControl") + ", ";
+                    s += Strings.GetString("Device_Caps_RemoteControl") + ", ";
                 if ((info.m_Caps & ETunerCaps.CanLnbPower) != 0)
-                    s += PLoc.P.GetString("Device_Caps_LnbPower") + ", ";
+                    s += Strings.GetString("Device_Caps_LnbPower") + ", ";
 
                 if ((info.m_Caps & ETunerCaps.CanCI) != 0)
-                    s += PLoc.P.GetString("Device_Caps_CI") + ", ";
+                    s += Strings.GetString("Device_Caps_CI") + ", ";
                 if ((info.m_Caps & ETunerCaps.CanCAM) != 0)
-                    s += PLoc.P.GetString("Device_Caps_TS") + ", ";
+                    s += Strings.GetString("Device_Caps_TS") + ", ";
                 if ((info.m_Caps & ETunerCaps.CanCasDriven) != 0)
-                    s += PLoc.P.GetString("Device_Caps_FullTS") + ", ";
+                    s += Strings.GetString("Device_Caps_FullTS") + ", ";
                 if ((info.m_Caps & ETunerCaps.IsAccessNetwork) != 0)
-                    s += PLoc.P.GetString("Device_Caps_Network");
+                    s += Strings.GetString("Device_Caps_Network");
                 // Each caption ends with ", " except the last, so trimming and dropping one
                 // trailing comma removes the separator whichever caps are set; with no caps the
                 // row stays empty.
@@ -517,7 +517,7 @@ namespace ElmeVex.TvSources
             z.LineAlignment = StringAlignment.Center;
             e.Graphics.FillRectangle(brushB, e.Bounds);
             if (m_DisabledDevices == null)
-                m_DisabledDevices = PLoc.P.GetString("NewDeviceTree_Disabled_modules");
+                m_DisabledDevices = Strings.GetString("NewDeviceTree_Disabled_modules");
             e.Graphics.DrawString(m_DisabledDevices, TreeView.Font, brushF, e.Bounds, z);
             brushB.Dispose();
             brushF.Dispose();

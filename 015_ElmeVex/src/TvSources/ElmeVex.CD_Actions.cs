@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
 
-using Providers;
-using Providers.Satellite.Objects;
+using ElmeVex.Providers;
+using ElmeVex.Providers.Satellite.Objects;
 using System.Text;
-using CPC;
-using ProvidersEngine;
 
 namespace ElmeVex.TvSources
 {
@@ -66,7 +64,7 @@ namespace ElmeVex.TvSources
             {
                 ProviderType pv = (ProviderType)ret;
                 DialogResultActionWithResult poz = new DialogResultActionWithResult();
-                pv.ShowBasicDialog(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), poz);
+                pv.ShowBasicDialog(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), poz);
                 // The tree is rebuilt only when the dialog reports a change.
                 if (poz.Result)
                     m_Form.ActionManager_RecreateTree();
@@ -76,7 +74,7 @@ namespace ElmeVex.TvSources
             {
                 bool record = true;
                 DialogResultActionWithResult poz = new DialogResultActionWithResult();
-                (((TvSourceItem)ret)).ShowDialog(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), poz);
+                (((TvSourceItem)ret)).ShowDialog(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), poz);
                 if (poz.Result)
                 {
                     if (record)
@@ -403,7 +401,7 @@ namespace ElmeVex.TvSources
             if (poz != null)
             {
                 DialogResultActionWithResult wnd = new DialogResultActionWithResult();
-                poz.ShowDialog(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), wnd);
+                poz.ShowDialog(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), wnd);
                 // The tree is rebuilt whatever the dialog returns.
                 m_Form.ActionManager_RecreateTree();
                 return true;
@@ -488,7 +486,7 @@ namespace ElmeVex.TvSources
                 // put into the port only if the dialog is confirmed.
                 Lnb l = new Lnb((TvSourceItem)node.Parent.Tag);
                 DialogResultActionWithResult a = new DialogResultActionWithResult();
-                l.ShowDialog(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), a);
+                l.ShowDialog(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), a);
                 if (a.Result)
                 {
                     int index = node.Index;
@@ -524,7 +522,7 @@ namespace ElmeVex.TvSources
         public override bool Do()
         {
             ProvidersManager.MyProviderResultAction save = new ProvidersManager.MyProviderResultAction(null, null);
-            ProvidersManager.ShowDialogForAddNewProvider(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), m_Device, "", save,false);
+            ProvidersManager.ShowDialogForAddNewProvider(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), m_Device, "", save,false);
             // A provider that is not null means the dialog created one; the device list is then
             // applied again.
             if (save._Provider != null)

@@ -2,9 +2,8 @@ using System;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using Providers;
-using Providers.Devices;
-using CPC;
+using ElmeVex.Providers;
+using ElmeVex.Providers.Devices;
 
 namespace ElmeVex.TvSources
 {
@@ -60,7 +59,7 @@ namespace ElmeVex.TvSources
             if (di.IsNetProvider)
             {
                 Providers.ProvidersManager.MyProviderResultAction ra = new Providers.ProvidersManager.MyProviderResultAction(null, null);
-                Providers.ProvidersManager.ShowDialogForAddNewProvider(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), di, "", ra, false);
+                Providers.ProvidersManager.ShowDialogForAddNewProvider(new PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), di, "", ra, false);
                 // A null provider means the dialog added nothing, so the device list and changed
                 // flag stay untouched.
                 if (ra._Provider != null)

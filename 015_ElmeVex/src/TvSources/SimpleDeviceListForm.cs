@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ProPlugin;
-using MinoBex;
+using MeldaTraEngine;
 using ElmeVex.Diseq;
 using ElmeVex.bc;
 
@@ -246,7 +246,7 @@ namespace ElmeVex.TvSources
                 if (m_DeviceInfo.m_ID.m_Type == ETunerTypes.DVBS)
                     m_LnbButton.Text = form.LnbButton.Text;
                 else
-                    m_LnbButton.Text = PLoc.P.GetString("NewDeviceTree_Actions_Multiplexs");
+                    m_LnbButton.Text = GlobalResources.Strings.GetString("NewDeviceTree_Actions_Multiplexs");
                 // ATSC and Unknown types get no LNB or channel-list button.
                 m_LnbButton.Visible = (m_DeviceInfo.m_ID.m_Type != ETunerTypes.ATSC) &&
                     (m_DeviceInfo.m_ID.m_Type != ETunerTypes.Unknown);

@@ -5,8 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
-using MinoBex;
-using CTransponderInfo = BaseTypes.CTransponderInfo;
+using MeldaTraEngine;
 using ElmeVex;
 
 
@@ -65,7 +64,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Frequency");
+        return GlobalResources.Strings.GetString("TrListEditor_Frequency");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -99,7 +98,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Url");
+        return GlobalResources.Strings.GetString("TrListEditor_Url");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -134,7 +133,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Name");
+        return GlobalResources.Strings.GetString("TrListEditor_Name");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -170,20 +169,20 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Polarisation");
+        return GlobalResources.Strings.GetString("TrListEditor_Polarisation");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return PLoc.P.GetString(tr.m_IsVertPol ? "TrListEditor_Pol_Vertical" : "TrListEditor_Pol_Horizontal");
+        return GlobalResources.Strings.GetString(tr.m_IsVertPol ? "TrListEditor_Pol_Vertical" : "TrListEditor_Pol_Horizontal");
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
       {
         cb.Items.Clear();
 
-        cb.Items.Add(PLoc.P.GetString("TrListEditor_Pol_Horizontal"));
-        cb.Items.Add(PLoc.P.GetString("TrListEditor_Pol_Vertical"));
+        cb.Items.Add(GlobalResources.Strings.GetString("TrListEditor_Pol_Horizontal"));
+        cb.Items.Add(GlobalResources.Strings.GetString("TrListEditor_Pol_Vertical"));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
         cb.SelectedIndex = tr.m_IsVertPol ? 1 : 0;
@@ -205,7 +204,7 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_SymbolRate");
+        return GlobalResources.Strings.GetString("TrListEditor_SymbolRate");
       }
 
       public override string GetItemText(CTransponderInfo tr)
@@ -258,14 +257,14 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Bandwidth");
+        return GlobalResources.Strings.GetString("TrListEditor_Bandwidth");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
         // This column keeps the bandwidth in m_SymbolRate as Hz and shows it in MHz. For example,
         // 8000000 is shown through the format string with 8.
-        return String.Format(PLoc.P.GetString("TrListEditor_Bandwidth_Mhz"), tr.m_SymbolRate / 1000000);
+        return String.Format(GlobalResources.Strings.GetString("TrListEditor_Bandwidth_Mhz"), tr.m_SymbolRate / 1000000);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -275,7 +274,7 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         for (int i = 0; i < valuesBW.Length; i++)
-          cb.Items.Add(String.Format(PLoc.P.GetString("TrListEditor_Bandwidth_Mhz"), valuesBW[i]));
+          cb.Items.Add(String.Format(GlobalResources.Strings.GetString("TrListEditor_Bandwidth_Mhz"), valuesBW[i]));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
         // The style is DropDownList, so setting Text selects the matching entry only when the
@@ -299,12 +298,12 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_FEC");
+        return GlobalResources.Strings.GetString("TrListEditor_FEC");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return BaseTypes.Values.FecAsString(tr.m_FEC);
+        return CTransponderInfo.FecAsString(tr.m_FEC);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -312,15 +311,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EFecValues v in Enum.GetValues(typeof(EFecValues)))
-          cb.Items.Add(BaseTypes.Values.FecAsString(v));
+          cb.Items.Add(CTransponderInfo.FecAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = BaseTypes.Values.FecAsString(tr.m_FEC);
+        cb.Text = CTransponderInfo.FecAsString(tr.m_FEC);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_FEC = BaseTypes.Values.FecFromString(cb.Text);
+        tr.m_FEC = CTransponderInfo.FecFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -333,17 +332,17 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Pilot");
+        return GlobalResources.Strings.GetString("TrListEditor_Pilot");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
         // Pilot and roll-off apply only to DVB-S2 modulation, so the cell stays blank for other
         // modulations even though a value is stored.
-        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
+        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
           return "";
 
-        return BaseTypes.Values.PilotAsString(tr.m_Pilot);
+        return CTransponderInfo.PilotAsString(tr.m_Pilot);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -351,15 +350,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EPilotValues v in Enum.GetValues(typeof(EPilotValues)))
-          cb.Items.Add(BaseTypes.Values.PilotAsString(v));
+          cb.Items.Add(CTransponderInfo.PilotAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = BaseTypes.Values.PilotAsString(tr.m_Pilot);
+        cb.Text = CTransponderInfo.PilotAsString(tr.m_Pilot);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_Pilot = BaseTypes.Values.PilotFromString(cb.Text);
+        tr.m_Pilot = CTransponderInfo.PilotFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -372,15 +371,15 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_RollOff");
+        return GlobalResources.Strings.GetString("TrListEditor_RollOff");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
+        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
           return "";
 
-        return BaseTypes.Values.RollOffAsString(tr.m_RollOff);
+        return CTransponderInfo.RollOffAsString(tr.m_RollOff);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -388,15 +387,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (ERollOffValues v in Enum.GetValues(typeof(ERollOffValues)))
-          cb.Items.Add(BaseTypes.Values.RollOffAsString(v));
+          cb.Items.Add(CTransponderInfo.RollOffAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = BaseTypes.Values.RollOffAsString(tr.m_RollOff);
+        cb.Text = CTransponderInfo.RollOffAsString(tr.m_RollOff);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_RollOff = BaseTypes.Values.RollOffFromString(cb.Text);
+        tr.m_RollOff = CTransponderInfo.RollOffFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -409,12 +408,12 @@ namespace ElmeVex.TvSources
     {
       public override string GetCaption()
       {
-        return PLoc.P.GetString("TrListEditor_Modulation");
+        return GlobalResources.Strings.GetString("TrListEditor_Modulation");
       }
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        return BaseTypes.Values.ModulationAsString(tr.m_Modulation, false);
+        return CTransponderInfo.ModulationAsString(tr.m_Modulation);
       }
 
       public override void UpdateComobox(ComboBox cb, CTransponderInfo tr)
@@ -422,15 +421,15 @@ namespace ElmeVex.TvSources
         cb.Items.Clear();
 
         foreach (EModulationValues v in Enum.GetValues(typeof(EModulationValues)))
-          cb.Items.Add(BaseTypes.Values.ModulationAsString(v, false));
+          cb.Items.Add(CTransponderInfo.ModulationAsString(v));
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.Text = BaseTypes.Values.ModulationAsString(tr.m_Modulation, false);
+        cb.Text = CTransponderInfo.ModulationAsString(tr.m_Modulation);
       }
 
       public override void TakeFromCombobox(ComboBox cb, CTransponderInfo tr)
       {
-        tr.m_Modulation = BaseTypes.Values.ModulationFromString(cb.Text);
+        tr.m_Modulation = CTransponderInfo.ModulationFromString(cb.Text);
       }
 
       public override int GetWidth()
@@ -448,7 +447,7 @@ namespace ElmeVex.TvSources
 
       public override string GetItemText(CTransponderInfo tr)
       {
-        if (!BaseTypes.Values.IsDvbS2(tr.m_Modulation))
+        if (!CTransponderInfo.IsDvbS2(tr.m_Modulation))
           return "";
 
         return "S2";
@@ -462,7 +461,7 @@ namespace ElmeVex.TvSources
         cb.Items.Add("S2");
 
         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-        cb.SelectedIndex = BaseTypes.Values.IsDvbS2(tr.m_Modulation) ? 1 : 0;
+        cb.SelectedIndex = CTransponderInfo.IsDvbS2(tr.m_Modulation) ? 1 : 0;
       }
 
       /// <summary>

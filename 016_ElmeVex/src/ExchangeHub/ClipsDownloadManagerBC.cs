@@ -1,5 +1,4 @@
 using ElmeVex;
-using Tools;
 
 namespace ExchangeHub
 {

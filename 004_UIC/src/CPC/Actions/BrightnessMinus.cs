@@ -3,9 +3,8 @@ using System.Text;
 
 using CPC;
 using CPC.Actions;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.CpcApi;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -5,7 +5,6 @@ using System.Text;
 using BaseEngine;
 using CPC.UI;
 using CPC.UI.MenuPanels;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

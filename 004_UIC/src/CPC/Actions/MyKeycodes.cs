@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {
@@ -81,16 +80,16 @@ namespace CPC.Actions
         {
             if (key != MyKeycode.Unknown)
             {
-                if (key == UIC.Actions.Items.PageDown.StaticKeyOS)
+                if (key == PageDown.StaticKeyOS)
                     return MyKeycode.PageDown;
 
-                if (key == UIC.Actions.Items.PageDown.StaticKeyUser)
+                if (key == PageDown.StaticKeyUser)
                     return MyKeycode.PageDown;
 
-                if (key == UIC.Actions.Items.PageUp.StaticKeyOS)
+                if (key == PageUp.StaticKeyOS)
                     return MyKeycode.PageUp;
 
-                if (key == UIC.Actions.Items.PageUp.StaticKeyUser)
+                if (key == PageUp.StaticKeyUser)
                     return MyKeycode.PageUp;
             }
             switch (key)

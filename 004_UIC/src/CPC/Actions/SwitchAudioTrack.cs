@@ -1,5 +1,4 @@
 using System.Text;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -4,7 +4,6 @@ using BaseTypes;
 
 using CPC;
 using CPC.Actions;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

@@ -5,7 +5,6 @@ using BaseTypes;
 
 using CPC;
 using CPC.Actions;
-using MyKeycode = UIC.Actions.MyKeycode;
 
 namespace CPC.Actions
 {

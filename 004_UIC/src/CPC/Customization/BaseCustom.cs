@@ -1,10 +1,10 @@
 using CPC.BWrapper;
 using CPC.Helpers;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.PEWrapper;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Providers;
-using Tools;
+using CPC.Tools;
 using CPC.UIWrapper;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;

@@ -4,7 +4,7 @@ using CPC.Actions;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Options;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.Actions;
 using static UIC.Options;
 using UIC.OptionsElements;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.IPTVList;
 using static UIC.Options;
 

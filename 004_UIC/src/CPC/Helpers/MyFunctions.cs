@@ -6,10 +6,10 @@ using PritaRio;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using NoPCL.Ext;
 using ExchangeHub;
 using CPC.UI.UIChList;
 using CPC.Engines;
-using UIC.Helpers;
 
 namespace CPC.Helpers
 {
@@ -103,7 +103,7 @@ namespace CPC.Helpers
         /// <summary>
         /// Appends an age rating such as " (16+)" only when ParentControl is positive.
         /// </summary>
-        public static string GetEventDesriptionForList(EPG.Data.EpgEvent ev, EpgEventText text)
+        public static string GetEventDesriptionForList(EpgEvent ev, EpgEventText text)
         {
             string s = text.Description;
             if (ev.ParentControl > 0)
@@ -113,7 +113,7 @@ namespace CPC.Helpers
             return s;
         }
 
-        public static string GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, EpgEventText text)
+        public static string GetEventFullDesriptionForList(EpgEvent ev, EpgEventText text)
         {
             string s = text.Description;
             if (ev.ParentControl > 0)

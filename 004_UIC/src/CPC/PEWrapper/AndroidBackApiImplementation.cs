@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using ProvidersEngine.BackApi;
 using Providers.Devices;
 using CPC.CpcApi;
 using UIC;
 using ProvidersEngine;
 using CPC.Engines;
+using UIC.CfgTools;
 using UIC.BaseTypes;
 
 namespace CPC.PEWrapper
@@ -44,7 +46,7 @@ namespace CPC.PEWrapper
       {
         try
         {
-          var eng = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
+          var eng = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi;
           if (eng != null)
             eng.StartDevices(list);
         }
@@ -72,7 +74,7 @@ namespace CPC.PEWrapper
       {
         try
         {
-          r = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? BaseEngine.EModuleListType.Started : BaseEngine.EModuleListType.AllLoaded);
+          r = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.GetNotNetDevices(onlyStarted ? BaseEngine.EModuleListType.Started : BaseEngine.EModuleListType.AllLoaded);
         }
         catch (Exception exp)
         {
@@ -142,10 +144,10 @@ namespace CPC.PEWrapper
       return new List<string>() { EnginesSettings.Record.RecordPath };
     }
 
-    public NoPCL.PclFolder GetRecordDirectoryAndAsk()
+    public UIC.NoPCL.PclFolder GetRecordDirectoryAndAsk()
     {
       Helpers.MyFolders.CheckAndCreateRecordPath();
-      return NoPCL.API.Owner.Folder_FromPath(EnginesSettings.Record.RecordPath);
+      return UIC.NoPCL.API.Owner.Folder_FromPath(EnginesSettings.Record.RecordPath);
     }
 
     public Dictionary<string, string> GetMediaStoreApiFiles()

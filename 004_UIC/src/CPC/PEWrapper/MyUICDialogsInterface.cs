@@ -9,7 +9,7 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 using VOD.VodSources.VODList;
 using VOD.VodSources.VodFilesFolder;

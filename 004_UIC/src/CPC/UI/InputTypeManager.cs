@@ -6,7 +6,6 @@ using CPC.UI;
 
 namespace CPC.UI
 {
-#if DUPLICATE // built from 010_UIC/src/UIC/Managers/InputTypeManager.cs (UIC.Managers)
     public class InputTypeManager
     {
         /// <summary>
@@ -21,15 +20,15 @@ namespace CPC.UI
 
         public static string GetWayCaption(ETextInputType lo)
         {
-
+            Loc l = Loc.g;
 
             switch (lo)
             {
-                case ETextInputType.VirtualKeyboard: return Loc.g.GetString("Virtual keyboard");
-                case ETextInputType.HardwareKeyboard: return Loc.g.GetString("Hardware keyboard");
-                case ETextInputType.TextByRcNumbers: return Loc.g.GetString("Over RC numbers");
-                case ETextInputType.OnlyNumbers: return Loc.g.GetString("Channel numbers");
-                case ETextInputType.Voice: return Loc.g.GetString("Voice");
+                case ETextInputType.VirtualKeyboard: return l.GetString("Virtual keyboard");
+                case ETextInputType.HardwareKeyboard: return l.GetString("Hardware keyboard");
+                case ETextInputType.TextByRcNumbers: return l.GetString("Over RC numbers");
+                case ETextInputType.OnlyNumbers: return l.GetString("Channel numbers");
+                case ETextInputType.Voice: return l.GetString("Voice");
             }
             // Modes without a caption give an empty string.
             return "";
@@ -138,6 +137,5 @@ namespace CPC.UI
             Voice,
         }
     }
-#endif
 
 }

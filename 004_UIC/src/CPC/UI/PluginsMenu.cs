@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CPC.UI.MenuPanels;
 using BaseEngine;
+using CPC.MdiPanels;
 using EngineWrapper.ProgEngine;
 using EngineWrapper;
 
@@ -37,7 +38,7 @@ namespace CPC.UI
         /// </summary>
         public static void AddRootPluginMenuIfNeed(List<MenuPanelItem> list)
         {
-            var e = Engines.Main.Engines.Current as CPC.Engines.ProgEngine.MeldaTraEngine2;
+            var e = Engines.Main.Engines.Current as MeldaTraEngine;
             if (e != null)
             {
                 var m = e.Plugins_GetMenu();
@@ -88,7 +89,7 @@ namespace CPC.UI
             }
             else
             {
-                var e = Engines.Main.Engines.Current as CPC.Engines.ProgEngine.MeldaTraEngine2;
+                var e = Engines.Main.Engines.Current as MeldaTraEngine;
                 if (e != null)
                 {
                     e.Plugins_SendMenuCmd(item.m_ID);

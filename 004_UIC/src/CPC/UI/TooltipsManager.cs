@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Text;
 
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 using BaseTypes;
 using Providers;

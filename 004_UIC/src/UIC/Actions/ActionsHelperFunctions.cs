@@ -26,7 +26,7 @@ namespace UIC.Actions
 			{
 				// The stored copy from the channel list is changed, not the current-channel
 				// object.
-				Channel ch = ChList.ChannelList._m.FindChannel(curCh.m_ID);
+				Channel ch = ChannelList._m.FindChannel(curCh.m_ID);
 				if (ch != null)
 				{
 					// Disabled is never stored on the channel; it is saved as SideBySide.
@@ -45,7 +45,7 @@ namespace UIC.Actions
 		{
 			if (ch != null)
 			{
-				ch = ChList.ChannelList._m.FindChannel(ch.m_ID);
+				ch = ChannelList._m.FindChannel(ch.m_ID);
 				if (ch != null)
 				{
 					// The counter stops below ushort.MaxValue, so it cannot wrap to zero; at the
@@ -53,7 +53,7 @@ namespace UIC.Actions
 					if (ch.m_ChCounter + 1 < ushort.MaxValue)
 					{
 						ch.m_ChCounter++;
-						ChList.ChannelList._m.TryQuickChannelSave(ch, ch.m_ID, false);
+						ChannelList._m.TryQuickChannelSave(ch, ch.m_ID, false);
 
 						MostPoularTreeView.stAfterChannelClick(ch);
 					}

@@ -3,7 +3,7 @@ using BaseTypes;
 using ChList;
 using ChList.Storage;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Providers.Devices;
 using System.Threading.Tasks;
 

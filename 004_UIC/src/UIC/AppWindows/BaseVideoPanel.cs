@@ -1,4 +1,5 @@
 using UIC.Actions;
+using UIC.Types;
 
 namespace UIC.AppWindows
 {

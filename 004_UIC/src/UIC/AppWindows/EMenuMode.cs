@@ -1,6 +1,5 @@
 namespace UIC.AppWindows
 {
-#if DUPLICATE // built from 010_UIC/src/UIC/LeftSide/EMenuMode.cs (UIC.LeftSide.EMenuMode)
   /// <summary>
   /// The numbers follow declaration order and are saved in the instance bundle, so inserting a new
   /// entry changes what earlier saved values restore as.
@@ -61,5 +60,4 @@ namespace UIC.AppWindows
 
     RESERVED_FOR_SUBLIST_IN_PARAM2,
   }
-#endif
 }

@@ -1,6 +1,4 @@
 using UIC.MenuModels;
-using EMenuMode = UIC.LeftSide.EMenuMode;
-using MenuPanelResult = UIC.LeftSide.MenuPanelResult;
 
 namespace UIC.AppWindows
 {
@@ -17,7 +15,7 @@ namespace UIC.AppWindows
     public EMenuMode MenuMode;
     
     public Providers.Provider Provider { get { return _params as Providers.Provider; } set { _params = value; } }
-    public BaseTypes.DeviceID DeviceID { get { if (_params != null) return (BaseTypes.DeviceID)_params; return BaseTypes.DeviceID.Empty(); } set { _params = value; } }
+    public BaseTypes.DeviceID DeviceID { get { if (_params != null) return (BaseTypes.DeviceID)_params; return BaseTypes.DeviceID.Empty; } set { _params = value; } }
     public CPC.Scheduler.SchedulerItem SchedulerItem { get { return (CPC.Scheduler.SchedulerItem)_params; } set { _params = value; } }
     public Managers.AnimationManager.EEffect AnimationEffect { get { if (_params != null) return (Managers.AnimationManager.EEffect)_params; return Managers.AnimationManager.EEffect.Normal; } set { _params = value; } }
 

@@ -1,5 +1,4 @@
 using UIC.UIElementModels;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.AppWindows
 {

@@ -1,5 +1,5 @@
 using NoPCL;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Engines;
 
 using UIC.PlatformDepended;
@@ -8,12 +8,17 @@ using UIC.UIElementModels.TopButtons;
 using UIC.Layouts;
 using UIC.Actions;
 using UIC.Managers;
+using UIC.Managers.Home;
 using UIC.AppWindows;
+using UIC.Types;
 using UIC.UIElementModels.TopPanel;
+using UIC.MyUIElements;
 
 
 
 using static CPC.Customization.BaseCustom;
+using CPC.Localization;
+using UIC.AppWindows.LeftPages;
 
 using CPC.Customization;
 

@@ -7,7 +7,7 @@ namespace UIC.ChannelList
     using CPC.ChList;
     using CPC.Customization;
     using CPC.Engines.Storage;
-    using static CPC.Loc;
+    using CPC.Loc;
 
     using static UIC.ChannelList.ChannelItemBaseModel.EMode;
     using static ChList.Node.EMark;

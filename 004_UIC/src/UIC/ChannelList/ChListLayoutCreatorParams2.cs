@@ -1,7 +1,7 @@
 using ChList;
 using ChList.Tree;
 using CPC;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using Tools.ChLogos;

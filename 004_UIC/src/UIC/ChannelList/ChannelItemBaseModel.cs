@@ -7,7 +7,7 @@ namespace UIC.ChannelList
     using CPC.Customization;
     using CPC.Engines.Storage;
     using CPC.Helpers;
-    using static CPC.Loc;
+    using CPC.Loc;
     using UIC.Actions;
     using UIC.UIElementModels.List;
     using UIC.AppWindows;

@@ -1,4 +1,4 @@
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.UIElementModels.List;
 using System.Collections.Generic;
 using CPC;
@@ -10,7 +10,7 @@ using VOD;
 using System;
 using System.Threading.Tasks;
 using System.Threading;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace UIC.ChannelList
 {

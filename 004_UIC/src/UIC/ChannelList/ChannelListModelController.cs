@@ -1,5 +1,5 @@
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using System;
 using UIC.AppWindows;
 using UIC.UIElementModels;

@@ -5,7 +5,7 @@ namespace UIC.ChannelList
     using CPC.ChList;
     using CPC.Customization;
     using CPC.Engines.Scanning;
-    using static CPC.Loc;
+    using CPC.Loc;
     using static UIC.ChannelList.ChannelItemBaseModel.EMode;
 
     public class ChannelListViewSetNodesParams

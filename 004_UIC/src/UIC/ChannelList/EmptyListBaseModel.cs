@@ -6,7 +6,7 @@ namespace UIC.ChannelList
     using CPC.ChList;
     using CPC.Customization;
     using CPC.Drawings;
-    using static CPC.Loc;
+    using CPC.Loc;
     using static UIC.Options;
 
     using static CPC.Loc.g;

@@ -2,7 +2,7 @@ namespace UIC.Customization
 {
     using CPC;
     using CPC.Customization;
-    using static CPC.Loc;
+    using CPC.Loc;
     using UIC.Drawings;
     using UIC.Helpers;
     using UIC.LeftSide;

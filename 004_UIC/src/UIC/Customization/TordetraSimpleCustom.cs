@@ -13,7 +13,7 @@ namespace UIC.Customization
     using BaseTypes;
     using CPC;
     using CPC.Customization;
-    using static CPC.Loc;
+    using CPC.Loc;
     using UIC.Actions;
     using UIC.AppWindows;
     using UIC.Drawings;

@@ -3,6 +3,11 @@ using UIC.UIElementModels.List;
 using EPG.Data;
 using Tools;
 using System.Xml.Serialization;
+using UIC.Settings;
+using UIC.GraphicsFramework;
+using CPC.Graphics;
+using UIC.GraphicsFramework.FSkin;
+using UIC.GraphicsFramework.Addons;
 using BaseTypes;
 
 namespace UIC.Epg

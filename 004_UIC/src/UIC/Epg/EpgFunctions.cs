@@ -4,10 +4,10 @@ using System.Xml.Serialization;
 using UIC.OptionsElements;
 using CPC.Scheduler;
 using BaseTypes;
+using CPC.TV;
 using UIC.PopupDialogs;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.AppWindows;
-using SchedulerOptions = UIC.OptionsElements.SchedulerOptions;
 
 namespace UIC.Epg
 {
@@ -64,10 +64,10 @@ namespace UIC.Epg
             else
             {
                 e.isNew = true;
-                e.SchedulerItem = new SchedulerItem(EType.Reminder, ev.UtcTimeAsDT);
+                e.SchedulerItem = new SchedulerItem(EType.REMINDER, ev.UtcTimeAsDT);
                 e.SchedulerItem.m_Duration = ev.DurationAsTS;
                 e.SchedulerItem.m_ChannelID = ch.OrigenalChannel.m_ID;
-                BaseTypes.EpgEventText text = ev.GetDefaultEpgText(lngID);
+                EPG.Data.EpgEventText text = ev.GetDefaultEpgText(lngID);
                 // The reminder name is the caption and description joined with a space.
                 e.SchedulerItem.m_Name = text.Caption + " " + text.Description;
             }
@@ -76,7 +76,7 @@ namespace UIC.Epg
         }
 
 
-        public static String GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, BaseTypes.EpgEventText text)
+        public static String GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, EPG.Data.EpgEventText text)
         {
             string ret = text.Description;
 

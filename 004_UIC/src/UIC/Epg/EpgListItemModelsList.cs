@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using UIC.Epg.ProgTime;
 using EPG.Data;
 using CPC.Scheduler;
+using CPC.TV;
 using BaseTypes;
 using CPC.Customization;
 

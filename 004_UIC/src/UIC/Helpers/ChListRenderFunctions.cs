@@ -6,7 +6,9 @@ using CPC.Engines;
 using UIC.AppWindows;
 using UIC.LeftMenuPages;
 using Providers;
-using static CPC.Loc;
+using UIC.Colors.Comboboxes;
+using BaseTypes.Models;
+using CPC.Loc;
 using CPC.Customization;
 using ProvidersEngine;
 using UIC.TVSources;
@@ -14,7 +16,10 @@ using BaseEngine;
 using UIC.UIElemetModels;
 using UIC.UIElemetModels.CheckBox;
 using CPC;
+using UIC.AppWindows.Items;
+using IpcProtocol;
 using Tools;
+using FuncLib;
 namespace UIC.Helpers
 {
 	public class ChListRenderFunctions

@@ -6,9 +6,9 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 using UIC.UIElementModels.TopPanel;
 using UIC.Layouts;
+using UIC.Types;
 using UIC.AppWindows;
 using static CPC.Customization.BaseCustom;
-using UIC.UIElementModels.SearchPanel;
 
 
 

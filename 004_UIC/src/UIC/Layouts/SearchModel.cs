@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using CPC.Customization;
 
 using NoPCL;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 using UIC.PlatformDepended;
 using UIC.UIElementModels;
@@ -16,6 +16,7 @@ using UIC.Managers;
 
 using UIC.Actions;
 using UIC.AppWindows;
+using UIC.Types;
 using UIC.MultiChannel;
 using static CPC.Customization.BaseCustom;
 

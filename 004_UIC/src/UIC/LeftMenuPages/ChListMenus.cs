@@ -2,12 +2,14 @@ using ChList;
 using ChList.Storage;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
+using CPC.Settings;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.Helpers;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
+using UIC.PlatformDepended.VLC;
 using UIC.PopupDialogs;
 
 namespace UIC.LeftMenuPages

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ChList;
+using CPC.Utils;
 using ProvidersEngine.Scheduler;
 using UIC.Actions;
 using UIC.MenuPanels;

@@ -1,4 +1,3 @@
-using EMenuMode = UIC.LeftSide.EMenuMode;
 namespace UIC.LeftMenuPages
 {
     using CPC;

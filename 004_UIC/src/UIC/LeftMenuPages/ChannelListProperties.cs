@@ -1,3 +1,4 @@
+using BaseUtils;
 using ChList;
 using ChList.Storage;
 using ChList.Tree;
@@ -5,8 +6,11 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.Loc.Languages;
+using CPC.PlatformDepended;
+using CPC.Settings;
+using Filtering;
 using Providers;
 using Providers.Devices;
 using System;
@@ -16,7 +20,8 @@ using UIC;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftMenuPages.ChListModel;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
+using UIC.PlatformDepended.VLC;
 using UIC.PopupDialogs;
 using UIC.TVSources;
 using UIC.UIElementModels;
@@ -123,7 +128,7 @@ namespace UIC.LeftMenuPages
             UIElementModelsViewCreator.Factory.CreateDivLiveView(creator.RootGroup);
 			if (!bFavorites && !bMostPopular)
 			{
-				List<BaseTypes.Channel> allChannels = ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
+				List<BaseTypes.Channel> allChannels = ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
 				this._ScanPoints = InfoFunctions.GetScanPoints(allChannels);
 				// Source checkboxes appear only when the base holds more than one scan point,
 				// because with one source there is nothing to choose.
@@ -286,7 +291,7 @@ namespace UIC.LeftMenuPages
 				}
 				this._Tree.Parameters.SetScanPoints(list);
 			}
-			List<BaseTypes.Channel> subChannelListProc = ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
+			List<BaseTypes.Channel> subChannelListProc = ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null);
 			// In new-form mode the tree is always rebuilt, regrouped and saved, whatever the
 			// change result. The channel list is saved as well.
 			if (this.m_bNewFormMode)
@@ -301,7 +306,7 @@ namespace UIC.LeftMenuPages
 				}
 				_Tree.Creator_Regroup(unknow);
 				_Tree.Save(null);
-				ChList.ChannelList._m.Save(new SaveParameters());
+				ChannelList._m.Save(new SaveParameters());
 			}
 			else
 			{
@@ -328,7 +333,7 @@ namespace UIC.LeftMenuPages
 			}
 			// Null when this tree is not the one on screen; in that case no view refresh is
 			// needed.
-			IUIChannelTree uIChannelTree = (ChList.ChannelList._m.GetUiChannelTreeIfCurrent(this._Tree));
+			IUIChannelTree uIChannelTree = (ChannelList._m.GetUiChannelTreeIfCurrent(this._Tree));
 			if (this._Tree is MostPopularTree)
 			{
 				ChListOptions._m.m_MostPopularSettings.Save();
@@ -407,7 +412,7 @@ namespace UIC.LeftMenuPages
 
 		private void DoClearTree()
 		{
-			ChList.ChannelList._m.ClearMostPopular();
+			ChannelList._m.ClearMostPopular();
 			this.UpdateCounter();
 		}
 

@@ -1,14 +1,15 @@
 using ChList;
 using ChList.Tree;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
+using CPC.Settings;
 using System.Collections.Generic;
 using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages.ChListModel;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {
@@ -41,7 +42,7 @@ namespace UIC.LeftMenuPages
 
 		private void UndeleteNode(ChList.Node node)
 		{
-            ChannelTree currentTree = ChList.ChannelList._m.GetCurrentTree();
+            ChannelTree currentTree = ChannelList._m.GetCurrentTree();
 			if (currentTree == null)
 			{
 				return;

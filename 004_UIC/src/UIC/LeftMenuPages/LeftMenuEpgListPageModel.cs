@@ -3,8 +3,7 @@ using UIC.Epg;
 using UIC.MenuModels;
 using UIC.UIElementModels;
 using BaseTypes;
-using static CPC.Loc;
-using UIC.RightSide.UicEpg;
+using CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {

@@ -4,19 +4,21 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 
-using static CPC.Loc;
+using CPC.Loc;
 
 using CPC.Customization;
+using CPC.Customization.Features;
 
 using UIC.Helpers;
 using ChList;
 using BaseTypes;
 using CPC.Engines.Settings;
 using NoPCL;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.MultiChannel;
 using CPC;
 using CPC.Engines;
+using CPC.Configurations.ProgTv;
 using UIC.OptionsPages;
 using UIC.PD.WinLicense;
 using UIC.Teletext;

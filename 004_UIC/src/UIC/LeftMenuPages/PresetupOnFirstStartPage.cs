@@ -1,8 +1,9 @@
 using BaseTypes;
 using CPC;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
+using CPC.Settings;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,7 +15,7 @@ using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.Folder;
 using static UIC.LeftMenuPages.LeftMenuPageModelContext;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace UIC.LeftMenuPages
 {

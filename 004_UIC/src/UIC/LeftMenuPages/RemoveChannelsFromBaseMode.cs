@@ -3,7 +3,9 @@ using ChList;
 using ChList.Storage;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using static CPC.PlatformDepended;
+using CPC.ParserEvents;
+using CPC.PlatformDepended;
+using CPC.Settings;
 using Providers;
 using Providers.Devices;
 using System.Collections.Generic;
@@ -11,13 +13,14 @@ using System.Threading.Tasks;
 using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages.ChListModel;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
+using UIC.PlatformDepended.VLC;
 using UIC.PopupDialogs;
 using UIC.TVSources;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.LeftMenuPages
 {
@@ -29,7 +32,7 @@ namespace UIC.LeftMenuPages
 	{
 		public RemoveChannelsFromBaseMode(object parentView, LeftMenuPageModelContext.ContextParams cp, MenuPanelInitParams imps) : base(cp)
 		{
-			foreach(InfoFunctions.ShortProviderIDAndCounter shortProviderIDAndCounter in InfoFunctions.GetScanPointsAndCount(ChList.ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null)))
+			foreach(InfoFunctions.ShortProviderIDAndCounter shortProviderIDAndCounter in InfoFunctions.GetScanPointsAndCount(ChannelList._m.GetSubChannelListProc(ESubListType.All, null, null)))
 			{
 				ShortProviderID id = shortProviderIDAndCounter.ID;
 				string name = ProvidersManager.stGetProviderCaptionByShortProviderID(id);

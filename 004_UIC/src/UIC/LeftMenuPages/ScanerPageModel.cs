@@ -7,17 +7,18 @@ using Providers;
 using ChList;
 using CPC.Scanner;
 using UIC.UIElementModels;
-using static UIC.UIElementModels.UIElementModelsViewCreator;
+using UIC.UIElementModels.UIElementModelsViewCreator;
 using UIC.UIElementModels.Scanner;
 using UIC.MultiChannel;
 using UIC.TVSources;
 using UIC.MenuModels;
 using UIC.AppWindows;
+using UIC.Tools;
 using UIC.Helpers;
 using CPC;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 namespace UIC.LeftMenuPages
 {
@@ -58,7 +59,7 @@ namespace UIC.LeftMenuPages
         bool _bIsNetworkMode; bool _bIsWorking; BaseListKeyImp _BaseListKeyImp;
         System.Threading.Timer _Timer;
         ChannelsScannerProcessor _ScannerProcessor;
-        ScannerParams _Params;
+        ChannelsScannerParams _Params;
         /// <summary>
         /// Serialises access to the scanner processor between the timer thread and UI code.
         /// </summary>
@@ -93,7 +94,7 @@ namespace UIC.LeftMenuPages
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ScannerParams(imps.Provider);
+                _Params = new ChannelsScannerParams(imps.Provider);
             }
             else
             {
@@ -109,7 +110,7 @@ namespace UIC.LeftMenuPages
 
                     Provider fp = ProvidersManager._m.FindProviderForDeviceID(ldevid);
 
-                    _Params = new ScannerParams(fp);
+                    _Params = new ChannelsScannerParams(fp);
                 }
                 else _Params = null;
             }                

@@ -4,6 +4,7 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Scheduler;
+using CPC.Tuners.NET;
 using NoPCL;
 using Providers;
 using System;
@@ -11,6 +12,7 @@ using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide.ChListModel;
+using UIC.LeftSide.MenuPage;
 using UIC.LeftSide.OtherPages;
 using UIC.Managers;
 using UIC.MenuModels;
@@ -24,7 +26,7 @@ using UIC.TVSources;
 using UIC.TVSources.Helpers;
 using UIC.UIElementModels;
 using static CPC.Customization.BaseCustom;
-using ExchangeHub.AppUpdate;
+using static ExchangeHub.AppUpdate;
 using static UIC.AppWindows.LeftSideStates;
 using static UIC.Helpers.ShortFunctions;
 using static UIC.LeftSide.ChListModel.ChannelListPageModel;
@@ -407,7 +409,7 @@ namespace UIC.LeftSide
 					// item back into p through ref.
 					return new AboutMePage (p.Parent, p.cp, ref p.FocusedItem);
 				case ELeftSideMode.AboutMe_Credits:
-					return new OtherPages.AboutCreaditsPage (p.Parent, p.cp);
+					return new AboutCreaditsPage (p.Parent, p.cp);
 				case ELeftSideMode.UpdatingStatus:
 					return new UpdatingStatusPage (p.Parent, p.cp);
 

@@ -7,8 +7,7 @@ using UIC.LeftSide;
 using UIC.Managers;
 using UIC.MenuModels;
 using UIC.UIElementModels;
-using BaseEngine;
-using TvSourceItem = Providers.TvSourceItem;
+using static BaseEngine;
 
 namespace UIC.LeftSide
 {
@@ -35,7 +34,7 @@ namespace UIC.LeftSide
 		/// Unboxing cast: it throws if the slot holds anything other than a DeviceID. Null reads as
 		/// Empty.
 		/// </summary>
-		public BaseTypes.DeviceID					DeviceID 		{ get { if (_params != null) return (BaseTypes.DeviceID)_params; return BaseTypes.DeviceID.Empty(); } set { _params = value; } }
+		public BaseTypes.DeviceID					DeviceID 		{ get { if (_params != null) return (BaseTypes.DeviceID)_params; return BaseTypes.DeviceID.Empty; } set { _params = value; } }
 		/// <summary>
 		/// Direct cast: it throws if the slot holds another type; null comes back as null.
 		/// </summary>

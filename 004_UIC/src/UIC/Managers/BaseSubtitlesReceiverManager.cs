@@ -1,10 +1,10 @@
 using CPC;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using System;
 using System.Timers;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace UIC.Managers
 {

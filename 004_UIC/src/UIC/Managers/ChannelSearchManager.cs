@@ -3,6 +3,10 @@ using CPC;
 using CPC.Engines;
 using UIC.AppWindows;
 using UIC.Engines;
+using UIC.Engines.Timeline;
+using UIC.Engines.VOD;
+using UIC.EPG;
+using UIC.EPG.Lib;
 using UIC.Helpers;
 using UIC.LeftSide;
 using UIC.Managers;
@@ -12,6 +16,7 @@ using UIC.RightSide;
 using UIC.UIElementModels.SearchPanel;
 using BaseTypes;
 using System;
+using UIC.UIElementModels.VodLeftMenu;
 using UIC.RightSide.UicVOD;
 
 namespace UIC.Managers
@@ -259,12 +264,12 @@ namespace UIC.Managers
         public bool IsNeedSearchOptionsButton()
         { 
 
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.LG_WEB_OS)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.CpcPlatformKeyEnum.LG_WEB_OS)
             {
                 return false;
             }
 
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.HBBTV)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.GlobalCPC.CpcPlatformKeyEnum.HBBTV)
             {
                 return false;
             }

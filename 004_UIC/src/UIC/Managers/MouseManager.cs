@@ -1,4 +1,4 @@
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.UIC.MenuModels;
 using CPC.VideoWindows;
 

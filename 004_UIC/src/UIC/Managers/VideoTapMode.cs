@@ -3,7 +3,7 @@ using CPC.Customization;
 using CPC.Engines;
 using System;
 using CPC.Runtime;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.DialogPanels;

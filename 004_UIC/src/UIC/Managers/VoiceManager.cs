@@ -1,11 +1,11 @@
 using CPC;
 using CPC.Customization;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using System;
 using CPC.Engines;
 using UIC.AppWindows;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels.SearchPanel;
 

@@ -1,5 +1,5 @@
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using BaseTypes;
 using Tools;
 using NoPCL;

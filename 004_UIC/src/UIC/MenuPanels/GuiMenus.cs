@@ -1,3 +1,4 @@
+using CPC.Utils;
 using BaseTypes;
 
 using ProvidersEngine.Scheduler;

@@ -2,10 +2,13 @@ using System.Threading;
 using CPC;
 using CPC.UI;
 using NoPCL;
+using UIC.Defs;
 using UIC.Helpers;
 using UIC.UIElemetModels;
 using UIC.Managers;
-using static CPC.Loc;
+using CPC.Loc;
+using CPC.Utils;
+using UIC.BaseBinders;
 using UIC.Actions;
 using UIC.UIManager;
 

@@ -6,7 +6,7 @@ using UIC.Actions;
 using UIC.PlatformDepended;
 using UIC.OSD.Screen;
 using UIC.LeftSide;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels;
 using UIC.Helpers;
 using UIC.UIElementModels.SearchPanel;

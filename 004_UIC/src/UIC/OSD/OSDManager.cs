@@ -2,8 +2,8 @@ namespace UIC.OSD
 {
     using CPC;
     using CPC.Engines;
-    using static CPC.Loc;
-    using static CPC.PlatformDepended;
+    using CPC.Loc;
+    using CPC.PlatformDepended;
     using System;
     using System.Text;
     using BaseEngine;

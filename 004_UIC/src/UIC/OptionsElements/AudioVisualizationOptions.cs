@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using BaseTypes;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using Tools;
 using UIC.AppWindows;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 namespace UIC.OptionsElements {

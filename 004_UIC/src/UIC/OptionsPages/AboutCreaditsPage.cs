@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using UIC.LeftMenuPages;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Customization;
 
 namespace UIC.OptionsPages

@@ -1,12 +1,15 @@
 using System;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
+using UIC.Specific;
 using UIC.UIElementModels;
 using UIC.UIElementModels.Folder;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.NoPCL;
+using CPC.PlatformDepended;
 using System.IO;
 using Tools;
+using CPC.CustomPopups;
 using System.Text;
 using System.Threading.Tasks;
 using NoPCLImp;

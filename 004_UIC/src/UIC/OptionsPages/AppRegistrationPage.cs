@@ -1,16 +1,17 @@
 using CPC.Engines.ProgEngine;
-using EPG;
+using CPC.EPG;
 using CPC.Helpers;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.Options;
+using CPC.PlatformDepended;
 using CPC.UI;
+using CPC.Utils;
 using System;
 using System.Text;
 using UIC.Engines.ProgEngine;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels;
-using UIC.UIElementModels;
 
 
 namespace UIC.OptionsPages

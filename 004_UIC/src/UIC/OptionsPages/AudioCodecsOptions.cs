@@ -1,8 +1,9 @@
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;
+using UIC.RightSide.RightPageViewer;
 using UIC.UIElementModels;
 
 namespace UIC.OptionsPages

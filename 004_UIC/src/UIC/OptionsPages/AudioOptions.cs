@@ -1,6 +1,6 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;
@@ -81,8 +81,8 @@ namespace UIC.OptionsPages
 
 				if (GlobalCPC.CpcPlatform == ECpcPlatform.WindowsWPF)
 				{
-					_MuteOnMinimize = UIElementModels.UIElementModelsViewCreator.Factory.CreateProgDVBElement(
-						this, UIElementModels.EProgDVBElements.MuteMinization);
+					_MuteOnMinimize = UIElementModels.UIElementModelsViewCreator.Factory.CreateMeldaTraElement(
+						this, UIElementModels.EMeldaTraElements.MuteMinization);
 				}
 
 				if (!Manager.Current.IsHide(BaseCustom.EHideFlags.OptionsForTV))

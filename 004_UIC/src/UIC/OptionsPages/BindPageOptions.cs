@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
 using UIC.Actions;
 using UIC.UIElementModels;

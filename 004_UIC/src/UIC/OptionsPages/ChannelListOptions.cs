@@ -5,7 +5,7 @@ using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.Folder;
 using UIC.OptionsPages.Helpers;
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using ChList;
 using Tools.ChLogos;
 

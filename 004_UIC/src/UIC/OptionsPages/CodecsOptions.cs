@@ -1,6 +1,6 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines.ProgEngine;
 using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;

@@ -1,6 +1,6 @@
 using System.Text;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

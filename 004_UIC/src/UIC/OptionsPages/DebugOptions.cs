@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 using System.Text;
 using UIC.LeftSide;

@@ -39,12 +39,12 @@ namespace UIC.OptionsPages
 
             new LabelModel(this, creator.RootGroup, CPC.Loc.g.GetString("DemuxHint"), false, false, false);
             UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
-            _NoGraph = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, UIC.UIElementModels.EProgDVBElements.ChWithoutPlayback);
+            _NoGraph = UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, UIC.UIElementModels.EMeldaTraElements.ChWithoutPlayback);
 
             UIElementModelsViewCreator.Factory.CreateDivLiveView(Creator.RootGroup);
-            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, UIC.UIElementModels.EProgDVBElements.CloseChannelWhenFile);
-            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, UIC.UIElementModels.EProgDVBElements.DualTuner);
-            UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, UIC.UIElementModels.EProgDVBElements.PipWindowSize);
+            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, UIC.UIElementModels.EMeldaTraElements.CloseChannelWhenFile);
+            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, UIC.UIElementModels.EMeldaTraElements.DualTuner);
+            UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, UIC.UIElementModels.EMeldaTraElements.PipWindowSize);
             if (CPC.Customization.GlobalCPC.IsLibVlcPossible)
             {
                 new Helpers.LibVlcOptionsHelpler(this, true);

@@ -3,13 +3,14 @@ using System.Text;
 
 using CPC.Customization;
 using CPC.Engines;
+using CPC.Engines.Controls;
 using CPC.Engines.ProgEngine;
 
 using CPC.Engines.Settings;
 
 using BaseEngine;
-using static CPC.PlatformDepended;
-using static CPC.Loc;
+using CPC.PlatformDepended;
+using CPC.Loc;
 using static UIC.OptionsPages.Helpers.Helpers2;
 
 using UIC.LeftSide;
@@ -17,7 +18,9 @@ using UIC.PlatformDepended;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
+using UIC.UIElementModels.EditBox;
 using UIC.UIElementModels.NumberUpDownPanel;
+using UIC.UIElementModels.RadioButtonBoolPanel;
 using UIC.RightSide;
 using UIC.TopMenu;
 using UIC.OptionsPages.Helpers;

@@ -9,7 +9,6 @@ using UIC.LeftSide;
 using UIC.OptionsPages.Helpers;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
-using CheckBox = UIC.UIElementModels.CheckBox;
 
 namespace UIC.OptionsPages
 {
@@ -103,7 +102,7 @@ namespace UIC.OptionsPages
             bool bSomethingVisibled = false;
             if (CPC.Customization.GlobalCPC.IsExternalPossible)
             {
-                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android)
+                if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.CpcPlatform.Android)
                 {
                     bSomethingVisibled = true;
                     _ExternalPlayers = new UIElementModels.ComboBox.ExternalPlayers(this);

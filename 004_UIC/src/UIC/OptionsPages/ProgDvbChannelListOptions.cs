@@ -2,11 +2,13 @@ using BaseEngine;
 using CPC;
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using System.Collections.Generic;
 using System.Text;
+using UIC.EpgGridPlaylistSimpleItems;
 using UIC.LeftSide;
+using UIC.Models;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

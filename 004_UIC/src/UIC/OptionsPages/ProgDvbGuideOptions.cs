@@ -1,12 +1,15 @@
+using ProgData.Scanners;
 using BaseEngine;
 using CPC;
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using System;
 using System.Text;
+using UIC.EpgGridPlaylistSimpleItems;
 using UIC.LeftSide;
+using UIC.Models;
 using UIC.PopupDialogs;
 using UIC.TVSources.Helpers;
 using UIC.UIElementModels;

@@ -1,5 +1,5 @@
 using System;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;

@@ -15,12 +15,12 @@ namespace UIC.OptionsPages
         {
             var f = UIElementModelsViewCreator.Factory;
 
-            f.CreateProgDVBElement(this, EProgDVBElements.UsingNIT);
-            f.CreateProgDVBElement(this, EProgDVBElements.ScanDelay);
+            f.CreateMeldaTraElement(this, EMeldaTraElements.UsingNIT);
+            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanDelay);
             f.CreateDivLiveView(cp.Creator.RootGroup);
-            f.CreateProgDVBElement(this, EProgDVBElements.ScanWatchLabel);
-            f.CreateProgDVBElement(this, EProgDVBElements.ScanPAT);
-            f.CreateProgDVBElement(this, EProgDVBElements.ScanPMT);
+            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanWatchLabel);
+            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanPAT);
+            f.CreateMeldaTraElement(this, EMeldaTraElements.ScanPMT);
 
         }
 

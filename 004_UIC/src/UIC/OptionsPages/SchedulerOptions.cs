@@ -18,7 +18,7 @@ namespace UIC.OptionsPages
         {
             UIElementModelsViewCreator creator = cp.Creator;
 
-            _schMode = UIElementModelsViewCreator.Factory.CreateProgDVBElement(this, UIC.UIElementModels.EProgDVBElements.SchMode);
+            _schMode = UIElementModelsViewCreator.Factory.CreateMeldaTraElement(this, UIC.UIElementModels.EMeldaTraElements.SchMode);
 
             // Login and password fields exist only on iOS, Windows and Oasis; elsewhere they stay
             // null.

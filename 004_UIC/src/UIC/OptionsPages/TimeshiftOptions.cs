@@ -10,6 +10,7 @@ using UIC.OptionsPages.Helpers;
 using UIC.OptionsPages;
 using CPC.Engines.Settings;
 using CPC.Engines.Main;
+using CPC.Typ;
 
 namespace UIC.OptionsPages
 {

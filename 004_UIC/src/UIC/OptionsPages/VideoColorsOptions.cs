@@ -5,8 +5,10 @@ using CPC.Engines.Settings;
 using System;
 using System.Collections.Generic;
 
+using UIC.Initializers;
 using UIC.LeftSide;
 using UIC.Managers;
+using UIC.UIControls;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TrackBar;
 

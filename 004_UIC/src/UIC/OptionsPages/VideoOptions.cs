@@ -1,13 +1,15 @@
 using CPC.Customization;
+using CPC.Initializers;
 
 
+using UIC.Initializers;
 using UIC.LeftSide;
 using UIC.Managers;
 using UIC.OptionsPages.Helpers;
+using UIC.UIControls;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
-using CPC.Engines.Settings;
 
 namespace UIC.OptionsPages
 {

@@ -1,7 +1,7 @@
 using UIC.Actions;
 using BaseTypes;
 using CPC.Helpers;
-using static CPC.Loc;
+using CPC.Loc;
 using ChList;
 using UIC.UIElementModels.SearchPanel;
 using UIC.UIElementModels;

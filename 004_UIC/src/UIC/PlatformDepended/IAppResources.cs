@@ -2,7 +2,7 @@ using System;
 using UIC.Actions;
 using BaseTypes;
 using CPC.Helpers;
-using static CPC.Loc;
+using CPC.Loc;
 using System.IO;
 
 

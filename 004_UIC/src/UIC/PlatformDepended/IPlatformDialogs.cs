@@ -6,7 +6,7 @@ using System.IO;
 using UIC.LeftSide;
 using UIC.DialogPanels;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels.SearchPanel;
 using UIC.PopupDialogs;
 using UIC.Display_and_GUI_Management;

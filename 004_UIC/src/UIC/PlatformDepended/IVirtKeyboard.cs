@@ -3,7 +3,7 @@ using System;
 using UIC.Actions;
 using BaseTypes;
 using CPC.Helpers;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.UIElementModels.SearchPanel;
 
 namespace UIC.PlatformDepended

@@ -1,6 +1,6 @@
 using System.Text;
 using UIC.DialogPanels;
-using static CPC.Loc;
+using CPC.Loc;
 using BaseEngine;
 using UIC.LeftSide;
 using UIC.PlatformDepended;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using PlatformDependExecuter = CPC.PlatformDepended.Sync;
 using LeftSideBasePage = UIC.LeftSide.LeftSideBasePage;
-using static CPC.Loc;
+using CPC.Loc;
 
 using CheckBox = UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels;

@@ -1,5 +1,7 @@
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
+using Layout;
+using LayoutHelpers;
 using NoPCL;
 using UIC.LeftSide;
 using UIC.UIElementModels;

@@ -1,7 +1,8 @@
 using UIC.UIElementModels;
+using UIC.Tools;
 
 
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Managers;
 using NoPCL;
 

@@ -1,5 +1,7 @@
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
+using Layout;
+using LayoutHelpers;
 using UIC.Actions;
 using UIC.UIElementModels;
 namespace UIC.PopupDialogs

@@ -1,5 +1,5 @@
 using UIC.AppWindows;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels;
 using UIC.LeftSide;
 

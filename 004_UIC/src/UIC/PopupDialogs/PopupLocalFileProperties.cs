@@ -3,12 +3,13 @@ using ChList;
 using ChList.Storage;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
+using Layout;
+using LayoutHelpers;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TextBox;
-using IOnChangeSelectedChannel = UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel;
 namespace UIC.PopupDialogs
 {
 	internal class PopupLocalFileProperties : PopupLeftSideBasePage, IOnChangeSelectedChannel
@@ -115,7 +116,7 @@ namespace UIC.PopupDialogs
 			}
 			if (flag)
 			{
-				ChList.ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
+				ChannelList._m.OnCaptionUpdate(_Channel.m_ID);
 			}
 			return eApplyDialogResult;
 		}
@@ -124,7 +125,7 @@ namespace UIC.PopupDialogs
 		{
 			if (ApplyOptions() != 0)
 			{
-				ChList.ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChannelsStorage.EQickSaveFields.None);
+				ChannelList._m.TrySaveSingleChannelFromBase(_Channel, ChannelsStorage.EQickSaveFields.None);
 			}
 			return EResult.Normal;
 		}

@@ -1,9 +1,10 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
+using Layout;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 namespace UIC.PopupDialogs

@@ -1,7 +1,9 @@
 using System.Threading.Tasks;
 using ChList;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
+using Layout;
+using LayoutHelpers;
 using NoPCL;
 using UIC.LeftSide;
 using UIC.UIElementModels;

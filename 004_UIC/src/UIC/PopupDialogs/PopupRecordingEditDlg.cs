@@ -1,5 +1,7 @@
 using BaseEngine;
-using static CPC.Loc;
+using CPC.Loc;
+using Layout;
+using LayoutHelpers;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 namespace UIC.PopupDialogs

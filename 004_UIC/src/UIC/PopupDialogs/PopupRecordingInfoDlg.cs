@@ -2,7 +2,7 @@ using System;
 using BaseTypes;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 
 namespace UIC.PopupDialogs

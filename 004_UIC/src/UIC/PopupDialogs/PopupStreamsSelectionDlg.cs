@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BaseEngine;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines;
 
 namespace UIC.PopupDialogs

@@ -3,7 +3,6 @@ namespace UIC.PopupDialogs
     using UIC.LeftMenuPages;
     using UIC.UIElementModels;
 
-#if DUPLICATE // built from 004_UIC/src/UIC/PopupDialogs/EUIElementsDialogID.cs
     /// <summary>
     /// Identifiers passed to Create; Unknown has no case there and yields null.
     /// </summary>
@@ -29,7 +28,6 @@ namespace UIC.PopupDialogs
         DoReminder,
         ReminderPropertiesTask,
     }
-#endif
 
 	/// <summary>
 	/// Base context for popup dialogs. It is built without state or creator, and InitElements fills

@@ -1,9 +1,9 @@
 using System;
 using BaseEngine;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using NoPCL;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;

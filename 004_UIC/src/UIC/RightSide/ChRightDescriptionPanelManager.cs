@@ -3,7 +3,7 @@ using CPC;
 using CPC.Engines;
 using CPC.Menu;
 using CPC.MyDrawing;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Draw;
 using EPG;
 using EPG.Data;

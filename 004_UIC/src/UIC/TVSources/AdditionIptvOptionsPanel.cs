@@ -4,11 +4,14 @@ using Providers;
 using Providers.Devices;
 using BaseTypes;
 using ProvidersEngine;
+using UIC.UIElemetModels.DigitText;
+using UIC.UIElemetModels.NumberUpDownPanel;
+using UIC.UIElemetModels.TextBox;
+using UIC.UIElemetModels.TextUpDownPanel;
+using UIC.UIElemetModels.RadioButtons;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElementModels;
-using UIC.UIElementModels.CheckBox;
-using UIC.UIElementModels.ComboBox;
-using UIC.UIElementModels.NumberUpDownPanel;
+using UIC.UIElemetModels.CheckBox;
+using UIC.Colors.Comboboxes;
 
 namespace UIC.TVSources
 {
@@ -21,7 +24,7 @@ namespace UIC.TVSources
 	{
 		ButtonModel
 			_AdditionOptionsButton;
-		UIElemetModels.ComboBox.ProviderEpgShift
+		ProviderEpgShift
 			_ProviderEpgShift;
 		IntervalOfUpdates
 			_IntervalOfUpdates;
@@ -61,7 +64,7 @@ namespace UIC.TVSources
 			_Creator = c.Creater;
 			_bEdemMode = bEdemMode;
 			_AdditionOptionsButton = new ButtonModel(c, c.Creater.RootGroup, CPC.Loc.g.GetString("Addition options"), null, ShowAdditionOptions);
-			_ProviderEpgShift = new UIElemetModels.ComboBox.ProviderEpgShift(c, CustomListProvider.GetBaseNetProviderType());
+			_ProviderEpgShift = new ProviderEpgShift(c, CustomListProvider.GetBaseNetProviderType());
 			_ProviderEpgShift.SetVisible(false);
 			
 			_ImportGuidUrlFromM3u = new ImportGuidUrlFromM3u(c, CustomListProvider);

@@ -1,5 +1,5 @@
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using UIC.LeftSide;
 using UIC.TVSources.Helpers;

@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Scanner;
 using Providers;
 using UIC.LeftSide;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IDiseqTreeComparerDialogs = UIC.DialogPanels.TVSourcesDlgPanel.IDiseqTreeComparerDialogs;
 
 namespace UIC.TVSources
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BaseTypes;
 using CPC.Engines;
 using UIC.Actions;
-using IDiseqTreeComparerDialogs = UIC.DialogPanels.TVSourcesDlgPanel.IDiseqTreeComparerDialogs;
 
 namespace UIC.TVSources
 {

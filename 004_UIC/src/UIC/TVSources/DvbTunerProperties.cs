@@ -5,14 +5,14 @@ using Providers;
 using UIC.LeftSide;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels;
+using UIC.LeftMenuPages.TVSources.ProvidersDlg.DVB;
 using UIC.RightSide;
 using Tools;
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
 using BaseTypes;
 using ExchangeHub;
-using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB;
 
 namespace UIC.TVSources
 {

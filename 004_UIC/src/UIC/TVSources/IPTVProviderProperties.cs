@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
@@ -6,6 +6,7 @@ using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
 using Providers.Devices;
+using UIC.AppElements;
 using UIC.RightSide;
 using UIC.TVSources.Helpers;
 using UIC.UIElementModels.ComboBox;

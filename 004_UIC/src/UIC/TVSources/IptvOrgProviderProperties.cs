@@ -1,16 +1,17 @@
-using static CPC.Loc;
+using CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
+using UIC.AppElements;
 using UIC.RightSide;
 using UIC.TVSources.Helpers;
 using UIC.UIElementModels.ComboBox;
 using System.Net.Http;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.UIElementModels.TextBox;
 using CPC.Customization;
 

@@ -8,7 +8,8 @@ using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using UIC.LeftMenuPages.TVSources.ProvidersDlg.DVB;
+using CPC.Loc;
 using UIC.AppWindows;
 using CPC.Customization;
 

@@ -1,13 +1,15 @@
 using System;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using static UIC.AppWindows.AppWindow;
 using Providers;
+using UIC.AppElements;
 using UIC.RightSide;
 using UIC.UIElementModels.Folder;
 using UIC.UIElementModels.TextBox;
 using Providers.LocalFiles;
+using Providers.LocalFiles.FoldersIndexer;
 using UIC.UIElementModels.CheckBox;
 
 namespace UIC.TVSources

@@ -1,8 +1,13 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using Providers;
+using UIC.UIElemetModels.DigitText;
+using UIC.UIElemetModels.NumberUpDownPanel;
+using UIC.UIElemetModels.TextBox;
+using UIC.UIElemetModels.TextUpDownPanel;
+using UIC.UIElemetModels.RadioButtons;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElementModels;
+using UIC.UIElemetModels.CheckBox;
 
 namespace UIC.TVSources
 {

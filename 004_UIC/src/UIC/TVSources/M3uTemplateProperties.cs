@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using static UIC.AppWindows.AppWindow;

@@ -1,10 +1,14 @@
 using UIC.LeftMenuPages;
 using Providers;
 using ProvidersEngine;
+using UIC.Colors.Comboboxes;
 using BaseTypes;
 using UIC.UIElemetModels;
+using UIC.UIElemetModels.TextBox;
+using UIC.UIElemetModels.RadioButtons;
 using UIC.TVSources.PelroFen;
 using UIC.TVSources.Helpers;
+using UIC.UIElemetModels.DivLow;
 using CPC.Engines;
 using Tools;
 using UIC.AppWindows;

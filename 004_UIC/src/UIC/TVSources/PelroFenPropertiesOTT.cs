@@ -1,11 +1,12 @@
 using System;
-using static CPC.Loc;
+using CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
+using UIC.AppElements;
 using UIC.RightSide;
 
 namespace UIC.TVSources

@@ -1,10 +1,10 @@
 using System;
 
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PlatformDepended;
 using UIC.LeftSide;
 
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using CPC.Engines.Settings;

@@ -2,6 +2,7 @@ using Providers;
 using System;
 using System.Text;
 using Tools;
+using UIC.Creation;
 using UIC.LeftSide;
 using UIC.TVSources;
 using UIC.UIElementModels;

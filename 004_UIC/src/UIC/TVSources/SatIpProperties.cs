@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using ProvidersEngine;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using CPC.Engines.Storage;
 using static UIC.AppWindows.AppWindow;
 using Providers;
+using UIC.AppElements;
 using UIC.RightSide;
 using Providers.Satellite.TranspondersBase;
 using UIC.UIElementModels.ComboBox;

@@ -4,7 +4,7 @@ using UIC.LeftSide;
 using UIC.UIElementModels;
 using Providers.Satellite.Objects;
 using Providers.Satellite.TranspondersBase;
-using static CPC.Loc;
+using CPC.Loc;
 
 
 namespace UIC.TVSources

@@ -1,9 +1,13 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
 using Providers;
+using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels.ComboBox;
-using UIC.UIElementModels;
-using UIC.UIElementModels.CheckBox;
+using UIC.UIElemetModels.DigitText;
+using UIC.UIElemetModels.NumberUpDownPanel;
+using UIC.UIElemetModels.RadioButtons;
+using UIC.UIElemetModels.TextBox;
+using UIC.UIElemetModels.TextUpDownPanel;
 
 namespace UIC.TVSources
 {

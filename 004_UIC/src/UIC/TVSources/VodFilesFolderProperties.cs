@@ -1,3 +1,4 @@
+using UIC.Creation;
 using UIC.LeftSide;
 using UIC.TVSources;
 using UIC.UIElementModels;

@@ -4,11 +4,15 @@ using System.Text;
 using ChList.Tree;
 using CPC;
 using BaseTypes;
+using ChannelSearch;
+using UIC.Tools;
 using EPG;
+using UIC.Controls.LongList;
 using EPG.Data;
 using Tools;
+using ChList.Data;
 using ChList.Helpers;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels.LongList;
 using UIC.UIElementModels;
 using UIC.PopupDialogs;
@@ -105,7 +109,7 @@ namespace UIC.UIChList {
 			if (td != null && !string.IsNullOrEmpty(td.m_Description))
 				return td.m_Description;
 
-			if (GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Mobile && ch.ChannelType == EChannelType.TV)
+			if (GlobalCPC.CpcPlatform != GlobalCPC.ECpcPlatform.Mobile && ch.ChannelType == EChannelType.TV)
 				return "";
 
 			if (td != null && !string.IsNullOrEmpty(td.m_WebSite))

@@ -9,11 +9,12 @@ using UIC.UIElementModels.SearchPanel;
 using BaseTypes;
 using ChList;
 using ChList.Tree;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using EPG;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.Actions;
 using UIC.Helpers;
+using UIC.UIElementModels.VOD;
 using VOD;
 
 namespace UIC.UIElementModels
@@ -1051,7 +1052,7 @@ namespace UIC.UIElementModels
                             trees2.Add(tr.Tree);
                     }
 
-                    ChList.ChannelList._m.ApplyTreesOrder(trees2);
+                    ChannelList._m.ApplyTreesOrder(trees2);
                 }
                 else
                 {

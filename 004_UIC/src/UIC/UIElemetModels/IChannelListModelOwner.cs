@@ -1,7 +1,7 @@
 using BaseTypes;
 using ChList;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Tools;
 using UIC.AppWindows;
 

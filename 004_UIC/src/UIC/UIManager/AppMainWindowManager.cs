@@ -1,5 +1,6 @@
 using CPC.Customization;
 using BaseTypes;
+using ComponentActions;
 
 namespace UIC.UIManager
 {

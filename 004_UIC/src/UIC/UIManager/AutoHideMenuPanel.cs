@@ -79,7 +79,7 @@ public class AutoHideMenuPanel
             {
                 // An on-screen keyboard counts as continuous activity; hiding the menu under it
                 // would drop the user's input.
-                if (PlatformDepended.API.VirtKeyboard.IsVisible())
+                if (PlatformDepended.VirtKeyboard.IsVisible())
                 {
                     _LastEventTime = n;
                     return;

@@ -7,7 +7,7 @@ namespace UIC.UIManager;
 public abstract class BaseLeftPage
 {
     public abstract string GetCaption();
-    public virtual void OnSaveInstanceState(UIC.UIElementModels.MyBundle state)
+    public virtual void OnSaveInstanceState(UIC.UIElemetModels.MyBundle state)
     {
 
     }

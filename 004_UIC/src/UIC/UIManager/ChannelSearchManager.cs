@@ -9,7 +9,6 @@ using CPC;
 using CPC.UI;
 using UIC.UIManager;
 using ChList;
-using InputTypeManager = UIC.Managers.InputTypeManager;
 
 namespace UIC.UIManager
 {
@@ -286,15 +285,15 @@ namespace UIC.UIManager
         return;
 
       ESearchMode mode = (ESearchMode)(
-                                      UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.Voice ? (int)ESearchMode.Voice
-                                      : UIC.Managers.InputTypeManager.RcKeyboardMode == UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers ? (int)ESearchMode.RcCharsByNumbers
+                                      CPC.UI.InputTypeManager.RcKeyboardMode == CPC.UI.InputTypeManager.ETextInputType.Voice ? (int)ESearchMode.Voice
+                                      : CPC.UI.InputTypeManager.RcKeyboardMode == CPC.UI.InputTypeManager.ETextInputType.TextByRcNumbers ? (int)ESearchMode.RcCharsByNumbers
                                       : (int)ESearchMode.RcChannelNumbers)
                                       ;
       if (args.Key == MyKeycode.Search)
       {
         if (IsVirtKeyboardPressent())
         {
-          if (!UIC.Managers.InputTypeManager.bRcPressent && UIC.Managers.InputTypeManager.bTouchPressent)
+          if (!CPC.UI.InputTypeManager.bRcPressent && CPC.UI.InputTypeManager.bTouchPressent)
             mode = ESearchMode.NormalChars;
         }
       }
@@ -306,7 +305,7 @@ namespace UIC.UIManager
         {
           // для цифровой - при начале набора цифр - всегда набор каналов по цифрам    
           bool bHaveChannelsByNumbers = false;
-          ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
+          ChannelTree tree = ChannelList._m.GetCurrentTree();
           if (tree != null)
           {
             foreach (Node nodw in tree)
@@ -326,7 +325,7 @@ namespace UIC.UIManager
       }
 
       _SearchTextPanel.SetNotShowVirtualKeyboard(IsEventFromVirualKeyboard(args.NativeEventArgs)
-        || UIC.Managers.InputTypeManager.IsNotNeedVirtualKeyboardForCurrentMode());
+        || CPC.UI.InputTypeManager.IsNotNeedVirtualKeyboardForCurrentMode());
 
       SwitchSearchModeView(mode, args.Key);
       // The key that started the search is passed to the helper after the mode switch so it is
@@ -477,13 +476,13 @@ namespace UIC.UIManager
             {
               if (_SearchMode == ChannelSearchManager.ESearchMode.RcChannelNumbers)
               {
-                UIC.Managers.InputTypeManager.RcKeyboardMode = UIC.Managers.InputTypeManager.ETextInputType.TextByRcNumbers;
+                CPC.UI.InputTypeManager.RcKeyboardMode = CPC.UI.InputTypeManager.ETextInputType.TextByRcNumbers;
                 SwitchSearchModeView(ESearchMode.RcCharsByNumbers, MyKeycode.Unknown);
               }
               else
                 if (_SearchMode == ChannelSearchManager.ESearchMode.RcCharsByNumbers)
               {
-                UIC.Managers.InputTypeManager.RcKeyboardMode = UIC.Managers.InputTypeManager.ETextInputType.VirtualKeyboard;
+                CPC.UI.InputTypeManager.RcKeyboardMode = CPC.UI.InputTypeManager.ETextInputType.VirtualKeyboard;
                 SwitchSearchModeView(ESearchMode.RcChannelNumbers, MyKeycode.Unknown);
               }
             }
@@ -516,7 +515,7 @@ namespace UIC.UIManager
       {
         if (InputTypeManager.RcKeyboardMode == InputTypeManager.ETextInputType.VirtualKeyboard)
         {
-          if (UIC.Managers.InputTypeManager.bTouchPressent
+          if (CPC.UI.InputTypeManager.bTouchPressent
             || _SearchMode != ESearchMode.RcChannelNumbers
             )
             _SearchTextPanel.ShowKeyboard();

@@ -1,6 +1,10 @@
 using System;
 
-using UIC.PlatformDepended;
+using ElmeVex.CPC;
+using ElmeVex.CPC.ARIB_STD_B10;
+using ElmeVex.CPC.ARIB_STD_B24;
+using ElmeVex.CPC.ARIB_STD_B34;
+using ElmeVex.CPC.ARIB_STD_B60;
 
 namespace UIC.UIManager
 {

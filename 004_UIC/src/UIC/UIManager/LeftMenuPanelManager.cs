@@ -3,9 +3,7 @@ using UIC.UIElemetModels;
 using UIC.Actions;
 using CPC.UI;
 using UIC.OptionsElements;
-using static CPC.PlatformDepended;
-using UIC.Managers;
-using UIC.UIElementModels;
+using CPC.PlatformDepended;
 
 namespace UIC.UIManager;
 
@@ -29,7 +27,7 @@ public class LeftMenuPanelManager
 
     protected BaseLeftPage _MenuPanel;
 
-    protected UIC.UIElementModels.MyBundle _InstanceState = null;
+    protected UIC.UIElemetModels.MyBundle _InstanceState = null;
     public EVideoPanelMode g_FurureVideoModeInSetMenuMode; //If set mode widt to thid videomode
 
     public LeftMenuPanelManager()

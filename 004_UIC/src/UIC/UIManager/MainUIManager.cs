@@ -3,11 +3,11 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.UI;
 using CPC.UI.MenuPanels;
 using NoPCL;
-using UIC.PlatformDepended;
+using PlatformDepended;
 using System;
 using System.Text;
 using UIC.Actions;
@@ -18,9 +18,6 @@ using UIC.Managers;
 using UIC.OSD;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels.TopButtons;
-using IBackButton = UIC.UIElementModels.TopButtons.IBackButton;
-using InputTypeManager = UIC.Managers.InputTypeManager;
-using LongPressManager = UIC.Managers.LongPressManager;
 
 namespace UIC.UIManager
 {
@@ -946,7 +943,7 @@ namespace UIC.UIManager
                         {
                             if (args.bIsDown)
                             {
-                                PlatformDepended.API.UiSounds.PlayDown();
+                                PlatformDepended.UiSounds.PlayDown();
 
                                 // Options.bNextChannelByUpKey swaps the direction, so Down means
                                 // previous channel by default and next channel when the option is
@@ -969,7 +966,7 @@ namespace UIC.UIManager
                         {
                             if (args.bIsDown)
                             {
-                                PlatformDepended.API.UiSounds.PlayUp();
+                                PlatformDepended.UiSounds.PlayUp();
 
                                 ActionsManager._m.Execute(Options.bNextChannelByUpKey ? EAction.PrevInCh : EAction.NextInCh);
 
@@ -990,9 +987,9 @@ namespace UIC.UIManager
                             if (args.bIsDown)
                             {
                                 if (kUpdated == MyKeycode.DpadLeft)
-                                    PlatformDepended.API.UiSounds.PlayLeft();
+                                    PlatformDepended.UiSounds.PlayLeft();
                                 else
-                                    PlatformDepended.API.UiSounds.PlayRight();
+                                    PlatformDepended.UiSounds.PlayRight();
 
                                 ActionsManager._m.DoFirstLeftRight(kUpdated);
 

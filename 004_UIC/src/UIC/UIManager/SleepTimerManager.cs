@@ -2,8 +2,8 @@ using System;
 using System.Timers;
 using CPC;
 using CPC.Customization;
-using static CPC.Loc;
-using VOD;
+using CPC.Loc;
+using CPC.VOD;
 using NoPCL;
 using UIC.Actions;
 using UIC.Helpers;
@@ -11,8 +11,7 @@ using UIC.Managers;
 using UIC.PopupDialogs;
 using UIC.UIElemetModels;
 using UIC.VODUi;
-using BaseEngine;
-using UIC.UIElementModels;
+using static BaseEngine;
 
 namespace UIC.UIManager
 {

@@ -1,6 +1,6 @@
 using BaseEngine;
 using CPC;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -33,7 +33,7 @@ namespace UIC.VODUi
     /// </summary>
     internal static UICVodLeftMenuPageModel g_VodLeftMenuPageModelForSearch;
 
-    public UICVodLeftMenuPageModel(Object parentView, UIElementModels.MyBundle state, UIElemetModels.UIElemetModelsViewCreator cr)
+    public UICVodLeftMenuPageModel(Object parentView, UIElemetModels.MyBundle state, UIElemetModels.UIElemetModelsViewCreator cr)
       : base(state, cr)
     {
       // Must run before the collection model is built so the shared manager already reports to

@@ -11,8 +11,8 @@ using LibVLCSharp.Shared;
 
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 
 using UIC.Managers;
 using UIC.AppOptions;

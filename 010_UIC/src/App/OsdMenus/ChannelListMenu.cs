@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
 using ElmeVex;
-using EPG;
+using ProgDvbNet.EPG;
 
 
 namespace App.OsdMenus

@@ -26,12 +26,12 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return ElmeVex.PLoc.P.GetString ("ActionSetChannelList");
+			return IxroTor.Tools.PLoc.P.GetString ("ActionSetChannelList");
 		}
 
 		public override string GetParamHint ()
 		{
-			return ElmeVex.PLoc.P.GetString ("ActionHintSetChannelList");
+			return IxroTor.Tools.PLoc.P.GetString ("ActionHintSetChannelList");
 		}
 		public override EParamType GetParamType ()
 		{

@@ -1,4 +1,4 @@
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 namespace ElmeVex.Actions
 {
@@ -30,7 +30,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return ElmeVex.PLoc.P.GetString ("ActionHibernate");
+			return IxroTor.Tools.PLoc.P.GetString ("ActionHibernate");
 		}
 		public override bool IsSchedulerAction ()
 		{

@@ -1,5 +1,5 @@
 using BaseEngine;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using IxroTor.Tools;
 using ElmeVex;
 using System.Runtime.CompilerServices;

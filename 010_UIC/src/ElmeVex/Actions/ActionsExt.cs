@@ -25,7 +25,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return ElmeVex.PLoc.P.GetString("ActionChangeChannelNew");
+			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelNew");
 		}
 	}
 	class CChBackgroundAction2 : CChAction
@@ -45,7 +45,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return ElmeVex.PLoc.P.GetString("ActionChangeChannelBg");
+			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelBg");
 		}
 	}
 	class CChBackgroundRecordAction : CChAction
@@ -64,7 +64,7 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return ElmeVex.PLoc.P.GetString("ActionChangeChannelRecordBg");
+			return IxroTor.Tools.PLoc.P.GetString("ActionChangeChannelRecordBg");
 		}
 
 	}
@@ -90,11 +90,11 @@ namespace ElmeVex.Actions
 		}
 		public override String GetCaption()
 		{
-			return ElmeVex.PLoc.P.GetString("ActionSetChannelList");
+			return IxroTor.Tools.PLoc.P.GetString("ActionSetChannelList");
 		}
 		public override String GetParamHint()
 		{
-			return ElmeVex.PLoc.P.GetString("ActionHintSetChannelList");
+			return IxroTor.Tools.PLoc.P.GetString("ActionHintSetChannelList");
 		}
 		public override EParamType GetParamType()
 		{

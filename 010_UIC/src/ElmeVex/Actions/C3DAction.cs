@@ -8,7 +8,7 @@ using IxroTor.Tools;
 using UIC;
 using UIC.Actions;
 using UIC.OSD;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace ElmeVex.Actions
 {
@@ -34,7 +34,7 @@ namespace ElmeVex.Actions
 
 		public override string GetCaption ()
 		{
-			return ElmeVex.PLoc.P.GetString ("Action3D");
+			return IxroTor.Tools.PLoc.P.GetString ("Action3D");
 		}
 
 		/// <summary>

@@ -6,7 +6,7 @@ using CPC.Scanner;
 using CPC.DB;
 using CPC.Devices;
 using CPC.EPG;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace ElmeVex.Actions
 {
@@ -20,7 +20,7 @@ namespace ElmeVex.Actions
         {
             _RcKey = "Mute";
             // Default binding is the keyboard mute key; users may rebind it.
-            _BindKey_User = UIC.Actions.MyKeycode.KEY_MUTE;
+            _BindKey_User = CPC.Actions.MyKeycode.KEY_MUTE;
         }
 
         public override CPC.Actions.EAction GetID()

@@ -1,5 +1,5 @@
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.Actions;
 using UIC.OSD;
 

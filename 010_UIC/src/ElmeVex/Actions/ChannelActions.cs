@@ -2,7 +2,7 @@ using System.Text;
 using UIC.Actions;
 using ProgDvbNet.Forms;
 using System.Windows.Forms;
-using Tools;
+using ProgDvbNet.Tools;
 using ProgDvbNet.CPC;
 using IxroTor.Tools;
 using ProgDvbNet.Controller;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using MinoBex;
+using MeldaTraEngine;
 using IniFiles;
 using System.Collections.Specialized;
 using ElmeVex.ScanDialogs;

@@ -1,5 +1,5 @@
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using CS7.Services.TVService.Config;
 using DaldeRix.Skins;
 using Microsoft.Win32;

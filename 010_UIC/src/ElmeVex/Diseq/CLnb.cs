@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using MinoBex;
+using ProgDvbNet.ChFormat;
 
 namespace ElmeVex.Diseq
 {

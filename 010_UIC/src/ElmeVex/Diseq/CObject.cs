@@ -1,7 +1,9 @@
 using System;
 using System.Windows.Forms;
 using IniFiles;
-using MinoBex;
+using MeldaTraEngine;
+using ElmeVex.ChFormat;
+using ElmeVex.Diseq.Dialogs;
 
 namespace ElmeVex.Diseq
 {

@@ -74,12 +74,18 @@ namespace ElmeVex.Diseq
         }
 
         /// <summary>
-        /// Opens the positioner dialog of the tuner sources.
+        /// Walks up to the nearest CTuner to get the device id. This requires a tuner ancestor.
         /// </summary>
         public override bool ShowDialog(IWin32Window owner)
         {
-            Providers.TvSourcesManager._m.ShowDiseqPositionerDialog(new CPC.PEWrapper.DialogOwner(owner));
-            return true;
+            CObject p = GetParent();
+            while (p.GetID() != EObjID.Tuner)
+            {
+                p = p.GetParent();
+            }
+
+            DiseqPositionerForm dlg = new DiseqPositionerForm(((CTuner)p).m_DeviceID);
+            return dlg.ShowDialog(owner) == DialogResult.OK;
         }
     }
 }

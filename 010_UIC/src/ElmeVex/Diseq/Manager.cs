@@ -5,12 +5,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using ChFormat;
+using chdb;
+using PositionerLib;
 using MinoBex;
 using IniFiles;
+using IPTV;
 
 namespace ElmeVex.Diseq
 {
-#if DUPLICATE // built from 016_ElmeVex/src/ElmeVex/Diseq/EObjID.cs
     internal enum EObjID
     {
         Base = 0,
@@ -20,7 +22,6 @@ namespace ElmeVex.Diseq
         Manager,
         Tuner,
     }
-#endif
 
     internal enum EObjectFindMode
     {

@@ -1,9 +1,10 @@
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.UI;
 using CPC.UI.MenuPanels;
 using Dvb.PlatformWidget;
 using DaldeRix.Skins;
+using NotModalForms;
 using Providers;
 using System;
 using System.Diagnostics.CodeAnalysis;

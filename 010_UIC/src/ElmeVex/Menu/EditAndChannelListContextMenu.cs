@@ -1,7 +1,7 @@
 namespace ElmeVex.Menu
 {
     using BaseTypes;
-    using static CPC.Loc;
+    using CPC.Loc;
     using CPC.UI.MenuPanels;
     using DaldeRix.Skins.Channels;
     using ElmeVex;
@@ -13,6 +13,7 @@ namespace ElmeVex.Menu
     using System.Windows.Forms;
 
     using ChList;
+    using NotModalForms;
     using PopupDialogs;
     using UIC;
     using UIC.AppWindows;

@@ -2,13 +2,15 @@ using BaseEngine;
 using BaseTypes;
 using CPC;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Scheduler;
 using CPC.UI;
+using CPC.UI.MenuPanels;
 using ExchangeHub;
 using NoPCL;
+using NotModalForms;
 using ElmeVex.Actions;
-using ElmeVex.CD.EPG;
+using ProgDvbNet.EpgCD;
 using ElmeVex.VideoPanels;
 using Providers;
 using System;
@@ -20,8 +22,6 @@ using UIC.Actions;
 using UIC.Actions.MenuHotKeysActions;
 using UIC.LeftMenuPages.ProgDVB;
 using UIC.UIManager;
-
-using UIC.MenuModels;
 
 namespace ElmeVex.Menu
 {
@@ -38,7 +38,7 @@ namespace ElmeVex.Menu
 		[SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
 		public static UicMenuItemList Create()
 		{
-			UicMenuItemList list = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
+			UicMenuItemList list = new UicMenuItemList();
 
 			Channel currentChannel = BaseEngine.CurrentGraph.GetCurrentChannel();
 			AvailableFunctions availableFunctions = ProvidersManager._m.GetAllAvailableFunctions();
@@ -82,7 +82,7 @@ namespace ElmeVex.Menu
 				if( possible_start_record | bSearchMultyChAvail )
 				{
 					AdditionStreamUrlCollection aColl = AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(currentChannel, graph.ID, AdditionStreamUrlManager.EFilter.GetStreamRecordList);
-					UicMenuItemList proxyList = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
+					UicMenuItemList proxyList = new UicMenuItemList();
 					bool bWasSep = false;
 					SubChannelsMenuGenerator.InitSubChannelsMenuItem(Main.GetCurrentGraph(), proxyList, AdditionStreamUrlManager.EFilter.GetStreamRecordList, ref bWasSep);
 					// A direct Download item is added when a direct start is possible and there
@@ -104,7 +104,8 @@ namespace ElmeVex.Menu
 						}
 						else
 						{
-							UicMenuItem sub = new UicMenuItem(g.GetString("Download"), proxyList);
+							UicMenuItem sub = new UicMenuItem(g.GetString("Download"), null, proxyList);
+							sub.ActionSubMenu = EMenuMode.ChildList;
 							list.Add(sub);
 						}
 					}
@@ -119,7 +120,7 @@ namespace ElmeVex.Menu
 			list.AddActionItem( EAction.ScanDialog );
 
 			list.AddProcItem(PLoc.GetString("MF_MM_Service_Update EPG Base"), DoUpdateGuideBase);
-			list.AddMenuHotkeyAction(Shortcuts.Scheduler);
+			list.AddMenuHotkeyAction(Shortcuts2.Scheduler);
 
 			if( ( availableFunctions & AvailableFunctions.Properties ) == AvailableFunctions.Properties )
 				list.AddActionItem( EAction.MultiplexProps );
@@ -138,7 +139,7 @@ namespace ElmeVex.Menu
 		#region class SchedulerMenuHotKeyAction : BaseMenuHotKeyAction
 		public class SchedulerMenuHotKeyAction : BaseMenuHotKeyAction
 		{
-			public SchedulerMenuHotKeyAction() : base( Loc.g.GetString( "Scheduler" ), Shortcuts.Scheduler )
+			public SchedulerMenuHotKeyAction() : base( Loc.g.GetString( "Scheduler" ), Shortcuts2.Scheduler )
 			{
 			}
 
@@ -194,7 +195,7 @@ namespace ElmeVex.Menu
 		/// </summary>
 		private static void AddRecordClipMenuItem(UicMenuItemList destList, Graph graph, bool is_recording, bool is_current_not_playback)
 		{
-			UicMenuItem mi = new UicMenuItem( destList.OwnerAppWindow, PLoc.GetString( "MF_MM_Service_Record Clip" ) );
+			UicMenuItem mi = new UicMenuItem( PLoc.GetString( "MF_MM_Service_Record Clip" ), null );
 			destList.Add( mi );
 			if( graph.ID.IsInvalid || !is_current_not_playback )
 			{
@@ -202,7 +203,7 @@ namespace ElmeVex.Menu
 			}
 			else
 			{
-				UicMenuItemList sub = new UicMenuItemList(UIC.AppWindows.AppWindowsManager.CurrentWindow);
+				UicMenuItemList sub = new UicMenuItemList();
 
 				List<EpgEvent> list = EPG.EpgInstance.MainStorage.GetEventsForClipRecoring();
 
@@ -254,7 +255,7 @@ namespace ElmeVex.Menu
 						                () => ClipParamsMenuItemClick( DateTime.UtcNow + TimeSpan.FromMinutes(minute) ) );
 					}
 				}
-				mi.ActionSubMenu = UIC.LeftSide.EMenuMode.RESERVED_FOR_SUBLIST_IN_PARAM2;
+				mi.ActionSubMenu = EMenuMode.ChildList;
 				mi.SubList = sub;
 			}
 		}
@@ -288,7 +289,7 @@ namespace ElmeVex.Menu
 		//----------------------------------------------------------------------------------------
 		private static void SleepTimerClick()
 		{
-			UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp = !UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp;
+			SleepTimerManager.bEnabledForInctanseOfApp = !SleepTimerManager.bEnabledForInctanseOfApp;
 		}
 		//----------------------------------------------------------------------------------------
 		private static void UpdateModuleList( UicMenuItemList list )

@@ -1,7 +1,7 @@
 using System;
 
 using ElmeVex.Engines;
-using Providers;
+using ElmeVex.Providers;
 
 using DaldeRix.Skins;
 
@@ -88,7 +88,7 @@ namespace ElmeVex.Menu
 		internal void OnOpening(out bool bAudioProcessorIsPressent)
 		{
 		  //update 'Automatic gain control' state
-			bAudioProcessorIsPressent = Engines.BaseEngine.CurrentGraph.AP_IsPressent() == CPC.Engines.ProgEngine.IEnginePlatformApi.EAPState.Present;
+			bAudioProcessorIsPressent = Engines.BaseEngine.CurrentGraph.AP_IsPressent() == CPC.Engines.ProgEngine.IEnginePlatformApi.EAPState.eAPS_Pressent;
 			AgcInVidepPanelContextToolStripMenuItem.Enabled = bAudioProcessorIsPressent;
 			AgcInVidepPanelContextToolStripMenuItem.Checked = Engines.CMyOptions._m.m_APSettings.bAgcEnabled;
 

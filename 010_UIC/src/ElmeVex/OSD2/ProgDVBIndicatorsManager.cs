@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
+using ProgDvbNet.OSD;
 using DaldeRix.Skins;
 
 namespace ElmeVex.OSD2
@@ -30,8 +31,8 @@ namespace ElmeVex.OSD2
         {
             // Width and height use the same formula, so icons are square and fit the large font
             // line height minus padding on both sides.
-            int w = CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.Font_Large - UIC.Dimentions.ImageButtonPadding * 2);
-            int h = CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.Font_Large - UIC.Dimentions.ImageButtonPadding * 2);
+            int w = CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.Font_Large - PriroRel.Dimentions.ImageButtonPadding * 2);
+            int h = CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.Font_Large - PriroRel.Dimentions.ImageButtonPadding * 2);
             for (int i = _IndicatorButtons.Count - 1; i >= 0; --i)
             {
                 string ResourceImageId = _IndicatorButtons[i]._IndicatorBase.GetResourceID();
@@ -43,7 +44,7 @@ namespace ElmeVex.OSD2
                     g.DrawImage(img, new System.Drawing.RectangleF(right - w, top, w, h));
                     // Each step moves left by one icon width plus the toolbar gap and padding, all
                     // in pixels from DIP values.
-                    right -= w + CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.ToolBarButtonDiv + UIC.Dimentions.ImageButtonPadding);
+                    right -= w + CPC.UI.DisplayState.DipToPixels(PriroRel.Dimentions.ToolBarButtonDiv + PriroRel.Dimentions.ImageButtonPadding);
                 }
             }
         }

@@ -4,8 +4,10 @@ using System.Linq;
 using CPC.Engines;
 using BaseTypes;
 using CPC.Scanner;
+using Logging.Implements;
 using UIC.PlatformDepended;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
+using Logging;
 using System.Windows.Forms;
 using DaldeRix.Skins;
 
@@ -52,7 +54,7 @@ namespace ElmeVex.Scanner
                 UiSounds.PlayError();//user canceled or some error ocured
             else
             {
-                ScannerParams chScanParams = new ScannerParams(_Scanner.Provider);
+                ChannelsScannerParams chScanParams = new ChannelsScannerParams(_Scanner.Provider);
                 chScanParams.m_NitScanMode = CPC.Engines.Settings.EnginesSettings.DVBEngine.m_NitMode;
                 chScanParams.m_TransponderList = _Scanner.GetTransponders();
                 ScannerForm fr = new ScannerForm(chScanParams, new CPC.Scanner.ChannelsScannerProcessor());

@@ -69,7 +69,7 @@ namespace ElmeVex.TvSources
 
     override public string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "NewDeviceTree_Actions_AddSwitch" );
+      return IxroTor.Tools.PLoc.P.GetString( "NewDeviceTree_Actions_AddSwitch" );
     }
 
     protected override bool IsGoodNodeReplace( TreeNode node )

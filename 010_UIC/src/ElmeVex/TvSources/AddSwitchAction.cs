@@ -18,7 +18,7 @@ namespace ElmeVex.TvSources
         }
         public override string GetCaption()
         {
-            return ElmeVex.PLoc.P.GetString("NewDeviceTree_Actions_AddSwitch");
+            return IxroTor.Tools.PLoc.P.GetString("NewDeviceTree_Actions_AddSwitch");
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace ElmeVex.TvSources
             Providers.TvSourceItem tvsItem = ((Providers.TvSourceItem)selected_node.Tag);
             Switch sw = new Switch((Providers.TvSourceItem)selected_node.Parent.Tag);
             DialogResultActionWithResult res = new DialogResultActionWithResult();
-            sw.ShowDialog(new Providers.ProviderType.ShowBasicDialogParams(new CPC.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), res));
+            sw.ShowDialog(new Providers.ProviderType.ShowBasicDialogParams(new ElmeVex.PEWrapper.DialogOwner(m_Form.ActionManager_GetParent()), res));
             if (res.Result)
             {
                 // Taken before SetPort so the switch lands on the same parent port the item held.

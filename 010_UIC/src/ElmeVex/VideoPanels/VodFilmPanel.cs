@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using VOD;
+using ProgDvbNet.VOD;
 
 namespace ElmeVex.VideoPanels
 {
@@ -8,7 +8,7 @@ namespace ElmeVex.VideoPanels
   /// </summary>
   public class VodFilmPanel : DaldeRix.Skins.SkinUserControl
   {
-    private VOD.VodFilm Film;
+    private ElmeVex.VOD.VodFilm Film;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Label CaptionLabel1;
 

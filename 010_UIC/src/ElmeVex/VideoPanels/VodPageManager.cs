@@ -42,10 +42,10 @@ namespace ElmeVex.VideoPanels
             
             // Each Start adds the handler again, so without a matching Closing it fires more than
             // once per logo.
-            global::ExchangeHub.LogosDownloader.OnUpdateVodSmallEvent += OnUpdateVodSmallLogoProc;
+            ExchangeHub.LogosDownloader.OnUpdateVodSmallEvent += OnUpdateVodSmallLogoProc;
             return VodManager.AsyncStart();
         }
-        void OnUpdateVodSmallLogoProc(global::ExchangeHub.LogosDownloader.VodLogoUpdateParams p)
+        void OnUpdateVodSmallLogoProc(ExchangeHub.LogosDownloader.VodLogoUpdateParams p)
         {
             VOD.VodFilm film = (VOD.VodFilm)p.Tag;
             // Updates whose Tag is not a film are ignored.
@@ -61,7 +61,7 @@ namespace ElmeVex.VideoPanels
                 return;
             bClosingComplited = true;
 
-            global::ExchangeHub.LogosDownloader.OnUpdateVodSmallEvent -= OnUpdateVodSmallLogoProc;
+            ExchangeHub.LogosDownloader.OnUpdateVodSmallEvent -= OnUpdateVodSmallLogoProc;
             
         }
         public void Stop()

@@ -3,7 +3,7 @@ using System.Text;
 using BaseEngineCP;
 using CPC;
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using EngineWrapper.ProgEngine;
 using NoPCL;
 
@@ -291,7 +291,6 @@ namespace UIC.Engines
             }
         }
 
-#if DUPLICATE // built from 004_UIC/src/UIC/Engines/ProgEngine/UIPlayerForProgEngine/UIPlayerForProgEngine.InEngine.cs
         /// <summary>
         /// Player that leaves playback to the built-in engine. Most player hooks are no-ops here
         /// because the engine handles them itself.
@@ -408,7 +407,6 @@ namespace UIC.Engines
 
             }
         }
-#endif
 
         /// <summary>
         /// Player that hands playback to a separate media player implementation. The player is

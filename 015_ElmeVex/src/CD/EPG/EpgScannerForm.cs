@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using MinoBex;
-using BaseTypes;
 
 namespace ElmeVex.CD.EPG
 {

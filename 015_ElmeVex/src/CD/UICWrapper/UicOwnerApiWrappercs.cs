@@ -346,7 +346,7 @@ namespace ElmeVex.CD.UICWrapper
 
         #region MyKeyProcessor
 
-        public bool MyKeyProcessor(UIC.Actions.MyKeycode k, bool isDown, int RepeatCount)
+        public bool MyKeyProcessor(CPC.Actions.MyKeycode k, bool isDown, int RepeatCount)
         {
             return false;
         }
@@ -506,13 +506,13 @@ namespace ElmeVex.CD.UICWrapper
         /// <summary>
         /// Both getters hand out the shared default engine platform instance rather than a new one.
         /// </summary>
-        public CPC.Engines.ProgEngine.IEnginePlatformApi GetEnginePlatformApi()
+        public BaseEngineCP.IEnginePlatformApi GetEnginePlatformApi()
         {
-            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
         }
         public BaseEngineCP.EngineScannerApi GetScannerAPI()
         {
-            return CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._ScannerAPI;
+            return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._ScannerAPI;
         }
     }
 

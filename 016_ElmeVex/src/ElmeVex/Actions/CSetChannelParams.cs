@@ -1,6 +1,6 @@
 using System;
 using ChId = ProgDvbEngine.BaseTypes.ChannelID;
-using ChList;
+using ElmeVex.ChList;
 using MinoBex;
 
 namespace ElmeVex.Actions

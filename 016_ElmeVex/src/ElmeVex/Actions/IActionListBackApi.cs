@@ -2,9 +2,9 @@ using System;
 using ProgDvbNet.Win.Scheduler;
 using System.Drawing;
 using System.Windows.Forms;
-using ChList;
+using ElmeVex.ChList;
 using MinoBex;
-using Providers;
+using ElmeVex.Providers;
 
 
 namespace ElmeVex.Actions
@@ -46,7 +46,7 @@ namespace ElmeVex.Actions
 		void ActionList_RestoreFromMinizidIfNeed();
 		void ActionList_ResetFocus(IntPtr wnd, Point p);
 		void ActionList_Scanner(System.Collections.Generic.List<Provider> lis);
-		Tools.RecordFileNameGenerator.EpgParams ActionList_GetEpgItemForRecord(BaseTypes.ChannelID chID, DateTime utctime);
+		RecordFileNameGenerator.EpgParams ActionList_GetEpgItemForRecord(BaseTypes.ChannelID chID, DateTime utctime);
 		bool ActionList_ShowStartRecordOSD(bool isSnapShort, BaseTypes.Channel channel, string filename);
 		bool ActionList_CheckAndShowLimitMessage();
 		bool ActionList_ShowOptionsDialog(string s);

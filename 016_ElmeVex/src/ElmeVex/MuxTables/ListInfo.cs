@@ -95,7 +95,7 @@ namespace ElmeVex.MuxTables
 
 
 		//_________________ GetTransponderCaption __________________
-		public static string GetTransponderCaption(BaseTypes.CTransponderInfo tr, bool long_style)
+		public static string GetTransponderCaption(MinoBex.CTransponderInfo tr, bool long_style)
 		{
 			string t = "";
 

@@ -1,7 +1,7 @@
 namespace ElmeVex.bc
 {
     using IniFiles;
-    using ChList;
+    using ElmeVex.ChList;
     using ElmeVex.Diseq;
     using System;
     using System.Collections.Generic;

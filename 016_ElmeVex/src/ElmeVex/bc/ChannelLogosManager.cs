@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using ChList;
+using ElmeVex.ChList;
 using BaseTypes = ProgDvbEngine.BaseTypes;
 using System.Drawing;
 

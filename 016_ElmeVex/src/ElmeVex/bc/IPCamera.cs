@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using ChList;
-using Providers;
+using ElmeVex.ChList;
+using ElmeVex.Providers;
 
 namespace ElmeVex.bc
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using BaseTypes;
 using ChFormat;
-using ChList;
+using ElmeVex.ChList;
 using OnlineTV;
 
 namespace ElmeVex.bc

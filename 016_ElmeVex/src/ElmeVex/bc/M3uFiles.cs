@@ -3,7 +3,7 @@ namespace ElmeVex.bc
     using BaseTypes;
     using ChFormat;
     using MinoBex;
-    using ChList;
+    using ElmeVex.ChList;
     using ElmeVex.Diseq;
     using System;
     using System.Collections.Generic;

@@ -7,7 +7,7 @@ using ChFormat;
 using System.Windows.Forms;
 using System.Text;
 using MeldaTraEngine;
-using ChList;
+using ElmeVex.ChList;
 using ElmeVex.Diseq;
 using ElmeVex.Actions;
 

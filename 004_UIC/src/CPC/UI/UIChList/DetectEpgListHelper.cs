@@ -2,6 +2,7 @@ namespace CPC.UI.UIChList
 {
     using System.Collections.Generic;
     using ChList;
+    using Providers.DemoMode;
     using EPG;
 
     class DetectEpgListHelper

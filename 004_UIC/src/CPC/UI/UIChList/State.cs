@@ -4,8 +4,10 @@ namespace CPC.UI.UIChList
 	using System.Collections.Generic;
 	using CPC.Engines.Storage;
 	using Customization;
+	using Providers.DemoMode;
 
 	using ChList;
+	using Providers.DVB;
 	using Providers.LocalFiles;
 	using UIC.Managers;
 	using UIC.AppWindows;
@@ -365,7 +367,7 @@ namespace CPC.UI.UIChList
 			// At root level a search runs across all trees in GetCurrentItems, so the mask is not
 			// applied to the single UI tree.
 			if (Level != ELevel.Root && ChannelList._m.m_UiChannelTree != null)
-				((UIC.ChannelList.CpcOwner.UiChannelTreeApi)ChannelList._m.m_UiChannelTree).UpdateMask(text, onlyNum, ref _SearchStrictNode);
+				((UiChannelTreeApi)ChannelList._m.m_UiChannelTree).UpdateMask(text, onlyNum, ref _SearchStrictNode);
 
          // Passing !bResult means "same folder" is reported when the mask did not change.
          DoSelectedChannelChanged(!bResult);

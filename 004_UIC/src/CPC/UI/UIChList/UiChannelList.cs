@@ -2,9 +2,11 @@ using ChList;
 using CPC.Engines;
 using CPC.Engines.Storage;
 using NoPCL;
+using Peer;
 using Providers;
 using UIC.AppWindows;
 using UIC.UIChList;
+using Logs = CPC.Engines.Logs2;
 
 namespace CPC.UI.UIChList
 {
@@ -20,12 +22,12 @@ namespace CPC.UI.UIChList
       {
       }
 
-      public UIC.ChannelList.CpcOwner.UiChannelTreeApi GetUITreeControl()
+      public UiChannelTreeApi GetUITreeControl()
       {
          if (m_UiChannelTree == null)
-            m_UiChannelTree = new UIC.ChannelList.CpcOwner.UiChannelTreeApi();
+            m_UiChannelTree = new UiChannelTreeApi();
 
-         return (UIC.ChannelList.CpcOwner.UiChannelTreeApi)m_UiChannelTree;
+         return (UiChannelTreeApi)m_UiChannelTree;
       }
 
       public override void RefreshChannelLists(ImportChannelsParams p)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace CPC.UI.UIChList
 {
-#if DUPLICATE // built from 010_UIC/src/UIC/ChannelList/CpcOwner/UiChannelTreeApi.cs (UIC.ChannelList.CpcOwner)
   public class UiChannelTreeApi : IUIChannelTree
 	{
     ChannelTree m_SourceTree;
@@ -193,5 +192,4 @@ namespace CPC.UI.UIChList
 
     #endregion
   }
-#endif
 }

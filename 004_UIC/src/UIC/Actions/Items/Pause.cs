@@ -5,7 +5,8 @@ using UIC.AppWindows;
 using BaseEngine;
 using BaseTypes;
 using Tools;
-using static CPC.Loc;
+using IpcProtocol;
+using CPC.Loc;
 
 namespace UIC.Actions.Items
 {

@@ -12,7 +12,7 @@ using CPC.Engines.Settings;
 using UIC.Helpers;
 using UIC.UIElementModels.ComboBox;
 using UIC.PopupDialogs;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Providers.Devices;
 using Options = UIC.Options;
 using ChListOptions = ChList.ChListOptions;

@@ -7,7 +7,7 @@ using UIC.ChannelSetPanels;
 using UIC.DialogPanels.GalnoTor;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC;
 using CPC.Devices;
 using CPC.Devices.AppCtrls;

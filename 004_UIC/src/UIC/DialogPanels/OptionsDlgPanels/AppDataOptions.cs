@@ -1,4 +1,5 @@
-using static CPC.Loc;
+using CPC.Loc;
+using CPC.PlatformDepended.Selectors;
 using System;
 using System.IO;
 using System.Text;

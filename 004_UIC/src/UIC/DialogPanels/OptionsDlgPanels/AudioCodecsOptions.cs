@@ -1,6 +1,6 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Text;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.PopupDialogs;

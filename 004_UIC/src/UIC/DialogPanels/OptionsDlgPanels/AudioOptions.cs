@@ -1,6 +1,6 @@
 using CPC.Engines.Main;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 using System.Text;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 using UIC.Actions;
 using UIC.PopupDialogs;

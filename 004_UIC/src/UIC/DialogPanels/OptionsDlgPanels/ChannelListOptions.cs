@@ -1,6 +1,6 @@
 using CPC.Customization;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

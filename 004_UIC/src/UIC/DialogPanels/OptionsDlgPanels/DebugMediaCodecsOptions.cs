@@ -3,7 +3,7 @@ using System.Text;
 using UIC.UIElementModels;
 using CPC.Customization;
 
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Engines.Settings;
 using CPC.Engines.Codecs;
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;

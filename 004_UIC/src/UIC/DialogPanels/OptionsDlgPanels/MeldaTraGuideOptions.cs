@@ -1,8 +1,12 @@
 using System;
 using CPC;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.LogosUpdater;
+using CPC.Loc;
+using CPC.Paths;
+using CPC.TcpClientsPoolManager;
 using BaseTypes;
+using UIC.DialogPanels.Panels;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;
 using UIC.UIElementModels;
 using CPC.Engines.Settings;

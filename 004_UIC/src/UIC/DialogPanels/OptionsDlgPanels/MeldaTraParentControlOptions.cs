@@ -3,7 +3,7 @@ using UIC.DialogPanels.Helpers;
 using UIC.DialogPanels.Panels;
 using CPC;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines.Settings;
 using UIC.UIElementModels;
 using CPC.Types;

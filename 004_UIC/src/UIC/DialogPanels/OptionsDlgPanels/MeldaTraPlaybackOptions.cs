@@ -3,7 +3,7 @@ using UIC.DialogPanels;
 using UIC.UIElementModels;
 using CPC;
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Paths;
 using CPC.Engines.ProgEngine;
 using BaseTypes;

@@ -12,7 +12,7 @@ using UIC.UIElementModels.CheckBox;
 
 using CPC;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 namespace UIC.DialogPanels.OptionsDlgPanels
   {

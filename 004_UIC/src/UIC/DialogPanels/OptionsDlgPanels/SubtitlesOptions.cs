@@ -4,7 +4,7 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 using UIC.DialogPanels.OptionsDlgPanels.Helpers;
 using UIC.UIElementModels;

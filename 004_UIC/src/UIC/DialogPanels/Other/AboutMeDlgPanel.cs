@@ -6,11 +6,11 @@ using UIC.Actions;
 using CPC.Customization;
 using UIC.AppWindows;
 using UIC.Helpers;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using ExchangeHub.AppUpdate;
 using ExchangeHub;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using EPG;
 
 namespace UIC.DialogPanels.Other

@@ -5,7 +5,7 @@ using UIC.UIElementModels;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.Actions;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.MenuModels;
 
 namespace UIC.DialogPanels.Other

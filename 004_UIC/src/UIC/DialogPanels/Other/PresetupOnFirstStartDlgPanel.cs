@@ -4,7 +4,7 @@ using UIC.UIElementModels;
 using CPC.Customization;
 using UIC.AppWindows;
 
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.UIElementModels.Folder;
 
 namespace UIC.DialogPanels.Other

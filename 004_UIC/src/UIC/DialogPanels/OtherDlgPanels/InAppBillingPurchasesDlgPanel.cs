@@ -1,5 +1,5 @@
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using NoPCL;
 using System;
 using UIC.UIElementModels;

@@ -1,6 +1,6 @@
 using UIC.UIElementModels;
 using NoPCL;
-using static CPC.Loc;
+using CPC.Loc;
 using ChList;
 
 namespace UIC.DialogPanels.OtherDlgPanels

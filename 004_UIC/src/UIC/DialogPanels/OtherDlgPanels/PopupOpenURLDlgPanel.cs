@@ -2,7 +2,7 @@ using ChList;
 using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
-using static CPC.Loc;
+using CPC.Loc;
 using NoPCL;
 using UIC.UIElementModels;
 

@@ -1,5 +1,5 @@
 using BaseEngine;
-using static CPC.Loc;
+using CPC.Loc;
 using NoPCL;
 using System;
 

@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using CPC;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.MenuModels;

@@ -21,7 +21,6 @@ using UIC.MultiChannel;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.Scanner;
-using ChannelListModel = UIC.ChannelList.ChannelListModel;
 
 namespace UIC.DialogPanels.Scanner
 {
@@ -63,7 +62,7 @@ namespace UIC.DialogPanels.Scanner
         /// </summary>
         private System.Threading.Timer _Timer;
         private ChannelsScannerProcessor _ScannerProcessor;
-        private ScannerParams _Params;
+        private ChannelsScannerParams _Params;
         private LabelModel _TransponderInfo;
         private ScanerSignalLevelModel _SignalLevel;
         private ScanerSignalLevelModel _QualityLevel;
@@ -92,7 +91,7 @@ namespace UIC.DialogPanels.Scanner
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ScannerParams(imps.Provider);
+                _Params = new ChannelsScannerParams(imps.Provider);
             }
             else
             {
@@ -103,7 +102,7 @@ namespace UIC.DialogPanels.Scanner
                 {
                     var devID = new BaseTypes.DeviceID(u);
                     var Provider = ProvidersManager._m.FindProviderForDeviceID(devID);
-                    _Params = new ScannerParams(Provider);
+                    _Params = new ChannelsScannerParams(Provider);
                 }
                 else
                     UILog.Log("ChannelSearchPanel Error! no provider!");

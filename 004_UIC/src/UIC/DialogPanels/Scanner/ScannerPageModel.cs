@@ -3,11 +3,13 @@ using BaseTypes;
 using ChList;
 using CPC;
 using CPC.Engines;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.Math;
+using CPC.PlatformDepended;
 using CPC.Scanner;
 using Providers;
 using ProvidersEngine;
+using SimpleInterfaces.BlindSearch;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -18,16 +20,16 @@ using UIC.ChannelList;
 using UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg;
 using UIC.Helpers;
 using UIC.Layouts;
+using UIC.LeftPanel.LeftDialog;
 using UIC.MenuModels;
 using UIC.MultiChannel;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.Scanner;
-using static UIC.UIElementModels.UIElementModelsViewCreator;
+using UIC.UIElementModels.UIElementModelsViewCreator;
 using static CPC.Loc.g;
 using static UIC.AppWindows.LeftMenuPageOwnerApi;
-using ChannelListModel = UIC.ChannelList.ChannelListModel;
 
 namespace UIC.DialogPanels.Scanner
 {
@@ -45,7 +47,7 @@ namespace UIC.DialogPanels.Scanner
 		private bool _bIsNetworkMode;
 		private Timer _Timer;
 		private ChannelsScannerProcessor _ScannerProcessor;
-		private ScannerParams _Params;
+		private ChannelsScannerParams _Params;
 		private ScannerLayoutModel _MainLayout;
 		private LabelModel _TransponderInfo;
 		private ScanerSignalLevelModel _SignalLevel;
@@ -89,7 +91,7 @@ namespace UIC.DialogPanels.Scanner
 			if (cp.State == null)
 			{
 				_bFirstStart = true;
-				_Params = new ScannerParams(imps.Provider);
+				_Params = new ChannelsScannerParams(imps.Provider);
 			}
 			else
 			{
@@ -99,7 +101,7 @@ namespace UIC.DialogPanels.Scanner
 				{
 					DeviceID id = new DeviceID(val);
 					Provider provider = ProvidersManager._m.FindProviderForDeviceID(id);
-					_Params = new ScannerParams(provider);
+					_Params = new ChannelsScannerParams(provider);
 				}
 				else
 					UILog.Log("ChannelSearchPanel Error! no provider!");

@@ -1,6 +1,6 @@
 using System;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;

@@ -4,7 +4,7 @@ using BaseEngine;
 using BaseTypes;
 using CPC.MRU;
 using CPC.PlatformAPI.GuiStyle;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.UIElements;
 using Providers;
 using Providers.Devices;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BaseEngine;
 using BaseTypes;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.UIElements;
 using NoPCL;
 using Providers;

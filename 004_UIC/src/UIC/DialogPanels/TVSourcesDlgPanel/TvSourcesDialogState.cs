@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Providers;
 using Providers.Devices;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.PopupDialogs;
 using BaseTypes;
 using NoPCL;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NoPCL;
-using static UIC.PlatformDepended.API;
-using static CPC.Loc;
+using UIC.PlatformDepended.API;
+using CPC.Loc;
 using ExchangeHub;
 using System;
 

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using ExchangeHub;
 using CPC;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;
 using UIC.LeftSide;

@@ -4,7 +4,7 @@ using ChList;
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.Actions.Items;
 using UIC.AppWindows;
 using UIC.Helpers;
@@ -20,7 +20,6 @@ using static UIC.UIElementModels.BaseListKeyImp;
 using UIC.UIElementModels.LongList;
 using BaseEngine;
 using NoPCL;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.LeftMenuPages.ChListModel
 {
@@ -477,7 +476,7 @@ namespace UIC.LeftMenuPages.ChListModel
 
 		public void ShowContextMenu(Node node, bool byKey)
 		{
-			EMenuMode eMenuMode = GenChannelContextMenu.SelectMenuForNode(node);
+			AppWindows.EMenuMode eMenuMode = GenChannelContextMenu.SelectMenuForNode(node);
 			// A value of 0 means the node has no context menu.
 			if (eMenuMode != 0)
 			{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CPC;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using ChList;
 using CPC.Engines;
 using UIC.AppWindows;
@@ -12,7 +12,6 @@ using UIC.UIChList;
 using UIC.UIElementModels.LongList;
 using BaseTypes;
 using UIC.Providers;
-using Providers;
 
 namespace UIC.LeftMenuPages.ChListModel
 {

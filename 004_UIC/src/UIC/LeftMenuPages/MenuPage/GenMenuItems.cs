@@ -7,6 +7,7 @@ using CPC.Customization;
 using UIC.MenuModels.PageMenus;
 using UIC.MenuModels.PopupContextMenus;
 using BaseTypes;
+using CultureItems = UIC.MenuModels.PopupContextMenus.ChListMenuSubs.ChListMenuSubsSort.CultureItems;
 using ChList;
 using UIC.Teletext;
 using UIC.MenuModels.PopupContextMenus.ChMenuSubs;
@@ -16,8 +17,6 @@ using UIC.UIElementModels;
 using Loc = CPC.Loc.g;
 using System.IO;
 using BaseEngine;
-using CultureItems = UIC.MenuModels.PopupContextMenus.ChListMenuSubs.ChListMenuSubsSort.CultureItems;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.LeftMenuPages.MenuPage
 {

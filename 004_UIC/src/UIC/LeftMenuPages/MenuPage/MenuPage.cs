@@ -2,7 +2,6 @@ using UIC.AppWindows;
 using Loc = CPC.Loc.g;
 using UIC.UIElementModels;
 using UIC.MenuModels;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.LeftMenuPages.MenuPage
 {

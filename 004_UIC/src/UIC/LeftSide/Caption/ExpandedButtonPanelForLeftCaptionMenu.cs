@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UIC.Helpers;
+using UIC.PlatformDepended.API.Images;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 

@@ -1,4 +1,5 @@
 using UIC.AppWindows;
+using UIC.MainActivityApi;
 
 namespace UIC.LeftSide.Caption
 {

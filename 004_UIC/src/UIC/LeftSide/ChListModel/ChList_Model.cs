@@ -3,7 +3,9 @@
 using System.Collections.Generic;
 
 using UIC.AppWindows;
-using static UIC.PlatformDepended.API;
+using UIC.Helpers.Images.Library;
+using UIC.LeftSide.Menu;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 #endregion

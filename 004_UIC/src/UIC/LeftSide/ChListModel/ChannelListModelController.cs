@@ -1,13 +1,14 @@
 using CPC;
 using CPC.Customization;
 using CPC.Engines;
-using static CPC.PlatformDepended;
-using Providers;
+using CPC.PlatformDepended;
+using CPC.Providers;
 using CPC.UI.UIChList;
 using NoPCL;
 using System;
 using UIC.AppWindows;
 using UIC.Helpers;
+using UIC.LeftSide.MenuPage;
 using UIC.Managers;
 using UIC.MenuModels;
 using UIC.MenuModels.PageMenus;
@@ -15,7 +16,6 @@ using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
 using UIC.UIElementModels.LongList;
-using UIC.LeftMenuPages.MenuPage;
 
 namespace UIC.LeftSide.ChListModel
 {

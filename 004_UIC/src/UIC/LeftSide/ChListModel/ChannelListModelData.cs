@@ -1,10 +1,9 @@
 using CPC;
-using Providers;
+using CPC.Providers;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.LongList;
-using UIC.Helpers;
 using GlobalImages = CPC.Customization.GlobalImages;
 
 namespace UIC.LeftSide.ChListModel

@@ -10,7 +10,7 @@ using UIC.AppWindows;
 using UIC.Epg;
 using UIC.Helpers;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 
 namespace UIC.LeftSide.OtherPages

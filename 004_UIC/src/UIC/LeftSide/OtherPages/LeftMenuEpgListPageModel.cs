@@ -2,7 +2,6 @@ using CPC;
 using UIC.AppWindows;
 using UIC.Epg;
 using UIC.MenuModels;
-using UIC.RightSide.UicEpg;
 namespace UIC.LeftSide.OtherPages
 {
     /// <summary>

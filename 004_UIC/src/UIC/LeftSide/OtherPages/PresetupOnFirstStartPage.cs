@@ -5,10 +5,11 @@ using UIC.AppWindows;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
+using UIC.UIElementModels.EditBox;
 using UIC.UIElementModels.Folder;
+using UIC.UIElementModels.ImageButton;
 using UIC.PlatformDepended;
-using static UIC.PlatformDepended.API;
-using CPC.Customization;
+using UIC.PlatformDepended.API;
 
 namespace UIC.LeftSide.OtherPages
 {

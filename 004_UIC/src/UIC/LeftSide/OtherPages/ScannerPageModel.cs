@@ -5,17 +5,18 @@ using System.Threading;
 using ChList;
 using CPC;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Scanner;
 using CPC.Scheduler;
 using Tools;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
+using UIC.LeftSide.ServicePages.Sheduler;
 using UIC.MenuModels;
 using UIC.MultiChannel;
 using UIC.PlatformDepended;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
@@ -71,7 +72,7 @@ namespace UIC.LeftSide.OtherPages
         /// </summary>
         ChannelsScannerProcessor _ScannerProcessor;
 
-        ScannerParams _Params;
+        ChannelsScannerParams _Params;
 
         List<Node> _ResultList = new List<Node>();
 
@@ -106,7 +107,7 @@ namespace UIC.LeftSide.OtherPages
             if (cp.State == null)
             {
                 _bFirstStart = true;
-                _Params = new ScannerParams(imps.Provider);
+                _Params = new ChannelsScannerParams(imps.Provider);
             }
             else
             {
@@ -117,7 +118,7 @@ namespace UIC.LeftSide.OtherPages
                     DeviceID deviceID = new DeviceID(u);
 
                     Provider p = ProvidersManager._m.FindProviderForDeviceID(deviceID);
-                    _Params = new ScannerParams(p);
+                    _Params = new ChannelsScannerParams(p);
                 }
                 else
                 {

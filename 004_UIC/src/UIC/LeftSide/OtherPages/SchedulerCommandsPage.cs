@@ -7,10 +7,11 @@ using CPC.Scheduler;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftSide;
+using UIC.LeftSide.ServicePages.Sheduler;
 using UIC.MenuModels;
 using UIC.Actions.Items;
 using UIC.MultiChannel;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 

@@ -1,7 +1,7 @@
 namespace UIC.Managers.Search
 {
     using CPC.Helpers;
-    using static CPC.PlatformDepended;
+    using CPC.PlatformDepended;
     using CPC.UI.UIChList;
     using System;
     using UIC.Actions;

@@ -5,8 +5,8 @@ using ChList.Storage;
 using CPC;
 using CPC.Customization;
 using CPC.Engines.Storage;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using Providers;
 using Providers.Devices;
 using Providers.LocalFiles;
@@ -14,7 +14,7 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Menus.Abstract;
 using UIC.MenuModels.ChListMenuSubs;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 
 namespace UIC.MenuModels.ChListMenuSubs

@@ -1,14 +1,14 @@
 using ChList;
 using CPC.Customization;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.ChannelList;
 using UIC.DialogPanels;
 using UIC.Menus.Abstract;
 using UIC.Menus.SubMenus;
 using UIC.MenuModels.PopupContextMenus;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
 using UIC.RightSide;
 

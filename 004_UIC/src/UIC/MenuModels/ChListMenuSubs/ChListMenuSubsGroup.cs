@@ -3,7 +3,7 @@ using ChList.Tree;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Menus.Abstract;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace UIC.MenuModels.ChListMenuSubs
 {

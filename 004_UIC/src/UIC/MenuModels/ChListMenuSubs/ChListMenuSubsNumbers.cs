@@ -1,5 +1,5 @@
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using UIC.AppWindows;
 using UIC.DialogPanels;

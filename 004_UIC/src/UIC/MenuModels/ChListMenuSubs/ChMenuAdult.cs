@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using BaseTypes;
 
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Tuners;
 using CPC.Epg;
 

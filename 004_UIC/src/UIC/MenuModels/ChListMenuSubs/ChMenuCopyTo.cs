@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Epg;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Tuners;
 
 using UIC;

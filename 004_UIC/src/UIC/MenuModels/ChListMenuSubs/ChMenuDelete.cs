@@ -4,11 +4,11 @@ using System.Text;
 
 using CPC;
 using CPC.Epg;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 using CPC.Tuners;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Customization;
 
 using UIC;

@@ -7,7 +7,7 @@ using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using EPG;
 using EPG.Data;
 using System;
@@ -23,7 +23,7 @@ using UIC.MenuModels.ChListMenuSubs;
 using UIC.MenuModels.PlaybackMenusSubs;
 using UIC.MenuModels.PopupContextMenus;
 using UIC.MenuModels.TopMenus;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 using UIC.UIElementModels.ComboBox;
 

@@ -1,8 +1,8 @@
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Epg;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Tuners;
 
 using UIC;

@@ -11,12 +11,12 @@ using CPC.Engines.CoolSub;
 using CPC.Engines.Layout;
 using CPC.Engines.Settings;
 using CPC.Managers;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using BaseTypes;
 using LeftSide;
 using RightSide;
 using Managers;
-using static CPC.Loc;
+using CPC.Loc;
 using  AppWindows;
 using Tools;
 using Actions;
@@ -33,9 +33,9 @@ class PlaybackMenusSubsFunctions
 	public static void CreateLetterBox (UicMenuItemList list, ref int current)
 	{
 	// If there is no current channel, the selection falls back to NoLetterBox.
-	ELetterBox[] letterboxes = CPC.Helpers.LetterBoxFunctions.GetList(); ELetterBox currentLetterBox = ELetterBox.NoLetterBox;
+	ELetterBox[] letterboxes = LetterBoxFunctions.GetList(); ELetterBox currentLetterBox = ELetterBox.NoLetterBox;
 	Channel current2 = CurrentChannelStore.UI_GetCurrent_Channel(); if (current2 != null) currentLetterBox = current2.m_LetterBox; foreach (ELetterBox lb in letterboxes)
-	{ string text = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(lb); if (lb == currentLetterBox) { current = list.Count; }
+	{ string text = LetterBoxFunctions.ToLocString(lb); if (lb == currentLetterBox) { current = list.Count; }
 	list.Add (new UicMenuItem (list.OwnerAppWindow, text, OnLetterBoxClick, lb));
 	} }
 	static void OnLetterBoxClick (AppWindow wnd, int index, object param) { SwitchLetterBox.SetLetterBox ((ELetterBox)param); wnd.IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoChange, null); }
@@ -115,7 +115,7 @@ public static string GetRationCaption (Ratio r, bool div)
 	if (current0.m_Ratio.Value != Ratio.Unknow().Value && current0.m_Ratio.Value != new Ratio (4, 3).Value)
 	{ text = text + " " + GetRationCaption (current0.m_Ratio, true); }
 	list.Add (new UicMenuItem (list.OwnerAppWindow, EMenuMode.Ratio, null));
-	text = g.GetString ("LetterBox"); if (current0.m_LetterBox != ELetterBox.NoLetterBox) { text = text + " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption (current0.m_LetterBox); }
+	text = g.GetString ("LetterBox"); if (current0.m_LetterBox != ELetterBox.NoLetterBox) { text = text + " " + LetterBoxFunctions.ToLocString (current0.m_LetterBox); }
 	list.Add (new UicMenuItem (list.OwnerAppWindow, EMenuMode.LetterBox, null));
 	// A zoom of 0 or 100 is treated as no zoom and adds no percent suffix.
 	text = g.GetString ("Zoom"); if (current0.m_Zoom != 0 && current0.m_Zoom != 100) { text += string.Format (" {0}%", (current0.m_Zoom)); }

@@ -9,7 +9,7 @@ using ChList;
 using CPC.Engines;
 using CPC.Engines.CoolSub;
 using CPC.Engines.Layout;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Customization;
 using Tools;
 using Settings = CPC.Engines.Settings.EnginesSettings;

@@ -345,7 +345,6 @@ namespace UIC.MenuModels.PopupContextMenus
         }
     }
 
-#if DUPLICATE // built from 010_UIC/src/UIC/MenuModels/PopupContextMenus/TrayBarMenu.cs
     public class TrayBarMenu
     {
         /// <summary>
@@ -371,5 +370,4 @@ namespace UIC.MenuModels.PopupContextMenus
             return res;
         }
     }
-#endif
 }

@@ -37,7 +37,7 @@ using BaseTypes;
 using Tools;
 using CPC.Engines;
 using CPC.Instances;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.PEWrapper;
 using CPC.Engines.ProgEngine;
 using CPC.Engines.MultiChannel;

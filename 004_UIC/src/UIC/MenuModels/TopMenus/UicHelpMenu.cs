@@ -1,5 +1,5 @@
 using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Helpers;
 
 using UIC.Actions;

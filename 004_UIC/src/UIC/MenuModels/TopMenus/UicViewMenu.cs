@@ -21,12 +21,12 @@ using UIC.MenuModels.LegacySideMenu;
 using UIC.Actions.Items;
 using BaseEngine;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Managers;
 using CPC.Engines.CoolSub;
 using CPC.Engines;
 using CPC.EPG.Mgmt;
-using static CPC.Loc;
+using CPC.Loc;
 using BaseTypes.Panels;
 using BaseTypes.Markers;
 

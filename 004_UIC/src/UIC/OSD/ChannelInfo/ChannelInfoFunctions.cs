@@ -5,7 +5,7 @@ using CPC.Engines;
 using EPG.Data;
 using BaseTypes;
 using UIC.ChannelList;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Tools.PlaylistHistory;
 using CPC.Customization;
 

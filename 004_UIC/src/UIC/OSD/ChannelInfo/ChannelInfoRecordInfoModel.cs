@@ -5,7 +5,7 @@ using BaseTypes;
 using UIC.ChannelList;
 using UIC.MultiChannel;
 using UIC.OSD.ChannelInfo;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Tools;
 using UIC.OSD.GuideInfo;
 

@@ -5,7 +5,7 @@ using CPC;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Helpers;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using EPG;
 using EPG.Data;
 using UIC.AppWindows;

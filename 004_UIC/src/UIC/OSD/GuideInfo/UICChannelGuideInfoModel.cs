@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using BaseTypes;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.ChannelList;
 using UIC.MultiChannel;

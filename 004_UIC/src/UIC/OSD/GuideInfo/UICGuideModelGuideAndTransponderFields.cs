@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using BaseTypes;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.OSD.ChannelInfo;
 using Tools;

@@ -7,6 +7,8 @@ using System.Text;
 using UIC.LeftSide;
 using UIC.Managers;
 using UIC.OptionsPages.Helpers;
+using UIC.UIControls;
+using UIC.UIControls.ComboBox;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;
 

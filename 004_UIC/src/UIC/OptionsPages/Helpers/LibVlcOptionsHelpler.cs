@@ -1,8 +1,11 @@
 using CPC.Customization;
+using CPC.Engines.PlaybackModes;
 
 
 using UIC.LeftSide;
 using UIC.Managers;
+using UIC.UIControls;
+using UIC.UIControls.ComboBox;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;

@@ -1,5 +1,5 @@
 using System.IO;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.PD.WinLicense
 {

@@ -3,9 +3,9 @@ using System;
 using UIC.DialogPanels;
 using UIC.UIElementModels;
 using UIC.Helpers;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using CPC.Engines.ProgEngine;
 
 

@@ -4,7 +4,7 @@ using System.Net;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
-using static CPC.Loc;
+using CPC.Loc;
 using Tools;
 using NoPCL;
 using NoPCLImp;

@@ -6,8 +6,8 @@ using UIC.DialogPanels;
 using UIC.Helpers;
 using UIC.AppWindows;
 using UIC.PopupDialogs;
-using static CPC.PlatformDepended;
-using static CPC.Loc;
+using CPC.PlatformDepended;
+using CPC.Loc;
 using BaseEngine;
 using OnlineActivation;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using BaseTypes;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;

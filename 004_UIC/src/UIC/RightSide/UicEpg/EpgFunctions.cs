@@ -3,7 +3,7 @@ using CPC;
 using CPC.Customization;
 using CPC.DataReceiver;
 using CPC.Localization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Scheduler;
 using EPG;
 using EPG.Data;

@@ -1,6 +1,6 @@
 using UIC.AppWindows;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels.SearchPanel;
 using UIC.UIElementModels.TopButtons;
 

@@ -1,7 +1,7 @@
 using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.OptionsElements;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UIC.AppWindows;
+using UIC.Controls.LongList;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
+using UIC.UIReceiver;
 using VOD;
 using ExchangeHub;
 
@@ -256,11 +258,11 @@ namespace UIC.RightSide.UicVOD
 			}	// else proccess triead but waiting still not required
 		}
 
-		public void IVodProcessorOwner_FileDetailsReceived(VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, ERequestDetailsTag tag)
+		public void IVodProcessorOwner_FileDetailsReceived(VodNode film, ApiCommandErrorArgs args, ERequestDetailsTag tag)
 		{
 			SetMouseWait(false);
 			// A cancelled request is not treated as an error, and it still runs the tagged action.
-			if (args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.CANCELED)
+			if (args.Type != ApiCommandErrorArgs.EType.Good && args.Type != ApiCommandErrorArgs.EType.Cancel)
 			{
 				ShowErrorResult(args.GetSomeText());
 				return;

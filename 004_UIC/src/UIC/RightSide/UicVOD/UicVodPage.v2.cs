@@ -4,7 +4,7 @@ using System.Text;
 
 using ChList;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 
 using ExchangeHub;
 using CPC.Engines;
@@ -19,7 +19,7 @@ using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.Layouts;
 using UIC.PlatformDepended;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide.UicEpg;
 
 namespace UIC.RightSide.UicVOD

@@ -7,7 +7,7 @@ using MyHorisontalGridModel = UIC.UIElementModels.MyHorisontalGridModel;
 using CoverImageModel = UIC.UIElementModels.CoverImageModel;
 using VodProcessor = VOD.VodProcessor;
 using LabelModel = UIC.UIElementModels.LabelModel;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using IVodProcessorUIOwner = VOD.VodProcessor.IVodProcessorUIOwner;
 using ERequestDetailsTag = VOD.ERequestDetailsTag;
 using System.Collections.Generic;
@@ -200,7 +200,7 @@ namespace UIC.RightSide.UicVOD
 	    /// <summary>
 	    /// Retries the cover, since the details may bring a new cover URL.
 	    /// </summary>
-	    public void IVodProcessorOwner_FileDetailsReceived(VOD.VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, ERequestDetailsTag tag)
+	    public void IVodProcessorOwner_FileDetailsReceived(VOD.VodNode film, ApiCommandErrorArgs args, ERequestDetailsTag tag)
 	    {
 		    RequestImage(false);
 		    VOD.IGetFilmInfo fi = film as VOD.IGetFilmInfo;
@@ -208,7 +208,7 @@ namespace UIC.RightSide.UicVOD
 		    VOD.FilmInfo filmInfo = fi.FilmInfo_Get();
 		    string desc = filmInfo.CollectAdditionDescriptionText(new List<int>(), false, false);
 			// A parsing error still counts as success, so the normal description is shown.
-			bool isError = args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.Warning;
+			bool isError = args.Type != ApiCommandErrorArgs.EType.NoError && args.Type != ApiCommandErrorArgs.EType.NoParsingError;
 		    // With no extra text the side label carries the main description or the error text;
 		    // otherwise the error goes to the long description label.
 		    if (string.IsNullOrEmpty(desc))

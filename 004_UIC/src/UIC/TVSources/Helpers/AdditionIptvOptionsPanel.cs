@@ -1,5 +1,5 @@
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using Providers.Devices;
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UIC.UIElementModels;
 using ExchangeHub;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.TVSources.Helpers
 {
@@ -26,7 +26,7 @@ namespace UIC.TVSources.Helpers
 			// Pads the stored list to at least three entries so three input panels always appear;
 			// longer lists keep all entries.
 			while (epgLinks.Count < 3)
-				epgLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
+				epgLinks.Add(new XmlTvSource());
 
 			for (int i = 0; i < epgLinks.Count; i++)
 			{
@@ -66,11 +66,11 @@ namespace UIC.TVSources.Helpers
 		/// <returns>bChanged</returns>
 		public bool SetParameters()
 		{
-			List<ElmeVex.ExchangeHub.XmlTvSource> listTvSource = new List<ElmeVex.ExchangeHub.XmlTvSource>();
+			List<XmlTvSource> listTvSource = new List<XmlTvSource>();
 			bool bChanged = false;
 			foreach (UrlPanelModel guideUrl in _GuideUrls)
 			{
-				ElmeVex.ExchangeHub.XmlTvSource item = guideUrl._EpgAlias;
+				XmlTvSource item = guideUrl._EpgAlias;
 				string v = guideUrl.GetValueFromUI();
 
 				string s = guideUrl.GetEpgAliasValueOrNull();
@@ -85,7 +85,7 @@ namespace UIC.TVSources.Helpers
 				else
 					if (!String.IsNullOrEmpty(v))
 				{
-					ElmeVex.ExchangeHub.XmlTvSource tvSource = new ElmeVex.ExchangeHub.XmlTvSource();
+					XmlTvSource tvSource = new XmlTvSource();
 
 					string alias = guideUrl.GetEpgAliasValueOrNull();
 					// With no alias given, the file name without extension becomes the alias, e.g.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using CPC.Loc;
 using ExchangeHub;
 using Providers;
 using CPC.Engines.Storage;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 namespace UIC.TVSources.Helpers
 {
@@ -61,7 +61,7 @@ namespace UIC.TVSources.Helpers
 
 		private bool FindEmptyGuideLink()
 		{
-			foreach (ElmeVex.ExchangeHub.XmlTvSource item in _Provider.m_XmlTvLinks)
+			foreach (XmlTvSource item in _Provider.m_XmlTvLinks)
 			{
 				if (String.IsNullOrEmpty(item.Url))
 					return true;
@@ -74,14 +74,14 @@ namespace UIC.TVSources.Helpers
 			// Adds a blank entry only when none exists, so repeated calls do not pile up empty
 			// links.
 			if (!FindEmptyGuideLink())
-				_Provider.m_XmlTvLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
+				_Provider.m_XmlTvLinks.Add(new XmlTvSource());
 			RecreateViews();
 		}
 
 		public void RecreateViewsUpdate()
 		{
 			if (!FindEmptyGuideLink())
-				_Provider.m_XmlTvLinks.Add(new ElmeVex.ExchangeHub.XmlTvSource());
+				_Provider.m_XmlTvLinks.Add(new XmlTvSource());
 
 			// The views are rebuilt on the UI thread; the blank entry is added right away on the
 			// calling thread.
@@ -99,7 +99,7 @@ namespace UIC.TVSources.Helpers
 
 			var hist = InputHistory._m.GetHistory(InputHistory.Aliases.GuideUrl);
 			var numEpg = 0;
-			var eps = new System.Collections.Generic.List<ElmeVex.ExchangeHub.XmlTvSource>();
+			var eps = new System.Collections.Generic.List<ExchangeHub.XmlTvSource>();
 			// Copies the links so the loop works on a fixed snapshot of the list.
 			eps.AddRange(_Provider.m_XmlTvLinks);
 			for (var i = 0; i < eps.Count; i++)
@@ -131,7 +131,7 @@ namespace UIC.TVSources.Helpers
 
 		private void GuidUrl_TextChanged(UrlPanelModel sender, string text)
 		{
-			var epg = (ElmeVex.ExchangeHub.XmlTvSource)sender.Tag;
+			var epg = (XmlTvSource)sender.Tag;
 			if (text != epg.Url)
 			{
 				// The wait tooltip is set once per edit round until OnUpdate resets the flag.
@@ -160,7 +160,7 @@ namespace UIC.TVSources.Helpers
 			{
 				String v = guideUrl.GetValueFromUI();
 
-				ElmeVex.ExchangeHub.XmlTvSource item = (ElmeVex.ExchangeHub.XmlTvSource)guideUrl.Tag;
+				XmlTvSource item = (XmlTvSource)guideUrl.Tag;
 				if (!String.IsNullOrEmpty(v))
 				{
 					if (item.Url != v)

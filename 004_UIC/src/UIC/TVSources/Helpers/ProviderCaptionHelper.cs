@@ -2,7 +2,7 @@ using System;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TextBox;
 using Providers;
-using static CPC.Loc;
+using CPC.Loc;
 using Tools;
 using System.IO;
 

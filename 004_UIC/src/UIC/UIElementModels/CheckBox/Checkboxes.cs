@@ -20,9 +20,9 @@ using EPG.Data;
 
 using BaseTypes;
 
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using BaseEngine;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC;
 
 

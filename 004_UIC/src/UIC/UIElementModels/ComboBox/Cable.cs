@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers.Satellite;
 using Providers.Satellite.Objects;
 using Providers.Satellite.TranspondersBase;
 using UIC.DialogPanels;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
 namespace UIC.UIElementModels.ComboBox
 {

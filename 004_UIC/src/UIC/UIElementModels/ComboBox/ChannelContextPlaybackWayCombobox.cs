@@ -2,7 +2,7 @@ using BaseTypes;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using System.Collections.Generic;
 using UIC.DialogPanels;
 using UIC.Helpers;

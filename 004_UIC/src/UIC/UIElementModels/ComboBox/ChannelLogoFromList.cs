@@ -3,9 +3,9 @@ using System.IO;
 using BaseTypes;
 using ChList;
 using ChList.Storage;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.DialogPanels;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using CPC;
 using CPC.Customization;
 

@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 
 namespace UIC.UIElementModels.ComboBox

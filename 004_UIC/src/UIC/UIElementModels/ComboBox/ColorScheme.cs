@@ -1,5 +1,5 @@
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using NoPCL;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using Providers.Satellite;
 using Providers.Satellite.Objects;

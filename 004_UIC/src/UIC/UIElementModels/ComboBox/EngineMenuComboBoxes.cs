@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using UIC.DialogPanels;
 using UIC.Editors;
 using BaseTypes;
-using static CPC.Loc;
-using static UIC.PlatformDepended.API;
+using CPC.Loc;
+using UIC.PlatformDepended.API;
 using Providers;
 using Providers.Satellite;
 using Providers.Satellite.Objects;
 using BaseEngine;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Providers.Acquisition;
 
 namespace UIC.UIElementModels.ComboBox

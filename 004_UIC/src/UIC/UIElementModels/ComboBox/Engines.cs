@@ -1,7 +1,7 @@
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 using UIC.DialogPanels;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers.Satellite;
 using UIC.DialogPanels;
 using UIC.Editors;

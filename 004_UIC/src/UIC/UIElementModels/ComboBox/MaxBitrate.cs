@@ -1,5 +1,5 @@
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using System;
 using System.Collections.Generic;
 using UIC.DialogPanels;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UIC.DialogPanels;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers.OTTBase;
 
 namespace UIC.UIElementModels.ComboBox

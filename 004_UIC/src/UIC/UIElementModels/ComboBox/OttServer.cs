@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.DialogPanels;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using BaseTypes;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using System;
 using System.Collections.Generic;
 using UIC.DialogPanels;

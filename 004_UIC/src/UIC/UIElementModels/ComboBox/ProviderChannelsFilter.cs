@@ -1,5 +1,5 @@
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.DialogPanels;
 using System.Collections.Generic;
 using System.Text;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.DialogPanels;
 using UIC.RightSide.UicEpg;
 using Providers;

@@ -1,5 +1,5 @@
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 using Tools;
 using UIC.DialogPanels;

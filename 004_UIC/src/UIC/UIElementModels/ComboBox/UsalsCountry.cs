@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using Providers.Satellite;
 using UIC.DialogPanels;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using CPC.Customization;
-using static CPC.Loc;
+using CPC.Loc;
 using System.Collections.Generic;
 
 namespace UIC.UIElementModels.ComboBox

@@ -57,7 +57,7 @@ namespace UIC.UIElementModels.LongList
         public static bool IsLogoPresentInList(List<ChList.Node> nodes) {
             try {
                 foreach (ChList.Node n in nodes) {
-                    if (n.Type == ChList.Node.EType.Channel && CPC.Helpers.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
+                    if (n.Type == ChList.Node.EType.Channel && Tools.ChLogos.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
                         return true;
                 }
             } catch(Exception ex) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CPC.ChannelSearch;
 using UIC.UIChList;
 using UIC.AppWindows;
 using ChList.Helpers;
@@ -66,7 +67,7 @@ namespace UIC.UIElementModels.LongList {
 				{
 					if (n.Type == ChList.Node.EType.Channel)
 					{
-						if (CPC.Helpers.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
+						if (Tools.ChLogos.ChannelLogosManager.IsChannelHaveLinkToLogo(n.Channel))
 							return true;
 					}
 				}

@@ -1,7 +1,7 @@
 using BaseTypes;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.DialogPanels;
 using UIC.AppWindows;
 using UIC.Filters;

@@ -2,11 +2,11 @@ using NoPCL;
 using BaseTypes;
 using UIC.AppWindows;
 using UIC.RightSide;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Engines;
 using UIC.UIElementModels;
 using UIC.UIElementModels.List;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.VODs.VodModels;
 using CPC.Presets;
 

@@ -1,18 +1,25 @@
+using CPC.Platforms;
 using CPC.Managers;
 using CPC.Customization;
+using CPC.DataModel;
+using CPC.DataModel.ChList;
 using ChList;
 
 using UIC.AppWindows;
 using UIC.Actions;
+using UIC.UIElementModels.InfoPanel;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels.TopButtons;
 using UIC.OptionsElements;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 
+using UIC.UIElementModels.PrgList.Progress;
+using UIC.UIElementModels.PrgList;
 
 namespace UIC.UIElementModels.TopButtons
 {
+	using CPC.DataModel.ChList;
 
 	using UIC.AppWindows;
 	using UIC.LeftSide;

@@ -1,7 +1,7 @@
 using BaseEngine;
 using BaseTypes;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.AppWindows;
 using UIC.RightSide;
 using UIC.VODs.VodModels;

@@ -3,7 +3,7 @@ using UIC.AppWindows;
 using UIC.ChannelList;
 using DAL;
 using UIC.LeftSide;
-using static CPC.Loc;
+using CPC.Loc;
 
 
 namespace UIC.UIElementModels.TopButtons

@@ -4,7 +4,7 @@ using UIC.AppWindows;
 using UIC.LeftSide;
 using UIC.OptionsElements;
 using UIC.RightSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels.SearchPanel;
 
 namespace UIC.UIElementModels.TopButtons

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 using UIC.AppWindows;
 using UIC.OptionsElements;
+using UIC.UIElementModels.PrgList.Progress;
 using CPC.Customization;
+using CPC.Platforms;
 using UIC.Actions;
 
 namespace UIC.UIElementModels.TopButtons

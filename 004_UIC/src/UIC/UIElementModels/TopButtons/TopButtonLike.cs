@@ -1,5 +1,5 @@
-using static CPC.PlatformDepended;
-using static CPC.Loc;
+using CPC.PlatformDepended;
+using CPC.Loc;
 using NoPCL;
 using UIC.AppWindows;
 using UIC.Managers;

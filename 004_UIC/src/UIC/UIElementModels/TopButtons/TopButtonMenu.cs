@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
 using UIC.AppWindows;
 using UIC.RightSide;

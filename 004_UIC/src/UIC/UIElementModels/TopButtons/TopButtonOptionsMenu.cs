@@ -1,5 +1,6 @@
 namespace UIC.UIElementModels.TopButtons
 {
+	using CPC.DataModel.ChList;
 
 	using UIC.AppWindows;
 	using UIC.LeftSide;

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftMenuPages;
-using UIC.UIElementModels;
 
 namespace UIC.UIElemetModels.ComboBox
 {
@@ -173,7 +172,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 			OpenPopupMenuHelper(_View.GetValue(), list, ref current);
 
-			PlatformDepended.API.PlatformDialogs.ShowCustomListDlg(list, current, GetCaption(),
+			PlatformDepended.PlatformDialogs.ShowCustomListDlg(list, current, GetCaption(),
 				new PlatformDepended.IPlatformDialogs.SelectItemEventHandler(delegate(int index)
 				{
 					// The list is the same object filled by OpenPopupMenuHelper above, so index
@@ -228,7 +227,7 @@ namespace UIC.UIElemetModels.ComboBox
 	#region Dictionary models
 	internal class LetterBox : BaseModel
 	{
-		private BaseTypes.ELetterBox[] modes = CPC.Helpers.LetterBoxFunctions.GetList();
+		private BaseTypes.ELetterBox[] modes = Tools.LetterBoxFunctions.GetList();
 
 		public LetterBox(LeftMenuPageModelContext context)
 			: base(context)
@@ -238,7 +237,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 		protected override string GetValue()
 		{
-			return CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
+			return Tools.LetterBoxFunctions.ToLocString(CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode);
 		}
 
 		protected override string GetValueName()
@@ -261,7 +260,7 @@ namespace UIC.UIElemetModels.ComboBox
 
 			foreach (BaseTypes.ELetterBox r in modes)
 			{
-				if (s == CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(r))
+				if (s == Tools.LetterBoxFunctions.ToLocString(r))
 				{
 					if (CPC.Engines.Settings.EnginesSettings.AV.m_LetterBoxMode != r)
 					{
@@ -281,7 +280,7 @@ namespace UIC.UIElemetModels.ComboBox
 		{
 			foreach (BaseTypes.ELetterBox m in modes)
 			{
-				string name = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(m);
+				string name = Tools.LetterBoxFunctions.ToLocString(m);
 
 				// current takes the index the matching item will get once added, e.g. 2 when two
 				// items are already in the list.

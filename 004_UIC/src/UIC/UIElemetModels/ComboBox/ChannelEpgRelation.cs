@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using EPG;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

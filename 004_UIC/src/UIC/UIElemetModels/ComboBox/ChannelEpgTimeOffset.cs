@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using EPG;
+using ToolsCommonParams;
 using Tools;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -2,7 +2,7 @@ using BaseTypes;
 using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines;
 using UIC.Providers;
 
@@ -487,7 +487,7 @@ namespace UIC.UIElemetModels.ComboBox
         public LibVlcAudioDevice(LeftMenuPageModelContext context)
             : base(context)
         {
-            _Devices  = (PlatformDepended.API.LibVlc != null) ?  PlatformDepended.API.LibVlc.LibVlc_GetAudioDevices() : new Dictionary<string, string>();
+            _Devices  = (PlatformDepended.LibVlc != null) ?  PlatformDepended.LibVlc.LibVlc_GetAudioDevices() : new Dictionary<string, string>();
             // With no devices reported, or no LibVlc, the row is hidden.
             if (_Devices.Count == 0) SetVisible(false);
             _OrigenalID = _ValueID = EnginesSettings.LibVlc.AudioDevice;

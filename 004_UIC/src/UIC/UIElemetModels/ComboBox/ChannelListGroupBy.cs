@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using BaseTypes;
 using ChList;
-using UIC.PlatformDepended;
+using PlatformDepended;
 using Tools;
 using UIC.LeftMenuPages;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Customization;
 using Tools.ChLogos;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 
 namespace UIC.UIElemetModels.ComboBox
 {
@@ -147,7 +147,7 @@ namespace UIC.UIElemetModels.ComboBox
 			{
 				_Channel.SetLogoUrl(EChangesSourceType.ChannelsListEdit2, val2);
 				_Channel.m_LogoFileNameCache = null;
-				ChList.ChannelList._m.OnLogoUpdate(_Channel.m_ID);
+				ChannelList._m.OnLogoUpdate(_Channel.m_ID);
 				return true;
 			}
 			return false;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;
+using UIC.UIElements.LeftMenuWidgets;
 
 namespace UIC.UIElemetModels.ComboBox
 {

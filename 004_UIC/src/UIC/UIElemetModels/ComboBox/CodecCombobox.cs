@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 using CPC.Engines.ProgEngine;
 
 namespace UIC.UIElemetModels.ComboBox

@@ -15,7 +15,7 @@ namespace UIC.UIElemetModels.ComboBox
         private ESchedulerCommand[] commands = new ESchedulerCommand[]
         {
             ESchedulerCommand.None
-            , ESchedulerCommand.Exit
+            , ESchedulerCommand.Shutdown
             , ESchedulerCommand.Stop
         };
 
@@ -69,8 +69,8 @@ namespace UIC.UIElemetModels.ComboBox
             switch (cmd)
             {
                 case ESchedulerCommand.Stop: return CPC.Loc.g.GetString("Stop");
-                case ESchedulerCommand.Exit: return CPC.Loc.g.GetString("Action_Exit");
-                case ESchedulerCommand.PowerOffSleep: return CPC.Loc.g.GetString("Action_Sleep");
+                case ESchedulerCommand.Shutdown: return CPC.Loc.g.GetString("Action_Exit");
+                case ESchedulerCommand.Sleep: return CPC.Loc.g.GetString("Action_Sleep");
             }
             return CPC.Loc.g.GetString("None");
         }

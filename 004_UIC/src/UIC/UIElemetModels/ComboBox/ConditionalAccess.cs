@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using Tools;
 

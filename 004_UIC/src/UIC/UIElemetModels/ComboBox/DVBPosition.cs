@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using Providers.Satellite;
+using UIC.UIElements.LeftMenuWidgets;
+using CPC.Tuners;
 using UIC.PopupDialogs;
-using UIC.UIElementModels;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -1,4 +1,5 @@
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 using CPC.Engines.Settings;
 using CPC.Engines;
 using Platforms;

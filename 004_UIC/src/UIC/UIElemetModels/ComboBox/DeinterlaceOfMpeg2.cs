@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 using CPC.Customization;
 using CPC.Engines.Settings;
 using CPC.Engines;

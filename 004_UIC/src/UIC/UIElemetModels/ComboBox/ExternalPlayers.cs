@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 
 namespace UIC.UIElemetModels.ComboBox

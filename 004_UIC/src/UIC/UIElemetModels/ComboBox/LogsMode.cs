@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 using CPC.Engines.Settings;
 using CPC.Engines.ProgEngine;
 using CPC.Helpers;

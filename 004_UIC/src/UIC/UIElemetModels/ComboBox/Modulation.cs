@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
 using BaseTypes;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.UIElemetModels.ComboBox
 {

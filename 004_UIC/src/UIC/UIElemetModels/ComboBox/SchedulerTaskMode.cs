@@ -14,8 +14,8 @@ namespace UIC.UIElemetModels.ComboBox
         private SchedulerItem _SchedulerItem;
         private ESchedulerSetChannelMode[] commands = new ESchedulerSetChannelMode[]
         {
-            ESchedulerSetChannelMode.Normal
-            , ESchedulerSetChannelMode.ModeOfBackgroundRecording
+            ESchedulerSetChannelMode.Default
+            , ESchedulerSetChannelMode.Background
         };
 
         public SchedulerTaskMode(LeftMenuPageModelContext context, SchedulerItem item)
@@ -66,8 +66,8 @@ namespace UIC.UIElemetModels.ComboBox
         {
             switch (cmd)
             {
-                case ESchedulerSetChannelMode.Normal: return CPC.Loc.g.GetString("StyleNormal");
-                case ESchedulerSetChannelMode.ModeOfBackgroundRecording: return CPC.Loc.g.GetString("Background record");
+                case ESchedulerSetChannelMode.Default: return CPC.Loc.g.GetString("StyleNormal");
+                case ESchedulerSetChannelMode.Background: return CPC.Loc.g.GetString("Background record");
             }
             return CPC.Loc.g.GetString("None");
         }

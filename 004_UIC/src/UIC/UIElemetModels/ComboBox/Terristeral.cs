@@ -2,7 +2,8 @@ using BaseTypes;
 using CPC;
 using Providers.Satellite;
 using UIC.LeftMenuPages;
-using UIC.UIElementModels;
+using UIC.LeftMenuPages.AddMenu;
+using UIC.UIElemetModels.VirtText;
 
 namespace UIC.UIElemetModels.ComboBox
 {

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UIC.LeftMenuPages;
+using UIC.UIElements.LeftMenuWidgets;
 using CPC.Customization;
 using Platforms;
 using CPC.Engines;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Engines.Settings;
 
 namespace UIC.UIElemetModels.ComboBox

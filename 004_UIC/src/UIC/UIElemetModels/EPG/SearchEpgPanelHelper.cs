@@ -3,6 +3,7 @@ using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
 using UIC.Managers;
 using UIC.UIElementModels.SearchPanel;
+using UIC.UIElementModels.Keyboards;
 
 
 namespace UIC.UIElemetModels.EPG

@@ -1,4 +1,5 @@
-using static CPC.Loc;
+using CPC.Loc;
+using CPC.Options.UI;
 using UIC.LeftMenuPages;
 using UIC.PopupDialogs;
 

@@ -4,7 +4,8 @@ using System.IO;
 using BaseTypes;
 using CPC.UI;
 using PritaRio;
-using static ChList.Node;
+using PritaRio.Themes;
+using static CPC.ChList.Node;
 
 namespace UIC.UIElemetModels.LongList
 {
@@ -167,7 +168,7 @@ namespace UIC.UIElemetModels.LongList
 
             if (node.Type == CPC.ChList.Node.EType.TreeFolder || node.Type == CPC.ChList.Node.EType.Folder)
             {
-                global::EPG.Data.EpgDataStorage estg = global::EPG.EpgInstance.MainStorage;
+                EPG.Data.EpgDataStorage estg = EPG.EpgInstance.MainStorage;
                 foreach(CPC.ChList.Node sn in node.Nodes)
                 {
                     if (sn.Type == EType.Service && estg.FindGlobal(sn.Channel.m_ID) != null)

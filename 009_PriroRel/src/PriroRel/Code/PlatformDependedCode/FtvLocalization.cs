@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using CPC.Customization;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Tools;
 
 namespace PriroRel.Code.PlatformDependedCode

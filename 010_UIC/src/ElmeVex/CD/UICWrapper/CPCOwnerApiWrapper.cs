@@ -38,7 +38,7 @@ namespace ElmeVex.CD.UICWrapper
 			{
 				return true;
 			}
-			public CPC.Engines.ProgEngine.IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps()
+			public IEnginePlatformApi.EEngineCodecsCaps GetEngineCodecsCaps()
 			{return 0;}
 			
 			

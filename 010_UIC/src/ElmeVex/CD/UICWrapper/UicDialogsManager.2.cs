@@ -92,7 +92,7 @@ namespace ElmeVex.CD.UICWrapper
 					// dialog.
 					if ((int) ProgEngine.EngineParamsCache.AboutEngineInfo.m_LicenseType == 0)
 					{
-						MessageBox.Show(UIApi._m.ActionList_GetDialogParent(), ElmeVex.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version"), CPC.Loc.g.GetString("Information"), MessageBoxButtons.OK);
+						MessageBox.Show(UIApi._m.ActionList_GetDialogParent(), IxroTor.Tools.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version"), CPC.Loc.g.GetString("Information"), MessageBoxButtons.OK);
 					}
 					else
 					{

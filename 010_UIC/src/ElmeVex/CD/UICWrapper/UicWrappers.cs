@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using Tools;
+using ProgDvbNet.Tools;
 using BaseTypes;
 using UIC.DialogPanels;
 using IxroTor.Tools;
@@ -114,7 +114,7 @@ namespace ElmeVex.CD.UICWrapper
 					if (UIC.Engines.ProgEngine.EngineParamsCache.AboutEngineInfo.m_LicenseType != UIC.Engines.TypesOfEngine.EAboutEngineInfo.ELicenseType.eStd)
 						MainForm._m.ShowRegistrationDialog(false);
 					else
-						MyMessageBox.Show(UIApi._m.ActionList_GetDialogParent(), ElmeVex.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version")
+						MyMessageBox.Show(UIApi._m.ActionList_GetDialogParent(), IxroTor.Tools.PLoc.P.GetString("Registration_Dialog_Only_In_Pro_Version")
 							, CPC.Loc.g.GetString("Information"), MessageBoxButtons.OK);
 					ret = DialogResult.Ignore;
 					break;

@@ -170,7 +170,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_SystemCpuUsage" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_SystemCpuUsage" );
     }
 
     public override string GetConfigID()
@@ -226,7 +226,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_AppCpuUsage" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_AppCpuUsage" );
     }
 
     public override string GetConfigID()
@@ -304,7 +304,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_Memory" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_Memory" );
     }
 
     public override string GetConfigID()
@@ -345,7 +345,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_Signal_Level" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_Signal_Level" );
     }
 
     public override string GetConfigID()
@@ -388,7 +388,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_Signal_Quality" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_Signal_Quality" );
     }
 
     public override string GetConfigID()
@@ -430,7 +430,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     override public string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_Network_Traffic" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_Network_Traffic" );
     }
 
     public override string GetConfigID()
@@ -490,7 +490,7 @@ namespace ElmeVex.StatusForm.Indicators
 
     public override string GetMenuCaption()
     {
-      return ElmeVex.PLoc.P.GetString( "Indicator_Cache_Usage" );
+      return IxroTor.Tools.PLoc.P.GetString( "Indicator_Cache_Usage" );
     }
 
     public override string GetConfigID()
@@ -537,7 +537,7 @@ namespace ElmeVex.StatusForm.Indicators
       {
         // Each indicator is stored as "1" or "0" under its config ID. The constructor's Enabled
         // value is the default when nothing is stored.
-        b.Enabled = ElmeVex.bc.DialogPositionStore._m.ReadAddtionFormParam( form, b.GetConfigID(), b.Enabled ? "1" : "0" ) == "1";
+        b.Enabled = IxroTor.Tools.DialogPositionStore._m.ReadAddtionFormParam( form, b.GetConfigID(), b.Enabled ? "1" : "0" ) == "1";
       }
     }
 
@@ -545,13 +545,13 @@ namespace ElmeVex.StatusForm.Indicators
     {
       foreach ( Base b in Indicators )
       {
-        ElmeVex.bc.DialogPositionStore._m.WriteAddtionFormParam( form, b.GetConfigID(), b.Enabled ? "1" : "0" );
+        IxroTor.Tools.DialogPositionStore._m.WriteAddtionFormParam( form, b.GetConfigID(), b.Enabled ? "1" : "0" );
       }
     }
 
     public static void InitBeforStep()
     {
-      Base._SignalInfo = SignalStatesManager._m.GetTunerState( DeviceID.Empty() );
+      Base._SignalInfo = SignalStatesManager._m.GetTunerState( DeviceID.Empty );
       Base._IsNetwork = StaticDevice.StaticCheckAttributes( DeviceID.Empty, DeviceInfo.EAttributes.aNetwork );
     }
 

@@ -175,7 +175,7 @@ namespace ElmeVex.StatusForm.Indicators
 
         public override string GetMenuCaption()
         {
-            return ElmeVex.PLoc.P.GetString("Indicator_SystemCpuUsage");
+            return IxroTor.Tools.PLoc.P.GetString("Indicator_SystemCpuUsage");
         }
         public override string GetConfigID()
         {
@@ -233,7 +233,7 @@ namespace ElmeVex.StatusForm.Indicators
 
         public override string GetMenuCaption()
         {
-            return ElmeVex.PLoc.P.GetString("Indicator_AppCpuUsage");
+            return IxroTor.Tools.PLoc.P.GetString("Indicator_AppCpuUsage");
         }
         public override string GetConfigID()
         {
@@ -305,7 +305,7 @@ namespace ElmeVex.StatusForm.Indicators
 
         public override string GetMenuCaption()
         {
-            return ElmeVex.PLoc.P.GetString("Indicator_Memory");
+            return IxroTor.Tools.PLoc.P.GetString("Indicator_Memory");
         }
         public override string GetConfigID()
         {
@@ -349,7 +349,7 @@ namespace ElmeVex.StatusForm.Indicators
 
         public override string GetMenuCaption()
         {
-            return ElmeVex.PLoc.P.GetString("Indicator_Cache_Usage");
+            return IxroTor.Tools.PLoc.P.GetString("Indicator_Cache_Usage");
 		}
         public override string GetConfigID()
         {

@@ -1,5 +1,6 @@
 using DaldeRix.ControlSet;
 using DaldeRix.Skins;
+using IPTV.CrossUI.Tools;
 using ElmeVex.OSD2;
 using System.Collections.Generic;
 using UIC.AppWindows;

@@ -9,7 +9,7 @@ using CPC.Engines.Teletext;
 using DirectShowLib;
 using DaldeRix;
 using ElmeVex.CD.Properties;
-using Plugin;
+using CPC.Plugin;
 
 namespace ElmeVex.CD.Options.Pages
 {

@@ -64,7 +64,7 @@ namespace ElmeVex.CD.Options.Pages
             // Empty URL boxes are dropped, so links typed into boxes 1 and 3 are compared as a
             // two-item list.
             List<ExchangeHub.XmlTvSource> new_sources = GetEpgLingsList();
-            if (!IsSame(new_sources, global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks))
+            if (!IsSame(new_sources, ExchangeHub.TaskManager._m.Settings.m_EpgLinks))
                 return EChanged.Changed;
 
             return EChanged.NoChanges;
@@ -108,10 +108,10 @@ namespace ElmeVex.CD.Options.Pages
             // Shows at most the first four stored links, and any further entries are not
             // displayed. On the next apply they are dropped because the list is rebuilt from the
             // four boxes.
-            SetUrlText(m_Form.GuideLink1TextBox, m_Form.GuideAlias1TextBox, (global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 0) ? global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks[0] : null);
-            SetUrlText(m_Form.GuideLink2TextBox, m_Form.GuideAlias2TextBox, (global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 1) ? global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks[1] : null);
-            SetUrlText(m_Form.GuideLink3TextBox, m_Form.GuideAlias3TextBox, (global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 2) ? global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks[2] : null);
-            SetUrlText(m_Form.GuideLink4TextBox, m_Form.GuideAlias4TextBox, (global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 3) ? global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks[3] : null);
+            SetUrlText(m_Form.GuideLink1TextBox, m_Form.GuideAlias1TextBox, (ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 0) ? ExchangeHub.TaskManager._m.Settings.m_EpgLinks[0] : null);
+            SetUrlText(m_Form.GuideLink2TextBox, m_Form.GuideAlias2TextBox, (ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 1) ? ExchangeHub.TaskManager._m.Settings.m_EpgLinks[1] : null);
+            SetUrlText(m_Form.GuideLink3TextBox, m_Form.GuideAlias3TextBox, (ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 2) ? ExchangeHub.TaskManager._m.Settings.m_EpgLinks[2] : null);
+            SetUrlText(m_Form.GuideLink4TextBox, m_Form.GuideAlias4TextBox, (ExchangeHub.TaskManager._m.Settings.m_EpgLinks.Count > 3) ? ExchangeHub.TaskManager._m.Settings.m_EpgLinks[3] : null);
             return true;
         }
 
@@ -172,12 +172,12 @@ namespace ElmeVex.CD.Options.Pages
         void GetAutoUpdateSettings()
         {
             List<ExchangeHub.XmlTvSource> new_sources = GetEpgLingsList();
-            bool isSame = IsSame(new_sources, global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks);
-            global::ExchangeHub.TaskManager._m.Settings.m_EpgLinks = new_sources;
+            bool isSame = IsSame(new_sources, ExchangeHub.TaskManager._m.Settings.m_EpgLinks);
+            ExchangeHub.TaskManager._m.Settings.m_EpgLinks = new_sources;
             if (!isSame)
             {
-                global::ExchangeHub.TaskManager._m.Settings.ResetElementLastUpdateTime2("GuideLinks");
-                global::ExchangeHub.TaskManager._m.Settings.SaveSettings();
+                ExchangeHub.TaskManager._m.Settings.ResetElementLastUpdateTime2("GuideLinks");
+                ExchangeHub.TaskManager._m.Settings.SaveSettings();
             }
         }
 
@@ -205,7 +205,7 @@ namespace ElmeVex.CD.Options.Pages
             m_bDisabledUpdateOnStart = false;
             // Each click adds another subscription on top of the one made in the constructor.
             // OnFormClosing removes only one.
-            global::ExchangeHub.TaskReportManager._m.OnFinishEvent += new global::ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
+            ExchangeHub.TaskReportManager._m.OnFinishEvent += new ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
 
             // Links are committed before the update starts, so the download uses what is currently
             // typed.
@@ -214,14 +214,14 @@ namespace ElmeVex.CD.Options.Pages
             // !!! Check for updates !!!
             UpdateProviderRequestParams upd_params = new UpdateProviderRequestParams(Task.EForceMode.ShowDialog | Task.EForceMode.ShowError);
             upd_params.bNeedEpg = true;
-            global::ExchangeHub.TaskManager._m.GetAllTasks(upd_params);
+            ExchangeHub.TaskManager._m.GetAllTasks(upd_params);
             DownloadingProgressForm.MyShowDialog(m_Form, upd_params.Result, true);
         }
 
         public void OnFormClosing()
         {
-            global::ExchangeHub.TaskReportManager._m.OnFinishEvent -= new global::ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
-            global::ExchangeHub.TaskReportManager._m.OnErrorEvent -= new global::ExchangeHub.TaskReportManager.ErrorEventHandler(Updater_OnError);
+            ExchangeHub.TaskReportManager._m.OnFinishEvent -= new ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
+            ExchangeHub.TaskReportManager._m.OnErrorEvent -= new ExchangeHub.TaskReportManager.ErrorEventHandler(Updater_OnError);
         }
 
         public void EpgChannelsButton1_Click(object sender, System.EventArgs e)

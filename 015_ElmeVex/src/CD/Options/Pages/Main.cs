@@ -66,7 +66,7 @@ namespace ElmeVex.CD.Options.Pages
             {
                 // This call assigns Demultiplexor.ID, and the loop then selects that ID. If it is
                 // not among the codecs, the selection stays at -1 and nothing is selected.
-                Demultiplexor.ID = CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.EnAPI_EnumCodecs(Demultiplexor.Type, m_Demuxs);
+                Demultiplexor.ID = EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.EnAPI_EnumCodecs(Demultiplexor.Type, m_Demuxs);
                 m_Form.DemuxComboBox1.Items.Clear();
                 int iDefaultID = -1;
                 foreach (string sCodec in m_Demuxs.Keys)

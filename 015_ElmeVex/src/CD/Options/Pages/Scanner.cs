@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using PritaRio;
 using CPC.Engines;
+using CPC.Base;
 
 using ElmeVex.CD.Options;
 

@@ -153,7 +153,7 @@ namespace ElmeVex.CD.Options.Pages
         {
             // Icon generation is allowed only when the current renderer reports the VRC_SupperZoom
             // capability.
-            bool bIsSupported = 0 != (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(m_VideoCodecs.GetCurrentRenderer()) & EVideoRenderCaps.VRC_SupperZoom);
+            bool bIsSupported = 0 != (EnginePlatformApiTALSALIAImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(m_VideoCodecs.GetCurrentRenderer()) & EVideoRenderCaps.VRC_SupperZoom);
             m_Form.TSBuffeIconGeneraationcheckBox1.Enabled = bIsSupported;
         }
 

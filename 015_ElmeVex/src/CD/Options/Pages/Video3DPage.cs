@@ -100,7 +100,7 @@ namespace ElmeVex.CD.Options.Pages
         {
             // The 3D controls are enabled only when the renderer reports VRC_SupperZoom. The
             // parallax control is left as it is.
-            bool bIsSupported = 0 != (CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(m_VideoCodecs.GetCurrentRenderer()) & EVideoRenderCaps.VRC_SupperZoom);
+            bool bIsSupported = 0 != (EnginePlatformApiTALSALIAImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(m_VideoCodecs.GetCurrentRenderer()) & EVideoRenderCaps.VRC_SupperZoom);
             m_Form.Video3DVMlabel1.Enabled = bIsSupported; m_Form.Video3DVMComboBox1.Enabled = bIsSupported;
             m_Form.Video3DVMTypeComboBox1.Enabled = bIsSupported;
             m_Form.Video3DVTypeLabel.Enabled = bIsSupported;

@@ -1,11 +1,11 @@
 using ElmeVex.UIC.UIElemetModels;
 using UIC.UIBridge;
 using UIC.UIElemetModels.DropDwonList;
-using static UIC.UIElementModels.CheckBox.BaseModel;
+using static UIC.UIElemetModels.CheckBox.BaseModel;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
-    class ProgLauncherEnable : UIC.UIElementModels.CheckBox.BaseModel
+    class ProgLauncherEnable : UIC.UIElemetModels.CheckBox.BaseModel
     {
         /// <summary>
         /// Options are read once when the page is built; later edits made elsewhere are not seen

@@ -1,8 +1,7 @@
 using ElmeVex.bc;
 using ElmeVex.Actions;
-using UIC.DialogPanels;
-using UIC.UIElementModels;
-using CPC;
+using UIC.LeftMenuPages;
+using UIC.UIElemetModels;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
@@ -11,8 +10,8 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     internal class OSDProgTVHint : ButtonModel
     {
-        public OSDProgTVHint( BaseDlgPanel context )
-            : base( context, context.Creator.RootGroup, Loc.GetString( "ProgTV for HTTP" ), "", null, false, false )
+        public OSDProgTVHint( LeftMenuPageModelContext context )
+            : base( context, context.Creater.RootGroup, Loc.GetString( "ProgTV for HTTP" ), "", null, false, false )
         {
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonWin32.ProgDvbExtAPI;
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
-using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

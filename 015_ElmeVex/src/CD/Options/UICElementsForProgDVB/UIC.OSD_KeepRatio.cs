@@ -1,5 +1,6 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
+using UIC.UIElemetModels.CheckBox;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

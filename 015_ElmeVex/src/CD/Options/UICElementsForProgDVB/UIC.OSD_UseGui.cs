@@ -1,6 +1,6 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
-using CPC;
+using UIC.UIElemetModels.CheckBox;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
@@ -17,9 +17,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         public override EApplyDialogResult OnOK()
         {
             // An unchanged value returns Nothing and skips the apply step.
-            if( CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode == GetValueFromUI() )
+            if( CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode == GetValueFromUI() )
                 return EApplyDialogResult.Nothing;
-            CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode = GetValueFromUI();
+            CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode = GetValueFromUI();
 
             // A change reports Audio as its apply result.
             return EApplyDialogResult.Audio;
@@ -27,7 +27,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override bool GetValue()
         {
-            return CPC.Engines.Settings.EnginesSettings.AV.m_bGuiOsdMode;
+            return CPC.Engines.EnginesSettings.AV.m_bGuiOsdMode;
         }
 
         protected override string GetValueName()

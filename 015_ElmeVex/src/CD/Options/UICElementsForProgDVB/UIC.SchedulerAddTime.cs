@@ -1,6 +1,5 @@
 using UIC.LeftMenuPages;
 using UIC.UIElemetModels;
-using CPC;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {

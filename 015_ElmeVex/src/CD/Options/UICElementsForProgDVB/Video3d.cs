@@ -2,12 +2,12 @@ using System.Text;
 
 namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
-    class Video3DParallax : UIC.UIElementModels.NumberUpDownPanel.BaseModel
+    class Video3DParallax : UIC.UIElemetModels.NumberUpDownPanel.BaseModel
     {
         public Video3DParallax(UIC.LeftMenuPages.LeftMenuPageModelContext context)
             : base(context, context.Creater.RootGroup)
         {
-            SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.StandartMinWidthID);
+            SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.StandartMinWidthID);
         }
 
         public override UIC.LeftMenuPages.EApplyDialogResult OnOK()
@@ -56,14 +56,14 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
     }
 
-    class Video3DSwap : UIC.UIElementModels.CheckBox.BaseModel
+    class Video3DSwap : UIC.UIElemetModels.CheckBox.BaseModel
     {
         /// <summary>
         /// Passes a null group, unlike the parallax field, which is placed in the creator's root
         /// group.
         /// </summary>
         public Video3DSwap(UIC.LeftMenuPages.LeftMenuPageModelContext context)
-            : base(context, (UIC.UIElementModels.IGroup)null)
+            : base(context, (UIC.UIElemetModels.IGroup)null)
         {
         }
 

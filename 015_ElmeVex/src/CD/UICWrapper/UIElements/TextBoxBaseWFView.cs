@@ -1,14 +1,16 @@
 using System;
 using System.Windows.Forms;
+using CPC.Windows.WinAPI;
 using UIC.UIElemetModels;
 using CPC.CpcApi;
+using CPC.UI.UIElements;
 using UIC.TVSources;
 using CPC.Actions;
 using CPC.UI.MenuPanels;
 using ProgDVB;
-using UIC.UIElementModels.Scanner;
+using UIC.UIElemetModels.Scanner;
+using UIC.UIElemetModels.Folder;
 using CPC.UI;
-using UIC.UIElementModels;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {

@@ -1,9 +1,15 @@
 using System.Windows.Forms;
+using UIC.UIElemetModels.CheckBox;
 using UIC.UIElemetModels;
+using UIC.UIElemetModels.Folder;
 using ElmeVex.CD.UICWrapper.UIElements;
 using CPC.UI;
+using CPC.Windows.WinAPI;
+using UIC.UIElemetModels.NumberUpDownPanel;
 using DaldeRix.Skins;
+using UIC.UIElemetModels.DateTimePicker;
 using UIC.Remote;
+using UIC.UIElemetModels.Scanner;
 using PromoDisplay;
 using ProgDVB;
 using UIC.TVSources;
@@ -15,15 +21,6 @@ using UIC.Actions;
 using UIC.LeftMenuPages;
 using CPC.Customization;
 using CPC.Actions;
-using UIC.UIElementModels;
-using UIC.UIElementModels.CheckBox;
-using UIC.UIElementModels.Folder;
-using UIC.UIElementModels.NumberUpDownPanel;
-using UIC.UIElementModels.DateTimePicker;
-using UIC.UIElementModels.Scanner;
-using ITvSourcesMenuPanelItemView = UIC.DialogPanels.TVSourcesDlgPanel.ITvSourcesMenuPanelItemView;
-using ChannelListModel = UIC.ChannelList.ChannelListModel;
-using IChannelListViewBeforeCreate = UIC.UIElementModels.IChannelListViewBeforeCreate;
 
 namespace ElmeVex.CD.UICWrapper.UIElements
 {
@@ -59,7 +56,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         #endregion
         #endregion
 
-        public override ICheckPanelView CreateCheckPanelView(IGroup group, UIC.UIElementModels.CheckBox.BaseModel model)
+        public override ICheckPanelView CreateCheckPanelView(IGroup group, UIC.UIElemetModels.CheckBox.BaseModel model)
         {
             // Each view places itself inside the parent control of its group, so the group parent
             // must be a Control or the cast throws.
@@ -117,12 +114,12 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             return null;
         }
 
-        public override IFolderView CreateFolderView(IGroup group, UIC.UIElementModels.Folder.BaseModel model)
+        public override IFolderView CreateFolderView(IGroup group, UIC.UIElemetModels.Folder.BaseModel model)
         {
             return new FolderBoxWFView((Control)group.IGroup_GetParent(), model);
         }
 
-        public override INumberUpDownPanelView CreateNumberUpDownPanelView(IGroup group, UIC.UIElementModels.NumberUpDownPanel.BaseModel model)
+        public override INumberUpDownPanelView CreateNumberUpDownPanelView(IGroup group, UIC.UIElemetModels.NumberUpDownPanel.BaseModel model)
         {
             return new NumberUpDownWFView((Control)group.IGroup_GetParent(), model);
         }
@@ -165,7 +162,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             return new TvSourcesItemWFView((Control)group.IGroup_GetParent(), model);
         }
 
-        public override UIC.UIElementModels.IMenuItemPanelView CreateMenuItemPanelView(MenuItemModel model, MenuPanelItem item, int index, int radioIndexIndex)
+        public override UIC.UIElemetModels.IMenuItemPanelView CreateMenuItemPanelView(MenuItemModel model, MenuPanelItem item, int index, int radioIndexIndex)
         {
             // special type
             return null;
@@ -183,31 +180,31 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             return null;
         }
 
-        public override IScanerRightLabelView CreateScanerRightLabelView(ScanerRightLabelModel model, UIC.UIElementModels.IGroup place, string caption)
+        public override IScanerRightLabelView CreateScanerRightLabelView(ScanerRightLabelModel model, UIC.UIElemetModels.IGroup place, string caption)
         {
             // special type
             return null;
         }
 
-        public override IScanerSignalLevelView CreateScanerSignalLevelView(ScanerSignalLevelModel model, UIC.UIElementModels.IGroup place, string caption)
+        public override IScanerSignalLevelView CreateScanerSignalLevelView(ScanerSignalLevelModel model, UIC.UIElemetModels.IGroup place, string caption)
         {
             // special type
             return null;
         }
 
-        public override IScanerStateView CreateScanerStateView(ScanerStateModel model, UIC.UIElementModels.IGroup place, int stepsCount)
+        public override IScanerStateView CreateScanerStateView(ScanerStateModel model, UIC.UIElemetModels.IGroup place, int stepsCount)
         {
             // special type
             return null;
         }
 
-        public override UIC.UIElementModels.IVodCollectionModelView CreateVodCollectionModelView(VodCollectionModel model, UIC.UIElementModels.IGroup place)
+        public override UIC.UIElemetModels.IVodCollectionModelView CreateVodCollectionModelView(VodCollectionModel model, UIC.UIElemetModels.IGroup place)
         {
             // special type
             return null;
         }
 
-        public override UIC.UIElementModels.ICoverImageView CreateCoverImageModelView(CoverImageModel model, UIC.UIElementModels.IGroup place)
+        public override UIC.UIElemetModels.ICoverImageView CreateCoverImageModelView(CoverImageModel model, UIC.UIElemetModels.IGroup place)
         {
             // special type
             return null;

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using BaseTypes;
 using ElmeVex;
-using Tools;
+using ProgDvbNet.Tools;
 using ProgDvbNet.Win;
+using Tools;
 
 namespace ElmeVex.bc.Options
 {

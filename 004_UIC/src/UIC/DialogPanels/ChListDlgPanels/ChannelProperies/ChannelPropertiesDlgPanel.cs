@@ -14,7 +14,7 @@ using CPC.Engines.Storage;
 using CPC.Engines;
 using CPC.Engines.MultiChannel;
 using ChList;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers.LocalFiles;
 using UIC.UIElementModels.NumberUpDownPanel;
 using Providers;

@@ -4,7 +4,7 @@ using UIC.UIElementModels.TextBox;
 using ChList;
 using Providers.LocalFiles;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Engines.Storage;
 using Providers;
 

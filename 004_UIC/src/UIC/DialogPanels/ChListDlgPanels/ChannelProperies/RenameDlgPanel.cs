@@ -1,7 +1,7 @@
 using System.Text;
 using UIC.UIElementModels;
 using NoPCL;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.PlatformDepended;
 
 namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Customization;
 using Providers.Devices;
 using BaseTypes;

@@ -11,7 +11,7 @@ using UIC.UIElementModels;
 using Providers;
 using ExchangeHub;
 using UIC.PopupDialogs;
-using static CPC.Loc;
+using CPC.Loc;
 using PercentDownloadCalculator = Tools.PercentDownloadCalculator;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UIC.UIElementModels;
-using static CPC.Loc;
+using CPC.Loc;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
 {

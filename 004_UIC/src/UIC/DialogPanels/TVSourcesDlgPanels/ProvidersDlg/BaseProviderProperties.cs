@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using NoPCL;
 using ProvidersEngine;
 using UIC.DialogPanels.TVSourcesDlgPanels.Helpers;

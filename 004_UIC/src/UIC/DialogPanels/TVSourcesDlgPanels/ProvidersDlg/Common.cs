@@ -1,6 +1,6 @@
 using CPC;
 using CPC.Engines.Storage;
-using static CPC.Loc;
+using CPC.Loc;
 using System;
 using System.Collections.Generic;
 using System.Text;

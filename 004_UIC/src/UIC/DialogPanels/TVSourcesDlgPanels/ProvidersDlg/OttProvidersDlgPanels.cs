@@ -1,6 +1,7 @@
 using CPC.Engines.ProgEngine;
 using CPC.Engines.Storage;
-using static CPC.Loc;
+using CPC.Loc;
+using CPC.Types;
 using NoPCL;
 using Providers;
 using System;
@@ -15,7 +16,6 @@ using VOD.VodSources.VODList;
 
 namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg;
 
-#if DUPLICATE // built from 010_UIC/src/UIC/DialogPanels/TVSourcesDlgPanels/ProvidersDlg/VodFilesFolderProperties.cs, VodListProperties.cs
 /// <summary>
 /// Settings panel for a local or network-share video folder. A network-share provider also gets
 /// login and password fields. On OK, the folder, caption and checkbox values are written back.
@@ -90,7 +90,6 @@ public class VodFilesFolderProperties : BaseProviderProperties
         return true;
     }
 }
-#endif
 
 /// <summary>
 /// Checkbox bound to m_bUseCaptionFromTags. A null provider shows false and is never written to.
@@ -240,7 +239,6 @@ internal class MyVodImportToChannelList : UIC.UIElementModels.CheckBox.BaseModel
     }
 }
 
-#if DUPLICATE // built from 010_UIC/src/UIC/DialogPanels/TVSourcesDlgPanels/ProvidersDlg/VodFilesFolderProperties.cs, VodListProperties.cs
 /// <summary>
 /// Settings panel for an online playlist link. Past URLs are offered as suggestions, plus sample
 /// links when g_bForceAllOtt is set.
@@ -290,4 +288,3 @@ public class VodListProperties : BaseProviderProperties
         return null;
     }
 }
-#endif

@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Types;
 using Providers;
 using Providers.OTTBase;

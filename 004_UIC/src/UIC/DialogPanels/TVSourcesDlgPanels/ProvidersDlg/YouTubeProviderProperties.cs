@@ -1,6 +1,6 @@
 using CPC.Engines.Storage;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using CPC.Types;
 using Providers;
 using System.Runtime.CompilerServices;

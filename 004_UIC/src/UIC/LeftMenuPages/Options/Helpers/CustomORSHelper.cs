@@ -1,7 +1,14 @@
+using CPC.CustomPopups;
 using CPC.Engines;
-using static CPC.Loc;
-using static CPC.PlatformDepended;
-using Tools;
+using CPC.Loc;
+using CPC.Logs;
+using CPC.NoPCL;
+using CPC.Parsers;
+using CPC.Parsers.Xml;
+using CPC.PlatformDepended;
+using CPC.SetMenus;
+using CPC.ToolExtantions;
+using CPC.Tools;
 using NoPCL.API;
 
 namespace UIC.LeftMenuPages.Options.Helpers

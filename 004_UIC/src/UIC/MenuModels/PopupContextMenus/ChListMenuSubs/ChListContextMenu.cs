@@ -104,7 +104,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChListMenuSubs
             // the error sound below.
             if (tree != null)
             {
-                tree = ChList.ChannelList._m.GetCurrentTree();
+                tree = ChannelList._m.GetCurrentTree();
             }
 
             if (tree == null)
@@ -227,7 +227,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChListMenuSubs
             }
             else
             {
-                ChList.ChannelList._m.m_UiChannelTree.RefreshDataInNodes(null);
+                ChannelList._m.m_UiChannelTree.RefreshDataInNodes(null);
             }
         }
 

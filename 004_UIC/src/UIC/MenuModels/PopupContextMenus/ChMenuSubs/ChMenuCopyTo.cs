@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using UIC.Actions;
 using CPC.Customization;
+using UIC.Skins;
 using UIC.Actions.Items;
-using static CPC.Loc;
+using CPC.Loc;
+using CPC.Devices;
 using UIC.AppWindows;
 using BaseTypes;
 using CPC.Engines;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.LeftSide;
 using UIC.MenuModels.PopupContextMenus.PlaybackMenusSubs;
 using ChList;
@@ -48,9 +50,9 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             UicMenuItemList lst = new UicMenuItemList(sr.OwnerAppWindow);
             // A non-null parameter means move, as set in Create.
             bool bMove = (sr.PublicParam != null);
-            for (int i = 0; i < ChList.ChannelList._m.GetTreesList().Count; ++i)
+            for (int i = 0; i < ChannelList._m.GetTreesList().Count; ++i)
             {
-                ChannelTree tree = ChList.ChannelList._m.GetTreesList()[i];
+                ChannelTree tree = ChannelList._m.GetTreesList()[i];
                 // An exact type check leaves out subclasses of ChannelTree, such as special trees,
                 // as targets.
                 if (tree.GetType() == typeof(ChannelTree))
@@ -105,7 +107,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             /// </summary>
             void DoCopy()
             {
-                ChannelTree currentTree = ChList.ChannelList._m.GetCurrentTree();
+                ChannelTree currentTree = ChannelList._m.GetCurrentTree();
                 string sCopy = currentTree.CopyToText();
 
                 if (DestNode is ChannelTreeRootNode)

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using BaseTypes;
 using ChList;
-using static CPC.PlatformDepended;
-using static CPC.Loc;
+using CPC.PlatformDepended;
+using CPC.Loc;
 using UIC.PopupDialogs;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 
 namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
@@ -30,7 +29,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
 
             // Toggles the current favourite bit. The state of the first selected channel decides
             // whether every selected channel is set or cleared.
-            var f1 = list.AddProcItem(ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(ChList.ChListOptions._m.m_CurrentFavoriteBitIndex), delegate()
+            var f1 = list.AddProcItem(Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(ChList.ChListOptions._m.m_CurrentFavoriteBitIndex), delegate()
                 {
                     MarkFavorite(node, (ch != null && ch.Favorites != 0u), ChList.ChListOptions._m.m_CurrentFavoriteBitIndex);
                 });
@@ -99,7 +98,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             
             // Selection is taken only when the tree is the one shown in the UI; otherwise the list
             // stays empty and all items end up disabled.
-            IUIChannelTree itr = ChList.ChannelList._m.GetUiChannelTreeIfCurrent(tree);
+            IUIChannelTree itr = ChannelList._m.GetUiChannelTreeIfCurrent(tree);
             if (itr != null)
             {
                 List<Node> list = itr.GetSelectedNodes(currentNode);
@@ -144,7 +143,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             // Nine favourite lists, bits 0 to 8.
             for (int i = 0; i < 9; i++)
             {
-                UicMenuItem item = new UicMenuItem(lst.OwnerAppWindow, ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(i), MultiFavoritesToolStripMenuItemClick, i);
+                UicMenuItem item = new UicMenuItem(lst.OwnerAppWindow, Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(i), MultiFavoritesToolStripMenuItemClick, i);
                 lst.Add(item);
                 item.IsCheckable = true;
                 item.Checked = ((f & (1 << i)) != 0);
@@ -165,7 +164,7 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             {
                 // A null parameter marks the popup path; from the popup no back navigation happens
                 // after renaming.
-                var item = new UicMenuItem(list.OwnerAppWindow, ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(i), OnMultiFavoriteRenameClick, fromPopup?null:list);
+                var item = new UicMenuItem(list.OwnerAppWindow, Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(i), OnMultiFavoriteRenameClick, fromPopup?null:list);
                 list.Add(item);
             }
         }
@@ -175,11 +174,11 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             Sync.UIRunAsync(delegate()
             {
                 DialogParams dp = new DialogParams(wnd);
-                dp.Text = ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(index);
+                dp.Text = Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(index);
                 dp.Tag = index;
                 dp.RenameEvent = delegate(string newName, object tag)
                 {
-                    ChList.Helpers.PredefindedTreeCaptions._m.SetFavoritesCaption((int)tag, newName);
+                    Helpers.PredefindedTreeCaptions._m.SetFavoritesCaption((int)tag, newName);
                     if (param == null)
                         wnd.IUIMainApi_Back(AppWindows.EBackType.UpToNextMenuLevel, AppWindows.ELeftSideDialogButton.Unknow);
                 };

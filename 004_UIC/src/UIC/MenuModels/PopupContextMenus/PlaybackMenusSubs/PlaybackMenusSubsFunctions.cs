@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using CPC.Engines;
 using CPC.Customization;
 using UIC.LeftSide;
@@ -9,13 +9,12 @@ using BaseTypes;
 using UIC.AppWindows;
 using UIC.Actions.Items;
 using Tools;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.PopupDialogs;
 using UIC.PlatformDepended;
 using UIC.Managers;
 using ChList;
 using UIC.Actions;
-using EMenuMode = UIC.LeftSide.EMenuMode;
 
 namespace UIC.MenuModels.PopupContextMenus.PlaybackMenusSubs
 {
@@ -31,14 +30,14 @@ namespace UIC.MenuModels.PopupContextMenus.PlaybackMenusSubs
         /// </summary>
         public static void CreateLetterBox(UicMenuItemList list, ref int current)
         {
-            ELetterBox[] itm = CPC.Helpers.LetterBoxFunctions.GetList();
+            ELetterBox[] itm = LetterBoxFunctions.GetList();
             ELetterBox l = ELetterBox.None;
             Channel ch = CurrentChannelStore.UI_GetCurrent_Channel();
             if (ch != null)
                 l = ch.m_LetterBox;
             foreach (ELetterBox i in itm)
             {
-                string t = CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(i);
+                string t = LetterBoxFunctions.ToLocString(i);
                 // Checked before Add, so list.Count is the index the item is about to receive.
                 if (i == l)
                     current = list.Count;
@@ -259,7 +258,7 @@ namespace UIC.MenuModels.PopupContextMenus.PlaybackMenusSubs
 
                     caption = Loc.g.GetString("LetterBox");
                     if (ch.m_LetterBox != ELetterBox.None)
-                        caption = caption + " " + CPC.Helpers.LetterBoxFunctions.GetLetterBoxCaption(ch.m_LetterBox);
+                        caption = caption + " " + LetterBoxFunctions.ToLocString(ch.m_LetterBox);
                     list.Add(new UicMenuItem(list.OwnerAppWindow, EMenuMode.LetterBox));
 
 

@@ -1,8 +1,8 @@
-using static CPC.Loc;
-using static CPC.PlatformDepended;
+using CPC.Loc;
+using CPC.PlatformDepended;
 using UIC.AppWindows;
 using UIC.OptionsElements;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 
 namespace UIC.OSD.ChannelInfo.Indicators {

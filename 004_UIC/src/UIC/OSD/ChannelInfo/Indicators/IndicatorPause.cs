@@ -1,5 +1,5 @@
 using System;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using UIC.Actions;
 using UIC.RightSide;
 using UIC.RightSide.UicVOD;

@@ -1,7 +1,7 @@
 using System;
 using CPC.Customization;
 using CPC.Engines;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.Actions;
 using UIC.AppWindows;
 using UIC.PopupDialogs;

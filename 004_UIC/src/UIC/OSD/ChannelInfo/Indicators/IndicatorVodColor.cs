@@ -2,7 +2,7 @@ using System;
 using BaseTypes;
 using CPC.Engines;
 using CPC.Engines.Storage;
-using static CPC.PlatformDepended;
+using CPC.PlatformDepended;
 using Providers.Devices;
 using UIC.Actions;
 using UIC.Actions.Items;

@@ -46,7 +46,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Scanner_PAT");
+      return IxroTor.Tools.PLoc.P.GetString("Scanner_PAT");
     }
 
 

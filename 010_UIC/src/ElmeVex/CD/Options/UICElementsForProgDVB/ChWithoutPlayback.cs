@@ -44,12 +44,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Open channels without playback");
+      return IxroTor.Tools.PLoc.P.GetString("Open channels without playback");
     }
 
     protected override string GetToolTip()
     {
-      return ElmeVex.PLoc.P.GetString("NoGraph hint");
+      return IxroTor.Tools.PLoc.P.GetString("NoGraph hint");
     }
 
     #endregion

@@ -39,7 +39,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Close channel when file");
+      return IxroTor.Tools.PLoc.P.GetString("Close channel when file");
     }
 
   }

@@ -1,5 +1,5 @@
 using ElmeVex.bc;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC;
 using System.Collections.Generic;
 using UIC.UIElementModels;
@@ -19,7 +19,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetValue()
         {
-            return GetCaption(CMyOptions._m.UI.m_DarkModeToggle);
+            return GetCaption(ProgDVBOptions._m.UI.m_DarkModeToggle);
         }
 
         protected override string GetValueName()
@@ -29,12 +29,12 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
         protected override string GetCaption()
         {
-            return ElmeVex.PLoc.P.GetString("Dark mode toggle");
+            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle");
         }
 
         protected override string GetToolTip()
         {
-            return ElmeVex.PLoc.P.GetString("Dark mode toggle_hint");
+            return IxroTor.Tools.PLoc.P.GetString("Dark mode toggle_hint");
         }
         public override EApplyDialogResult OnOK()
         {
@@ -51,9 +51,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
             // Storing the value only when it differs lets an untouched combo report NoChanged and
             // avoids asking for a restart.
-            if (CMyOptions._m.UI.m_DarkModeToggle == res)
+            if (ProgDVBOptions._m.UI.m_DarkModeToggle == res)
                 return EApplyDialogResult.NoChanged;
-            CMyOptions._m.UI.m_DarkModeToggle = res;
+            ProgDVBOptions._m.UI.m_DarkModeToggle = res;
             // A new dark mode is reported as needing a refresh and an application restart.
             return EApplyDialogResult.ChangedNeedRefreshRestartApp;
         }
@@ -69,7 +69,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             };
             foreach (var m in modes)
             {
-                if (CMyOptions._m.UI.m_DarkModeToggle == m)
+                if (ProgDVBOptions._m.UI.m_DarkModeToggle == m)
                     current = list.Count;
                 list.Add(GetCaption(m));
             }

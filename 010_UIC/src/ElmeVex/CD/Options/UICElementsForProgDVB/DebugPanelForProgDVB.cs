@@ -1,5 +1,5 @@
-using Tools;
-using static CPC.Loc;
+using ProgDvbNet.Tools;
+using CPC.Loc;
 using UIC;
 using DaldeRix.Skins;
 using UIC.DialogPanels;

@@ -42,7 +42,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Disable CAM");
+      return IxroTor.Tools.PLoc.P.GetString("Disable CAM");
     }
 
 

@@ -44,7 +44,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Dual tuner");
+      return IxroTor.Tools.PLoc.P.GetString("Dual tuner");
     }
 
 

@@ -57,7 +57,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption(int p)
     {
-      return ElmeVex.PLoc.P.GetString("Small windows size");
+      return IxroTor.Tools.PLoc.P.GetString("Small windows size");
     }
   }
 }

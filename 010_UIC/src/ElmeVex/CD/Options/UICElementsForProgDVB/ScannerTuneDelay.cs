@@ -59,7 +59,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption(int p)
     {
-      return ElmeVex.PLoc.P.GetString("Delay after setting transponder");
+      return IxroTor.Tools.PLoc.P.GetString("Delay after setting transponder");
     }
 
   }

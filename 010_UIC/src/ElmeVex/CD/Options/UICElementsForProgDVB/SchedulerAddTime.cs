@@ -2,16 +2,16 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 {
     using System;
     using CPC.Scheduler;
-    using static ElmeVex.PLoc;
+    using PLoc;
     using UIC;
     using UIC.LeftMenuPages;
 
-    class SchedulerAddTime : UIC.UIElementModels.NumberUpDownPanel.BaseModel
+    class SchedulerAddTime : UIC.UIElemetModels.NumberUpDownPanel.BaseModel
     {
         public SchedulerAddTime(LeftMenuPageModelContext context)
             : base(context, context.Creater.RootGroup)
         {
-            SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.SchedulerTimeValue);
+            SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.SchedulerTimeValue);
         }
 
         public override EApplyDialogResult OnOK()

@@ -38,7 +38,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("SchedulerMode");
+      return IxroTor.Tools.PLoc.P.GetString("SchedulerMode");
     }
 
     ESchedulerMode[] _List = new ESchedulerMode[]{
@@ -80,9 +80,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     {
       switch (m)
       {
-        case ESchedulerMode.Ignore: return ElmeVex.PLoc.P.GetString("Scheduler_Mode_nothing");
-        case ESchedulerMode.Microsoft: return ElmeVex.PLoc.P.GetString("Scheduler_Mode_Microsoft");
-        case ESchedulerMode.ProgService: return ElmeVex.PLoc.P.GetString("Scheduler_Mode_ProgService");
+        case ESchedulerMode.Ignore: return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_nothing");
+        case ESchedulerMode.Microsoft: return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_Microsoft");
+        case ESchedulerMode.ProgService: return IxroTor.Tools.PLoc.P.GetString("Scheduler_Mode_ProgService");
         // Any other value gets an empty caption.
         default: return "";
       }

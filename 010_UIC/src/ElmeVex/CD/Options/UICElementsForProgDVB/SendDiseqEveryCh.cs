@@ -48,7 +48,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Send DiSEq in every lock");
+      return IxroTor.Tools.PLoc.P.GetString("Send DiSEq in every lock");
     }
 
     

@@ -1,7 +1,7 @@
 using System;
 using UIC.LeftMenuPages;
-using static CPC.Loc;
-using UIC.UIElementModels.NumberUpDownPanel;
+using CPC.Loc;
+using UIC.UIElemetModels.NumberUpDownPanel;
 using CommonWin32.ProgDvbExtAPI.OSDSettings;
 using CPC.Engines;
 
@@ -11,7 +11,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     {
         public SubtitlesDelayMS(LeftMenuPageModelContext context) : 
             base(context, context.Creater.RootGroup) {
-            SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.Subtitles);
+            SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.Subtitles);
         }
         public override EApplyDialogResult OnOK()
         {
@@ -60,7 +60,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     {
         public SubtitlesDisplayTime(LeftMenuPageModelContext context) : 
             base(context, context.Creater.RootGroup) {
-            SetMinWidthID(UIC.UIElementModels.ESetMinWidthIDParam.Subtitles);
+            SetMinWidthID(UIC.UIElemetModels.ESetMinWidthIDParam.Subtitles);
         }
     public override EApplyDialogResult OnOK()
     {

@@ -36,7 +36,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Using NIT");
+      return IxroTor.Tools.PLoc.P.GetString("Using NIT");
     }
 
     /// <summary>
@@ -82,10 +82,10 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     {
       switch (m)
       {
-        case ENitMode.NotUse: return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_NotUse");
-        case ENitMode.AddToList: return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_AddToList");
-        case ENitMode.UseOnlyNIT: return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNIT");
-        case ENitMode.UseOnlyNIToneSpecial: return ElmeVex.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNITInSpecial");
+        case ENitMode.NotUse: return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_NotUse");
+        case ENitMode.AddToList: return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_AddToList");
+        case ENitMode.UseOnlyNIT: return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNIT");
+        case ENitMode.UseOnlyNIToneSpecial: return IxroTor.Tools.PLoc.P.GetString("Options_Scanner_NIT_UseOnlyNITInSpecial");
         // Any other value gets an empty caption.
         default: return "";
       }

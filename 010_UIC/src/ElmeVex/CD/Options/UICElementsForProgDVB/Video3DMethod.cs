@@ -35,7 +35,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption()
     {
-      return ElmeVex.PLoc.P.GetString("Viewing method");
+      return IxroTor.Tools.PLoc.P.GetString("Viewing method");
     }
 
     /// <summary>
@@ -83,10 +83,10 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
       {
         // Source is localized through CPC.Loc.g, while the other captions use PLoc.P.
         case BaseEngine.E3DViewingMethod.Source: return CPC.Loc.g.GetString("Source");
-        case BaseEngine.E3DViewingMethod.LeftImageOnly: return ElmeVex.PLoc.P.GetString("Left Image only");
-        case BaseEngine.E3DViewingMethod.Anaglyph: return ElmeVex.PLoc.P.GetString("Anaglyph");
-        case BaseEngine.E3DViewingMethod.Interlace: return ElmeVex.PLoc.P.GetString("Interlace");
-        case BaseEngine.E3DViewingMethod.NVidia3DVision: return ElmeVex.PLoc.P.GetString("NVIDIA 3D Vision");
+        case BaseEngine.E3DViewingMethod.LeftImageOnly: return IxroTor.Tools.PLoc.P.GetString("Left Image only");
+        case BaseEngine.E3DViewingMethod.Anaglyph: return IxroTor.Tools.PLoc.P.GetString("Anaglyph");
+        case BaseEngine.E3DViewingMethod.Interlace: return IxroTor.Tools.PLoc.P.GetString("Interlace");
+        case BaseEngine.E3DViewingMethod.NVidia3DVision: return IxroTor.Tools.PLoc.P.GetString("NVIDIA 3D Vision");
         default: return "";
       }
     }

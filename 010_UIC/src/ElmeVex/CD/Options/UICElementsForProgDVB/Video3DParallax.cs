@@ -56,7 +56,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
 
     protected override string GetCaption(int p)
     {
-      return ElmeVex.PLoc.P.GetString("Parallax");
+      return IxroTor.Tools.PLoc.P.GetString("Parallax");
     }
 
   }

@@ -1,5 +1,5 @@
 using ElmeVex.bc;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC;
 using UIC.Actions;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         }
         protected override string GetValue()
         {
-            return ComboBox.ShortClick.GetCaption(CMyOptions._m.UI.m_ProgDVBVideoClick);
+            return ComboBox.ShortClick.GetCaption(ProgDVBOptions._m.UI.m_ProgDVBVideoClick);
         }
 
         protected override string GetValueName()
@@ -46,9 +46,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             {
                 if (str == ComboBox.ShortClick.GetCaption(m))
                 {
-                    if (CMyOptions._m.UI.m_ProgDVBVideoClick != m)
+                    if (ProgDVBOptions._m.UI.m_ProgDVBVideoClick != m)
                     {
-                        CMyOptions._m.UI.m_ProgDVBVideoClick = m;
+                        ProgDVBOptions._m.UI.m_ProgDVBVideoClick = m;
                         return EApplyDialogResult.Changed;
                     }
                     // A matching caption that equals the stored action stops the search and

@@ -8,7 +8,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
   class VideoPostProcessorHint : UIC.UIElementModels.LabelModel
   {
     public VideoPostProcessorHint(UIC.DialogPanels.BaseDlgPanel context)
-          : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("VideoPostProcessorHint"))
+          : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("VideoPostProcessorHint"))
       { }
   }
 }

@@ -7,7 +7,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
   /// </summary>
   class WatchLabel: UIC.UIElementModels.LabelModel
   {
-    public WatchLabel(UIC.DialogPanels.BaseDlgPanel context) : base(context, context.Creator.RootGroup, ElmeVex.PLoc.P.GetString("During watching TV")) { }
+    public WatchLabel(UIC.DialogPanels.BaseDlgPanel context) : base(context, context.Creator.RootGroup, IxroTor.Tools.PLoc.P.GetString("During watching TV")) { }
 
   }
 }

@@ -1,4 +1,4 @@
-using static CPC.Loc;
+using CPC.Loc;
 using IxroTor.Tools;
 using ElmeVex.CD.TvSources;
 using ElmeVex.Code;

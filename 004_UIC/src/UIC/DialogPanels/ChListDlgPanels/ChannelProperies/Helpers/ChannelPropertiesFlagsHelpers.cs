@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BaseTypes;
 using UIC.DialogPanels.ChListDlgPanels.ChannelProperies;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.UIElementModels.CheckBox;
 using UIC.UIElementModels.ComboBox;
 using ChList;

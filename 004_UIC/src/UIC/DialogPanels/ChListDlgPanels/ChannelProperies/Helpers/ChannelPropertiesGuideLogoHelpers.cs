@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using Tools;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using Tools;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -1,5 +1,5 @@
 using CPC.Engines.ProgEngine;
-using static CPC.Loc;
+using CPC.Loc;
 using CPC.Types;
 using System;
 using Tools;

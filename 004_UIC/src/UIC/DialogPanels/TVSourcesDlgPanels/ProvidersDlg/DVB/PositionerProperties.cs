@@ -1,11 +1,11 @@
 using System;
 using CPC;
 using CPC.Engines.Settings;
-using static CPC.Loc;
+using CPC.Loc;
 using UIC.LeftSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.UIElementModels.ComboBox;
 using UIC.UIElementModels.NumberUpDownPanel;
 using Tools;

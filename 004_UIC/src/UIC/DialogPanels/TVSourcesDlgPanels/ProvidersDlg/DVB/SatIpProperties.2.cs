@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using Providers.Satellite;
 using Providers.Satellite.TranspondersBase;
 using UIC.AppWindows;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.ComboBox;

@@ -1,11 +1,11 @@
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using Providers.Satellite;
 using System.Collections.Generic;
 using UIC.AppWindows;
 using UIC.DialogPanels.TVSourcesDlgPanel;
 using UIC.LeftSide;
-using static UIC.PlatformDepended.API;
+using UIC.PlatformDepended.API;
 using UIC.RightSide;
 using UIC.UIElementModels;
 using UIC.UIElementModels.CheckBox;

@@ -1,5 +1,5 @@
 using CPC.Engines.ProgEngine;
-using static CPC.Loc;
+using CPC.Loc;
 using Providers;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
