@@ -1,3 +1,8 @@
+using System.Reflection;
+
+// The exe's file version (read by UIC.Helpers.AppVersion for Help->About) is this release's.
+[assembly: AssemblyFileVersion(ThisAssembly.Git.SemVer.Major + "." + ThisAssembly.Git.SemVer.Minor + "." + ThisAssembly.Git.SemVer.Patch)]
+
 /// <summary>
 /// These are const fields, so their values are copied into any assembly that reads them at compile
 /// time; a changed value only shows up there after that assembly is rebuilt.
