@@ -58,7 +58,7 @@ namespace ElmeVex
             get { return m_IsFormCreated; }
         }
     }
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDWindowHelper_OSDMainDialogForm.cs
+#if DUPLICATE // built nowhere: helper of OSDMainDialogForm, a form of no version (the copy in OSDWindowHelper_OSDMainDialogForm.cs is out too)
     class OSDWindowHelper_OSDMainDialogForm : OSDWindowHelper
     {
         public override string GetName()
