@@ -44,6 +44,23 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Help_About_shows_the_version_of_the_release_the_exe_builds()
+		{
+			// Program.Main hands the exe to AppVersion, whose text About shows (011_part: 5.0.927)
+			var exe = typeof(UIC.Helpers.AppVersion).GetField("m_MainAssembly", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			object oldExe = exe.GetValue(null);
+			string old = UIC.Helpers.AppVersion.Get();
+			try {
+				UIC.Helpers.AppVersion.Init(typeof(MainForm).Assembly);
+				UIC.Helpers.AppVersion.Init("");
+				Assert.Equal("5.00.927", UIC.Helpers.AppVersion.Get());
+			} finally {
+				exe.SetValue(null, oldExe);
+				UIC.Helpers.AppVersion.Init(old);
+			}
+		}
+
+		[Fact]
 		public void The_command_line_runs_Mute_CH_and_restores_the_window_for_a_file()
 		{
 			// the action list as ActionListTests sets it up (temp data folder, no OSD dialog open)
