@@ -115,6 +115,28 @@ namespace ElmeVexTests
 			}
 		}
 
+		// Delete in the channel menu, Undo, then Delete of another channel: the row shown goes (the
+		// undo copies were views of the old nodes, whose stale sources were deleted), and the channel
+		// the Undo brought back is no longer among the deleted ones.
+		[Fact]
+		public void After_an_Undo_Delete_in_the_channel_menu_removes_the_row_and_the_undone_channel_is_not_deleted()
+		{
+			using (Start())
+			{
+				ChList.ChannelTree tree = OpenList();
+				var wnd = new AppWindow(MultiAppWindow.EWCID.Main);
+				wnd.SwitchModeHook += (ref UIC.LeftSide.ELeftSideMode l, ref UIC.RightSide.ERightSideMode r, UIC.DialogPanels.DlgPanelInitParams p) => { p.PopupOKEvent(); return true; };
+				foreach (string name in new[] { "One", "Two" })
+				{
+					ChList.Node node = tree.Enums_GetAllChannelsNodes().Single(n => n.Text == name);
+					new UIC.MenuModels.PopupContextMenus.ChannelContextMenu(false).Create(wnd, node).Single(i => i.Text == CPC.Loc.g.GetString("Delete")).RaiseAction(0);
+					if (name == "One") tree.m_History.Undo();
+				}
+				Assert.Equal(new[] { "One" }, tree.Enums_GetAllChannelsNodes().Select(n => n.Text).ToArray());
+				Assert.Equal(new[] { "Two" }, tree.GetDeletedChannels().Select(c => c.m_Caption).ToArray());
+			}
+		}
+
 		// The channel list's right-click menu on a channel of an opened playlist: open, rename and the
 		// channel's properties are offered (the list's caps under the menu's names).
 		[Fact]

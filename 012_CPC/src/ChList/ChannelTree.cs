@@ -18,18 +18,36 @@ namespace ChList
 		/// <summary>Snapshots of the node tree for undo and redo.</summary>
 		public class UndoHistory
 		{
-			readonly List<List<Node>> m_Undo = new List<List<Node>>();
-			readonly List<List<Node>> m_Redo = new List<List<Node>>();
+			/// <summary>The list's nodes and its deleted channels at one point.</summary>
+			class State
+			{
+				public List<Node> Nodes;
+				public readonly CDeletedChannels Deleted = new CDeletedChannels();
+			}
+			readonly List<State> m_Undo = new List<State>();
+			readonly List<State> m_Redo = new List<State>();
 			readonly ChannelTree m_Tree;
 			const int MAX = 20;
 
 			public UndoHistory(ChannelTree tree) { m_Tree = tree; }
 
-			static List<Node> Copy(NodesCollection nodes) { return nodes.Select(n => new Node(n)).ToList(); }
+			// copies that stand for the nodes themselves, not views of them (new Node(n) points SourceNode at n)
+			static Node Copy(Node n) { var c = new Node(n); KeepSource(c); return c; }
+			static void KeepSource(Node c)
+			{
+				c.SourceNode = c.SourceNode.SourceNode;
+				if (c.Nodes != null) foreach (var x in c.Nodes) KeepSource(x);
+			}
+			State Copy()
+			{
+				var s = new State { Nodes = m_Tree.Nodes.Select(Copy).ToList() };
+				s.Deleted.Assign(m_Tree.DeletedChannels);
+				return s;
+			}
 
 			public void Push()
 			{
-				m_Undo.Add(Copy(m_Tree.Nodes));
+				m_Undo.Add(Copy());
 				if (m_Undo.Count > MAX) m_Undo.RemoveAt(0);
 				m_Redo.Clear();
 			}
@@ -39,14 +57,15 @@ namespace ChList
 			public void Undo() { Move(m_Undo, m_Redo); }
 			public void Redo() { Move(m_Redo, m_Undo); }
 
-			void Move(List<List<Node>> from, List<List<Node>> to)
+			void Move(List<State> from, List<State> to)
 			{
 				if (from.Count == 0) return;
-				to.Add(Copy(m_Tree.Nodes));
+				to.Add(Copy());
 				var st = from[from.Count - 1];
 				from.RemoveAt(from.Count - 1);
 				m_Tree.Nodes.Clear();
-				m_Tree.Nodes.AddRange(st);
+				m_Tree.Nodes.AddRange(st.Nodes);
+				m_Tree.DeletedChannels.Assign(st.Deleted);
 				m_Tree.m_bChanged = true;
 				var ui = ChannelList._m == null ? null : ChannelList._m.GetUiChannelTreeIfCurrent(m_Tree);
 				if (ui != null) ui.TotalRecreate();
