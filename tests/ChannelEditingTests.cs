@@ -96,6 +96,31 @@ namespace ElmeVex.Tests
 			Assert.Contains(m_Tree.Enums_GetAllChannelsNodes(), n => n.Text == "Sport Live");
 		}
 
+		// The quick favourites item (Edit menu, channel menu) carries the current favourites list's
+		// name: it is ticked, and a click toggles, by that list, not by any list the channel is in.
+		[Fact]
+		public void The_quick_favourites_item_is_ticked_and_toggled_by_the_current_favourites_list()
+		{
+			Node node = Channel("Sport Live");
+			node.Channel.SetFavorites(0, true);
+			int old = ChListOptions._m.m_CurrentFavoriteBitIndex;
+			ChListOptions._m.m_CurrentFavoriteBitIndex = 1;
+			try
+			{
+				m_View.SelectNode(node);
+				ChList.Tree.EGroupType[] groups;
+				UicMenuItem quick = new UicEditTopMenu().Create(AppWindowsManager.MainWindow, m_Tree.Info_GetCaps(node, false, out groups), groups, m_Tree, false, node)
+					.Single(i => i.Text == ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(1));
+				Assert.False(quick.Checked);
+				quick.RaiseAction(0);
+				Assert.True(FavoritesTree.IsFavorite(node.Channel, 1));
+			}
+			finally
+			{
+				ChListOptions._m.m_CurrentFavoriteBitIndex = old;
+			}
+		}
+
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.
 		[Fact]
 		public void Find_selects_the_first_channel_with_the_text_and_Find_next_the_following_ones_then_from_the_top()

@@ -38,11 +38,13 @@ namespace UIC.MenuModels.ChListMenuSubs
             var firstChannel = UpdateMultiFavoritesNodesAndGetFirstChannel();
 
             // The old value is captured when the menu is built, so clicking sets every selected
-            // channel to the opposite of the first channel's state.
-            UicMenuItem it = list.AddProcItem(PredefindedTreeCaptions._m.GetFavoritesCaption(ChListOptions._m.m_CurrentFavoriteBitIndex), () => MarkFavorite(firstChannel != null && firstChannel.Favorites != 0, ChListOptions._m.m_CurrentFavoriteBitIndex));
+            // channel to the opposite of the first channel's state in the current favourites list.
+            int bit = ChListOptions._m.m_CurrentFavoriteBitIndex;
+            bool inList = firstChannel != null && FavoritesTree.IsFavorite(firstChannel, bit);
+            UicMenuItem it = list.AddProcItem(PredefindedTreeCaptions._m.GetFavoritesCaption(bit), () => MarkFavorite(inList, bit));
             it.bEnabled = firstChannel != null && (lc & EListCaps.MarkFavorite) != 0;
 
-            it.SetChecked(firstChannel != null && firstChannel.Favorites != 0);
+            it.SetChecked(inList);
             var action = ActionsManager._m.FintByID(EAction.FavoriteStateSwitch);
             if (action != null) it.Hotkey = action.BindUserKey;
 
