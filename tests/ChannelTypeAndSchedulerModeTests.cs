@@ -11,7 +11,7 @@ using Xunit;
 namespace ElmeVexTests
 {
 	/// <summary>
-	/// A channel's TV/radio type as set in its Properties, kept in the channel base over a restart.
+	/// A channel's TV/radio type and folder as set in its Properties, kept in the channel base over a restart.
 	/// </summary>
 	public class ChannelTypeAndSchedulerModeTests : IDisposable
 	{
@@ -55,6 +55,23 @@ namespace ElmeVexTests
 			ChannelList again = new ChannelList(ChannelList.GetDefaultChannelsPath());
 			again.Load(null, false, null);
 			Assert.Equal(EChannelType.Tv, again.FindChannel(ch.m_ID).ChannelType);
+		}
+
+		[Fact]
+		public void A_folder_typed_in_a_channels_properties_is_still_there_after_a_restart()
+		{
+			string file = Path.Combine(m_Dir, "my.m3u");
+			File.WriteAllText(file, "#EXTM3U\n#EXTINF:-1,Alpha One\nhttp://example.invalid/a.m3u8\n");
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			Channel ch = ChannelList._m.GetAll().Single();
+
+			// What the Properties' Folder field and OK do: the folder, then the quick save of the channel.
+			ch.m_FolderName = "Sports";
+			ChannelList._m.TrySaveSingleChannelFromBase(ch, ChList.Storage.ChannelsStorage.EQickSaveFields.Undefined);
+
+			ChannelList again = new ChannelList(ChannelList.GetDefaultChannelsPath());
+			again.Load(null, false, null);
+			Assert.Equal("Sports", again.FindChannel(ch.m_ID).m_FolderName);
 		}
 	}
 }

@@ -104,7 +104,7 @@ namespace ChList.Storage
 				"shift=" + (long)c.m_EpgShift.TotalMinutes, "logo=" + Esc(c.m__LogoUrl), "genre=" + Esc(c.m_Genre), "region=" + Esc(c.m_Region),
 				"prov=" + Esc(c.m_ProviderName), "net=" + Esc(c.m_NetworkName), "ua=" + Esc(c.m_IptvUserAgent), "ref=" + Esc(c.m_IptvReferer),
 				"freq=" + c.m_Frequency, "sr=" + c.m_SymbolRate, "vpol=" + (c.m_IsVertPol ? 1 : 0), "time=" + c.m_ImportTime, "vpid=" + c.m_VideoPID,
-				"epg=" + Esc(c.m_EpgAlias == null ? "" : c.m_EpgAlias.PackToString()),
+				"epg=" + Esc(c.m_EpgAlias == null ? "" : c.m_EpgAlias.PackToString()), "folder=" + Esc(c.m_FolderName),
 			};
 			return string.Join("\t", f);
 		}
@@ -135,6 +135,7 @@ namespace ChList.Storage
 			if (t("ua").Length > 0) c.m_IptvUserAgent = t("ua");
 			if (t("ref").Length > 0) c.m_IptvReferer = t("ref");
 			if (t("epg").Length > 0) c.m_EpgAlias = EpgAlias.UnpackFromString(t("epg"));
+			if (t("folder").Length > 0) c.m_FolderName = t("folder");
 			c.m_Frequency = (int)n("freq"); c.m_SymbolRate = (int)n("sr"); c.m_IsVertPol = n("vpol") == 1; c.m_ImportTime = (int)n("time"); c.m_VideoPID = (ushort)n("vpid");
 			return c;
 		}
