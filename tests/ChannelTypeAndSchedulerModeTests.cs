@@ -73,5 +73,23 @@ namespace ElmeVexTests
 			again.Load(null, false, null);
 			Assert.Equal("Sports", again.FindChannel(ch.m_ID).m_FolderName);
 		}
+
+		// TV Sources' Update reads the playlist again: its channel keeps the user's adult mark and favourites.
+		[Fact]
+		public void A_playlist_read_again_keeps_the_adult_mark_and_favourites_of_its_channel()
+		{
+			string file = Path.Combine(m_Dir, "my.m3u");
+			File.WriteAllText(file, "#EXTM3U\n#EXTINF:-1,Alpha One\nhttp://example.invalid/a.m3u8\n");
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			Channel ch = ChannelList._m.GetAll().Single();
+			ch.SetFlag(EChFlags.AdultChannel, true);
+			ch.SetFavorites(0, true);
+			ch.SetFavorites(2, true);
+
+			Assert.True(ProvidersManager._m.FindProviderForDeviceID(ch.m_ID.m_DevID).ScanOrUpdate(null, new System.Collections.Generic.List<ExchangeHub.Task>(), false));
+			Channel read = ChannelList._m.FindChannel(ch.m_ID);
+			Assert.True(read.IsFlag(EChFlags.AdultChannel));
+			Assert.Equal(ch.Favorites, read.Favorites);
+		}
 	}
 }

@@ -51,7 +51,13 @@ namespace ChList.Storage
 			{
 				int i = m_Channels.FindIndex(c => c.m_ID.Equals(ch.m_ID));
 				if (i < 0) { if (prms.m_Mode == EUpdateChannelsMode.OnlyExisting) continue; m_Channels.Add(ch); prms.NewChannelsCounter++; }
-				else if (m_Channels[i].m_UserChangedFlags == 0) m_Channels[i] = ch;
+				else if (m_Channels[i].m_UserChangedFlags == 0)
+				{
+					// the user's marks (adult, favourites) are not in the list read again: they stay
+					ch.m_Flags = (ch.m_Flags & ~EChFlags.ManualFlagsMask) | (m_Channels[i].m_Flags & EChFlags.ManualFlagsMask);
+					ch.m_Favorites1_9 = m_Channels[i].m_Favorites1_9;
+					m_Channels[i] = ch;
+				}
 			}
 			if (prms.m_ScanPoints == null) return;
 			var ids = new HashSet<ChannelID>(prms.Channels.Select(c => c.m_ID));
