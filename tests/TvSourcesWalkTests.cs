@@ -167,6 +167,46 @@ namespace ElmeVexTests
 			Assert.Equal(url, dialogs.Tasks.Single().m_Url);
 		}
 
+		// In the playlist source's dialog: another url and Update (read at once), then the url TV
+		// Sources opened with again and OK: TV Sources OK reads the list from that url again.
+		[Fact]
+		public void A_playlist_url_set_back_after_an_Update_is_read_again_at_TV_Sources_OK()
+		{
+			TvSourcesDialogState._m.Init();
+			var added = (CustomListProvider)AddIptvSource(Playlist("a", "Walk A"));
+			ProvidersManager._m.Save();
+			TvSourcesDialogState._m = new TvSourcesDialogState();
+			TvSourcesDialogState._m.Init();
+			string first = added.GetChannelListM3uUrl();
+
+			Assembly app = typeof(ElmeVex.MainForm).Assembly;
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			var place = new WF.Panel();
+			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { place }, null);
+			var imps = new UIC.DialogPanels.DlgPanelInitParams(added, new ProvidersEngine.DialogResultActionWithResult());
+			var panel = UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.IPTV_Properties, imps, null,
+				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
+			WF.ComboBox url = Controls(place).OfType<WF.ComboBox>().Single(c => c.Text == first);
+			// a list of the same file name elsewhere: the source's caption, made from it, stays the same
+			Directory.CreateDirectory(Path.Combine(m_Dir, "b"));
+			string other = Path.Combine(m_Dir, "b", "a.m3u");
+			File.WriteAllText(other, "#EXTM3U\n#EXTINF:-1,Walk B\nhttp://127.0.0.1:9/b.ts\n");
+			url.Text = new Uri(other).AbsoluteUri;
+			panel.DoCustomButton();
+			Assert.Contains(ChList.ChannelList._m.GetAll(), c => c.m_Caption == "Walk B");
+			url.Text = first;
+			panel.DoSelfOK(false);
+			panel.BeforeDestroy();
+
+			var dialogs = new Dialogs();
+			TvSourcesDialogState._m.Apply(dialogs, new List<Provider>());
+			Assert.Equal(first, dialogs.Tasks.Single().m_Url);
+		}
+
 		// Settings > TV Sources, a device turned on, OK: the page's own check has run on OK, so the
 		// dialogs manager does not ask again whether to scan (a second question, a second scan).
 		[Fact]

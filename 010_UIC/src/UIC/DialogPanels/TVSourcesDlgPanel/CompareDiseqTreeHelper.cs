@@ -42,6 +42,16 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 			return true;
 		}
 
+		/// <summary>Takes one listed source's state as it is now (its list was just read).</summary>
+		public void SaveStatus(Provider p)
+		{
+			var d = GetStatusList().Find(p.GetDetectChangesForUpdateData().IsSameProvider);
+			if (d == null)
+				return;
+			m_Items.RemoveAll(d.IsSameProvider);
+			m_Items.Add(d);
+		}
+
 		/// <summary>
 		/// The snapshot taken earlier is matched against the current state. Whatever is left
 		/// unmatched in lNew is new.

@@ -28,6 +28,12 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 			return m_Save.CheckStatus2(parant, newProvidersOrNull);
 		}
 
+		/// <summary>The source was read as it is now: Check compares it with this state.</summary>
+		public void SaveStatus(Provider p)
+		{
+			m_Save.SaveStatus(p);
+		}
+
 		#region Static
 
 		/// <summary>

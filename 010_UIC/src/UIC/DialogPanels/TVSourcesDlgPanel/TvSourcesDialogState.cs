@@ -66,6 +66,16 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
             _IsInDialog = false;
         }
 
+        /// <summary>
+        /// A source read during the dialog (its Update button): OK reads it again only if it is
+        /// changed after that, also back to its state at the dialog's opening.
+        /// </summary>
+        public void AfterSourceRead(Providers.Provider p)
+        {
+            if (_IsInDialog)
+                _SaveScanPoints.SaveStatus(p);
+        }
+
         // disable/enable
         public void DisableDevice(BaseTypes.DeviceID id)
         {

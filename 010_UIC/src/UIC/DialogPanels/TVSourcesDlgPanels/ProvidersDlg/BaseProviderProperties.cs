@@ -124,7 +124,10 @@ public class BaseProviderProperties : BaseDlgPanel
         }
 
         if (_StatusAndDisable != null)
+        {
             _StatusAndDisable!._StatusLine.UpdateProvider(_Provider);
+            TVSourcesDlgPanel.TvSourcesDialogState._m.AfterSourceRead(_Provider);
+        }
     }
 
     public override bool DoCustomButton()
