@@ -63,7 +63,7 @@ namespace ElmeVex.Tests
 				id.m_DevID = new DeviceID(0, 9);
 				id.m_SID = (ushort)(1001 + ids.Count);
 				ids.Add(id.GetAsString());
-				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]);
+				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1] + (name == "Alpha" ? "\ttpid=33" : ""));
 			}
 			File.WriteAllLines(Path.Combine(ch, "channelbase.txt"), lines);
 			File.WriteAllLines(Path.Combine(ch, "lists.txt"), new[] { "all.txt", "news.txt" });
@@ -340,6 +340,49 @@ namespace ElmeVex.Tests
 			Assert.Equal(ELetterBox.LBM_4_3, g.VideoWindow_GetLetterBox());
 			Assert.Equal((int)ELetterBox.LBM_4_3, Engine.EnAPI_Video_GetParam(g.ID, IEnginePlatformApi.EVideoParamID.LetterBox));
 			Assert.Equal(ELetterBox.LBM_4_3, A.m_LetterBox);
+		}
+
+		static object Member(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+		}
+
+		[Fact]
+		public void Teletext_pages_written_in_the_data_folder_show_in_the_OSD_and_teletext_windows_of_a_channel_with_teletext()
+		{
+			string dir = Path.Combine(m_Dir, "Teletext");
+			Directory.CreateDirectory(dir);
+			File.WriteAllLines(Path.Combine(dir, "100.txt"), new[] { "", "Index          News 101" });
+			File.WriteAllLines(Path.Combine(dir, "100-1.txt"), new[] { "", "Index, second subpage" });
+			File.WriteAllLines(Path.Combine(dir, "101.txt"), new[] { "", "News" });
+			// the channel base gives Alpha a teletext PID (the toolbar and Service menu entries ask for it)
+			Click(A);
+			Assert.Equal(33, CurrentChannelStore.UI_GetCurrent_Channel().Mpeg.GetTeletextPid());
+
+			// T: the OSD teletext window on page 100; Right: its subpage 1; Up: page 101 (it has no subpage 1)
+			Run("Teletext");
+			var osd = (BaseOsdForm)COSDManager.manager.osdTeletext.Form;
+			var render = (UIC.Teletext.TeletextRenderBase)Member(osd, "m_TeletextRender");
+			Assert.StartsWith("Index          News 101", render.m_LastPage.Substring(40));
+			osd.SendRcKey(CPC.Actions.BaseAction.EOsdKeys.Right);
+			Assert.StartsWith("Index, second subpage", render.m_LastPage.Substring(40));
+			osd.SendRcKey(CPC.Actions.BaseAction.EOsdKeys.Up);
+			Assert.Equal("101/0", ((Control)Member(osd, "PageLabel1")).Text);
+			Assert.StartsWith("News", render.m_LastPage.Substring(40));
+			Run("Teletext");
+
+			// the teletext window (what its toolbar button and Service menu entry open): page 100, then 101 chosen in its page box
+			NotModalForms.Teletext.InvertShow(m_Form);
+			TeletextForm form = Application.OpenForms.OfType<TeletextForm>().Single();
+			try {
+				render = (UIC.Teletext.TeletextRenderBase)Member(form, "m_TeletextRender");
+				Assert.Equal("Teletext", form.Text);
+				Assert.StartsWith("Index          News 101", render.m_LastPage.Substring(40));
+				((NumericUpDown)Member(form, "PageUpDown")).Value = 101;
+				Assert.StartsWith("News", render.m_LastPage.Substring(40));
+			} finally {
+				form.Close();
+			}
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace CPC.Engines.ProgEngine
 		readonly StandInEngine _Engine;
 		public readonly EngineBackApi _BackApi = new EngineBackApi();
 		public readonly EngineScannerApi _ScannerAPI;
-		public readonly TeletextApi _TeletextAPI = new TeletextApi();
+		public readonly TeletextApi _TeletextAPI = new StandInTeletextApi();
 
 		public EnginePlatformApiCPCImp()
 		{

@@ -103,7 +103,7 @@ namespace ChList.Storage
 				"user=" + (int)c.m_UserChangedFlags, "fav=" + c.m_Favorites1_9, "catchup=" + (int)c.m_CatchupType, "arch=" + c.m_rawArchiveRecordTime,
 				"shift=" + (long)c.m_EpgShift.TotalMinutes, "logo=" + Esc(c.m__LogoUrl), "genre=" + Esc(c.m_Genre), "region=" + Esc(c.m_Region),
 				"prov=" + Esc(c.m_ProviderName), "net=" + Esc(c.m_NetworkName), "ua=" + Esc(c.m_IptvUserAgent), "ref=" + Esc(c.m_IptvReferer),
-				"freq=" + c.m_Frequency, "sr=" + c.m_SymbolRate, "vpol=" + (c.m_IsVertPol ? 1 : 0), "time=" + c.m_ImportTime, "vpid=" + c.m_VideoPID,
+				"freq=" + c.m_Frequency, "sr=" + c.m_SymbolRate, "vpol=" + (c.m_IsVertPol ? 1 : 0), "time=" + c.m_ImportTime, "vpid=" + c.m_VideoPID, "tpid=" + c.GetTeletextPid(),
 				"epg=" + Esc(c.m_EpgAlias == null ? "" : c.m_EpgAlias.PackToString()),
 			};
 			return string.Join("\t", f);
@@ -136,6 +136,9 @@ namespace ChList.Storage
 			if (t("ref").Length > 0) c.m_IptvReferer = t("ref");
 			if (t("epg").Length > 0) c.m_EpgAlias = EpgAlias.UnpackFromString(t("epg"));
 			c.m_Frequency = (int)n("freq"); c.m_SymbolRate = (int)n("sr"); c.m_IsVertPol = n("vpol") == 1; c.m_ImportTime = (int)n("time"); c.m_VideoPID = (ushort)n("vpid");
+			// the teletext PID is the PID of the channel's teletext stream
+			if (n("tpid") > 0 && c.GetTeletextPid() == 0)
+				c.m_LngStreams = (c.m_LngStreams ?? new ChannelLngStream[0]).Concat(new[] { new ChannelLngStream { m_StreamType = EStreamTypes.Teletext, m_Pid = (ushort)n("tpid") } }).ToArray();
 			return c;
 		}
 
