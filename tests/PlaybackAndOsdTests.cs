@@ -384,5 +384,21 @@ namespace ElmeVex.Tests
 				form.Close();
 			}
 		}
+
+		[Fact]
+		public void The_OSD_main_menu_shows_its_captions_and_opens_on_the_submenu_of_the_calling_action()
+		{
+			Click(A);
+			Run("ShowOSDMainMenu");
+			var menu = (DaldeRix.Skins.SmallMenuView)Member(COSDManager.manager.osdSmallMainDialog.Form, "smallMenuView1");
+			Assert.Equal("Channels", menu.MenuView.Nodes[0].Text);
+			Run("ShowOSDMainMenu");
+
+			// the small menu of the ratio action: the ratio submenu under its caption
+			COSDManager.manager.Actions_ShowMainDialog(CActionList._m.FindByAlias("Ratio"));
+			Form small = COSDManager.manager.osdSmallMainDialog.Form;
+			Assert.Equal("Ratio", ((Control)Member(small, "CaptionLabel1")).Text);
+			Assert.Equal("Auto", ((DaldeRix.Skins.Menu.MenuNode)Member(small, "m_RootNode")).Nodes[0].Text);
+		}
 	}
 }

@@ -61,7 +61,26 @@ namespace ElmeVex
             return true;
         }
 
-        public bool Actions_ShowMainDialog(CAction act) { Toggle(osdSmallMainDialog); return true; }
+        /// <summary>The small menu opens on the submenu of the calling action (Ratio, LetterBox, ChangeAudio,
+        /// Subtitle...), on the whole menu for the others.</summary>
+        public bool Actions_ShowMainDialog(CAction act)
+        {
+            if (osdSmallMainDialog.IsVisible) osdSmallMainDialog.Hide();
+            else osdSmallMainDialog.Show(act == null ? null : new CallingAction(act));
+            return true;
+        }
+
+        /// <summary>A desktop action as the OSD forms read the action that opened them: by its command.</summary>
+        class CallingAction : BaseAction
+        {
+            readonly CAction m_Action;
+            public CallingAction(CAction a) { m_Action = a; }
+            public override EAction GetID() { return EAction.None; }
+            public override EActionType GetActionType() { return EActionType.None; }
+            public override string GetECommandString() { return m_Action.GetSaveName(); }
+            public override string GetCaption() { return m_Action.GetCaption(); }
+            public override void Execute(ExecuteParam prm) { prm.ObjectResult = m_Action.Execute(prm.String); }
+        }
         public bool Actions_Teletext(CAction act) { Toggle(osdTeletext); return true; }
 
         public void Actions_RefreshSmallMenuIfOpened(CAction act)
