@@ -290,6 +290,38 @@ namespace ElmeVex.Tests
 			Assert.Equal(new[] { 10, 20, 30, 40, 50, 60, 70, 80, 90, 100 }, list.Single(p => p.m_Name == "Mine").m_Band);
 		}
 
+		[Fact]
+		public void The_audio_menus_back_item_of_a_channel_without_tracks_leaves_the_main_window_open()
+		{
+			Click(A);
+			MainForm old = MainForm._m;
+			MainForm._m = m_Form;
+			m_Form.Show();
+			UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+			try {
+				int current;
+				UIC.MenuModels.UicMenuItemList list = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.Audio,
+					new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.Audio), out current, true);
+				int back = list.FindIndex(i => i.Text == "...");
+				list[back].RaiseAction(back);
+				Assert.False(m_Form.IsDisposed);
+			} finally {
+				UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook -= CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+				MainForm._m = old;
+			}
+		}
+
+		[Fact]
+		public void The_ChannelListGui_action_hides_and_shows_the_channel_list_panel()
+		{
+			m_Form.Show();
+			Assert.True(m_Form.LeftPanelVisible);
+			Run("ChannelListGui");
+			Assert.False(m_Form.LeftPanelVisible);
+			Run("ChannelListGui");
+			Assert.True(m_Form.LeftPanelVisible);
+		}
+
 		static ChannelLngStream Stream(EStreamTypes type, int pid)
 		{
 			return new ChannelLngStream { m_StreamType = type, m_Pid = (ushort)pid };

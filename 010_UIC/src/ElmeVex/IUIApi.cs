@@ -23,6 +23,7 @@ namespace ElmeVex
         void ActionList_UpdateControlsState();
         void ActionList_UpdateApplicationCaption(Channel ch, string fname);
         void ActionList_OnSubtitleChangeStatus();
+        void ActionList_ShowGuiChannelList();
         void ActionList_SelectChannelInTree(Node ch_node);
         void ActionList_ResetFocus(IntPtr wnd, Point screen_point);
         void ActionList_RestoreFromMinizidIfNeed();

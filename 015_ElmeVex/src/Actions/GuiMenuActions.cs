@@ -37,5 +37,11 @@ namespace ElmeVex.Actions
     {
         public CChannelListGuiMenu() : base(new UIC.Actions.Items.ChannelList(), EActionType.ChangeChannel) { m_RcKey = ""; }
         public override string GetSaveName() { return "ChannelListGui"; }
+        /// <summary> shows or hides the main window's channel-list panel </summary>
+        public override object Execute(string cmd)
+        {
+            UIApi._m.ActionList_ShowGuiChannelList();
+            return true;
+        }
     }
 }

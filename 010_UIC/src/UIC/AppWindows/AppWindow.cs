@@ -704,10 +704,10 @@ namespace UIC.AppWindows
             if (SwitchModeHook != null)
             {
                 // MeldaTra_DoBack tells the hook that this is a back request rather than a mode
-                // switch.
+                // switch; its ObjectParam is the back type.
                 ELeftSideMode m = ELeftSideMode.MeldaTra_DoBack;
                 ERightSideMode r = ERightSideMode.NoneNone;
-                if (SwitchModeHook(ref m, ref r , new DialogPanels.DlgPanelInitParams()))
+                if (SwitchModeHook(ref m, ref r , new DialogPanels.DlgPanelInitParams() { ObjectParam = bt }))
                     return;
             }
 

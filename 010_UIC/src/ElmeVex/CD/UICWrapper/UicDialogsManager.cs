@@ -67,9 +67,13 @@ namespace ElmeVex.CD.UICWrapper
 
                 case UIC.LeftSide.ELeftSideMode.MeldaTra_DoBack:
                 // The count check avoids indexing -1 when no form is open. This closes the last
-                // form in OpenForms.
+                // form in OpenForms, but a NotExit back leaves the main window open.
                 if (System.Windows.Forms.Application.OpenForms.Count > 0)
-                  System.Windows.Forms.Application.OpenForms[System.Windows.Forms.Application.OpenForms.Count - 1].Close();
+                {
+                  Form top = System.Windows.Forms.Application.OpenForms[System.Windows.Forms.Application.OpenForms.Count - 1];
+                  if (!(top == MainForm._m && imps.ObjectParam is UIC.AppWindows.EBackType && (UIC.AppWindows.EBackType)imps.ObjectParam == UIC.AppWindows.EBackType.NotExit))
+                    top.Close();
+                }
                 dres = DialogResult.Ignore;
                 break;
 
