@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -284,6 +285,31 @@ namespace ElmeVexTests
 				Assert.Equal(!before, (bool)shown.GetValue(config));
 				click.Invoke(button, new object[] { EventArgs.Empty });
 				Assert.Equal(before, (bool)shown.GetValue(config));
+			}
+		}
+
+		[Fact]
+		public void A_skin_that_cannot_be_read_is_refused_with_a_message_and_the_window_opens()
+		{
+			string skins = Path.Combine(CMyOptions.GetMyRootPath(), "Skins");
+			string file = Path.Combine(skins, "S20Broken.xskinz");
+			Directory.CreateDirectory(skins);
+			File.WriteAllText(file, "not a zip");
+			CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "S20Broken");
+			int boxes = 0;
+			// closes the refusal's message box
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) => { foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>())) if (box.Modal) { boxes++; box.Close(); } };
+			timer.Start();
+			try
+			{
+				using (MainForm f = Start())
+					Assert.Equal(1, boxes);
+			}
+			finally
+			{
+				timer.Dispose();
+				File.Delete(file);
 			}
 		}
 	}

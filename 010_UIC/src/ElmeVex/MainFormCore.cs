@@ -89,7 +89,14 @@ namespace ElmeVex
             new MainFormHelpers.DropFromExternalApp(this);
             Improvers.ImproverBase._m.UpdateBeforeLoadSkin(this);
             string skin = Improvers.MainFormSkinOptions.GetFileNameOfSkin();
-            if (System.IO.File.Exists(skin)) SetSkins(skin);
+            // A skin that can't be read is refused, as the skin editor refuses it: the window stays unskinned.
+            if (System.IO.File.Exists(skin))
+                try { SetSkins(skin); }
+                catch (Exception e)
+                {
+                    CPC.UILog.Log("Skin refused: " + e);
+                    MessageBox.Show(skin + "\r\n" + e.Message, CPC.Loc.g.GetString("Skin"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             Improvers.ImproverBase._m.UpdateAfterLoadSkin(this);
             Improvers.ImproverBase._m.UpdateMainMenu(MainMenu.DefaultMenuItem, this);
             TrayIcon1.Visible = CMyOptions._m.UI.m_bShowIconInTreyBar;
