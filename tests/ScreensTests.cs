@@ -170,17 +170,23 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void Snapshot_of_a_playing_file_asks_the_engine_and_reports_that_no_picture_came()
+		public void Snapshot_of_a_playing_file_saves_the_engines_picture_in_the_format_and_folder_of_the_options()
 		{
 			OpenFile("shot.ts");
 			string old = EnginesSettings.Record.m_ScreenShortsFolder;
+			RecordSettings.EScreenshotFormat oldFormat = EnginesSettings.Record.m_ScreenshotFormat;
 			EnginesSettings.Record.m_ScreenShortsFolder = Path.Combine(_Dir, "shots");
+			EnginesSettings.Record.m_ScreenshotFormat = RecordSettings.EScreenshotFormat.PNG;
 			try {
-				Assert.False(ActionsManager._m.ExecuteByAlias("ScreenShot", ""));
-				Assert.Equal(1, m_Beeps.Errors);
-				Assert.Empty(Directory.GetFiles(EnginesSettings.Record.m_ScreenShortsFolder));
+				// F11: the desktop's snapshot action
+				Assert.True((bool)CActionList._m.FindByAlias("ScreenShot").Execute(""));
+				string shot = Directory.GetFiles(EnginesSettings.Record.m_ScreenShortsFolder).Single();
+				Assert.Equal(".png", Path.GetExtension(shot));
+				using (var picture = new System.Drawing.Bitmap(shot))
+					Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, picture.RawFormat);
 			} finally {
 				EnginesSettings.Record.m_ScreenShortsFolder = old;
+				EnginesSettings.Record.m_ScreenshotFormat = oldFormat;
 			}
 		}
 

@@ -344,8 +344,16 @@ namespace CPC.Engines.ProgEngine
 
 		public override string EnAPI_Graph_CreateScreenShot(GraphID graphID, string fname)
 		{
-			// No decoded picture exists.
-			return null;
+			// Nothing is decoded: the picture shown is a blank frame of the video size (720x576
+			// while no size was reported), written as the BMP the program asks for.
+			GraphState g = Find(graphID);
+			if (g == null || g.Source == null) return null;
+			using (System.Drawing.Bitmap frame = new System.Drawing.Bitmap(g.Width > 0 ? g.Width : 720, g.Height > 0 ? g.Height : 576))
+			{
+				using (System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(frame)) gr.Clear(System.Drawing.Color.Black);
+				frame.Save(fname, System.Drawing.Imaging.ImageFormat.Bmp);
+			}
+			return fname;
 		}
 
 		public override bool EnAPI_Graph_Select(GraphID graphID)
