@@ -175,6 +175,7 @@ namespace ElmeVex.Tests
 			OpenFile("shot.ts");
 			string old = EnginesSettings.Record.m_ScreenShortsFolder;
 			RecordSettings.EScreenshotFormat oldFormat = EnginesSettings.Record.m_ScreenshotFormat;
+			IFrameworkFunctions oldConverter = API.FrameworkFunctions;
 			EnginesSettings.Record.m_ScreenShortsFolder = Path.Combine(_Dir, "shots");
 			EnginesSettings.Record.m_ScreenshotFormat = RecordSettings.EScreenshotFormat.PNG;
 			try {
@@ -184,9 +185,14 @@ namespace ElmeVex.Tests
 				Assert.Equal(".png", Path.GetExtension(shot));
 				using (var picture = new System.Drawing.Bitmap(shot))
 					Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, picture.RawFormat);
+				// Service→Screenshot (F12): the UIC action, with the desktop's converter (as Program.Main sets it)
+				API.FrameworkFunctions = (IFrameworkFunctions)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.WinFormsFrameworkFunctions", true), true);
+				Assert.True(ActionsManager._m.ExecuteByAlias("ScreenShot", ""));
+				Assert.Equal(new[] { ".png", ".png" }, Directory.GetFiles(EnginesSettings.Record.m_ScreenShortsFolder).Select(Path.GetExtension));
 			} finally {
 				EnginesSettings.Record.m_ScreenShortsFolder = old;
 				EnginesSettings.Record.m_ScreenshotFormat = oldFormat;
+				API.FrameworkFunctions = oldConverter;
 			}
 		}
 

@@ -37,6 +37,7 @@ namespace ElmeVex
             UIC.PlatformDepended.API.AudioVisualizationFactory = new AudioVisualizationItems.AudioVisualizationFactory();
             UIC.PlatformDepended.API.PlatformDialogs = new CD.UICWrapper.WinFormsPlatformDialogs();
             UIC.PlatformDepended.API.Clipboard = new CD.UICWrapper.WinFormsClipboard();
+            UIC.PlatformDepended.API.FrameworkFunctions = new CD.UICWrapper.WinFormsFrameworkFunctions();
             UIC.PlatformDepended.API.UiSounds = new GuiUiSounds();
             UIC.PlatformDepended.API.DisplayPlatformApi = new CD.UICWrapper.WinFormsDisplayPlatformApi();
             UIC.UIElementModels.UIElementModelsViewCreator.Factory = new CD.UICWrapper.UIElements.WinFormsUIElementsFactory();
