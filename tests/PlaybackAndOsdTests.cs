@@ -63,7 +63,8 @@ namespace ElmeVex.Tests
 				id.m_DevID = new DeviceID(0, 9);
 				id.m_SID = (ushort)(1001 + ids.Count);
 				ids.Add(id.GetAsString());
-				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]);
+				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]
+					+ (name == "Beta" ? "\tlng=Audio:101:eng,Audio:102:ger,Subtitle:201:eng" : ""));
 			}
 			File.WriteAllLines(Path.Combine(ch, "channelbase.txt"), lines);
 			File.WriteAllLines(Path.Combine(ch, "lists.txt"), new[] { "all.txt", "news.txt" });
@@ -328,15 +329,37 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
-		public void The_audio_key_steps_to_the_next_track_on_the_engine()
+		public void The_audio_key_and_the_track_menus_switch_the_streams_of_the_channel_base_on_the_engine()
 		{
-			B.m_LngStreams = new[] { Stream(EStreamTypes.Audio, 101), Stream(EStreamTypes.Audio, 102) };
-			Click(B);
-			// the first track plays: the key goes to the second, then round to the first
-			Assert.True((bool)Run("ChangeAudio"));
-			Assert.Equal(102, Engine.GetAudioPid(GraphID.Current()));
-			Assert.True((bool)Run("ChangeAudio"));
-			Assert.Equal(101, Engine.GetAudioPid(GraphID.Current()));
+			MediaProperties reported = null;
+			StaticEngineEvents.OnMediaPropertiesHandler onMedia = (id, mp) => reported = mp;
+			StaticEngineEvents.MediaPropertiesChanged += onMedia;
+			try {
+				// B's line in channelbase.txt gives two audio tracks and a subtitles track
+				Click(B);
+				Assert.Equal(2, reported.m_AudioStreams);
+				Assert.True(reported.m_IsSubtitlesPresent);
+				// the first track plays: the key goes to the second, then round to the first
+				Assert.True((bool)Run("ChangeAudio"));
+				Assert.Equal(102, Engine.GetAudioPid(GraphID.Current()));
+				Assert.True((bool)Run("ChangeAudio"));
+				Assert.Equal(101, Engine.GetAudioPid(GraphID.Current()));
+				Assert.Equal(101, reported.m_AudioPid);
+				// the audio menu's tracks and the subtitles menu (after "Disabled")
+				int current;
+				UIC.MenuModels.UicMenuItemList audio = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.Audio,
+					new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.Audio), out current, true);
+				int german = audio.FindIndex(i => i.Text == "German");
+				audio[german].RaiseAction(german);
+				Assert.Equal(102, Engine.GetAudioPid(GraphID.Current()));
+				UIC.MenuModels.UicMenuItemList subtitles = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.ChannelSubtitles,
+					new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.ChannelSubtitles) { Node = new Node(B) }, out current);
+				Assert.Equal(new[] { "English" }, subtitles.Skip(1).Select(i => i.Text));
+				subtitles[1].RaiseAction(1);
+				Assert.Equal(201, Engine.GetSubtitlesPid(GraphID.Current()));
+			} finally {
+				StaticEngineEvents.MediaPropertiesChanged -= onMedia;
+			}
 		}
 
 		[Fact]

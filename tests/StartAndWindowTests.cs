@@ -289,6 +289,25 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void The_toolbar_shows_the_subtitles_button_while_a_playlist_is_a_source()
+		{
+			using (MainForm f = Start())
+			{
+				var button = (ToolStripItem)typeof(MainForm).GetField("ToolButtonSubtitle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				new ChannelList(new PclFolderImp(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName));
+				f.UpdateControlsState();
+				Assert.False(button.Available);
+				// an IPTV source, as opening a playlist makes it
+				var id = Providers.Devices.VirtualDevID.GetUniqDeviceID(Providers.Devices.NetProviders.g_Iptv.m_BaseDeviceID);
+				var type = new IptvProviderType(id);
+				type.m_SingleProvider = new CustomListProvider(id, type);
+				ProvidersManager.AddNewProviderTypeBeforeAction(type);
+				f.UpdateControlsState();
+				Assert.True(button.Available);
+			}
+		}
+
+		[Fact]
 		public void A_skin_that_cannot_be_read_is_refused_with_a_message_and_the_window_opens()
 		{
 			string skins = Path.Combine(CMyOptions.GetMyRootPath(), "Skins");

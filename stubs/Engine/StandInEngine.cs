@@ -1,6 +1,7 @@
 // Stand-in for the native TV engine (tuners, DVB device, video renderer, recorder, teletext
 // decoder) behind CPC.Engines.ProgEngine.IEnginePlatformApi. It keeps what the program tells it:
-// the graphs it opens, the channel each plays, pause/volume/video params, and records by copying
+// the graphs it opens, the channel each plays (and the audio/subtitles streams the channel lists),
+// pause/volume/video params, and records by copying
 // the played source into the file the core names. A playing graph's timeshift buffer runs from
 // its start to now; pause freezes the view, position changes move it. It has one software device
 // and a satellite tuner with no hardware behind it (off until started; the started devices are
@@ -39,6 +40,8 @@ namespace CPC.Engines.ProgEngine
 			public bool Paused;
 			public int Width, Height, Generation;
 			public int AudioPid = -1, SubtitlesPid = -1;
+			/// <summary> the PIDs of the channel's audio and subtitles streams </summary>
+			public List<int> AudioPids = new List<int>(), SubtitlesPids = new List<int>();
 			public Dictionary<EVideoParamID, int> Video = new Dictionary<EVideoParamID, int>();
 			public Dictionary<EObjectType, IntPtr> Objects = new Dictionary<EObjectType, IntPtr>();
 		}
@@ -123,6 +126,10 @@ namespace CPC.Engines.ProgEngine
 				mp.m_Height = mp.m_HeightAfterCut = g.Height;
 				mp.m_Transport = g.Source;
 				mp.m_bTSModeTransport = g.Source != null && g.Source.EndsWith(".ts", StringComparison.OrdinalIgnoreCase);
+				mp.m_AudioStreams = g.AudioPids.Count;
+				mp.m_AudioPid = g.AudioPids.Contains(g.AudioPid) ? g.AudioPid : g.AudioPids.Count > 0 ? g.AudioPids[0] : 0;
+				mp.m_IsSubtitlesPresent = g.SubtitlesPids.Count > 0;
+				mp.m_SubtitlesPid = Math.Max(g.SubtitlesPid, 0);
 			}
 			return mp;
 		}
@@ -238,6 +245,7 @@ namespace CPC.Engines.ProgEngine
 			isChannelChanged = g.Channel != chParams;
 			g.Channel = chParams; g.Provider = provParams; g.ExtFields = extFields;
 			g.Source = FindSource(chParams, extFields);
+			ReadStreams(g, chParams);
 			g.FileName = null;
 			g.Paused = false;
 			g.Behind = TimeSpan.Zero;
@@ -247,6 +255,22 @@ namespace CPC.Engines.ProgEngine
 			if (added || isChannelChanged) _Back.DoAfterChangeGraph(g.ID);
 			Notify(g);
 			return g.ID;
+		}
+
+		// The channel's language streams, as the program hands them ("m_LngStreams.<i>.m_StreamType=Audio", "m_LngStreams.<i>.m_Pid=101").
+		static void ReadStreams(GraphState g, string chParams)
+		{
+			g.AudioPids.Clear(); g.SubtitlesPids.Clear();
+			var types = new Dictionary<string, string>();
+			foreach (Match m in Regex.Matches(chParams ?? "", @"^m_LngStreams\.(\d+)\.m_StreamType=(\w+)$", RegexOptions.Multiline))
+				types[m.Groups[1].Value] = m.Groups[2].Value;
+			foreach (Match m in Regex.Matches(chParams ?? "", @"^m_LngStreams\.(\d+)\.m_Pid=(\d+)$", RegexOptions.Multiline))
+			{
+				string type;
+				types.TryGetValue(m.Groups[1].Value, out type);
+				if (type == "Audio") g.AudioPids.Add(int.Parse(m.Groups[2].Value));
+				else if (type == "Subtitle") g.SubtitlesPids.Add(int.Parse(m.Groups[2].Value));
+			}
 		}
 
 		int NewKey()
@@ -294,14 +318,14 @@ namespace CPC.Engines.ProgEngine
 		public override bool EnAPI_SetSubtitles(bool en, int pid, bool isTeletext)
 		{
 			GraphState g = Find(GraphID.Current());
-			if (g != null && !isTeletext) g.SubtitlesPid = en ? pid : -1;
+			if (g != null && !isTeletext) { g.SubtitlesPid = en ? pid : -1; Log("Subtitles " + g.SubtitlesPid); StaticEngineEvents.DoMediaProperties(g.ID, MediaOf(g)); }
 			return g != null && !isTeletext && pid >= 0 && en;
 		}
 
 		public override bool EnAPI_SetAudioPid(GraphID graphID, int type, int pid)
 		{
 			GraphState g = Find(graphID);
-			if (g != null) g.AudioPid = pid;
+			if (g != null) { g.AudioPid = pid; Log("AudioPid " + pid); StaticEngineEvents.DoMediaProperties(g.ID, MediaOf(g)); }
 			return g != null;
 		}
 

@@ -28,7 +28,7 @@ namespace Providers
 			Scan = 1 << 16,
 			SubChannels = 1 << 17,
 			Telelext = Teletext,
-			UserSubtitles = 1 << 18,
+			UserSubtitles = SubtitlesAvailable,
 			VOD_MediaPlayer = 1 << 19,
 			AdditionStreamsAvailable = 1 << 20,
 			SubtitlesAvailable = 1 << 21,

@@ -26,6 +26,8 @@ namespace Providers
 		public CustomListProvider(DeviceIDWT devID, ProviderType type) : base(devID, type) { }
 
 		public override IAutoUpdateInterface GetAutoUpdateInterface() { return this; }
+		/// <summary>A playlist's streams carry subtitles.</summary>
+		public override AvailableFunctions GetAvailableFunctions() { return AvailableFunctions.EFlags.SubtitlesAvailable; }
 		public string IAutoUpdateInterface_GetChannelListUrlForDownload() { var u = GetChannelListM3uUrl(); return u != null && u.Contains("://") ? u : ""; }
 
 		public void SetUrl(string url) { m_Url = url ?? ""; }

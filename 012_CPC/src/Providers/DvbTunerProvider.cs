@@ -23,7 +23,7 @@ namespace Providers
 
 		public override AvailableFunctions GetAvailableFunctions()
 		{
-			var f = AvailableFunctions.EFlags.Scan | AvailableFunctions.EFlags.IsSigma | AvailableFunctions.EFlags.DVBMainProvider | AvailableFunctions.EFlags.Teletext;
+			var f = AvailableFunctions.EFlags.Scan | AvailableFunctions.EFlags.IsSigma | AvailableFunctions.EFlags.DVBMainProvider | AvailableFunctions.EFlags.Teletext | AvailableFunctions.EFlags.SubtitlesAvailable;
 			// A tuner wired to a positioner offers the positioner dialog.
 			if (m_ProviderType != null && m_ProviderType.GetAllChildren().OfType<Satellite.Objects.Positioner>().Any()) f |= AvailableFunctions.EFlags.DiseqPositioner;
 			return f;

@@ -94,6 +94,26 @@ namespace ChList.Storage
 			return sb.ToString();
 		}
 
+		// lng=: the channel's language streams, "type:pid:language" each, e.g. "Audio:101:eng,Audio:102:ger,Subtitle:201:eng"
+		static string LngToString(ChannelLngStream[] l)
+		{
+			return l == null ? "" : string.Join(",", l.Select(s => s.m_StreamType + ":" + s.m_Pid + ":" + s.m_LanguageID.GetLanguageID3()));
+		}
+		static ChannelLngStream[] LngFromString(string v)
+		{
+			var r = new List<ChannelLngStream>();
+			foreach (var p in v.Split(','))
+			{
+				var f = p.Split(':');
+				EStreamTypes type; ushort pid;
+				if (f.Length < 2 || !Enum.TryParse(f[0].Trim(), true, out type) || !ushort.TryParse(f[1].Trim(), out pid)) continue;
+				var s = new ChannelLngStream { m_StreamType = type, m_Pid = pid };
+				if (f.Length > 2) s.m_LanguageID.SetLanguageID3(f[2].Trim());
+				r.Add(s);
+			}
+			return r.Count > 0 ? r.ToArray() : null;
+		}
+
 		static string ToLine(Channel c)
 		{
 			var f = new List<string>
@@ -103,6 +123,7 @@ namespace ChList.Storage
 				"user=" + (int)c.m_UserChangedFlags, "fav=" + c.m_Favorites1_9, "catchup=" + (int)c.m_CatchupType, "arch=" + c.m_rawArchiveRecordTime,
 				"shift=" + (long)c.m_EpgShift.TotalMinutes, "logo=" + Esc(c.m__LogoUrl), "genre=" + Esc(c.m_Genre), "region=" + Esc(c.m_Region),
 				"prov=" + Esc(c.m_ProviderName), "net=" + Esc(c.m_NetworkName), "ua=" + Esc(c.m_IptvUserAgent), "ref=" + Esc(c.m_IptvReferer),
+				"lng=" + Esc(LngToString(c.m_LngStreams)),
 				"freq=" + c.m_Frequency, "sr=" + c.m_SymbolRate, "vpol=" + (c.m_IsVertPol ? 1 : 0), "time=" + c.m_ImportTime, "vpid=" + c.m_VideoPID,
 				"epg=" + Esc(c.m_EpgAlias == null ? "" : c.m_EpgAlias.PackToString()),
 			};
@@ -132,6 +153,7 @@ namespace ChList.Storage
 			if (t("genre").Length > 0) c.m_Genre = t("genre");
 			if (t("region").Length > 0) c.m_Region = t("region");
 			c.m_ProviderName = t("prov"); c.m_NetworkName = t("net");
+			if (t("lng").Length > 0) c.m_LngStreams = LngFromString(t("lng"));
 			if (t("ua").Length > 0) c.m_IptvUserAgent = t("ua");
 			if (t("ref").Length > 0) c.m_IptvReferer = t("ref");
 			if (t("epg").Length > 0) c.m_EpgAlias = EpgAlias.UnpackFromString(t("epg"));

@@ -11,7 +11,8 @@ namespace CPC.Engines.ProgEngine
 {
     /// <summary>
     /// Text forms of the objects passed to the engine: one "name=value" line per public field
-    /// (struct fields as "name.field=value"); arrays and class fields are left out.
+    /// (struct fields as "name.field=value", arrays of structs as "name.index.field=value"); other
+    /// arrays and class fields are left out.
     /// </summary>
     public static class JniTextConvertor
     {
@@ -32,6 +33,12 @@ namespace CPC.Engines.ProgEngine
                 }
                 else if (t.IsValueType && !t.IsArray)
                     Write(sb, prefix + f.Name + ".", v);
+                else if (t.IsArray && v != null && t.GetElementType().IsValueType && !t.GetElementType().IsPrimitive)
+                {
+                    Array a = (Array)v;
+                    for (int i = 0; i < a.Length; i++)
+                        Write(sb, prefix + f.Name + "." + i.ToString(CultureInfo.InvariantCulture) + ".", a.GetValue(i));
+                }
             }
         }
 
