@@ -63,9 +63,10 @@ namespace ElmeVex.Tests
 				id.m_DevID = new DeviceID(0, 9);
 				id.m_SID = (ushort)(1001 + ids.Count);
 				ids.Add(id.GetAsString());
-				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]
-					+ (name == "Beta" ? "\tlng=Audio:101:eng,Audio:102:ger,Subtitle:201:eng" : ""));
+				lines.Add("id=" + ids.Last() + "\tname=" + name + "\turl=" + new Uri(src).AbsoluteUri + "\tnum=" + numbers[ids.Count - 1]);
 			}
+			// Beta's audio and subtitles tracks
+			lines[1] += "\tlng=Audio:101:eng,Audio:102:ger,Subtitle:201:eng";
 			File.WriteAllLines(Path.Combine(ch, "channelbase.txt"), lines);
 			File.WriteAllLines(Path.Combine(ch, "lists.txt"), new[] { "all.txt", "news.txt" });
 			File.WriteAllLines(Path.Combine(ch, "all.txt"), new[] { "#caption=All", "#all=1" }.Concat(ids.Select(i => "|" + i)));

@@ -121,9 +121,9 @@ namespace ChList.Storage
 				"id=" + c.m_ID.GetAsString(), "name=" + Esc(c.m_Caption), "url=" + Esc(c.m_Url), "tuner=" + (int)c.m_TunerType,
 				"num=" + c.m_ChannelNumber, "orig=" + c.m_OrigenalChannelNumber, "idx=" + c.m_IndexInSourceList, "flags=" + (int)c.m_Flags,
 				"user=" + (int)c.m_UserChangedFlags, "fav=" + c.m_Favorites1_9, "catchup=" + (int)c.m_CatchupType, "arch=" + c.m_rawArchiveRecordTime,
+				"lng=" + Esc(LngToString(c.m_LngStreams)),
 				"shift=" + (long)c.m_EpgShift.TotalMinutes, "logo=" + Esc(c.m__LogoUrl), "genre=" + Esc(c.m_Genre), "region=" + Esc(c.m_Region),
 				"prov=" + Esc(c.m_ProviderName), "net=" + Esc(c.m_NetworkName), "ua=" + Esc(c.m_IptvUserAgent), "ref=" + Esc(c.m_IptvReferer),
-				"lng=" + Esc(LngToString(c.m_LngStreams)),
 				"freq=" + c.m_Frequency, "sr=" + c.m_SymbolRate, "vpol=" + (c.m_IsVertPol ? 1 : 0), "time=" + c.m_ImportTime, "vpid=" + c.m_VideoPID,
 				"epg=" + Esc(c.m_EpgAlias == null ? "" : c.m_EpgAlias.PackToString()),
 			};
