@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -284,6 +285,50 @@ namespace ElmeVexTests
 				Assert.Equal(!before, (bool)shown.GetValue(config));
 				click.Invoke(button, new object[] { EventArgs.Empty });
 				Assert.Equal(before, (bool)shown.GetValue(config));
+			}
+		}
+
+		[Fact]
+		public void The_toolbar_shows_the_subtitles_button_while_a_playlist_is_a_source()
+		{
+			using (MainForm f = Start())
+			{
+				var button = (ToolStripItem)typeof(MainForm).GetField("ToolButtonSubtitle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				new ChannelList(new PclFolderImp(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName));
+				f.UpdateControlsState();
+				Assert.False(button.Available);
+				// an IPTV source, as opening a playlist makes it
+				var id = Providers.Devices.VirtualDevID.GetUniqDeviceID(Providers.Devices.NetProviders.g_Iptv.m_BaseDeviceID);
+				var type = new IptvProviderType(id);
+				type.m_SingleProvider = new CustomListProvider(id, type);
+				ProvidersManager.AddNewProviderTypeBeforeAction(type);
+				f.UpdateControlsState();
+				Assert.True(button.Available);
+			}
+		}
+
+		[Fact]
+		public void A_skin_that_cannot_be_read_is_refused_with_a_message_and_the_window_opens()
+		{
+			string skins = Path.Combine(CMyOptions.GetMyRootPath(), "Skins");
+			string file = Path.Combine(skins, "S20Broken.xskinz");
+			Directory.CreateDirectory(skins);
+			File.WriteAllText(file, "not a zip");
+			CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "S20Broken");
+			int boxes = 0;
+			// closes the refusal's message box
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) => { foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>())) if (box.Modal) { boxes++; box.Close(); } };
+			timer.Start();
+			try
+			{
+				using (MainForm f = Start())
+					Assert.Equal(1, boxes);
+			}
+			finally
+			{
+				timer.Dispose();
+				File.Delete(file);
 			}
 		}
 	}
