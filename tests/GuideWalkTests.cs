@@ -173,5 +173,34 @@ namespace ElmeVexTests
 			Assert.All(raised, p => Assert.Equal(0, p.SchedulerItem.m_ChannelID.CompareIDes(Channel(0).m_ID)));
 			Assert.All(raised, p => Assert.Equal(CPC.Scheduler.EType.Reminder, p.SchedulerItem.m_Type));
 		}
+
+		// The guide window's Now while a channel plays: the grid, scrolled hours away, comes back to
+		// the time now and selects the playing channel's running programme.
+		[Fact]
+		public void Now_in_the_guide_window_brings_the_grid_to_the_programme_running_now()
+		{
+			Main.SetCurrentChannel(new SetChannelParams(Channel(0), false));
+			string view0 = EPG.UIForms.CommonFunctions.Ini.ReadString("EPGRender", "Render", "");
+			try
+			{
+				using (EpgForm f = new EpgForm())
+				{
+					f.Show();
+					((RadioButton)typeof(EpgForm).GetField("GridViewButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick();
+					GridEpgRenderPanel grid = ((GridEpgRender)typeof(EpgForm).GetField("EpgRender", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).GridPanel;
+					// as Shift+wheel leaves it: six hours on
+					FieldInfo start = typeof(GridEpgRenderPanel).GetField("m_UtcStart", BindingFlags.NonPublic | BindingFlags.Instance);
+					start.SetValue(grid, DateTime.UtcNow.AddHours(6));
+					((Button)typeof(EpgForm).GetField("NowButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick();
+					Assert.InRange((DateTime)start.GetValue(grid), DateTime.UtcNow.AddHours(-1), DateTime.UtcNow);
+					Assert.Equal("Walk news", grid.GetCurrentEpgEvent().GetDefaultCaption());
+					f.Close();
+				}
+			}
+			finally
+			{
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", view0);
+			}
+		}
 	}
 }

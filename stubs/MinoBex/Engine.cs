@@ -1,5 +1,6 @@
 // Stand-in for the old engine wrapper's engine object (014_MinoBex native half): it plays
-// channels on the stand-in engine (StandInEngine) and keeps the channel it set on each graph.
+// channels on the stand-in engine (StandInEngine) and keeps the channel it set on each graph;
+// a graph the program's own playback set answers the channel the core keeps for it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -29,11 +30,11 @@ namespace MinoBex
 		internal static BaseTypes.Channel ChannelOf(CGraph graph)
 		{
 			StandInEngine.GraphState g = E.Find(graph.ID);
-			if (g == null) return null;
+			if (g == null || g.Channel == null) return null;
 			KeyValuePair<string, BaseTypes.Channel> v;
 			lock (g_Channels)
 				if (g_Channels.TryGetValue(g.ID.UnsafeID, out v) && v.Key == g.Channel) return v.Value;
-			return null;
+			return CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel(g.ID);
 		}
 
 		public static BaseTypes.Channel GetCurrentChannel()
