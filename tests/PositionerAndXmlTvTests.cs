@@ -269,6 +269,32 @@ namespace ElmeVex.Tests
 			EPG.EpgInstance.MainStorage.ResetBase();
 		}
 
+		// A file the guide reader can't read (not a guide file): the import shows the window's import error.
+		[Fact]
+		public void Importing_a_file_that_is_no_guide_in_the_guide_window_shows_the_import_error()
+		{
+			string file = Path.Combine(m_Dir, "notes.xml");
+			File.WriteAllText(file, string.Concat(Enumerable.Repeat("These are notes, not a programme guide.\n", 5)));
+			var errors = new List<Exception>();
+			string message = null;
+			using (EpgForm f = new EpgForm())
+			{
+				f.Show();
+				OpenFileDialog open = Field<OpenFileDialog>(f, "importDialog");
+				EventHandler box = WhenShown<Form>(m => message = (string)m.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m), errors, m => m.GetType().Name == "MessageBoxForm");
+				WhenShown<Form>(d =>
+				{
+					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open)).Text = file;
+					typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(open, new object[] { null, EventArgs.Empty });
+				}, errors, d => d != f && d.Modal && d.GetType().Name != "MessageBoxForm");
+				Click(f, "importButton");
+				Application.Idle -= box;
+				f.Close();
+			}
+			Assert.Empty(errors);
+			Assert.StartsWith(ElmeVex.PLoc.P.GetString("EPG_Import_Error_during|_importing_file"), message);
+		}
+
 		[Fact]
 		public void Changing_the_diseqc_device_in_tv_sources_is_refused_without_a_licence_and_the_positioner_stays()
 		{

@@ -1121,6 +1121,12 @@ namespace ElmeVex
 						EPG.EpgInstance.MainStorage.ImportList( epgChannelsRo );
 						pf.Progress++;
 					}
+					// nothing read (not a guide file, or an empty one) or the reader's own error
+					if( epgChannels == null || epgChannels.Count == 0 || !string.IsNullOrEmpty( error ) )
+					{
+						pf.Close();
+						MessageBox.Show( this, PLoc.P.GetString("EPG_Import_Error_during|_importing_file") + ( string.IsNullOrEmpty( error ) ? "" : "\n" + error ) );
+					}
 				}
 				catch( Exception )
 				{
