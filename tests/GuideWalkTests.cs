@@ -175,7 +175,7 @@ namespace ElmeVexTests
 		}
 
 		// The guide window's Now while a channel plays: the grid, scrolled hours away, comes back to
-		// the time now and selects the playing channel's running programme.
+		// the running programme (half an hour before its start) and selects it on the playing channel.
 		[Fact]
 		public void Now_in_the_guide_window_brings_the_grid_to_the_programme_running_now()
 		{
@@ -192,7 +192,7 @@ namespace ElmeVexTests
 					FieldInfo start = typeof(GridEpgRenderPanel).GetField("m_UtcStart", BindingFlags.NonPublic | BindingFlags.Instance);
 					start.SetValue(grid, DateTime.UtcNow.AddHours(6));
 					((Button)typeof(EpgForm).GetField("NowButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick();
-					Assert.InRange((DateTime)start.GetValue(grid), DateTime.UtcNow.AddHours(-1), DateTime.UtcNow);
+					Assert.InRange((DateTime)start.GetValue(grid), DateTime.UtcNow.AddHours(-1.5), DateTime.UtcNow);
 					Assert.Equal("Walk news", grid.GetCurrentEpgEvent().GetDefaultCaption());
 					f.Close();
 				}
