@@ -142,5 +142,49 @@ namespace ElmeVexTests
 				guide.Dispose();
 			}
 		}
+
+		// Service > Scheduler with two reminders: the window's right side lists the tasks by time (time,
+		// channel, kind); a click on one opens its reminder panel as an existing task (Delete offered),
+		// whose OK changes it; the list follows the scheduler's changes.
+		[Fact]
+		public void The_scheduler_window_lists_the_tasks_and_a_click_opens_the_tasks_panel()
+		{
+			var guide = new EpgTests();
+			CPCScheduler._m.Done(); // starts again on the guide's data folder
+			try
+			{
+				ChannelID one = ChannelList._m.FindBy(0, "Guide One").m_ID, two = ChannelList._m.FindBy(0, "Guide Two").m_ID;
+				DateTime t = DateTime.UtcNow.Date.AddDays(1).AddHours(8);
+				CPCScheduler._m.AddSchedulerItem(new SchedulerItem(EType.Reminder, t.AddHours(1)) { m_ChannelID = two });
+				CPCScheduler._m.AddSchedulerItem(new SchedulerItem(EType.Reminder, t) { m_ChannelID = one });
+				NotModalForms.Scheduler.Show(null);
+				Form w = Application.OpenForms.OfType<UicDialogWrapperForm>().Single(x => x.GetLeftSizeMode() == ELeftSideMode.SchedulerCommandsMenu);
+				Func<DateTime, string, string> task = (utc, ch) => utc.ToLocalTime().ToString("g") + "   " + ch + "   " + CPC.Loc.g.GetString("Reminder");
+				Func<string[]> listed = () => Controls(w).OfType<Button>().Where(b => b.Text.Contains("Guide ")).OrderBy(b => b.PointToScreen(System.Drawing.Point.Empty).Y).Select(b => b.Text).ToArray();
+				Assert.Equal(new[] { task(t, "Guide One"), task(t.AddHours(1), "Guide Two") }, listed());
+
+				bool delete = false;
+				WithReminderPanel(panel =>
+				{
+					delete = ((Button)typeof(UicDialogWrapperForm).GetField("_Custom", Private).GetValue(panel)).Visible;
+					DateTimePicker time = Controls(panel).OfType<DateTimePicker>().OrderBy(p => p.PointToScreen(System.Drawing.Point.Empty).Y).Last();
+					time.Value = time.Value.AddHours(2);
+					OK(panel);
+				}, () => Controls(w).OfType<Button>().Single(b => b.Text == task(t, "Guide One")).PerformClick());
+				Application.DoEvents();
+				Assert.True(delete);
+				Assert.Equal(new[] { task(t.AddHours(1), "Guide Two"), task(t.AddHours(2), "Guide One") }, listed());
+
+				CPCScheduler._m.DeleteSchedulerItem(CPCScheduler._m.GetList().Single(i => i.m_ChannelID.CompareIDes(two) == 0));
+				Application.DoEvents();
+				Assert.Equal(new[] { task(t.AddHours(2), "Guide One") }, listed());
+			}
+			finally
+			{
+				NotModalForms.Scheduler.Hide();
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
 	}
 }

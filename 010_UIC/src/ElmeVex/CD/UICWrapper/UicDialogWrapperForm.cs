@@ -5,12 +5,14 @@ using ChList;
 using UIC.AppWindows;
 using UIC.DialogPanels;
 using UIC.LeftSide;
+using UIC.RightSide;
 using IOnChangeSelectedChannel = UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel;
 
 namespace ElmeVex.CD.UICWrapper
 {
 	/// <summary>
-	/// A dialog window showing one UIC dialog panel (a left side mode) with OK and Cancel.
+	/// A dialog window showing one UIC dialog panel (a left side mode) with OK and Cancel; given a
+	/// right side mode, the window's right side beside it (its own UIC window and right-side manager).
 	/// </summary>
 	public class UicDialogWrapperForm : IxroTor.NotMainBaseForm, IBaseUicDialog, IOnChangeSelectedChannel
 	{
@@ -21,6 +23,7 @@ namespace ElmeVex.CD.UICWrapper
 		readonly Button _OK = new Button();
 		readonly Button _Cancel = new Button();
 		readonly Button _Custom = new Button();
+		readonly AppWindow _Window;
 
 		/// <summary>The panel model made by DlgPanelsFactory; empty when the mode has none.</summary>
 		class Host : UicDialogPanelBase, UIC.UIElementModels.UIElementModelsViewCreator.IButtonsControl
@@ -66,6 +69,11 @@ namespace ElmeVex.CD.UICWrapper
 		}
 
 		public UicDialogWrapperForm(ELeftSideMode mode, DlgPanelInitParams imps)
+			: this(mode, imps, ERightSideMode.NoneNone)
+		{
+		}
+
+		public UicDialogWrapperForm(ELeftSideMode mode, DlgPanelInitParams imps, ERightSideMode right)
 		{
 			_Mode = mode;
 			_Imps = imps ?? new DlgPanelInitParams();
@@ -75,7 +83,7 @@ namespace ElmeVex.CD.UICWrapper
 			StartPosition = FormStartPosition.CenterParent;
 			ShowInTaskbar = false;
 			MinimizeBox = false;
-			ClientSize = new Size(420, 480);
+			ClientSize = new Size(right == ERightSideMode.NoneNone ? 420 : 840, 480);
 
 			_Buttons.Dock = DockStyle.Bottom;
 			_Buttons.Height = 36;
@@ -96,8 +104,25 @@ namespace ElmeVex.CD.UICWrapper
 			content.Dock = DockStyle.Fill;
 			Controls.Add(content);
 			Controls.Add(_Buttons);
+			if (right != ERightSideMode.NoneNone)
+			{
+				content.Dock = DockStyle.Left;
+				content.Width = 420;
+				var place = new Panel();
+				place.Dock = DockStyle.Fill;
+				Controls.Add(place);
+				place.BringToFront();
+				_Window = new AppWindow(MultiAppWindow.GetWindowClassID(AppWindowsManager.CurrentWindow, mode, right, _Imps));
+				_Window.LeftSideManager = new LeftSideManager(_Window);
+				_Window.PanelsLayout = new PanelsLayoutManager(_Window);
+				_Window.RightSideManager = new UicRightSideManager(_Window, place);
+				// its panels open their dialogs as the main window's do
+				_Window.SwitchModeHook += UicDialogsManager._m.SwitchModeHookProc;
+			}
 			_Host = new Host(this, content);
 			RefreshData();
+			if (_Window != null)
+				_Window.RightSideManager.SetMode(right, _Imps);
 
 			AfterInitializeComponent();
 			UicDialogsManager._m.AttachDialog(this);
@@ -165,6 +190,11 @@ namespace ElmeVex.CD.UICWrapper
 			UicDialogsManager._m.DettachDialog(this);
 			_Imps.PopupDoCloseOnwer2 -= Close;
 			_Host.BeforeDestroy();
+			if (_Window != null)
+			{
+				_Window.OnClose();
+				_Window.SwitchModeHook -= UicDialogsManager._m.SwitchModeHookProc;
+			}
 			base.OnFormClosed(e);
 		}
 	}

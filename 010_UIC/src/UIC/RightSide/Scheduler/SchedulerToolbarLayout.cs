@@ -46,5 +46,12 @@ namespace UIC.RightSide.Scheduler
 		{
 			items.Add(_TopButtonEpgPanelToTV);
 		}
+
+		/// <summary> the clock is no button of the base's list: its timer stops here </summary>
+		public override void OnDestroy()
+		{
+			base.OnDestroy();
+			_ClockModel.OnDestroy();
+		}
 	}
 }

@@ -352,12 +352,12 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public ITopButtonView CreateTopButtonView(UIC.UIElementModels.IGroup group, UIC.UIElementModels.TopButtons.TopButtonBase model)
         {
-            return null;
+            return new TopButtonWFView(group.IGroup_GetParent() as Control, model);
         }
 
         public IToolBarLabelView CreateTopLabelView(UIC.UIElementModels.IGroup group)
         {
-            return null;
+            return new TopLabelWFView(group.IGroup_GetParent() as Control);
         }
 
         public ISearchTextPanelView CreateSearchTextPanelView(IGroup group, SearchTextModel model)
@@ -367,7 +367,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public IHorizontalDivView CreateHorizontalDivView(UIC.UIElementModels.IGroup group, double width)
         {
-            return null;
+            return new HorizontalDivWFView(group.IGroup_GetParent() as Control, width);
         }
 
         public ILeftMenuCaptionView CreateLeftMenuCaptionView(UIC.AppWindows.AppWindow wnd, IGroup group)
