@@ -29,7 +29,8 @@ namespace ElmeVex.Tests
 	/// <summary>
 	/// The older desktop dialogs joined to the current program: the positioner and USALS dialogs
 	/// (008) reached from the toolbar, on the stand-in satellite tuner with a positioner that an
-	/// earlier run saved in tvsources.ini; the guide window's import (002 progress form) and find dialog.
+	/// earlier run saved in tvsources.ini; the guide window's import (002 progress form) and find dialog;
+	/// the TV Sources pages of the stand-in tuners (LNB, positioner, satellites, transponder tables).
 	/// </summary>
 	public class PositionerAndXmlTvTests : IDisposable
 	{
@@ -88,7 +89,7 @@ namespace ElmeVex.Tests
 			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running.Concat(devs.Where(d => d.Name == StandInEngine.SatTunerName).Select(d => d.m_DllNameID)).ToList());
 			string key = StandInEngine.SatTunerID.m_ID.All + ".0";
 			File.WriteAllText(Path.Combine(m_Dir, "tvsources.ini"), "[" + key + "]\nID=" + (int)TvSourceItem.EObjID.Positioner + "\n[" + key + ".0]\nID=" + (int)TvSourceItem.EObjID.LNB +
-				"\nLOF=9750;10600;11700;0;1\nPositions=130\n");
+				"\nLOF=9750000;10600000;11700000;0;1\nPositions=130\n");
 			TvSourcesManager._m = new TvSourcesManager();
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
 			m_Tuner = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.SatTunerID.m_ID);
@@ -292,6 +293,21 @@ namespace ElmeVex.Tests
 			Assert.Contains(ELeftSideMode.MessageBox, m_Modes);
 			Assert.IsType<Positioner>(m_Tuner.GetPort(0));
 			Assert.IsType<Lnb>(m_Tuner.GetPort(0).GetPort(0));
+		}
+
+		/// <summary>A tuner turned on in TV Sources: a new LNB hangs on it directly.</summary>
+		void NewLnb() { m_Tuner.SetPort(0, new Lnb(m_Tuner)); }
+
+		string[] TvSourcesIni() { return File.ReadAllLines(Path.Combine(m_Dir, "tvsources.ini")); }
+
+		[Fact]
+		public void The_dvb_s_page_shows_a_new_lnbs_frequencies_in_MHz_and_OK_saves_them_in_kHz()
+		{
+			NewLnb();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			Assert.Equal(new[] { "9750", "11700", "10600" }, page.List.OfType<TextBoxModel>().Select(t => t.GetValueFromUI()));
+			page.DoSelfOK(false);
+			Assert.Contains("LOF=9750000;10600000;11700000;0;1", TvSourcesIni());
 		}
 	}
 }

@@ -4,13 +4,13 @@ using BaseTypes;
 
 namespace Providers.Satellite.Objects
 {
-	/// <summary>An LNB: its oscillator frequencies (MHz), switch frequency and the satellite
+	/// <summary>An LNB: its oscillator frequencies (kHz), switch frequency and the satellite
 	/// positions it receives. Hangs on a tuner, a switch or a positioner.</summary>
 	public class Lnb : TVSourceSatelliteItem
 	{
-		public int m_LOF1 = 9750;
-		public int m_LOF2 = 10600;
-		public int m_Switch = 11700;
+		public int m_LOF1 = 9750000;
+		public int m_LOF2 = 10600000;
+		public int m_Switch = 11700000;
 		public ELnbTypes m_LnbType;
 		public bool m_bPower = true;
 		List<int> m_Positions = new List<int>();
