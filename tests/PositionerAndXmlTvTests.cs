@@ -67,6 +67,7 @@ namespace ElmeVex.Tests
 		{
 			NoPLCImpementation.Init(null);
 			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			CoreStart.Start(m_Dir);
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
 			IEnginePlatformApi.g_EnginePlatformApi = m_Engine;
 			EnginesSettings._Ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini")));
@@ -308,6 +309,23 @@ namespace ElmeVex.Tests
 			Assert.Equal(new[] { "9750", "11700", "10600" }, page.List.OfType<TextBoxModel>().Select(t => t.GetValueFromUI()));
 			page.DoSelfOK(false);
 			Assert.Contains("LOF=9750000;10600000;11700000;0;1", TvSourcesIni());
+		}
+
+		[Fact]
+		public void The_positioner_page_saves_the_usals_site_typed_there()
+		{
+			BaseDlgPanel page = OpenPage(ELeftSideMode.PositionerProperties, new DlgPanelInitParams());
+			page.List.OfType<UIC.UIElementModels.CheckBox.BaseModel2>().Single().SetValue(true);
+			List<TextBoxModel> boxes = page.List.OfType<TextBoxModel>().ToList();
+			boxes[0].SetUIText("30.5");
+			boxes[1].SetUIText("50.4");
+			Assert.Equal(EApplyDialogResult.Changed, page.ApplyOptions());
+
+			DVBEngineSettings back = new DVBEngineSettings();
+			back.Load(new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini"))));
+			Assert.True(back.m_Usals.m_bEnabled);
+			Assert.Equal(50.4, back.m_Usals.m_Latitude, 6);
+			Assert.Equal(30.5, back.m_Usals.m_Longitude, 6);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace CPC.Engines.Settings
         /// <summary>
         /// USALS (motorised dish) position of the receiver, degrees.
         /// </summary>
-        public struct SUsalsSettings
+        public class SUsalsSettings
         {
             public bool m_bEnabled;
             public double m_Latitude;
