@@ -109,6 +109,7 @@ namespace ElmeVex.Tests
 			EnginesSettings._Ini = m_OldIni;
 			EnginesSettings.DVBEngine = m_OldDvb;
 			DataPath.SetValue(null, m_OldDataPath);
+			Providers.Satellite.TranspondersBase.MuxTablesManager._m.Refresh();
 			Directory.Delete(m_Dir, true);
 		}
 
@@ -299,6 +300,16 @@ namespace ElmeVex.Tests
 		/// <summary>A tuner turned on in TV Sources: a new LNB hangs on it directly.</summary>
 		void NewLnb() { m_Tuner.SetPort(0, new Lnb(m_Tuner)); }
 
+		/// <summary>A transponder table in the data folder: Transponders/type/name.txt.</summary>
+		string Table(string type, string name, string caption)
+		{
+			string f = Path.Combine(m_Dir, "Transponders", type, name + ".txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(f));
+			File.WriteAllText(f, "#name=" + caption + "\n474000;6900;H\n");
+			Providers.Satellite.TranspondersBase.MuxTablesManager._m.Refresh();
+			return f;
+		}
+
 		string[] TvSourcesIni() { return File.ReadAllLines(Path.Combine(m_Dir, "tvsources.ini")); }
 
 		[Fact]
@@ -326,6 +337,26 @@ namespace ElmeVex.Tests
 			Assert.True(back.m_Usals.m_bEnabled);
 			Assert.Equal(50.4, back.m_Usals.m_Latitude, 6);
 			Assert.Equal(30.5, back.m_Usals.m_Longitude, 6);
+		}
+
+		// The terrestrial device's page shows its transponder-table selector; the table picked there is
+		// the one its scan tunes.
+		[Fact]
+		public void The_terrestrial_page_offers_the_tables_and_OK_gives_the_chosen_one_to_the_devices_scan()
+		{
+			string table = Table("DVB_T", "mycity", "My City");
+			List<DeviceInfoWrapper> devs = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false);
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(devs.Where(d => d.Enabled || d.Name == StandInEngine.DeviceName).Select(d => d.m_DllNameID).ToList());
+			TvSourcesManager._m = new TvSourcesManager();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.DeviceID.m_ID });
+			var tables = page.List.OfType<UIC.UIElementModels.ComboBox.BaseModel>().Single();
+			Assert.True(tables.IsVisible());
+			int selected;
+			Assert.Contains("My City", tables.GetItemsList(out selected));
+			tables.OnChanged("My City");
+			page.DoSelfOK(false);
+			Provider prov = ((DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.DeviceID.m_ID)).GetSingleTunerProvider();
+			Assert.Equal(table, prov.GetTransponderListID().Url);
 		}
 	}
 }

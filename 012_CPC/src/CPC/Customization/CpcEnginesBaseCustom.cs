@@ -11,7 +11,9 @@ namespace CPC.Customization
     /// </summary>
     public class CpcEnginesBaseCustom
     {
-        public virtual bool GetDefault_BoolValue(ECpcBool v) { return false; }
+        /// <summary>Only HidePositionForDisableProviders is on: the DVB tuner page shows its satellite
+        /// or transponder-table selector (LnbPropertiesHelper hides it when off).</summary>
+        public virtual bool GetDefault_BoolValue(ECpcBool v) { return v == ECpcBool.HidePositionForDisableProviders; }
 
         /// <summary> adds an enabled new source of kind m and gives its provider </summary>
         protected Providers.Provider AddProvider(Providers.Devices.NetProviders.MetaProvider m)
