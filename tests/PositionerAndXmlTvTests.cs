@@ -339,6 +339,30 @@ namespace ElmeVex.Tests
 			Assert.Equal(30.5, back.m_Usals.m_Longitude, 6);
 		}
 
+		// The DVB-S page's "Satellite positions": a satellite of the tables not on the LNB is unticked;
+		// ticked there, it is the position OK saves.
+		[Fact]
+		public void A_satellite_ticked_in_the_satellite_positions_is_the_lnbs_position_at_OK()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			NewLnb();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			AppWindow.SwitchModeHookHandler list = delegate (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p)
+			{
+				BaseDlgPanel sats = OpenPage(l, p);
+				SatPositionItemModel row = sats.List.OfType<SatPositionItemModel>().Single();
+				Assert.Equal(-1, row.GetAlias());
+				Field<CheckBox>(Field<object>(row, "_View"), "_CheckBox").Checked = true;
+				sats.ApplyOptions();
+				return true;
+			};
+			AppWindowsManager.MainWindow.SwitchModeHook += list;
+			try { page.List.OfType<ButtonModel>().Single(b => Field<EventHandler>(b, "_EventHandler").Method.Name == "MoreOnePositionClick").OnClick(); }
+			finally { AppWindowsManager.MainWindow.SwitchModeHook -= list; }
+			page.DoSelfOK(false);
+			Assert.Contains("Positions=190", TvSourcesIni());
+		}
+
 		// The terrestrial device's page shows its transponder-table selector; the table picked there is
 		// the one its scan tunes.
 		[Fact]

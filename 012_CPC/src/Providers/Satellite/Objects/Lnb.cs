@@ -29,23 +29,30 @@ namespace Providers.Satellite.Objects
 
 		public List<int> GetLnbPositionsList() { return new List<int>(m_Positions); }
 		public void SetLnbPositionsList(List<int> l) { m_Positions = new List<int>(l); }
-		/// <summary>The aliases of the satellite positions, as the satellite list page gives them: position, alias, position, alias...</summary>
+		/// <summary>The satellite list page's rows: position, alias, position, alias... An alias of -1 (not
+		/// ticked) takes the position off this LNB, 0..99 keeps or adds it with that alias.</summary>
 		public void SetPositionsList(List<int> l)
 		{
 			m_Aliases.Clear();
+			var on = new List<int>();
+			var off = new List<int>();
 			for (int i = 0; i + 1 < l.Count; i += 2)
-				if (l[i + 1] != 0) m_Aliases[l[i]] = l[i + 1];
+				if (l[i + 1] >= 0) { on.Add(l[i]); m_Aliases[l[i]] = l[i + 1]; }
+				else off.Add(l[i]);
+			m_Positions = m_Positions.Except(off).Union(on).ToList();
 		}
+		/// <summary>Puts pos first in l and makes that the LNB's positions; 0, no satellite chosen, is none.</summary>
 		public void SetFirstPosition(List<int> l, int pos)
 		{
 			l.Remove(pos);
-			l.Insert(0, pos);
+			if (pos != 0) l.Insert(0, pos);
 			SetLnbPositionsList(l);
 		}
-		/// <summary>The user's number (0..99) for the satellite at pos; 0 when none.</summary>
+		/// <summary>The user's number (0..99) for the satellite at pos; -1 when the LNB has not that position.</summary>
 		public int GetAliasForPosition(int pos)
 		{
 			int a;
+			if (!m_Positions.Contains(pos)) return -1;
 			return m_Aliases.TryGetValue(pos, out a) ? a : 0;
 		}
 
