@@ -29,7 +29,8 @@ namespace ElmeVex.Tests
 	/// <summary>
 	/// The older desktop dialogs joined to the current program: the positioner and USALS dialogs
 	/// (008) reached from the toolbar, on the stand-in satellite tuner with a positioner that an
-	/// earlier run saved in tvsources.ini; the guide window's import (002 progress form) and find dialog.
+	/// earlier run saved in tvsources.ini; the guide window's import (002 progress form) and find dialog;
+	/// the TV Sources pages of the stand-in tuners (LNB, positioner, satellites, transponder tables).
 	/// </summary>
 	public class PositionerAndXmlTvTests : IDisposable
 	{
@@ -66,6 +67,7 @@ namespace ElmeVex.Tests
 		{
 			NoPLCImpementation.Init(null);
 			Directory.CreateDirectory(Path.Combine(m_Dir, "Channels"));
+			CoreStart.Start(m_Dir);
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
 			IEnginePlatformApi.g_EnginePlatformApi = m_Engine;
 			EnginesSettings._Ini = new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini")));
@@ -88,7 +90,7 @@ namespace ElmeVex.Tests
 			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running.Concat(devs.Where(d => d.Name == StandInEngine.SatTunerName).Select(d => d.m_DllNameID)).ToList());
 			string key = StandInEngine.SatTunerID.m_ID.All + ".0";
 			File.WriteAllText(Path.Combine(m_Dir, "tvsources.ini"), "[" + key + "]\nID=" + (int)TvSourceItem.EObjID.Positioner + "\n[" + key + ".0]\nID=" + (int)TvSourceItem.EObjID.LNB +
-				"\nLOF=9750;10600;11700;0;1\nPositions=130\n");
+				"\nLOF=9750000;10600000;11700000;0;1\nPositions=130\n");
 			TvSourcesManager._m = new TvSourcesManager();
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
 			m_Tuner = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.SatTunerID.m_ID);
@@ -107,6 +109,7 @@ namespace ElmeVex.Tests
 			EnginesSettings._Ini = m_OldIni;
 			EnginesSettings.DVBEngine = m_OldDvb;
 			DataPath.SetValue(null, m_OldDataPath);
+			Providers.Satellite.TranspondersBase.MuxTablesManager._m.Refresh();
 			Directory.Delete(m_Dir, true);
 		}
 
@@ -318,6 +321,92 @@ namespace ElmeVex.Tests
 			Assert.Contains(ELeftSideMode.MessageBox, m_Modes);
 			Assert.IsType<Positioner>(m_Tuner.GetPort(0));
 			Assert.IsType<Lnb>(m_Tuner.GetPort(0).GetPort(0));
+		}
+
+		/// <summary>A tuner turned on in TV Sources: a new LNB hangs on it directly.</summary>
+		void NewLnb() { m_Tuner.SetPort(0, new Lnb(m_Tuner)); }
+
+		/// <summary>A transponder table in the data folder: Transponders/type/name.txt.</summary>
+		string Table(string type, string name, string caption)
+		{
+			string f = Path.Combine(m_Dir, "Transponders", type, name + ".txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(f));
+			File.WriteAllText(f, "#name=" + caption + "\n474000;6900;H\n");
+			Providers.Satellite.TranspondersBase.MuxTablesManager._m.Refresh();
+			return f;
+		}
+
+		string[] TvSourcesIni() { return File.ReadAllLines(Path.Combine(m_Dir, "tvsources.ini")); }
+
+		[Fact]
+		public void The_dvb_s_page_shows_a_new_lnbs_frequencies_in_MHz_and_OK_saves_them_in_kHz()
+		{
+			NewLnb();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			Assert.Equal(new[] { "9750", "11700", "10600" }, page.List.OfType<TextBoxModel>().Select(t => t.GetValueFromUI()));
+			page.DoSelfOK(false);
+			Assert.Contains("LOF=9750000;10600000;11700000;0;1", TvSourcesIni());
+		}
+
+		[Fact]
+		public void The_positioner_page_saves_the_usals_site_typed_there()
+		{
+			BaseDlgPanel page = OpenPage(ELeftSideMode.PositionerProperties, new DlgPanelInitParams());
+			page.List.OfType<UIC.UIElementModels.CheckBox.BaseModel2>().Single().SetValue(true);
+			List<TextBoxModel> boxes = page.List.OfType<TextBoxModel>().ToList();
+			boxes[0].SetUIText("30.5");
+			boxes[1].SetUIText("50.4");
+			Assert.Equal(EApplyDialogResult.Changed, page.ApplyOptions());
+
+			DVBEngineSettings back = new DVBEngineSettings();
+			back.Load(new NetIniFile(new PclFileImp(Path.Combine(m_Dir, "engine.ini"))));
+			Assert.True(back.m_Usals.m_bEnabled);
+			Assert.Equal(50.4, back.m_Usals.m_Latitude, 6);
+			Assert.Equal(30.5, back.m_Usals.m_Longitude, 6);
+		}
+
+		// The DVB-S page's "Satellite positions": a satellite of the tables not on the LNB is unticked;
+		// ticked there, it is the position OK saves.
+		[Fact]
+		public void A_satellite_ticked_in_the_satellite_positions_is_the_lnbs_position_at_OK()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			NewLnb();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			AppWindow.SwitchModeHookHandler list = delegate (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p)
+			{
+				BaseDlgPanel sats = OpenPage(l, p);
+				SatPositionItemModel row = sats.List.OfType<SatPositionItemModel>().Single();
+				Assert.Equal(-1, row.GetAlias());
+				Field<CheckBox>(Field<object>(row, "_View"), "_CheckBox").Checked = true;
+				sats.ApplyOptions();
+				return true;
+			};
+			AppWindowsManager.MainWindow.SwitchModeHook += list;
+			try { page.List.OfType<ButtonModel>().Single(b => Field<EventHandler>(b, "_EventHandler").Method.Name == "MoreOnePositionClick").OnClick(); }
+			finally { AppWindowsManager.MainWindow.SwitchModeHook -= list; }
+			page.DoSelfOK(false);
+			Assert.Contains("Positions=190", TvSourcesIni());
+		}
+
+		// The terrestrial device's page shows its transponder-table selector; the table picked there is
+		// the one its scan tunes.
+		[Fact]
+		public void The_terrestrial_page_offers_the_tables_and_OK_gives_the_chosen_one_to_the_devices_scan()
+		{
+			string table = Table("DVB_T", "mycity", "My City");
+			List<DeviceInfoWrapper> devs = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false);
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(devs.Where(d => d.Enabled || d.Name == StandInEngine.DeviceName).Select(d => d.m_DllNameID).ToList());
+			TvSourcesManager._m = new TvSourcesManager();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.DeviceID.m_ID });
+			var tables = page.List.OfType<UIC.UIElementModels.ComboBox.BaseModel>().Single();
+			Assert.True(tables.IsVisible());
+			int selected;
+			Assert.Contains("My City", tables.GetItemsList(out selected));
+			tables.OnChanged("My City");
+			page.DoSelfOK(false);
+			Provider prov = ((DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.DeviceID.m_ID)).GetSingleTunerProvider();
+			Assert.Equal(table, prov.GetTransponderListID().Url);
 		}
 	}
 }
