@@ -364,6 +364,39 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Playback_Information_shows_the_streams_the_engine_plays()
+		{
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			// Beta as a TV channel (what vpid=256 in its channel-base line gives), with its audio tracks
+			B.m_VideoPID = 256;
+			Click(B);
+			string[] shown = null;
+			EventHandler idle = delegate
+			{
+				Form f = Application.OpenForms.OfType<CD.UICWrapper.UicDialogWrapperForm>().FirstOrDefault(x => x.Visible);
+				if (f == null) return;
+				shown = Descendants(f).OfType<Label>().Where(l => l.Visible).Select(l => l.Text).ToArray();
+				f.Close();
+			};
+			UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook += CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+			Application.Idle += idle;
+			try {
+				UIC.MenuModels.TopMenus.PlaybackTopMenu.Create(UIC.AppWindows.AppWindowsManager.MainWindow).Single(i => i.Text == CPC.Loc.g.GetString("Information")).RaiseAction(0);
+			} finally {
+				Application.Idle -= idle;
+				UIC.AppWindows.AppWindowsManager.MainWindow.SwitchModeHook -= CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+			}
+			Assert.Contains("V: #256 - ", shown);
+			Assert.Contains("A: #101 - ", shown);
+		}
+
+		static IEnumerable<Control> Descendants(Control c)
+		{
+			return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
+		}
+
+		[Fact]
 		public void The_subtitles_key_turns_them_on_with_the_first_stream_on_the_engine_and_off_after_the_last()
 		{
 			C.m_LngStreams = new[] { Stream(EStreamTypes.Subtitle, 201) };

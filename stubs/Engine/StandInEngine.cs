@@ -126,6 +126,8 @@ namespace CPC.Engines.ProgEngine
 				mp.m_Height = mp.m_HeightAfterCut = g.Height;
 				mp.m_Transport = g.Source;
 				mp.m_bTSModeTransport = g.Source != null && g.Source.EndsWith(".ts", StringComparison.OrdinalIgnoreCase);
+				Match video = Regex.Match(g.Channel ?? "", @"^m_VideoPID=(\d+)$", RegexOptions.Multiline);
+				mp.m_VideoPid = video.Success ? int.Parse(video.Groups[1].Value) : 0;
 				mp.m_AudioStreams = g.AudioPids.Count;
 				mp.m_AudioPid = g.AudioPids.Contains(g.AudioPid) ? g.AudioPid : g.AudioPids.Count > 0 ? g.AudioPids[0] : 0;
 				mp.m_IsSubtitlesPresent = g.SubtitlesPids.Count > 0;

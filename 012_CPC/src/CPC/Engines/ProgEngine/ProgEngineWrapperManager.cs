@@ -342,6 +342,7 @@ namespace CPC.Engines.ProgEngine
 	class MeldaTraGraphCPC : MeldaTraGraph
 	{
 		static object g_csGet = new object();
+		MediaProperties _MediaProperties;
 
 		public MeldaTraGraphCPC(MeldaTraEngine2 engine, GraphID graphID)
 			: base(graphID)
@@ -374,6 +375,12 @@ namespace CPC.Engines.ProgEngine
 			rp.m_bIsRecodingNow = a[0] == "1";
 			rp.m_bPossibleRecord = a.Length > 1 && a[1] == "1";
 			return rp;
+		}
+
+		/// <summary> what the engine last reported of this graph's media (MediaPropertiesChanged) </summary>
+		public override MediaProperties GetMediaProperties(bool isShort)
+		{
+			return _MediaProperties;
 		}
 
 		public override string CreateScreenShot(string fname)
@@ -679,6 +686,7 @@ namespace CPC.Engines.ProgEngine
 			{
 				return;
 			}
+			_MediaProperties = mp;
 
 			CpcApi2.Owner.Threads_UIRun(delegate()
 				{
