@@ -91,5 +91,23 @@ namespace ElmeVexTests
 			Assert.True(read.IsFlag(EChFlags.AdultChannel));
 			Assert.Equal(ch.Favorites, read.Favorites);
 		}
+
+		// The playlist opened again after a restart: its channel keeps the folder, Radio box (video PID), language streams and teletext PID of the channel base.
+		[Fact]
+		public void A_playlist_read_again_after_a_restart_keeps_the_folder_type_and_streams_of_its_channel()
+		{
+			string file = Path.Combine(m_Dir, "my.m3u"), bas = Path.Combine(m_Dir, "Channels", "channelbase.txt");
+			File.WriteAllText(file, "#EXTM3U\n#EXTINF:-1,Alpha One\nhttp://example.invalid/a.m3u8\n");
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			File.WriteAllText(bas, File.ReadAllText(bas).TrimEnd() + "\tfolder=Sports\tvpid=256\tlng=Audio:101:eng\ttpid=300\n");
+			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
+
+			Assert.True(ProvidersManager._m.SetIptvUrlOrNewIptvProvider(null, file));
+			Channel read = ChannelList._m.GetAll().Single();
+			Assert.Equal("Sports", read.m_FolderName);
+			Assert.Equal(EChannelType.Tv, read.ChannelType);
+			Assert.Equal(101, read.m_LngStreams[0].m_Pid);
+			Assert.Equal(300, read.GetTeletextPid());
+		}
 	}
 }

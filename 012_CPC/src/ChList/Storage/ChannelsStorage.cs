@@ -53,9 +53,12 @@ namespace ChList.Storage
 				if (i < 0) { if (prms.m_Mode == EUpdateChannelsMode.OnlyExisting) continue; m_Channels.Add(ch); prms.NewChannelsCounter++; }
 				else if (m_Channels[i].m_UserChangedFlags == 0)
 				{
-					// the user's marks (adult, favourites) are not in the list read again: they stay
+					// what the list read again does not give stays: the user's marks (adult, favourites), folder, Radio box (video PID), language streams and teletext PID
 					ch.m_Flags = (ch.m_Flags & ~EChFlags.ManualFlagsMask) | (m_Channels[i].m_Flags & EChFlags.ManualFlagsMask);
 					ch.m_Favorites1_9 = m_Channels[i].m_Favorites1_9;
+					if (ch.m_FolderName == null) ch.m_FolderName = m_Channels[i].m_FolderName;
+					if (ch.m_VideoPID == 0) ch.m_VideoPID = m_Channels[i].m_VideoPID;
+					if (ch.m_LngStreams == null) ch.m_LngStreams = m_Channels[i].m_LngStreams;
 					m_Channels[i] = ch;
 				}
 			}
