@@ -107,6 +107,7 @@ namespace CPC.Engines.ProgEngine
 			{
 				GraphDescription d = new GraphDescription();
 				d.m_GraphID = g.ID;
+				d.m_ChannelID = g.ChannelID;
 				d.m_Type = g.FileName != null ? GraphDescription.EType.File : g.Source != null ? GraphDescription.EType.DsChannel : GraphDescription.EType.Blank;
 				l.Add(d);
 			}

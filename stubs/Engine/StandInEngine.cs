@@ -33,6 +33,7 @@ namespace CPC.Engines.ProgEngine
 		internal class GraphState
 		{
 			public GraphID ID;
+			public ChannelID ChannelID;
 			public string Channel, Provider, ExtFields, Source, FileName;
 			public DateTime UtcStart, PausedAt;
 			/// <summary> how far the view is behind the buffer end (paused: behind PausedAt) </summary>
@@ -246,6 +247,7 @@ namespace CPC.Engines.ProgEngine
 			g.Channel = chParams; g.Provider = provParams; g.ExtFields = extFields;
 			g.Source = FindSource(chParams, extFields);
 			ReadStreams(g, chParams);
+			g.ChannelID.m_DevID.All = (uint)Field(chParams, "m_ID.m_DevID.All"); g.ChannelID.m_TransponderID = Field(chParams, "m_ID.m_TransponderID"); g.ChannelID.m_SID = (ushort)Field(chParams, "m_ID.m_SID");
 			g.FileName = null;
 			g.Paused = false;
 			g.Behind = TimeSpan.Zero;
@@ -271,6 +273,13 @@ namespace CPC.Engines.ProgEngine
 				if (type == "Audio") g.AudioPids.Add(int.Parse(m.Groups[2].Value));
 				else if (type == "Subtitle") g.SubtitlesPids.Add(int.Parse(m.Groups[2].Value));
 			}
+		}
+
+		// A number field of the channel as the program hands it ("m_ID.m_SID=4711"); 0 if it has none.
+		static ulong Field(string chParams, string name)
+		{
+			Match m = Regex.Match(chParams ?? "", "^" + Regex.Escape(name) + @"=(\d+)$", RegexOptions.Multiline);
+			return m.Success ? ulong.Parse(m.Groups[1].Value) : 0;
 		}
 
 		int NewKey()
