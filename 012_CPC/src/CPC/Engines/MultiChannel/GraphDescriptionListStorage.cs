@@ -40,6 +40,7 @@ namespace CPC.Engines.MultiChannel
             {
                 Main.AddNewGraphsIfNeedAndSelectCurrent(l.m_List, l.m_CurrentGraph);
                 Main.Engines.OnSelectGraph(l.m_CurrentGraph);
+                Storage.ParentControlBC._m.UpdatePlaybackChannelsList(l);
                 CurrentChannelStore.OnUpdateGraphList(l.m_CurrentGraph, l.m_List);
             }
             if (_Changed != null)
