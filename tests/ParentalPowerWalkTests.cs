@@ -123,6 +123,54 @@ namespace ElmeVexTests
 			}
 		}
 
+		// The lock on with a 12+ age limit: a playing channel whose guide rates the running programme 18
+		// (an event from the stream) asks for the parental password.
+		[Fact]
+		public void A_programme_rated_above_the_age_limit_asks_for_the_password()
+		{
+			ElmeVex.Tests.CoreStart.Start(m_Dir);
+			DataPath.SetValue(null, new PclFolderImp(m_Dir));
+			CPC.Engines.Storage.ChannelsHistory._m = new CPC.Engines.Storage.ChannelsHistory();
+			string source = Path.Combine(m_Dir, "tv.ts");
+			File.WriteAllBytes(source, new byte[188 * 4]);
+			var id = new ChannelID();
+			id.m_DevID = new DeviceID(0, 9);
+			id.m_SID = 4712;
+			var ch = new Channel(id) { m_Caption = "Tv", m_Url = new Uri(source).AbsoluteUri, m_VideoPID = 0x100 };
+			new ChannelList(new PclFolderImp(m_Dir)).Import(new ImportChannelsParams(new List<Channel> { ch }));
+			var f = new MainForm();
+			// as Program.Main: the video panels follow the played graphs
+			ElmeVex.VideoPanels.Manager oldVideos = ElmeVex.VideoPanels.Manager._m;
+			UIC.MultiChannel.MultiChannelManagerBase oldVideosBase = UIC.MultiChannel.MultiChannelManagerBase._mBase;
+			var videos = new ElmeVex.VideoPanels.Manager(f);
+			videos.InitEvents();
+			ParentControlStorage oldLock = ChListOptions.g_ParentControl;
+			var asked = new List<ELeftSideMode>();
+			AppWindow.SwitchModeHookHandler take = (ref ELeftSideMode m, ref ERightSideMode r, DlgPanelInitParams p) => { asked.Add(m); return true; };
+			ChListOptions.g_ParentControl = new ParentControlStorage();
+			// the dialog the window would show is taken here
+			AppWindowsManager.DefaultDialogWindow.SwitchModeHook -= ElmeVex.CD.UICWrapper.UicDialogsManager._m.SwitchModeHookProc;
+			AppWindowsManager.DefaultDialogWindow.SwitchModeHook += take;
+			try
+			{
+				Assert.True(ChListOptions.g_ParentControl.SetAdminPassword("", "1234", false));
+				ChListOptions.g_ParentControl.SetParams2(12);
+				CPC.Engines.Storage.ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, UIC.LifeCycle.MainLifeCycle.OnAskParentControlPasswordShowDialog);
+				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+				var ev = new EPG.Data.EpgEvent { UtcTime = DateTime.UtcNow.AddMinutes(-5), Duration = TimeSpan.FromHours(1), ParentControl = 18 };
+				EPG.EpgInstance.AddNewEvent2(new NewEpgEventParams { ChannelID = id, FromEIT = true }, ev);
+				Assert.Contains(ELeftSideMode.ParentControl, asked);
+			}
+			finally
+			{
+				ChListOptions.g_ParentControl = oldLock;
+				videos.DoneEvents();
+				ElmeVex.VideoPanels.Manager._m = oldVideos;
+				UIC.MultiChannel.MultiChannelManagerBase._mBase = oldVideosBase;
+				f.Dispose();
+			}
+		}
+
 		// Options→Parental control with the lock on: a new age limit asks for the password; refused,
 		// the limit stays as it was when OK applies the page.
 		[Fact]

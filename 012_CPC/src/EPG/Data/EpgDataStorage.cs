@@ -339,15 +339,19 @@ namespace EPG.Data
             if (_ParentAge <= 0 || OnParentControlRequestEvent == null)
                 return;
             var hit = new List<EpgChannel>();
+            int age = 0;
             foreach (var id in _OpenedChannels)
             {
                 var ec = FindGlobal(id);
                 var ev = ec == null ? null : ec.Events.FindEventForTime(DateTime.UtcNow);
-                if (ev != null && ev.ParentControl >= _ParentAge)
+                if (ev != null && ev.ParentControl > _ParentAge)
+                {
                     hit.Add(ec);
+                    age = Math.Max(age, ev.ParentControl);
+                }
             }
             if (hit.Count > 0)
-                OnParentControlRequestEvent(this, _ParentAge, hit);
+                OnParentControlRequestEvent(this, age, hit);
         }
 
         public void ResetBase(string reason)
