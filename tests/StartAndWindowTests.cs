@@ -86,6 +86,29 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void Work_a_worker_queues_for_the_window_runs_on_the_window_s_thread()
+		{
+			using (MainForm f = Start())
+			{
+				_ = f.Handle;
+				BaseTypes.ISyncController old = PEMain.st.InitParameters.SyncController;
+				PEMain.st.InitParameters.SyncController = f; // as Program.Main
+				try
+				{
+					// as TV Sources turns a device on (TvSourcesPanelItem.caption_Click): a worker queues the device's dialog
+					System.Threading.Thread ranOn = null;
+					System.Threading.Tasks.Task.Run(() => CPC.PlatformDepended.Sync.UIRunAsync(() => ranOn = System.Threading.Thread.CurrentThread)).Wait();
+					for (int i = 0; i < 100 && ranOn == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+					Assert.Same(System.Threading.Thread.CurrentThread, ranOn);
+				}
+				finally
+				{
+					PEMain.st.InitParameters.SyncController = old;
+				}
+			}
+		}
+
+		[Fact]
 		public void A_command_line_handed_over_as_the_window_text_is_run()
 		{
 			using (MainForm f = Start())

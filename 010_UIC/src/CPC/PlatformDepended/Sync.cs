@@ -8,8 +8,9 @@ namespace CPC
 		public static SyncFunctions Sync = new SyncFunctions();
 
 		/// <summary>
-		/// Runs code on the UI thread through the host (CpcApi.Owner); before the host is set the
-		/// code runs at once on the calling thread.
+		/// Runs code on the UI thread through the host (CpcApi.Owner; AsyncUIRun through the program's
+		/// sync controller, its main window); before the host is set the code runs at once on the
+		/// calling thread.
 		/// </summary>
 		public class SyncFunctions
 		{
@@ -30,12 +31,13 @@ namespace CPC
 			}
 
 			/// <summary>
-			/// Queues the code for the UI thread without waiting.
+			/// Runs at once when called on the UI thread, else queues the code for it without waiting.
 			/// </summary>
 			public void AsyncUIRun(Action a)
 			{
-				if (CpcApi.Owner != null)
-					CpcApi.Owner.Threads_AsyncUIRun(a);
+				var ui = PEMain.st?.InitParameters?.SyncController as System.ComponentModel.ISynchronizeInvoke;
+				if (ui != null && ui.InvokeRequired)
+					ui.BeginInvoke(a, null);
 				else
 					a();
 			}
