@@ -8,19 +8,21 @@ namespace CPC
 		public static SyncFunctions Sync = new SyncFunctions();
 
 		/// <summary>
-		/// Runs code on the UI thread through the host (CpcApi.Owner; AsyncUIRun through the program's
-		/// sync controller, its main window); before the host is set the code runs at once on the
-		/// calling thread.
+		/// Runs code on the UI thread through the program's sync controller (its main window); before
+		/// it is set the code runs at once on the calling thread.
 		/// </summary>
 		public class SyncFunctions
 		{
+			static System.ComponentModel.ISynchronizeInvoke UI { get { return PEMain.st?.InitParameters?.SyncController as System.ComponentModel.ISynchronizeInvoke; } }
+
 			/// <summary>
 			/// Runs at once when called on the UI thread, else waits until the UI thread ran it.
 			/// </summary>
 			public void UIRun(Action a)
 			{
-				if (CpcApi.Owner != null)
-					CpcApi.Owner.Threads_UIRun(a);
+				var ui = UI;
+				if (ui != null && ui.InvokeRequired)
+					ui.Invoke(a, null);
 				else
 					a();
 			}
@@ -35,7 +37,7 @@ namespace CPC
 			/// </summary>
 			public void AsyncUIRun(Action a)
 			{
-				var ui = PEMain.st?.InitParameters?.SyncController as System.ComponentModel.ISynchronizeInvoke;
+				var ui = UI;
 				if (ui != null && ui.InvokeRequired)
 					ui.BeginInvoke(a, null);
 				else
@@ -52,8 +54,9 @@ namespace CPC
 			/// </summary>
 			public void AlwaysAsyncUIRun(Action a)
 			{
-				if (CpcApi.Owner != null)
-					CpcApi.Owner.Threads_AlwaysAsyncUIRun(a);
+				var ui = UI;
+				if (ui != null)
+					ui.BeginInvoke(a, null);
 				else
 					a();
 			}
