@@ -113,6 +113,23 @@ namespace ElmeVex.Tests
 			return prov;
 		}
 
+		// The table picked on the terrestrial device's page (OK saves it, providers.ini Transponders=) is
+		// its table after a restart.
+		[Fact]
+		public void The_terrestrial_devices_transponder_table_is_kept_at_the_next_start()
+		{
+			Provider prov = TurnOnStandInWithTransponderList();
+			ProvidersManager.AddNewProviderTypeBeforeAction(prov.GetProviderType());
+			TvSourcesManager._m.SaveTree();
+			ChannelList list = ChannelList._m;
+			PEMain pe = PEMain.st;
+			ProvidersEngineInterface.Init(new InitParameters { ApplicationDataPath = new PclFolderImp(m_Dir), ChannelList = new ChannelList(new PclFolderImp(m_Dir)) }, null);
+			ChannelList._m = list;
+			PEMain.st = pe;
+			var tuner = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.DeviceID.m_ID);
+			Assert.Equal(prov.GetTransponderListID().Url, tuner.GetSingleProviderTransponderID().Url);
+		}
+
 		// Channels > Channel search > the device: the scan tunes the device's transponder list in the
 		// engine, which finds no channels on it; manual and blind search are offered in the menu.
 		[Fact]

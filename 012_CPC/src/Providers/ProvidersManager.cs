@@ -46,7 +46,7 @@ namespace Providers
 
 		PclFile File() { return (m_Folder ?? Tools.MyFolders.GetDataPath()).OpenFileInfo(FILE_NAME); }
 
-		/// <summary>Makes the sources of the enabled net devices and reads their settings.</summary>
+		/// <summary>Makes the sources of the enabled net devices and reads their settings and the enabled tuners'.</summary>
 		public void Load()
 		{
 			m_Types = new List<ProviderType>();
@@ -65,6 +65,13 @@ namespace Providers
 				t.Load(ini, id.m_ID.All.ToString());
 				m_Types.Add(t);
 			}
+			// and the settings of the enabled tuners (a terrestrial device's transponder table)
+			if (TvSourcesManager._m != null)
+				foreach (var t in TvSourcesManager._m.GetProvidersForDeviceOptions())
+				{
+					t.Load(ini, t.GetDeviceID().All.ToString());
+					m_Types.Add(t);
+				}
 		}
 
 		public void Save()

@@ -20,8 +20,8 @@ namespace ProvidersEngine
 			ChList.ChListOptions._m.Load();
 			if (ip != null) ip.InitProgress_AfterStep(false);
 			ProvidersManager._m = new ProvidersManager(p.ApplicationDataPath, p.DeviceFilter);
-			ProvidersManager._m.Load();
 			TvSourcesManager._m = new TvSourcesManager();
+			ProvidersManager._m.Load();
 			if (ip != null) ip.InitProgress_AfterStep(false);
 			var list = p.ChannelList ?? new ChList.ChannelList(null);
 			ChList.ChannelList._m = list;
