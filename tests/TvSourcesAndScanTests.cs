@@ -88,6 +88,14 @@ namespace ElmeVex.Tests
 			Assert.Contains(TvSourcesManager._m.GetProvidersForDeviceOptions(), t => t.GetCaption() == StandInEngine.DeviceName);
 		}
 
+		// TV Sources' "Hardware DVB/ATSC tuners" (its filter list) shows the stand-in DVB-S tuner.
+		[Fact]
+		public void The_hardware_tuners_filter_of_TV_sources_lists_the_stand_in_DVB_S_tuner()
+		{
+			DeviceInfoWrapper sat = TvSourcesDevicesSorter.UI_GetSortedListOfDevices(true).Where(TvSourcesSettingsDlgPanel.IsGoodDeviceForList).Single(d => d.Name == StandInEngine.SatTunerName);
+			Assert.Equal(TvSourcesDevicesSorter.EFilter.DVB, TvSourcesDevicesSorter.GetFilter4ProviderDevice(sat));
+		}
+
 		/// <summary>The scanner page's part: counts skipped transponders, signals the end.</summary>
 		class Owner : IChannelsScannerProcessorOwner
 		{

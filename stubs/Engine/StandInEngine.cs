@@ -26,9 +26,9 @@ namespace CPC.Engines.ProgEngine
 		/// <summary> a device id (not a network source's: high bit set); the program shows its options
 		/// as a terrestrial tuner's (transponder list) </summary>
 		public static readonly DeviceIDWT DeviceID = new DeviceIDWT(0x8000, 1, ETunerTypes.DVB_T);
-		/// <summary> a satellite tuner with no hardware behind it (DiSEqC commands are only kept) </summary>
+		/// <summary> a satellite tuner with no hardware behind it (DiSEqC commands are only kept); a device id: high bit set </summary>
 		public const string SatTunerName = "Stand-in DVB-S tuner";
-		public static readonly DeviceIDWT SatTunerID = new DeviceIDWT(1, 1, ETunerTypes.DVB_S);
+		public static readonly DeviceIDWT SatTunerID = new DeviceIDWT(0x8001, 1, ETunerTypes.DVB_S);
 
 		internal class GraphState
 		{
