@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
@@ -18,6 +19,7 @@ using Providers.Satellite.Objects;
 using Tools;
 using UIC.AppWindows;
 using UIC.DialogPanels;
+using UIC.DialogPanels.TVSourcesDlgPanel;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels;
@@ -387,6 +389,20 @@ namespace ElmeVex.Tests
 			finally { AppWindowsManager.MainWindow.SwitchModeHook -= list; }
 			page.DoSelfOK(false);
 			Assert.Contains("Positions=190", TvSourcesIni());
+		}
+
+		// TV Sources: the DVB-S tuner ticked (off, no LNB yet) is turned on and its page opens.
+		[Fact]
+		public void Ticking_the_dvb_s_tuner_in_TV_sources_opens_its_page()
+		{
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running);
+			File.Delete(Path.Combine(m_Dir, "tvsources.ini"));
+			TvSourcesManager._m = new TvSourcesManager();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.TvSources2, new DlgPanelInitParams());
+			Field<List<TvSourcesPanelItem>>(page, "_Panels").Single(i => i.GetDeviceID().All == StandInEngine.SatTunerID.m_ID.All).caption_Click();
+			for (int i = 0; i < 50 && !m_Modes.Contains(ELeftSideMode.DVBTunerProperties); i++) { Application.DoEvents(); Thread.Sleep(100); }
+			page.OnCancel();
+			Assert.Contains(ELeftSideMode.DVBTunerProperties, m_Modes);
 		}
 
 		// The terrestrial device's page shows its transponder-table selector; the table picked there is

@@ -31,7 +31,6 @@ namespace Providers
 			{
 				if (m_Tuners.Exists(t => t.GetDeviceID().All == d.m_ID.m_ID.All)) continue;
 				var t = new DvbTunerProviderType(d.m_ID) { DeviceInfo = d };
-				if (d.m_ID.m_TunerType == ETunerTypes.DVB_S) t.SetPort(0, new Lnb(t));
 				m_Tuners.Add(t);
 			}
 		}
