@@ -391,6 +391,25 @@ namespace ElmeVex.Tests
 			Assert.Contains("Positions=190", TvSourcesIni());
 		}
 
+		// The DVB-S page's "Satellite positions" window: a ticked satellite's number box lies in its row.
+		[Fact]
+		public void The_satellite_positions_window_shows_the_number_box_of_a_ticked_satellite()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			Lnb lnb = new Lnb(m_Tuner);
+			lnb.SetLnbPositionsList(new List<int> { 190 });
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			using (var f = new CD.UICWrapper.UicDialogWrapperForm(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = lnb }))
+			{
+				f.Show();
+				Func<Control, IEnumerable<Control>> all = null;
+				all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+				NumericUpDown box = all(f).OfType<NumericUpDown>().Single();
+				Assert.True(box.Visible && box.Parent.ClientRectangle.Contains(box.Bounds), box.Bounds + " is outside its row " + box.Parent.ClientRectangle);
+			}
+		}
+
 		// TV Sources: the DVB-S tuner ticked (off, no LNB yet) is turned on and its page opens.
 		[Fact]
 		public void Ticking_the_dvb_s_tuner_in_TV_sources_opens_its_page()

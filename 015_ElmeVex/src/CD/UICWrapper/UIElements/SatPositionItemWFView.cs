@@ -14,10 +14,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 		public SatPositionItemWFView(Control parentFrame, SatPositionItemModel m)
 		{
 			_SatPositionItemModel = m;
-			// Width of the number box; the checkbox takes the rest of the parent's width.
+			// Width of the number box; the checkbox takes the rest of the row's width.
 			int w = CPC.UI.DisplayState.DipToPixels(UIC.Dimentions.TextBox2NumberWidth);
 			HelperFunctions.SetTopOfControl(parentFrame, _MainLayout);
-			_CheckBox.Width = parentFrame.Width - w;
+			_CheckBox.Width = _MainLayout.ClientSize.Width - w;
 			_MainLayout.Controls.Add(_CheckBox);
 			_CheckBox.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
 			_CheckBox.CheckedChanged += _CheckBox_CheckedChanged;
