@@ -391,6 +391,24 @@ namespace ElmeVex.Tests
 			Assert.Contains("Positions=190", TvSourcesIni());
 		}
 
+		// The number a satellite is given under Satellite positions is there again at the next start.
+		[Fact]
+		public void A_satellites_number_under_satellite_positions_is_kept_at_the_next_start()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			NewLnb();
+			BaseDlgPanel sats = OpenPage(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = m_Tuner.GetPort(0) });
+			object row = Field<object>(sats.List.OfType<SatPositionItemModel>().Single(), "_View");
+			Field<CheckBox>(row, "_CheckBox").Checked = true;
+			Field<NumericUpDown>(row, "_NumericUpDown").Value = 5;
+			sats.ApplyOptions();
+			TvSourcesManager._m.SaveTree();
+			TvSourcesManager._m = new TvSourcesManager();
+			TvSourceItem lnb = TvSourcesManager._m.GetTunerForDevice(StandInEngine.SatTunerID.m_ID).GetPort(0);
+			BaseDlgPanel again = OpenPage(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = lnb });
+			Assert.Equal(5, again.List.OfType<SatPositionItemModel>().Single().GetAlias());
+		}
+
 		// The DVB-S page's "Satellite positions" window: a ticked satellite's number box lies in its row.
 		[Fact]
 		public void The_satellite_positions_window_shows_the_number_box_of_a_ticked_satellite()

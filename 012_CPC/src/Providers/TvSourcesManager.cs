@@ -116,6 +116,7 @@ namespace Providers
 			{
 				ini.WriteString(key, "LOF", lnb.m_LOF1 + ";" + lnb.m_LOF2 + ";" + lnb.m_Switch + ";" + (int)lnb.m_LnbType + ";" + (lnb.m_bPower ? 1 : 0));
 				ini.WriteString(key, "Positions", string.Join(";", lnb.GetLnbPositionsList()));
+				ini.WriteString(key, "Aliases", string.Join(";", lnb.GetLnbPositionsList().Select(lnb.GetAliasForPosition)));
 			}
 			var sw = it as Switch;
 			if (sw != null) ini.WriteString(key, "Switch", ((int)sw.GetSwitchType()).ToString());
@@ -141,7 +142,11 @@ namespace Providers
 					}
 					var pos = new List<int>();
 					foreach (var s in ini.ReadString(key, "Positions", "").Split(';')) { int x; if (int.TryParse(s, out x)) pos.Add(x); }
-					lnb.SetLnbPositionsList(pos);
+					// the satellite list page's rows: position, its alias
+					var aliases = ini.ReadString(key, "Aliases", "").Split(';');
+					var rows = new List<int>();
+					for (int i = 0; i < pos.Count; i++) { int a; int.TryParse(i < aliases.Length ? aliases[i] : "", out a); rows.Add(pos[i]); rows.Add(a); }
+					lnb.SetPositionsList(rows);
 					it = lnb;
 					break;
 				case TvSourceItem.EObjID.Switch:
