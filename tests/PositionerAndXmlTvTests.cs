@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using System.Windows.Forms;
 using BaseEngine;
 using BaseTypes;
@@ -18,6 +19,7 @@ using Providers.Satellite.Objects;
 using Tools;
 using UIC.AppWindows;
 using UIC.DialogPanels;
+using UIC.DialogPanels.TVSourcesDlgPanel;
 using UIC.LeftSide;
 using UIC.RightSide;
 using UIC.UIElementModels;
@@ -387,6 +389,57 @@ namespace ElmeVex.Tests
 			finally { AppWindowsManager.MainWindow.SwitchModeHook -= list; }
 			page.DoSelfOK(false);
 			Assert.Contains("Positions=190", TvSourcesIni());
+		}
+
+		// The number a satellite is given under Satellite positions is there again at the next start.
+		[Fact]
+		public void A_satellites_number_under_satellite_positions_is_kept_at_the_next_start()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			NewLnb();
+			BaseDlgPanel sats = OpenPage(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = m_Tuner.GetPort(0) });
+			object row = Field<object>(sats.List.OfType<SatPositionItemModel>().Single(), "_View");
+			Field<CheckBox>(row, "_CheckBox").Checked = true;
+			Field<NumericUpDown>(row, "_NumericUpDown").Value = 5;
+			sats.ApplyOptions();
+			TvSourcesManager._m.SaveTree();
+			TvSourcesManager._m = new TvSourcesManager();
+			TvSourceItem lnb = TvSourcesManager._m.GetTunerForDevice(StandInEngine.SatTunerID.m_ID).GetPort(0);
+			BaseDlgPanel again = OpenPage(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = lnb });
+			Assert.Equal(5, again.List.OfType<SatPositionItemModel>().Single().GetAlias());
+		}
+
+		// The DVB-S page's "Satellite positions" window: a ticked satellite's number box lies in its row.
+		[Fact]
+		public void The_satellite_positions_window_shows_the_number_box_of_a_ticked_satellite()
+		{
+			Table("DVB_S", "190", "Test Sat 19E");
+			Lnb lnb = new Lnb(m_Tuner);
+			lnb.SetLnbPositionsList(new List<int> { 190 });
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			using (var f = new CD.UICWrapper.UicDialogWrapperForm(ELeftSideMode.SatPositionsProperties, new DlgPanelInitParams { ObjectParam = lnb }))
+			{
+				f.Show();
+				Func<Control, IEnumerable<Control>> all = null;
+				all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+				NumericUpDown box = all(f).OfType<NumericUpDown>().Single();
+				Assert.True(box.Visible && box.Parent.ClientRectangle.Contains(box.Bounds), box.Bounds + " is outside its row " + box.Parent.ClientRectangle);
+			}
+		}
+
+		// TV Sources: the DVB-S tuner ticked (off, no LNB yet) is turned on and its page opens.
+		[Fact]
+		public void Ticking_the_dvb_s_tuner_in_TV_sources_opens_its_page()
+		{
+			EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(m_Running);
+			File.Delete(Path.Combine(m_Dir, "tvsources.ini"));
+			TvSourcesManager._m = new TvSourcesManager();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.TvSources2, new DlgPanelInitParams());
+			Field<List<TvSourcesPanelItem>>(page, "_Panels").Single(i => i.GetDeviceID().All == StandInEngine.SatTunerID.m_ID.All).caption_Click();
+			for (int i = 0; i < 50 && !m_Modes.Contains(ELeftSideMode.DVBTunerProperties); i++) { Application.DoEvents(); Thread.Sleep(100); }
+			page.OnCancel();
+			Assert.Contains(ELeftSideMode.DVBTunerProperties, m_Modes);
 		}
 
 		// The terrestrial device's page shows its transponder-table selector; the table picked there is

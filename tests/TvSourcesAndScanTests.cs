@@ -88,6 +88,14 @@ namespace ElmeVex.Tests
 			Assert.Contains(TvSourcesManager._m.GetProvidersForDeviceOptions(), t => t.GetCaption() == StandInEngine.DeviceName);
 		}
 
+		// TV Sources' "Hardware DVB/ATSC tuners" (its filter list) shows the stand-in DVB-S tuner.
+		[Fact]
+		public void The_hardware_tuners_filter_of_TV_sources_lists_the_stand_in_DVB_S_tuner()
+		{
+			DeviceInfoWrapper sat = TvSourcesDevicesSorter.UI_GetSortedListOfDevices(true).Where(TvSourcesSettingsDlgPanel.IsGoodDeviceForList).Single(d => d.Name == StandInEngine.SatTunerName);
+			Assert.Equal(TvSourcesDevicesSorter.EFilter.DVB, TvSourcesDevicesSorter.GetFilter4ProviderDevice(sat));
+		}
+
 		/// <summary>The scanner page's part: counts skipped transponders, signals the end.</summary>
 		class Owner : IChannelsScannerProcessorOwner
 		{
@@ -111,6 +119,23 @@ namespace ElmeVex.Tests
 			Provider prov = tuner.GetSingleTunerProvider();
 			prov.SetTransponderID(new CTransponderListID(ETunerTypes.DVB_T, list));
 			return prov;
+		}
+
+		// The table picked on the terrestrial device's page (OK saves it, providers.ini Transponders=) is
+		// its table after a restart.
+		[Fact]
+		public void The_terrestrial_devices_transponder_table_is_kept_at_the_next_start()
+		{
+			Provider prov = TurnOnStandInWithTransponderList();
+			ProvidersManager.AddNewProviderTypeBeforeAction(prov.GetProviderType());
+			TvSourcesManager._m.SaveTree();
+			ChannelList list = ChannelList._m;
+			PEMain pe = PEMain.st;
+			ProvidersEngineInterface.Init(new InitParameters { ApplicationDataPath = new PclFolderImp(m_Dir), ChannelList = new ChannelList(new PclFolderImp(m_Dir)) }, null);
+			ChannelList._m = list;
+			PEMain.st = pe;
+			var tuner = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(StandInEngine.DeviceID.m_ID);
+			Assert.Equal(prov.GetTransponderListID().Url, tuner.GetSingleProviderTransponderID().Url);
 		}
 
 		// Channels > Channel search > the device: the scan tunes the device's transponder list in the
