@@ -475,6 +475,27 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_click_on_a_page_number_in_the_teletext_window_opens_that_page()
+		{
+			string dir = Path.Combine(m_Dir, "Teletext");
+			Directory.CreateDirectory(dir);
+			File.WriteAllLines(Path.Combine(dir, "100.txt"), new[] { "", "Index".PadRight(30) + "More 300" });
+			File.WriteAllLines(Path.Combine(dir, "300.txt"), new[] { "", "More" });
+			Click(A);
+			NotModalForms.Teletext.InvertShow(m_Form);
+			TeletextForm form = Application.OpenForms.OfType<TeletextForm>().Single();
+			try {
+				// the pointer on the middle 0 of 300 (row 1, column 36 of the 40x25 page the box shows)
+				var box = (PictureBox)Member(form, "TeletextPictureBox");
+				Cursor.Position = box.PointToScreen(new System.Drawing.Point(box.Image.Width * 73 / 80, box.Image.Height * 3 / 50));
+				typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+				Assert.Equal(300, ((NumericUpDown)Member(form, "PageUpDown")).Value);
+			} finally {
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void The_OSD_main_menu_shows_its_captions_and_opens_on_the_submenu_of_the_calling_action()
 		{
 			Click(A);

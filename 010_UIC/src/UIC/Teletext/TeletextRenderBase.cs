@@ -475,15 +475,12 @@ namespace UIC.Teletext
         {
             xdib -= LeftBorderDp;
             ydib -= TopBorderDp;
-            // On UWP the click comes in control DIPs that are scaled to the 40x25 character grid.
-            // Other platforms use the position as it is.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.UWP)
-            {
-                float width = CharWidthDp * 40;
-                float height = CharHeightDp * 25;
-                xdib = xdib * width / ControlWidthDp;
-                ydib = ydib * height / ControlHeightDp;
-            }
+            // The click comes in control DIPs; the render stretches the 40x25 character grid to the
+            // control, so the click is scaled back to the grid.
+            float width = CharWidthDp * 40;
+            float height = CharHeightDp * 25;
+            xdib = xdib * width / ControlWidthDp;
+            ydib = ydib * height / ControlHeightDp;
 
             int i = (int)(xdib / CharWidthDp);
             int j = (int)(ydib / CharHeightDp);
