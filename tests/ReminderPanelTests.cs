@@ -108,6 +108,42 @@ namespace ElmeVexTests
 			}
 		}
 
+		// The guide's Add > Reminder a second time on an event: the channel chosen in the panel's drop-down
+		// with the keys (Up) is the reminder's channel after OK.
+		[Fact]
+		public void A_channel_chosen_with_the_keys_in_the_reminder_panel_is_the_reminders_channel()
+		{
+			var guide = new EpgTests();
+			CPCScheduler._m.Done(); // starts again on the guide's data folder
+			try
+			{
+				UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
+					.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
+				((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
+				Assert.True(((BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f)).FindText("Sport tonight", true, false));
+				string chosen = null;
+				for (int n = 0; n < 2; n++)
+					WithReminderPanel(panel =>
+					{
+						ComboBox channel = Controls(panel).OfType<ComboBox>().Single();
+						typeof(Control).GetMethod("OnPreviewKeyDown", Private).Invoke(channel, new object[] { new PreviewKeyDownEventArgs(Keys.Up) });
+						foreach (string on in new[] { "OnKeyDown", "OnKeyUp" })
+							typeof(Control).GetMethod(on, Private).Invoke(channel, new object[] { new KeyEventArgs(Keys.Up) });
+						chosen = channel.Text;
+						OK(panel);
+					}, () => ((ToolStripMenuItem)typeof(EpgForm).GetField("reminderToolStripMenuItem", Private).GetValue(f)).PerformClick());
+
+				Assert.NotEqual("Guide Two", chosen);
+				Assert.Contains(CPCScheduler._m.GetList(), i => ChannelList._m.FindChannel(i.m_ChannelID).m_Caption == chosen);
+			}
+			finally
+			{
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
+
 		// Service > Scheduler, Set a reminder with no channel playing: the Channel drop-down lists the
 		// channels; the one picked is the reminder's channel after OK.
 		[Fact]

@@ -19,12 +19,20 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             c.DropDownStyle = ComboBoxStyle.DropDownList;
             FillList(c);
             c.DropDown += delegate { FillList(c); };
-            c.SelectionChangeCommitted += delegate
+            // Mono raises SelectionChangeCommitted only for a click in the list: a pick with the keys
+            // (arrows, a letter) is a selection changed between a key's down and up here; before is
+            // the selection at the key's down, the combo itself while no key went down here
+            object before = c;
+            System.EventHandler pick = delegate
             {
+                before = c.SelectedItem;
                 UIC.UIElementModels.ComboBox.BaseModel m = _Model as UIC.UIElementModels.ComboBox.BaseModel;
                 if (m != null)
                     m.OnChanged(c.SelectedItem as string);
             };
+            c.SelectionChangeCommitted += pick;
+            c.PreviewKeyDown += delegate { before = c.SelectedItem; };
+            c.KeyUp += delegate { if (before != c && !Equals(c.SelectedItem, before)) pick(c, System.EventArgs.Empty); before = c; };
             return c;
         }
     }
