@@ -179,17 +179,8 @@ namespace ElmeVexTests
 			TvSourcesDialogState._m.Init();
 			string first = added.GetChannelListM3uUrl();
 
-			Assembly app = typeof(ElmeVex.MainForm).Assembly;
-			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
-			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
-			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
-				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
 			var place = new WF.Panel();
-			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
-				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { place }, null);
-			var imps = new UIC.DialogPanels.DlgPanelInitParams(added, new ProvidersEngine.DialogResultActionWithResult());
-			var panel = UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.IPTV_Properties, imps, null,
-				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
+			UIC.DialogPanels.BaseDlgPanel panel = OpenIptvDialog(added, place);
 			WF.ComboBox url = Controls(place).OfType<WF.ComboBox>().Single(c => c.Text == first);
 			// a list of the same file name elsewhere: the source's caption, made from it, stays the same
 			Directory.CreateDirectory(Path.Combine(m_Dir, "b"));
@@ -205,6 +196,39 @@ namespace ElmeVexTests
 			var dialogs = new Dialogs();
 			TvSourcesDialogState._m.Apply(dialogs, new List<Provider>());
 			Assert.Equal(first, dialogs.Tasks.Single().m_Url);
+		}
+
+		// The playlist source's dialog (TV Sources, a click on its row) in a panel of its own.
+		static UIC.DialogPanels.BaseDlgPanel OpenIptvDialog(Provider p, WF.Panel place)
+		{
+			Assembly app = typeof(ElmeVex.MainForm).Assembly;
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { place }, null);
+			var imps = new UIC.DialogPanels.DlgPanelInitParams(p, new ProvidersEngine.DialogResultActionWithResult());
+			return UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.IPTV_Properties, imps, null,
+				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
+		}
+
+		// In the playlist source's dialog its caption follows the url (the list's file name) while the
+		// user has typed none: also when the dialog is opened again after an OK.
+		[Fact]
+		public void A_playlist_sources_caption_follows_its_url_also_after_its_dialog_was_closed_with_OK()
+		{
+			TvSourcesDialogState._m.Init();
+			var added = (CustomListProvider)AddIptvSource(Playlist("a", "Walk A"));
+			foreach (string name in new[] { "b", "c" })
+			{
+				var place = new WF.Panel();
+				UIC.DialogPanels.BaseDlgPanel panel = OpenIptvDialog(added, place);
+				Controls(place).OfType<WF.ComboBox>().Single(c => c.Text == added.GetChannelListM3uUrl()).Text = Playlist(name, "Walk " + name);
+				panel.DoSelfOK(false);
+				panel.BeforeDestroy();
+			}
+			Assert.Equal("c", added.GetCaption());
 		}
 
 		// Settings > TV Sources, a device turned on, OK: the page's own check has run on OK, so the

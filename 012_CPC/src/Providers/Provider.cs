@@ -57,10 +57,11 @@ namespace Providers
 			if (!string.IsNullOrEmpty(m_Caption)) return m_Caption;
 			return m_ProviderType == null ? "" : m_ProviderType.GetCaption();
 		}
+		/// <summary>Sets the caption; whether it is a name of the user's own (m_bProviderNameByUser) is
+		/// the dialog's to say, a playlist's caption follows its url until then.</summary>
 		public virtual void SetUserCaption(string caption, bool byUser)
 		{
 			m_Caption = caption;
-			m_bProviderNameByUser = byUser;
 		}
 
 		public virtual ShortProviderID GetShortProviderID()
@@ -122,12 +123,14 @@ namespace Providers
 
 		public virtual void Save(ProvidersConfigFile ini, string key)
 		{
-			ini.WriteString(key, "Caption", m_bProviderNameByUser ? m_Caption : "");
+			ini.WriteString(key, "Caption", m_Caption ?? "");
+			ini.WriteString(key, "CaptionByUser", m_bProviderNameByUser ? "1" : "0");
 		}
 		public virtual void Load(ProvidersConfigFile ini, string key)
 		{
 			var c = ini.ReadString(key, "Caption", "");
 			if (c.Length > 0) SetUserCaption(c, true);
+			m_bProviderNameByUser = ini.ReadString(key, "CaptionByUser", "0") == "1";
 		}
 	}
 }
