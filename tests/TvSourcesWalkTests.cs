@@ -180,7 +180,7 @@ namespace ElmeVexTests
 			string first = added.GetChannelListM3uUrl();
 
 			var place = new WF.Panel();
-			UIC.DialogPanels.BaseDlgPanel panel = OpenIptvDialog(added, place);
+			UIC.DialogPanels.BaseDlgPanel panel = OpenPage(UIC.LeftSide.ELeftSideMode.IPTV_Properties, added, place);
 			WF.ComboBox url = Controls(place).OfType<WF.ComboBox>().Single(c => c.Text == first);
 			// a list of the same file name elsewhere: the source's caption, made from it, stays the same
 			Directory.CreateDirectory(Path.Combine(m_Dir, "b"));
@@ -198,8 +198,8 @@ namespace ElmeVexTests
 			Assert.Equal(first, dialogs.Tasks.Single().m_Url);
 		}
 
-		// The playlist source's dialog (TV Sources, a click on its row) in a panel of its own.
-		static UIC.DialogPanels.BaseDlgPanel OpenIptvDialog(Provider p, WF.Panel place)
+		// A page of TV Sources (the list, or a source's dialog: a click on its row) in a panel of its own.
+		static UIC.DialogPanels.BaseDlgPanel OpenPage(UIC.LeftSide.ELeftSideMode page, Provider p, WF.Panel place)
 		{
 			Assembly app = typeof(ElmeVex.MainForm).Assembly;
 			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
@@ -209,7 +209,7 @@ namespace ElmeVexTests
 			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
 				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { place }, null);
 			var imps = new UIC.DialogPanels.DlgPanelInitParams(p, new ProvidersEngine.DialogResultActionWithResult());
-			return UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.IPTV_Properties, imps, null,
+			return UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(page, imps, null,
 				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
 		}
 
@@ -223,12 +223,27 @@ namespace ElmeVexTests
 			foreach (string name in new[] { "b", "c" })
 			{
 				var place = new WF.Panel();
-				UIC.DialogPanels.BaseDlgPanel panel = OpenIptvDialog(added, place);
+				UIC.DialogPanels.BaseDlgPanel panel = OpenPage(UIC.LeftSide.ELeftSideMode.IPTV_Properties, added, place);
 				Controls(place).OfType<WF.ComboBox>().Single(c => c.Text == added.GetChannelListM3uUrl()).Text = Playlist(name, "Walk " + name);
 				panel.DoSelfOK(false);
 				panel.BeforeDestroy();
 			}
 			Assert.Equal("c", added.GetCaption());
+		}
+
+		// Two playlist sources are told apart in the TV Sources list: each row shows its source's
+		// caption (the list's file name), not the kind's "IPTV".
+		[Fact]
+		public void Each_playlist_row_of_the_TV_Sources_list_shows_its_sources_caption()
+		{
+			TvSourcesDialogState._m.Init();
+			AddIptvSource(Playlist("a", "Walk A"));
+			AddIptvSource(Playlist("b", "Walk B"));
+			var place = new WF.Panel();
+			OpenPage(UIC.LeftSide.ELeftSideMode.TvSources2, null, place);
+			List<string> rows = Controls(place).Select(c => c.Text).ToList();
+			Assert.Contains("a", rows);
+			Assert.Contains("b", rows);
 		}
 
 		// Settings > TV Sources, a device turned on, OK: the page's own check has run on OK, so the

@@ -9,12 +9,19 @@ namespace Providers
 		public static string g_DefaultM3uUrl = "";
 		public static string g_DefaultGuideUrl = "";
 
+		bool m_bInGetCaption;
+
 		public IptvProviderType(DeviceIDWT devID) : base(devID) { }
 
+		/// <summary>The caption of its source (made from the url until the user names it); a source with
+		/// none asks this type back and gets the default.</summary>
 		public override string GetCaption()
 		{
 			if (!string.IsNullOrEmpty(m_Caption)) return m_Caption;
-			return m_SingleProvider != null && m_SingleProvider.m_bProviderNameByUser ? m_SingleProvider.GetCaption() : g_DefaultCaption;
+			if (m_SingleProvider == null || m_bInGetCaption) return g_DefaultCaption;
+			m_bInGetCaption = true;
+			try { return m_SingleProvider.GetCaption(); }
+			finally { m_bInGetCaption = false; }
 		}
 	}
 }
