@@ -266,6 +266,38 @@ namespace ElmeVexTests
 			Assert.Contains(StandInEngine.DeviceName, asked[0]);
 		}
 
+		// With both stand-in tuners on, TV Sources is the version with a filter tree; a click on its
+		// "Hardware DVB/ATSC tuners" leaves only the tuners in the list.
+		[Fact]
+		public void The_filter_tree_of_TV_Sources_with_two_tuners_filters_the_list()
+		{
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			m_Engine.StartDevices(DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Where(d => d.Name == StandInEngine.DeviceName || d.Name == StandInEngine.SatTunerName).Select(d => d.m_DllNameID).ToList());
+			TvSourcesManager._m.UpdateTreeObjects();
+			List<string> shown = null;
+			var timer = new WF.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				WF.Form dlg = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault(f => f.Modal);
+				if (dlg == null) return;
+				timer.Stop();
+				WF.TreeView tree = Controls(dlg).OfType<WF.TreeView>().FirstOrDefault();
+				if (tree != null)
+				{
+					tree.SelectedNode = tree.Nodes.Cast<WF.TreeNode>().First(n => n.Text == CPC.Loc.g.GetString("Hardware DVB/ATSC tuners"));
+					shown = Controls(dlg).OfType<WF.CheckBox>().Select(c => c.Text).ToList();
+				}
+				dlg.Close();
+			};
+			timer.Start();
+			try { ElmeVex.CD.TvSources.TVSourcesDialogsManager.ShowDiseqDialog(null, false); }
+			finally { timer.Dispose(); }
+			Assert.Equal(new[] { StandInEngine.SatTunerName, StandInEngine.DeviceName }, shown);
+		}
+
 		static IEnumerable<WF.Control> Controls(WF.Control c)
 		{
 			foreach (WF.Control x in c.Controls)

@@ -36,6 +36,7 @@ namespace ElmeVex.CD
 
 			this.InitFilterMenu();
 			this.SetPage(_RightPanel);
+			PagesTreeView1.AfterSelect += (sender, e) => { _RightPanel.SetFilter((UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter)e.Node.Tag); this.ApplyThemeToControl(_RightPanel._MainLayout); };
 		}
 
 		void InitFilterMenu()
@@ -43,7 +44,7 @@ namespace ElmeVex.CD
 			List<UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter> filters = UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesRootMenu.GetFilters();
 			foreach (UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesDevicesSorter.EFilter f in filters)
 			{
-				PagesTreeView1.Nodes.Add(UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesRootMenu.GetCaption(f));
+				PagesTreeView1.Nodes.Add(new TreeNode(UIC.DialogPanels.TVSourcesDlgPanel.TvSourcesRootMenu.GetCaption(f)) { Tag = f });
 			}
 		}
 
