@@ -159,7 +159,8 @@ namespace ElmeVexTests
 			TvSourcesDialogState._m = new TvSourcesDialogState();
 			TvSourcesDialogState._m.Init();
 
-			string url = Playlist("b", "Walk B");
+			// a plain path, as File→Open file gives one
+			string url = new Uri(Playlist("b", "Walk B")).LocalPath;
 			added.SetUrl(url);
 			var dialogs = new Dialogs();
 			TvSourcesDialogState._m.Apply(dialogs, new List<Provider>());

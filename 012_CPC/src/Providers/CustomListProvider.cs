@@ -28,7 +28,7 @@ namespace Providers
 		public override IAutoUpdateInterface GetAutoUpdateInterface() { return this; }
 		/// <summary>A playlist's streams carry subtitles.</summary>
 		public override AvailableFunctions GetAvailableFunctions() { return AvailableFunctions.EFlags.SubtitlesAvailable; }
-		public string IAutoUpdateInterface_GetChannelListUrlForDownload() { var u = GetChannelListM3uUrl(); return u != null && u.Contains("://") ? u : ""; }
+		public string IAutoUpdateInterface_GetChannelListUrlForDownload() { return GetChannelListM3uUrl() ?? ""; }
 
 		public void SetUrl(string url) { m_Url = url ?? ""; }
 		public virtual string GetChannelListM3uUrl() { return m_Url; }
