@@ -442,6 +442,28 @@ namespace ElmeVex.Tests
 			Assert.Contains(ELeftSideMode.DVBTunerProperties, m_Modes);
 		}
 
+		// The DVB-S page's Scan with two satellites on the LNB: its pick list lists them and the one
+		// clicked there is scanned.
+		[Fact]
+		public void The_dvb_s_pages_scan_with_two_satellites_scans_the_one_picked_in_its_list()
+		{
+			((Lnb)m_Tuner.GetPort(0).GetPort(0)).SetLnbPositionsList(new List<int> { 130, 192 });
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			var dialogs = UIC.PlatformDepended.API.PlatformDialogs;
+			UIC.PlatformDepended.API.PlatformDialogs = (UIC.PlatformDepended.IPlatformDialogs)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.WinFormsPlatformDialogs", true), true);
+			try { page.DoCustomButton(); }
+			finally { UIC.PlatformDepended.API.PlatformDialogs = dialogs; }
+			// the menu shown (Mono keeps the shown tool strips in ToolStripManager)
+			ContextMenuStrip menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Select(w => w.Target).OfType<ContextMenuStrip>().Last(m => m.Visible);
+			Provider scanned = null;
+			AppWindow.SwitchModeHookHandler scan = delegate (ref ELeftSideMode l, ref ERightSideMode r, DlgPanelInitParams p) { scanned = p.Provider; return true; };
+			AppWindowsManager.MainWindow.SwitchModeHook += scan;
+			try { menu.Items[1].PerformClick(); }
+			finally { AppWindowsManager.MainWindow.SwitchModeHook -= scan; menu.Close(); }
+			Assert.Equal(2, menu.Items.Count);
+			Assert.Equal(192, ((SatelliteTunerProvider)scanned).SatPosition);
+		}
+
 		// The terrestrial device's page shows its transponder-table selector; the table picked there is
 		// the one its scan tunes.
 		[Fact]

@@ -46,6 +46,14 @@ namespace ElmeVex.CD.UICWrapper
 			}
 		}
 
+		/// <summary>A pick list (a DVB-S page's Scan with several satellites...): the index of the line clicked goes to onSelect.</summary>
+		public override void ShowCustomListDlg(List<string> list, int current, string caption, SelectItemEventHandler onSelect, bool notReturnFocusAfterSelect = false)
+		{
+			ContextMenuStrip menu = new ContextMenuStrip();
+			foreach (string s in list) menu.Items.Add(s, null, (o, e) => onSelect(menu.Items.IndexOf((ToolStripItem)o)));
+			menu.Show(Cursor.Position);
+		}
+
 		/// <summary>The save dialog (File→Save playlist, the options' exports).</summary>
 		public override void CreateFileDlg(string folder, string defFileName, SelectFileEventHandler SelectFileEvent)
 		{
