@@ -442,6 +442,15 @@ namespace ElmeVex.Tests
 			Assert.Contains(ELeftSideMode.DVBTunerProperties, m_Modes);
 		}
 
+		// The DVB-S page's Satellite drop-down shows the LNB's satellite as its list names it.
+		[Fact]
+		public void The_dvb_s_pages_satellite_list_shows_the_lnbs_satellite()
+		{
+			Table("DVB_S", "130", "Test Sat 13E");
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = StandInEngine.SatTunerID.m_ID });
+			Assert.Contains("Test Sat 13E", page.List.OfType<UIC.UIElementModels.ComboBox.BaseModel>().Select(c => c.GetValueFromUI()));
+		}
+
 		// The DVB-S page's Scan with two satellites on the LNB: its pick list lists them and the one
 		// clicked there is scanned.
 		[Fact]

@@ -337,7 +337,7 @@ namespace UIC.UIElementModels.ComboBox
 			int position = _CurrentID.SatPosition;
 			if (_CurrentID.IsEmpty()) return g.GetString("None");
 
-			return MuxTablesManager._m.GetSatelliteName(position, true);
+			return MuxTablesManager._m.GetSatelliteName(position, false);
 		}
 		protected override string GetValueName()
 		{
