@@ -410,6 +410,22 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_subtitles_track_chosen_keeps_the_audio_menus_tick_on_the_audio_track_played()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Audio, 111), Stream(EStreamTypes.Audio, 112), Stream(EStreamTypes.Subtitle, 211) };
+			Click(C);
+			Assert.True((bool)Run("ChangeAudio"));
+			int current;
+			UIC.MenuModels.UicMenuItemList subtitles = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.ChannelSubtitles,
+				new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.ChannelSubtitles) { Node = new Node(C) }, out current);
+			subtitles[1].RaiseAction(1);
+			UIC.MenuModels.UicMenuItemList audio = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.Audio,
+				new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.Audio), out current, true);
+			Assert.Equal(112, Engine.GetAudioPid(GraphID.Current()));
+			Assert.True(audio[1].Checked);
+		}
+
+		[Fact]
 		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
 		{
 			Click(A);

@@ -10,12 +10,12 @@ namespace Tools
 	/// </summary>
 	public static class AudioTypes
 	{
-		static readonly Dictionary<Channel, ushort> _Current = new Dictionary<Channel, ushort>();
+		static readonly Dictionary<System.Tuple<Channel, bool>, ushort> _Current = new Dictionary<System.Tuple<Channel, bool>, ushort>();
 
 		/// <summary>
 		/// Tracks of the channel's stream list (audio or subtitles), then, for audio, its audio-only
-		/// sub-streams. current is the index of the track chosen last for this channel, 0 when none
-		/// was chosen, -1 for an empty list.
+		/// sub-streams. current is the index of the track of that kind chosen last for this channel,
+		/// 0 when none was chosen, -1 for an empty list.
 		/// </summary>
 		public static List<StreamItem> GetAllAudioStreamsOfChannel(Channel ch, AdditionStreamUrlCollection subStreams, out int current, bool subtitles, bool onlyLngStreams)
 		{
@@ -27,7 +27,7 @@ namespace Tools
 			ushort cur;
 			bool haveCur;
 			lock (_Current)
-				haveCur = _Current.TryGetValue(ch, out cur);
+				haveCur = _Current.TryGetValue(System.Tuple.Create(ch, subtitles), out cur);
 			if (ch.m_LngStreams != null)
 			{
 				foreach (ChannelLngStream ls in ch.m_LngStreams)
@@ -70,7 +70,7 @@ namespace Tools
 				api.EnAPI_SetAudioPid(GraphID.Current(), (int)item.LngStream.m_StreamType, pid);
 			if (item.Channel != null)
 				lock (_Current)
-					_Current[item.Channel] = item.LngStream.m_Pid;
+					_Current[System.Tuple.Create(item.Channel, item.IsSubtitles)] = item.LngStream.m_Pid;
 		}
 	}
 }
