@@ -425,6 +425,28 @@ namespace ElmeVex.Tests
 			Assert.True(audio[1].Checked);
 		}
 
+		/// <summary> The desktop's menu items as MainForm() makes them, with the plain (no skin) improver. </summary>
+		static void DesktopMenus(Action a)
+		{
+			FieldInfo improver = typeof(MainForm).Assembly.GetType("ElmeVex.Improvers.ImproverBase", true).GetField("_m");
+			object old = improver.GetValue(null);
+			improver.SetValue(null, Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.Improvers.NoSkinImprover", true), true));
+			try { a(); } finally { improver.SetValue(null, old); }
+		}
+
+		[Fact]
+		public void The_desktop_Playback_menus_Subtitles_ticks_the_track_shown()
+		{
+			B.m_VideoPID = 256;
+			Click(B);
+			DesktopMenus(() => {
+				var playback = new ToolStripMenuItem();
+				typeof(MainForm).Assembly.GetType("ElmeVex.Code.DFOS_Menus", true).GetMethod("ConvertMenus").Invoke(null, new object[] { UIC.MenuModels.TopMenus.PlaybackTopMenu.Create(UIC.AppWindows.AppWindowsManager.MainWindow), playback.DropDownItems, null, GraphID.Current() });
+				var subtitles = (ToolStripMenuItem)playback.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == CPC.Loc.g.GetString("Subtitles"));
+				Assert.Equal(new[] { false, true }, subtitles.DropDownItems.Cast<ToolStripMenuItem>().Select(i => i.Checked));
+			});
+		}
+
 		[Fact]
 		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
 		{

@@ -98,8 +98,8 @@ namespace ElmeVex.Code
 					case UIC.MenuModels.UicMenuItem.EMenuLogos.WhiteSircle:
 						destMenu.Text = "◯ " + destMenu.Text;
 						break;
-					case UIC.MenuModels.UicMenuItem.EMenuLogos.RadioBox:
-						// RadioBox items are always checked, even when IsCheckable is false.
+					case UIC.MenuModels.UicMenuItem.EMenuLogos.SelectInd:
+						// The selected item of a submenu is always checked, even when IsCheckable is false.
 						destMenu.Checked = true;
 						destMenu.ItemCheckImage = RadioBoxImage;
 						break;
