@@ -448,6 +448,23 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_subtitles_track_picked_in_the_toolbar_drop_down_turns_subtitles_on()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Subtitle, 211) };
+			Click(C);
+			EnginesSettings.bEnableSubtitles = false;
+			DesktopMenus(() => {
+				Type type = typeof(MainForm).Assembly.GetType("ElmeVex.MainFormParts.MainFormToolbar", true);
+				object toolbar = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { m_Form }, null);
+				var menu = new ContextMenuStrip();
+				type.GetMethod("UpdateAudioLanguagePopupMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolbar, new object[] { menu.Items, true });
+				menu.Items[0].PerformClick();
+			});
+			Assert.Equal(211, Engine.GetSubtitlesPid(GraphID.Current()));
+			Assert.True(EnginesSettings.bEnableSubtitles);
+		}
+
+		[Fact]
 		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
 		{
 			Click(A);

@@ -65,6 +65,7 @@ namespace ElmeVex.Actions
 		{
 			Tools.AudioTypes.SetCurrentStream (item);
 			if (item.IsSubtitles) {
+				CPC.Engines.Settings.EnginesSettings.bEnableSubtitles = true;
 				CPC.Engines.Main.GetGraph (GraphID.Current ()).Graph_SetSubtitlesTrack (item);
 			} else {
 				CPC.Engines.Main.GetGraph (GraphID.Current ()).Graph_SetAudioTrack (item);
