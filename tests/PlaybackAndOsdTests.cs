@@ -410,6 +410,61 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_subtitles_track_chosen_keeps_the_audio_menus_tick_on_the_audio_track_played()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Audio, 111), Stream(EStreamTypes.Audio, 112), Stream(EStreamTypes.Subtitle, 211) };
+			Click(C);
+			Assert.True((bool)Run("ChangeAudio"));
+			int current;
+			UIC.MenuModels.UicMenuItemList subtitles = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.ChannelSubtitles,
+				new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.ChannelSubtitles) { Node = new Node(C) }, out current);
+			subtitles[1].RaiseAction(1);
+			UIC.MenuModels.UicMenuItemList audio = UIC.MenuModels.MenuModelsFactory.CreateMenus3(UIC.AppWindows.AppWindowsManager.MainWindow, UIC.LeftSide.EMenuMode.Audio,
+				new UIC.DialogPanels.DlgPanelInitParams(UIC.LeftSide.EMenuMode.Audio), out current, true);
+			Assert.Equal(112, Engine.GetAudioPid(GraphID.Current()));
+			Assert.True(audio[1].Checked);
+		}
+
+		/// <summary> The desktop's menu items as MainForm() makes them, with the plain (no skin) improver. </summary>
+		static void DesktopMenus(Action a)
+		{
+			FieldInfo improver = typeof(MainForm).Assembly.GetType("ElmeVex.Improvers.ImproverBase", true).GetField("_m");
+			object old = improver.GetValue(null);
+			improver.SetValue(null, Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.Improvers.NoSkinImprover", true), true));
+			try { a(); } finally { improver.SetValue(null, old); }
+		}
+
+		[Fact]
+		public void The_desktop_Playback_menus_Subtitles_ticks_the_track_shown()
+		{
+			B.m_VideoPID = 256;
+			Click(B);
+			DesktopMenus(() => {
+				var playback = new ToolStripMenuItem();
+				typeof(MainForm).Assembly.GetType("ElmeVex.Code.DFOS_Menus", true).GetMethod("ConvertMenus").Invoke(null, new object[] { UIC.MenuModels.TopMenus.PlaybackTopMenu.Create(UIC.AppWindows.AppWindowsManager.MainWindow), playback.DropDownItems, null, GraphID.Current() });
+				var subtitles = (ToolStripMenuItem)playback.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == CPC.Loc.g.GetString("Subtitles"));
+				Assert.Equal(new[] { false, true }, subtitles.DropDownItems.Cast<ToolStripMenuItem>().Select(i => i.Checked));
+			});
+		}
+
+		[Fact]
+		public void A_subtitles_track_picked_in_the_toolbar_drop_down_turns_subtitles_on()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Subtitle, 211) };
+			Click(C);
+			EnginesSettings.bEnableSubtitles = false;
+			DesktopMenus(() => {
+				Type type = typeof(MainForm).Assembly.GetType("ElmeVex.MainFormParts.MainFormToolbar", true);
+				object toolbar = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { m_Form }, null);
+				var menu = new ContextMenuStrip();
+				type.GetMethod("UpdateAudioLanguagePopupMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolbar, new object[] { menu.Items, true });
+				menu.Items[0].PerformClick();
+			});
+			Assert.Equal(211, Engine.GetSubtitlesPid(GraphID.Current()));
+			Assert.True(EnginesSettings.bEnableSubtitles);
+		}
+
+		[Fact]
 		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
 		{
 			Click(A);
