@@ -82,10 +82,8 @@ namespace ElmeVexTests
 			}
 		}
 
-		// A right-click on a playing TV channel: the menu offers the picture (ratio, letterbox) and
-		// subtitles; the ratio chosen there reaches the engine.
-		[Fact]
-		public void The_video_menu_of_a_TV_channel_sets_the_ratio_on_the_engine()
+		// The core started on the test's folder with one TV channel (a file) in a new channel list.
+		Channel ImportTvChannel(ushort sid)
 		{
 			ElmeVex.Tests.CoreStart.Start(m_Dir);
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
@@ -94,9 +92,18 @@ namespace ElmeVexTests
 			File.WriteAllBytes(source, new byte[188 * 4]);
 			var id = new ChannelID();
 			id.m_DevID = new DeviceID(0, 9);
-			id.m_SID = 4711;
+			id.m_SID = sid;
 			var ch = new Channel(id) { m_Caption = "Tv", m_Url = new Uri(source).AbsoluteUri, m_VideoPID = 0x100 };
 			new ChannelList(new PclFolderImp(m_Dir)).Import(new ImportChannelsParams(new List<Channel> { ch }));
+			return ch;
+		}
+
+		// A right-click on a playing TV channel: the menu offers the picture (ratio, letterbox) and
+		// subtitles; the ratio chosen there reaches the engine.
+		[Fact]
+		public void The_video_menu_of_a_TV_channel_sets_the_ratio_on_the_engine()
+		{
+			Channel ch = ImportTvChannel(4711);
 
 			using (var f = new MainForm())
 			{
@@ -128,16 +135,7 @@ namespace ElmeVexTests
 		[Fact]
 		public void A_programme_rated_above_the_age_limit_asks_for_the_password()
 		{
-			ElmeVex.Tests.CoreStart.Start(m_Dir);
-			DataPath.SetValue(null, new PclFolderImp(m_Dir));
-			CPC.Engines.Storage.ChannelsHistory._m = new CPC.Engines.Storage.ChannelsHistory();
-			string source = Path.Combine(m_Dir, "tv.ts");
-			File.WriteAllBytes(source, new byte[188 * 4]);
-			var id = new ChannelID();
-			id.m_DevID = new DeviceID(0, 9);
-			id.m_SID = 4712;
-			var ch = new Channel(id) { m_Caption = "Tv", m_Url = new Uri(source).AbsoluteUri, m_VideoPID = 0x100 };
-			new ChannelList(new PclFolderImp(m_Dir)).Import(new ImportChannelsParams(new List<Channel> { ch }));
+			Channel ch = ImportTvChannel(4712);
 			var f = new MainForm();
 			// as Program.Main: the video panels follow the played graphs
 			ElmeVex.VideoPanels.Manager oldVideos = ElmeVex.VideoPanels.Manager._m;
@@ -158,7 +156,7 @@ namespace ElmeVexTests
 				CPC.Engines.Storage.ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, UIC.LifeCycle.MainLifeCycle.OnAskParentControlPasswordShowDialog);
 				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
 				var ev = new EPG.Data.EpgEvent { UtcTime = DateTime.UtcNow.AddMinutes(-5), Duration = TimeSpan.FromHours(1), ParentControl = 18 };
-				EPG.EpgInstance.AddNewEvent2(new NewEpgEventParams { ChannelID = id, FromEIT = true }, ev);
+				EPG.EpgInstance.AddNewEvent2(new NewEpgEventParams { ChannelID = ch.m_ID, FromEIT = true }, ev);
 				Assert.Contains(ELeftSideMode.ParentControl, asked);
 			}
 			finally

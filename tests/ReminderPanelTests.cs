@@ -70,6 +70,18 @@ namespace ElmeVexTests
 			((Button)typeof(UicDialogWrapperForm).GetField("_OK", Private).GetValue(panel)).PerformClick();
 		}
 
+		// Service > Guide in its grid view, on the event "Sport tonight".
+		static EpgForm GuideOnSportTonight(out BaseEpgRender render)
+		{
+			UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
+				.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+			EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
+			((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
+			render = (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f);
+			Assert.True(render.FindText("Sport tonight", true, false));
+			return f;
+		}
+
 		// Service > Guide, an event selected, Add > Reminder: the panel's Date field shows the event's
 		// date (not a time) and its Time field the start; OK stores the reminder at the event's start.
 		[Fact]
@@ -79,12 +91,8 @@ namespace ElmeVexTests
 			CPCScheduler._m.Done(); // starts again on the guide's data folder
 			try
 			{
-				UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
-					.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
-				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
-				((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
-				var render = (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f);
-				Assert.True(render.FindText("Sport tonight", true, false));
+				BaseEpgRender render;
+				EpgForm f = GuideOnSportTonight(out render);
 				ChannelID id = render.GetCurrentEpgChannel().OrigenalChannel.m_ID;
 				DateTime start = render.GetCurrentEpgEvent().UtcTimeAsDT;
 
@@ -117,11 +125,8 @@ namespace ElmeVexTests
 			CPCScheduler._m.Done(); // starts again on the guide's data folder
 			try
 			{
-				UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
-					.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
-				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
-				((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
-				Assert.True(((BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f)).FindText("Sport tonight", true, false));
+				BaseEpgRender render;
+				EpgForm f = GuideOnSportTonight(out render);
 				string chosen = null;
 				for (int n = 0; n < 2; n++)
 					WithReminderPanel(panel =>
