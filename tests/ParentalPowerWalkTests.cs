@@ -156,7 +156,7 @@ namespace ElmeVexTests
 				CPC.Engines.Storage.ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, UIC.LifeCycle.MainLifeCycle.OnAskParentControlPasswordShowDialog);
 				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
 				var ev = new EPG.Data.EpgEvent { UtcTime = DateTime.UtcNow.AddMinutes(-5), Duration = TimeSpan.FromHours(1), ParentControl = 18 };
-				EPG.EpgInstance.AddNewEvent2(new NewEpgEventParams { ChannelID = ch.m_ID, FromEIT = true }, ev);
+				CPC.Engines.StaticEngineEvents.OnAddNewEvent(new NewEpgEventParams { ChannelID = ch.m_ID, FromEIT = true }, ev);
 				Assert.Contains(ELeftSideMode.ParentControl, asked);
 			}
 			finally

@@ -119,6 +119,8 @@ namespace CPC.Engines
             StartLogsIfNeed();
             CreatePlaybackWayEngineIfNeed(DeviceID.Empty(), null, EPlayerWay.Default, false, false);
             HybridTimeShift._m.Init();
+            // the engine's events: guide events from the stream, device busy, remote keys (Done at exit)
+            ProgEngine.ProgEngineWrapperManager.Init();
         }
 
         public static void CreatePlaybackWayEngineIfNeed(DeviceID dev, Channel ch, EPlayerWay way, bool bForce, bool bTest)
