@@ -46,6 +46,7 @@ namespace ElmeVex.Tests
 			m_Running = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, false).Where(d => d.Enabled).Select(d => d.m_DllNameID).ToList();
 			DataPath.SetValue(null, new PclFolderImp(m_Dir));
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
+			TvSourcesManager._m = new TvSourcesManager();
 		}
 
 		public void Dispose()

@@ -134,6 +134,26 @@ namespace ElmeVexTests
 			Assert.DoesNotContain(EnabledNetDevicesList.ReadNetDeviceList(), d => d.m_ID.All == id.All);
 		}
 
+		// In TV Sources the stand-in device turned on and a playlist source turned off, then Cancel:
+		// the device is off again and the source is back, also among the sources in memory.
+		[Fact]
+		public void Cancel_in_TV_Sources_brings_back_the_sources_as_they_were()
+		{
+			TvSourcesDialogState._m.Init();
+			DeviceID id = AddIptvSource(Playlist("a", "Walk A")).GetDeviceID();
+			ProvidersManager._m.Save();
+			TvSourcesDialogState state = TvSourcesDialogState._m = new TvSourcesDialogState();
+			state.Init();
+			bool refresh;
+			state.Devices.Single(d => d.Name == StandInEngine.DeviceName).Enabled = true;
+			state.SyncDevicesWithEngine(true, out refresh);
+			state.DisableDevice(id);
+			state.Restore();
+			Assert.DoesNotContain(DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.ONLY_ENABLED, false), d => d.Name == StandInEngine.DeviceName);
+			Assert.Empty(TvSourcesManager._m.GetProvidersForDeviceOptions());
+			Assert.Equal("a", ProvidersManager._m.StrictFindProviderForDeviceID(id).GetCaption());
+		}
+
 		// A media server found by the network search is registered as a source of its own: the next
 		// start loads it again.
 		[Fact]

@@ -90,6 +90,8 @@ namespace Providers.Devices
 			var hw = list.Where(d => !d.IsNetProvider && d.Enabled).Select(d => d.m_DllNameID).ToList();
 			try { CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.StartDevices(hw); }
 			catch (Exception e) { ChList.ChannelList.g_Log.WriteLine("devices: " + e.Message); }
+			// the tuners follow the engine before the sources are read with them
+			if (TvSourcesManager._m != null) TvSourcesManager._m.UpdateTreeObjects();
 			if (ProvidersManager._m != null) ProvidersManager._m.Load();
 		}
 	}

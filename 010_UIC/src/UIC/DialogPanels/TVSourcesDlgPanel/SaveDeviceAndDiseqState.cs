@@ -30,18 +30,18 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 
 		public void Restore(NoPCL.PclFolder dataPath)
 		{
+			List<DeviceInfoWrapper> curr = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, true);
 			EnabledNetDevicesList.SaveNetDeviceList(m_NetProviders);
 
-			List<DeviceInfoWrapper> curr = DeviceInfoWrapper.GetDeviceList(DeviceInfoWrapper.EGetParams.GetAll, true);
-			// Device sets count as the same when the counts match and every saved ID is present.
-			// In that case the device setup is left as it is.
+			// Device sets count as the same when the counts match and every saved ID is present
+			// with its enabled state. In that case the device setup is left as it is.
 			bool same = curr.Count == m_Devices.Count;
 			for (int i = 0; same && i < m_Devices.Count; i++)
 			{
 				bool found = false;
 				for (int j = 0; j < curr.Count; j++)
 				{
-					if (m_Devices[i].m_ID.m_ID.All == curr[j].m_ID.m_ID.All)
+					if (m_Devices[i].m_ID.m_ID.All == curr[j].m_ID.m_ID.All && m_Devices[i].Enabled == curr[j].Enabled)
 					{
 						found = true;
 						break;
