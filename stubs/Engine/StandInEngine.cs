@@ -127,8 +127,7 @@ namespace CPC.Engines.ProgEngine
 				mp.m_Height = mp.m_HeightAfterCut = g.Height;
 				mp.m_Transport = g.Source;
 				mp.m_bTSModeTransport = g.Source != null && g.Source.EndsWith(".ts", StringComparison.OrdinalIgnoreCase);
-				Match video = Regex.Match(g.Channel ?? "", @"^m_VideoPID=(\d+)$", RegexOptions.Multiline);
-				mp.m_VideoPid = video.Success ? int.Parse(video.Groups[1].Value) : 0;
+				mp.m_VideoPid = (int)Field(g.Channel, "m_VideoPID");
 				mp.m_AudioStreams = g.AudioPids.Count;
 				mp.m_AudioPid = g.AudioPids.Contains(g.AudioPid) ? g.AudioPid : g.AudioPids.Count > 0 ? g.AudioPids[0] : 0;
 				mp.m_IsSubtitlesPresent = g.SubtitlesPids.Count > 0;
@@ -249,7 +248,9 @@ namespace CPC.Engines.ProgEngine
 			g.Channel = chParams; g.Provider = provParams; g.ExtFields = extFields;
 			g.Source = FindSource(chParams, extFields);
 			ReadStreams(g, chParams);
-			g.ChannelID.m_DevID.All = (uint)Field(chParams, "m_ID.m_DevID.All"); g.ChannelID.m_TransponderID = Field(chParams, "m_ID.m_TransponderID"); g.ChannelID.m_SID = (ushort)Field(chParams, "m_ID.m_SID");
+			g.ChannelID.m_DevID.All = (uint)Field(chParams, "m_ID.m_DevID.All");
+			g.ChannelID.m_TransponderID = Field(chParams, "m_ID.m_TransponderID");
+			g.ChannelID.m_SID = (ushort)Field(chParams, "m_ID.m_SID");
 			g.FileName = null;
 			g.Paused = false;
 			g.Behind = TimeSpan.Zero;
