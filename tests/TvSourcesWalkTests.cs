@@ -154,6 +154,22 @@ namespace ElmeVexTests
 			Assert.Equal("a", ProvidersManager._m.StrictFindProviderForDeviceID(id).GetCaption());
 		}
 
+		// A playlist source turned off in TV Sources, OK in another source's dialog, then Cancel: the
+		// source is back with its url.
+		[Fact]
+		public void A_playlist_source_turned_off_keeps_its_url_through_another_dialogs_OK_and_Cancel()
+		{
+			TvSourcesDialogState._m.Init();
+			DeviceID id = AddIptvSource(Playlist("a", "Walk A")).GetDeviceID();
+			ProvidersManager._m.Save();
+			TvSourcesDialogState state = TvSourcesDialogState._m = new TvSourcesDialogState();
+			state.Init();
+			state.DisableDevice(id);
+			new ProvidersManager.MyProviderResultAction(null, null).Action(true);
+			state.Restore();
+			Assert.Equal(Playlist("a", "Walk A"), ((CustomListProvider)ProvidersManager._m.StrictFindProviderForDeviceID(id)).GetChannelListM3uUrl());
+		}
+
 		// A media server found by the network search is registered as a source of its own: the next
 		// start loads it again.
 		[Fact]

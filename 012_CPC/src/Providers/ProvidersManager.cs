@@ -76,7 +76,7 @@ namespace Providers
 
 		public void Save()
 		{
-			var ini = new ProvidersConfigFile();
+			var ini = ProvidersConfigFile.Load(File()); // a source turned off keeps its settings
 			foreach (var t in m_Types) t.Save(ini, t.GetDeviceID().All.ToString());
 			ini.Save(File());
 		}
