@@ -11,8 +11,10 @@ using Providers;
 using UIC.Actions;
 using UIC.Actions.MenuHotKeysActions;
 using UIC.AppWindows;
+using UIC.DialogPanels;
 using UIC.MenuModels;
 using UIC.MenuModels.TopMenus;
+using UIC.UIElementModels;
 using Xunit;
 
 namespace ElmeVex.Tests
@@ -26,6 +28,7 @@ namespace ElmeVex.Tests
 		static readonly FieldInfo DataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
 		readonly object m_OldDataPath = DataPath.GetValue(null);
 		readonly ProvidersManager m_OldSources = ProvidersManager._m;
+		readonly TvSourcesManager m_OldTvSources = TvSourcesManager._m;
 		readonly ChannelList m_OldList = ChannelList._m;
 		readonly ActionsManager m_OldActions = ActionsManager._m;
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -49,6 +52,7 @@ namespace ElmeVex.Tests
 			ActionsManager._m.Init();
 			ProvidersManager._m = new ProvidersManager(new PclFolderImp(m_Dir), null);
 			ProvidersManager._m.Load();
+			TvSourcesManager._m = new TvSourcesManager();
 			new ChannelList(ChannelList.GetDefaultChannelsPath()).Load(null, false, null);
 			string file = Path.Combine(m_Dir, "mylist.m3u");
 			File.WriteAllText(file, M3U);
@@ -63,6 +67,7 @@ namespace ElmeVex.Tests
 			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close();
 			DataPath.SetValue(null, m_OldDataPath);
 			ProvidersManager._m = m_OldSources;
+			TvSourcesManager._m = m_OldTvSources;
 			ChannelList._m = m_OldList;
 			ActionsManager._m = m_OldActions;
 			Directory.Delete(m_Dir, true);
@@ -119,6 +124,26 @@ namespace ElmeVex.Tests
 			{
 				ChListOptions._m.m_CurrentFavoriteBitIndex = old;
 			}
+		}
+
+		// Properties, OK: a guide link whose guide is not loaded in this run is kept.
+		[Fact]
+		public void Properties_OK_keeps_a_guide_link_whose_guide_is_not_loaded()
+		{
+			Node node = Channel("Sport Live");
+			node.Channel.m_EpgAlias = BaseTypes.EpgAlias.UnpackFromString("Unloaded Movies");
+			Assembly app = typeof(MainForm).Assembly;
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			if (UIC.PlatformDepended.API.Clipboard == null)
+				UIC.PlatformDepended.API.Clipboard = (UIC.PlatformDepended.IClipboard)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.WinFormsClipboard", true), true);
+			IGroup root = (IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
+			var imps = new DlgPanelInitParams { Node = node };
+			BaseDlgPanel page = DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.ChannelProperties, imps, null,
+				new UIElementModelsViewCreator(root, null, null), AppWindowsManager.MainWindow, false, 0), imps);
+			Assert.Equal(BaseDlgPanel.EResult.Normal, page.DoSelfOK(false));
+			Assert.Equal("Unloaded Movies", node.Channel.m_EpgAlias?.PackToString());
 		}
 
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.

@@ -806,6 +806,8 @@ namespace UIC.UIElementModels.ComboBox
       // sources exist and the control is hidden.
       _Aliases.Add(""); // "None" первый
       _Aliases.AddRange(EPG.EpgInstance.g_Relations.GetEpgAliases().ToArray());
+      // the channel's own link, also when its guide is not loaded: an unchanged drop-down keeps it
+      if (!_Aliases.Contains(GetValue())) _Aliases.Add(GetValue());
       CreateView(context, null);
       SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
 
