@@ -465,6 +465,21 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void With_subtitles_off_the_toolbar_drop_down_ticks_no_subtitles_track()
+		{
+			C.m_LngStreams = new[] { Stream(EStreamTypes.Subtitle, 211) };
+			Click(C);
+			EnginesSettings.bEnableSubtitles = false;
+			DesktopMenus(() => {
+				Type type = typeof(MainForm).Assembly.GetType("ElmeVex.MainFormParts.MainFormToolbar", true);
+				object toolbar = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { m_Form }, null);
+				var menu = new ContextMenuStrip();
+				type.GetMethod("UpdateAudioLanguagePopupMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolbar, new object[] { menu.Items, true });
+				Assert.False(((ToolStripMenuItem)menu.Items[0]).Checked);
+			});
+		}
+
+		[Fact]
 		public void Zoom_ratio_and_letterbox_keys_set_the_video_window_on_the_engine_and_in_the_channel()
 		{
 			Click(A);

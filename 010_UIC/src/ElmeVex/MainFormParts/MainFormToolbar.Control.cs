@@ -356,7 +356,7 @@ namespace ElmeVex.MainFormParts
             Channel ch = CurrentChannelStore.UI_GetCurrent_Channel();
             if (ch == null)
                 return false;
-            // current is an index into streams; the item at that position is shown checked.
+            // current is an index into streams; that item is checked (subtitles: only while they are on).
             int current; //текущая сохраненная аудиодорожка
             BaseEngine.AdditionStreamUrlCollection asc = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, GraphID.Current(), Tools.AdditionStreamUrlManager.EFilter.All);
             List<BaseEngine.StreamItem> streams = Tools.AudioTypes.GetAllAudioStreamsOfChannel(ch, asc, out current, is_subtitle, false);
@@ -372,7 +372,7 @@ namespace ElmeVex.MainFormParts
                 // The Tag both carries the stream for ChangeAudioStreamClick and marks the item
                 // for removal on the next rebuild.
                 menu_item.Tag = pair;
-                menu_item.Checked = (i2 == current);
+                menu_item.Checked = (i2 == current) && (!is_subtitle || EnginesSettings.bEnableSubtitles);
                 i2++;
             }
             return streams.Count > 0;
