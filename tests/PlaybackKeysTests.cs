@@ -104,5 +104,26 @@ namespace ElmeVexTests
 			CActionList._m.SendKey(Keys.Space, out handled);
 			Assert.False(g.IsPaused());
 		}
+
+		[Fact]
+		public void A_key_cleared_from_Mute_in_Bind_keys_no_longer_mutes_through_the_UIC_list()
+		{
+			string file = Path.Combine(_Dir, "mute.ts");
+			File.WriteAllBytes(file, new byte[188 * 100]);
+			Channel ch = new Channel(new ChannelID { m_DevID = new DeviceID(0, 9), m_SID = 82 }) { m_Caption = "Mute", m_Url = new Uri(file).AbsoluteUri };
+			Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+			CAction mute = CActionList._m.FindByAlias("Mute");
+			Keys old = mute.m_Key;
+			mute.m_Key = Keys.None;
+			try
+			{
+				CPC.Engines.Settings.CpcEnginesOptions.Mute = false;
+				bool handled;
+				CActionList._m.SendKey(Keys.M, out handled);
+				Assert.False(handled);
+				Assert.False(CPC.Engines.Settings.CpcEnginesOptions.Mute);
+			}
+			finally { mute.m_Key = old; }
+		}
 	}
 }

@@ -27,6 +27,8 @@ namespace ElmeVex.Actions
 	// variables
 
         public ArrayList m_Actions = new ArrayList();
+        // the keys of the default bindings (CreateList's, before Load)
+        readonly HashSet<Keys> m_DefaultKeys = new HashSet<Keys>();
 
         public SleepTimerClass m_SleepTimer = new SleepTimerClass();
 
@@ -47,6 +49,7 @@ namespace ElmeVex.Actions
                 // m_Actions front to back and takes the first hit, so if two actions share a key
                 // or RC code, the earlier one wins.
                 CreateList();
+                foreach (CAction w in m_Actions) m_DefaultKeys.Add(w.m_Key | w.m_KbModifer);
 
                 // ExecActionByName raises this event through the sync controller, so a named
                 // action ends up in SendRemoteControlKey with byActionName true, on the
@@ -320,7 +323,9 @@ namespace ElmeVex.Actions
                                 }
 		        }
 
-                        // third - the keys of the UIC action list (Space: Pause, media keys), as the UIC window hands them on
+                        // third - the keys of the UIC action list (Space: Pause, media keys), as the UIC window hands them on;
+                        // not a default key no binding takes now: the user took it off in Bind keys
+                        if (m_DefaultKeys.Contains(key | modifers)) return false;
                         handled = UIC.Actions.ActionsManager._m.TryExecuteByKeycode(bc.KeyConvertor.ToCPC(key | modifers), true, CPC.Engines.Main.IsAnyPlayback());
                         return handled;
 		}
