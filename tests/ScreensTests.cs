@@ -197,6 +197,21 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Snapshot_into_a_folder_that_cant_be_made_fails_as_the_action_reports_it()
+		{
+			OpenFile("noshot.ts");
+			string old = EnginesSettings.Record.m_ScreenShortsFolder;
+			File.WriteAllText(Path.Combine(_Dir, "plain"), "");
+			EnginesSettings.Record.m_ScreenShortsFolder = Path.Combine(_Dir, "plain", "shots");
+			try {
+				// F11: the engine writes no picture, the action says so
+				Assert.False((bool)CActionList._m.FindByAlias("ScreenShot").Execute(""));
+			} finally {
+				EnginesSettings.Record.m_ScreenShortsFolder = old;
+			}
+		}
+
+		[Fact]
 		public void PIP_is_refused_by_the_licence_check_and_ChNew_opens_a_channel_in_a_second_graph()
 		{
 			OpenFile("pip.ts");

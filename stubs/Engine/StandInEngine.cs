@@ -381,13 +381,14 @@ namespace CPC.Engines.ProgEngine
 		public override string EnAPI_Graph_CreateScreenShot(GraphID graphID, string fname)
 		{
 			// Nothing is decoded: the picture shown is a blank frame of the video size (720x576
-			// while no size was reported), written as the BMP the program asks for.
+			// while no size was reported), written as the BMP the program asks for; a file that can't
+			// be written gives no name, as an engine reports a failed shot.
 			GraphState g = Find(graphID);
 			if (g == null || g.Source == null) return null;
 			using (System.Drawing.Bitmap frame = new System.Drawing.Bitmap(g.Width > 0 ? g.Width : 720, g.Height > 0 ? g.Height : 576))
 			{
 				using (System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(frame)) gr.Clear(System.Drawing.Color.Black);
-				frame.Save(fname, System.Drawing.Imaging.ImageFormat.Bmp);
+				try { frame.Save(fname, System.Drawing.Imaging.ImageFormat.Bmp); } catch (Exception) { return null; }
 			}
 			return fname;
 		}
