@@ -293,6 +293,42 @@ namespace ElmeVexTests
 		}
 
 		[Fact]
+		public void A_playlist_re_read_on_a_worker_makes_the_window_s_tab_pages_on_the_window_s_thread()
+		{
+			FieldInfo dataPath = typeof(Tools.MyFolders).GetField("_DataPath", BindingFlags.NonPublic | BindingFlags.Static);
+			object oldPath = dataPath.GetValue(null);
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			dataPath.SetValue(null, new PclFolderImp(dir));
+			BaseTypes.ISyncController old = PEMain.st.InitParameters.SyncController;
+			try
+			{
+				using (MainForm f = Start())
+				{
+					var tabs = (SkinTabControl)typeof(MainForm).GetField("ChannelsTabControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+					_ = f.Handle; _ = tabs.Handle;
+					PEMain.st.InitParameters.SyncController = f; // as Program.Main
+					var list = new ChannelListWF(tabs, ChannelList.GetDefaultChannelsPath());
+					list.Load(null, false, null);
+					list.AddNewTree(new ChannelTree(), "shown.txt", true);
+					var threads = new List<System.Threading.Thread>();
+					tabs.ControlAdded += (s, e) => threads.Add(System.Threading.Thread.CurrentThread);
+					// as a playlist's update task (Help→Update) imports its channels on the task manager's thread
+					var worker = System.Threading.Tasks.Task.Run(() => list.ImportChannels(new ImportChannelsParams(new List<BaseTypes.Channel>())));
+					while (!worker.Wait(10)) Application.DoEvents();
+					Assert.NotEmpty(threads);
+					Assert.All(threads, t => Assert.Same(System.Threading.Thread.CurrentThread, t));
+				}
+			}
+			finally
+			{
+				PEMain.st.InitParameters.SyncController = old;
+				dataPath.SetValue(null, oldPath);
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
 		public void A_click_on_the_equalizer_button_shows_the_equalizer_panel_and_the_next_hides_it()
 		{
 			using (MainForm f = Start())

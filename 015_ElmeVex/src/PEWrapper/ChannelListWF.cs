@@ -71,6 +71,7 @@ namespace ElmeVex.PEWrapper
 
         public override void RefreshChannelLists(ImportChannelsParams _params)
         {
+            if (m_TabControl.InvokeRequired) { CPC.PlatformDepended.Sync.UIRun(() => RefreshChannelLists(_params)); return; } // a playlist re-read on a worker: the pages are the window's
             // This is read before the pages are cleared, because the tree control still holds the
             // old source tree at this point.
             ChannelTree curTree = GetCurrentTree();
