@@ -154,8 +154,8 @@ namespace ElmeVexTests
 			Assert.Equal("a", ProvidersManager._m.StrictFindProviderForDeviceID(id).GetCaption());
 		}
 
-		// A playlist source turned off in TV Sources, OK in another source's dialog, then Cancel: the
-		// source is back with its url.
+		// A playlist source turned off in TV Sources, a new source added (its dialog's OK), then Cancel:
+		// the source is back with its url (the new one took no id whose settings are kept).
 		[Fact]
 		public void A_playlist_source_turned_off_keeps_its_url_through_another_dialogs_OK_and_Cancel()
 		{
@@ -165,7 +165,7 @@ namespace ElmeVexTests
 			TvSourcesDialogState state = TvSourcesDialogState._m = new TvSourcesDialogState();
 			state.Init();
 			state.DisableDevice(id);
-			new ProvidersManager.MyProviderResultAction(null, null).Action(true);
+			Assert.NotEqual(id.All, AddIptvSource(Playlist("b", "Walk B")).GetDeviceID().All);
 			state.Restore();
 			Assert.Equal(Playlist("a", "Walk A"), ((CustomListProvider)ProvidersManager._m.StrictFindProviderForDeviceID(id)).GetChannelListM3uUrl());
 		}

@@ -81,6 +81,9 @@ namespace Providers
 			ini.Save(File());
 		}
 
+		/// <summary>Whether providers.ini keeps settings for the id (also of a source turned off).</summary>
+		public bool HasSettings(DeviceID id) { return ProvidersConfigFile.Load(File()).HasSection(id.All.ToString()); }
+
 		public List<ProviderType> GetProviderTypes() { return m_Types; }
 
 		public List<Provider> GetProviders() { return GetProviders(EGetProvidersType.All); }
