@@ -50,6 +50,7 @@ public class CEpgCacheClass
 
   public bool Init(Form main_wnd)
   {
+    m_MainForm = main_wnd;
     EpgStorage._m.Init(main_wnd);
     
     return true;
