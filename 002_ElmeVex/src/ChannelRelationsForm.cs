@@ -501,14 +501,14 @@ namespace ElmeVex
 
 			int chIndex = ProgDVBChannelsCombo.SelectedIndex;
 
-			// Index 0 deletes the relation, index 1 keeps it with a null channel, any other index
+			// Index 0 deletes the relation, index 1 keeps it with a null channel, a higher index
 			// maps to that combo channel; this must mirror the three cases in
 			// PrepareXmlTVChannelsLvItem.
 			if(chIndex == 0)
 				m_chRel.Remove(lvi.Text);
 			else if(chIndex == 1)
 				m_chRel[lvi.Text] = null;
-			else
+			else if(chIndex > 1)
 				m_chRel[lvi.Text] = ((ProgDVBChannelItem)ProgDVBChannelsCombo.Items[chIndex]).m_channel;
 
 			// Inverse of the index mapping in PrepareXmlTVChannelsLvItem: index 15 stores
