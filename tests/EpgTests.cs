@@ -208,6 +208,43 @@ namespace ElmeVex.Tests
 			}
 		}
 
+		// A guide event read from the stream while the guide window's List view is open keeps the selected event selected.
+		[Fact]
+		public void The_selected_event_in_the_guide_list_stays_selected_when_an_earlier_event_arrives()
+		{
+			BaseEpgRender list = View(OpenGuideWindow(), "ListViewButton");
+			Assert.True(list.FindText("Late film", true, false));
+			EpgChannel one = EpgInstance.MainStorage.Find(list.GetCurrentEpgChannel().OrigenalChannel.m_ID);
+			EpgEvent early = one.Events[0].Clone();
+			early.UtcTime = m_Hour.AddHours(-1);
+			EpgInstance.MainStorage.AddNewEIT(one.OrigenalChannel, early, false);
+			Application.DoEvents();
+			Assert.Equal("Late film", list.GetCurrentEpgEvent().GetDefaultCaption());
+		}
+
+		// The OSD guide list, opened with the EPG key and closed, is no longer told of guide changes.
+		[Fact]
+		public void The_closed_OSD_guide_list_no_longer_listens_to_the_guide()
+		{
+			COSDManager osd = COSDManager.manager;
+			string old = EPG.UIForms.CommonFunctions.Ini.ReadString("EPGRender", "Render", "");
+			osd.ShowEpgDialog += osd.ShowOsdEpg;
+			try
+			{
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", ((int)ERender.EpgCaptionsList).ToString());
+				CActionList._m.FindByAlias("EPG").Execute("");
+				Assert.True(osd.osdEPGList.IsVisible);
+				osd.osdEPGList.Hide();
+			}
+			finally
+			{
+				osd.ShowEpgDialog -= osd.ShowOsdEpg;
+				EPG.UIForms.CommonFunctions.Ini.WriteString("EPGRender", "Render", old);
+			}
+			var handlers = (Delegate)typeof(EpgDataStorage).GetField("DataChangedEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EpgInstance.MainStorage);
+			Assert.DoesNotContain(handlers == null ? new Delegate[0] : handlers.GetInvocationList(), d => d.Target is OSDEpgListForm);
+		}
+
 		/// <summary>The dialog panels the desktop is asked to raise.</summary>
 		class Popups
 		{

@@ -29,15 +29,15 @@ namespace EPG.UI
             }
         }
         /// <summary>
-        /// Orders rows by time. Event rows use their UTC start and date headers use the DateTime
-        /// stored in Tag.
+        /// Orders rows by time. Event rows use their UTC start and date headers use the local
+        /// DateTime stored in Tag, converted to UTC.
         /// </summary>
         private class IItemTelecastComparer : IComparer<ListViewItemEx>
         {
             public int Compare(ListViewItemEx i1, ListViewItemEx i2)
             {
-                DateTime t1 = i1.Tag is EpgEvent ? ((EpgEvent)i1.Tag).UtcTime : (DateTime)i1.Tag;
-                DateTime t2 = i2.Tag is EpgEvent ? ((EpgEvent)i2.Tag).UtcTime : (DateTime)i2.Tag;
+                DateTime t1 = i1.Tag is EpgEvent ? ((EpgEvent)i1.Tag).UtcTime : ((DateTime)i1.Tag).ToUniversalTime();
+                DateTime t2 = i2.Tag is EpgEvent ? ((EpgEvent)i2.Tag).UtcTime : ((DateTime)i2.Tag).ToUniversalTime();
                 return t1.CompareTo(t2);
 
             }
@@ -372,7 +372,7 @@ namespace EPG.UI
             {
                 int cur = 0;
                 while (cur < items.Count && !items[cur].Selectable) cur++;
-                if (cur >= 0 && items.Count > 0)
+                if (cur < items.Count)
                 {
                     view.SelectedIndices.Add(cur);
                     MyEnsureVisible(view, cur);
@@ -592,6 +592,10 @@ namespace EPG.UI
                     telecastList.VirtualListSize = m_telecastItems.Count;
                     SetColumnWidths(telecastList);
                 }
+                if (chSelIndex != selChannelIndex && chSelIndex >= 0)
+                    channelListView.SelectedIndices.Add(chSelIndex);
+                else if (tSelIndex != selTelecastIndex && tSelIndex >= 0)
+                    telecastList.SelectedIndices.Add(tSelIndex);
             }
             if (m_autoChannelListWidth)
                 channelListView.Width = Math.Min(Math.Max(channelListView.Columns[0].Width + 10, 150), ClientSize.Width / 2);
@@ -603,12 +607,14 @@ namespace EPG.UI
         /// </summary>
         protected void RefreshChannels(EpgDataChangedEventArgs e, Graphics g, ref int chSelIndex, ref int tSelIndex)
         {
+            ListViewItemEx chSelItem = chSelIndex >= 0 ? ChannelList.Channels[chSelIndex] : null;
             var proc_item = ChannelList.GetOrCreateItem(((ChannelID)e.ChannelID), g);
+            if (chSelItem != null) chSelIndex = ChannelList.Channels.IndexOf(chSelItem);
             if (proc_item == null) return;
             
-            if (channelListView.SelectedIndices.Count > 0)
+            if (chSelIndex >= 0)
             {
-                int cSelIndex = (int)channelListView.SelectedIndices[0];
+                int cSelIndex = chSelIndex;
                 ListViewItemEx cSelItem = ChannelList.Channels[cSelIndex];
                 if (proc_item == cSelItem)
                 {
@@ -631,8 +637,8 @@ namespace EPG.UI
                             if (pos > 0)
                             {
                                 ListViewItemEx prev = m_telecastItems[pos - 1];
-                                DateTime prevDate = prev.Tag is EpgEvent ? ((EpgEvent)prev.Tag).UtcTime : (DateTime)prev.Tag;
-                                DateTime thisDate = ((EpgEvent)e.Event).UtcTime;
+                                DateTime prevDate = prev.Tag is EpgEvent ? ((EpgEvent)prev.Tag).UtcTime.ToLocalTime() : (DateTime)prev.Tag;
+                                DateTime thisDate = ((EpgEvent)e.Event).UtcTime.ToLocalTime();
                                 if (prevDate.Year == thisDate.Year && prevDate.Month == thisDate.Month && prevDate.Day == thisDate.Day)
                                     createDateHeader = false;
                             }
@@ -643,9 +649,10 @@ namespace EPG.UI
                             if (tSelIndex >= pos) tSelIndex++;
                             if (createDateHeader)
                             {
-                                // This header uses the UTC date, while CreateTelecastList builds
-                                // its headers from local time.
-                                m_telecastItems.Insert(pos, CreateItem(new DateTime(((EpgEvent)e.Event).UtcTime.Year, ((EpgEvent)e.Event).UtcTime.Month, ((EpgEvent)e.Event).UtcTime.Day), g));
+                                // This header uses the local date, like the headers
+                                // CreateTelecastList builds.
+                                DateTime localDate = ((EpgEvent)e.Event).UtcTime.ToLocalTime();
+                                m_telecastItems.Insert(pos, CreateItem(new DateTime(localDate.Year, localDate.Month, localDate.Day), g));
                                 if (tSelIndex >= pos) tSelIndex++;
                             }
                         }

@@ -65,6 +65,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		readonly List<Item> m_Items = new List<Item>();
 		int m_ChItem = -1;
 		int m_Ev = -1;
+		EpgEvent m_SelEv;
 		int m_FirstItem, m_FirstEv;
 		List<SchedulerTimeInterval> m_Scheduler = new List<SchedulerTimeInterval>();
 		readonly List<KeyValuePair<Rectangle, int>> m_EvRects = new List<KeyValuePair<Rectangle, int>>();
@@ -138,6 +139,8 @@ namespace ElmeVex.UiEpg.EpgRenderers
 				m_Ev = -1;
 				m_FirstEv = 0;
 			}
+			else if (m_Ev >= 0 && m_SelEv != null)
+				m_Ev = EventAt(sel, m_SelEv.UtcTime);
 			m_FirstItem = Math.Max(0, Math.Min(m_FirstItem, m_Items.Count - 1));
 			LoadScheduler();
 			Invalidate();
@@ -249,7 +252,8 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			if (chChanged || ev >= 0 && (ev < m_FirstEv || m_EvRects.Count == 0)) m_FirstEv = Math.Max(0, ev);
 			else if (ev >= 0 && m_EvRects.Count > 0 && ev > m_EvRects[m_EvRects.Count - 1].Value - 1) m_FirstEv = Math.Max(0, ev - Math.Max(0, m_EvRects.Count - 2));
 			Invalidate();
-			RaiseSelectionChangedEvent(GetCurrentEpgEvent());
+			m_SelEv = GetCurrentEpgEvent();
+			RaiseSelectionChangedEvent(m_SelEv);
 		}
 
 		void StepChannel(int d)
