@@ -1083,10 +1083,10 @@ namespace ElmeVex
 											break;
 										}
 									}
-									// An event ending after this telecast's start may still cover
+									// An event starting after this telecast's end may still cover
 									// later telecasts, so the scan stops here and keeps schedPos
 									// for the next row.
-									if (sEvent.m_FinishTime > tcData.m_Time)
+									if (sEvent.m_StartTime > tcData.m_Time+tcData.m_Duration)
 										break;
 								}
 							}
