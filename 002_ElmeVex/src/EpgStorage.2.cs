@@ -578,7 +578,7 @@ namespace ElmeVex
 					// index and the same skip rules, so every programme refers to a written
 					// channel.
 					sw.WriteLine("  <channel id=\"{0}\">", i);
-					sw.WriteLine("    <display-name>{0}</display-name>", ToWeb(ch.m_Caption));
+					sw.WriteLine("    <display-name>{0}</display-name>", System.Security.SecurityElement.Escape(ch.m_Caption));
 					sw.WriteLine("  </channel>");
 				}
 				sw.WriteLine("");
@@ -601,11 +601,11 @@ namespace ElmeVex
 
 						foreach (Iso639Codec.Iso639Code lang in data.m_Text.Keys)
 						{
-							sw.WriteLine("    <title lang=\"{0}\">{1}</title>", lang.ToIso639_2(), ToWeb(((EpgTelecastData.EpgTelecastText)data.m_Text[lang]).m_Caption));
+							sw.WriteLine("    <title lang=\"{0}\">{1}</title>", lang.ToIso639_2(), System.Security.SecurityElement.Escape(((EpgTelecastData.EpgTelecastText)data.m_Text[lang]).m_Caption));
 						}
 						foreach (Iso639Codec.Iso639Code lang in data.m_Text.Keys)
 						{
-							sw.WriteLine("    <desc lang=\"{0}\">{1}</desc>", lang.ToIso639_2(), ToWeb(((EpgTelecastData.EpgTelecastText)data.m_Text[lang]).m_Description));
+							sw.WriteLine("    <desc lang=\"{0}\">{1}</desc>", lang.ToIso639_2(), System.Security.SecurityElement.Escape(((EpgTelecastData.EpgTelecastText)data.m_Text[lang]).m_Description));
 						}
 
 						sw.WriteLine("  </programme>");
