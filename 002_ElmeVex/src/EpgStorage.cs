@@ -557,6 +557,9 @@ namespace ElmeVex
             // never produced. Double quotes become two single quotes, which the last step then
             // turns into "&#039;&#039;".
             return s.
+                Replace("&", "&amp;").
+                Replace("<", "&lt;").
+                Replace(">", "&gt;").
                 Replace(Environment.NewLine, "<br>").
                 Replace("\r", "<br>").
                 Replace(Environment.NewLine + Environment.NewLine, "<p>").
