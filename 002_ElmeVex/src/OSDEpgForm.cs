@@ -224,7 +224,10 @@ namespace ElmeVex
 
 		private void OSDEpgForm_FormClosed(object sender, FormClosedEventArgs e)
 		{
+			m_timer.Stop();
+			m_timer.Dispose();
 			EpgStorage sotrage = EpgStorage._m;
+			sotrage.DataChangedEvent -= new EpgStorage.EpgDataChangedEvent(OnUpdateEpgEvent);
 			sotrage.Enable(false);
 		}
 
