@@ -203,6 +203,7 @@ namespace ElmeVex
         {
             // Disables the storage enabled in Load.
             EpgStorage.Instance.Enabled = false;
+            EpgStorage.Instance.DataChangedEvent -= new EpgStorage.EpgDataChangedEvent(OnEpgDataChanged);
         }
     }
 }

@@ -289,6 +289,7 @@ namespace ElmeVex
 
         private void OSDEpgListForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            EPG.EpgInstance.MainStorage.DataChangedEvent -= new EPG.Data.EpgDataChangedEvent(OnUpdateEpgEvent);
         }
 
         private void OSDEpgListForm_Shown(object sender, EventArgs e)
