@@ -38,17 +38,20 @@ namespace ElmeVex
 
         private void OnShownForm(object sender, EventArgs e)
         {
-			// Only actions flagged as scheduler actions are listed; the first is preselected,
-			// which fails if there are none.
+			// Only actions flagged as scheduler actions are listed; the event's saved command, or
+			// else the first, is preselected, which fails if there are none.
 			EventCommand.Items.Clear();
+			int selIndex = 0;
 			foreach (AppAction act in AppActions._m.m_Actions)
 			{
 				if (act.IsSchedulerAction())
 				{
+					if (act.GetSaveName() == m_Event.m_Command)
+						selIndex = EventCommand.Items.Count;
 					EventCommand.Items.Add(act.GetCaption());
 				}
 			}
-			EventCommand.SelectedIndex = 0;
+			EventCommand.SelectedIndex = selIndex;
 
 			EventDate.Value = m_Event.m_Time;
 			EventTime.Value = m_Event.m_Time;
