@@ -362,9 +362,8 @@ namespace ElmeVex
                    // tuner is free.
                    if (CSchedulerClass.m_TunerCount > 1 && isDifferentFeFrequency)
                        isIntersect = CSchedulerClass._m.GetFreeTunerCount() <= 0;
-                   // In a do-while, continue jumps to the condition; FindEv is not null, so the
-                   // same search runs again and finds the same event.
-                   if (!isIntersect) continue;
+                   // A free tuner can take the other channel, so the recording is kept as it is.
+                   if (!isIntersect) break;
                    MessageBox.Show(GlobalGui.Strings.GetString("IntersectMessage") + "\n" + FindEv.ToString(), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                    break;
                }
