@@ -105,7 +105,7 @@ namespace ElmeVex {
                                                       "VST" // Asia/Phnom_Penh
         };
         protected static string[] TimeZoneValues = {
-                                                       "+1000", // Asia/Tokyo
+                                                       "+0900", // Asia/Tokyo
                                                        "+0930", "+0930", // Australia/Darwin
                                                        "+1000", "+1000", "+1000", "+1000", // Australia/Sydney
                                                        "-0300", // America/Sao_Paulo
