@@ -82,9 +82,9 @@ namespace ElmeVex
 
     protected void ProcessFile(string fileName)
     {
-      // A non-.jtv path goes to the JTV reader when CSchedulerClass accepts its directory;
+      // A .jtv path goes to the JTV reader when CSchedulerClass accepts its directory;
       // everything else is treated as a file mask for XmlTV files.
-      if (System.IO.Path.GetExtension(fileName) != ".jtv" && CSchedulerClass.IsValidExtension(System.IO.Path.GetDirectoryName(fileName)))
+      if (System.IO.Path.GetExtension(fileName) == ".jtv" && CSchedulerClass.IsValidExtension(System.IO.Path.GetDirectoryName(fileName)))
       {
         try
         {
@@ -174,8 +174,8 @@ namespace ElmeVex
             objShell,
             new object[] { folderName });
 
-          Type target = Type.GetTypeFromProgID("Scripting.FileSystemObject");
-          object obj3 = target.InvokeMember("GetFile",
+          Type target = opt1.GetType();
+          object obj3 = target.InvokeMember("Items",
             System.Reflection.BindingFlags.InvokeMethod,
             null,
             opt1,
@@ -309,8 +309,8 @@ namespace ElmeVex
             }
             else
             {
-              // The data is decoded as ASCII, so any byte above 127 turns into '?'.
-              string s = System.Text.Encoding.ASCII.GetString(data);
+              // The data is decoded as UTF-8.
+              string s = System.Text.Encoding.UTF8.GetString(data);
               XmlTV xmltv = XmlTV.FromString(s);
               if (xmltv.IsValid)
               {
