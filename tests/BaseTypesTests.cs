@@ -37,6 +37,13 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_channel_id_text_with_too_few_numbers_after_dev_is_refused()
+		{
+			// Tuner type, sid and ott must follow " dev "; here the ott is missing.
+			Assert.False(new ChannelID().PutFromString("{1234,5678901234,0 dev 12,345}"));
+		}
+
+		[Fact]
 		public void The_channel_clock_follows_a_timeshift_view_time_and_comes_back_to_live()
 		{
 			DateTime tenMinutesAgo = DateTime.UtcNow.AddMinutes(-10);

@@ -34,7 +34,7 @@ namespace BaseTypes
             [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return (All & 0x80000000) == 0; }
             [param: MarshalAsAttribute(UnmanagedType.U1)]
-            set { All = (All & 0xFFFF7FFF) | (uint)(value ? 0x8000 : 0); }
+            set { All = (All & 0x7FFFFFFFu) | (value ? 0u : 0x80000000u); }
         }
 
         public ushort SubID
@@ -51,9 +51,8 @@ namespace BaseTypes
 
         public int Compare(DeviceID dev)
         {
-            // Unsigned difference cast to int. IDs far apart wrap around and can give the wrong
-            // sign.
-            return (int)(All - dev.All);
+            // Unsigned comparison, so the sign is correct for any two IDs.
+            return All.CompareTo(dev.All);
         }
 
         [return: MarshalAsAttribute(UnmanagedType.U1)]
@@ -333,9 +332,10 @@ namespace BaseTypes
                     uint sid  = 0;
 
                     // The text after " dev " must hold at least three comma-separated numbers: the
-                    // tuner type, the sid and ott. With fewer parts, indexing second[1] or
-                    // second[2] throws instead of returning false.
+                    // tuner type, the sid and ott. With fewer parts, parsing returns false.
                     string[] second = line.Substring(devindex + devstr.Length, closeindex - (devindex + devstr.Length)).Split(ottseparator);
+                    if (second.Length < 3)
+                        return false;
                     if (!(uint.TryParse(second[0], out type)))
                         return false;
                     if (!(uint.TryParse(second[1], out sid)))
