@@ -309,7 +309,7 @@ namespace BaseTypes
             br.Write((sbyte)0);
             // Inverse of the 30-minute step in Read. Fractions are truncated and negative shifts
             // wrap into the low byte, which Read sign-extends back.
-            br.Write((byte)((uint)(channel.m_EpgShift.TotalMinutes / 30.0d) & 0xFF));
+            br.Write((byte)((int)(channel.m_EpgShift.TotalMinutes / 30.0d) & 0xFF));
             br.Write(channel.m_SubChannelID);
             br.Write((uint)channel.m_ChannelNumber);
 
