@@ -13,7 +13,7 @@ namespace CPC.Actions
         public BrightnessMinus()
         {
             this._BindKey_User = MyKeycode.BrightnessDown;
-            this._RcKey = "Brightness+";
+            this._RcKey = "Brightness-";
         }
 
         public override string GetCaption()
