@@ -543,9 +543,9 @@ namespace CPC.Actions
 			}
 
 			bool bBackup;
-			// bBackup is true for every panel mode, because no mode equals all three values at
-			// once, so the EPG mode always comes from EpgGridSettings.
-			bBackup = (vpm != EVideoPanelMode.Video2) || (vpm != EVideoPanelMode.RadioOnRight) || vpm != EVideoPanelMode.RadioOnTop2;
+			// bBackup is false only for the radio-on-top layout, which gets its own EPG mode; every
+			// other mode takes the EPG mode from EpgGridSettings.
+			bBackup = vpm != EVideoPanelMode.RadioOnTop2;
 
 			CpcApi.UICOwner.GetMainActivityApi().IUIMainApi_SwitchMode(ELeftPanelMode.ChannelList_EPG, bBackup ? EpgGridSettings.EpgMode : EVideoPanelMode.RadioOnTop2EPG, null);
 		}
