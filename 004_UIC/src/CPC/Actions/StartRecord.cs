@@ -12,7 +12,7 @@ namespace CPC.Actions
         protected virtual bool IsDownloadMode() { return false; }
 
         public override string GetCaption() { return Loc.g.GetString("Action_StartRecord"); }
-        public override EAction GetID() { return EAction.mkRecordStart; }
+        public override EAction GetID() { return EAction.StartRecord; }
         public override EActionType GetActionType() { return EActionType.Media; }
         public override string GetECommandString() { return "StartRecord"; }
 
