@@ -96,9 +96,9 @@ namespace CPC.Customization
                 ch.m_Ratio = new BaseTypes.Ratio(16, 9);
                 // This is an exact, case-sensitive match on the folder name, unlike the
                 // blocked-set test above.
-                if (ch.m_FolderName == "Sports Pass")
+                if (ch.m_FolderName == "Sports Pass" && ch.m_Caption != null)
                 {
-                    // A "Sports Pass" channel with a null caption would throw here.
+                    // A "Sports Pass" channel with a null caption is skipped by the test above.
                     var s = ch.m_Caption.ToLower();
                     // Only the first word of the caption is kept, so "NBA Finals 2" gives "nba"; a
                     // caption without a space is used whole.
