@@ -58,7 +58,8 @@ namespace CPC.Helpers
             }
 
             SetChannelLetterBox(channel.m_LetterBox);
-            SetFromERatio2(channel.m_Ratio, ERatioSource.ChannelProperties);
+            if (!channel.m_Ratio.IsAutoOrUnknow || GlobalUI.DefaultRatio.IsAutoOrUnknow)
+                SetFromERatio2(channel.m_Ratio, ERatioSource.ChannelProperties);
         }
 
         public void SetFromERatio2(Ratio ratio, ERatioSource source)

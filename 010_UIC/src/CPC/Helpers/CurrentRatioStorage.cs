@@ -67,7 +67,8 @@ namespace CPC.Helpers
       else
       {
         SetChannelLetterBox(channel.m_LetterBox);
-        SetFromERatio2(channel.m_Ratio, ERatioSource.ChannelProperties);
+        if (!channel.m_Ratio.IsAutoOrUnknow || GlobalUI.DefaultRatio.IsAutoOrUnknow)
+          SetFromERatio2(channel.m_Ratio, ERatioSource.ChannelProperties);
       }
     }
     #endregion
