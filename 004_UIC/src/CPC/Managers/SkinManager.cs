@@ -154,7 +154,7 @@ namespace CPC.Managers {
                             bRes = MyFileFunctions.ExtractZip(archive, strDestDir);
                     }
                 }
-                catch {}
+                catch { bRes = false; }
             }
             return bRes;
         }

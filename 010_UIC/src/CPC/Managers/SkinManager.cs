@@ -151,7 +151,7 @@ namespace CPC.Managers
 
 
                 }
-                catch { }
+                catch { res = false; }
             }
             return res;
 
