@@ -198,8 +198,14 @@ namespace CPC.PEWrapper
       System.Threading.ManualResetEvent Event = new System.Threading.ManualResetEvent(false);
       CpcApi.Owner.Threads_UIRun(delegate()
         {
-          method.DynamicInvoke(args);
-          Event.Set();
+          try
+          {
+            method.DynamicInvoke(args);
+          }
+          finally
+          {
+            Event.Set();
+          }
         });
       Event.WaitOne();
       Event.WaitOne();
