@@ -75,8 +75,13 @@ namespace CPC.PEWrapper
 
         public void CydanorOptionsTvDlg(ProvidersEngine.MyDialogOwner owner, Providers.OTTBase.OTTBaseProviderType prov, string err, ProvidersEngine.DialogResultAction resultAction)
         {
-            // prov is dereferenced before the null check below, so a null prov throws here; the
-            // check only guards the type test.
+            // A null prov declines at once with false; the later null check only guards the
+            // type test.
+            if (prov == null)
+            {
+                resultAction.Action(false);
+                return;
+            }
             CPC.UI.MenuPanelInitParams p = new CPC.UI.MenuPanelInitParams(prov.GetTvProvider(), resultAction);
             p.ErrorText = err;
             // Xtream Codes sources get the custom panel only when the CustomTVSources default is
