@@ -33,13 +33,18 @@ namespace CPC.PEWrapper
                 return;
             }
             // Blocks the caller until the delegate has run on the UI thread. Calling this from the
-            // UI thread itself would wait forever, and if the delegate throws, Set is never
-            // reached.
+            // UI thread itself would wait forever. Set runs even if the delegate throws.
             ManualResetEvent Event = new ManualResetEvent(false);
             Owner.Threads_UIRun(() =>
             {
-                method.DynamicInvoke(args);
-                Event.Set();
+                try
+                {
+                    method.DynamicInvoke(args);
+                }
+                finally
+                {
+                    Event.Set();
+                }
             });
 
             Event.WaitOne();
