@@ -172,5 +172,115 @@ namespace ElmeVex.Tests
 			Assert.False(state.IsSearching);
 			Assert.Equal(4, lists.GetCurrentTree().Enums_GetAllChannelsNodes().Count);
 		}
+
+		[Fact]
+		public void Picking_another_list_while_searching_and_then_clearing_the_digits_shows_the_picked_list()
+		{
+			var lists = new UiChannelList(new PclFolderImp(Path.Combine(DataDir, "Channels")));
+			var first = new ChannelTree();
+			var news = new NodesCollection();
+			news.Add(Ch(12, "News"));
+			first.Nodes.Add(new Node("Digital", news));
+			lists.AddNewTree(first, "first.txt", false);
+			var second = new ChannelTree();
+			var kids = new NodesCollection();
+			kids.Add(Ch(7, "Kids"));
+			second.Nodes.Add(new Node("Cable", kids));
+			lists.AddNewTree(second, "second.txt", false);
+			Assert.True(lists.SelectList("first.txt"));
+			var state = AppWindowsManager.MainWindow.ChannelListState;
+
+			// Digits typed on a channel of the first list (searching that list only), then the second
+			// list picked, then the digits cleared.
+			state.Set2(first.RootNode.Nodes[0].Nodes[0], false, false);
+			bool all = UIC.Options.bSearchInAllLists;
+			UIC.Options.bSearchInAllLists = false;
+			try
+			{
+				bool set;
+				state.OnSearchOrNull("12", true, out set);
+				Assert.True(lists.SelectList("second.txt"));
+				state.OnSearchOrNull("", true, out set);
+				Assert.Same(second, lists.GetCurrentTree());
+			}
+			finally
+			{
+				UIC.Options.bSearchInAllLists = all;
+			}
+		}
+
+		[Fact]
+		public void A_quick_second_press_of_a_volume_key_undoes_the_first_step()
+		{
+			ActionsManager am = ActionsManager._m;
+			am.Init();
+			// the key bound to Volume down (another test of this class binds it anew)
+			MyKeycode key = am.FindByAlias(ECommandStrings.VolumeDown).BindUserKey;
+			// the program's sounds (the time-shift step of the double press beeps: nothing plays here)
+			var sounds = UIC.PlatformDepended.API.UiSounds;
+			if (sounds == null) UIC.PlatformDepended.API.UiSounds = (UIC.PlatformDepended.IUiSounds)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.GuiUiSounds", true), true);
+			UIC.Options.bDoubleClickVolumeButtonsToSwitch = true;
+			try
+			{
+				Audio._m.ProgDVBSetVolume(50, false);
+				Assert.True(am.TryExecuteByKeycode(key, true, true));
+				Assert.Equal(45, Audio._m.VolumeRaw);
+				// The second press within 400 ms is the double press: the level goes back.
+				Assert.True(am.TryExecuteByKeycode(key, true, true));
+				Assert.Equal(50, Audio._m.VolumeRaw);
+			}
+			finally
+			{
+				UIC.Options.bDoubleClickVolumeButtonsToSwitch = false;
+				UIC.PlatformDepended.API.UiSounds = sounds;
+			}
+		}
+
+		[Fact]
+		public void OK_on_a_first_time_tip_runs_the_callers_follow_up()
+		{
+			AppWindow w = AppWindowsManager.MainWindow;
+			DlgPanelInitParams shown = null;
+			AppWindow.SwitchModeHookHandler hook = (ref ELeftSideMode l, ref UIC.RightSide.ERightSideMode r, DlgPanelInitParams p) => { if (l == ELeftSideMode.MessageBox) shown = p; return true; };
+			w.SwitchModeHook += hook;
+			try
+			{
+				bool ran = false;
+				CPC.UI.TooltipsManager._m.OnEvent(w, CPC.UI.TooltipsManager.EID.AskNumberUsing, delegate { ran = true; });
+				Assert.NotNull(shown);
+				// The message box runs its OK event when OK is pressed.
+				Assert.NotNull(shown.PopupOKEvent);
+				shown.PopupOKEvent();
+				Assert.True(ran);
+			}
+			finally
+			{
+				w.SwitchModeHook -= hook;
+			}
+		}
+
+		[Fact]
+		public void Resizing_the_menu_beside_no_panel_keeps_the_stored_width_of_the_other_menus()
+		{
+			AppWindow w = AppWindowsManager.MainWindow;
+			var widths = new UIC.Managers.MenuWidthCollection();
+			widths.Load(UIC.Options.OsIni);
+			bool portrait = w.DisplayState.IsPortrait;
+			w.DisplayState.IsPortrait = true;
+			try
+			{
+				float radio = widths.GetValue(w, UIC.DisplayState.EMenuWithMode.Radio);
+				// the menu resized in landscape beside no panel
+				w.DisplayState.IsPortrait = false;
+				widths.SetValue(w, UIC.DisplayState.EMenuWithMode.NoExtPanel, 0.2f);
+				w.DisplayState.IsPortrait = true;
+				Assert.Equal(radio, widths.GetValue(w, UIC.DisplayState.EMenuWithMode.Radio));
+				Assert.Equal(1.0f, widths.GetValue(w, UIC.DisplayState.EMenuWithMode.NoExtPanel));
+			}
+			finally
+			{
+				w.DisplayState.IsPortrait = portrait;
+			}
+		}
 	}
 }

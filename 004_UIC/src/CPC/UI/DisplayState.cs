@@ -258,9 +258,9 @@ namespace CPC.UI
                     _ExtWidthPanel = v;
                     _Ini.WriteInt("MenuWidth", "ExtWidthPanel", (int)(v * MenuSizeStoreKoof));
                     return;
+                case DisplayState.EMenuWithMode.NoExtPanel:
                 case DisplayState.EMenuWithMode.None:
-                    // None has a fixed width and is never saved. NoExtPanel is not caught here, so
-                    // it falls through to the indexed path.
+                    // None and NoExtPanel have fixed widths and are never saved.
                     return;
             }
             var index = (int)mode + (IsPortret ? 4 : 0) + (IsLarge ? 8 : 0);

@@ -153,8 +153,8 @@ namespace UIC.Managers {
                     _Ini.WriteInt("MenuWidth", "VOD", (int)(v * MenuSizeStoreKoof));
                     break;
             default: {
-                // None has a fixed width, so nothing is stored for it.
-                if (mode == DisplayState.EMenuWithMode.None) {
+                // None and NoExtPanel have fixed widths, so nothing is stored for them.
+                if (mode == DisplayState.EMenuWithMode.None || mode == DisplayState.EMenuWithMode.NoExtPanel) {
                     break;
                 }
                 int index = (int)mode + (w.DisplayState.IsPortrait ? COUNT_INDEX_IN_LIST : 0) + (w.DisplayState.SizeMode >= DisplayState.ESizeMode.Big ? COUNT_INDEX_IN_LIST * 2 : 0);

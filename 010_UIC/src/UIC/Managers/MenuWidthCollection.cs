@@ -109,6 +109,7 @@ namespace UIC.Managers
 
             switch (mode)
             {
+                case DisplayState.EMenuWithMode.NoExtPanel:
                 case DisplayState.EMenuWithMode.None:
                     break;
                 case DisplayState.EMenuWithMode.ExtPanel:
