@@ -117,7 +117,7 @@ namespace CPC.UI
                  DlgPanelInitParams dp = new DlgPanelInitParams();
                  dp.Caption = "";
                  dp.DialogText = MsgPanel;
-                 dp.PopupOKEvent = null;
+                 dp.PopupOKEvent = onOk;
 
                  w.RaisePopupDlgPanel(ELeftSideMode.MessageBox, dp);
             }

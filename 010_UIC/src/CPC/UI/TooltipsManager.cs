@@ -125,7 +125,7 @@ namespace CPC.UI
                 UIC.DialogPanels.DlgPanelInitParams p = new UIC.DialogPanels.DlgPanelInitParams();
                 p.Caption = "";
                 p.DialogText = s;
-                p.PopupOKEvent = null;
+                p.PopupOKEvent = onOk;
                 w.RaisePopupDlgPanel(UIC.LeftSide.ELeftSideMode.MessageBox, p);
             }
         }
