@@ -25,7 +25,14 @@ namespace CPC.UI.UIChList
 
       // The outgoing tree keeps its view state so that it can be restored when it is selected
       // again.
-      if (m_SourceTree != null)
+      if (m_OrigenalSourceTree != null)
+      {
+         m_OrigenalSourceTree.m_SavedState = m_StateBeforeMask;
+         m_OrigenalSourceTree = null;
+         m_StateBeforeMask = null;
+         m_Mask = "";
+      }
+      else if (m_SourceTree != null)
          m_SourceTree.m_SavedState = SaveState();
 
       m_SourceTree = tree;

@@ -24,7 +24,14 @@ namespace UIC.ChannelList.CpcOwner
 		{
 			// Same tree again is a no-op, so saved state is not overwritten.
 			if (m_SourceTree == tree) return;
-			if (m_SourceTree != null)
+			if (m_OrigenalSourceTree != null)
+			{
+				m_OrigenalSourceTree.m_SavedState = m_StateBeforeMask;
+				m_OrigenalSourceTree = null;
+				m_StateBeforeMask = null;
+				m_Mask = "";
+			}
+			else if (m_SourceTree != null)
 			{
 				m_SourceTree.m_SavedState = SaveState();
 			}
