@@ -15,12 +15,11 @@ namespace UIC.Actions
         {
             if (Options.bDoubleClickVolumeButtonsToSwitch == false)
                 return false;
-            if( _LastID == id )
                 if (id == EAction.VolumeDown || id == EAction.VolumeUp)
                 {
                     // TickCount wraps around, but the difference still works for short intervals.
                     int t = System.Environment.TickCount;
-                    if (t - _LastTime <= 400)
+                    if (_LastID == id && t - _LastTime <= 400)
                     {
                         // The opposite volume step cancels the level change made by the first
                         // press.

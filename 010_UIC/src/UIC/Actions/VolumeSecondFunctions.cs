@@ -17,12 +17,12 @@ namespace UIC.Actions
     {
       if (!Options.bDoubleClickVolumeButtonsToSwitch)
         return false;
-      if (_LastID == id && (id == EAction.VolumeDown || id == EAction.VolumeUp))
+      if (id == EAction.VolumeDown || id == EAction.VolumeUp)
       {
         // Environment.TickCount wraps after about 24.9 days, but the int subtraction still gives
         // the right small difference across the wrap.
         int t_Now = Environment.TickCount;
-        if (t_Now - _LastTime <= 400)
+        if (_LastID == id && t_Now - _LastTime <= 400)
         {
           // The opposite volume action cancels the step made by the first press.
           if (id == EAction.VolumeDown)
@@ -32,8 +32,8 @@ namespace UIC.Actions
           Do(id);
           return true;
         }
-        // The time is only stored on a second press of the same volume key, so the first press
-        // after a different action is measured against an older time.
+        // The time of every volume press that was not a double press is stored, so the next
+        // press is measured against it.
         _LastTime = t_Now;
       }
       _LastID = id;
