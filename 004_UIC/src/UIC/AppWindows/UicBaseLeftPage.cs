@@ -57,11 +57,11 @@ namespace UIC.AppWindows
         public virtual bool OnBackPressed(EMenuPanelDialogButton btn, bool isHardwareKey)
         {
             // Auto becomes Cancel or OK through IsCancelBackButton; any other value passed in is
-            // turned into Unknow.
+            // kept as it is.
             btn =
                 btn == EMenuPanelDialogButton.Auto ?
                 (IsCancelBackButton() ? EMenuPanelDialogButton.Cancel : EMenuPanelDialogButton.OK)
-                : EMenuPanelDialogButton.Unknow;
+                : btn;
 
             return OnDialogButton(btn, isHardwareKey);
         }

@@ -40,13 +40,11 @@ namespace UIC.AppWindows {
 
 		/// <summary>
 		/// An Unknow button means the back key: it maps to Cancel or Ok through IsCancelBackButton.
-		/// Any explicit button becomes Unknow before it reaches OnDialogButton.
+		/// Any explicit button reaches OnDialogButton as it is.
 		/// </summary>
 		public virtual Boolean OnBackPressed( ELeftSideDialogButton btn, Boolean isHardwareKey ) {
 			if( btn == ELeftSideDialogButton.Unknow )
 				btn = IsCancelBackButton() ? ELeftSideDialogButton.Cancel : ELeftSideDialogButton.Ok;
-			else
-				btn = ELeftSideDialogButton.Unknow;
 
 			return OnDialogButton( btn, isHardwareKey );
 		}
