@@ -514,7 +514,7 @@ namespace UIC.ChannelList
                     ChannelTree tree = ChannelList._m.GetCurrentTree();
                     if (selected_node != null)
                         current = selected_node;
-                    else if (current != null)
+                    else if (tree != null)
                         current = tree.RootNode;
                     else
                         current = null;

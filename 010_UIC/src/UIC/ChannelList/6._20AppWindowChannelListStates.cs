@@ -669,9 +669,9 @@ namespace UIC.ChannelList
                 if ((selected_node == null) || (selected_node.Type == ChList.Node.EType.Folder))
                 {
                     ChList.ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
-                    // Here current is still null, so this gives the selected node or null, never
-                    // the tree root.
-                    current = (selected_node != null) ? selected_node : ((current != null) ? tree.RootNode : null);
+                    // Without a selected node the current tree's root is current, or null without
+                    // a tree.
+                    current = (selected_node != null) ? selected_node : ((tree != null) ? tree.RootNode : null);
 
                     foreach (ChList.ChannelTree ttt in ChList.ChannelList._m.GetTreesList())
                     {
