@@ -61,7 +61,7 @@ namespace UIC.ChannelList
                                 i = 1;
                                 break;
                         }
-                        _AttrImageTypes[i] = mark == CHECKED ? EAttrImage.MarkedCircle : EAttrImage.MarkedCheck;
+                        _AttrImageTypes[i] = mark == CHECKED ? EAttrImage.MarkedCheck : EAttrImage.MarkedCircle;
                     }
                 }
             }
