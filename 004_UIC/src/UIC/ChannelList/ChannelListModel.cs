@@ -889,7 +889,9 @@ namespace UIC.ChannelList
 			if (_RcMoveItemIndex < 0)
 				return;
 
+			int index = _RcMoveItemIndex;
 			_RcMoveItemIndex = -1;
+			_View.MyNotifyItemChanged(index);
 		}
 
 		public int GetFocusIndex()
@@ -986,9 +988,9 @@ namespace UIC.ChannelList
 						Node n = _Nodes[j];
 						if (n.Type == Node.EType.VoD && n.VodNode.Index == nn.Index)
 						{
-							// This compares a VoD index with a list position, and the flag is set
-							// only when the two are equal.
-							if (nn.Index == currentFocused)
+							// The flag is set when the updated node sits at the focused list
+							// position.
+							if (j == currentFocused)
 							{
 								selectedUpdated = true;
 							}

@@ -918,9 +918,9 @@ namespace UIC.UIElementModels
                         {
                             if (n1.VodNode.Index == n.Index)
                             {
-                                // Compares the VOD index with the focused list index; the caller
-                                // is told when the focused item changed.
-                                if (n.Index == focusedIndex)
+                                // The caller is told when the item at the focused list position
+                                // changed.
+                                if (j == focusedIndex)
                                     selectedUpdated = true;
                                 n1.VodNode = n;
                                 lastIndex = j + 1;

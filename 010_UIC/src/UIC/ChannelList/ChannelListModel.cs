@@ -559,6 +559,7 @@ namespace UIC.ChannelList
 			if (_RcMoveItemIndex < 0) return;
 			int lastFocused = _RcMoveItemIndex;
 			_RcMoveItemIndex = -1;
+			_View.MyNotifyItemChanged(lastFocused);
 		}
 
 		public int GetFocusIndex()
@@ -626,7 +627,7 @@ namespace UIC.ChannelList
 						Node item = _Nodes[i];
 						if(item.Type == Node.EType.VOD) {
 							if(item.VodNode.Index == vod.Index) {
-								if (vod.Index == fi) {
+								if (i == fi) {
 									selectedUpdated = true;
 								}
 								item.VodNode = vod; startSearchFromIndex = i+1; break;
