@@ -380,13 +380,13 @@ namespace UIC.DialogPanels.ChListDlgPanels
 			else
 			{
 				var groupp	= GetGroupTypeFromUI();
-				if (_Tree.Parameters.m_GroupType != groupp)
+				if (_Tree.Parameters.m_GroupType != groupp && change != EChangeResult.Recreate)
 				{
 					change	= EChangeResult.Regroup;
 				}
 				_Tree.Parameters.m_GroupType = groupp;
 				// Only one of sort, regroup or recreate runs. A regroup caused by a grouping
-				// change replaces a pending Resort or Recreate.
+				// change replaces a pending Resort, but not a pending Recreate.
 				switch (change)
 				{
 					case EChangeResult.Resort:
