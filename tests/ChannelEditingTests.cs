@@ -146,6 +146,62 @@ namespace ElmeVex.Tests
 			Assert.Equal("Unloaded Movies", node.Channel.m_EpgAlias?.PackToString());
 		}
 
+		// Properties beside the list (not modal): selecting other channels keeps the same window open.
+		[Fact]
+		public void The_properties_window_stays_open_while_other_channels_are_selected()
+		{
+			Assembly app = typeof(MainForm).Assembly;
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			if (UIC.PlatformDepended.API.Clipboard == null)
+				UIC.PlatformDepended.API.Clipboard = (UIC.PlatformDepended.IClipboard)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.WinFormsClipboard", true), true);
+			var props = NotModalFormManager._m.SingleChannelProperties;
+			props.ShowChannelProperies(null, Channel("World News"));
+			props.OnChangeSelectedChannel(Channel("Sport Live"));
+			Form shown = Application.OpenForms.OfType<CD.UICWrapper.UicDialogWrapperForm>().Single();
+			props.OnChangeSelectedChannel(Channel("news 24"));
+			Assert.Same(shown, Application.OpenForms.OfType<CD.UICWrapper.UicDialogWrapperForm>().Single());
+		}
+
+		// Properties opened on one channel and kept open while the next one is picked in the list
+		// (the desktop dialog follows the list), as the program does.
+		BaseDlgPanel PropertiesFollowingTheList(Node opened, Node picked)
+		{
+			Assembly app = typeof(MainForm).Assembly;
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			if (UIC.PlatformDepended.API.Clipboard == null)
+				UIC.PlatformDepended.API.Clipboard = (UIC.PlatformDepended.IClipboard)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.WinFormsClipboard", true), true);
+			IGroup root = (IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
+			var imps = new DlgPanelInitParams { Node = opened };
+			BaseDlgPanel page = DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.ChannelProperties, imps, null,
+				new UIElementModelsViewCreator(root, null, null), AppWindowsManager.MainWindow, false, 0), imps);
+			((UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel)page).OnChangeSelectedChannel(picked, false);
+			return page;
+		}
+
+		// The properties panel follows the list's selection: opened on a network channel, moved to a DVB one, OK applies.
+		[Fact]
+		public void Properties_moved_from_a_network_channel_to_a_DVB_channel_apply_on_OK()
+		{
+			Node node = Channel("Sport Live"), dvb = Channel("World News");
+			dvb.Channel.m_TunerType = BaseTypes.ETunerTypes.DVB_T;
+			Assert.Equal(BaseDlgPanel.EResult.Normal, PropertiesFollowingTheList(node, dvb).DoSelfOK(false));
+		}
+
+		// OK in properties that followed the list to another channel keeps that channel's folder.
+		[Fact]
+		public void Properties_OK_after_picking_another_channel_keeps_its_folder()
+		{
+			Node opened = Channel("Sport Live");
+			Node picked = Channel("news 24");
+			opened.Channel.m_FolderName = "Sport";
+			picked.Channel.m_FolderName = "News";
+			Assert.Equal(BaseDlgPanel.EResult.Normal, PropertiesFollowingTheList(opened, picked).DoSelfOK(false));
+			Assert.Equal("News", picked.Channel.m_FolderName);
+		}
+
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.
 		[Fact]
 		public void Find_selects_the_first_channel_with_the_text_and_Find_next_the_following_ones_then_from_the_top()

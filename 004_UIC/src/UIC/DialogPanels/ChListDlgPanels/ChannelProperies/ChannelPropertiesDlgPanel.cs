@@ -356,6 +356,16 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                 _Number.SetValue(_Channel.m_ChannelNumber);
             }
 
+            if (_Folder != null)
+            {
+                _Folder.SetUIText(_Channel.m_FolderName);
+            }
+
+            if (_CW != null)
+            {
+                _CW.SetUIText(_Channel.m_TextDescription == null ? "" : string.Format("{0:X}", _Channel.m_TextDescription.m_CW));
+            }
+
             if (_ChannelPropertiesFlagsHelpers != null )
             {
                 _ChannelPropertiesFlagsHelpers.OnChangeSelectedChannel(_Channel);

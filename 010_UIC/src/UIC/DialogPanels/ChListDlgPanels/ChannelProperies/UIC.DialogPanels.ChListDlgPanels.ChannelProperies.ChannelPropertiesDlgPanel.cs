@@ -286,7 +286,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
         }
 
         /// <summary>
-        /// Folder and CW are not refreshed here, only caption, provider, number and the helpers.
+        /// Refreshes caption, provider, number, folder, CW and the helpers.
         /// </summary>
         private void FromChannelToUi()
         {
@@ -297,6 +297,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             if (_Number != null)
                 _Number.SetValue(_Channel.m_ChannelNumber);
+
+            if (_Folder != null)
+                _Folder.SetUIText(_Channel.m_FolderName);
+
+            if (_CW != null)
+                _CW.SetUIText(_Channel.m_TextDescription == null ? "" : string.Format("{0:X}", _Channel.m_TextDescription.m_CW));
 
             if (_ChannelPropertiesFlagsHelpers != null)
                 _ChannelPropertiesFlagsHelpers.OnChangeSelectedChannel(_Channel);
