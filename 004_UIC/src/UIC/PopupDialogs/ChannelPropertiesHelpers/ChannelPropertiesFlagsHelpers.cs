@@ -133,9 +133,10 @@ namespace UIC.PopupDialogs.ChannelPropertiesHelpers
         if (_3D.GetValueFromUI() != Values.Is3D(ch.m_3DFormat))
         {
           // Turning 3D on always uses Simulated; the manual flag marks the format as set by the
-          // user, but the result code is not changed.
+          // user, and the change is reported.
           ch.m_3DFormat = _3D.GetValueFromUI() ? E3DFormat.Simulated : E3DFormat.Off; 
           ch.m_UserChangedFlags |= EUserChangedFlags.ChangedManually_3DFormat;
+          eResult |= EApplyDialogResult.Changed;
         }
       }
       if (_RadioCodepage != null && _RadioCodepageEnabled)

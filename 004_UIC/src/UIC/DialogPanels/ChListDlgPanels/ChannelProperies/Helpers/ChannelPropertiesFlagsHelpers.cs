@@ -150,12 +150,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
             if (_b3DEnabled && _3D != null)
             {
-                // A 3D change sets the user flag but adds nothing to res, so on its own it is
-                // reported as no change.
+                // A 3D change sets the user flag and is reported as Changed.
                 if (_3D.GetValueFromUI() != ch.m_3DFormat.Is3D())
                 {
                     ch.m_3DFormat = _3D.GetValueFromUI() ? E3DFormat.Is3DChannel : E3DFormat.IsNot3D;
                     ch.m_UserChangedFlags |= BaseTypes.EUserChangedFlags.Is3D;
+                    res |= EApplyDialogResult.Changed;
                 }
 
             }

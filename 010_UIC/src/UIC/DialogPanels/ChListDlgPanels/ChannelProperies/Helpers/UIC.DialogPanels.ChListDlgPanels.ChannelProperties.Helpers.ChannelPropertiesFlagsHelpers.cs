@@ -149,6 +149,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
                     // being overwritten.
                     ch.m_3DFormat = _3D.GetValueFromUI() ? E3DFormat.m3D_LR : E3DFormat.m2D;
                     ch.m_UserChangedFlags |= EUserChangedFlags.Video3D;
+                    re |= EApplyDialogResult.Changed;
                 }
             }
 
