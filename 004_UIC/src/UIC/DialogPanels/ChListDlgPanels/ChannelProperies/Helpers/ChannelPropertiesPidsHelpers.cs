@@ -158,9 +158,9 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		{
 			EApplyDialogResult applyEpgChangedParam = EApplyDialogResult.NoChanged;
 			
-			// _ECM is created only for DVB channels, so the DVB check here also protects the _ECM
-			// access below.
-			if (ch.DVB != null && !_bMultiMode)
+			// _ECM is created only when the dialog opens on a DVB channel, so it is checked
+			// together with the channel's DVB data.
+			if (_ECM != null && ch.DVB != null && !_bMultiMode)
 			{
 				if (ch.DVB.m_ECM_PID != _ECM.GetValueFromUI())
 				{
