@@ -202,6 +202,15 @@ namespace ElmeVex.Tests
 			Assert.Equal("News", picked.Channel.m_FolderName);
 		}
 
+		// OK in properties that followed the list to another channel keeps that channel's address.
+		[Fact]
+		public void Properties_OK_after_picking_another_channel_keeps_its_address()
+		{
+			Node picked = Channel("news 24");
+			Assert.Equal(BaseDlgPanel.EResult.Normal, PropertiesFollowingTheList(Channel("Sport Live"), picked).DoSelfOK(false));
+			Assert.Equal("http://example.invalid/three.m3u8", picked.Channel.m_Url);
+		}
+
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.
 		[Fact]
 		public void Find_selects_the_first_channel_with_the_text_and_Find_next_the_following_ones_then_from_the_top()

@@ -168,6 +168,11 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 				_Source.OnSelectChannel(channel);
 			}
 
+			if (_UrlPanetl != null && Channel.IsReadableUrl(channel.m_Url))
+			{
+				_UrlPanetl.SetUIValue(channel.m_Url);
+			}
+
 			if (_Freq != null)
 			{
 				_Freq.SetUIText(channel.DVB != null ? channel.DVB.m_Frequency.ToString() : "");
@@ -259,7 +264,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
 			if (m_bUrlEnabled)
 			{
-				if (_UrlPanetl != null && ch.m_Url != _UrlPanetl.GetValueFromUI())
+				if (_UrlPanetl != null && Channel.IsReadableUrl(ch.m_Url) && ch.m_Url != _UrlPanetl.GetValueFromUI())
 				{
 					applyEpgChangedParam = EApplyDialogResult.ChangedNeedRefreshChannel;
 					ch.m_Url = _UrlPanetl.GetValueFromUI();

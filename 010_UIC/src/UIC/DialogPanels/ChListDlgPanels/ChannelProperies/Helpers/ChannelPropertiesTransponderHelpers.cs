@@ -149,6 +149,9 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 			if (_Source != null)
 				_Source.OnSelectChannel(channel);
 
+			if (_UrlPanetl != null && Channel.IsReadableUrl(channel.m_Url))
+				_UrlPanetl.SetUIValue(channel.m_Url);
+
 			if (_Freq != null)
 				_Freq.SetUIText(channel.DVB != null ? channel.DVB.m_Frequency.ToString() : "");
 
@@ -260,7 +263,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		public EApplyDialogResult SetCommonPropertiesToChannel(Channel ch)
 		{
 			EApplyDialogResult applyResult = EApplyDialogResult.NoChanged;
-			if (m_bUrlEnabled && _UrlPanetl != null && ch.m_Url != _UrlPanetl.GetValueFromUI())
+			if (m_bUrlEnabled && _UrlPanetl != null && Channel.IsReadableUrl(ch.m_Url) && ch.m_Url != _UrlPanetl.GetValueFromUI())
 			{
 				applyResult = EApplyDialogResult.ChangedNeedRefreshChannel;
 
