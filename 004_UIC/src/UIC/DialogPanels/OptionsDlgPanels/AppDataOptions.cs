@@ -180,7 +180,11 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 							if (streamOrNull != null)
 								streamOrNull.Dispose();
 						}
-						catch { }
+						catch (Exception ex)
+						{
+							CPC.UILog.Log("Error! Import data crash: " + ex.ToString());
+							OnExportFinish(ex.Message);
+						}
 					});
 
 				}, false);
