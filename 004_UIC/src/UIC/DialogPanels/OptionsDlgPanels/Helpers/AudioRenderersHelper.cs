@@ -170,8 +170,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
                 }
             }
 
-            // Selection uses the stripped key, so for prefixed IDs it may match no entry.
-            DeviceComboBox.SetValueByID(GetNameWithoutType(last));
+            // Selection uses the full key, the same key the device list is filled with.
+            DeviceComboBox.SetValueByID(last);
         }
 
     }

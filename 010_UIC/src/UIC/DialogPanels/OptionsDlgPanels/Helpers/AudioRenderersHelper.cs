@@ -167,8 +167,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
                     if (string.IsNullOrEmpty(currentDeviceID)) currentDeviceID = iKey;
                 }
             }
-            // Sets the selection by the prefix-stripped key; keys without a prefix stay unchanged.
-            DeviceComboBox.SetValueByID(GetNameWithoutType(currentDeviceID));        
+            // Sets the selection by the full key, the same key the device list is filled with.
+            DeviceComboBox.SetValueByID(currentDeviceID);        
 
         }
         internal string GetValue()
