@@ -306,6 +306,14 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void In_simple_mode_the_parental_control_page_hides_the_age_limit()
+		{
+			Assert.False(UIC.Options.AdvancedMode);
+			BaseDlgPanel page = OpenPanel(ELeftSideMode.Options_ParentControl, new DlgPanelInitParams());
+			Assert.False(page.List.OfType<UIC.UIElementModels.ComboBox.BaseModel>().Single(m => m.GetType().Name == "MaxAgeControlWithoutParentControl").IsVisible());
+		}
+
+		[Fact]
 		public void The_password_popup_closes_its_desktop_dialog_after_OK()
 		{
 			// the adult mark asks as the channel menu does: an AskPassword popup, closed by its panel

@@ -39,7 +39,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
             // _bSimpleMode starts false, so passing false here does nothing and the age control
             // keeps its default visibility.
-            SwitchSimpleMode(Options.AdvancedMode);
+            SwitchSimpleMode(!Options.AdvancedMode);
         }
 
         public override string GetCaption()

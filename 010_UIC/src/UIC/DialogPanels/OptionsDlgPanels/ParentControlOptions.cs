@@ -35,7 +35,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 UIElementModels.StatusLineModel status = new UIElementModels.StatusLineModel(this, Creator.RootGroup);
                 status.SetNormalText(g.GetString("Parent control tooltip"));
             }
-            SwitchSimpleMode(Options.AdvancedMode);
+            SwitchSimpleMode(!Options.AdvancedMode);
         }
 
 
@@ -51,7 +51,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             if (_bSimpleMode == simple) return;
             _bSimpleMode = simple;
             if (_MaxAgeControl != null) _MaxAgeControl.SetVisible(!simple);
-            Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
+            if (Creator.LeftMenuPageOwnerApi != null)
+                Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
         }
 
         //Устанавливает новый пароль, запоминает признак, что пароль менялся
