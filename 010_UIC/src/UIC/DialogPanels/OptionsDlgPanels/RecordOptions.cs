@@ -274,7 +274,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
             }
 
-            if (_AndroidUseExternalDialog != null) _AndroidUseExternalDialog.OnOK();
+            if (_AndroidUseExternalDialog != null && _AndroidMediaStoreMode == null) _AndroidUseExternalDialog.SetVisible(!simple);
 
 
         }
