@@ -145,11 +145,11 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             if (_TimeshiftForAllMux != null)
                 eTimeshiftEvenIfArchiveResult |= _TimeshiftForAllMux.OnOK();
 
-            // When the folder panel is absent this condition is always true, so every apply saves
-            // and refreshes the channel even if nothing changed.
+            // When the folder panel is absent the folder is not compared, so only the other
+            // values decide whether to save and refresh the channel.
             if (eTimeshiftEvenIfArchiveResult != EApplyDialogResult.NoChanged ||
                 EnginesSettings.TimeShift.m_TsBufferSize != (uint)_TimeshiftSizeNumberUpDownPanel.GetUiValue() ||
-                (_TimeshiftFilePathPanel == null || EnginesSettings.TimeShift.m_TsFolder != _TimeshiftFilePathPanel.GetValueFromUI()) ||
+                (_TimeshiftFilePathPanel != null && EnginesSettings.TimeShift.m_TsFolder != _TimeshiftFilePathPanel.GetValueFromUI()) ||
                 EnginesSettings.TimeShift.m_TsMode != _TimeshiftModeComboBox.GetCurrentMode() ||
                 EnginesSettings.TimeShift.m_TsStorageType != _TimeshiftModeComboBox.GetCurrentStoreMode())
             {
