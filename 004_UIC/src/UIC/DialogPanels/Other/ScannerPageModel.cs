@@ -361,9 +361,9 @@ namespace UIC.DialogPanels.Other
 
             lock (_csScan)
             {
-                // On a restored page _ScannerProcessor is not created here, so Start below needs
-                // an existing processor.
-                if (_bFirstStart)
+                // The processor is created on first start, and also on a restored page that has
+                // none yet, so Start below always has a processor.
+                if (_bFirstStart || this._ScannerProcessor == null)
                 {
                     this._ScannerProcessor = new CPC.Scanner.ChannelsScannerProcessor();
                     this._ScannerProcessor.OnNewScan(this._Params, this);
@@ -496,7 +496,7 @@ namespace UIC.DialogPanels.Other
         /// </summary>
         public void IScannerProcessorOwner_AfterFinish()
         {
-            if (this._Status < ScannerPageModel.EStatus.Report)
+            if (this._Status < ScannerPageModel.EStatus.Report && this._ScannerProcessor != null)
             {
                 this._Status = ScannerPageModel.EStatus.Report;
                 lock (this._csScan)

@@ -364,8 +364,8 @@ namespace UIC.DialogPanels.Other
         }
 
         /// <summary>
-        /// Clears the current channel first so the tuner is free. On a restored state the existing
-        /// processor is reused, not recreated.
+        /// Clears the current channel first so the tuner is free. A processor is created on the first
+        /// start, and also on a restored page that has none yet.
         /// </summary>
         bool InitScanner()
         {
@@ -376,7 +376,7 @@ namespace UIC.DialogPanels.Other
             lock (_csScan)
             {
                 
-                if (_bFirstStart)
+                if (_bFirstStart || _ScannerProcessor == null)
                 {
                     _ScannerProcessor = new ChannelsScannerProcessor();
                     _ScannerProcessor.OnNewScan(_Params, this);
@@ -497,7 +497,7 @@ namespace UIC.DialogPanels.Other
         /// </summary>
         public void IScannerProcessorOwner_AfterFinish()
         {
-            if (_Status < EStatus.Report)
+            if (_Status < EStatus.Report && _ScannerProcessor != null)
             {
                 _Status = EStatus.Report;
                 lock (_csScan)
