@@ -97,6 +97,22 @@ namespace ElmeVex.Tests
 			Assert.Equal(45, Audio._m.VolumeRaw);
 		}
 
+		[Fact]
+		public void A_key_pressed_after_the_learn_key_window_was_closed_is_not_taken_for_the_binding()
+		{
+			ActionsManager._m.Init();
+			BindKeyItemModel row = new BindKeyItemModel(null, null, ActionsManager._m.FindByAlias(ECommandStrings.VolumeDown), null);
+			row.OnClear();
+			if (UIElementModelsViewCreator.Factory == null)
+				UIElementModelsViewCreator.Factory = (IUIElementsFactory)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			// The key window is opened from the key page and closed with no key pressed.
+			var f = new ElmeVex.CD.UICWrapper.UicDialogWrapperForm(ELeftSideMode.LearnKey, new DlgPanelInitParams { ObjectParam = row });
+			f.Show();
+			f.Close();
+			// The key goes on to its normal handling instead of being bound.
+			Assert.False(ActionsManager.DoGlobalKeyHookEvent(MyKeycode.F7, true));
+		}
+
 		/// <summary>Opens an options page as the left side does, on the program's WinForms views.</summary>
 		static BaseDlgPanel OpenPage(ELeftSideMode mode)
 		{

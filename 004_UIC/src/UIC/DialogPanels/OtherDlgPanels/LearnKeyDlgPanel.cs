@@ -23,8 +23,8 @@ namespace UIC.DialogPanels.OtherDlgPanels
 
             _Text = new LabelModel(this, Creator.RootGroup, g.GetString("Press a key"), true, true, false);
 			
-			// Global hooks are attached here and removed only once a key is taken, in ClearEvents,
-			// so each event binds at most one key.
+			// Global hooks are attached here and removed in ClearEvents once a key is taken or the
+			// dialog is closed, so each event binds at most one key.
 			ActionsManager.GlobalKeyHookEvent += GlobalKeyHookEventProc;
 			ActionsManager.GlobalRcKeyHookEvent += GlobalRcKeyHookEventProc;
         }
@@ -62,6 +62,12 @@ namespace UIC.DialogPanels.OtherDlgPanels
 		
         protected virtual void UIAfterApplyKey()
         { }
+
+        public override void BeforeDestroy()
+        {
+            ClearEvents();
+            base.BeforeDestroy();
+        }
 
         bool GlobalKeyHookEventProc(MyKeycode key, bool isDown)
         {

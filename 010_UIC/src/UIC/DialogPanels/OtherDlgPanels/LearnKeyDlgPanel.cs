@@ -26,8 +26,8 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			_Params = pip;
 
 			_Text = new LabelModel(this, Creator.RootGroup, Loc.g.GetString("Press a key"), true, true, false);
-			// The hooks stay attached until ClearEvents runs; a dialog closed without any key
-			// press leaves them subscribed.
+			// The hooks stay attached until ClearEvents runs: once a key is taken or the dialog is
+			// closed.
 			ActionsManager.GlobalKeyHookEvent += new ActionsManager.GlobalKeyHookEventHandler(GlobalKeyHookEventProc);
 			ActionsManager.GlobalRcKeyHookEvent += new ActionsManager.GlobalRcKeyHookEventHandler(GlobalRcKeyHookEventProc);
 		}
@@ -68,6 +68,12 @@ namespace UIC.DialogPanels.OtherDlgPanels
 
 		protected virtual void  UIAfterApplyKey()
 		{
+		}
+
+		public override void BeforeDestroy()
+		{
+			ClearEvents();
+			base.BeforeDestroy();
 		}
 
 		bool GlobalKeyHookEventProc(MyKeycode key, bool isDown)
