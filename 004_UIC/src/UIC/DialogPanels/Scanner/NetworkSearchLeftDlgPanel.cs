@@ -39,6 +39,7 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
     private bool _bSearchStarted;
     private Timer _Timer;
     private NetworkResourcesScanner _Scanner;
+    private readonly object _ScannerLock = new object();
     /// <summary>
     /// The last ItemsVersion seen by OnTimer. The value -1 makes the first tick copy the item list.
     /// </summary>
@@ -151,11 +152,14 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
             _Timer = null;
         }
 
-        if (_Scanner != null)
+        lock (_ScannerLock)
         {
-            _Scanner.Stop();
-            _Scanner.Dispose();
-            _Scanner = null;
+            if (_Scanner != null)
+            {
+                _Scanner.Stop();
+                _Scanner.Dispose();
+                _Scanner = null;
+            }
         }
 
         base.BeforeDestroy();
@@ -216,6 +220,7 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
             _Scanner.Stop();
         }
 
+        OwnerAppWindow.MouseManager.SetWaitingCursor(false);
         UpdateButtonsAfterFinish();
     }
 
@@ -232,18 +237,23 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
     /// </summary>
     private void OnTimer(object state)
     {
-        if (!_bIsWorking || _Scanner == null)
-        {
-            return;
-        }
-
-        var progress = _Scanner.Progress;
-        var itemsVersion = _Scanner.ItemsVersion;
+        NetworkResourcesProgressEventArgs progress;
+        int itemsVersion;
         IReadOnlyList<NetworkResourceItem> items = null;
-        if (itemsVersion != _LastItemsVersion)
+        lock (_ScannerLock)
         {
-            _LastItemsVersion = itemsVersion;
-            items = new List<NetworkResourceItem>(_Scanner.Items);
+            if (!_bIsWorking || _Scanner == null)
+            {
+                return;
+            }
+
+            progress = _Scanner.Progress;
+            itemsVersion = _Scanner.ItemsVersion;
+            if (itemsVersion != _LastItemsVersion)
+            {
+                _LastItemsVersion = itemsVersion;
+                items = new List<NetworkResourceItem>(_Scanner.Items);
+            }
         }
 
         Sync.UIRunAsync(delegate
@@ -293,10 +303,11 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
         _DlnaProgress.SetValue(ToPercent(progress.DlnaFraction));
         _SmbProgress.SetValue(ToPercent(progress.SmbFraction));
         _ElapsedTime.SetValueText(FormatTime(progress.Elapsed));
-        // A zero or negative estimate clears and hides the remaining-time label. DoSelfOK shows it
-        // again on restart.
+        // A zero or negative estimate clears and hides the remaining-time label. A positive
+        // estimate shows it again.
         if (progress.EstimatedLeft > TimeSpan.Zero)
         {
+            _LeftTime.SetVisible(true);
             _LeftTime.SetValueText(FormatTime(progress.EstimatedLeft));
             return;
         }
