@@ -293,11 +293,14 @@ public class NetworkSearchLeftDlgPanel : BaseDlgPanel
             return;
         }
 
-        OwnerAppWindow.RightSideManager.SendSimpleCommand(EUICSimpleCommands.UpdateStatusLine,
-            new NetworkSearchRightDlgPanel.UICStatusLineCommandsArgs
-            {
-                IsSearching = _Status == EStatus.Searching
-            });
+        if (running || _Scanner == null || _Scanner.LastError == null)
+        {
+            OwnerAppWindow.RightSideManager.SendSimpleCommand(EUICSimpleCommands.UpdateStatusLine,
+                new NetworkSearchRightDlgPanel.UICStatusLineCommandsArgs
+                {
+                    IsSearching = _Status == EStatus.Searching
+                });
+        }
         _DlnaStatus.SetText(progress.DlnaStatus);
         _SmbStatus.SetText(progress.SmbStatus);
         _DlnaProgress.SetValue(ToPercent(progress.DlnaFraction));

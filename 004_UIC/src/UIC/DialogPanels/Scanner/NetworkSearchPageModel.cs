@@ -199,13 +199,14 @@ namespace UIC.DialogPanels.Scanner
         /// </summary>
         private void OnTimer(object state)
         {
-            if (!this._bIsWorking || this._Scanner == null)
+            NetworkResourcesScanner scanner = this._Scanner;
+            if (!this._bIsWorking || scanner == null)
             {
                 return;
             }
-            NetworkResourcesProgressEventArgs progress = this._Scanner.Progress;
-            bool running = this._Scanner.IsRunning;
-            int version = this._Scanner.ItemsVersion;
+            NetworkResourcesProgressEventArgs progress = scanner.Progress;
+            bool running = scanner.IsRunning;
+            int version = scanner.ItemsVersion;
             List<NetworkResourceItem> items = null;
             // The list is copied only when the scanner's version changes, so the right panel is
             // rebuilt only on change. The -1 start makes the first tick take a snapshot unless the
@@ -213,7 +214,7 @@ namespace UIC.DialogPanels.Scanner
             if (version != this._LastItemsVersion)
             {
                 this._LastItemsVersion = version;
-                items = new List<NetworkResourceItem>(this._Scanner.Items);
+                items = new List<NetworkResourceItem>(scanner.Items);
             }
             CPC.PlatformDepended.Sync.UIRunAsync(delegate
             {
@@ -242,7 +243,10 @@ namespace UIC.DialogPanels.Scanner
             {
                 return;
             }
-            this._StatusLabel.SetText(running ? CPC.Loc.g.GetString("NetworkSearch_Searching") : CPC.Loc.g.GetString("Scanner_Finished"));
+            if (running || this._Scanner == null || this._Scanner.LastError == null)
+            {
+                this._StatusLabel.SetText(running ? CPC.Loc.g.GetString("NetworkSearch_Searching") : CPC.Loc.g.GetString("Scanner_Finished"));
+            }
             this._DlnaStatus.SetText(progress.DlnaStatus);
             this._SmbStatus.SetText(progress.SmbStatus);
             this._DlnaProgress.SetValue(ToPercent(progress.DlnaFraction));
