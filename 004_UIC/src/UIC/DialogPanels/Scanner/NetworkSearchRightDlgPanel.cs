@@ -24,10 +24,12 @@ namespace UIC.DialogPanels.Scanner;
 public class NetworkSearchRightDlgPanel : BaseDlgPanel
 {
     private LabelModel _StatusLabel;
+    private string _StatusText;
 
     public NetworkSearchRightDlgPanel(ContextParams cp, DlgPanelInitParams imps) : base(cp)
     {
-        _StatusLabel = new LabelModel(this, Creator.RootGroup, Loc.g.GetString("Network_State_Analysing"), false,
+        _StatusText = Loc.g.GetString("Network_State_Analysing");
+        _StatusLabel = new LabelModel(this, Creator.RootGroup, _StatusText, false,
             false, false);
         _StatusLabel.SetMargin(Dimentions.LeftRightBorder, Dimentions.VerticalGroupsDiv, Dimentions.LeftRightBorder,
             Dimentions.VerticalGroupsDiv);
@@ -64,14 +66,16 @@ public class NetworkSearchRightDlgPanel : BaseDlgPanel
                     // searching and the finished text.
                     if (string.IsNullOrEmpty(statusArgs.ErrorText))
                     {
-                        _StatusLabel.SetText(statusArgs.IsSearching
+                        _StatusText = statusArgs.IsSearching
                             ? Loc.g.GetString("NetworkSearch_Searching")
-                            : Loc.g.GetString("Scanner_Finished"));
+                            : Loc.g.GetString("Scanner_Finished");
                     }
                     else
                     {
-                        _StatusLabel.SetText(statusArgs.ErrorText);
+                        _StatusText = statusArgs.ErrorText;
                     }
+
+                    _StatusLabel.SetText(_StatusText);
                 }
 
                 return true;
@@ -88,6 +92,9 @@ public class NetworkSearchRightDlgPanel : BaseDlgPanel
         // Everything is rebuilt on each update, so menu indexes restart at 0 and the list mirrors
         // the latest items passed in.
         Creator.RootGroup.ClearChilds();
+        _StatusLabel = new LabelModel(this, group, _StatusText, false, false, false);
+        _StatusLabel.SetMargin(Dimentions.LeftRightBorder, Dimentions.VerticalGroupsDiv, Dimentions.LeftRightBorder,
+            Dimentions.VerticalGroupsDiv);
         new LabelModel(this, group, Loc.g.GetString("NetworkSearch_Resources"), true, false, false);
         // A null or empty list shows one line, either still searching or nothing found, depending
         // on isSearching.
