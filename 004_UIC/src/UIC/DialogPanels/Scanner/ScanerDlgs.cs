@@ -44,8 +44,8 @@ namespace UIC.DialogPanels.Scanner
 
         private EStatus _Status;
         /// <summary>
-        /// Stays true when the panel opens with no saved state; only then does InitScanner create a
-        /// processor and call OnNewScan.
+        /// Stays true when the panel opens with no saved state; InitScanner creates a processor and
+        /// calls OnNewScan then, or whenever no processor exists yet.
         /// </summary>
         private bool _bFirstStart = true;
         private bool _bIsNetworkMode;
@@ -309,7 +309,7 @@ namespace UIC.DialogPanels.Scanner
 
         /// <summary>
         /// Stops all channels and prepares the DVB engine first. It then creates the processor on a
-        /// first start and starts it, returning false if Start fails.
+        /// first start or when none exists, and starts it, returning false if Start fails.
         /// </summary>
         private bool InitScanner()
         {
@@ -317,7 +317,7 @@ namespace UIC.DialogPanels.Scanner
             CPC.Engines.Main.BeforeUseDVBOnCurrentEngine();
             lock(_csScan)
             {
-                if (_bFirstStart)
+                if (_bFirstStart || _ScannerProcessor == null)
                 {
                     _ScannerProcessor = new ChannelsScannerProcessor();
                     _ScannerProcessor.OnNewScan(_Params, this);
