@@ -353,7 +353,7 @@ namespace UIC.DialogPanels.Scanner
 			Main.BeforeUseDVBOnCurrentEngine();
 			lock (_csScan)
 			{
-				if (_bFirstStart)
+				if (_bFirstStart || _ScannerProcessor == null)
 				{
 					_ScannerProcessor = new ChannelsScannerProcessor();
 					_ScannerProcessor.OnNewScan(_Params, this);
