@@ -494,7 +494,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 
         static int ui_stCompareDevices(DeviceInfoWrapper x, DeviceInfoWrapper y)
         {
-            int diff = GetSortIndex(x) - GetSortIndex(y);
+            int diff = GetSortIndex(x).CompareTo(GetSortIndex(y));
             if (diff != 0) return diff;
             if (x.m_Info != null && y.m_Info != null)
             {

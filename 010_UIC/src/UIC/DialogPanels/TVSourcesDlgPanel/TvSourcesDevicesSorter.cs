@@ -265,8 +265,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
         private static int GetSortIndex(DeviceInfoWrapper x)
         {
             // Offsetting by Int32.MaxValue / 2 keeps net providers above tuners (-1) and below
-            // tsreader, and keeps the comparer's subtraction from overflowing for indexes up to
-            // SI_LAST.
+            // tsreader.
             if (x.IsNetProvider)
                 return Int32.MaxValue / 2 + GetSortNetProviderIndex(x.m_ID);
 
@@ -284,7 +283,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
         private static int ui_stCompareDevices(DeviceInfoWrapper x, DeviceInfoWrapper y)
         {
             // 1. Сначала тюнеры, потом сетевые провайдеры и tsreader
-            int k = GetSortIndex(x) - GetSortIndex(y);
+            int k = GetSortIndex(x).CompareTo(GetSortIndex(y));
             if (k != 0)
                 return k;
 
