@@ -248,10 +248,10 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 								if (m_DeviceInfo.m_ID.m_TunerType == ETunerType.Satellite)
 								{
 									m_ProviderTypeOrNull = TvSourcesManager._m.GetTunerForDevice(m_DeviceInfo.m_ID.m_ID);
-									Lnb l = new Lnb(m_ProviderTypeOrNull);
+									Lnb l = (m_ProviderTypeOrNull != null) ? new Lnb(m_ProviderTypeOrNull) : null;
 									// A new satellite tuner gets a default LNB on port 0 only if
 									// the port is empty, so existing settings are kept.
-									if (m_ProviderTypeOrNull.GetPort(0) == null)
+									if (l != null && m_ProviderTypeOrNull.GetPort(0) == null)
 									{
 										l.SetFirstPosition(new List<int>(), 130);
 										m_ProviderTypeOrNull.SetPort(0, l);

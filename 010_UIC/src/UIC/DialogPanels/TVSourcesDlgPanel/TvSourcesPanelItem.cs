@@ -263,7 +263,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                                      // shows up.
                                      m_ProviderTypeOrNull = Providers.TvSourcesManager._m.GetTunerForDevice(m_DeviceInfo.m_ID.m_ID);
                                      Providers.Satellite.Objects.Lnb Lnb = new Providers.Satellite.Objects.Lnb(m_ProviderTypeOrNull);
-                                     if (m_ProviderTypeOrNull.GetPort(0) == null)
+                                     if (m_ProviderTypeOrNull != null && m_ProviderTypeOrNull.GetPort(0) == null)
                                      {
                                          Lnb.SetFirstPosition(new System.Collections.Generic.List<int>(), 130);
                                          m_ProviderTypeOrNull.SetPort(0, Lnb);
