@@ -350,6 +350,26 @@ namespace ElmeVex.Tests
 			Assert.Contains("LOF=9750000;10600000;11700000;0;1", TvSourcesIni());
 		}
 
+		// The LNB page opened with a result action, as a source's dialog opens it, gives OK back.
+		[Fact]
+		public void The_lnb_page_gives_OK_back_to_its_callers_result_action()
+		{
+			NewLnb();
+			var result = new ProvidersEngine.DialogResultActionWithResult();
+			BaseDlgPanel page = OpenPage(ELeftSideMode.LnbProperties, new DlgPanelInitParams { TvSourceItem = m_Tuner.GetPort(0), ResultAction = result });
+			page.DoSelfOK(false);
+			Assert.True(result.Result);
+		}
+
+		// The tuner page of a device that has no tuner in the source tree (left empty) still gives
+		// its buttons' captions.
+		[Fact]
+		public void The_dvb_tuner_page_of_a_device_without_a_tuner_has_no_scan_button()
+		{
+			BaseDlgPanel page = OpenPage(ELeftSideMode.DVBTunerProperties, new DlgPanelInitParams { DeviceID = new BaseTypes.DeviceID(0x12345678) });
+			Assert.Null(page.GetCustomButtonCaptionOrNull());
+		}
+
 		[Fact]
 		public void The_positioner_page_saves_the_usals_site_typed_there()
 		{

@@ -25,6 +25,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         public LnbProperties(BaseDlgPanel.ContextParams cp, DlgPanelInitParams imps) : base(cp)
         {
          _Lnb = imps != null ? (Lnb)imps.TvSourceItem : null;
+         if (imps != null) _ResultAction = imps.ResultAction;
          if (_Lnb != null)
          {
          var satProviders = _Lnb.PublicGetProviders( EGetProvidersType.NoTuners|EGetProvidersType.OnlySelected | EGetProvidersType.Only_TvRadio);

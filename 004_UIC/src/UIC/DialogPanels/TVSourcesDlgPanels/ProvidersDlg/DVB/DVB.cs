@@ -247,7 +247,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		public override string GetCustomButtonCaptionOrNull()
 		{
-			// Called without a null check, so this assumes a tuner was found.
+			if (_ProviderType == null)
+				return null;
 			var t = _ProviderType.GetTunerType();
 			if (t == BaseTypes.ETunerType.TT_Unknown || t == BaseTypes.ETunerType.TT_Internet)
 				return null;
@@ -444,6 +445,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 		{
 			// When imps does not carry an Lnb, _Lnb is null and the calls below throw.
 			_Lnb = imps != null ? imps.TvSourceItem as Providers.Satellite.Objects.Lnb : null;
+			if (imps != null)
+				_ResultAction = imps.ResultAction;
 			if (_Lnb != null)
 				_Lnb.PublicGetProviders(Providers.EGetProvidersType.All | Providers.EGetProvidersType.Parent | Providers.EGetProvidersType.Children);
 

@@ -222,6 +222,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
         public override string GetCustomButtonCaptionOrNull()
         {
+            if (_ProviderType == null) return null;
             ETunerTypes ett = _ProviderType.GetTunerType();
             // Tuners that cannot receive get no scan button.
             if (ett == ETunerTypes.UNKNOW || ett == ETunerTypes.TUNER_ERROR) return null;
