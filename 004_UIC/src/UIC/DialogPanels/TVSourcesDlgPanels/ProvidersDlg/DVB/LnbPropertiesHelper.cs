@@ -71,12 +71,12 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
               _Lnb = lnbIfNoPort;
             }
 
-            // When no LNB is found, a fresh one is created and attached at port 0 of the source
-            // item, so the controls below always have an LNB to edit.
+            // When no LNB is found, a fresh one is created and attached at the requested port (port 0
+            // when no port index is given), so the controls below always have an LNB to edit.
             if (_Lnb == null)
             {
               _Lnb = new Lnb(_ParentTvSourceItem);
-              _ParentTvSourceItem.SetPort(0, _Lnb);
+              _ParentTvSourceItem.SetPort(Math.Max(_PortIndex, 0), _Lnb);
             }
             _PositionComboBox = new Satelitte(context, _Lnb, group);
             
@@ -190,6 +190,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
     internal void Reset(DvbTunerProviderType pt)
     {
       _ProviderType = pt;
+      ExchangeHub.TaskReportManager._m.OnAfterUpdateFilesEvent -= m_OnAfterUpdateFilesEvent;
       _PositionComboBox = null;
     }
 

@@ -75,12 +75,12 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 					{
 						_Lnb = lnbIfNoPort;
 					}
-					// When no Lnb is found, a new one is created and put in slot 0 of the source
-					// item, so later steps always have an Lnb to edit.
+					// When no Lnb is found, a new one is created and put in the requested slot (slot 0
+					// when no port index is given), so later steps always have an Lnb to edit.
 					if (_Lnb == null)
 					{
 						_Lnb = new Providers.Satellite.Objects.Lnb(_ParentTvSourceItem);
-						_ParentTvSourceItem.SetPort(0, _Lnb);
+						_ParentTvSourceItem.SetPort(Math.Max(_PortIndex, 0), _Lnb);
 					}
 
 					_PositionComboBox = new Satelitte(context, _Lnb, group);
@@ -185,6 +185,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 		internal void Reset(Providers.DvbTunerProviderType pt)
 		{
 			_ProviderType = pt;
+			TaskReportManager._m.OnAfterUpdateFilesEvent -= m_OnAfterUpdateFilesEvent;
 			_PositionComboBox = null;
 		}
 
