@@ -65,7 +65,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
             // Subscribed after all boxes exist, because the handler touches every one of them.
             _DiseqSwitchPresent.Changed += OnDiseqSwitchPresentChanged;
             UIElementModelsViewCreator.Factory.CreateVerticalDivForButtonsView(Creator.RootGroup);            
-            if (imps.bShowDisableTvSource)
+            if (imps != null && imps.bShowDisableTvSource)
             {
                 new OptionsDisableTvSourceButton2(this, _ProviderType.DeviceInfo, _ResultAction);
             }

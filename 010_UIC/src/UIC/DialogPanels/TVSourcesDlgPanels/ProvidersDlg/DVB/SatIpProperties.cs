@@ -69,7 +69,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 			_TerristeralComboBox = new Terristeral2(this, _ProviderType.TerTuner.GetTransponderListID(), Creator.RootGroup);
 
 			UIElementModelsViewCreator.Factory.CreateVerticalDivForButtonsView(Creator.RootGroup);
-			if (imps.bShowDisableTvSource)
+			if (imps != null && imps.bShowDisableTvSource)
 				new OptionsDisableTvSourceButton2(this, _ProviderType.DeviceInfo, _ResultAction);
 		}
 
