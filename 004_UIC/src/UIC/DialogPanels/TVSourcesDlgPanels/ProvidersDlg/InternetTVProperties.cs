@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using UIC.UIElementModels;
 using Providers;
@@ -50,12 +51,15 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             return null;
         }
         /// <summary>
-        /// Opens the guide links view for the first user channel provider; an empty list throws
-        /// here.
+        /// Opens the guide links view for the first user channel provider; an empty list does
+        /// nothing.
         /// </summary>
         void GlobalLinks(object sender, EventArgs ev)
         {
-            OwnerAppWindow.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.GlobalGuideLinks, RightSide.ERightSideMode.NoneExtOrRadio, new DlgPanelInitParams(InternetTVProviderType.GetProvidersOfTuner(EGetProvidersType.OnlyMyUserChannels)[0]));
+            var first = InternetTVProviderType.GetProvidersOfTuner(EGetProvidersType.OnlyMyUserChannels).FirstOrDefault();
+            if (first == null)
+                return;
+            OwnerAppWindow.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.GlobalGuideLinks, RightSide.ERightSideMode.NoneExtOrRadio, new DlgPanelInitParams(first));
         }
     }
 }

@@ -58,9 +58,11 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 
         private void GlobalLinks(object sender, EventArgs ev)
         {
-            // Takes the first provider from the global guide filter; an empty result throws.
+            // Takes the first provider from the global guide filter; an empty result does nothing.
+            List<Providers.Provider> prs = InternetTVProviderType.GetProvidersOfTuner(Providers.EGetProvidersType.FilterGlobalGuide);
+            if (prs.Count == 0) return;
             OwnerAppWindow.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.GlobalGuideLinks, RightSide.ERightSideMode.NoneExtOrRadio,
-              new DlgPanelInitParams(InternetTVProviderType.GetProvidersOfTuner(Providers.EGetProvidersType.FilterGlobalGuide)[0]));
+              new DlgPanelInitParams(prs[0]));
         }
 
     }
