@@ -242,7 +242,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 			}
 			
 			// Providers that require a login hide the EPG shift box.
-			bool bNeedLogin = (cur.GetProviderExtApi().ProviderExtApi_GetNeedLogin() & ECapabilitiesFlags.NeedLogin) != 0;
+			bool bNeedLogin = cur.GetProviderExtApi() != null && (cur.GetProviderExtApi().ProviderExtApi_GetNeedLogin() & ECapabilitiesFlags.NeedLogin) != 0;
 
 			_ProviderEpgShift.SetVisible(!bNeedLogin);
 			
@@ -260,7 +260,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 			
 			AddStatusLine();
 
-			_bNeedLogin = (cur.GetProviderExtApi().ProviderExtApi_GetNeedLogin() & ECapabilitiesFlags.NeedLogin) != 0;
+			_bNeedLogin = bNeedLogin;
 		}
 
 		public override string GetCustomButtonCaptionOrNull()
@@ -421,7 +421,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 			{
 				if (_ResultAction == null)
 					_ResultAction = imps.ResultAction;
-				_ResultAction.ApplyActionChain(imps.ResultAction);
+				else
+					_ResultAction.ApplyActionChain(imps.ResultAction);
 			}
 			
 			SetErrorStatus(imps.ErrorText2);

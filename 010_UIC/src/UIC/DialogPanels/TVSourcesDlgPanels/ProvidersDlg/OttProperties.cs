@@ -227,9 +227,7 @@ public class OttProperties : BaseProviderProperties
 			if( _HostBaseUrl != null) _ProviderCaptionHelper.OnUrlChanged( _HostBaseUrl.GetValueFromUI(), false);//generate caption if need
 		}
 
-		// This line and the one after AddStatusLine both dereference the extension API without a
-		// null check, while other places check it.
-		_bNeedLogin = provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
+		_bNeedLogin = provider.GetProviderExtApi() != null && provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
 
 		// The EPG shift is hidden while a login is still needed.
 		_ProviderEpgShift.SetVisible( ! _bNeedLogin);
@@ -249,7 +247,7 @@ public class OttProperties : BaseProviderProperties
 			new OptionsUrl(this, urlSiteText);
 
 		AddStatusLine();
-		_bNeedLogin = provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
+		_bNeedLogin = provider.GetProviderExtApi() != null && provider.GetProviderExtApi().ProviderExtApi_IsNeedLogin();
 	}
 
 	/// <summary>
@@ -407,7 +405,7 @@ public class OttProperties : BaseProviderProperties
 		if( imps.ResultAction != _ResultAction)
 		{
 			if( _ResultAction == null) _ResultAction = imps.ResultAction;
-			_ResultAction.ApplyActionChain( imps.ResultAction);
+			else _ResultAction.ApplyActionChain( imps.ResultAction);
 		}
 
 		SetErrorStatus( imps.ErrorText2);
