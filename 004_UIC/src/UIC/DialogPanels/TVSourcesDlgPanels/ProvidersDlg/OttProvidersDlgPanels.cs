@@ -57,6 +57,7 @@ public class VodFilesFolderProperties : BaseProviderProperties
         {
             _CaptionFromTags = new MyVodCaptionFromTags(this, vodFilesFolderProviderType);
             _HideExt = new MyVodHideExt(this, vodFilesFolderProviderType);
+            _ImportToChannelList = new MyVodImportToChannelList(this, vodFilesFolderProviderType);
         }
 
         new DivLineModel(this, Creator.RootGroup);
