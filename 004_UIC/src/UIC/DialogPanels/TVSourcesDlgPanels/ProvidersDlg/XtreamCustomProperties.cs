@@ -39,7 +39,7 @@ public class XtreamCustomProperties : BaseProviderProperties
         XtreamCodesProviderType xtreamCodesProviderType = (XtreamCodesProviderType)_Provider.GetProviderType();
         // This comparison must run before the assignments below, since they overwrite the stored
         // login and password.
-        bool result = xtreamCodesProviderType.m_Login == _Login.GetValueFromUI() || xtreamCodesProviderType.m_Password == _Password.GetValueFromUI();
+        bool result = xtreamCodesProviderType.m_Login != _Login.GetValueFromUI() || xtreamCodesProviderType.m_Password != _Password.GetValueFromUI();
         xtreamCodesProviderType.m_Login = _Login.GetValueFromUI();
         xtreamCodesProviderType.m_Password = _Password.GetValueFromUI();
         return result;

@@ -39,10 +39,10 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             Providers.XtreamCodesProviderType xtr = (Providers.XtreamCodesProviderType)_Provider.GetProviderType();
             // Compared before the new values are stored, since the comparison needs the old
             // values.
-            bool no_changed = xtr.m_Login == _Login.GetValueFromUI() || xtr.m_Password == _Password.GetValueFromUI();
+            bool changed = xtr.m_Login != _Login.GetValueFromUI() || xtr.m_Password != _Password.GetValueFromUI();
             xtr.m_Login = _Login.GetValueFromUI();
             xtr.m_Password = _Password.GetValueFromUI();
-            return no_changed;
+            return changed;
         }
 
 
