@@ -94,14 +94,14 @@ namespace UIC.Epg
 
 
         /// <summary>
-        /// A null channel drops the record intervals entirely, and later calls cannot recreate
-        /// them; every item is still asked to refresh its record mark color.
+        /// A null channel resets the record intervals to an empty set, and later calls can fill
+        /// them again; every item is still asked to refresh its record mark color.
         /// </summary>
         public void UpdateRecordInterval(EpgChannel ch)
         {
             if (ch == null)
             {
-                _RecordInterval = null;
+                _RecordInterval = new SchedulerTimeIntervals();
                 return;
             }
             List<ChannelID> chList = new List<ChannelID>();

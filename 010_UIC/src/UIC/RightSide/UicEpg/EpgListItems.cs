@@ -230,9 +230,9 @@ namespace UIC.RightSide.UicEpg
 
 		public void UpdateRecordInterval(EpgChannel ch)
 		{
-			// A null channel drops the intervals, and later calls then skip the refresh.
+			// A null channel resets the intervals to an empty set; later calls fill them again.
 			if (ch == null)
-				_RecordInterval = null;
+				_RecordInterval = new SchedulerTimeIntervals();
 			else
 			{
 				List<BaseTypes.ChannelID> list = new List<BaseTypes.ChannelID>();
