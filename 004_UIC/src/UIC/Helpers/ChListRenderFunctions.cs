@@ -89,6 +89,10 @@ namespace UIC.Helpers
 			{
 				return true;
 			}
+			if (channel.m_TunerType != ETunerTypes.ITV && channel.m_TextDescription != null && !string.IsNullOrEmpty(channel.m_TextDescription.m_Description))
+			{
+				return true;
+			}
 			return false;
 		}
 	}
