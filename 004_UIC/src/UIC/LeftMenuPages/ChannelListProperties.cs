@@ -311,7 +311,7 @@ namespace UIC.LeftMenuPages
 			else
 			{
 				EGroupType eGroupType = GetGroupTypeFromUI();
-				if (_Tree.Parameters.m_GroupType != eGroupType)
+				if (_Tree.Parameters.m_GroupType != eGroupType && echangeResult != EChangeResult.Recreate)
 				{
 					echangeResult = EChangeResult.Regroup;
 				}

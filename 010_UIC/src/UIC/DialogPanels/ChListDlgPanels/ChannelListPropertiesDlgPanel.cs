@@ -352,7 +352,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
             else
             {
                 EGroupType newGroup = GetGroupTypeFromUI();
-                if (_Tree.Parameters.m_GroupType != newGroup)
+                if (_Tree.Parameters.m_GroupType != newGroup && result != EChangeResult.Recreate)
                     result = EChangeResult.Regroup;
 
                 _Tree.Parameters.m_GroupType = newGroup;
