@@ -873,6 +873,7 @@ namespace UIC.LeftMenuPages
 				// The context parameters are built here from the same state, creator and window,
 				// so pages created with p.cp share them.
 				cp = new ContextParams (state, Creator, wnd);
+				cp.bRightOptionsMode = bRightOptionsMode;
 
 			}
 		}
