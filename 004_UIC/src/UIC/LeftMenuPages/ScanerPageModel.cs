@@ -421,7 +421,7 @@ namespace UIC.LeftMenuPages
 
             lock (_csScan)
             {
-                if (_bFirstStart)
+                if (_bFirstStart || _ScannerProcessor == null)
                 {
                     _ScannerProcessor = new ChannelsScannerProcessor();
                     _ScannerProcessor.OnNewScan(_Params, this);
