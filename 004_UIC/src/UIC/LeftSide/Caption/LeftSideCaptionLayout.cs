@@ -300,7 +300,7 @@ namespace UIC.LeftSide.Caption
 
                 // In right menu mode the search buttons are added after the indicator, lock and
                 // description instead of before them, which changes their order in the group.
-                if (!Options.RightMenuMode)
+                if (!Options.RightMenuMode && _SearchTextPanelController != null)
                 {
                     _SearchTextPanelController.Panel.CreateOsdInstanceButtons(group, _ButtonBaseParams);
                 }
@@ -312,12 +312,15 @@ namespace UIC.LeftSide.Caption
                 }
                 _OsdToolbarButtons.Add((_OsdToolBarTopButtonRightDescription = new TopButtonRightDescription(group, _ButtonBaseParams, _OsdToolBarTopButtonLock)));
 
-                if (Options.RightMenuMode)
+                if (Options.RightMenuMode && _SearchTextPanelController != null)
                 {
                     _SearchTextPanelController.Panel.CreateOsdInstanceButtons(group, _ButtonBaseParams);
                 }
 
-                _SearchTextPanelController.Panel.GetOsdButtons(_OsdToolbarButtons);
+                if (_SearchTextPanelController != null)
+                {
+                    _SearchTextPanelController.Panel.GetOsdButtons(_OsdToolbarButtons);
+                }
 
                 // A large width so each OSD button computes its full size; the remainder is
                 // ignored.
