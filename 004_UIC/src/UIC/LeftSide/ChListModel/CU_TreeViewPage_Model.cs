@@ -511,7 +511,7 @@ namespace UIC.LeftSide.ChListModel
             else
             {
                 var newtype = GetGroupTypeFromUI();
-                if (_Tree.Parameters.m_GroupType != newtype)
+                if (_Tree.Parameters.m_GroupType != newtype && eResult < EChangeResult.Regroup)
                 {
                     eResult = EChangeResult.Regroup;
                 }
