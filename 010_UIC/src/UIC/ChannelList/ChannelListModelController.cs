@@ -277,13 +277,13 @@ namespace UIC.ChannelList
                 if (!sameFolder) // update nodes of list when we switch folder
                 {
                     if (OnChangeFolder != null) OnChangeFolder();
-                    // The rebuild is queued onto the UI thread, so AfterRefreshChannelList below
-                    // runs before the new nodes are set.
+                    // The rebuild is queued onto the UI thread, and AfterRefreshChannelList runs after
+                    // the new nodes are set.
                     Sync.UIRunAsync(() =>
                     {
                         _ChannelListModelData.RefreshList(false);
+                        OwnerAppWindow.LeftSideManager.AfterRefreshChannelList();
                     });
-                    OwnerAppWindow.LeftSideManager.AfterRefreshChannelList();
                 }
                 else
                 {

@@ -311,11 +311,13 @@ namespace UIC.LeftSide.ChListModel
                         OnChangeFolder();
                     }
 
-                    // The rebuild is queued, so AfterRefreshChannelList runs before the list is
+                    // The rebuild is queued, and AfterRefreshChannelList runs after the list is
                     // refilled.
-                    Sync.UIRunAsync(() => _ChannelListModelData.RefreshList(false));
-
-                    OwnerAppWindow.LeftSideManager.AfterRefreshChannelList();
+                    Sync.UIRunAsync(() =>
+                    {
+                        _ChannelListModelData.RefreshList(false);
+                        OwnerAppWindow.LeftSideManager.AfterRefreshChannelList();
+                    });
                 }
                 else if (_ChannelListModel != null)
                 {
