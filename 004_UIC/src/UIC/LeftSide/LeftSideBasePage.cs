@@ -117,9 +117,10 @@ namespace UIC.LeftSide
 				this.bRightOptionsMode = bRightOptionsMode;
 				this.FocusedItem = focusedItem;
 
-				// Builds the page context from the same state, creator and window, but always with
-				// bRightOptionsMode false; the flag set on CreateParams is not copied into it.
+				// Builds the page context from the same state, creator and window, and copies the
+				// bRightOptionsMode flag set on CreateParams into it.
 				cp = new LeftSideBasePage.ContextParams (state, Creator, wnd);
+				cp.bRightOptionsMode = bRightOptionsMode;
 			}
 		}
 
