@@ -128,8 +128,8 @@ namespace UIC.UIManager
         }
 
         /// <summary>
-        /// With no saved mode, this falls back to the main Menu. For the Menu mode, imps must not
-        /// be null, because MenuMode is written to it.
+        /// With no saved mode, this falls back to the main Menu. For the Menu mode, a null imps is
+        /// replaced by new params, because MenuMode is written to it.
         /// </summary>
         public static ELeftPanelMode RestoreInstanceState(UIC.UIElementModels.MyBundle state, ref MenuPanelInitParams imps)
         {
@@ -140,6 +140,7 @@ namespace UIC.UIManager
                 imps = _SavedInitPeram;
             }
 
+            if (MenuPanelMode == (int)ELeftPanelMode.Menu && imps == null) imps = new MenuPanelInitParams();
             if (MenuPanelMode == (int)ELeftPanelMode.Menu) imps.MenuMode =  (EMenuMode)state.GetInt("MenuMode", (int)EMenuMode.MainMenu);
 
             return (ELeftPanelMode)MenuPanelMode;

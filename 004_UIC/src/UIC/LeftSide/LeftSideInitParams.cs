@@ -109,9 +109,11 @@ namespace UIC.LeftSide
 			if (_SavedInitPeram != null)
 				imps = _SavedInitPeram;
 
-			// Only on that path is MenuMode read, and it defaults to Main. imps must not be null
+			// Only on that path is MenuMode read, and it defaults to Main. A null imps is created
 			// here if no params were saved earlier.
-			if (readed == ELeftSideMode.Max) {
+			if (readed == ELeftSideMode.Menu) {
+				if (imps == null)
+					imps = new LeftSideInitParams ();
 				imps.MenuMode = (EMenuMode)state.GetInt("MenuMode", (int)EMenuMode.Main);
 
 			}

@@ -37,11 +37,12 @@ namespace UIC.DialogPanels
 			if (_SavedInitPeram != null)
 				imps = _SavedInitPeram;
 
-			// When nothing was saved and the caller passes null imps, this line throws for the
+			// When nothing was saved and the caller passes null imps, new params are made for the
 			// Menu mode. When saved params exist, the MenuMode stored in the bundle overwrites
 			// their menu mode.
 			if (menuMode == ELeftSideMode.Menu)
 			{
+				if (imps == null) imps = new DlgPanelInitParams();
 				imps.MenuMode = (EMenuMode)state.GetInt("MenuMode", (int)EMenuMode.AdvancedOptionsMenu);
 			}
 
