@@ -48,8 +48,8 @@ namespace UIC.LeftSide.OtherPages
         };
 
         /// <summary>
-        /// Stays true on a fresh open. After a restore from saved state it is false, so InitScanner
-        /// calls Start on a processor it did not create here.
+        /// Stays true on a fresh open. After a restore from saved state it is false, and InitScanner
+        /// creates the processor only when none exists yet.
         /// </summary>
         bool _bFirstStart = true;
 
@@ -441,7 +441,7 @@ namespace UIC.LeftSide.OtherPages
 
             lock (_csScan)
             {
-                if (_bFirstStart)
+                if (_bFirstStart || _ScannerProcessor == null)
                 {
                     _ScannerProcessor = new ChannelsScannerProcessor();
                     _ScannerProcessor.OnNewScan(_Params, this);
