@@ -380,5 +380,24 @@ namespace ElmeVex.Tests
 				File.Delete(file);
 			}
 		}
+
+		// Options > Lock orientation: a choice equal to the lock a wide panel (the guide grid) set for the moment is saved.
+		[Fact]
+		public void A_lock_orientation_chosen_while_a_wide_panel_locks_the_screen_the_same_way_is_saved()
+		{
+			var old = UIC.Managers.LockOrientation.SettingsMode;
+			try
+			{
+				UIC.Managers.LockOrientation.SetModeAndSAve(CPC.Helpers.ELockOrientation.Portrait);
+				UIC.Managers.LockOrientation.SetMode2(CPC.Helpers.ELockOrientation.Landscape);
+				UIC.Managers.LockOrientation.SetModeAndSAve(CPC.Helpers.ELockOrientation.Landscape);
+				Assert.Equal(CPC.Helpers.ELockOrientation.Landscape, UIC.Managers.LockOrientation.SettingsMode);
+				Assert.Equal((int)CPC.Helpers.ELockOrientation.Landscape, UIC.Options.OsIni.ReadInt("Controls", "LockOrientation", -1));
+			}
+			finally
+			{
+				UIC.Managers.LockOrientation.SetModeAndSAve(old);
+			}
+		}
 	}
 }

@@ -14,8 +14,8 @@ namespace UIC.Managers
         private static ELockOrientation _Mode;
         public static void SetModeAndSAve( ELockOrientation m )
         {
-            // Compares against the mode in effect, so a mode already in effect is not saved.
-            if( _CurrenMode == m )
+            // Skips only when the mode is both saved and in effect.
+            if( _Mode == m && _CurrenMode == m )
                 return;
 
             SetCurrentMode( m );

@@ -12,9 +12,9 @@ namespace UIC.Managers
 
         public static void SetModeAndSAve(CPC.Helpers.ELockOrientation m)
         {
-            // Compares with the current mode, so choosing a value equal to a temporary override
-            // does not save it.
-            if (_CurrenMode == m) return;
+            // Skips only when the mode is both saved and in effect, so a value equal to a
+            // temporary override is still saved.
+            if (_Mode == m && _CurrenMode == m) return;
             SetCurrentMode(m);
             _Mode = m;
             Options.OsIni.WriteInt("Controls", "LockOrientation", (int)m);
