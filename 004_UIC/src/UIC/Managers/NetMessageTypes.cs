@@ -134,10 +134,12 @@ namespace UIC.Managers {
             switch (_State) {
                 case EState.WaitTime:
                     var TimeToStart = TimeSpan.FromMinutes(Options.SleepTimerDelay);
-                    // A setting of one minute is shortened to 4 s.
+                    // In debug builds, a setting of one minute is shortened to 4 s.
+#if DEBUG
                     if (TimeToStart == TimeSpan.FromMinutes(1)) {
                         TimeToStart = TimeSpan.FromSeconds(4); // DEBUG
                     }
+#endif
                     // A delay of zero turns the sleep timer off; it also never starts while any
                     // recording is running.
                     if (bEnabledForInctanseOfApp && TimeToStart.Ticks > 0 && TimeToStart < now - lastEvent) {
