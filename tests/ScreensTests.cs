@@ -152,6 +152,14 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Opening_a_folder_with_no_media_files_opens_nothing()
+		{
+			string empty = Path.Combine(_Dir, "no_media");
+			Directory.CreateDirectory(empty);
+			Assert.False(UIC.Managers.OpenFilesManager.Do(null, new[] { empty }));
+		}
+
+		[Fact]
 		public void Navigation_bar_Pause_toggles_a_step_back_stops_at_the_buffer_start_and_Stop_ends_the_file()
 		{
 			Graph g = OpenFile("nav.ts");

@@ -85,8 +85,10 @@ namespace UIC.Managers {
                 }
             }
 
-            // If every folder held no media, the list can be empty at this point and indexing it
-            // throws.
+            // If every folder held no media, the list can be empty at this point.
+            if (fnames.Count == 0) {
+                return false;
+            }
             string fname = fnames[0];
             string ext = Path.GetExtension(fname).ToLower();
 
