@@ -131,9 +131,10 @@ namespace UIC.Managers
                     SetInProcess(false);
                     if (GlobalCPC.CpcPlatform != CPC.PlatformID.BROWSER)
                     {
+                        SearchTextPanelModel2 panel = _SearchTextPanelModel;
                         Sync.UIRunAsync(() =>
                         {
-                            if (_SearchTextPanelModel != null) _SearchTextPanelModel.SetVoiceSearchModeForTextBox(false);
+                            if (panel != null) panel.SetVoiceSearchModeForTextBox(false);
                         });
                     }
                 }

@@ -125,10 +125,11 @@ namespace UIC.Managers
 
                     if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ComputerApp)
                     {
+                        var panel = _SearchTextPanelModel;
                         CPC.PlatformDepended.Sync.UIRunAsync(new Action(() =>
                         {
-                            if (_SearchTextPanelModel != null)
-                                _SearchTextPanelModel.SetVoiceSearchModeForTextBox(false);
+                            if (panel != null)
+                                panel.SetVoiceSearchModeForTextBox(false);
                         }));
                     }
 
