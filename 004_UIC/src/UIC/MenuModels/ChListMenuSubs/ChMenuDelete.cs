@@ -76,10 +76,10 @@ namespace UIC.MenuModels.ChListMenuSubs
 
             MessageBox.ShowMessageBox(Loc.g.GetString("Caption_Confirmation"), content,
                 delegate {
-                    // Only Download channels go through FileSyncModifier. Each call overwrites
-                    // bAllDeleted, so only the last file's result decides whether the tree delete
-                    // goes ahead.
+                    // Only Download channels go through FileSyncModifier. Each call's result is
+                    // combined into bAllDeleted, so any failed file stops the tree delete.
                     bool bAllDeleted = true;
+                    bool bDeleted;
                     ChList.ChannelTree ownerTree = selectedNodes[0].ParentChannelTree;
                     foreach (ChList.Node node in selectedNodes)
                         switch (node.Type)
@@ -89,14 +89,20 @@ namespace UIC.MenuModels.ChListMenuSubs
                                     foreach (ChList.Node chNode in node.Nodes)
                                     {
                                         if (chNode.Type == ChList.Node.EType.Channel && chNode.Channel.m_TunerType == ETunerType.Download)
-                                            UIC.Providers.LocalFiles.FileSyncModifier.OnDelete(chNode.Channel, out bAllDeleted);
+                                        {
+                                            UIC.Providers.LocalFiles.FileSyncModifier.OnDelete(chNode.Channel, out bDeleted);
+                                            bAllDeleted &= bDeleted;
+                                        }
                                     }
                                 }
                                 break;
 
                             case ChList.Node.EType.Channel:
                                 if (node.Channel.m_TunerType == ETunerType.Download)
-                                    UIC.Providers.LocalFiles.FileSyncModifier.OnDelete(node.Channel, out bAllDeleted);
+                                {
+                                    UIC.Providers.LocalFiles.FileSyncModifier.OnDelete(node.Channel, out bDeleted);
+                                    bAllDeleted &= bDeleted;
+                                }
                                 break;
                         }
 

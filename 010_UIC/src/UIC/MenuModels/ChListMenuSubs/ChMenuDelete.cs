@@ -66,9 +66,9 @@ namespace UIC.MenuModels.ChListMenuSubs
 				delegate
 				{
 					{
-						// Each FILE channel's delete hook can set this false; only the last one
-						// called decides, and a false result cancels the whole delete with a beep.
-						bool bProca = true;
+						// Each FILE channel's delete hook can set this false; any false result
+						// cancels the whole delete with a beep.
+						bool bProca = true, bDone;
 
 						// The first node's tree is used for the whole selection.
 						ChList.ChannelTree currentTreeAndDevice_src = selectedNodes[0].ParentChannelTree;
@@ -79,7 +79,8 @@ namespace UIC.MenuModels.ChListMenuSubs
 								case ChList.Node.EType.channel:
 									if (node.Channel.m_TunerType == ETunerTypes.MPEG2)
 									{
-										Providers.LocalFiles.FileSyncModifier.OnDelete(node.Channel, out bProca);
+										Providers.LocalFiles.FileSyncModifier.OnDelete(node.Channel, out bDone);
+										bProca &= bDone;
 									}
 									break;
 									
@@ -89,7 +90,8 @@ namespace UIC.MenuModels.ChListMenuSubs
 										if (cnode.Type == ChList.Node.EType.channel &&
 											cnode.Channel.m_TunerType == ETunerTypes.MPEG2)
 										{
-											Providers.LocalFiles.FileSyncModifier.OnDelete(cnode.Channel, out bProca);
+											Providers.LocalFiles.FileSyncModifier.OnDelete(cnode.Channel, out bDone);
+											bProca &= bDone;
 										}
 									}
 									break;
