@@ -51,13 +51,13 @@ namespace UIC.MenuModels.ChListMenuSubs
 
             var it = list.AddProcItem(ChList.Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(ChListOptions._m.m_CurrentFavoriteBitIndex), delegate
             {
-                // A channel in any favourite list counts as marked, so clicking clears the current
+                // A channel in the current favourite list counts as marked, so clicking clears the current
                 // bit on all nodes; otherwise it sets it.
-                MarkFavorite(favCh != null && favCh.Favorites != 0, ChListOptions._m.m_CurrentFavoriteBitIndex);
+                MarkFavorite(favCh != null && (favCh.Favorites & (1u << ChListOptions._m.m_CurrentFavoriteBitIndex)) != 0, ChListOptions._m.m_CurrentFavoriteBitIndex);
             }
             );
             it.bEnabled = favCh != null && (lc & EListCaps.FavoritesSupport) != 0;
-            it.SetChecked(favCh != null && favCh.Favorites != 0);
+            it.SetChecked(favCh != null && (favCh.Favorites & (1u << ChListOptions._m.m_CurrentFavoriteBitIndex)) != 0);
 
             BaseAction ba = ActionsManager._m.FintByID(EAction.FavoriteStateSwitch);
             if (ba != null)
