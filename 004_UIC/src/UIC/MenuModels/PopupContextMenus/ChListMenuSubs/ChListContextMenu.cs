@@ -100,9 +100,9 @@ namespace UIC.MenuModels.PopupContextMenus.ChListMenuSubs
         private static void OnGroupByClick(AppWindow wnd, ChannelTree tree, Tree.EGroupType gr)
         {
 
-            // A non-null tree is replaced by the current tree. A null tree stays null and ends in
-            // the error sound below.
-            if (tree != null)
+            // A null tree falls back to the current tree. If that is also null, it ends in the
+            // error sound below.
+            if (tree == null)
             {
                 tree = ChannelList._m.GetCurrentTree();
             }
