@@ -141,7 +141,10 @@ namespace UIC.MenuModels.ChListMenuSubs
 				{
 					if (node.Type == Node.EType.folder)
 					{
-						m.Add(new MenuPanelItemCopyTo(parent.OwnerAppWindow, IsMove, node));
+						MenuPanelItemCopyTo m2 = new MenuPanelItemCopyTo(parent.OwnerAppWindow, IsMove, node);
+						if (((List<ChList.Node>)node.Nodes).Exists(n => n.Type == Node.EType.folder))
+							m2.OpeningEventProc += m2.DropDownOpening;
+						m.Add(m2);
 					}
 				}
 

@@ -141,7 +141,16 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
                 {
                     if (ch.Type == Node.EType.Folder)
                     {
-                        lst.Add(new MenuPanelItemCopyTo(parent.OwnerAppWindow, IsMove, ch));
+                        MenuPanelItemCopyTo item = new MenuPanelItemCopyTo(parent.OwnerAppWindow, IsMove, ch);
+                        foreach (Node sub in ch.Nodes)
+                        {
+                            if (sub.Type == Node.EType.Folder)
+                            {
+                                item.OpeningEventProc += new UicMenuItem.OpeningEventHandler(item.DropDownOpening);
+                                break;
+                            }
+                        }
+                        lst.Add(item);
                     }
                 }
                 return lst;
