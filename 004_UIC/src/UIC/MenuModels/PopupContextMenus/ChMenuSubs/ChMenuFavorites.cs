@@ -31,10 +31,10 @@ namespace UIC.MenuModels.PopupContextMenus.ChMenuSubs
             // whether every selected channel is set or cleared.
             var f1 = list.AddProcItem(Helpers.PredefindedTreeCaptions._m.GetFavoritesCaption(ChList.ChListOptions._m.m_CurrentFavoriteBitIndex), delegate()
                 {
-                    MarkFavorite(node, (ch != null && ch.Favorites != 0u), ChList.ChListOptions._m.m_CurrentFavoriteBitIndex);
+                    MarkFavorite(node, (ch != null && (ch.Favorites & (1u << ChList.ChListOptions._m.m_CurrentFavoriteBitIndex)) != 0u), ChList.ChListOptions._m.m_CurrentFavoriteBitIndex);
                 });
             f1.bEnabled = (ch != null && ((lc & EListCaps.MainMenu_Favorites) != 0));
-            f1.SetChecked(ch != null && ch.Favorites != 0u);
+            f1.SetChecked(ch != null && (ch.Favorites & (1u << ChList.ChListOptions._m.m_CurrentFavoriteBitIndex)) != 0u);
             var act = ActionsManager._m.FintByID(UIC.Actions.EAction.FavoriteStateSwitch);
             if (act != null)
             {
