@@ -26,7 +26,7 @@ using CPC.Managers;
 using CPC.Engines.CoolSub;
 using CPC.Engines;
 using CPC.EPG.Mgmt;
-using CPC.Loc;
+using static CPC.Loc;
 using BaseTypes.Panels;
 using BaseTypes.Markers;
 
