@@ -300,7 +300,7 @@ namespace UIC.OSD.ChannelInfo.Indicators {
       if (OwnerAppWindow.RightSideManager == null)
         return false;
       var mode = OwnerAppWindow.RightSideManager.RightSideMode;
-      return mode != ERightSideMode.RadioOnRight  ||  mode != ERightSideMode.RadioOnTop2;
+      return mode == ERightSideMode.RadioOnRight  ||  mode == ERightSideMode.RadioOnTop2;
     }
 
     public override void OnClick()

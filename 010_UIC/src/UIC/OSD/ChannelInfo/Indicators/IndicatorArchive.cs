@@ -133,8 +133,8 @@ namespace UIC.OSD.ChannelInfo.Indicators
         {
             if(OwnerAppWindow.RightSideManager == null) return false;
             RightSide.ERightSideMode RSMode = OwnerAppWindow.RightSideManager.RightSideMode;
-            return RSMode != RightSide.ERightSideMode.RadioOnRight
-                || RSMode != RightSide.ERightSideMode.RadioOnTop2;
+            return RSMode == RightSide.ERightSideMode.RadioOnRight
+                || RSMode == RightSide.ERightSideMode.RadioOnTop2;
         }
 
         public override void OnClick()
