@@ -187,6 +187,7 @@ namespace UIC.OSD.ChannelInfo {
                 list_prioryty.Add(_IndicatorArchive);
                 list_prioryty.Add(_IndicatorGuideButton);
                 list_prioryty.Add(_IndicatorCrypted);
+                list_prioryty.Add(_IndicatorToLive);
             }
             else 
             {

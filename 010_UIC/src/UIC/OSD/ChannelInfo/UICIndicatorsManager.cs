@@ -243,6 +243,7 @@ namespace UIC.OSD.ChannelInfo
                 iniBuittonsSource.Add(_IndicatorArchive);
                 iniBuittonsSource.Add(_IndicatorGuideButton);
                 iniBuittonsSource.Add(_IndicatorCrypted);
+                iniBuittonsSource.Add(_IndicatorToLive);
             }
             else
             {
