@@ -130,8 +130,9 @@ namespace UIC.OptionsElements {
         {
           // The chosen list entry's text is stored as the name; entry 0 means disabled.
           SetCurrentMode(wnd, index != 0, names[index]);
-          // Assumes RightSideManager is not null, unlike SetCurrentMode, which allows null.
-          wnd.RightSideManager.SendSimpleCommand(EUICSimpleCommands.ApplyVisualization, null);
+          // RightSideManager may be null, as SetCurrentMode allows.
+          if (wnd.RightSideManager != null)
+            wnd.RightSideManager.SendSimpleCommand(EUICSimpleCommands.ApplyVisualization, null);
         }, false);
     }
 

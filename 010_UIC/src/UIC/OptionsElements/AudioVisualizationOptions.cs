@@ -117,8 +117,9 @@ namespace UIC.OptionsElements
 				index1 => 
 					{
 						SetCurrentMode(wnd, index1 != 0, names[index1]);
-						// This needs RightSideManager, although SetCurrentMode accepts a null one.
-						wnd.RightSideManager.SendSimpleCommand(AppWindows.EUICSimpleCommands.ApplyVisualization,null);
+						// RightSideManager may be null, as SetCurrentMode allows.
+						if (wnd.RightSideManager != null)
+							wnd.RightSideManager.SendSimpleCommand(AppWindows.EUICSimpleCommands.ApplyVisualization,null);
 					}, false);
         }
 
