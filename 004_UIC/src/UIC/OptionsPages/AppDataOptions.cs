@@ -169,7 +169,11 @@ namespace UIC.OptionsPages
                             if (streamOrNull != null)
                                 streamOrNull.Dispose();
                         }
-						catch { }
+						catch (System.Exception ex)
+						{
+                            CPC.UILog.Log("Error! Import data crash: " + ex.ToString());
+							OnExportFinish(ex.Message);
+						}
 					});
 			}, false);
 

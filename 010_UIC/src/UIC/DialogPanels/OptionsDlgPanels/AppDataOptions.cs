@@ -145,8 +145,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             return true;
         }
         /// <summary>
-        /// Any exception during import is swallowed, so the wait state set below is not cleared on
-        /// that path and the buttons stay disabled.
+        /// An exception during import is logged and reported like an export error, which also
+        /// clears the wait state set below.
         /// </summary>
         public bool DoImport()
         {
@@ -161,8 +161,10 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                         DoImportFromZip(fname, streamOrNull);
                         streamOrNull?.Dispose();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        UILog.Log("Error! Import data crash: " + ex.ToString());
+                        OnExportFinish(ex.Message);
                     }
                 });
             });
