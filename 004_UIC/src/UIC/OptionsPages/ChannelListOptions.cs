@@ -72,7 +72,8 @@ namespace UIC.OptionsPages
 				bool addedDrag = false;
 				//На iOS это не надо так как будет неудобно делать длинный нажим, 
 				//а потом проводить еще и удаленный водит палец вниз/вверх тоже длиннно
-				if (GlobalCPC.CpcPlatform == ECpcPlatform.UniversalLinuxDesktop)
+				if (GlobalCPC.CpcPlatform == ECpcPlatform.UniversalLinuxDesktop
+					|| GlobalCPC.CpcPlatform == ECpcPlatform.WindowsWPF)
 				{
 					_EditChannelListByDragAndDrop = new EditChannelListByDragAndDrop(this);
 					addedDrag = true;
