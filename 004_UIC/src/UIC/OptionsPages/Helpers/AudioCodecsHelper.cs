@@ -241,8 +241,8 @@ namespace UIC.OptionsPages.Helpers
                 }
             }
 
-            // Selection uses the name with its prefix removed.
-            DeviceComboBox.SetValueByID(GetNameWithoutType(id));
+            // Selection uses the full key as stored in the device list.
+            DeviceComboBox.SetValueByID(id);
         }
 
         internal string GetValue()
