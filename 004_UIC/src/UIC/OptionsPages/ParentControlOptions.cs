@@ -37,9 +37,9 @@ namespace UIC.OptionsPages
                 statusLine.SetNormalText(Loc.g.GetString("Parent control tooltip"));
             }
 
-            // Passes AdvancedMode as the simple flag; with _bSimpleMode starting false, a false
+            // Passes the inverse of AdvancedMode as the simple flag; with _bSimpleMode starting false, a false
             // value returns early and leaves the age control visible.
-            SwitchSimpleMode(Options.AdvancedMode);
+            SwitchSimpleMode(!Options.AdvancedMode);
         }
         #region API
 
