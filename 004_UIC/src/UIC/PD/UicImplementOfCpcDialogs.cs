@@ -78,16 +78,16 @@ namespace UIC.PD
 		public static string GenSpeedResultText(int frames, int durationMS, int scale100ms)
 		{
 			int frPerSec = (int)((frames * 1000000.0) / durationMS);
-			string s_frPerSec = string.Format("{0}.{1}", frPerSec / 1000, frPerSec % 1000);
+			string s_frPerSec = string.Format("{0}.{1:000}", frPerSec / 1000, frPerSec % 1000);
 
-			string s_durationMS = string.Format("{0}.{1}", durationMS / 1000, durationMS % 1000);
+			string s_durationMS = string.Format("{0}.{1:000}", durationMS / 1000, durationMS % 1000);
 
 			string text = string.Format(CPC.Loc.g.GetString("Speed test result"), frames, s_durationMS, s_frPerSec);
 
 			if (scale100ms > 0)
 			{
 				int ptc = (int)(scale100ms * 2.5);
-				string s = string.Format("\n[scale {0}.{1}ms {2}.{3}%]", scale100ms / 100, scale100ms % 100,
+				string s = string.Format("\n[scale {0}.{1:00}ms {2}.{3:00}%]", scale100ms / 100, scale100ms % 100,
 				                         ptc / 100, ptc % 100);
 				text += s;
 			}
