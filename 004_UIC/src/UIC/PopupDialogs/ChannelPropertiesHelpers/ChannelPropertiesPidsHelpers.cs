@@ -119,9 +119,9 @@ namespace UIC.PopupDialogs.ChannelPropertiesHelpers
     public EApplyDialogResult SetCommonPropertiesToChannel(Channel ch)
     {
       EApplyDialogResult eRes = EApplyDialogResult.NoChanged;
-      // _ECM is created only when the construction channel had DVB data, so a later channel with
-      // DVB data would reach a null _ECM here.
-      if (ch.DVB != null && !_bMultiMode)
+      // _ECM is created only when the construction channel had DVB data, so it may be null here
+      // even for a channel with DVB data.
+      if (ch.DVB != null && _ECM != null && !_bMultiMode)
       {
         if (ch.DVB.m_ECM_PID != _ECM.GetValueFromUI())
         {

@@ -140,9 +140,9 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 
 			if (ch.DVB != null)
 			{
-				// The ECM is written only for a single channel; _ECM is not null here because it
-				// was built when the channel had DVB data.
-				if (_bMultiMode == false)
+				// The ECM is written only for a single channel; _ECM is null when the channel the
+				// panel was built for had no DVB data.
+				if (_bMultiMode == false && _ECM != null)
 				{
 					if (ch.DVB.m_ECM_PID != _ECM.GetValueFromUI())
 					{
