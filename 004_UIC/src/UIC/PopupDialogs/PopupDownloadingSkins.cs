@@ -45,9 +45,9 @@ namespace UIC.PopupDialogs
         {
             Task.Run(() =>
             {
-                ExtractZip();
+                bool extracted = ExtractZip();
                 _FileName.DeleteFile();
-                if (_OKEvent != null)
+                if (extracted && _OKEvent != null)
                 {
                     _OKEvent();
                 }

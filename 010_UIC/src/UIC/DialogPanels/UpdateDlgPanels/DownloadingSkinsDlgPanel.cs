@@ -44,10 +44,10 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         {
             System.Threading.Tasks.Task.Run(() =>
                 {
-                    ExtractZip();
+                    bool extracted = ExtractZip();
                     _FileName.DeleteFile();
 
-                    if (_Params.PopupOKEvent != null)
+                    if (extracted && _Params.PopupOKEvent != null)
                         _Params.PopupOKEvent();
 
                     Sync.UIRunAsync(() =>
