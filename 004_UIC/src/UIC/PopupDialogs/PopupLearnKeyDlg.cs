@@ -86,6 +86,7 @@ namespace UIC.PopupDialogs
 
 		public override bool OnCancel()
 		{
+			ClearEvents();
 			if (_PopupOwner != null)
 			{
 				_BindKeyItemModel.OnClear();
