@@ -40,7 +40,7 @@ namespace UIC.PopupDialogs
         _RecordID=_Graph.IsAnyRecordingInGraph();
 
       // With no recording in the graph, status and description stay null, and GetCaption,
-      // UpdateStatus and OnCancel would then dereference null.
+      // UpdateStatus, OnTimer and OnCancel skip what needs them.
       if (_RecordID != null)
       {
         _RecordStatus = _RecordID.GetStatus();
@@ -52,8 +52,10 @@ namespace UIC.PopupDialogs
     {
       if (_GraphDescription != null)
         return _GraphDescription.m_Caption;
-      else
+      else if (_RecordStatus != null)
         return Tools.MyFolders.RemoveRecordPathIfNeed(_RecordStatus.m_FileName);
+      else
+        return "";
     }
 
     public override string GetCancelCaption()
@@ -116,6 +118,8 @@ namespace UIC.PopupDialogs
 
     void UpdateStatus()
     {
+      if (_RecordStatus == null)
+        return;
       TimeSpan duration = DateTime.UtcNow - _RecordStatus.m_UtcStartTime;
       // Adding 0.99 before truncation rounds partial seconds up, so 12.3 s shows as 13 s and 12.0
       // s stays 12 s.
@@ -142,7 +146,7 @@ namespace UIC.PopupDialogs
     {
       lock (_csTimer)
       {
-        if (!_bWorking)
+        if (!_bWorking || _RecordID == null)
           return;
         _RecordStatus = _RecordID.GetStatus();
         CPC.PlatformDepended.Sync.UIRunAsync(delegate()
@@ -167,7 +171,7 @@ namespace UIC.PopupDialogs
       // only that recording.
       if (_Graph!=null)
         _Graph.Close();
-      else
+      else if (_RecordID != null)
         _RecordID.Stop();
       // Returning false leaves closing to the base OnCancel call above.
       return false;

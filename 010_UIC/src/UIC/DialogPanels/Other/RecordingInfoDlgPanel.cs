@@ -34,8 +34,8 @@ namespace UIC.DialogPanels.Other
             _Graph = pip.ObjectParam as BaseEngine.Graph;
             if (_Graph == null) _RecordID = (RecordProcessID)pip.ObjectParam;
             else _RecordID = _Graph.IsAnyRecordingInGraph();
-            // With no recording found, _RecordStatus stays null, and UpdateStatus and GetCaption
-            // would then dereference it.
+            // With no recording found, _RecordStatus stays null, and UpdateStatus, GetCaption,
+            // OnTimer and OnCancel skip what needs it.
             if (_RecordID != null)
             {
                 _RecordStatus = _RecordID.GetStatus();
@@ -68,7 +68,8 @@ namespace UIC.DialogPanels.Other
         public override string GetCaption()
         {
             if (_GraphDescription != null) return _GraphDescription.m_Caption;
-            else return MyFolders.RemoveRecordPathIfNeed(_RecordStatus.m_FileName);
+            else if (_RecordStatus != null) return MyFolders.RemoveRecordPathIfNeed(_RecordStatus.m_FileName);
+            else return "";
         }
 
         public override string GetCancelCaption()
@@ -99,6 +100,7 @@ namespace UIC.DialogPanels.Other
         /// </summary>
         void UpdateStatus()
         {
+            if (_RecordStatus == null) return;
             TimeSpan ts = DateTime.UtcNow - _RecordStatus.m_UtcStartTime;
             // Adding 0.99 before truncating makes any fraction above 0.01 s count as a full
             // second.
@@ -125,7 +127,7 @@ namespace UIC.DialogPanels.Other
             {
                 // Ticks that arrive after BeforeDestroy returns early, so a closed recording is
                 // not polled.
-                if (!_bWorking) return;
+                if (!_bWorking || _RecordID == null) return;
                 _RecordStatus = _RecordID.GetStatus();
                 Sync.UIRunAsync(() =>
                     {
@@ -150,7 +152,7 @@ namespace UIC.DialogPanels.Other
         {
             base.OnCancel();
             if (_Graph != null) _Graph.Close();
-            else _RecordID.Stop();
+            else if (_RecordID != null) _RecordID.Stop();
             return false;
         }
 
