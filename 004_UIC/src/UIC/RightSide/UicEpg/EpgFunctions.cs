@@ -207,7 +207,7 @@ namespace UIC.RightSide.UicEpg
 
 			// Screenshot mode swaps real channel names for sample names.
 			if (GlobalCPC.bScreenShortModeHideCaptions)
-				NodeCaption = ScreenShotSamples.GetChannelName(row, epgCh.OrigenalChannel);
+				NodeCaption = ScreenShotSamples.GetChannelName(row, EpgChannel != null ? EpgChannel.OrigenalChannel : null);
 		}
 
         public int MiddleUtcTimeSec(int index)
