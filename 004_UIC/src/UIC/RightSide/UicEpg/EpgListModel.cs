@@ -569,7 +569,8 @@ namespace UIC.RightSide.UicEpg
 				p.EpgEvent = GetCurrentEvent();
 			}
 
-			_NodesMap.TryGetValue(p.EpgChannel2, out p.ChannelNode);
+			if (p.EpgChannel2 != null)
+				_NodesMap.TryGetValue(p.EpgChannel2, out p.ChannelNode);
 
 			p.LanguageID = LanguageID;
 		
@@ -622,7 +623,8 @@ namespace UIC.RightSide.UicEpg
 
 			// This call dereferences the list key handler and its owner, which exist only when the
 			// view supplies an owner.
-			if (_BaseListKeyImp.OnKeyPress(args, baseListKeyImpOwner.IBaseListKeyImpOwner_GetCurrentItemIndex(),
+			if (_BaseListKeyImp != null && baseListKeyImpOwner != null &&
+				_BaseListKeyImp.OnKeyPress(args, baseListKeyImpOwner.IBaseListKeyImpOwner_GetCurrentItemIndex(),
 				baseListKeyImpOwner.IBaseListKeyImpOwner_GetItemCount()))
 			{
 				return true;

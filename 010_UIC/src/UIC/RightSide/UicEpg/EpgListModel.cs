@@ -571,8 +571,8 @@ namespace UIC.RightSide.UicEpg
                 NTT.EpgChannel2 = (current == null) ? this.CurrentEpgChannel2 : current.EpgChannel;
                 NTT.EpgEvent = this.GetCurrentEvent();
             }
-            // The channel node stays null when the channel is not in the map.
-            this._NodesMap.TryGetValue(NTT.EpgChannel2, out NTT.ChannelNode);
+            // The channel node stays null when there is no channel or it is not in the map.
+            if (NTT.EpgChannel2 != null) this._NodesMap.TryGetValue(NTT.EpgChannel2, out NTT.ChannelNode);
             NTT.LanguageID = this.LanguageID;
             return NTT;
         }
@@ -611,9 +611,8 @@ namespace UIC.RightSide.UicEpg
                 return true;
             }
 
-            // This runs without a null check, so it relies on the owner having existed at least
-            // once.
-            if (this._BaseListKeyImp.OnKeyPress(args, owner.IBaseListKeyImpOwner_GetCurrentItemIndex(), owner.IBaseListKeyImpOwner_GetItemCount()))
+            // The list keys are handled only when the view supplies an owner.
+            if (this._BaseListKeyImp != null && owner != null && this._BaseListKeyImp.OnKeyPress(args, owner.IBaseListKeyImpOwner_GetCurrentItemIndex(), owner.IBaseListKeyImpOwner_GetItemCount()))
                 return true;
 
             if (this.UIKeyEvent != null)
