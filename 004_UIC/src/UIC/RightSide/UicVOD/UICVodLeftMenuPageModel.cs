@@ -64,6 +64,7 @@ namespace UIC.RightSide.UicVOD
 
         public override void BeforeDestroy()
         {
+			_bIsWorking = false;
 			g_VodLeftMenuPageModelForSearch = null;
 			_VodCollectionModel.BeforeDestroy();
 			UicVodManager.StopUsing();
