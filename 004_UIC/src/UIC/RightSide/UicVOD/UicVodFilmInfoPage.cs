@@ -255,6 +255,9 @@ namespace UIC.RightSide.UicVOD
 
         void FileDetailsReceived(VodNode film, ApiCommandErrorArgs args, ERequestDetailsTag tag)
         {
+            if (film != _FilmBase || tag != ERequestDetailsTag.CurrentItem)
+                return;
+            _FilmInfo = _FilmBase.FilmInfo_Get();
             // An empty result is not treated as an error.
             bool isErr = args.Type != ApiCommandErrorArgs.EType.NoError && args.Type != ApiCommandErrorArgs.EType.Empty;
             SetAllFields(isErr, args.GetSomeText());

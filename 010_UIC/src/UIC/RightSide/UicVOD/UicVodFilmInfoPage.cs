@@ -262,6 +262,9 @@ namespace UIC.RightSide.UicVOD
 
         private void VodProcessor_FileDetailsReceived(VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, ERequestDetailsTag tag)
         {
+            if (film != _FilmBase)
+                return;
+            _FilmInfo = _FilmBase.FilmInfo_Get();
             // A cancelled request does not count as an error.
             bool iserr = args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.CANCELED;
             SetAllFields(iserr, args.GetSomeText());
