@@ -322,8 +322,9 @@ namespace UIC.RightSide.UicVOD
                 return false;
 
             // The download caption is "film caption - part caption or format".
-            ch.m_Caption = film.GetCaption() + " - ";
-            ch.m_Caption += file.GetCaptionOrFormat();
+            ch.m_Caption = film.GetCaption();
+            if (file != null)
+                ch.m_Caption += " - " + file.GetCaptionOrFormat();
             // A null directory means the user cancelled the folder choice, so nothing is
             // downloaded.
             string readyDir = CPC.PlatformDepended.FileSystem.GetRecordDirectoryAndAsk();
@@ -405,6 +406,11 @@ namespace UIC.RightSide.UicVOD
                     }
                     OnMenuForFilmSubItems(serial.Childs[index], forDownload);
                 }, false);
+                return;
+            }
+            if (serial.Childs[0].Item as VOD.VodFilm != null)
+            {
+                OpenFilmFromMenu(serial.Childs[0], forDownload);
                 return;
             }
             OnMenuForFilmSubItems(serial.Childs[0], forDownload);

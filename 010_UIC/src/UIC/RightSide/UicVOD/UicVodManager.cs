@@ -348,7 +348,7 @@ namespace UIC.RightSide.UicVOD
                 return false;
 
             // A clip that is already being downloaded is not queued again. The caption becomes
-            // "film caption - file caption or format".
+            // "film caption - file caption or format", or the film caption alone without a file.
             Channel ch = film.GetAsEngineChannel2(VOD.VodProcessor.CurrentSourceDeviceID, node, file);
             if (ExchangeHub.ClipsDownloadManager._m.IsClipAleadyInProcess(ch, ""))
                 return false;
