@@ -76,10 +76,12 @@ namespace UIC.RightSide.UicVOD
 
         public override void BeforeDestroy()
         {            
+            _bIsWorking = false;
             g_UicVodPageForSearch = null;
             OwnerAppWindow.AppWindowSearchManager.OnBeforeDestroySearchTextPanelModel(this._VodSearchingImplementation);
             
             _VodCollectionModel.BeforeDestroy();
+            _VodCollectionModel = null;
             UicVodManager.StopUsing();
             base.BeforeDestroy();
         }
@@ -274,6 +276,8 @@ namespace UIC.RightSide.UicVOD
 
         public void IVodProcessorOwner_FileDetailsReceived(VodNode film, ExchangeHub.ApiCommandErrorArgs args, ERequestDetailsTag tag)
         {
+            if (!_bIsWorking || this._VodCollectionModel == null)
+                return;
             SetMouseWait(false);
             // Cached details count as success just like OK.
             if (args.Type != ApiCommandErrorArgs.EType.OK && args.Type != ApiCommandErrorArgs.EType.Cached)

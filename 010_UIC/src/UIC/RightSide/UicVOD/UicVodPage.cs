@@ -65,9 +65,11 @@ namespace UIC.RightSide.UicVOD
 
         public override void BeforeDestroy()
         {
+            _bIsWorking = false;
             g_UicVodPageForSearch = null;
             OwnerAppWindow.AppWindowSearchManager.OnBeforeDestroySearchTextPanelModel(_VodSearchingImplementation);
             _VodCollectionModel.BeforeDestroy();
+            _VodCollectionModel = null;
             UicVodManager.StopUsing();
             base.BeforeDestroy();
         }
@@ -275,6 +277,8 @@ namespace UIC.RightSide.UicVOD
         /// </summary>
         public void IVodProcessorOwner_FileDetailsReceived(VOD.VodNode film, Providers.OTTBase.ApiCommandErrorArgs args, VOD.ERequestDetailsTag tag)
         {
+            if (!_bIsWorking || _VodCollectionModel == null)
+                return;
             SetMouseWait(false);
             if (args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.NoError && args.Type != Providers.OTTBase.ApiCommandErrorArgs.EType.Warning)
             {
