@@ -33,9 +33,8 @@ namespace UIC.RightSide.UicVOD
 	    {
 		    _FilmBase = imps.ObjectParam as VOD.VodNode;
 		    _FilmInfo = _FilmBase.FilmInfo_Get();
-		    // With no film info nothing is built and no logo handler is attached, so the image
-		    // fields stay null.
-		    if (_FilmInfo == null)	return;
+		    // Without film info the labels start empty and are filled when the details arrive.
+		    string sideText = _FilmInfo != null ? _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false) : "";
 
 		    // Portrait stacks the cover and the side description in one group; landscape puts them
 		    // side by side in a grid.
@@ -44,17 +43,17 @@ namespace UIC.RightSide.UicVOD
 				MyGroupModel group = new MyGroupModel(this);
 
                 _CoverImage = new CoverImageModel(this, group.GetGroup(), this.OnImageCLick);
-			    _RightDesctiption = new LabelModel(this, group.GetGroup(), _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false), false, true, false);
+			    _RightDesctiption = new LabelModel(this, group.GetGroup(), sideText, false, true, false);
             } else
             {
                 MyHorisontalGridModel grid = new MyHorisontalGridModel(this);
                 _CoverImage = new CoverImageModel(this, grid.IGroup_GetLeftParent(), this.OnImageCLick);
-                _RightDesctiption = new LabelModel(this, grid.IGroup_GeRightParent(), _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false), false, true, false);
+                _RightDesctiption = new LabelModel(this, grid.IGroup_GeRightParent(), sideText, false, true, false);
 
 			    _CoverImage.EnableLeftMardin(true);
             }
 
-		    _Desctiption = new LabelModel(this, Creator.RootGroup, _FilmInfo.GetMaxDescription(), false, true, false);
+		    _Desctiption = new LabelModel(this, Creator.RootGroup, _FilmInfo != null ? _FilmInfo.GetMaxDescription() : "", false, true, false);
 
 		    // Unsubscribed in BeforeDestroy so the node does not keep this page alive after it
 		    // closes.
