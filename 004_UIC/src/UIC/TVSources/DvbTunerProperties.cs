@@ -48,7 +48,7 @@ namespace UIC.TVSources
             { _ProviderType = (DvbTunerProviderType)dvbtp.GetProviderType(); }
             else
             {
-                _ProviderType = (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(p.Imps.DeviceID);
+                _ProviderType = p.Imps != null ? (DvbTunerProviderType)TvSourcesManager._m.GetTunerForDevice(p.Imps.DeviceID) : null;
             }
 
             // With no tuner type the page stays empty; GetCaption, the scan button and OK all

@@ -149,7 +149,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
                 _ProviderType = (DvbTunerProviderType)tp.GetProviderType();
             }else
             {
-                _ProviderType = (DvbTunerProviderType)Providers.TvSourcesManager._m.GetTunerForDevice(p.Imps.DeviceID);
+                _ProviderType = p.Imps != null ? (DvbTunerProviderType)Providers.TvSourcesManager._m.GetTunerForDevice(p.Imps.DeviceID) : null;
             }
 
             if (_ProviderType == null) return;
