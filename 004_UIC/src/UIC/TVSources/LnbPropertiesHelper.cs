@@ -179,7 +179,10 @@ namespace UIC.TVSources
         
         void m_OnAfterUpdateFilesEvent()
         {
-            this._PositionComboBox.Update();
+            if (this._PositionComboBox != null)
+            {
+                this._PositionComboBox.Update();
+            }
         }
 
         internal void BeforeDestroy()

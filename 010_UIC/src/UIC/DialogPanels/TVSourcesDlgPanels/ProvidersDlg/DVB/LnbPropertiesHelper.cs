@@ -154,7 +154,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 		void m_OnAfterUpdateFilesEvent()
 		{
-			_PositionComboBox.Update();
+			if (_PositionComboBox != null)
+				_PositionComboBox.Update();
 		}
 
 		internal void BeforeDestroy()
