@@ -86,8 +86,8 @@ namespace UIC.TVSources
 			Provider._Login = _Login.GetValueFromUI().Trim();
 			Provider._Password = _Password.GetValueFromUI().Trim();
 
-			_Server.OnOK();
-			_Quality.OnOK();
+			bChanged |= _Server.OnOK() != EApplyDialogResult.NoChanged;
+			bChanged |= _Quality.OnOK() != EApplyDialogResult.NoChanged;
 
 			
 			return bChanged;
