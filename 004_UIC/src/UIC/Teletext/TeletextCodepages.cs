@@ -41,7 +41,7 @@ namespace UIC.Teletext
 
 		public string GetCurrentCaption()
 		{
-			if (_Current == ECodePage.None)
+			if (_Current == ECodePage.None || !_CodepageNames.ContainsKey(_Current))
 			{
 				// None is shown with the "M3u Codepage" caption, which differs from the "None"
 				// entry in the list.
