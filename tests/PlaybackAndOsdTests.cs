@@ -566,6 +566,28 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void A_code_page_picked_in_the_teletext_window_is_the_channels_code_page_when_it_opens_again()
+		{
+			Click(A);
+			NotModalForms.Teletext.InvertShow(m_Form);
+			TeletextForm form = Application.OpenForms.OfType<TeletextForm>().Single();
+			try {
+				typeof(TeletextForm).GetMethod("ContextMenu_Opening", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, new System.ComponentModel.CancelEventArgs() });
+				var codepages = (ToolStripMenuItem)Member(form, "codepageToolStripMenuItem");
+				codepages.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Romaian").PerformClick();
+			} finally {
+				form.Close();
+			}
+			NotModalForms.Teletext.InvertShow(m_Form);
+			form = Application.OpenForms.OfType<TeletextForm>().Single();
+			try {
+				Assert.Equal(TeletextApi.ECodePage.Romaian, Member(form, "m_CurrentCodePage"));
+			} finally {
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void The_OSD_main_menu_shows_its_captions_and_opens_on_the_submenu_of_the_calling_action()
 		{
 			Click(A);

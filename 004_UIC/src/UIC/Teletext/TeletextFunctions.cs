@@ -128,7 +128,7 @@ namespace UIC.Teletext {
 				case TeletextApi.ECodePage.P:
 					return "pol";
 				case TeletextApi.ECodePage.R:
-					return "rom";
+					return "rum";
 				case TeletextApi.ECodePage.S:
 					return "slo";
 				case TeletextApi.ECodePage.T:

@@ -116,7 +116,7 @@ namespace UIC.Teletext
                 case TeletextApi.ECodePage.Polish: return "pol";
                 case TeletextApi.ECodePage.Portuguese: return "por";
                 case TeletextApi.ECodePage.Russian: return "rus";
-                case TeletextApi.ECodePage.Romaian: return "rom";
+                case TeletextApi.ECodePage.Romaian: return "rum";
                 case TeletextApi.ECodePage.Swedish: return "swe";
                 case TeletextApi.ECodePage.Turkish: return "tur";
                 case TeletextApi.ECodePage.Arabic: return "ara";
