@@ -588,6 +588,27 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Back_in_the_teletext_window_goes_to_the_page_seen_before_the_current_one()
+		{
+			string dir = Path.Combine(m_Dir, "Teletext");
+			Directory.CreateDirectory(dir);
+			foreach (int page in new[] { 100, 200, 300, 400, 500 })
+				File.WriteAllLines(Path.Combine(dir, page + ".txt"), new[] { "", "Page " + page });
+			Click(A);
+			NotModalForms.Teletext.InvertShow(m_Form);
+			TeletextForm form = Application.OpenForms.OfType<TeletextForm>().Single();
+			try {
+				var pageBox = (NumericUpDown)Member(form, "PageUpDown");
+				foreach (int page in new[] { 200, 300, 400, 500 })
+					pageBox.Value = page;
+				((Button)Member(form, "BackButton")).PerformClick();
+				Assert.Equal(400, pageBox.Value);
+			} finally {
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void The_OSD_main_menu_shows_its_captions_and_opens_on_the_submenu_of_the_calling_action()
 		{
 			Click(A);

@@ -250,9 +250,9 @@ namespace UIC.Teletext {
 				List<string> text = new List<string>();
 				string fileExt = Path.GetExtension(fname).ToLower();
 				bool is_html = fileExt == ".html" || fileExt == ".htm";
-				// Uses a fixed backslash separator. Each HTML page is written as name.<page>.ext,
+				// Uses the platform path separator. Each HTML page is written as name.<page>.ext,
 				// for example out.101.html.
-				string fileNoExt = Path.GetDirectoryName(fname) + "\\" + Path.GetFileNameWithoutExtension(fname);
+				string fileNoExt = Path.Combine(Path.GetDirectoryName(fname), Path.GetFileNameWithoutExtension(fname));
 				// Sized 1000 so it can be indexed directly by page number; only 100..899 are
 				// scanned.
 				bool[] present_pg = new bool[1000];
@@ -314,11 +314,11 @@ namespace UIC.Teletext {
 			if (this.m_History.Count < 2) {
 				return false;
 			}
-			// Removes the oldest entry and then navigates to the next oldest, not the most recent.
+			// Removes the most recent entry and then navigates to the one before it.
 			// SetPageNumber then appends the target again.
-			this.m_History.RemoveAt(0);
-			int subpage = this.m_History[0];
-			this.m_History.RemoveAt(0);
+			this.m_History.RemoveAt(this.m_History.Count - 1);
+			int subpage = this.m_History[this.m_History.Count - 1];
+			this.m_History.RemoveAt(this.m_History.Count - 1);
 			int page = subpage / 100;
 			int num = subpage % 100;
 			this.SetPageNumber(page, num);
@@ -384,9 +384,9 @@ namespace UIC.Teletext {
 		}
 		public bool UpdatePage() {
 			string s = this._TeletextApi.GetPage(this.m_CurrentPageNumber, this.m_CurrentSubPageNumber, ref this.m_NumberOfUpdate);
-			// Returns true only when the page text changed. This assumes GetPage returns non-null
-			// while m_LastPage is set.
-			if (this.m_LastPage != null && s.CompareTo(this.m_LastPage) == 0) {
+			// Returns true only when the page text changed. GetPage may return null when the page
+			// is no longer present.
+			if (this.m_LastPage != null && s != null && s.CompareTo(this.m_LastPage) == 0) {
 				return false;
 			}
 			this.m_LastPage = s;

@@ -312,7 +312,7 @@ namespace UIC.Teletext
                 // Each HTML page is written to its own file named "<name>.<page><ext>", for
                 // example "tt.html" for page 100 becomes "tt.100.html". Text output goes into the
                 // single file.
-                string fname1 = Path.GetDirectoryName(fname) + "\\" + Path.GetFileNameWithoutExtension(fname);
+                string fname1 = Path.Combine(Path.GetDirectoryName(fname), Path.GetFileNameWithoutExtension(fname));
 
                 bool[] presentPages = new bool[1000];
                 bool[] presentSubPages = new bool[1000];
@@ -428,17 +428,17 @@ namespace UIC.Teletext
         }
 
         /// <summary>
-        /// History holds pages in the order they were visited, but each step back takes the two
-        /// oldest entries, not the newest. The page it moves to is pushed again by SetPageNumber.
-        /// Returns false when fewer than two entries exist.
+        /// History holds pages in the order they were visited; each step back drops the newest
+        /// entry and moves to the one before it. The page it moves to is pushed again by
+        /// SetPageNumber. Returns false when fewer than two entries exist.
         /// </summary>
         public bool HistoryBack()
         {
             if (m_History.Count < 2) return false;
 
-            m_History.RemoveAt(0);
-            int res = m_History[0];
-            m_History.RemoveAt(0);
+            m_History.RemoveAt(m_History.Count - 1);
+            int res = m_History[m_History.Count - 1];
+            m_History.RemoveAt(m_History.Count - 1);
 
             int first = res / 100;
             int second = res % 100;
@@ -506,9 +506,9 @@ namespace UIC.Teletext
         public bool UpdatePage()
         {
             string page = _TeletextApi.GetPage(m_CurrentPageNumber, m_CurrentSubPageNumber, ref m_NumberOfUpdate);
-            // Returns true only when the content changed. A null page from the API will throw at
-            // CompareTo once m_LastPage is set.
-            if (m_LastPage != null && page.CompareTo(m_LastPage) == 0)
+            // Returns true only when the content changed. GetPage may return null when the page is
+            // no longer present.
+            if (m_LastPage != null && page != null && page.CompareTo(m_LastPage) == 0)
             {
                 return false;
             }
