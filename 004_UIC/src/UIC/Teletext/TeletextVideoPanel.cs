@@ -317,7 +317,7 @@ namespace UIC.Teletext
                 int renderedSubPage = -1;
 
                 // Only the first entry for the page on screen counts; a different sub-page of that
-                // page stops the search and leaves renderedPage at -1.
+                // page is skipped and the search goes on.
                 for (int i = 0; i < numbers.Count; i++)
                 {
                     var page = numbers[i];
@@ -327,7 +327,7 @@ namespace UIC.Teletext
                     {
                         if(renderer.GetCurrentSubPageNumber() != subpage)
                         {
-                            break;
+                            continue;
                         }
 
                         renderedPage = page;

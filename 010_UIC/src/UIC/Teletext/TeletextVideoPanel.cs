@@ -332,8 +332,8 @@ namespace UIC.Teletext
                 int renderedPage = -1;
                 int renderedSubPage = -1;
 
-                // Only the first entry for the current page counts: the page is repainted only
-                // when that entry also matches the current subpage.
+                // The page is repainted when an entry matches both the current page and subpage;
+                // entries for other subpages of the page are skipped.
                 for (int n = 0; n < activePageNumbers.Count; n++)
                 {
                     int page = activePageNumbers[n];
@@ -344,8 +344,8 @@ namespace UIC.Teletext
                         {
                             renderedPage = page;
                             renderedSubPage = subpage;
+                            break;
                         }
-                        break;
                     }
                 }
 
