@@ -74,8 +74,9 @@ namespace UIC.UIElementModels.ComboBox
             PlatformDialogs.ShowCustomListDlg(list, selected,GetCaption(), delegate(int index)
             {
                 // The offset of one assumes a "None" row at the front. ATSC lists leave that row
-                // out, so their indexes are shifted by one.
-                _CurrentID = (index == 0) ? CTransponderListID.Empty : _CableList[index - 1].m_ID;
+                // out, so no offset applies to them.
+                int offset = (GetTunerType() == ETunerType.Atsc) ? 0 : 1;
+                _CurrentID = (index < offset) ? CTransponderListID.Empty : _CableList[index - offset].m_ID;
                 SetValue(GetValue());
             }, false);
         }
@@ -114,9 +115,10 @@ namespace UIC.UIElementModels.ComboBox
 				return;
 
 			int i = _SatTotalPositionsCaptions.IndexOf(v);
-			// Same one-row offset as the popup handler. Index 0 or an unknown caption clears the
+			// Same offset as the popup handler. The "None" row or an unknown caption clears the
 			// selection.
-			_CurrentID = (i <= 0) ? CTransponderListID.Empty :_CableList[i - 1].m_ID;		
+			int offset = (GetTunerType() == ETunerType.Atsc) ? 0 : 1;
+			_CurrentID = (i < offset) ? CTransponderListID.Empty :_CableList[i - offset].m_ID;		
 		}
 	}
 

@@ -434,8 +434,9 @@ namespace UIC.UIElementModels.ComboBox
 			if (items == null || items.Count == 0) return;
 			UIC.PlatformDepended.API.PlatformDialogs.ShowCustomListDlg(items, selected, GetCaption(), (int index) =>
 				{
-					// Index 0 is None, and table i sits at index i+1.
-					_CurrentID = index == 0 ? CTransponderListID.Empty : _CableList[index - 1].m_ID;
+					// Index 0 is None, and table i sits at index i+1; the ATSC list has no None row.
+					int offset = GetTunerType() == ETunerTypes.ATSC ? 0 : 1;
+					_CurrentID = index < offset ? CTransponderListID.Empty : _CableList[index - offset].m_ID;
 					SetValue(GetValue());
 				}, false);
 		}
@@ -463,7 +464,8 @@ namespace UIC.UIElementModels.ComboBox
 		{
 			if (_SatTotalPositionsCaptions == null) return;
 			int index = _SatTotalPositionsCaptions.IndexOf(v);
-			_CurrentID = index <= 0 ? CTransponderListID.Empty : _CableList[index - 1].m_ID;
+			int offset = GetTunerType() == ETunerTypes.ATSC ? 0 : 1;
+			_CurrentID = index < offset ? CTransponderListID.Empty : _CableList[index - offset].m_ID;
 		}
 	}
 
