@@ -63,6 +63,7 @@ namespace UIC.UIElementModels.ComboBox
                     if (_TimeSpanList[i] != _Current)
                     {
                         _Provider.SetProviderEpgShiftAndUpdateChannels(_TimeSpanList[i]);
+                        _Current = _TimeSpanList[i];
                         return EApplyDialogResult.Changed;
                     }
                     // The first matching string ends the search, whether or not the shift changed.

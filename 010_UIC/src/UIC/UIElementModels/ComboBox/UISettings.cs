@@ -950,6 +950,7 @@ namespace UIC.UIElementModels.ComboBox
           if (_TimeSpanList[i] != _Current)
           {
             _Provider.SetProviderEpgShiftAndUpdateChannels(_TimeSpanList[i]);
+            _Current = _TimeSpanList[i];
             return EApplyDialogResult.Changed;
           }
           // The match is unchanged, so the search stops.
