@@ -172,7 +172,12 @@ namespace UIC.UIElementModels.ComboBox
                 _SatTotalPositionsCaptions.Insert(0, CPC.Loc.g.GetString("None"));
             }
 
-            // This dereferences _SatTotalPositions even when the null check above did not pass.
+            // Without a positions list there is nothing to pick from.
+            if (_SatTotalPositions == null)
+            {
+                _SatTotalPositionsCaptions = null;
+                return null;
+            }
             int index = _SatTotalPositions.IndexOf(_CurrentID.SatPosition);
             selected = index >= 0 ? index : 0;
 
