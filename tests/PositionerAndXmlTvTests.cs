@@ -387,6 +387,14 @@ namespace ElmeVex.Tests
 			Assert.Equal(30.5, back.m_Usals.m_Longitude, 6);
 		}
 
+		[Fact]
+		public void The_positioner_page_shows_a_western_longitude_of_whole_degrees_with_its_minus()
+		{
+			EnginesSettings.DVBEngine.m_Usals.m_Longitude = -5;
+			BaseDlgPanel page = OpenPage(ELeftSideMode.PositionerProperties, new DlgPanelInitParams());
+			Assert.Equal("-5", page.List.OfType<TextBoxModel>().First().GetValueFromUI());
+		}
+
 		// The DVB-S page's "Satellite positions": a satellite of the tables not on the LNB is unticked;
 		// ticked there, it is the position OK saves.
 		[Fact]

@@ -200,10 +200,10 @@ namespace UIC.UIElementModels.ComboBox
                 sign = "-";
             }
             int div = l1000 % 1000; l1000 = l1000 / 1000;
-            // Whole numbers drop the fraction, and this early return also drops the sign, so -5000
-            // gives "5".
+            // Whole numbers drop the fraction but keep the sign, so -5000
+            // gives "-5".
             if (div == 0)
-                return l1000.ToString();
+                return sign + l1000.ToString();
 
             string dec = ",";
             // The separator is taken from the culture's currency format, with "," as the fallback.

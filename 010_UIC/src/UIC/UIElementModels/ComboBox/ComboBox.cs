@@ -321,7 +321,7 @@ namespace UIC.UIElementModels.ComboBox
       int remainder = l1000 % 1000;
       int whole = l1000 / 1000;
       if (remainder == 0)
-        return whole.ToString();
+        return minus + whole.ToString();
 
       string ds = ",";
       if (System.Threading.Thread.CurrentThread.CurrentCulture != null)
