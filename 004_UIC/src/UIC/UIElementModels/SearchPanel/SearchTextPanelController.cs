@@ -557,7 +557,8 @@ namespace UIC.UIElementModels.SearchPanel
 
 			// Feeds the opening key as a plain digit; the search key itself is not typed.
 			if (args.Key != MyKeycode.Unknown && MyKeycode.Search != args.Key)
-				_RcNumberTextBoxHelper.KeyProcessor(args, false);
+				_RcNumberTextBoxHelper.KeyProcessor(args, __SearchMode == ESearchMode.RcCharsByNumbers ||
+					(__SearchMode == ESearchMode.RcChannelNumbers && !CPC.Customization.GlobalCPC.IsAnyWindowsCpcPlatform));
 		}
 
 		public bool BackPressed()

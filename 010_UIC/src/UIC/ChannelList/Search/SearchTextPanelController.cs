@@ -216,9 +216,11 @@ namespace UIC.ChannelList.Search
 			}
 			Panel.SearchText.SetNotShowVirtualKeyboard(isvk || InputTypeManager.IsNotNeedVirtualKeyboardForCurrentMode());
 			SwitchSearchModeView(searchmode, args.Key);
-			// The starting key is fed to the helper as a plain digit, never as a letter cycle.
+			// The starting key is fed to the helper as a plain digit where SwitchSearchModeView has not
+			// typed it already.
 			if (args.Key == MyKeycode.Unknown || args.Key == MyKeycode.Search) { }
-			else _RcNumberTextBoxHelper.KeyProcessor(args, false);
+			else _RcNumberTextBoxHelper.KeyProcessor(args, __SearchMode == ESearchMode.RcCharsByNumbers ||
+				(__SearchMode == ESearchMode.RcChannelNumbers && !GlobalCPC.IsAnyWindowsCpcPlatform));
 		}
 		/// <summary>
 		/// Закрытие поля ввода
