@@ -83,9 +83,9 @@ namespace UIC.UIElementModels.TopButtons
             else
             {
 
-                // Visible only over a channel list while edit mode is on, so it acts as the invert
+                // Visible over a channel list; it enters edit mode and acts as the invert
                 // control once editing started.
-                _bEnabled = UIC.LeftSide.LeftSideMode.IsChannelList(m) && _ButtonBaseParams.OwnerAppWindow.EditModeManager.Enabled;
+                _bEnabled = UIC.LeftSide.LeftSideMode.IsChannelList(m);
             }
             ApplyVisible();
         }

@@ -81,9 +81,8 @@ namespace UIC.UIElementModels.TopButtons
 			}
 			else
 			{
-				// Visible only over the channel list while edit mode is on.
-				_bEnabled = UIC.LeftSide.LeftSideMode.IsChannelList(m) &&
-							_ButtonBaseParams.OwnerAppWindow.EditModeManager.Enabled;
+				// Visible over the channel list; it enters edit mode and inverts once editing started.
+				_bEnabled = UIC.LeftSide.LeftSideMode.IsChannelList(m);
 			}
 			ApplyVisible();
 		}
