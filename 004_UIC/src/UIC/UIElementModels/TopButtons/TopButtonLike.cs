@@ -123,14 +123,14 @@ namespace UIC.UIElementModels.TopButtons
         }
 
         /// <summary>
-        /// In VOD playback the raw flag is cleared without ApplyVisible, so the view keeps its last
-        /// visibility until something else applies it.
+        /// In VOD playback the button is always hidden.
         /// </summary>
         public override void OnUpdateVisible(UIC.LeftSide.ELeftSideMode m, ERightSideMode vm)
         {
             if (CPC.Engines.CurrentChannelStore.IsVodPlaybackMode)
             {
                 _bEnabled = false;
+                ApplyVisible();
             }
             else base.OnUpdateVisible(m, vm);
         }

@@ -68,9 +68,12 @@ namespace UIC.UIElementModels.TopButtons
 		public override void OnUpdateVisible(UIC.LeftSide.ELeftSideMode lsm, UIC.RightSide.ERightSideMode rsm)
 		{
 			bool isVod = CPC.Engines.CurrentChannelStore.IsVodPlaybackMode;
-			// VOD playback always disables the button and skips the base layout rules.
+			// VOD playback always hides the button and skips the base layout rules.
 			if (isVod)
+			{
 				_bEnabled = false;
+				ApplyVisible();
+			}
 			else
 				base.OnUpdateVisible(lsm, rsm);
 		}
