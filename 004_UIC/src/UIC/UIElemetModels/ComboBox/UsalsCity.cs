@@ -160,7 +160,7 @@ namespace UIC.UIElemetModels.ComboBox
             int i0 = l1000 % 1000;
             int i1 = l1000 / 1000;
             // Whole degrees are shown without decimals.
-            if (i0 == 0) { return i1.ToString(); }
+            if (i0 == 0) { return sign + i1.ToString(); }
 
             string sep = ",";
             if (System.Threading.Thread.CurrentThread.CurrentCulture != null)
