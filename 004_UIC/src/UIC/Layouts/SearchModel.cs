@@ -63,8 +63,7 @@ namespace UIC.Layouts
         }
 
         /// <summary>
-        /// Search text and voice button go in only in search mode; the timeline toggle is created
-        /// but never placed here.
+        /// Search text and voice button go in only in search mode.
         /// </summary>
         public void AddTopPanelItems(System.Collections.Generic.List<UIC.UIElementModels.TopButtons.ITopPanelItem> items)
         {
@@ -79,6 +78,7 @@ namespace UIC.Layouts
             items.Add(_TopButtonSearch);
             items.Add(_TopButtonEpgPanelNow);
             items.Add(_TopButtonEpgSwitchDescription);
+            items.Add(_TopButtonEpgTimelineToggle);
         }
 
         /// <summary>

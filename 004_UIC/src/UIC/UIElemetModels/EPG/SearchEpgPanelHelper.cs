@@ -44,14 +44,14 @@ namespace UIC.UIElemetModels.EPG
         }
 
         /// <summary>
-        /// Requires Create to have run first; the timeline toggle button is not added here, only in
-        /// Create.
+        /// Requires Create to have run first.
         /// </summary>
         public void AddTopPanelItems (List<ITopPanelItem> items)
         {
             SearchTextPanel.Panel.GetButtons (items);
             items.Add(_TopButtonEpgPanelNow);
             items.Add(_TopButtonEpgSwitchDescription);
+            items.Add(_TopButtonEpgTimelineToggle);
         }
         
     }
