@@ -457,8 +457,8 @@ namespace UIC.UIManager
           SwitchSearchModeView(ESearchMode.NormalChars, MyKeycode.Unknown);
         }
 
-        // The strict comparisons leave A and Z themselves out of the switch to letter mode.
-        if (UicArgs.Key > MyKeycode.A && UicArgs.Key < MyKeycode.Z)
+        // Any letter key from A to Z switches to letter mode.
+        if (UicArgs.Key >= MyKeycode.A && UicArgs.Key <= MyKeycode.Z)
         {
           SwitchSearchModeView(ESearchMode.NormalChars, MyKeycode.Unknown);
         }

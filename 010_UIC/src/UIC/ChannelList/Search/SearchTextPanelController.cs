@@ -272,8 +272,8 @@ namespace UIC.ChannelList.Search
 					{
 						SwitchSearchModeView(ESearchMode.NormalChars);
 					}
-					// Strict bounds: A and Z themselves do not switch to normal chars here.
-					if (UicArgs.Key > MyKeycode.A && UicArgs.Key < MyKeycode.Z)
+					// Any letter key from A to Z switches to normal chars.
+					if (UicArgs.Key >= MyKeycode.A && UicArgs.Key <= MyKeycode.Z)
 					{
 						SwitchSearchModeView(ESearchMode.NormalChars);
 					}
