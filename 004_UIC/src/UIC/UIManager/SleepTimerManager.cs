@@ -154,10 +154,8 @@ namespace UIC.UIManager
       if (_State == EState.WaitTime)
       {
         TimeSpan timeLimit = TimeSpan.FromMinutes(UIOptions.SleepTimerDelay);
-        // A one-minute setting is replaced by a four-second limit; every other value is used as
-        // minutes. A zero or negative setting gives no positive ticks and disables the timer.
-        if (timeLimit == TimeSpan.FromMinutes(1))
-          timeLimit = TimeSpan.FromSeconds(4);
+        // Every value is used as minutes. A zero or negative setting gives no positive ticks and
+        // disables the timer.
         // The message opens only when the app instance enables it, the limit is positive, idle
         // time strictly exceeds it, and nothing is recording.
         if (bEnabledForInctanseOfApp
