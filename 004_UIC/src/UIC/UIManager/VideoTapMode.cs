@@ -113,7 +113,7 @@ namespace UIC.UIManager
                         break;
 
                     case EVideoTapMode.OnlyOSD:
-                        if (bOpenChannelListBySecondTap)
+                        if (!Options.bChListOnAllScreen)
                         {
                             mm.IUIMainApi_SwitchMode(ELeftPanelMode.VOD, EVideoPanelMode.NoneNone, new MenuPanelInitParams());
                         }
