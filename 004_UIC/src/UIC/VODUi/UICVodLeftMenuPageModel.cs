@@ -253,8 +253,8 @@ namespace UIC.VODUi
 
     /// <summary>
     /// Seasons with more than one file list every file, indented under a season caption when there
-    /// are several seasons. A single-file season adds its file but no caption of its own, so
-    /// indexes in captions and files only line up in some layouts.
+    /// are several seasons. A single-file season adds one row for its file, and season header rows
+    /// have no file, so indexes in captions and files always line up.
     /// </summary>
     public void IVodUI_OnMenuForFilmSubItems(VodFilm film, bool forDownload)
     {
@@ -263,9 +263,9 @@ namespace UIC.VODUi
       if (film.Seasons != null)
         foreach (var season in film.Seasons)
         {
-          if (film.Seasons.Count > 1) captions.Add(season.Caption2);
           if (season.Files.Count > 1)
           {
+            if (film.Seasons.Count > 1) { captions.Add(season.Caption2); files.Add(null); }
             foreach (var file in season.Files)
             {
               if (film.Seasons.Count > 1) captions.Add("  " + file.Caption);
@@ -274,10 +274,12 @@ namespace UIC.VODUi
             }
             continue;
           }
+          captions.Add(film.Seasons.Count > 1 ? season.Caption2 : season.Files[0].Caption);
           files.Add(season.Files[0]);
         }
       UicApi.Owner.ShowCustomListDlg(captions, -1, null, (index) =>
       {
+        if (files[index] == null) return;
         if (forDownload)
         {
           g_VodUiPageManager.DoDownloadFile(film, files[index]);
