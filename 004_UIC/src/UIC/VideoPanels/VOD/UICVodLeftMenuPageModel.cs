@@ -72,6 +72,7 @@ namespace UIC.VideoPanels.VOD
         public override void BeforeDestroy()
         {
             g_VodLeftMenuPageModelForSearch = null; 
+            _bIsWorking = false;
 			g_VodUiPageManager.Closing();
             base.BeforeDestroy();
         }
@@ -232,10 +233,12 @@ namespace UIC.VideoPanels.VOD
                     // A season caption row is added only when there are several seasons. Files are
                     // indented under it.
                     if (film.Seasons.Count > 1)
+                    {
                         captions.Add(season.Caption2);
-                    // A season with exactly one file adds no caption, but its file is still added.
-                    // After that, captions and files can differ in length, so the picked index may
-                    // not point at the matching file.
+                        files.Add(season.Files.Count == 1 ? season.Files[0] : null);
+                    }
+                    // A season with exactly one file opens it from its caption row. Every caption
+                    // row has a matching entry in files, null for rows that open nothing.
                     if (season.Files.Count > 1)
                         foreach (var f in season.Files)
                         {
@@ -245,11 +248,16 @@ namespace UIC.VideoPanels.VOD
                                 captions.Add(f.Caption);
                             files.Add(f);
                         }
-                    else
+                    else if (film.Seasons.Count == 1)
+                    {
+                        captions.Add(season.Files[0].Caption);
                         files.Add(season.Files[0]);
+                    }
                 }
             UicApi.Owner.ShowCustomListDlg(captions, -1, null, (index) =>
             {
+                if (files[index] == null)
+                    return;
                 if (forDownload)
                     g_VodUiPageManager.DoDownloadFile(film, files[index]);
                 else
@@ -413,12 +421,15 @@ namespace UIC.VideoPanels.VOD
                     UicApi.Owner.ShowCustomListDlg(vodGenresNames, -1, "", (index) =>
                      {
                          VodGenreFolder vgf = new VodGenreFolder(vodGenres[index]);
-                         // A chosen genre always replaces the first path element, so deeper
-                         // folders after it stay as they were.
+                         // A chosen genre always replaces the whole path, so deeper folders of
+                         // the previous genre are dropped.
                          if (g_VodUiPageManager.RequestParams.Path2.Count == 0)
                              g_VodUiPageManager.RequestParams.Path2.Add(vgf);
                          else
-                             g_VodUiPageManager.RequestParams.Path2[0] = vgf;
+                         {
+                             g_VodUiPageManager.RequestParams.Path2.Clear();
+                             g_VodUiPageManager.RequestParams.Path2.Add(vgf);
+                         }
                          g_VodUiPageManager.VodManager.ReuqestFilmsOrFromBase(g_VodUiPageManager.RequestParams);
                      }, true);
                 });
