@@ -23,7 +23,7 @@ namespace UIC.VideoPanels.VOD
             _FilmBase = imps.ObjectParam as VodFilmBase;
             _Film = _FilmBase as VodFilm;
             // For items that are not VodFilm, no controls are created. Later calls such as
-            // IVodUI_FileDetailsReceived would then fail on null fields.
+            // IVodUI_FileDetailsReceived then return without touching the null fields.
             if (_Film != null)
             {
                 // Portrait places the cover above the extra text. Landscape puts them side by side
@@ -151,6 +151,8 @@ namespace UIC.VideoPanels.VOD
 
         public void IVodUI_FileDetailsReceived(VodBaseItem film, string err)
         {
+            if (_Film == null)
+                return;
             RequestImage(false);
             string txt = _Film._FilmInfo.CollectAdditionDescriptionText(new List<int>(),false, false);
             // With no extra details, the description or the error goes into the side label and the
