@@ -74,6 +74,7 @@ namespace VOD
         {
             // Cleared first so search text changes stop reaching a page that is being torn down.
             g_VodLeftMenuPageModelForSearch = null;
+            _bIsWorking = false;
             _VodCollectionModel.BeforeDestroy();
             // Disconnects the UI from the processor and removes logo handlers; the processor
             // itself is left running.
