@@ -273,8 +273,9 @@ namespace VOD
             if (ExchangeHub.ClipsDownloadManager._m.IsClipAleadyInProcess(channel, ""))
                 return false;
             // The download caption is "film caption - file caption or format".
-            channel.m_Caption = film.GetCaption() + " - ";
-            channel.m_Caption += file.GetCaptionOrFormat();
+            channel.m_Caption = film.GetCaption();
+            if (file != null)
+                channel.m_Caption += " - " + file.GetCaptionOrFormat();
 
             string path = FileSystem.GetRecordDirectoryAndAsk();
             // A null path means the user cancelled the folder choice.
@@ -341,6 +342,8 @@ namespace VOD
                     else OnMenuForFilmSubItems(serial.Childs[index], forDownload);
                 }, false);
             }
+            else if (serial.Childs[0].Item is VodFilm)
+                OpenFilmFromMenu(serial.Childs[0], forDownload);
             else
                 OnMenuForFilmSubItems(serial.Childs[0], forDownload);
         }

@@ -353,8 +353,9 @@ namespace UIC.RightSide.UicVOD
             if (ExchangeHub.ClipsDownloadManager._m.IsClipAleadyInProcess(ch, ""))
                 return false;
 
-            ((Channel0)ch).m_Caption = ((VOD.VodBaseItem)film).GetCaption() + " - ";
-            ((Channel0)ch).m_Caption += file.GetCaptionOrFormat();
+            ((Channel0)ch).m_Caption = ((VOD.VodBaseItem)film).GetCaption();
+            if (file != null)
+                ((Channel0)ch).m_Caption += " - " + file.GetCaptionOrFormat();
 
             // Null means no recording folder was chosen, and then nothing is queued.
             string dir = CPC.PlatformDepended.FileSystem.GetRecordDirectoryAndAsk();
@@ -436,6 +437,10 @@ namespace UIC.RightSide.UicVOD
                     else
                         OnMenuForFilmSubItems(serial.Childs[index], forDownload);
                 }, false);
+            }
+            else if (serial.Childs[0].Item is VOD.VodFilm)
+            {
+                OpenFilmFromMenu(serial.Childs[0], forDownload);
             }
             else
             {
