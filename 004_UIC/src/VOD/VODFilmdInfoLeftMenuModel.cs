@@ -27,11 +27,12 @@ namespace VOD
         public VODFilmdInfoLeftMenuModel(object parentView, ContextParams cp, MenuPanelInitParams imps)
             : base(cp)
         {
-            // Expects ObjectParam to be a VodNode; with no film info no widgets are built, and the
-            // image and detail handlers use _CoverImage unchecked.
+            // Expects ObjectParam to be a VodNode; without film info the widgets start with empty
+            // texts, which the details handler fills later.
             _FilmBase = imps.ObjectParam as VodNode;
             _FilmInfo = _FilmBase.FilmInfo_Get();
-            if (_FilmInfo != null)
+            string additionText = _FilmInfo != null ? _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false) : string.Empty;
+            string maxDescription = _FilmInfo != null ? _FilmInfo.GetMaxDescription() : string.Empty;
             {
                 // Portrait stacks the cover above the details; landscape puts them side by side
                 // with a left margin on the cover.
@@ -39,17 +40,17 @@ namespace VOD
                 {
                     MyGroupModel buf = new MyGroupModel(this);
                     _CoverImage = new CoverImageModel(this, buf.GetGroup(), () => { OnImageCLick(); });
-                    _RightDesctiption = new LabelModel(this, buf.GetGroup(), _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false), false, true, false);
+                    _RightDesctiption = new LabelModel(this, buf.GetGroup(), additionText, false, true, false);
                 }
                 else
                 {
                     MyHorisontalGridModel buf = new MyHorisontalGridModel(this);
                     _CoverImage = new CoverImageModel(this, buf.IGroup_GetLeftParent(), () => { OnImageCLick(); });
-                    _RightDesctiption = new LabelModel(this, buf.IGroup_GeRightParent(), _FilmInfo.CollectAdditionDescriptionText(new List<int>(), false, false), false, true, false);
+                    _RightDesctiption = new LabelModel(this, buf.IGroup_GeRightParent(), additionText, false, true, false);
                     _CoverImage.EnableLeftMardin(true);
                 }
 
-                _Desctiption = new LabelModel(this, Creator.RootGroup, _FilmInfo.GetMaxDescription(), false, true, false);
+                _Desctiption = new LabelModel(this, Creator.RootGroup, maxDescription, false, true, false);
                 // Subscribed after the cover exists, because the handler writes to it.
                 _FilmBase.SmallLogoLoaded += new VodNode.LogoLoadedHandler(LogoLoadedHandler);
                 RequestImage(false);
