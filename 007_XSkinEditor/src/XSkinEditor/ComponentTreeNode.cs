@@ -95,9 +95,8 @@ namespace XSkinEditor
 						_referenceNode = null;
 						return;
 					}
-					// Setting the reference to null reaches this line and dereferences the null
-					// value.
-					if (!(_referenceNode._referencedNodes.Contains(this)))
+					// Setting the reference to null leaves no target to record this node.
+					if (_referenceNode != null && !(_referenceNode._referencedNodes.Contains(this)))
 						_referenceNode._referencedNodes.Add(this);
 				}
 			} }
@@ -266,9 +265,10 @@ namespace XSkinEditor
 						SkinRegion rgn = (SkinRegion)i.GetValue(comp);
 						if (rgn == null)
 							rgn = new SkinRegion(0,0,img.Width, img.Height);
-						// A newly created region gets the image but is never assigned back to the
-						// property, so the change stays only when a region was already present.
+						// A newly created region gets the image and is assigned back to the
+						// property.
 						rgn.Bitmap = (Bitmap)img;
+						i.SetValue(comp, rgn);
 					}
 					continue;
 				}
