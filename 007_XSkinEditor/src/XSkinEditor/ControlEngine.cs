@@ -96,7 +96,7 @@ namespace XSkinEditor
                 {
                     ToolStripMenuItem mi = (ToolStripMenuItem)newControl;
                     // Checkable menu items are shown checked so the checked look can be skinned.
-                    if (mi.CheckOnClick == true)
+                    if (((ToolStripMenuItem)val).CheckOnClick == true)
                         mi.Checked = true;
                 }
                 else if (newControl is SkinTreeView)
