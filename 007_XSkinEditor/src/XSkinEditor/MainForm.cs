@@ -193,10 +193,10 @@ namespace XSkinEditor
                 this.openApplicationMenuItem.Enabled = true;
                 this.newFileMenuItem.Enabled = true;
                 this.openFileMenuItem.Enabled = true;
-                this.saveFileMenuItem.Enabled = true;
-                this.saveasFileStripMenuItem.Enabled = true;
-                this.exportToolsMenuItem.Enabled = true;
-                this.importToolsMenuItem.Enabled = true;
+                this.saveFileMenuItem.Enabled = false;
+                this.saveasFileStripMenuItem.Enabled = false;
+                this.exportToolsMenuItem.Enabled = false;
+                this.importToolsMenuItem.Enabled = false;
                 // These menu items start disabled in the designer and become usable only once an
                 // application is loaded.
                 this.infoFileMenuItem.Enabled = true;
@@ -248,6 +248,11 @@ namespace XSkinEditor
                 _componentTree = componentTree;
                 this.treeView.Tag = _componentTree;
 
+                this.saveFileMenuItem.Enabled = true;
+                this.saveasFileStripMenuItem.Enabled = true;
+                this.exportToolsMenuItem.Enabled = true;
+                this.importToolsMenuItem.Enabled = true;
+
                 this.treeView.Nodes.Clear();
                 _componentTree.SetTreeNodes(this.treeView.Nodes);
 
@@ -295,8 +300,14 @@ namespace XSkinEditor
                 }
             }
 
-            // Throws if no skin in the file matches a form of the opened application, since forms
+            // Stops if no skin in the file matches a form of the opened application, since forms
             // would then be empty. The OSD or GUI mode is decided only by the first matched form.
+            if (forms.Count == 0)
+            {
+                ShowApplicationErrorDialog();
+                this.Cursor = Cursors.Default;
+                return;
+            }
             _isOSDMode = forms[0] is OSDForm;
             SetSaveExt();
 
@@ -304,6 +315,11 @@ namespace XSkinEditor
             // tree-view nodes are not removed when this tree reports a removed parent.
             _componentTree = ComponentTree.Create(forms.ToArray(), skines);
             ViewForm(null);
+
+            this.saveFileMenuItem.Enabled = true;
+            this.saveasFileStripMenuItem.Enabled = true;
+            this.exportToolsMenuItem.Enabled = true;
+            this.importToolsMenuItem.Enabled = true;
 
             this.treeView.Nodes.Clear();
             this.propertyGrid.SelectedObject = null;
@@ -1320,7 +1336,7 @@ namespace XSkinEditor
             ComponentTreeNode node = (ComponentTreeNode)e.Node.Tag;
             // Tag must hold a ComponentTreeNode. An unchanged or cancelled label is not treated as
             // a rename.
-            if (node == null || e.Label == node.Name)
+            if (node == null || e.Label == null || e.Label == node.Name)
                 return;
 
             // Names must be unique across the whole tree; a duplicate cancels the edit and keeps
