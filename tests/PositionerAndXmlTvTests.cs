@@ -211,6 +211,26 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Auto_tuning_leaves_the_dish_where_it_ends_when_the_last_sample_of_the_sweep_is_the_strongest()
+		{
+			using (DiseqPositionerForm f = new DiseqPositionerForm((Positioner)m_Tuner.GetPort(0)))
+			{
+				Field<NumericUpDown>(f, "ATStepsnumericUpDown1").Value = 1;
+				Field<RadioButton>(f, "LevelATradioButton1").Checked = true;
+				Click(f, "StartATbutton1");
+				// One step each way: samples at 0 and +1, two steps west (one tick left for the move), the sample at -1.
+				MethodInfo step = typeof(DiseqPositionerForm).GetMethod("PerformAT", BindingFlags.NonPublic | BindingFlags.Instance);
+				foreach (int level in new[] { 10, 20, 0, 90 })
+				{
+					Field<ProgressBar>(f, "LevelProgressBar").Value = level;
+					step.Invoke(f, null);
+				}
+			}
+			// No move after the sweep's last step west: the dish already stands at the best sample.
+			Assert.Equal(Tuple.Create(EDiseq12PositionerCmd.StepWest, 2), Tuple.Create(m_Engine.LastDiseqCommand, m_Engine.LastDiseqParam));
+		}
+
+		[Fact]
 		public void A_tuner_whose_lnb_hangs_on_it_directly_has_no_positioner_button_and_the_entry_opens_nothing()
 		{
 			Lnb lnb = (Lnb)m_Tuner.GetPort(0).GetPort(0);

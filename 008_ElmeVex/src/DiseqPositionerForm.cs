@@ -158,8 +158,8 @@ namespace ElmeVex
             StartATbutton1.Enabled = true;
             int bestvalue = 0;
             // Index 0 is the start point and the first best; ties keep the earlier index. The last
-            // sample, at -R, is not compared.
-            for (int i = 1; i < (m_AutoTuningStep-1); i++)
+            // sample, at -R, is compared too.
+            for (int i = 1; i < m_AutoTuningStep; i++)
             {
                 if (m_AutotuningValues[i] > m_AutotuningValues[bestvalue]) bestvalue = i;
             }
@@ -180,7 +180,8 @@ namespace ElmeVex
                 }
             }
 
-            Diseq(BaseEngine.EDiseq12PositionerCmd.StepEast, EastTimeOut);
+            if (EastTimeOut > 0)
+                Diseq(BaseEngine.EDiseq12PositionerCmd.StepEast, EastTimeOut);
             ATprogressBar1.Value = 0;
             m_AutoTuningStep = 0;
        }
