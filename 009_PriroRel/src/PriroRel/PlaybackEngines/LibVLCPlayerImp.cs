@@ -775,7 +775,7 @@ namespace PriroRel.PlaybackEngines
 					}
 					if (!String.IsNullOrEmpty(p.UserAgent))
 					{
-						media.AddOption($":http-user-agent='{p.UserAgent}'");
+						media.AddOption($":http-user-agent={p.UserAgent}");
 					}
 
 					player.Media = media;
@@ -1011,7 +1011,7 @@ namespace PriroRel.PlaybackEngines
 						ret.m_AudioPid = 100;
 					}
 
-					if (player.TitleCount > 0)
+					if (player.SpuCount > 0)
 					{
 						ret.m_IsSubtitlesPresent = true;
 					}
@@ -1073,13 +1073,13 @@ namespace PriroRel.PlaybackEngines
 						{
 							var langStream = ch.Mpeg.m_LngStreams[ch.Mpeg.m_rawCurrentSubtitle];
 						}
-						for (int i = 0; i < player.TitleCount; i++)
+						for (int i = 0; i < player.SpuCount; i++)
 						{
-							var streamDescr = player.TitleDescription[i];
+							var streamDescr = player.SpuDescription[i];
 
 							if (streamDescr.Id >= 0)
 							{
-								if (player.Title == streamDescr.Id)
+								if (player.Spu == streamDescr.Id)
 								{
 									current = tracks.Count;
 								}
@@ -1107,11 +1107,11 @@ namespace PriroRel.PlaybackEngines
 				{
 					if (item == null)
 					{
-						player.Title = -1;
+						player.SetSpu(-1);
 					}
 					else if (item.IsSubtitles)
 					{
-						player.Title = (EnginesSettings.bEnableSubtitles ? item.IndexFromPid : -1);
+						player.SetSpu(EnginesSettings.bEnableSubtitles ? item.IndexFromPid : -1);
 					}
 					else
 					{
@@ -1244,11 +1244,11 @@ namespace PriroRel.PlaybackEngines
 					}
 					if (subIndex >= 0)
 					{
-						// A title or audio track is chosen only when more than one exists, since
+						// A subtitle or audio track is chosen only when more than one exists, since
 						// the first entry is the disable stream.
-						if (player.TitleCount > 1)
+						if (player.SpuCount > 1)
 						{
-							player.Title = _LastPlayParams.Channel.Mpeg.m_LngStreams[subIndex].ID;
+							player.SetSpu(_LastPlayParams.Channel.Mpeg.m_LngStreams[subIndex].ID);
 						}
 					}
 
