@@ -90,9 +90,9 @@ namespace PriroRel.PlaybackUI
                 DisplayState.PixelsToDip(w),
                 DisplayState.PixelsToDip(h));
            
-            // Right and bottom margins are half the leftover space, not width minus left minus
-            // width, so they match the rectangle only when it is centred.
-            v.Margin = new Thickness(childBounds.Left, childBounds.Top, (this.Width - childBounds.Width) / 2.0, (this.Height - childBounds.Height) / 2.0);
+            // Right and bottom margins are width minus left minus width (and likewise for height),
+            // so they match the rectangle wherever it is placed.
+            v.Margin = new Thickness(childBounds.Left, childBounds.Top, this.Width - childBounds.Left - childBounds.Width, this.Height - childBounds.Top - childBounds.Height);
            
         }
 
