@@ -219,7 +219,7 @@ public void MyInvalidate()
                         var fn1 = new FormattedText("WWWWW"
                             , CultureInfo.CurrentCulture, FlowDirection.LeftToRight
                             , new Typeface(App.g_UiWindow.FontFamily.Source)
-                             , width0
+                             , charWidthDp
                              , Brushes.White
                             , UIC.AppWindows.AppWindowsManager.ProgDVBWindow.DisplayState.Density);
                         // check
@@ -243,8 +243,8 @@ public void MyInvalidate()
                     if (lines.Length <= 2) h += width0;
                     foreach (string Line in lines)
                     {
-                        DrawLine(Line, dc, x, y, width0);
-                        y += width0;
+                        DrawLine(Line, dc, x, y, charWidthDp);
+                        y += charWidthDp;
                     }
                 }
             }
