@@ -189,6 +189,7 @@ internal class NativeTeletextRendererRenderer : Xamarin.Forms.Platform.WPF.ViewR
                     if (bUpdateScreen)
                         dc.DrawRectangle(Brushes.Black, null, new Rect(_CommonRender.LeftBorderDp, _CommonRender.TopBorderDp,
                             needWidthDp, _CommonRender.CharHeightDp * 25));
+                    Control!.Source = new DrawingImage(drawingGroup);
                     return;
                 }
                 int Start = 0;
