@@ -65,9 +65,10 @@ namespace PriroRel.WPF.Renderers
             base.OnElementChanged(args);
             if (args.OldElement != null)
             {
-                // _Helper is assumed non-null here because it is always created when an element is
-                // attached.
-                _Helper.ResetControl();
+                // _Helper may already be null here when OnDestroy ran before the element was
+                // detached.
+                if (_Helper != null)
+                    _Helper.ResetControl();
                 _View.SizeChanged -= _View_SizeChanged;
                 Control.MouseDown -= NativeVolumeViewRenderer_PointerPressed;
                 Control.MouseUp -= NativeVolumeViewRenderer_PointerReleased;
