@@ -117,7 +117,7 @@ namespace CPC.Customization
                 {
                     // The logo key is the caption's first word, lowered. For example, "NBA Finals
                     // 1" gives "nba".
-                    string logoName = ch.m_Caption.ToLower();
+                    string logoName = (ch.m_Caption ?? string.Empty).ToLower();
                     int pos = logoName.IndexOf(' ');
                     // pos > 0 also leaves the whole caption as the key when it starts with a space
                     // or has no space.
