@@ -60,8 +60,8 @@ namespace ElmeVex.Actions
                         if (manual != null)
                             id = manual; // pri manualnim stopu zastavim jiz jen manualni (ne schedul)
                         
-                        // A true result from Stop is treated as failure here.
-                        if (id.Stop())
+                        // A false result from Stop is treated as failure here.
+                        if (!id.Stop())
                         {
                             UILog.Log(@"CnavStopAction error!");                            
                             GuiSounds.ErrorBeep();
