@@ -38,6 +38,19 @@ namespace ElmeVex.AudioVisualisations
             _animationTimer.Stop();
         }
 
+        protected override void OnParentChanged(EventArgs e) {
+            base.OnParentChanged(e);
+            if (Parent == null) _animationTimer.Stop(); else _animationTimer.Start();
+        }
+
+        protected override void Dispose(bool disposing) {
+            base.Dispose(disposing);
+            if (disposing) {
+                _animationTimer.Stop();
+                _animationTimer.Dispose();
+            }
+        }
+
         #endregion
 
         //***********************************
