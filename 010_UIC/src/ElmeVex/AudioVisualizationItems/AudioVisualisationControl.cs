@@ -12,7 +12,7 @@ namespace ElmeVex.AudioVisualizationItems
     {
         /// <summary>
         /// The single live instance, so that option changes made elsewhere can reach it through
-        /// ApplySettings; it is cleared in OnControlRemoved.
+        /// ApplySettings; it is cleared when the control is disposed.
         /// </summary>
         public static AudioVisualisationControl g_ForApply;
 
@@ -75,12 +75,21 @@ namespace ElmeVex.AudioVisualizationItems
         /// <param name="e"></param>
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            // Undoes the constructor's setup: it drops the global reference, turns off the
-            // spectrum engine and disposes the timer.
-            g_ForApply = null;
-            BaseEngine.Graph.ApSpecterEnable(false);
-            _animationTimer.Stop();   // остановка таймера анимации
-            _animationTimer.Dispose();
+            base.OnControlRemoved(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                // Undoes the constructor's setup: it drops the global reference, turns off the
+                // spectrum engine and disposes the timer.
+                g_ForApply = null;
+                BaseEngine.Graph.ApSpecterEnable(false);
+                _animationTimer.Stop();   // остановка таймера анимации
+                _animationTimer.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>
