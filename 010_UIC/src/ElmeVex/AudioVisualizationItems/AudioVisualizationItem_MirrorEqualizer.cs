@@ -42,9 +42,9 @@ namespace ElmeVex.AudioVisualizationItems
                 for (int i = 0; i < count; i++)
                 {
                     float v = SampleSpectrum((float)i / count, count);
-                    // The normalized value is scaled to 55% of the height, plus 2 px so that
-                    // silent bands still show a sliver.
-                    float barHeight = v * (height * 0.55f) + 2f;
+                    // The normalized value is scaled to 55% of the height, or to the room above the
+                    // line if that is less, plus 2 px so that silent bands still show a sliver.
+                    float barHeight = v * Math.Max(0f, Math.Min(height * 0.55f, centerY - 2f)) + 2f;
 
                     float x = totalBarWidth * i + (totalBarWidth - barWidth) / 2f;
 
