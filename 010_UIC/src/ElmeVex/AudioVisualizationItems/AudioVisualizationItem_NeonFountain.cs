@@ -11,8 +11,8 @@ namespace ElmeVex.AudioVisualizationItems
         public const string Name = "Neon fountain";
 
         /// <summary>
-        /// The fixed seed makes each instance produce the same sequence, but the sequence keeps
-        /// advancing every frame, so power and spread change from frame to frame.
+        /// The fixed seed is restored at the start of every frame, so each particle keeps the
+        /// same power and spread from frame to frame.
         /// </summary>
         Random _random = new Random(1234);
 
@@ -60,6 +60,7 @@ namespace ElmeVex.AudioVisualizationItems
             canvas.RestoreState();
 
             // ------------- Particles -------------
+            _random = new Random(1234);
             for (int i = 0; i < ParticleCount; i++)
             {
                 float seed = i * 61.7f;
