@@ -334,6 +334,22 @@ namespace ElmeVex.Tests
 			finally { UnlockAgain(); }
 		}
 
+		// Options > Subtitles in a desktop dialog, which is built before it shows: each colour row is as
+		// tall as its caption.
+		[Fact]
+		public void The_subtitles_dialogs_colour_rows_are_as_tall_as_their_caption()
+		{
+			using (var f = new UicDialogWrapperForm(ELeftSideMode.Options_Subtitles, null))
+			{
+				f.Show();
+				Func<Control, IEnumerable<Control>> all = null;
+				all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+				List<Control> rows = all(f).Where(c => c.Tag != null && c.Tag.GetType().Name == "ColorSelectorMFView").ToList();
+				Assert.Equal(2, rows.Count);
+				Assert.All(rows, r => Assert.Equal(r.Controls[0].Height, r.Height));
+			}
+		}
+
 		[Fact]
 		public void The_satellite_aliases_page_keeps_the_positions_the_LNB_receives()
 		{

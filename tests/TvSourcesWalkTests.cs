@@ -374,6 +374,24 @@ namespace ElmeVexTests
 			Assert.Equal(new[] { StandInEngine.SatTunerName, StandInEngine.DeviceName }, shown);
 		}
 
+		// Settings > TV Sources, as it is built before it shows: each source's row is as tall as its
+		// check box and description, not the 100 px of an empty panel.
+		[Fact]
+		public void The_TV_Sources_rows_are_as_tall_as_their_check_box_and_description()
+		{
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			using (var f = new ElmeVex.CD.TvSourcesForm())
+			{
+				List<WF.Control> rows = Controls(f).Where(c => c.Tag != null && c.Tag.GetType().Name == "TvSourcesItemWFView").ToList();
+				Assert.NotEmpty(rows);
+				Assert.All(rows, r => Assert.Equal(r.Controls.OfType<WF.CheckBox>().Single().Height
+					+ r.Controls.OfType<WF.Label>().Where(d => d.Text != "").Sum(d => d.Height), r.Height));
+			}
+		}
+
 		static IEnumerable<WF.Control> Controls(WF.Control c)
 		{
 			foreach (WF.Control x in c.Controls)

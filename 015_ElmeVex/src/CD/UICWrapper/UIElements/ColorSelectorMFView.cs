@@ -18,6 +18,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         private Panel _MainLayout = new Panel();
         private Label _Label = new Label();
         private Label _ColorFrame = new Label();
+        private bool _Visible = true;
 
         public ColorSelectorMFView(Control parentFrame, BaseModel m)
         {
@@ -76,13 +77,14 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public void SetVisible(bool en)
         {
+            _Visible = en;
             _MainLayout.Visible = en;
         }
 
         public int IWfUiElementSize_UpdateSize(int top)
         {
             // A hidden row reports zero height so stacked rows close the gap.
-            if(!_MainLayout.Visible)
+            if(!_Visible)
             {
                 return 0;
             }

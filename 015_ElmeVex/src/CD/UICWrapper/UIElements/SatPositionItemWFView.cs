@@ -72,13 +72,10 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 		#region IWfUiElementSize_UpdateSize Members
 
 		/// <summary>
-		/// A hidden row takes no height; a negative top keeps the current position and only sets
-		/// the height.
+		/// A negative top keeps the current position and only sets the height.
 		/// </summary>
 		public int IWfUiElementSize_UpdateSize(int top)
 		{
-			if (!_MainLayout.Visible)
-				return 0;
 			int h = System.Math.Max(_NumericUpDown.Height, _CheckBox.Height);
 			_MainLayout.Height = h;
 			if (top >= 0)

@@ -82,8 +82,6 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
 		public int IWfUiElementSize_UpdateSize(int top)
 		{
-			if (!_MainLayout.Visible)
-				return 0;
 			UpdateHeight();
 			if (top >= 0)
 				_MainLayout.Top = top;

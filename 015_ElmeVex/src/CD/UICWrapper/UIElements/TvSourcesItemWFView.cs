@@ -88,16 +88,12 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         /// <returns>element height </returns>
         public int IWfUiElementSize_UpdateSize(int top)
         {
-            // A hidden row takes no space, so callers stacking rows add 0 for it.
-            if (!_MainLayout.Visible)
-                return 0;
-
             if (top >= 0)
                 _MainLayout.Top = top;
 
             // Example: a 20 px checkbox plus a visible 15 px description gives 35. With the
             // description hidden the height is 20.
-            int height = _CheckBox.Height + (_Description.Visible ? _Description.Height : 0);
+            int height = _CheckBox.Height + (string.IsNullOrEmpty(_Description.Text) ? 0 : _Description.Height);
             _MainLayout.Height = height;
             return height;
         }

@@ -25,6 +25,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         ImageButtonView _Options = new ImageButtonView(false);
         CaptionLabel _Caption = new CaptionLabel();
         DescriptionLabel _Description = new DescriptionLabel();
+        bool _Visible = true;
         bool _CaptionVisble = true;
 
         public UrlPanelWFView(Control place, UrlPanelModel panel)
@@ -203,6 +204,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public void SetVisible(bool en)
         {
+            _Visible = en;
             _MainLayout.Visible = en;
         }
 
@@ -225,14 +227,14 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         /// <returns>element height </returns>
         public int IWfUiElementSize_UpdateSize(int top)
         {
-            if (!_MainLayout.Visible)
+            if (!_Visible)
                 return 0;
 
             if (top >= 0)
                 _MainLayout.Top = top;
 
             // Hidden caption and description add 0. Example: 15 + 21 + 0 = 36.
-            int height = (_Caption.Visible ? _Caption.Height : 0) + _EditPanel.Height + (_Description.Visible ? _Description.Height : 0);
+            int height = (_CaptionVisble ? _Caption.Height : 0) + _EditPanel.Height + (string.IsNullOrEmpty(_Description.Text) ? 0 : _Description.Height);
             _MainLayout.Height = height;
             // Keeps the child tops in line with the caption and description visibility used in the
             // height.

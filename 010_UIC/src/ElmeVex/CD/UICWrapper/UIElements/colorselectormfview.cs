@@ -10,6 +10,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         Panel _MainLayout = new Panel();
         Label _Label = new Label();
         Label _ColorFrame = new Label();
+        bool _Visible = true;
         public ColorSelectorMFView(Control parentFrame, BaseModel m)
         {
             // Widths come from device-independent units, so the colour swatch scales with the
@@ -69,6 +70,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public void SetVisible(bool en)
         {
+            _Visible = en;
             _MainLayout.Visible = en;
         }
 
@@ -78,7 +80,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         /// </summary>
         public int IWfUiElementSize_UpdateSize(int top)
         {
-            if (!_MainLayout.Visible )
+            if (!_Visible )
                 return 0;
             int h = _Label.Height;
             _MainLayout.Height = h;
