@@ -135,6 +135,7 @@ namespace ElmeVex
 
                 m_Windows2.Remove(item);
             }
+            int removedCount = removedList.Count;
             removedList.Clear();
 
             MultiVideoControl mvc = null;
@@ -165,7 +166,7 @@ namespace ElmeVex
                     panel_all.ContextMenuStrip = m_MainForm.MultiVideoWindowControlContextMenuStrip;
                     m_TabControl.TabPages.Add(m_AllTabPage);
                 }
-                else if(c!=m_Windows2.Count) mvc.RefreshItems();
+                else if(c!=m_Windows2.Count || removedCount > 0) mvc.RefreshItems();
             }
 
 
@@ -196,6 +197,16 @@ namespace ElmeVex
             }
             else
             {
+                m_TabControl.Selected -= new System.Windows.Forms.TabControlEventHandler(this.m_MainForm.m_VideoTabControl_Selected);
+                foreach (CVWindowItem item in m_Windows2)
+                {
+                    item.m_VideoWindow.Dispose();
+                    for (int i = m_TabControl.TabPages.Count - 1; i >= 0; i--)
+                        if (m_TabControl.TabPages[i].Tag == item.m_VideoWindow) m_TabControl.TabPages.RemoveAt(i);
+                }
+                for (int i = m_TabControl.TabPages.Count - 1; i >= 0; i--)
+                    if (m_TabControl.TabPages[i].Tag == null) m_TabControl.TabPages.RemoveAt(i);
+                m_TabControl.Selected += new System.Windows.Forms.TabControlEventHandler(this.m_MainForm.m_VideoTabControl_Selected);
                 m_Windows2.Clear();
                 m_Graphs = null;
             }
