@@ -341,7 +341,7 @@ namespace ElmeVex.ChList
 			// 0x0000000100000002, dll_h_32 is 2 and dll_l_32 is 1.
 			uint dll_h_32=(uint)(id.m_DevID.m_DllID&0xFFFFFFFF);
 			uint dll_l_32=(uint)((id.m_DevID.m_DllID>>32)&0xFFFFFFFF);
-			return string.Format("{{{N},{N},{N},{N},{N},{N} dev {N},{N},{N},{N}}}}",
+			return string.Format("{{{0},{1},{2},{3},{4},{5} dev {6},{7},{8},{9}}}",
 				id.m_TID, id.m_SID, id.m_SatPosition, id.m_LNB, id.m_NID, id.m_Frequency, type, subid_, dll_h_32, dll_l_32);
 		}
 
