@@ -46,6 +46,7 @@ namespace ElmeVex.ChannelProperties
 				Form owner = m_Form == null ? null : m_Form.Owner;
 				Hide();
 				InvertShow(owner);
+				m_LastDlgType = curDlgType;
 			}
 		}
 
