@@ -88,7 +88,7 @@ namespace ElmeVex.Diseq
             
             if (i < 0)
             {
-                m_PositionArray.Add(new CPositionInfo(id, 0));
+                m_PositionArray.Insert(0, new CPositionInfo(id, 0));
             }
             else
             {
