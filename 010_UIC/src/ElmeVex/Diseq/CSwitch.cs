@@ -76,7 +76,12 @@ namespace ElmeVex.Diseq
             dlg.m_Type = m_Type;
             if (dlg.ShowDialog(owner) == DialogResult.OK)
             {
+                CObject[] oldPorts = m_Ports;
                 SetSwitchType(dlg.m_Type);
+                if (oldPorts != null && m_Ports != null)
+                {
+                    Array.Copy(oldPorts, m_Ports, Math.Min(oldPorts.Length, m_Ports.Length));
+                }
                 return true;
             }
             return false;
