@@ -535,8 +535,13 @@ namespace ElmeVex.Diseq
                 return true;
             }
 
-            // Assumes at least one tuner; with zero tuners only Custom gets here, and it throws
-            // unless Custom is already active.
+            // With zero tuners only Custom gets here, and only the mode is stored.
+            if (m_Tuners.Count == 0)
+            {
+                m_Presset = presset;
+                return true;
+            }
+
             CTuner tuner = (CTuner)m_Tuners[0];
 
             if (tuner.m_DeviceID.m_Type != ETunerTypes.dvb_s)
