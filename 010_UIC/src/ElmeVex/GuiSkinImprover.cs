@@ -88,9 +88,9 @@ namespace ElmeVex
             p.CloseButton.Height = (int)(p.CloseButton.Height * g_Koof);
             p.PmsButton.Height = (int)(p.PmsButton.Height * g_Koof);
             p.panel2.Height = p.PmsButton.Height;
-            // The Max guards against panel2 being rescaled beyond the button height; the panel's
+            // The Max keeps the button row at least as tall as the buttons; the panel's
             // total height is the button row plus the two lower rows.
-            p.Height = Math.Max(p.PmsButton.Height, (int)(p.panel2.Height * g_Koof)) +
+            p.Height = Math.Max(p.PmsButton.Height, p.panel2.Height) +
                        p.panel1.Height + p.StatusBar_EpgLine.Height;
         }
 

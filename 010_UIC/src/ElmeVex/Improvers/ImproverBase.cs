@@ -67,7 +67,7 @@ namespace ElmeVex.Improvers
             p.CloseButton.Height = (int)(p.CloseButton.Height * g_Koof);
             p.PmsButton.Height = (int)(p.PmsButton.Height * g_Koof);
             p.panel2.Height = p.PmsButton.Height;
-            p.Height = Math.Max(p.PmsButton.Height, (int)(p.panel2.Height * g_Koof)) +
+            p.Height = Math.Max(p.PmsButton.Height, p.panel2.Height) +
                        p.panel1.Height + p.StatusBar_EpgLine.Height;
         }
 
