@@ -371,9 +371,11 @@ namespace ElmeVex.Tests
 			Func<string, object> call = name => options.GetMethod(name).Invoke(null, null);
 			string skins = Path.Combine(CMyOptions.GetMyRootPath(), "Skins");
 			string file = Path.Combine(skins, "S12aBlue.xskinz");
+			string skinz = Path.Combine(skins, "S12bGreen.skinz");
 			string old = CMyOptions.ProgDVB_Ini.ReadString("MainTVWindow", "Skin", "");
 			Directory.CreateDirectory(skins);
 			File.WriteAllText(file, "");
+			File.WriteAllText(skinz, "");
 			try
 			{
 				// A bare name takes the packed skin's extension.
@@ -382,6 +384,12 @@ namespace ElmeVex.Tests
 				Assert.Equal("XSkin", options.GetProperty("SkinType").GetValue(null).ToString());
 				Assert.Equal(Path.GetFullPath(file), Path.GetFullPath((string)call("GetFileNameOfSkin")));
 				Assert.Equal("XSkinFileImprover", App.GetType("ElmeVex.Improvers.ImproverBase", true).GetField("_m").GetValue(null).GetType().Name);
+
+				// A .skinz file that the skin list offers is loaded from that file.
+				Assert.Contains(skinz, (string[])call("GetSkinsFiles"));
+				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "S12bGreen.skinz");
+				call("Init");
+				Assert.Equal(Path.GetFullPath(skinz), Path.GetFullPath((string)call("GetFileNameOfSkin")));
 
 				// "No skin" in any case is the plain window.
 				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", "no SKIN");
@@ -394,6 +402,7 @@ namespace ElmeVex.Tests
 				CMyOptions.ProgDVB_Ini.WriteString("MainTVWindow", "Skin", old);
 				call("Init");
 				File.Delete(file);
+				File.Delete(skinz);
 			}
 		}
 

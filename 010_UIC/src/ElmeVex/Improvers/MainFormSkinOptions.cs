@@ -66,7 +66,8 @@ namespace ElmeVex.Improvers
       string ext = Path.GetExtension(fileName);
       return string.Equals(ext, OLD_SKIN_EXT, StringComparison.OrdinalIgnoreCase) ||
              string.Equals(ext, ".json", StringComparison.OrdinalIgnoreCase) ||
-             string.Equals(ext, NEW_SKIN_EXT, StringComparison.OrdinalIgnoreCase);
+             string.Equals(ext, NEW_SKIN_EXT, StringComparison.OrdinalIgnoreCase) ||
+             string.Equals(ext, ".skinz", StringComparison.OrdinalIgnoreCase);
     }
     
     public static void Init()
