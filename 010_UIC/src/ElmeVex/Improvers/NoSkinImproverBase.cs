@@ -44,9 +44,15 @@ namespace ElmeVex.Improvers
             mainForm.StatusBar_RecordFree.AutoSize = true;
             mainForm.StatusBar_RecordSize.AutoSize = true;
 
-            // Runs last, so the widths and positions set above are multiplied by the scale factor
-            // along with everything else.
+            // The widths set above are multiplied by the scale factor along with everything else;
+            // the right-edge pinning is then redone with the scaled widths.
             ApplyScaleKoofForNoSkin(mainForm);
+
+            SetOptionsButtonWidth(mainForm.m_QuickUrlPanelControl.QuickOpenUrlButton,
+                mainForm.m_QuickUrlPanelControl.QuickUrlOptionsButton, mainForm.m_QuickUrlPanelControl.QuickUrlOptionsButton.Width);
+
+            SetOptionsButtonWidth(mainForm.MuteButton,
+                mainForm.ChangeAudioTrackButton, mainForm.ChangeAudioTrackButton.Width);
 
         }
 
