@@ -146,9 +146,10 @@ namespace ElmeVex.Improvers
             base.UpdateAfterLoadSkin(mainForm);
             UpdateAllSkinButtons(mainForm);
             UpdateMainMenuScale(mainForm.MainMenu);
-            // The default menu fore colour is set to red for every skin. Anything that reads
-            // g_DefaulForeColor after this point sees red.
-            SkinToolStripMenuItem.g_DefaulForeColor = Color.Red;
+            // The default menu fore colour follows the skin's default menu item. Anything that reads
+            // g_DefaulForeColor after this point sees that colour.
+            if (mainForm.MainMenu.DefaultMenuItem != null)
+                SkinToolStripMenuItem.g_DefaulForeColor = mainForm.MainMenu.DefaultMenuItem.ForeColor;
             switch (Path.GetFileNameWithoutExtension(MainFormSkinOptions.SkinName).ToLower())
             {
                 case "skin1":
