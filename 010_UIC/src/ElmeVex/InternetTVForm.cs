@@ -69,12 +69,12 @@ namespace ElmeVex
 				// This reverses the display scaling, so entering 3 stores 3000.
 				m_ITV.m_CacheBufferSize = Utils.ParseInt(CacheBufferTextBox1.Text) * 1000;
 				// The result is read from m_ITV after the assignments above.
-				if (m_ITV.LastTaskSucceeded())
+				if (!m_ITV.LastTaskSucceeded())
 				{
 					if (m_ITV.m_LastTaskName == ProgDtvRtspSourceNet.TaskName.SetInternetTv)
 					{
 						SystemSounds.Beep.Play();
-						// When the last task was SetInternetTv, the dialog beeps and stays open
+						// When the last task was SetInternetTv and it failed, the dialog beeps and stays open
 						// instead of closing with OK.
 						this.DialogResult = DialogResult.None;
 					}
