@@ -46,7 +46,7 @@ namespace ElmeVex
         }
         if (SelectedArray.Count > 1)
         {
-          ARecordNode.EType curType = ARecordNode.EType.Channel;
+          ARecordNode.EType curType = ARecordNode.EType.None;
           List<GroupOfProperties.SProp> CommonArr = new List<GroupOfProperties.SProp>();
           for (int i = 0; i < SelectedArray.Count; i++)
           {
@@ -55,7 +55,7 @@ namespace ElmeVex
             // пропускаем все ветки
             if (aNode.Type != ARecordNode.EType.Folder)
             {
-              if (curType != ARecordNode.EType.None)
+              if (curType == ARecordNode.EType.None)
                 curType = aNode.Type;
               else if (curType != aNode.Type)
               {
@@ -374,8 +374,8 @@ namespace ElmeVex
           DialogResult aDr = MessageBox.Show(this,
             MeldaTraApp.Strings.GetString(MeldaTraApiMessages.MsgTvTreeChannelOnlyMultiRemove.MessageBoxText),
             MeldaTraApp.Strings.GetString(MeldaTraApiMessages.uiCommonMsg.MessageBoxQuestion),
-            MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
-          IsConfirm = (aDr == DialogResult.Yes);
+            MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
+          IsConfirm = (aDr == DialogResult.Yes || aDr == DialogResult.No);
           IsFolder = (aDr == DialogResult.Yes);
         }
       }
