@@ -508,7 +508,7 @@ namespace ElmeVex
 			}
 			// This is the insert index. By default it is the end of the top level. With a
 			// container selected holding 3 children, it is 4. With a channel selected, it is the
-			// parent's child count plus one.
+			// parent's child count plus one. It is limited to the top-level count.
 			int nodeCnt = cltree.Nodes.Count;
 			if(cltree.SelectedNode != null)
 			{
@@ -524,7 +524,7 @@ namespace ElmeVex
 			ChannelNode tmp = new ChannelNode ((string)(
 				ElmeVex.c.ark()),
 				new ElmeVex.Channels.ChannelSource (), null);
-			cltree.m_SourceTree.Nodes.Insert (nodeCnt, tmp);
+			cltree.m_SourceTree.Nodes.Insert (Math.Min(nodeCnt, cltree.m_SourceTree.Nodes.Count), tmp);
 			cltree.EndUpdate ();
 			// Saving happens before the name edit starts, so the source is stored under its
 			// default name even if the edit is cancelled.
