@@ -695,6 +695,7 @@ namespace ElmeVex
             {
                 CProgDvb._m.MenuList.m_TreeList.Remove(SourceTree);
                 ChannelsTabControl.TabPages.Remove(Page);
+                Tree = null;
             }
             
             if (Tree != null)
