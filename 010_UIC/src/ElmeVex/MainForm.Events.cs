@@ -53,7 +53,7 @@ namespace ElmeVex
         ChannelNodeCollection GetCurrentNodeGroup()
         {
             ChannelNode nd = GetCurrentNode();
-            if (nd.Type != ChannelNode.EType.Channel)
+            if (nd == null || nd.Type != ChannelNode.EType.Channel)
             {
                 return null;
             }
@@ -535,7 +535,7 @@ namespace ElmeVex
                 return;
             }
             // With no selection the new channel goes after the last top-level node. With a
-            // selection, the row is one past the count of the selected group or of the collection
+            // selection, the row is the count of the selected group or of the collection
             // holding the selected node.
             int atRow = tree.Nodes.Count;
             ChannelNode fnd;
@@ -544,11 +544,11 @@ namespace ElmeVex
                 fnd = ChannelListTreeView.FromTreeNode(tree.SelectedNode);
                 if (fnd.IsGroup())
                 {
-                    atRow = fnd.Group.Count + 1;
+                    atRow = fnd.Group.Count;
                 }
                 else
                 {
-                    atRow = fnd.GetCollection().Count + 1;
+                    atRow = fnd.GetCollection().Count;
                 }
             }
 
