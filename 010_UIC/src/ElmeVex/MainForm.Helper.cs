@@ -113,7 +113,7 @@ namespace ElmeVex
             while (o != null && o != copyToToolStripMenuItem && o != moveToToolStripMenuItem)
                 o = (SkinToolStripMenuItem)o.OwnerItem;
 
-            if (o == null) return;
+            if (o == null || current_live == null) return;
 
             bool bMove = o == moveToToolStripMenuItem && current_live != null;
 
