@@ -416,6 +416,8 @@ namespace ElmeVex
         {
             StopTimeShifting();//need in case of change engine parameters
             TScrollBoxList g = GetCurrentTree();
+            if (g == null)
+                return;
             if (g.GetProfileType() == typeof(TMostPopularTree))
             {
                 MostPopularPropertiesForm m = new MostPopularPropertiesForm();
