@@ -543,7 +543,8 @@ namespace ElmeVex
       switch (port != null ? port.m_DeviceID.m_Type : TunerType.Unknown)
       {
         case TunerType.NET:
-          zapTunerNeeded = true;
+          // Network tuners have no settings dialog here, so there is nothing to open again.
+          zapTunerNeeded = false;
           break;
         case TunerType.DVBT:
           zapTunerNeeded = BDASettingsForm.ShowDeviceDialog(owner, port.m_DeviceID, false);
