@@ -590,7 +590,7 @@ namespace ElmeVex
             bool bRet = false;
             if (_params.m_Mode != ESetChildChannelMode.Auto)
                 if (Engine.SetChildChannel(channel, diseq, _params.m_Mode))
-                    return true;
+                    bRet = true;
                 else
                 {
                     System.Media.SystemSounds.Beep.Play();
