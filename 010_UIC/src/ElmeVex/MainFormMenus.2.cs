@@ -272,9 +272,10 @@ namespace ElmeVex
                 deleteToolStripMenuItem2.Enabled = (nd != null && (bIsChannelTree || bIsFavoritesTreeView || bIsRecordedTreeView) && !bIsMaskMode);
                 channelListPropertiesToolStripMenuItem.Enabled = bIsChannelTree || bIsMostPoularTreeView;
 
-                // These handlers are attached again on every opening, so after N openings a
-                // drop-down fires its handler N times; anything added here must tolerate being run
-                // repeatedly.
+                // These handlers are detached and attached again on every opening, so each
+                // drop-down fires its handler once per opening.
+                copyToToolStripMenuItem.DropDownOpening -= new EventHandler(ChannelList_CopyTo_DropDownOpening);
+                moveToToolStripMenuItem.DropDownOpening -= new EventHandler(ChannelList_CopyTo_DropDownOpening);
                 copyToToolStripMenuItem.DropDownOpening += new EventHandler(ChannelList_CopyTo_DropDownOpening);
                 moveToToolStripMenuItem.DropDownOpening += new EventHandler(ChannelList_CopyTo_DropDownOpening);
 
