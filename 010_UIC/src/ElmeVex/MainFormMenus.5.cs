@@ -48,7 +48,7 @@ namespace ElmeVex
                 subtitleToolStripMenuItem.Click += new System.EventHandler(m_MainForm.NavigationButtomsClick);
 
                 m_MainForm.serviceToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-			startRecordToolStripMenuItem,ClipRecordToolStripMenuItem, stopRecordToolStripMenuItem,
+			startRecordToolStripMenuItem,ClipRecordToolStripMenuItem, stopRecordToolStripMenuItem, cancelRecordToolStripMenuItem,
 			toolStripMenuItem23, ePGToolStripMenuItem, UpdateEpgBAseToolStripMenuItem, schedulerToolStripMenuItem,
 			teletextToolStripMenuItem, subtitleToolStripMenuItem,
 			toolStripMenuItemBeforModuleList});
