@@ -386,13 +386,12 @@ namespace ElmeVex.Menu
                           MessageBoxDefaultButton.Button2) == DialogResult.Yes;
                     else
                     {
-                        // Button3 is the default, but a Yes/No box has no third button, so the
-                        // default falls back to the first one, Yes. Any answer but Yes leaves both
-                        // toRemove and fileDelete false, so nothing is removed.
+                        // Button3, Cancel, is the default. No removes only the list entries. Cancel
+                        // leaves both toRemove and fileDelete false, so nothing is removed.
                         var r = MessageBox.Show(MainForm._m, TopMenuBase.PLoc.GetString("DoYouWishToDeleteFileOnDiskAlso"),
-                           g.GetString("Caption_Confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Question,
+                           g.GetString("Caption_Confirmation"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question,
                            MessageBoxDefaultButton.Button3);
-                        toRemove = r == DialogResult.Yes;
+                        toRemove = r == DialogResult.Yes || r == DialogResult.No;
                         fileDelete = r == DialogResult.Yes;
                     }
                 }
