@@ -86,9 +86,8 @@ namespace ElmeVex.Menu
 					bool bWasSep = false;
 					SubChannelsMenuGenerator.InitSubChannelsMenuItem(Main.GetCurrentGraph(), proxyList, AdditionStreamUrlManager.EFilter.GetStreamRecordList, ref bWasSep);
 					// A direct Download item is added when a direct start is possible and there
-					// are no extra streams, or when neither holds. In the second case recPos may
-					// be null, and DownloadClickClick then takes the AdditionStreamUrl branch.
-					if( possible_start_record == (proxyList.Count == 0) )
+					// are no extra streams.
+					if( possible_start_record && proxyList.Count == 0 )
 					{
 						list.AddProcItem( g.GetString( "Download" ), () => DownloadClipClick( recPos ) );
 					}
