@@ -76,6 +76,8 @@ namespace ElmeVex
                 panel.SetImage(result, bmp);
             }
 
+            if (m_MosaicPanel == null) return;
+
             // Counts again across all tiles rather than keeping a running total, so a channel that
             // reports twice is not counted twice.
             int complited = 0;
