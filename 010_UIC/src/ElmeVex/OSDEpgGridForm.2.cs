@@ -213,6 +213,7 @@ namespace ElmeVex
 			epgTable.GoTo(DateTime.UtcNow,  EpgStorage._m.CurrentChannelIndex);
 
 			RaiseDrawOSD();
+			EpgStorage._m.DataChangedEvent += OSDEpgGridForm_EpgDataChanged;
 			refreshTimer.Start();
 		}
 
@@ -304,6 +305,7 @@ namespace ElmeVex
 		/// </summary>
 		private void OSDEpgGridForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			EpgStorage._m.DataChangedEvent -= OSDEpgGridForm_EpgDataChanged;
 			EpgStorage._m.Enabled = false;
 		}
 	}

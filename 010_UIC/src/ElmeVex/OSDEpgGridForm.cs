@@ -90,6 +90,7 @@ namespace ElmeVex
             // With no current channel, an empty ChannelID is passed. The start time is UTC.
             this.GridEpgRender2.Goto(chcur == null ? new ChannelID() : chcur.m_ID, DateTime.UtcNow);
 
+            EpgInstance.MainStorage.DataChangedEvent += new EpgDataChangedEvent(OnUpdateEpgEvent);
             base.RaiseDrawOSD("load");
             refreshTimer.Start();
         }
@@ -299,6 +300,7 @@ namespace ElmeVex
 
         private void OSDEpgGridForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            EpgInstance.MainStorage.DataChangedEvent -= new EpgDataChangedEvent(OnUpdateEpgEvent);
         }
     }
 }
