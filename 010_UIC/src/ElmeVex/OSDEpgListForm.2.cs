@@ -47,8 +47,9 @@ namespace ElmeVex
 
             epgList.RecreateAll();
 
-            // Subscribed on every Load and never removed in the shown code; the storage event only
+            // Subscribed once per Load and removed in Dispose; the storage event only
             // sets a flag, so repeated loads just set it again.
+            EpgStorage.Instance.DataChangedEvent -= new EpgStorage.EpgDataChangedEvent(epgStorageInstance_DataChangedEvent);
             EpgStorage.Instance.DataChangedEvent += new EpgStorage.EpgDataChangedEvent(epgStorageInstance_DataChangedEvent);
 
             EpgStorage.Instance.Enabled = true;
@@ -162,6 +163,9 @@ namespace ElmeVex
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing) {
+                EpgStorage.Instance.DataChangedEvent -= new EpgStorage.EpgDataChangedEvent(epgStorageInstance_DataChangedEvent);
+            }
             if (disposing && components != null) {
                 components.Dispose();
             }
