@@ -152,7 +152,7 @@ namespace ElmeVex
             switch (key)
             {
                 case EKeys.VK_RETURN:
-                    // Only when nothing has focus: walk forward to the first enabled control so
+                    // Only when nothing has focus: walk forward to the first enabled tab-stop control so
                     // the key still clicks something; the loop never ends if no control is
                     // enabled.
                     if (ActiveControl == null)
@@ -160,7 +160,7 @@ namespace ElmeVex
                         ActiveControl = GetNextControl(ActiveControl, true);
                     
                         // the next control may be uninitialized or disabled
-                        while (ActiveControl == null || ActiveControl.Enabled ==false)
+                        while (ActiveControl == null || ActiveControl.Enabled ==false || ActiveControl.TabStop == false)
                         {
                             ActiveControl = GetNextControl(ActiveControl,true);
                         }
