@@ -387,10 +387,11 @@ namespace ElmeVex
 			{
 				if(m_TeletextRender.IsPageBuffered())
 				{
-					m_TeletextRender.RenderTeletextData(
-						System.Drawing.Graphics.FromImage(TeletextPictureBox.Image),
-						m_TeletextFont,
-						0);
+					using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(TeletextPictureBox.Image))
+						m_TeletextRender.RenderTeletextData(
+							g,
+							m_TeletextFont,
+							0);
 					TeletextPictureBox.Invalidate();
 				}
 			}
