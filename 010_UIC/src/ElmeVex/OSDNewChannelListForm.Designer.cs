@@ -251,7 +251,15 @@ namespace ElmeVex
 
 			String Desc = "";
 			int EpgState = -1;
-			EpgStorage._m.GetCurrentStateOfChannel( Node.GetChannel().m_ID, ref Desc, ref EpgState ); 
+			MeldaTraEngine.CChannel Ch = Node.GetChannel();
+			if(!EpgStorage._m.GetCurrentStateOfChannel( Ch.m_ID, ref Desc, ref EpgState ))
+			{
+				if(Ch.m_ID.m_DevID.m_Type == MeldaTraEngine.ETunerTypes.ASat)
+				{
+					EpgAdvStorage.EpgAdvTable Evt = EpgAdvStorage._m.GetActiveEvent( Ch.m_ID, Ch );
+					if( Evt != null ) Desc = Evt.m_Description;
+				}
+			}
 			e.Updated = e.Node.Info.EpgState != EpgState || e.Node.Info.Description != Desc;
 			e.Node.Info.Description = Desc;
 			e.Node.Info.EpgState = EpgState;

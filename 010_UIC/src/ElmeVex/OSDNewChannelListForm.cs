@@ -178,7 +178,13 @@ namespace ElmeVex
       {
         string description;
         int state;
-        EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel( node.Channel.m_ID, out description, out state, false, true );
+        if ( EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel( node.Channel.m_ID, out description, out state, false, true ) == false )
+        {
+          if (node.Channel.m_TunerType == ETunerTypes.IPTV)
+          {
+            description = Tools.ItvFunctions.GetStatusText(node.Channel);
+          }
+        }
 
         // This is reported only when state or text changed, so unchanged rows are not repainted.
         e.Updated = ( e.Node.Info.EpgState != state || e.Node.Info.Description != description );
