@@ -158,7 +158,7 @@ namespace ElmeVex
             m_closed = true;
 
             // если пароль верный, то переходим в форму канала - прожектора
-            if (NumberTextBox.Enabled == true && ChList.ChListOptions.g_ParentControl.SetPassword(m_Password) == true)
+            if (NumberTextBox.Enabled == true && g_ParentPasswordTag2 != null && ChList.ChListOptions.g_ParentControl.SetPassword(m_Password) == true)
             {
                 // Any close with enabled input and a correct password switches to the stored
                 // channel, even without ENTER/OK.
