@@ -77,7 +77,7 @@ namespace ElmeVex
                             EVideoRatio.RatioFree 
                         };
 
-                        int index = Array.IndexOf(ratios, CManager._m.OnGetCurrentGraph().VideoRatio());
+                        int index = CManager._m.OnGetCurrentGraph() == null ? -1 : Array.IndexOf(ratios, CManager._m.OnGetCurrentGraph().VideoRatio());
                         // A ratio not in the list gives -1. Then nothing is set and the form is
                         // only refreshed.
                         if (index > -1)
@@ -103,7 +103,7 @@ namespace ElmeVex
                             EVideoRatio.RatioFree
                         };
 
-                        int index = Array.IndexOf(ratios, CManager._m.OnGetCurrentGraph().VideoRatio());
+                        int index = CManager._m.OnGetCurrentGraph() == null ? -1 : Array.IndexOf(ratios, CManager._m.OnGetCurrentGraph().VideoRatio());
                         if (index > -1)
                         {
                             index++;
