@@ -66,7 +66,7 @@ namespace ElmeVex
 					// so Ratio_4_3 goes to Unknow and Unknow goes to Free. A mode not in the list
 					// leaves the ratio unchanged.
 					VideoRenderer.ARMode[] So={VideoRenderer.ARMode.Unknow, VideoRenderer.ARMode.Ratio_4_3, VideoRenderer.ARMode.Ratio_16_9, VideoRenderer.ARMode.Free};
-					int CurInd=Array.IndexOf(So, theOSD.OnGetCurrentGraph().AspectRatioMode().Get());
+					int CurInd=theOSD.OnGetCurrentGraph().AspectRatioMode()==null? -1:Array.IndexOf(So, theOSD.OnGetCurrentGraph().AspectRatioMode().Get());
 					
 					if(CurInd>-1){
 						CurInd--;
@@ -81,7 +81,7 @@ namespace ElmeVex
 					// Left and Down step forwards through the same order, wrapping Free back to
 					// Unknow.
 					VideoRenderer.ARMode[] S={VideoRenderer.ARMode.Unknow, VideoRenderer.ARMode.Ratio_4_3, VideoRenderer.ARMode.Ratio_16_9, VideoRenderer.ARMode.Free};
-					int CurInd_=Array.IndexOf(S, theOSD.OnGetCurrentGraph().AspectRatioMode().Get());
+					int CurInd_=theOSD.OnGetCurrentGraph().AspectRatioMode()==null? -1:Array.IndexOf(S, theOSD.OnGetCurrentGraph().AspectRatioMode().Get());
 					
 					if(CurInd_>-1){
 						CurInd_++;
