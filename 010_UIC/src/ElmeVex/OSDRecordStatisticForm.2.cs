@@ -228,7 +228,7 @@ namespace ElmeVex
                     if (ActiveControl == null)
                     {
                         ActiveControl = GetNextControl(ActiveControl, true);
-                        while (ActiveControl == null || !ActiveControl.Enabled)
+                        while (ActiveControl == null || !ActiveControl.Enabled || ActiveControl.TabStop == false)
                             ActiveControl = GetNextControl(ActiveControl, true);
                     }
                     if (ActiveControl != null)

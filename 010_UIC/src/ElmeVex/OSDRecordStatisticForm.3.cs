@@ -225,7 +225,7 @@ namespace ElmeVex
 					// click then casts that control to SkinButton.
 					if(this.ActiveControl==null){
 						this.ActiveControl=this.GetNextControl(this.ActiveControl,true);
-						while(this.ActiveControl==null || (!this.ActiveControl.Enabled))
+						while(this.ActiveControl==null || (!this.ActiveControl.Enabled) || !this.ActiveControl.TabStop)
 							this.ActiveControl=this.GetNextControl(this.ActiveControl,true);
 					}
 					if(this.ActiveControl!=null)

@@ -67,7 +67,7 @@ namespace ElmeVex
                     if (ActiveControl == null)
                     {
                         ActiveControl = GetNextControl(ActiveControl, true);
-                        while (ActiveControl == null || !ActiveControl.Enabled)
+                        while (ActiveControl == null || !ActiveControl.Enabled || ActiveControl.TabStop == false)
                             ActiveControl = GetNextControl(ActiveControl, true);
                     }
                     // The cast assumes every control that can take focus here is a Button; adding
