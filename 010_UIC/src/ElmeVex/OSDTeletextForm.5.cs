@@ -119,9 +119,9 @@ namespace ElmeVex
                 NumberLabel1.Text += (char)((int)(key) + (int)'0');
                 if (NumberLabel1.Text.Length >= 3)
                 {
-                    // Three digits are read as hexadecimal: typing 1, 2, 3 gives 0x123 = 291.
+                    // Three digits are read as decimal: typing 1, 2, 3 gives page 123.
                     // Input then restarts.
-                    int newpage = Convert.ToInt32(NumberLabel1.Text, 16);
+                    int newpage = Convert.ToInt32(NumberLabel1.Text, 10);
                     ChangePage(newpage, 0);
                     NumberLabel1.Text = "";
                 }
