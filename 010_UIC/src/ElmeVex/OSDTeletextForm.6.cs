@@ -81,7 +81,10 @@ namespace ElmeVex
             {
                 if (m_TeletextRender.AllSubpagesInPageAreDirty())
                 {
-                    m_TeletextRender.DrawTeletextPage(Graphics.FromImage(TeletextPictureBox.Image), m_TeletextFont, 0);
+                    using (Graphics g = Graphics.FromImage(TeletextPictureBox.Image))
+                    {
+                        m_TeletextRender.DrawTeletextPage(g, m_TeletextFont, 0);
+                    }
                     TeletextPictureBox.Invalidate();
                 }
             }

@@ -118,7 +118,8 @@ namespace ElmeVex
                     if (m_TeletextRender.UpdatePage())
                     {
                         m_TeletextRender.UpdateLastPage(0);
-                        m_TeletextRender.Render(System.Drawing.Graphics.FromImage(TeletextPictureBox.Image));
+                        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(TeletextPictureBox.Image))
+                            m_TeletextRender.Render(g);
                         TeletextPictureBox.Invalidate();
                     }
                 }
@@ -132,7 +133,8 @@ namespace ElmeVex
                 if (m_TeletextRender.UpdatePage())
                 {
                     m_TeletextRender.UpdateLastPage(0);
-                    m_TeletextRender.Render(System.Drawing.Graphics.FromImage(TeletextPictureBox.Image));
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(TeletextPictureBox.Image))
+                        m_TeletextRender.Render(g);
                     TeletextPictureBox.Invalidate();
                 }
             }

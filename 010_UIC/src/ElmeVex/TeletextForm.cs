@@ -127,7 +127,8 @@ namespace ElmeVex
                 if (m_Api != null && m_TeletextRender.UpdatePage())
                 {
                     // перерендирум только если обновилась страница
-                    RenderCurrentPage(Graphics.FromImage(TeletextPictureBox.Image), 0);
+                    using (Graphics g = Graphics.FromImage(TeletextPictureBox.Image))
+                        RenderCurrentPage(g, 0);
                     TeletextPictureBox.Invalidate();
                 }
 			}
