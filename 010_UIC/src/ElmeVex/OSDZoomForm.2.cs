@@ -102,6 +102,8 @@ namespace ElmeVex
 				// Move_Up steps the zoom down one percent, and Move_Down below steps it up.
 				case MediaPortal.RcCodes.EKeys.Move_Up:
 					{
+						if (MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph().GraphAudio() == null)
+							break;
 						int val = MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph().GraphAudio().GetZoomValue();
 
 						MediaPortal._mpControlEngine._m.ZoomChangeTo(MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph(), val - 1);
@@ -114,6 +116,8 @@ namespace ElmeVex
 				case MediaPortal.RcCodes.EKeys.Zoom_Plus:
 				case MediaPortal.RcCodes.EKeys.Move_Down:
 					{
+						if (MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph().GraphAudio() == null)
+							break;
 						int val = MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph().GraphAudio().GetZoomValue();
 
 						MediaPortal._mpControlEngine._m.ZoomChangeTo(MediaPortal._mpControlEngine._m.m_pInterfaceApi.ActionList_GetCurrentGraph(), val + 1);

@@ -50,7 +50,7 @@ namespace ElmeVex
 		
 		
 		/// <summary>
-		/// Needs an active player. Left or Down lowers the zoom by one percent and Right or Up
+		/// No player: keys ignored. Left or Down lowers the zoom by one percent and Right or Up
 		/// raises it, e.g. 150 becomes 149 or 151. OK is handled (true) and other keys are not.
 		/// </summary>
 		public override bool SendRcKey(ProgDvb.EKeys key)
@@ -63,6 +63,8 @@ namespace ElmeVex
 				case ProgDvb.EKeys.VK_LEFT:
 				case ProgDvb.EKeys.VK_DOWN:
 				{
+					if (ProgDvbPublic._m.OnGetCurrentGraph.Invoke().GetActivePlayerMain() == null)
+						break;
 					int newValue = ProgDvbPublic._m.OnGetCurrentGraph.Invoke().GetActivePlayerMain().GetZoom();
 					
 					ProgDvbPublic._m.StartZoom(ProgDvbPublic._m.OnGetCurrentGraph.Invoke(), newValue - 1);
@@ -73,6 +75,8 @@ namespace ElmeVex
 				case ProgDvb.EKeys.VK_RIGHT:
 				case ProgDvb.EKeys.VK_UP:
 				{
+					if (ProgDvbPublic._m.OnGetCurrentGraph.Invoke().GetActivePlayerMain() == null)
+						break;
 					int newValue = ProgDvbPublic._m.OnGetCurrentGraph.Invoke().GetActivePlayerMain().GetZoom();
 					
 					ProgDvbPublic._m.StartZoom(ProgDvbPublic._m.OnGetCurrentGraph.Invoke(), newValue + 1);
