@@ -106,6 +106,7 @@ namespace ElmeVex
                 case EKeys.PageUp:
                 case EKeys.Up:
                     {
+                        if (m_app.m_pInterfaceApi.ActionList_GetCurrentGraph().GetVideoWindow() == null) break;
                         int z = m_app.m_pInterfaceApi.ActionList_GetCurrentGraph().GetVideoWindow().GetZoom();
 
                         // Up and PageUp lower the zoom by one step; Down and PageDown raise it.
@@ -117,6 +118,7 @@ namespace ElmeVex
                 case EKeys.PageDown:
                 case EKeys.Down:
                     {
+                        if (m_app.m_pInterfaceApi.ActionList_GetCurrentGraph().GetVideoWindow() == null) break;
                         int z = m_app.m_pInterfaceApi.ActionList_GetCurrentGraph().GetVideoWindow().GetZoom();
                         m_app.SetZoom(m_app.m_pInterfaceApi.ActionList_GetCurrentGraph(), z + 1);
                         UpdateImformation();
