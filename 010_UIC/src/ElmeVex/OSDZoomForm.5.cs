@@ -124,6 +124,8 @@ namespace ElmeVex
                 // GREEN/VOLUP. The panel is then refreshed from the graph.
                 case ElmeVex.Win.WinForm.EKeys.VOLDOWN:
                     {
+                        if (ProgDvbClass.MainForm.OnGetCurrentGraph() == null)
+                            break;
                         iScale = ProgDvbClass.MainForm.OnGetCurrentGraph().GetVideoScale();
                         ProgDvbClass.MainForm.OnSetVideoScale(ProgDvbClass.MainForm.OnGetCurrentGraph(), --iScale);
                         this.UpdateImformation();
@@ -133,6 +135,8 @@ namespace ElmeVex
                 case ElmeVex.Win.WinForm.EKeys.GREEN:
                 case ElmeVex.Win.WinForm.EKeys.VOLUP:
                     {
+                        if (ProgDvbClass.MainForm.OnGetCurrentGraph() == null)
+                            break;
                         iScale = ProgDvbClass.MainForm.OnGetCurrentGraph().GetVideoScale();
                         ProgDvbClass.MainForm.OnSetVideoScale(ProgDvbClass.MainForm.OnGetCurrentGraph(), ++iScale);
                         this.UpdateImformation();
