@@ -59,11 +59,11 @@ namespace ElmeVex
                 case BaseAction.EOsdKeys.OK:
                     {
                         // With nothing focused, the walk starts from the first control in tab
-                        // order and takes the first enabled one as the button to press.
+                        // order and takes the first enabled button as the button to press.
                         if (ActiveControl == null)
                         {
                             ActiveControl = GetNextControl(ActiveControl, true);
-                            while (ActiveControl == null || (ActiveControl.Enabled == false))
+                            while (!(ActiveControl is Button) || (ActiveControl.Enabled == false))
                                 ActiveControl = GetNextControl(ActiveControl, true);
                         }
                         if (ActiveControl != null)
