@@ -286,7 +286,7 @@ namespace ElmeVex
 		{
 			// OK performs the same steps as Apply, passing no sender or event arguments.
 			this.AplayButton_Click(null, null);
-			if (m_pmc.m_LastTaskName == DvbMediaClientNet.TaskName.StartStreamingInMulticast || m_pmc.m_LastTaskName == DvbMediaClientNet.TaskName.StartStreamingInMulticastWithCredentials)
+			if (m_pmc != null && (m_pmc.m_LastTaskName == DvbMediaClientNet.TaskName.StartStreamingInMulticast || m_pmc.m_LastTaskName == DvbMediaClientNet.TaskName.StartStreamingInMulticastWithCredentials))
 			{
 				// The button's DialogResult is OK, which would close the form after this handler.
 				// None keeps it open when the last task was a multicast start.
