@@ -17,7 +17,7 @@ namespace ElmeVex.StatusForm.Indicators
   /// </summary>
   class PerformanceCounterLocalization
   {
-    internal enum ENames { None, Processor, PersentProcessor }
+    internal enum ENames { None, Processor, PersentProcessor, Process }
     Dictionary<ENames, string> m_Map = null;
 
     /// <summary>
@@ -68,6 +68,9 @@ namespace ElmeVex.StatusForm.Indicators
                 case "238":
                   last_name = ENames.Processor;
                   break;
+                case "230":
+                  last_name = ENames.Process;
+                  break;
               }
             }
             else
@@ -81,6 +84,7 @@ namespace ElmeVex.StatusForm.Indicators
         // Default names for case , when data in regestry is corupted
         SafeAddKey( ENames.Processor, "Processor Information" );
         SafeAddKey( ENames.PersentProcessor, "% Processor Time" );
+        SafeAddKey( ENames.Process, "Process" );
       }
 
       return ( m_Map.ContainsKey( name ) ) ? m_Map[name] : "";
@@ -251,7 +255,7 @@ namespace ElmeVex.StatusForm.Indicators
             if ( process != null )
             {
               m_EngineProcessUsage = new PerformanceCounter(
-                g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.Processor ),
+                g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.Process ),
                 g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.PersentProcessor ), process.ProcessName, true );
             }
           }
@@ -260,7 +264,7 @@ namespace ElmeVex.StatusForm.Indicators
           {
             string ProcessName = Process.GetCurrentProcess().ProcessName;
 
-            string Processor = g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.Processor );
+            string Processor = g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.Process );
             string PersentProcessor = g_PerfLoc.GetLocalName( PerformanceCounterLocalization.ENames.PersentProcessor );
 
             m_ProcessUsage = new PerformanceCounter( Processor, PersentProcessor, ProcessName, true );
