@@ -18,7 +18,8 @@ namespace ElmeVex.StatusForm.Indicators
         {
             None,
             Processor,
-            PersentProcessor
+            PersentProcessor,
+            Process
         }
 
         private Dictionary<ENames, string> m_Map = null;
@@ -69,6 +70,9 @@ namespace ElmeVex.StatusForm.Indicators
                                 case "6":
                                     currentType = ENames.PersentProcessor;
                                     break;
+                                case "230":
+                                    currentType = ENames.Process;
+                                    break;
                             }
                         }
                         else
@@ -83,6 +87,7 @@ namespace ElmeVex.StatusForm.Indicators
                 // English names only fill entries the registry did not supply.
                 SafeAddKey(ENames.Processor, "Processor Information");
                 SafeAddKey(ENames.PersentProcessor, "% Processor Time");
+                SafeAddKey(ENames.Process, "Process");
             }
             // Unknown names give an empty string, not an exception.
             return m_Map.ContainsKey(name) ? m_Map[name] : "";
@@ -254,13 +259,13 @@ namespace ElmeVex.StatusForm.Indicators
                         System.Diagnostics.Process p2 = System.Diagnostics.Process.GetProcessById(m_EngineProcessID);
                         if (p2 != null)
                         {
-                            m_EngineProcessUsage = new System.Diagnostics.PerformanceCounter(g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.Processor), g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.PersentProcessor), p2.ProcessName, true);
+                            m_EngineProcessUsage = new System.Diagnostics.PerformanceCounter(g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.Process), g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.PersentProcessor), p2.ProcessName, true);
                         }
                     }
                     if (m_ProcessUsage == null)
                     {
                         string engName = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
-                        string cnt_name = g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.Processor);
+                        string cnt_name = g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.Process);
 						string stat_name = g_PerfLoc.GetLocalName(PerformanceCounterLocalization.ENames.PersentProcessor);
 						m_ProcessUsage = new System.Diagnostics.PerformanceCounter(cnt_name, stat_name, engName, true);
 						// Returns without adding a point, so the first step leaves no sample while
@@ -323,6 +328,7 @@ namespace ElmeVex.StatusForm.Indicators
 
             if (m_EngineProcess != null)
             {
+                m_EngineProcess.Refresh();
                 v += m_EngineProcess.WorkingSet64;
             }
             // Bytes to MB before dividing, so the value and the caption use the same unit.
