@@ -20,9 +20,12 @@ namespace ElmeVex
             ControlWidthDp = ds.PixelsToDip(width);
             ControlHeightDp = ds.PixelsToDip(height);
 
-            m_TeletextFont.Dispose();
             // 40 columns per row, so an 800-pixel width gives size 20.
-            m_TeletextFont = new Font("Courier New", (int)(width / 40.0), FontStyle.Bold);
+            if ((int)(width / 40.0) > 0)
+            {
+                m_TeletextFont.Dispose();
+                m_TeletextFont = new Font("Courier New", (int)(width / 40.0), FontStyle.Bold);
+            }
             Graphics gr = c.CreateGraphics();
             SizeF str_size = gr.MeasureString("W", m_TeletextFont, 1000, StringFormat.GenericDefault);
             // The pixel size is kept for drawing, and the DIP size is stored for the base class.
@@ -244,13 +247,13 @@ namespace ElmeVex
                     p.Y += _CharHeight;
                     p.X = 0;
                 }
-                if (gr != null)
-                {
-                    gr.Dispose();
-                    var ds = UIC.AppWindows.AppWindowsManager.ProgDVBWindow.DisplayState;
-                    gr2.DrawImage(image, new Rectangle(0, 0, ds.DipToPixels(ControlWidthDp), ds.DipToPixels(ControlHeightDp)), 0, 0, imageWidth, imageHeight, GraphicsUnit.Pixel);
-                    image.Dispose();
-                }
+            }
+            if (gr != null)
+            {
+                gr.Dispose();
+                var ds = UIC.AppWindows.AppWindowsManager.ProgDVBWindow.DisplayState;
+                gr2.DrawImage(image, new Rectangle(0, 0, ds.DipToPixels(ControlWidthDp), ds.DipToPixels(ControlHeightDp)), 0, 0, imageWidth, imageHeight, GraphicsUnit.Pixel);
+                image.Dispose();
             }
         }
     };
