@@ -158,14 +158,15 @@ namespace ElmeVex
                 {
                     _page = _page + "                                                     ";
                 }
+                p_len = _page.Length;
 
                 for (int y = 0; y < 25; ++y)
                 {
                     // Colour changes last only until the end of their row.
                     back_brush.Color = System.Drawing.Color.Black;
                     font_brush.Color = System.Drawing.Color.White;
-                    // n runs over the whole page, so row y starts at index 40*y; once the original
-                    // length is used up, the remaining cells are skipped.
+                    // n runs over the whole page, so row y starts at index 40*y; the cells past the
+                    // original length take the padding blanks.
                     for (int x = 0; x < 40 && n < p_len; ++x, ++n)
                     {
                         int code = _page[n];

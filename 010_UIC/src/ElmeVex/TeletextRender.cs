@@ -26,9 +26,12 @@ namespace ElmeVex
 			DisplayState ds = AppWindowsManager.ProgDVBWindow.DisplayState;
 			ControlWidthDp  = ds.PixelsToDip(width);
 			ControlHeightDp = ds.PixelsToDip(height);
-            m_TeletextFont.Dispose();
-            // The font size is one fortieth of the width, e.g. 800 pixels gives 20.
-            m_TeletextFont = new Font("Courier New", (int)(width / 40.0), FontStyle.Bold);
+            if ((int)(width / 40.0) > 0)
+            {
+                m_TeletextFont.Dispose();
+                // The font size is one fortieth of the width, e.g. 800 pixels gives 20.
+                m_TeletextFont = new Font("Courier New", (int)(width / 40.0), FontStyle.Bold);
+            }
 			Graphics gr3 = c.CreateGraphics();
 			SizeF ms = gr3.MeasureString("W", m_TeletextFont, 1000, StringFormat.GenericDefault);
 			CharWidthDp =  ds.PixelsToDip((_CharWidth = ms.Width));
@@ -172,6 +175,7 @@ namespace ElmeVex
 					spn = "0" + spn;
 				while (pg.Length < 1000)
 					pg += "                                                     ";
+				max = pg.Length;
 				for (int row = 0; row < 25; row++)
 				{
 					// Colours reset at the start of each row, so a control code only affects the
