@@ -193,6 +193,8 @@ namespace ElmeVex
                 if (gr != null)
                 {
                     gr.FillRectangle(back_brush, 0, 0, width, height);
+                    gr.Dispose();
+                    renderBmp.Dispose();
                 }
             }
             else
@@ -207,9 +209,8 @@ namespace ElmeVex
                 }
                 string stmp = m_CurrentSubPageNumber.ToString();
                 if (stmp.Length < 2) stmp = "0" + stmp;
-                // The page is padded with spaces to at least 1000 characters. The loop below stops
-                // at len, which was taken before the padding, so a short page ends early instead
-                // of reading past its end.
+                // The page is padded with spaces to at least 1000 characters, so a short page
+                // fills its remaining cells with blanks instead of reading past its end.
                 while (page.Length < 1000)
                 {
                     page += "                                                     ";
@@ -220,7 +221,7 @@ namespace ElmeVex
                     // only affect the row they appear on.
                     back_brush.Color = Color.Black;
                     font_brush.Color = Color.White;
-                    for (int i = 0; i < 40 && pos < len; i++, pos++)
+                    for (int i = 0; i < 40 && pos < page.Length; i++, pos++)
                     {
                         int ch = page[pos];
                         // The first 8 columns of row 0 are replaced with the current page and
@@ -417,9 +418,8 @@ namespace ElmeVex
                 if (ttp[page])
                 {
                     MeldaTraEngine.Teletext.GetPresentSubPageArray(page, ttsp);
-                    // Subpage 0 is never exported; only subpages 1..99 of pages 100..899 are
-                    // included.
-                    for (int subpage = 1; subpage < 100; subpage++)
+                    // Subpages 0..99 of pages 100..899 are included.
+                    for (int subpage = 0; subpage < 100; subpage++)
                     {
                         if (ttsp[subpage])
                         {
