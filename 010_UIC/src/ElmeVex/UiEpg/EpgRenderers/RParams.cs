@@ -319,7 +319,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
                     // The format is "family:size:styles", with style letters drawn from B, I, U
                     // and S. For example, "Arial:9:B". The size uses the current culture's decimal
                     // separator.
-                    return string.Format("{0}:{1}:{2}", f.FontFamily.Name, f.Size, s);
+                    return string.Format("{0}:{1}:{2}", f.FontFamily.Name, (float)(f.Size / IxroTor.Tools.UiScale.NoSkinKoof), s);
             }
             return "";
         }
@@ -368,9 +368,9 @@ namespace ElmeVex.UiEpg.EpgRenderers
                     {
                         string[] a = s.Split(':');
                         String name = a[0].Trim();
-                        // The stored point size is multiplied by a UI scale factor on load but
-                        // written back unscaled by WriteValueToString. A saved preset therefore
-                        // keeps the scaled size whenever the factor is not 1.
+                        // The stored point size is multiplied by a UI scale factor on load and
+                        // divided by it again in WriteValueToString, so a saved preset keeps the
+                        // stored size.
                         float size = (float)(ParseToFloat(a[1].Trim()) * IxroTor.Tools.UiScale.NoSkinKoof);
                         // A size of 1 point or less, a missing size part or an unknown font name
                         // gives a null font instead of an exception.
