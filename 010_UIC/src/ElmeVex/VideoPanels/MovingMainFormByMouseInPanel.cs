@@ -61,6 +61,7 @@ namespace ElmeVex.VideoPanels
         {
 
             Control c = (Control)sender;
+            m_MouseDownPoint = Control.MousePosition;
             // Events whose X is DBL_COD or more are forwarded as double-click mouse events.
             if(IsDblClick(e2)) { 
                 Actions.CActionList._m.SendMouseEvent(true,e2.Button,e2.Delta);
