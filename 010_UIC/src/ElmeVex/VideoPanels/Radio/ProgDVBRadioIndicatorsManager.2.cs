@@ -32,7 +32,12 @@ namespace ElmeVex.VideoPanels.Radio
         public void RemoveButton(object parent, IIndicatorButton b)
         {
             // A button that is not an IndicatorButton becomes null here, and nothing is removed.
-            _IndicatorButtons.Remove(b as IndicatorButton);
+            var ib = b as IndicatorButton;
+            _IndicatorButtons.Remove(ib);
+            if (ib != null)
+            {
+                ib.RemoveFromPanel();
+            }
         }
 
         public AppWindow GetOwnerUicWindow()
@@ -87,6 +92,11 @@ namespace ElmeVex.VideoPanels.Radio
                 _Button.TabIndex = cnt;
                 owner.IndicatorsButtonsPanel.Controls.Add(_Button);
 
+            }
+            public void RemoveFromPanel()
+            {
+                _RadioChannelInfoPanel.IndicatorsButtonsPanel.Controls.Remove(_Button);
+                _Button.Dispose();
             }
             public double GetWidth()
             {

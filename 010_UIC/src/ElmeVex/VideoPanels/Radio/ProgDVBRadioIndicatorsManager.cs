@@ -31,7 +31,12 @@ namespace ElmeVex.VideoPanels.Radio
         }
         public void RemoveButton(object parent, IIndicatorButton b)
         {
-            _IndicatorButtons.Remove(b as IndicatorButton);
+            var ib = b as IndicatorButton;
+            _IndicatorButtons.Remove(ib);
+            if (ib != null)
+            {
+                ib.RemoveFromPanel();
+            }
         }
         public AppWindow GetOwnerUicWindow()
         {
@@ -70,6 +75,11 @@ namespace ElmeVex.VideoPanels.Radio
                 // Tab order follows creation order.
                 _Button.TabIndex = ct;
                 owner.IndicatorsButtonsPanel.Controls.Add(_Button);
+            }
+            public void RemoveFromPanel()
+            {
+                _RadioChannelInfoPanel.IndicatorsButtonsPanel.Controls.Remove(_Button);
+                _Button.Dispose();
             }
             public double GetWidth()
             {
