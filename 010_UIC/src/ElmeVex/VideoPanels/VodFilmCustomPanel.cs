@@ -135,7 +135,7 @@ namespace ElmeVex.VideoPanels
 
             // Only a Yes answer deletes anything.
             if (MessageBox.Show(ChannelListsNavigator.m_MainForm, ElmeVex.PLoc.P.GetString("DoYouWishToDeleteFileOnDiskAlso"), CPC.Loc.g.GetString("Caption_Confirmation")
-                            , MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3) == DialogResult.Yes)
+                            , MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
             {
                 var doDescription = true;
                 var chn = _NodeForRemove.ParentChannelTree;
@@ -241,7 +241,8 @@ namespace ElmeVex.VideoPanels
                     {
                         using (var stream = new MemoryStream(readyImage))
                         {
-                            Image = Image.FromStream(stream);
+                            using (var loaded = Image.FromStream(stream))
+                                Image = new Bitmap(loaded);
                         }
 
 
