@@ -282,7 +282,7 @@ namespace ElmeVex.VideoPanels
 		/// </summary>
 		private void AddPanelToNextPosition(VodFilmCustomPanel panel)
 		{
-			int w = CalculPanelWidth();
+			int w = Math.Max(1, CalculPanelWidth());
 			int index=Panels.Count;
 
 			int perRow = Math.Max(1, VirtualClientWidth / w); //на сколько частей делить
@@ -295,7 +295,7 @@ namespace ElmeVex.VideoPanels
 		private void SetScrollBarSettings()
 		{
 			int h = CalculPanelHeight();
-			int w = VirtualClientWidth / CalculPanelWidth();
+			int w = VirtualClientWidth / Math.Max(1, CalculPanelWidth());
 
 			if (w < 1)
 				w = 1;
@@ -501,7 +501,7 @@ namespace ElmeVex.VideoPanels
 				panel1.Invalidate();
 			}
 
-			if (e2.Button == MouseButtons.Left)
+			if (e2 != null && e2.Button == MouseButtons.Left)
 			{
 					this.VodMainPage.OnFilmClick(m_LastClickPanel.VodItem,resend);
 			}
