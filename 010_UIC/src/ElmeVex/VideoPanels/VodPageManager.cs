@@ -47,7 +47,7 @@ namespace ElmeVex.VideoPanels
         }
         void OnUpdateVodSmallLogoProc(ExchangeHub.LogosDownloader.VodLogoUpdateParams p)
         {
-            VOD.VodFilm film = (VOD.VodFilm)p.Tag;
+            VOD.VodFilm film = p.Tag as VOD.VodFilm;
             // Updates whose Tag is not a film are ignored.
             if (film != null)
                 film.OnImageUpdate(p.File.GetLongFileName(), p.bError);
@@ -55,8 +55,8 @@ namespace ElmeVex.VideoPanels
 
         public void Closing()
         {
-            // Closing runs its body once per Start; Stop also sets the flag, so a Closing after
-            // Stop leaves the logo handler subscribed.
+            // Closing runs its body once per Start; Stop also sets the flag and removes the logo
+            // handler itself.
             if (bClosingComplited)
                 return;
             bClosingComplited = true;
@@ -67,6 +67,7 @@ namespace ElmeVex.VideoPanels
         public void Stop()
         {
             bClosingComplited = true;
+            ExchangeHub.LogosDownloader.OnUpdateVodSmallEvent -= OnUpdateVodSmallLogoProc;
         }
         internal void OpenFilm(VOD.VodBaseItem baseItem)
         {
