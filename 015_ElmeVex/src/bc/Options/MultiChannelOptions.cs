@@ -94,6 +94,8 @@ namespace ElmeVex.bc.Options
             // size and spacing are both zero, which avoids a division by zero. Example with height
             // 1000 and defaults: p1=770, h=200, p2=30, so cols = 971/230 = 4.
             int cols = (p2 + h) != 0 ? (p1 + h + 1) / (p2 + h) : 1;
+            if (cols < 1)
+                cols = 1;
             int currentcol = ((count - 1) / cols);
             int col = (index / cols);
             // Earlier columns are shifted left by one window plus spacing per column, so the last

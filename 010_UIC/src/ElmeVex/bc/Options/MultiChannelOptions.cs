@@ -92,11 +92,13 @@ namespace ElmeVex.bc.Options
             int zone_top = ConvertPercent100(height, m_PipTopPercent100);
             int zone_space = ConvertPercent100(height, m_PipSpacePercent100);
             // The number of windows that fit in a column, from the top of the PIP zone upward. The
-            // guard against zero only covers a divisor of zero; it does not stop rows from being 0
-            // when the zone is small.
+            // guard against zero covers a divisor of zero, and rows is kept at least 1 when the
+            // zone is small.
             int rows = (zone_space + zone_height) != 0
                                     ? (zone_top + zone_height + 1) / (zone_space + zone_height)
                                     : 1;
+            if (rows < 1)
+                rows = 1;
             int cols_r = (count - 1) / rows;
             int cols_l = index / rows;
             // Columns run leftward from the PIP left position, so the last window sits in the
