@@ -136,7 +136,6 @@ namespace ElmeVex
 
         Color Col(Color V)
         {
-            V = Color.Black;
             return Color.FromArgb(0xff, V.R, V.G, V.B);
         }
 
