@@ -247,7 +247,7 @@ namespace IxroTor.Tools {
         }
 
         private static void Form_DpiChanged(object sender, DpiChangedEventArgs e) {
-            Apply((Form)sender, true);
+            ScheduleApply((Form)sender);
         }
 
         private static void Form_DpiChangedAfterParent(object sender, EventArgs e) {
@@ -324,8 +324,9 @@ namespace IxroTor.Tools {
 
             // Cap the factor so the scaled form still fits the working area of its screen.
             double maxFit = MaxScaleToFitScreen(form, state);
-            if (maxFit > 0 && k > maxFit) {
-                k = maxFit;
+            double applied = state.LastDpi / state.InitialDpi * state.LastRelFont;
+            if (maxFit > 0 && k > 1 && applied * k > maxFit) {
+                k = Math.Max(1.0, maxFit / applied);
                 // When the cap applies, the DPI part of the change is kept and only the font part
                 // shrinks. Example: dpiK 1.5, fontK 1.2 gives k 1.8; with maxFit 1.6, k becomes
                 // 1.6 and fontK becomes 1.6 / 1.5 ≈ 1.067.
@@ -361,7 +362,7 @@ namespace IxroTor.Tools {
                 // The baseline is updated only after every step succeeded; if one throws, the
                 // catch below skips this and the next pass scales the same delta again.
                 state.LastDpi = dpiFactor;
-                state.LastRelFont = relFactor;
+                state.LastRelFont = state.LastRelFont * fontK;
             } catch (Exception ex) {
                 // never break OnShown & Co
                 UILog.Log("DialogScaler.Apply error: " + ex.Message);
