@@ -296,6 +296,10 @@ namespace IxroTor.Tools
         {
             base.OnLoad(e);
             LayoutDialog();
+            if (StartPosition == FormStartPosition.CenterParent)
+                CenterToParent();
+            else if (StartPosition == FormStartPosition.CenterScreen)
+                CenterToScreen();
         }
 
         private void LayoutDialog()
