@@ -57,8 +57,8 @@ namespace PriroRel.PopupDialogs.FileDialogs
                 try
                 {
                     // On failure, a path starting with '/' is retried through Directory with the
-                    // slash removed. Any other path leaves dirs null, so the caller can get null
-                    // back.
+                    // slash removed. Any other path, or a failed retry, falls back to the drive
+                    // roots and sets errorfolder.
                     if ( !String.IsNullOrEmpty(currentFolder) && currentFolder[0] == '/')
                     {
                         dirs = Directory.GetDirectories(currentFolder.Substring(1));
@@ -72,6 +72,12 @@ namespace PriroRel.PopupDialogs.FileDialogs
                     }
                 }
                 catch { }
+
+                if (dirs == null)
+                {
+                    dirs = FileSystem.GetRootFolders();
+                    errorfolder = true;
+                }
 
                 // This is logged after any first failure, even when the retry succeeds.
                 UILog.Log("Error! GetDirectories ex: "+currentFolder+" - "+exx.ToString());
