@@ -86,7 +86,7 @@ namespace PritaRio.MultiChannel
 
         public GraphDescription GetDescription(Graph graph)
         {
-            if (graph == null) return null;
+            if (graph == null || m_Graphs == null) return null;
 
             foreach (GraphDescription gd in m_Graphs)
                 if (gd.m_ID.IsSame(graph)) return gd;
@@ -134,8 +134,8 @@ namespace PritaRio.MultiChannel
 
                         // With no break, the fallback takes the last description that is not
                         // invalid. With entries [valid A, invalid, valid B], it picks B.
-                        if(fgd.m_Type==GraphDescription.EType.eTypeInvalid)
-                            for (int i2 = 0; i2 < m_Graphs.Length; i2++)
+                        if(fgd == null || fgd.m_Type==GraphDescription.EType.eTypeInvalid)
+                            for (int i2 = 0; m_Graphs != null && i2 < m_Graphs.Length; i2++)
                                 if (m_Graphs[i2].m_Type!=GraphDescription.EType.eTypeInvalid)
                                     currentTabFocuseWindowOwner = m_Graphs[i2].m_ID;
                         
