@@ -345,6 +345,7 @@ namespace UIC.Actions
                         ba.Execute(new BaseAction.ExecuteParam(param));
                         continue;
                     }
+                    if (DoStaticCommandLinesCmd(s, param)) continue;
                 } else
                 {
                     // Arguments without a switch prefix are collected as files and opened together
