@@ -87,7 +87,7 @@ namespace UIC.Actions
         SetPause = 84,
         SetPlay = 85,
         AppWindowMaximization = 87,
-        AppWindowMinimization = 91,
+        AppWindowMinimization = 92,
         /// <summary>
         /// This is a separate code from PIP and TogglePIP.
         /// </summary>
