@@ -82,7 +82,7 @@ namespace UIC.Actions.Items
 
         public override EAction GetID()
         {
-            return EAction.ToggleAdult;
+            return EAction.AppWindowMinimization;
         }
 
         public override EActionType GetActionType()
