@@ -60,7 +60,7 @@ namespace UIC.Actions.Items
 
                         if (null != rp)
                         {
-                            CPC.Engines.Record.EPossible ep = CPC.Engines.Record.IsPossibleRecord(BaseEngine.GraphID.Current(), ref rp);
+                            CPC.Engines.Record.EPossible ep = CPC.Engines.Record.IsPossibleRecord(graph.ID, ref rp);
                             bool isReadyToPlaybackRecording = (ep & CPC.Engines.Record.EPossible.ReadyToPlaybackRecording) == CPC.Engines.Record.EPossible.ReadyToPlaybackRecording;
                             bool isGoodGraphType = (ep & CPC.Engines.Record.EPossible.GoodTypeOfGraph) == CPC.Engines.Record.EPossible.GoodTypeOfGraph;
                             // Uses scheduler mode when the engine reports the graph ready for
@@ -110,7 +110,7 @@ namespace UIC.Actions.Items
             ERecordResult res;
             string fn = FileName;
 
-            bool isDownloadMode = ((possibleRecord & CPC.Engines.Record.EPossible.ReadyToDownload) != CPC.Engines.Record.EPossible.ReadyToDownload);
+            bool isDownloadMode = ((possibleRecord & CPC.Engines.Record.EPossible.ReadyToDownload) == CPC.Engines.Record.EPossible.ReadyToDownload);
 
             RecordProcessID recordProc = CPC.Engines.Record.DoRecord(IsScheduler, CPC.Engines.Main.GetGraph(graph), ref fn, durationOr0, finalAction, CPC.Engines.Settings.CpcEnginesOptions.RecordFormat, out res, isDownloadMode);
 
