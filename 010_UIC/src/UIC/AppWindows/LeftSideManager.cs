@@ -128,9 +128,9 @@ namespace UIC.AppWindows {
 
 				UIC.RightSide.UicVOD.UicVodManager.OnLeftMenuMode( mode );
 
-				// Here imps must not be null, unlike the check above, or this line throws.
-				if( mode == LeftSideMode && !imps.ForceLeftPanelReset ) {
-					if( _UiFragment != null )
+				// Here imps may be null, as in the check above; a null is treated as no reset.
+				if( mode == LeftSideMode && ( imps == null || !imps.ForceLeftPanelReset ) ) {
+					if( _UiFragment != null && imps != null )
 						_UiFragment.OnUpdateOfParameter( imps );
 
 					return false;// geometry not changed
