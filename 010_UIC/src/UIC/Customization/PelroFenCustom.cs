@@ -164,7 +164,7 @@ namespace UIC.Customization
                             // Keeps an archive position only for channels with archive time when
                             // channel time is more than 5 s away from real UTC; otherwise MinValue
                             // restarts at live.
-                            if (p.Channel.ArchiveRecordTime != TimeSpan.Zero && dt - DateTime.UtcNow > TimeSpan.FromSeconds(5))
+                            if (p.Channel.ArchiveRecordTime != TimeSpan.Zero && (dt - DateTime.UtcNow).Duration() > TimeSpan.FromSeconds(5))
                                 p.utcTime = BaseTypes.ChannelTime.UtcNow();
                             else
                                 p.utcTime = DateTime.MinValue;
