@@ -128,6 +128,8 @@ namespace UIC.DialogPanels.OtherDlgPanels
                     return EResult.NoClose;
                 }
 
+                _bProcessed = true;
+                if (_EventAfterPassword != null) _EventAfterPassword();
               
                 if (_Save.GetValueFromUI())
                 {
@@ -147,8 +149,8 @@ namespace UIC.DialogPanels.OtherDlgPanels
 
 		public override void BeforeDestroy()
 		{
-			// _bProcessed is never set here, so the control-password callback runs on every close,
-			// including after OK.
+			// _bProcessed is set after a successful OK, so the control-password callback runs only
+			// when the dialog closes without one.
 			if (!_bProcessed)
 				if (_OKCancelForControlPassword != null) _OKCancelForControlPassword();
 
