@@ -79,7 +79,8 @@ namespace UIC.DialogPanels.OtherDlgPanels
             }
 
             // Finish time, filename
-            AllGraphs.Record_SetClipParameters(_RecordingID, _FileName.GetValueFromUI(), utcFinish, (int)_FinishAction.Value);
+            string fileName = _FileName != null ? _FileName.GetValueFromUI() : _RecordingID.GetStatus().m_FileName;
+            AllGraphs.Record_SetClipParameters(_RecordingID, fileName, utcFinish, (int)_FinishAction.Value);
         }
     }
 
