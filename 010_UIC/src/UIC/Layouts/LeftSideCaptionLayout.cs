@@ -106,6 +106,15 @@ namespace UIC.Layouts
             // Runs before base.OnDestroy so OSD toolbar copies are destroyed and the shared state
             // is cleared while this layout still exists.
             MoveTopButtonsIfNeed();
+            if (_OsdToolbarButtons.Count != 0)
+            {
+                ExpandedButtonPanelForLeftCaptionMenu.g_TopExpandedItems.Clear();
+                foreach (ITopPanelItem z in _OsdToolbarButtons)
+                {
+                    z.OnDestroy();
+                }
+                _OsdToolbarButtons.Clear();
+            }
 
             base.OnDestroy();
 
