@@ -172,9 +172,11 @@ namespace UIC.LifeCycle {
 		object _csIsPossibleUpdate = new object();
 
 		void ThreadProc() {
-			lock( _csSkipStartMainActivity ) {
-				if( _bSkipStartMainActivity )
-					return;
+			lock( _csLoading ) {
+				lock( _csSkipStartMainActivity ) {
+					if( _bSkipStartMainActivity )
+						return;
+				}
 
 				// Do long loading
 
@@ -260,6 +262,8 @@ namespace UIC.LifeCycle {
 		}
 
 		object _csSkipStartMainActivity = new object();
+
+		object _csLoading = new object();
 			
 		/// <summary>
 		/// Progress is posted to the UI thread and dropped once updates are closed, so no step
