@@ -58,7 +58,7 @@ namespace UIC.Managers
         }
 
         /// <summary>
-        /// Both branches return TVWindowParams, so NormalsParams is loaded but never selected here.
+        /// Returns TVWindowParams in TV-window mode and NormalsParams otherwise.
         /// </summary>
         private EZoomParaams GetCurrentZoomParams()
         {
@@ -69,7 +69,7 @@ namespace UIC.Managers
                 if (mode == EAppMainWindowFullScreenMode.TvWindow)
                     return TVWindowParams;
             }
-            return TVWindowParams;
+            return NormalsParams;
         }
 
 
