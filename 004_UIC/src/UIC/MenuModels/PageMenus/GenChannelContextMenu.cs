@@ -226,7 +226,7 @@ namespace UIC.MenuModels.PageMenus
                             dlgPanelInitParams.ObjectParam = (object)graph;
                             list.OwnerAppWindow.RaisePopupDlgPanel(ELeftSideMode.RecordingInfoDlg, dlgPanelInitParams);
                         }
-                        else
+                        else if (graph != null)
                             graph.Select();
                         mainapi.IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoChange, new DlgPanelInitParams(EMenuMode.MainMenu));
                     }));

@@ -265,7 +265,8 @@ namespace UIC.MenuModels.PageMenus
                                     {
                                         // For other types the graph is selected directly. g is
                                         // null when no engine or graph was found for the ID.
-                                        g.Select();
+                                        if (g != null)
+                                            g.Select();
                                     }
 
                                     mainapi.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.None, RightSide.ERightSideMode.NoChange, new DlgPanelInitParams(EMenuMode.MainMenu));
