@@ -152,6 +152,26 @@ namespace ElmeVexTests
 			}
 		}
 
+		// The list of lists' right-click menu with History turned off: History is still a usable,
+		// unticked item, and a click turns it on again.
+		[Fact]
+		public void The_list_of_lists_menu_turns_History_on_again_after_it_was_turned_off()
+		{
+			bool old = ChList.ChListOptions.bChannelsHistory;
+			try
+			{
+				ChList.ChListOptions.bChannelsHistory = false;
+				int cur;
+				UIC.MenuModels.UicMenuItemList menu = UIC.MenuModels.MenuModelsFactory.CreateMenus3(new AppWindow(MultiAppWindow.EWCID.Main), UIC.LeftSide.EMenuMode.Fake_TvSources, new UIC.DialogPanels.DlgPanelInitParams { ChannelTree = new ChList.ChannelTree() }, out cur);
+				UIC.MenuModels.UicMenuItem history = menu.Single(i => i.Text == CPC.Loc.g.GetString("History"));
+				Assert.True(history.bEnabled);
+				Assert.False(history.Checked);
+				history.RaiseAction(menu.IndexOf(history));
+				Assert.True(ChList.ChListOptions.bChannelsHistory);
+			}
+			finally { ChList.ChListOptions.bChannelsHistory = old; }
+		}
+
 		/// <summary>A playlist opened as the desktop opens one: a new IPTV source and list in a new data folder.</summary>
 		ChList.ChannelTree OpenList()
 		{

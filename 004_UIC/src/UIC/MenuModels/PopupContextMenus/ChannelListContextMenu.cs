@@ -314,27 +314,27 @@ namespace UIC.MenuModels.PopupContextMenus
         public static void CreateListOfListsContext(
         UicMenuItemList list)
         {
-            list.AddProcItemEnable(Loc.g.GetString("History"), () =>
+            list.AddProcItem(Loc.g.GetString("History"), () =>
             {
                 ChList.ChListOptions.bChannelsHistory = !ChList.ChListOptions.bChannelsHistory;
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(UIC.AppWindows.EUICSimpleCommands.RefreshChannelList);
-            }, ChList.ChListOptions.bChannelsHistory);
+            }).SetChecked(ChList.ChListOptions.bChannelsHistory);
 
-            list.AddProcItemEnable(Loc.g.GetString("ChannelListCaption_MostPopular"), () =>
+            list.AddProcItem(Loc.g.GetString("ChannelListCaption_MostPopular"), () =>
             {
                 ChList.ChListOptions._m.m_bShowMostPopularChannels = !ChList.ChListOptions._m.m_bShowMostPopularChannels;
                 // The most-popular and last-imported lists rebuild their state before the refresh,
                 // so the refresh shows the new setting.
                 ChList.MostPopularTree.RefreshMostPopularListState();
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(UIC.AppWindows.EUICSimpleCommands.RefreshChannelList);
-            }, ChList.ChListOptions._m.m_bShowMostPopularChannels);
+            }).SetChecked(ChList.ChListOptions._m.m_bShowMostPopularChannels);
 
-            list.AddProcItemEnable(Loc.g.GetString("ChannelList_LastImported"), () =>
+            list.AddProcItem(Loc.g.GetString("ChannelList_LastImported"), () =>
             {
                 ChList.ChListOptions._m.m_bShowLastImported = !ChList.ChListOptions._m.m_bShowLastImported;
                 ChList.ChListLastImported.RefreshLastImported();
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(UIC.AppWindows.EUICSimpleCommands.RefreshChannelList);
-            }, ChList.ChListOptions._m.m_bShowLastImported);
+            }).SetChecked(ChList.ChListOptions._m.m_bShowLastImported);
 
             list.AddSeparatorMark();
             MenuModels.ChListMenuSubs.ChListMenuSubsFunctions.AddEditListItem(list);

@@ -343,26 +343,32 @@ namespace UIC.MenuModels.PopupContextMenus
         /// </summary>
         public static void CreateListOfListsContext(UicMenuItemList list)
         {
-            list.AddProcItemEnable(Loc.g.GetString("History"), () =>
+            UicMenuItem tmiHistory = new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("History"), () =>
             {
                 ChListOptions.bChannelsHistory = !ChListOptions.bChannelsHistory;
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(EUICSimpleCommands.RefreshChannelList);
             }
-             , ChListOptions.bChannelsHistory);
-            list.AddProcItemEnable(Loc.g.GetString("ChannelListCaption_MostPopular"), () =>
+             );
+            tmiHistory.SetChecked(ChListOptions.bChannelsHistory);
+            list.Add(tmiHistory);
+            UicMenuItem tmiMostPopular = new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("ChannelListCaption_MostPopular"), () =>
             {
                 ChListOptions._m.m_bShowMostPopularChannels = !ChListOptions._m.m_bShowMostPopularChannels;
                 MostPopularTree.RefreshMostPopularListState();
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(EUICSimpleCommands.RefreshChannelList);
             }
-             , ChListOptions._m.m_bShowMostPopularChannels);
-            list.AddProcItemEnable(Loc.g.GetString("ChannelList_LastImported"), () =>
+             );
+            tmiMostPopular.SetChecked(ChListOptions._m.m_bShowMostPopularChannels);
+            list.Add(tmiMostPopular);
+            UicMenuItem tmiLastImported = new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("ChannelList_LastImported"), () =>
             {
                 ChListOptions._m.m_bShowLastImported = !ChListOptions._m.m_bShowLastImported;
                 ChListLastImported.RefreshLastImported();
                 list.OwnerAppWindow.IUIMainApi_SendSimpleCommand(EUICSimpleCommands.RefreshChannelList);
             }
-             , ChListOptions._m.m_bShowLastImported);
+             );
+            tmiLastImported.SetChecked(ChListOptions._m.m_bShowLastImported);
+            list.Add(tmiLastImported);
             list.AddSeparatorMark();
 
             UIC.MenuModels.ChListMenuSubs.ChListMenuSubsFunctions.AddEditListItem(list);
