@@ -74,8 +74,8 @@ namespace UIC.MenuModels.TopMenus
                     delegate ()
                     {
                         wdapi.IAppMainWindow_SetFullscreenMode(
-                            fs ? UIC.PlatformDepended.EAppMainWindowFullScreenMode.WindowFull
-                                : UIC.PlatformDepended.EAppMainWindowFullScreenMode.TvWindow);
+                            fs ? UIC.PlatformDepended.EAppMainWindowFullScreenMode.TvWindow
+                                : UIC.PlatformDepended.EAppMainWindowFullScreenMode.WindowFull);
                     }));
             }
         }
