@@ -389,7 +389,7 @@ namespace UIC.OSD.Timeshift
 					lock (ch.Events.csEvents)
 					{
 						var i = ch.Events.unsafeFindEventForTime(_UtcCurrentTime);
-						if (i + 1 < ch.Events.Events.Count)
+						if (i >= 0 && i + 1 < ch.Events.Events.Count)
 						{
 							// Jumps to the next event's start, but never later than the current
 							// time, because the future is not buffered.
