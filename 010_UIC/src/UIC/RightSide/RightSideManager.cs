@@ -389,9 +389,11 @@ namespace UIC.RightSide
         }
         public void OnSuspend()
         {
-            // Unlike OnResume this is called without the main window check, so the multichannel
-            // manager must already exist.
-            MultiChannel.ProgTVMultiChannelManager._m.OnSuspend();
+            // As in OnResume, only the main window suspends the multichannel manager.
+            if (OwnerAppWindow.WindowClassID == MultiAppWindow.EWCID.Main)
+            {
+                MultiChannel.ProgTVMultiChannelManager._m.OnSuspend();
+            }
             if (_UiFragment != null)
                 _UiFragment.OnSuspend();
         }
