@@ -81,6 +81,7 @@ namespace UIC.RightSide.Scheduler
 								SetTimerText(iSec);
 							else
 							{
+								_bWorking = false;
 								if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
 								DoSelfOK(false);
 							}
