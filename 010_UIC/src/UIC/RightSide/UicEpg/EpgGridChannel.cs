@@ -65,9 +65,8 @@ namespace UIC.RightSide.UicEpg
 
 			if (CPC.Customization.GlobalCPC.bScreenShortModeHideCaptions)
 			{
-				// epgCh is the constructor argument and may be null here if the channel was
-				// created above.
-				NodeCaption = ScreenShotSamples.GetChannelName(row, epgCh.OrigenalChannel);
+				// EpgChannel may have been created above, or be null for a node without a guide.
+				NodeCaption = ScreenShotSamples.GetChannelName(row, EpgChannel?.OrigenalChannel);
 			}
 		}
 
