@@ -29,12 +29,13 @@ namespace UIC.Teletext {
 				if (v != this.m_CurrentPage) {
 					// Switching to a page with no known subpages is refused and the previous page
 					// stays current.
-					if (this._API != null && !this._API.GetPresentSubPageArray(v, this.m_PressentArray)) {
+					bool[] newArray = (bool[])this.m_PressentArray.Clone();
+					if (this._API != null && !this._API.GetPresentSubPageArray(v, newArray)) {
 						return;
 					}
 					bool isok = false;
-					for (int nn = 0; nn < this.m_PressentArray.Length; nn++) {
-						if (this.m_PressentArray[nn]) {
+					for (int nn = 0; nn < newArray.Length; nn++) {
+						if (newArray[nn]) {
 							isok = true;
 							break;
 						}
@@ -42,6 +43,7 @@ namespace UIC.Teletext {
 					if (!isok) {
 						return;
 					}
+					newArray.CopyTo(this.m_PressentArray, 0);
 				}
 				// Updates when either the page or the subpage stays the same. UpdatePage currently
 				// does nothing.

@@ -40,21 +40,23 @@ namespace UIC.Teletext
             // subpages, so the state keeps the old page.
             if (v != m_CurrentPage)
             {
+                bool[] newArray = (bool[])m_PressentArray.Clone();
                 if (_API != null)
                 {
-                    if (!_API.GetPresentSubPageArray(v, m_PressentArray))
+                    if (!_API.GetPresentSubPageArray(v, newArray))
                         return;
                 }
                 bool found = false;
-                for(int i=0;i<m_PressentArray.Length;i++)
+                for(int i=0;i<newArray.Length;i++)
                 {
-                    if (m_PressentArray[i])
+                    if (newArray[i])
                     {
                         found = true;
                         break;
                     }
                 }
                 if (!found) return;
+                newArray.CopyTo(m_PressentArray, 0);
             }
 
             bool useSubpageLogic = m_CurrentPage == v || m_Value2 == subpage;
