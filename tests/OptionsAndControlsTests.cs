@@ -334,6 +334,24 @@ namespace ElmeVex.Tests
 			finally { UnlockAgain(); }
 		}
 
+		// Options > Audio with the program's engine (not VLC): OK keeps the stored "AGC only by first period".
+		[Fact]
+		public void OK_on_the_audio_page_keeps_the_stored_AGC_first_period()
+		{
+			var ap = CPC.Engines.AP.AudioProcessorSettings.APSettings;
+			bool agc, first, agc2, after; TimeSpan period, period2;
+			ap.GetAgcSettings(out agc, out first, out period);
+			ap.SetAgcSettings(agc, true, period);
+			try
+			{
+				Assert.NotEqual(EnginesSettings.EEngine.Vlc, EnginesSettings.UsedEngine);
+				OpenPanel(ELeftSideMode.Options_AudioParams, new DlgPanelInitParams()).ApplyOptions();
+				ap.GetAgcSettings(out agc2, out after, out period2);
+				Assert.True(after);
+			}
+			finally { ap.SetAgcSettings(agc, first, period); }
+		}
+
 		// Options > Subtitles in a desktop dialog, which is built before it shows: each colour row is as
 		// tall as its caption.
 		[Fact]

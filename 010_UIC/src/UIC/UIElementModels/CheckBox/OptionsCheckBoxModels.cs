@@ -168,7 +168,7 @@ namespace UIC.UIElementModels.CheckBox
             bool b, current; TimeSpan dt;
 
             AudioProcessorSettings a = AudioProcessorSettings.APSettings;
-            if ( a != null )
+            if ( a != null && EnginesSettings.UsedEngine == EnginesSettings.EEngine.Vlc )
             {
                 // The AGC settings are read and written as one group, so the other two values must
                 // be fetched first to keep them as they are.
@@ -176,8 +176,8 @@ namespace UIC.UIElementModels.CheckBox
                 // SetAgcSettings is called even when the value has not changed; the return value
                 // below tells the caller whether anything actually changed.
                 a.SetAgcSettings( b, GetValueFromUI(), dt );
-                // Unlike the two boxes above, this one does not check the engine and returns plain
-                // Changed, so no channel refresh is requested.
+                // Unlike the two boxes above, this one returns plain Changed, so no channel
+                // refresh is requested.
                 if (current == GetValueFromUI()) return EApplyDialogResult.NoChanged; else return EApplyDialogResult.Changed;
             } else return EApplyDialogResult.NoChanged;
         }
