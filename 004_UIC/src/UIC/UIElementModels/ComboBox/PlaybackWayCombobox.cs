@@ -25,7 +25,7 @@ namespace UIC.UIElementModels.ComboBox
     {
       this._Caption = caption;
       this._ToolTip = tooltip;
-      // If fetching the list throws, _Modes stays null. IsMoreOne then returns false, so callers
+      // If fetching the list throws, _Modes is left empty. IsMoreOne then returns false, so callers
       // can hide the control.
       try
       {
@@ -34,6 +34,7 @@ namespace UIC.UIElementModels.ComboBox
       }
       catch
       {
+        this._Modes = new EPlayerWay[0];
       }
       // This runs after the try block, so _Way must not be null at this point.
       this._CodecList = PlatformDeviceInfo.GetCodecList(this._Way.ID, true);

@@ -29,13 +29,13 @@ namespace UIC.UIElementModels.ComboBox
         {
             _Caption = caption;
             _ToolTip = tooltip;
-            // If the possibility list fails, _Modes stays null.
+            // If the possibility list fails, _Modes is left empty.
             try
             {
                 _Way = way;
                 _Modes = _Way.GetPossibilityList().ToArray();
             }
-            catch { }
+            catch { _Modes = new PlaybackWay.EWay[0]; }
             // This runs outside the try, so a null way throws here.
             _CodecList = PlatformDeviceInfo.GetCodecList(_Way.ID, true);
             CreateView(context, null);
@@ -63,7 +63,6 @@ namespace UIC.UIElementModels.ComboBox
             }
             else
             {
-                // A null _Modes here throws.
                 foreach (var item in _Modes)
                 {
                     if (PlaybackModesConsts.GetPlaybackModeCaption(item, _Way.ID, false) == v)
