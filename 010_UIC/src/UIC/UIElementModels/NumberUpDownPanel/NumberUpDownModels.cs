@@ -188,6 +188,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 	class OsdTransparency : BaseModel
 	{
 		int _Current = 0;
+		int _Applied = 0;
 		public OsdTransparency(BaseDlgPanel context, IGroup group)
 			: base(context, group)
 		{
@@ -209,14 +210,14 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 		}
 		/// <summary>
 		/// Maps the 0..100 percent shown in the UI to the 0..255 scale stored in
-		/// Options.OsdTransparency. The comparison is against _Current, the percent read when
-		/// UpdateTransparencyValue last ran, and _Current is not updated here, so each step away
-		/// from that value writes the setting again.
+		/// Options.OsdTransparency. The comparison is against _Applied, the percent last written
+		/// here or read when UpdateTransparencyValue last ran, so only a new value is written.
 		/// </summary>
 		void ConverAndSetValue(int v)
 		{
-			if (_Current != v)
+			if (_Applied != v)
 			{
+				_Applied = v;
 				// 100 is mapped straight to 255 so the top of the range always reaches full scale.
 				// For other values the result is rounded, for example 37% gives 37*255/100 =
 				// 94.35, which rounds to 94.
@@ -235,6 +236,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 			// gives 128/255*100 = 50.2, which rounds to 50. Going from percent to raw and back can
 			// move by one step of rounding.
 			_Current = (int)Math.Round((double)_Current / 255.0 * 100.0);
+			_Applied = _Current;
 			SetValue(_Current);
 		}
 		protected override int GetStepValue()
@@ -301,9 +303,8 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 		public void UpdateValue(CPC.Engines.Settings.AllSettings s)
 		{
 			// Shifting right by 20 turns the stored byte count into whole megabytes and drops any
-			// part of a megabyte. The argument s is ignored here, and the value is always read
-			// from EnginesSettings.
-			SetValue((int)(CPC.Engines.Settings.EnginesSettings.TimeShift.m_TsBufferSize >> 20));
+			// part of a megabyte. The value is read from the given settings s.
+			SetValue((int)(s.TimeShift.m_TsBufferSize >> 20));
 		}
 		protected override int GetValue()
 		{
