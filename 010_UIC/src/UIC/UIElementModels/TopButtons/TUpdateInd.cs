@@ -156,9 +156,15 @@ namespace UIC.UIElementModels.TopButtons
 				// The timer stops when the last button is removed. UpdateButtonsMode also expects
 				// at least one button when the mode is not None.
 				if(_Buttons.Count == 0)
+				{
+					OwnerAppWindow = null;
 					DisableTimer();
+				}
 				else
+				{
+					OwnerAppWindow = _Buttons[_Buttons.Count - 1]._ButtonBaseParams.OwnerAppWindow;
 					UpdateButtonsMode();
+				}
 			}
 		}
 
