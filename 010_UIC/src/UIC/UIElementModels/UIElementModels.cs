@@ -515,6 +515,7 @@ namespace UIC.UIElementModels
     {
         ILabelView _View;
         bool _onErrorUsed;
+        SimpleEventHandler _AfterUpdate;
         public StatusLineModel(BaseDlgPanel context, IGroup group)
             : base(context)
         {
@@ -526,8 +527,8 @@ namespace UIC.UIElementModels
         }
 
         /// <summary>
-        /// Removes only the two named handlers, and only if they were added. The anonymous
-        /// afterUpdate delegates stay subscribed.
+        /// Removes the two named handlers, only if they were added, and the afterUpdate
+        /// handler, if one is set.
         /// </summary>
         public void OnDestroy()
         {
@@ -536,12 +537,16 @@ namespace UIC.UIElementModels
                 TaskReportManager._m.OnErrorEvent -= SetErrorText;
                 TaskReportManager._m.OnFinishEvent -= _m_OnFinishEvent;
             }
+            if (_AfterUpdate != null)
+            {
+                TaskReportManager._m.OnFinishEvent -= _m_OnFinishAfterUpdate;
+                _AfterUpdate = null;
+            }
         }
 
         /// <summary>
         /// The error and finish handlers are added only once per model, guarded by _onErrorUsed.
-        /// The afterUpdate delegate, though, is added on every call, and OnDestroy does not remove
-        /// it.
+        /// The afterUpdate callback replaces any earlier one, and OnDestroy removes it.
         /// </summary>
         public void UpdateProvider(Provider prov, SimpleEventHandler afterUpdate = null)
         {
@@ -552,9 +557,12 @@ namespace UIC.UIElementModels
                 TaskReportManager._m.OnErrorEvent += SetErrorText;
                 TaskReportManager._m.OnFinishEvent += _m_OnFinishEvent;
             }
-            // This anonymous delegate can't be unsubscribed, so after this model is gone it can
-            // still fire on later finish events.
-            if (afterUpdate != null) TaskReportManager._m.OnFinishEvent += delegate { afterUpdate(); };
+            // One named handler runs the latest afterUpdate callback, so it is subscribed once.
+            if (afterUpdate != null)
+            {
+                if (_AfterUpdate == null) TaskReportManager._m.OnFinishEvent += _m_OnFinishAfterUpdate;
+                _AfterUpdate = afterUpdate;
+            }
             _onErrorUsed = true;
             TaskManager._m.AddTasks(tasks);
         }
@@ -589,6 +597,11 @@ namespace UIC.UIElementModels
         void _m_OnFinishEvent()
         {
             SetNormalText(g.GetString("Completed"));
+        }
+
+        void _m_OnFinishAfterUpdate()
+        {
+            if (_AfterUpdate != null) _AfterUpdate();
         }
 
         public void Hide()
