@@ -398,7 +398,7 @@ namespace BaseTypes
                 m_EpgShift = channel.m_EpgShift;
 
             // 3d
-            if ((m_UserChangedFlags & EUserChangedFlags.Video3D) != 0)
+            if ((m_UserChangedFlags & EUserChangedFlags.Video3D) == 0)
                 m_3DFormat = channel.m_3DFormat;
 
 
