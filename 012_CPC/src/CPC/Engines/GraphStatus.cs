@@ -131,6 +131,7 @@ namespace CPC.Engines
             {
                 GraphID = id;
                 _bErrorFromProviders = false;
+                _bNotSupportedInProcess = false;
                 _State = ENetworkConnectionStatus.Offline;
 				_Peers = 0;
                 _Buffering = 0;
@@ -205,6 +206,8 @@ namespace CPC.Engines
                 // possible here. In that case listeners do not get this state.
                 if ((prms != null && prms.Channel != null) && state == ENetworkConnectionStatus.NetError_NotSupported && Main.EngineMode == EPlaybackEngineType.ProgDvbEngine && CPC.Customization.GlobalCPC.IsMediaPlayerPossible)
                 {
+                    if (_bNotSupportedInProcess)
+                        return;
                     _bNotSupportedInProcess = true;
 
                     // The retry runs on the UI thread after a one-second pause. It mutates the
