@@ -157,7 +157,7 @@ namespace CPC.Engines.MultiChannel
 
             // With only one graph playing a channel, no switching is possible. Any mode other than
             // Disable lets the subclass react to losing that last graph.
-            if (m_PlaybackGraphs.Count == 1 && Main.GetGraph(m_PlaybackGraphs[0]).GetCurrentChannel() != null)
+            if (m_PlaybackGraphs.Count == 1 && Main.GetGraph(m_PlaybackGraphs[0]) != null && Main.GetGraph(m_PlaybackGraphs[0]).GetCurrentChannel() != null)
             {
                 if (mode != EPipToggleMode.Disable)
                 {
@@ -201,7 +201,7 @@ namespace CPC.Engines.MultiChannel
                     {
                         // A blank timeshift page is not kept as the survivor. The last graph of
                         // another type in m_Graphs is kept instead.
-                        if (GetDescription(currentGraphID).m_Type == GraphDescription.EType.FirstMainVisibleForTimeshift)
+                        if (GetDescription(currentGraphID) != null && GetDescription(currentGraphID).m_Type == GraphDescription.EType.FirstMainVisibleForTimeshift)
                         {
                             for (int i = 0; i < m_Graphs.Length; i++)
                             {
@@ -214,14 +214,15 @@ namespace CPC.Engines.MultiChannel
                         {
                             if (!m_PlaybackGraphs[i].Equals(currentGraphID))
                             {
+                                int countBefore = m_PlaybackGraphs.Count;
                                 Graph g = Main.GetGraph(m_PlaybackGraphs[i]);
                                 if (g != null)
                                     g.Close();
 
-                                // Steps back because Close is expected to remove the graph from
-                                // m_PlaybackGraphs. If a graph is null or Close does not remove
-                                // it, the same index is visited again.
-                                i--;
+                                // Steps back only when Close removed the graph from
+                                // m_PlaybackGraphs, so the entry now at this index is visited.
+                                if (m_PlaybackGraphs.Count < countBefore)
+                                    i--;
                             }
                         }
                     }
@@ -278,6 +279,7 @@ namespace CPC.Engines.MultiChannel
             // This may drop the blank timeshift entry from dsList and change its current graph, so
             // it must run before the channel store and m_Graphs take the list.
             HideOneBlankPageIfPressentServicePage(dsList);
+            this.m_CurrentGraphID = dsList.m_CurrentGraph;
             CurrentChannelStore.OnUpdateGraphList(dsList.m_CurrentGraph, dsList.m_List);
             Channel cc = CurrentChannelStore.UI_GetCurrent_Channel(m_CurrentGraphID);
             HybridTimeShift._m.OnChannelChange3(m_CurrentGraphID, cc);
