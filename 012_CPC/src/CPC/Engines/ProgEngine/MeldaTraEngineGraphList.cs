@@ -108,8 +108,8 @@ namespace CPC.Engines.ProgEngine
         }
 
         /// <summary>
-        /// Graphs created here are not added to _Graphs; only the one matching current is kept, and
-        /// only as _Current.
+        /// Graphs created here are added to _Graphs by their constructor (engine.AddNewGraph); the
+        /// one matching current also becomes _Current.
         /// </summary>
         public void AddNewGraphsIfNeedAndSelectCurrent(GraphDescription[] list, GraphID current, MeldaTraEngine2 en)
         {
