@@ -142,12 +142,12 @@ namespace CPC.Engines.Settings
             get { return ((double)_Brightness + 100f) / 200f; }
             set
             {
-                if (_Brightness != value)
+                var nv = (int)(value * 200d - 100);
+                if (_Brightness != nv)
                 {
                     // The inverse mapping: 0.75 * 200 - 100 = 50. The fraction is truncated by the
-                    // int cast. The check compares the stored int with the new double, not with
-                    // the converted value.
-                    _Ini.WriteInt("Video", "Brightness", _Brightness = (int)(value * 200d - 100));
+                    // int cast. The check compares the stored int with the converted value.
+                    _Ini.WriteInt("Video", "Brightness", _Brightness = nv);
                 }
             }
         }
