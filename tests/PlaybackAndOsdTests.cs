@@ -185,6 +185,16 @@ namespace ElmeVex.Tests
 			Assert.False(COSDManager.manager.osdChannelList.IsVisible);
 		}
 
+		// A file played after a channel joins the history: back goes to the channel.
+		[Fact]
+		public void Back_after_a_played_file_goes_to_the_channel_played_before_it()
+		{
+			Click(B);
+			Assert.True(Main.SetCurrentChannel(SetChannelParams.PlaybackAnyUrl(Path.Combine(m_Dir, "Alpha.ts"))).IsGood);
+			Assert.True((bool)Run("BackChannel"));
+			Assert.Equal(B.m_ID, Current());
+		}
+
 		[Fact]
 		public void Each_list_is_a_tab_whose_tree_shows_its_channels_and_the_OSD_list_opens_by_alias()
 		{

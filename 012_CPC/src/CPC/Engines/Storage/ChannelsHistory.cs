@@ -320,9 +320,7 @@ namespace CPC.Engines.Storage
 				{
 					if (list[i].Same(new_id))
 						list.RemoveAt(i);
-					// Every entry is removed, matching or not, so a file entry empties the list
-					// before it is added.
-					list.RemoveAt(i);
+					// Only entries for the same file are removed before it is added.
 				}
 			}
 		}
@@ -391,7 +389,7 @@ namespace CPC.Engines.Storage
 		{
 			if (!IsPossibleForward()) return false;
 
-			// Turns a menu position into a list index: with 5 forward entries, idx 0 gives 4.
+			// Turns a menu position (from 1) into a list index: with 5 forward entries, idx 1 gives 3.
 			idx = _HistoryForward.Count - idx - 1;
 			if (idx <= 0)
 				idx = 0;
@@ -411,7 +409,7 @@ namespace CPC.Engines.Storage
 		{
 			if (!IsPossibleBack()) return false;
 
-			// With 5 back entries, menu idx 0 (the previous item) gives index 3; the current item
+			// With 5 back entries, menu idx 1 (the previous item) gives index 3; the current item
 			// at 4 goes to Forward.
 			idx = _HistoryBack.Count - idx - 1;
 			if (idx <= 0)
