@@ -164,11 +164,11 @@ namespace CPC.Scheduler
                     {
                         if (item.m_Stage == EStage.Completed)
                         {
-                            g_Log.WriteLine("Remove item " + m_List[i].TextLogID);
-                            m_pCommandPerformance.DeleteMsSchedulerJob(m_List[i]);
+                            g_Log.WriteLine("Remove item " + item.TextLogID);
+                            m_pCommandPerformance.DeleteMsSchedulerJob(item);
                             // After RemoveAt the loop still increments i, so the item that moves
                             // into slot i is skipped until the next tick.
-                            m_List.RemoveAt(i);
+                            m_List.RemoveAt(m_List.IndexOf(item));
                         }
                         m_List.Save();
                     }
@@ -270,7 +270,7 @@ namespace CPC.Scheduler
                         // i-- keeps the index on the element that moves into the freed slot.
                         m_List.RemoveAt(i--);
                     }
-                    else if (m_List[i].m_RecordCursorID2.IsSame(curID) && m_List[i].m_Stage != EStage.Recording)
+                    else if (null != m_List[i].m_RecordCursorID2 && m_List[i].m_RecordCursorID2.IsSame(curID) && m_List[i].m_Stage != EStage.Recording)
                     {
                         ind = i;
                         break;
@@ -485,7 +485,7 @@ namespace CPC.Scheduler
             {
                 if (item.m_Type != EType.Record)
                     continue;
-                SchedulerItem intersection = FindRecordIntersection(item, null);
+                SchedulerItem intersection = FindRecordIntersection(item, item);
                 if (intersection != null)
                 {
                     if (item.m_ChannelID.m_DevID.Compare(intersection.m_ChannelID.m_DevID) != 0)
