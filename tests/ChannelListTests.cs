@@ -149,6 +149,18 @@ namespace ElmeVex.Tests
 			Assert.False(M3uFormat.win32_IsM3uFileName(empty, out udp));
 		}
 
+		// A W3U playlist with a user agent at its root and two groups: each station keeps its group.
+		[Fact]
+		public void A_w3u_playlist_gives_each_station_the_group_it_stands_in()
+		{
+			string file = Path.Combine(m_Dir, "groups.w3u");
+			File.WriteAllText(file, "{\"name\":\"Mine\",\"useragent\":\"Agent\",\"groups\":[" +
+				"{\"name\":\"News\",\"stations\":[{\"name\":\"One\",\"url\":\"http://example.invalid/one\"}]}," +
+				"{\"name\":\"Sport\",\"stations\":[{\"name\":\"Two\",\"url\":\"http://example.invalid/two\"}]}]}");
+			var chs = W3U.ReadChannels(new ImportParams { File = new PclFileImp(file) }, new W3U.W3UInfo(), null);
+			Assert.Equal(new[] { "One News", "Two Sport" }, chs.Select(c => c.m_Caption + " " + c.m_Genre));
+		}
+
 		/// <summary>The view's selection, as the list control gives it to the edit commands.</summary>
 		class Selection : IUIChannelTree
 		{

@@ -151,6 +151,8 @@ namespace ChList.Import
             JsonReader rdr = new JsonReader(s);
 
             string currGroup = "";
+            int depth = 0;
+            int groupsDepth = -1;
 
             // Level tracks position only as far as the parser needs: groups and stations arrays,
             // then each station object.
@@ -208,12 +210,13 @@ namespace ChList.Import
                                         ch.IconUrl = rdr.Value;
                                     break;
                                 case "useragent":
-                                    // useragent and referer are not tied to a level, so outside a
-                                    // station object ch is null and the exception ends the parse.
-                                    ch.UserAgent = rdr.Value;
+                                    // useragent and referer apply only inside a station object.
+                                    if (Level == ELevels.Channel)
+                                        ch.UserAgent = rdr.Value;
                                     break;
                                 case "referer":
-                                    ch.Referer = rdr.Value;
+                                    if (Level == ELevels.Channel)
+                                        ch.Referer = rdr.Value;
                                     break;
                                 case "ishost":
                                     if (Level == ELevels.Channel)
@@ -229,6 +232,7 @@ namespace ChList.Import
                             {
                                 case "groups":
                                     Level = ELevels.Groups;
+                                    groupsDepth = depth;
                                     break;
                                 case "stations":
                                     Level = ELevels.Channels;
@@ -236,6 +240,7 @@ namespace ChList.Import
                             }
                             break;
                         case JsonReader.EToken.StartObject:
+                            depth++;
                             if (Level == ELevels.Channels)
                             {
                                 Level = ELevels.Channel;
@@ -245,6 +250,7 @@ namespace ChList.Import
                             }
                             break;
                         case JsonReader.EToken.EndObject:
+                            depth--;
                             if (Level == ELevels.Channel)
                             {
                                 if (ch != null)
@@ -254,6 +260,10 @@ namespace ChList.Import
                                 }
                                 ch = null;
                                 Level = ELevels.Channels;
+                            }
+                            else if (Level == ELevels.Channels && depth == groupsDepth)
+                            {
+                                Level = ELevels.Groups;
                             }
                             break;
                         default:
