@@ -488,18 +488,20 @@ namespace ChList
         return current; //Возвращаем ссылку на текущий канал
       }
 
-      // current.Index is taken against the top-level Nodes. Example: 5 nodes, index 1, shift -3
+      // current.Index is taken against the collection that holds current. Example: 5 nodes, index 1, shift -3
       // gives -2, which is raised to 3.
+      IList<Node> siblings = Nodes;
+      if (current.ParentNodes != null) siblings = current.ParentNodes;
       int index = current.Index + shift;
-      while (index < 0) index += Nodes.Count;
-      index %= Nodes.Count;
+      while (index < 0) index += siblings.Count;
+      index %= siblings.Count;
 
       if (is_set_current)
       {
-        tree.SelectNode(Nodes[index]);
+        tree.SelectNode(siblings[index]);
       }
 
-      return Nodes[index];
+      return siblings[index];
     }
 
     public override void DeleteSelectedOrList(List<Node> SelectedNodes)
@@ -779,11 +781,11 @@ namespace ChList
       bool was_added=false;
       foreach (ChannelID id in id_list)
       {
-        // New ids are appended unsorted and sorted once at the end. The search sees those appended
-        // ids, since the list is not resorted until then.
-        if (m_DeletedChannels.BinarySearch(id, this) < 0)
+        // New ids are inserted at their sorted position, so each search sees a sorted list.
+        int pos = m_DeletedChannels.BinarySearch(id, this);
+        if (pos < 0)
         { 
-          m_DeletedChannels.Add(id);
+          m_DeletedChannels.Insert(~pos, id);
           was_added=true;
         }
       }
