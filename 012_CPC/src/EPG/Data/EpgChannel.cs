@@ -309,8 +309,10 @@ namespace EPG.Data
                 return true;//already loaded
             _EpgEvents = new EpgEventList();
             // An offset of zero means no record for this channel was written to the file.
-            if (_Owner == null || _DatFileOffset <= 0)
-                return false;//not loaded описание канала из архива не было записано в файл
+            if (_Owner == null)
+                return false;
+            if (_DatFileOffset <= 0)
+                return true;//not loaded описание канала из архива не было записано в файл
             if (_Owner.m_bLastLoadInErrorResult)
                 return false;
             try
@@ -433,6 +435,7 @@ namespace EPG.Data
                     {
                         // The channel is unknown to the list. This is not an error; the caller
                         // skips the channel.
+                        br_index.ReadUInt32();
                         SkipThisChannel = true;
                         return true;
                     }
@@ -449,6 +452,12 @@ namespace EPG.Data
                     if (OrigenalChannel == null)
                     {
                         SkipThisChannel = true;//Unknown channel
+                        int SkipCount = br.ReadInt32();
+                        for (int i = 0; i < SkipCount; i++)
+                        {
+                            if (!new EpgEvent().Load2(br))
+                                return false;
+                        }
                         return true;
                     }
 
