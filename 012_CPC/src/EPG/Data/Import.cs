@@ -191,13 +191,13 @@ namespace EPG.Data
 
         /// <summary>
         /// Rewinds first because DetectType and the caller may have moved the position. The
-        /// GZipStream disposes the underlying reader when it closes.
+        /// GZipStream leaves the underlying reader open when it closes.
         /// </summary>
         static ImportEpgChannelsList ReadGzXmlTv(Stream reader, IProgressDisplay pd, ref String error, ImportEpgChannelsList importList)
         {
             ImportEpgChannelsList list = null;
             reader.Position = 0;
-            using (GZipStream gzip = new GZipStream(reader, CompressionMode.Decompress))
+            using (GZipStream gzip = new GZipStream(reader, CompressionMode.Decompress, true))
             {
                 XmlTVImport xmlTVImport = new XmlTVImport(pd);
                 list = xmlTVImport.ReadXmlFile(gzip, importList);
@@ -308,7 +308,7 @@ namespace EPG.Data
                 Encoding enc = Encodings.GetEncoding(866);
                 using (ZipArchive archive =
                         (stream == null) ? ZipFile.Open(zipFile.GetLongFileName(), ZipArchiveMode.Read, enc)
-                                         : new ZipArchive(stream)
+                                         : new ZipArchive(stream, ZipArchiveMode.Read, true)
                       )
                 {
                     int ndxCount = 0, pdtCount = 0;

@@ -49,7 +49,7 @@ namespace EPG.Data
                 if (!stream.CanSeek && gz != null)
                 {
                     gz.BaseStream.Position = 0;
-                    stream = new GZipStream(gz.BaseStream, CompressionMode.Decompress);
+                    stream = new GZipStream(gz.BaseStream, CompressionMode.Decompress, true);
                 }
                 else
                 {
