@@ -290,9 +290,8 @@ namespace EPG.Data
                         ushort len = brPdt.ReadUInt16();
                         if (len > 50)
                         {
-                            // Strictly less than size, so a record ending exactly at end of file
-                            // is skipped.
-                            if (len + ofs + 2 < size)
+                            // A record ending exactly at end of file lies within it.
+                            if (len + ofs + 2 <= size)
                             {
                                 if (len > bestLen)
                                 {
@@ -338,9 +337,9 @@ namespace EPG.Data
 
             try
             {
-                using (FileStream fsPdt = new FileStream(pdtFileName, FileMode.Open))
+                using (FileStream fsPdt = new FileStream(pdtFileName, FileMode.Open, FileAccess.Read))
                 {
-                    using (FileStream fsNdx = new FileStream(NdxFileName, FileMode.Open))
+                    using (FileStream fsNdx = new FileStream(NdxFileName, FileMode.Open, FileAccess.Read))
                     {
                         enc = DetectEncodingByLargesString(fsPdt, fsNdx, defEncoding);
                     }
@@ -381,7 +380,7 @@ namespace EPG.Data
 
                         fsPdt.Position = ofs;
                         ushort len = brPdt.ReadUInt16();
-                        if (len + ofs + 2 < size)
+                        if (len + ofs + 2 <= size)
                         {
                             String text = null;
                             try
@@ -429,9 +428,9 @@ namespace EPG.Data
             uint ldef = LanguageID.Default().UIntValue;
             try
             {
-                using (FileStream fsPdt = new FileStream(pdtFileName, FileMode.Open))
+                using (FileStream fsPdt = new FileStream(pdtFileName, FileMode.Open, FileAccess.Read))
                 {
-                    using (FileStream fsNdx = new FileStream(NdxFileName, FileMode.Open))
+                    using (FileStream fsNdx = new FileStream(NdxFileName, FileMode.Open, FileAccess.Read))
                     {
                         L = RawReadJTVList(fsPdt, fsNdx, enc, NdxFileName);
                     }
