@@ -42,7 +42,14 @@ namespace EPG.Data
                     int pos2 = vhead.IndexOf('\"', pos);
                     if (pos2 >= 0)
                     {
-                        enc = Encoding.GetEncoding(vhead.Substring(pos, pos2 - pos));
+                        try
+                        {
+                            enc = Encoding.GetEncoding(vhead.Substring(pos, pos2 - pos));
+                        }
+                        catch
+                        {
+                            enc = Encoding.UTF8;
+                        }
                     }
                 }
                 GZipStream gz = stream as GZipStream;
@@ -58,6 +65,7 @@ namespace EPG.Data
             }
             catch
             {
+                throw;
             }
 
             return new MySafeStreamReaderForXml(stream, enc);
