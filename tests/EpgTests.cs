@@ -312,5 +312,18 @@ namespace ElmeVex.Tests
 			}
 			Assert.Contains(EpgInstance.MainStorage.Find(one.m_ID).Events, e => e.GetDefaultCaption() == "Linked show");
 		}
+
+		// XMLTV times with minutes but neither seconds nor zone keep their hour and minute.
+		[Fact]
+		public void An_xmltv_time_without_seconds_keeps_its_hour_and_minute()
+		{
+			string xml = Path.Combine(m_Dir, "minutes.xml");
+			File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tv>\n <channel id=\"m\"><display-name>Minutes</display-name></channel>\n" +
+				" <programme start=\"202601021230\" stop=\"202601021345\" channel=\"m\"><title>Noon</title></programme>\n</tv>\n");
+			string error = "";
+			EpgEvent e = Import.ReadEpgFile(new PclFileImp(xml), null, xml, null, ref error, ImportEpgChannelsList.RequestAllData()).Single().EpgEvents.Single();
+			Assert.Equal(new DateTime(2026, 1, 2, 12, 30, 0), e.UtcTime);
+			Assert.Equal(TimeSpan.FromMinutes(75), e.Duration);
+		}
 	}
 }

@@ -184,9 +184,9 @@ namespace EPG.Data {
                 // and the catch returns MinValue.
                 if (month > 0 && month <= 12 && day > 0 && day <= 31) {
                     int hour = 0, minute = 0, secund = 0;
-                    // Hour and minute are read only when at least 14 characters are present;
+                    // Hour and minute are read only when at least 12 characters are present;
                     // shorter strings give midnight with no zone offset.
-                    if (xmlTVTimeStr.Length >= 14) {
+                    if (xmlTVTimeStr.Length >= 12) {
                         timeOffset=0;
                         hour    = int.Parse (xmlTVTimeStr.Substring (8, 2));
                         minute  = int.Parse (xmlTVTimeStr.Substring (10, 2));
@@ -194,7 +194,7 @@ namespace EPG.Data {
                         int timeOffsetZonePos = 0;
                         secund  = 0;
                         // Seconds are optional; when present the zone starts two characters later.
-                        if(char.IsDigit(xmlTVTimeStr[12])){
+                        if(xmlTVTimeStr.Length >= 14 && char.IsDigit(xmlTVTimeStr[12])){
                             secund  = int.Parse (xmlTVTimeStr.Substring (12, 2));
                             timeOffsetZonePos=2;
                         }
