@@ -402,7 +402,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
                 device.IsDlnaMediaServer = ContainsIgnoreCase(device.DeviceType, "MediaServer") &&
                                            !string.IsNullOrEmpty(device.ControlUrl);
             }
-            catch (OperationCanceledException)
+            catch (OperationCanceledException) when (token.IsCancellationRequested)
             {
                 // Cancellation propagates and fails the whole search. Other failures, such as HTTP
                 // errors or malformed XML, keep the SSDP-only entry.
