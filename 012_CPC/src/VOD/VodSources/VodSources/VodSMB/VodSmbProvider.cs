@@ -371,7 +371,8 @@ namespace VOD.VodSources.VodSources.VodSMB
             var s = uncPath.Trim();
 
             // Already an smb URI — same syntax as FFmpeg's SMB protocol.
-            if (s.StartsWith("smb://", StringComparison.OrdinalIgnoreCase))
+            var wasUri = s.StartsWith("smb://", StringComparison.OrdinalIgnoreCase);
+            if (wasUri)
                 s = s.Substring("smb://".Length);
 
             // Backslash and forward-slash forms are normalized, so \\nas\v and //nas/v parse the
@@ -389,8 +390,8 @@ namespace VOD.VodSources.VodSources.VodSMB
             var server = parts[0];
             // The share and each path segment are percent-escaped separately, keeping '/' as the
             // separator. The host is not escaped.
-            var share = Uri.EscapeDataString(parts[1]);
-            var fileComponents = parts.Skip(2).Select(Uri.EscapeDataString).ToArray();
+            var share = Uri.EscapeDataString(wasUri ? Uri.UnescapeDataString(parts[1]) : parts[1]);
+            var fileComponents = parts.Skip(2).Select(p => Uri.EscapeDataString(wasUri ? Uri.UnescapeDataString(p) : p)).ToArray();
             var file = string.Join("/", fileComponents);
             var path = string.IsNullOrEmpty(file)
                 ? "/" + share
