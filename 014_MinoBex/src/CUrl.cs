@@ -112,6 +112,9 @@ namespace MinoBex
             if (m_pBinUrl != null)
                 Module1.delete(m_pBinUrl);
 
+            m_pBinUrl = null;
+            if (url.m_pBinUrl == null)
+                return;
             byte* p = (byte*)Module1.@new((ulong)m_UrlLen);
             m_pBinUrl = p;
             Module1.memcpy(m_pBinUrl, url.m_pBinUrl, (ulong)m_UrlLen);
