@@ -106,6 +106,12 @@ namespace MinoBex {
         
         public static COnHideWindow OnHideWindow;
         
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteDC(System.IntPtr hdc);
+        
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(System.IntPtr hObject);
+        
         public class OSDWindowParams {
             
             public int Left;
@@ -149,7 +155,7 @@ namespace MinoBex {
             Module1.OSD_Canvas_BeginDraw(overlayId);
             hMemDC = Module1.CreateCompatibleDC(((HDC__*)(System.IntPtr)0));
             void* hOldImage;
-            // GetHbitmap creates a new GDI bitmap handle on each call; this method never frees it.
+            // GetHbitmap creates a new GDI bitmap handle on each call; it is deleted after drawing.
             System.IntPtr hBitmap = gr.GetHbitmap();
             hOldImage = Module1.SelectObject(hMemDC, ((void*)(hBitmap)));
             // The raster operation constant is passed through unchanged; the copy always starts at
@@ -159,9 +165,10 @@ namespace MinoBex {
             // the memory DC for the whole blit.
             Module1.OSD_Canvas_EndDraw(overlayId);
             // Restoring the previous object detaches the GDI bitmap from the memory DC before the
-            // DC is released.
+            // DC is deleted.
             Module1.SelectObject(hMemDC, hOldImage);
-            Module1.ReleaseDC(((HWND__*)(System.IntPtr)0), hMemDC);
+            DeleteDC(((System.IntPtr)((void*)(hMemDC))));
+            DeleteObject(hBitmap);
         }
         
         public static unsafe void Show(long id, [MarshalAs(UnmanagedType.U1)] bool visible) {
