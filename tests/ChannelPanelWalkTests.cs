@@ -110,6 +110,34 @@ namespace ElmeVexTests
 			Assert.Equal(2, h.GetForwardList().Count);
 		}
 
+		// Toggle favourite (the desktop action, on a bound key) marks and unmarks the selected channel
+		// in the current favourites list, whichever list that is.
+		[Fact]
+		public void Toggle_favourite_marks_and_unmarks_the_selected_channel_in_the_current_favourites_list()
+		{
+			new ChannelList(new PclFolderImp(m_Dir)).Load(null, false, null);
+			int old = ChListOptions._m.m_CurrentFavoriteBitIndex;
+			ChListOptions._m.m_CurrentFavoriteBitIndex = 1;
+			using (var tree = new KeyTree())
+			{
+				try
+				{
+					tree.ApplyNewChannelTree(ChannelList._m.GetTreesList()[0]);
+					ChannelList._m.m_UiChannelTree = tree;
+					tree.Key(Keys.Down);
+					ElmeVex.Actions.CAction toggle = ElmeVex.Actions.CActionList._m.FindByAlias("ToggleFavorite");
+					toggle.Execute("");
+					Assert.True(FavoritesTree.IsFavorite(tree.GetSelectedNode().Channel, 1));
+					toggle.Execute("");
+					Assert.False(FavoritesTree.IsFavorite(tree.GetSelectedNode().Channel, 1));
+				}
+				finally
+				{
+					ChListOptions._m.m_CurrentFavoriteBitIndex = old;
+				}
+			}
+		}
+
 		class CountingLists : ChannelList
 		{
 			public int m_Added;

@@ -715,10 +715,9 @@ namespace ElmeVex.Actions
             if (null == chSrc)
                 return false;
 
-            // The new state comes from bit 0 of Favorites, but the bit written is
-            // m_CurrentFavoriteBitIndex; when that index is not 0, the toggle follows bit 0 rather
-            // than the bit being set.
-            chSrc.SetFavorites(ChListOptions._m.m_CurrentFavoriteBitIndex, (chSrc.Favorites & 1) == 0);
+            // The new state is the inverse of the Favorites bit at m_CurrentFavoriteBitIndex,
+            // which is the bit being written.
+            chSrc.SetFavorites(ChListOptions._m.m_CurrentFavoriteBitIndex, ((chSrc.Favorites >> ChListOptions._m.m_CurrentFavoriteBitIndex) & 1) == 0);
 
             // Propagates the attribute change to dependent views for this one node.
             FavoritesTreeView.stAfterChangeAttr(new List<Node>() { node }, 0);
