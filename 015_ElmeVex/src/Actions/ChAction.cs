@@ -107,7 +107,8 @@ namespace ElmeVex.Actions
                                         {
                                                 if (no_force && UIApi._m.ActionList_IsPressentGraphForChannel(ch3, true))
                                                 {
-                                                        return UIApi._m.ActionList_GetCurrentGraph();
+                                                        Graph gr = UIApi._m.ActionList_GetCurrentGraph();
+                                                        return (gr == null) ? GraphID.Invalid() : gr.ID;
                                                 }
                                                 else
                                                 {

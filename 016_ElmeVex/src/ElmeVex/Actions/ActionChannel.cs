@@ -130,9 +130,10 @@ namespace ElmeVex.Actions
                         {
                             if (bNeedDoubleChannel && UIApi._m.ActionList_IsPressentGraphForChannel(chID, true))
                             {
-                                // Unlike the name path, this returns the graph object itself, not
-                                // its ID, and it may be null.
-                                return UIApi._m.ActionList_GetCurrentGraph();
+                                // Like the name path, the graph's ID is returned, or
+                                // GraphID.Invalid() when there is no current graph.
+                                BaseEngine.Graph gr = UIApi._m.ActionList_GetCurrentGraph();
+                                return (gr == null) ? BaseEngine.GraphID.Invalid() : gr.ID;
                             }
                             return UIApi._m.ActionList_SetChannel(new UIApi.CSetChannelParams(chID, m_SetChannelType));
                         }
