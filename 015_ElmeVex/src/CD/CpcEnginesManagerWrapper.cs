@@ -28,6 +28,7 @@ namespace ElmeVex.CD
             switch (way)
             {
                 case CPC.Engines.EPlaybackEngineType.eElmeVex:
+                case CPC.Engines.EPlaybackEngineType.eMeldaTraCsNet:
                 {
                     bool bOK;
                     var engine = new MeldaTraEngineCPC(graphID, out bOK, out error, way == CPC.Engines.EPlaybackEngineType.eMeldaTraCsNet, EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi);
