@@ -79,7 +79,15 @@ namespace ElmeVex.CD.EPG
                     continue;
                 }
                 //
-                ChFormat.CDynamicListFilterItem key = new ChFormat.CDynamicListFilterItem();
+                // One scan point a source: the device, and for DVB-S the LNB and satellite
+                // position; its provider is looked up from the channel below.
+                BaseTypes.ShortProviderID key = new BaseTypes.ShortProviderID();
+                key.m_DeviceID = c.m_ID.m_DevID;
+                if (c.m_TunerType == BaseTypes.ETunerTypes.DVB_S)
+                {
+                    key.m_Lnb = c.m_ID.LnbPort;
+                    key.m_Position = c.m_ID.Position;
+                }
                 CEpgScanPoint sp = (CEpgScanPoint)t[key];
                 if (sp == null)
                 {
@@ -126,7 +134,7 @@ namespace ElmeVex.CD.EPG
                 }
                 //diseq
                 BaseTypes.Channel tpChannel = sp.TransponderChannels[0];
-                sp.Provider = global::Providers.ProvidersManager._m.FindProviderForDeviceID(tpChannel.m_ID.m_DevID);
+                sp.Provider = global::Providers.TvSourcesManager._m.FlexyFindProviderForChannelID(tpChannel.m_ID, tpChannel.m_TunerType) ?? global::Providers.ProvidersManager._m.FindProviderForDeviceID(tpChannel.m_ID.m_DevID);
                 // Without a provider the default item from the field initializer remains.
                 if (sp.Provider != null)
                     sp.DiseqTreeItem = sp.Provider.ProviderParams;
