@@ -359,12 +359,15 @@ namespace ElmeVex.CD.Options.Pages
                                         continue;
                                 }
 
-                                // The region part is dropped from the caption. For example,
+                                // The region part is dropped from the caption unless an earlier
+                                // language already uses that caption. For example,
                                 // "German (Germany)" becomes "German".
                                 string sCulture = ci.EnglishName;
                                 int pos = sCulture.IndexOf('(');
                                 if (pos > 0)
                                     sCulture = sCulture.Remove(pos).Trim();
+                                if (m_LocalizationMap.ContainsKey(sCulture))
+                                    sCulture = ci.EnglishName;
 
                                 m_Form.GuiLanguageComboBox1.Items.Add(sCulture);
 

@@ -323,11 +323,14 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                             {
                                 string name = x.EnglishName;
                                 int ind = name.IndexOf('(');
-                                // Cuts the region part, e.g. "German (Germany)" becomes "German".
+                                // Cuts the region part, e.g. "German (Germany)" becomes "German",
+                                // unless an earlier language already uses that name.
                                 if (ind > 0)
                                 {
                                     name = name.Remove(ind).Trim();
                                 }
+                                if (m_LocalizationMap.ContainsKey(name))
+                                    name = x.EnglishName;
                                 _List.Add(name);
 
                                 if (x.Name.ToLower() == locName.ToLower())
@@ -336,9 +339,6 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                                     _CurrentID = x.Name;
                                 }
 
-                                // Two cultures that share a language name make Add throw, and the
-                                // catch then skips the second one. That name is already in _List,
-                                // though.
                                 m_LocalizationMap.Add(name, x.Name);
                             }
                         }
