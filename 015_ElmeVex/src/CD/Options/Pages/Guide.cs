@@ -203,8 +203,9 @@ namespace ElmeVex.CD.Options.Pages
             m_Form.GuideUpdateButton1.Enabled = false;
             m_Form.CheckUpdatesButton5.Enabled = false;
             m_bDisabledUpdateOnStart = false;
-            // Each click adds another subscription on top of the one made in the constructor.
-            // OnFormClosing removes only one.
+            // The previous subscription is removed first, so only one stays attached and
+            // OnFormClosing can remove it.
+            ExchangeHub.TaskReportManager._m.OnFinishEvent -= new ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
             ExchangeHub.TaskReportManager._m.OnFinishEvent += new ExchangeHub.TaskReportManager.FinishEventHandler(Updater_OnFinish);
 
             // Links are committed before the update starts, so the download uses what is currently
