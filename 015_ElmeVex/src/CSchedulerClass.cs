@@ -29,7 +29,7 @@ namespace ElmeVex
 
 			if (x.Time < y.Time)
 			{
-				return -1;
+				return 1;
 			}
 
 			return 0;
