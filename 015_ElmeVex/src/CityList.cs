@@ -87,7 +87,7 @@ namespace ElmeVex
 
                 if (MyItem.Country.ToLower() == DefaultCountry)
                 {
-                    SelectedIndex = MyCB.Items.Count - 1;
+                    SelectedIndex = CountryList.IndexOf(MyItem.Country);
                 }
             }
 
