@@ -5,6 +5,18 @@ namespace ElmeVex
 {
     public partial class ControlWaitKeyForm : Form , IPreFilterMessage
     {
+        private Timer m_ClickTimer;
+        private MediaAction.MouseKeys m_PendingKey;
+        private Keys m_PendingModifiers;
+
+        private void ControlWaitKeyForm_ClickTimerTick(object sender, EventArgs e)
+        {
+            m_ClickTimer.Stop();
+            m_Action.m_MouseKey.m_Key = m_PendingKey;
+            m_Action.m_MouseKey.m_Modifiers = m_PendingModifiers;
+            DialogResult = DialogResult.OK;
+            Close();
+        }
 
         /// <summary>
         /// Waits for one input of the kind given by mode and stores it in the action, so act must
@@ -103,6 +115,23 @@ namespace ElmeVex
 
                 if (key!=MediaAction.MouseKeys.None)
                 {
+                    if (e.Clicks==1)
+                    {
+                        // A single click is kept until the double-click time passes without a second click.
+                        m_PendingKey=key;
+                        m_PendingModifiers=ModifierKeys;
+                        if (m_ClickTimer==null)
+                        {
+                            m_ClickTimer=new Timer();
+                            m_ClickTimer.Interval=SystemInformation.DoubleClickTime;
+                            m_ClickTimer.Tick+=new EventHandler(ControlWaitKeyForm_ClickTimerTick);
+                        }
+                        m_ClickTimer.Stop();
+                        m_ClickTimer.Start();
+                        return;
+                    }
+                    if (m_ClickTimer!=null)
+                        m_ClickTimer.Stop();
                     m_Action.m_MouseKey.m_Key=key;
                     // Modifier keys held at the moment of the click are stored with the button.
                     m_Action.m_MouseKey.m_Modifiers =ModifierKeys;
@@ -155,6 +184,8 @@ namespace ElmeVex
             // and method.
             RemoteControlKeyFilter._m.OnSendRemoteControlKey -= new RemoteControlKeyFilter.RemoteControlKeyHandler(ControlWaitKeyForm_OnSendRemoteControlKey);
             RemoteControlKeyFilter._m.RemoveFilter(this);
+            if (m_ClickTimer != null)
+                m_ClickTimer.Dispose();
 
         }
     }
