@@ -64,7 +64,7 @@ namespace ElmeVex
 
                 object cItem;
                 // The first listed channel of a section carries the header. With folder items, a
-                // separate header item keyed by the node's media comes first and the channel item
+                // separate header item keyed by the node's folder comes first and the channel item
                 // gets no section text. Without them, the channel item carries the section text
                 // itself.
                 if (!curr_section_created)
@@ -73,7 +73,7 @@ namespace ElmeVex
                     {
                         cItem = m_pItemCreater.ICreateEPGDispChannelBase_Create(epgChData, node.GetMedia(), strSection, param);
                         m_Channels.Add(cItem);
-                        m_Node2IndexMap[node.GetMedia()] = cItem;
+                        m_Node2IndexMap[node.GetParent()] = cItem;
                         strSection = null;
                     }
                     curr_section_created = true;
@@ -99,6 +99,7 @@ namespace ElmeVex
         public bool CreateNewList(object param)
         {
             m_Channel2NodeMap.Clear();
+            m_EpgChannel2Channel.Clear();
             m_Node2IndexMap.Clear();
             m_Channels.Clear();
 
@@ -115,6 +116,8 @@ namespace ElmeVex
                 {
                     
                     ElmeVex.MediaTreeNode selnode=m_CurrentTree._Parent.GetSelectedNode();
+                    if (selnode != null && selnode.Type == ElmeVex.MediaTreeNode.EType.eChannel)
+                        selnode = selnode.GetParent();
                     if (selnode != null)
                     {
                         foreach (ElmeVex.MediaTreeNode node3 in selnode.Nodes)
