@@ -112,7 +112,7 @@ namespace ElmeVex
                 if (!m_ChannelID.FromUniqueId(data.Substring(0, pos))) { return false; }
                
                 m_XmlID = new XmlID( DequotedString(data.Substring(pos + 2, pos2 - pos - 2)));
-				m_EpgAlias = DequotedString(data.Substring(pos2+3));
+				m_EpgAlias = DequotedString(data.Substring(pos2+2));
                 return true;
             }
 
