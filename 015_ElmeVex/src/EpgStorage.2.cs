@@ -711,7 +711,7 @@ namespace ElmeVex
 				} else {
 					// The channel ID is passed by ref and replaced with the found channel's full
 					// ID, so a new EPG entry is keyed like the channel list.
-					ch = GetChannelById(ref channel_id,ev.m_TID,ev.m_NID_SourceID);
+					ch = GetChannelById(ref channel_id,ev.m_NID_SourceID,ev.m_TID);
 					if (ch == null)
 						return;
 					chIndex = this.GetChannelIndexByChannelID(ch.m_ID);
@@ -755,7 +755,7 @@ namespace ElmeVex
 				// Event times are shifted by the channel's EPG offset so that stored times already
 				// include it. ApplayTimeOffsetChanges relies on this cache to apply only the
 				// difference later.
-				ev.m_UtcTime += chData.m_TimeOffsetCache;
+				if (chData.m_TimeOffsetCache != TimeSpan.MinValue) ev.m_UtcTime += chData.m_TimeOffsetCache;
 				if(channel_id.m_DevID.m_Type == MinoBex.ETunerTypes.OnlineTV)
 				{
 					// For online TV, an event longer than one day that starts before the current
