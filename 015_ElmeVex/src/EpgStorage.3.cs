@@ -466,7 +466,10 @@ namespace ElmeVex
                 }
 
                 if (bLocked)
+                {
                     UnLock();
+                    bLocked = false;
+                }
 
                 // Reference comparison: a different object counts as a change even if it holds the
                 // same data. The handlers are invoked asynchronously through m_SyncController
