@@ -74,6 +74,7 @@ namespace ElmeVex
 		public EpgChannelData.IEpgChannelComparerByID		m_epgChannelComparerByID2 = new EpgChannelData.IEpgChannelComparerByID();
 
 		protected bool	m_locked = false;
+		private volatile int	m_lockOwner;
 		protected bool	m_enabled = false;
 		protected System.Windows.Forms.Timer	m_activeTelecastTimer;
 		protected System.Threading.AutoResetEvent m_dataChanged = new System.Threading.AutoResetEvent(true);
@@ -99,10 +100,12 @@ namespace ElmeVex
 			// The event starts signalled, so the first Lock passes at once. It is not reentrant: a
 			// thread that calls Lock again before UnLock blocks forever.
 			this.m_dataChanged.WaitOne();
+			this.m_lockOwner = Thread.CurrentThread.ManagedThreadId;
 			this.m_locked = true;
 		}
 		public void UnLock()
 		{
+			this.m_lockOwner = 0;
 			this.m_dataChanged.Set();
 			this.m_locked = false;
 		}
@@ -473,9 +476,9 @@ namespace ElmeVex
 			}
 			if (this.m_CurrentChannelIndex!=oldx)
 			{
-				// When this runs from AddNewEvent the lock is already held (m_locked is true), so
-				// it must not take the lock again or the thread would block on itself.
-				this.ProcessTelecastsEvents(!m_locked);
+				// When this runs from AddNewEvent this thread already holds the lock, so it must
+				// not take the lock again or the thread would block on itself.
+				this.ProcessTelecastsEvents(m_lockOwner != Thread.CurrentThread.ManagedThreadId);
 			}
 		}
 

@@ -80,16 +80,20 @@ namespace ElmeVex
         public void Lock()
         {
             m_dataChanged.WaitOne();
+            m_lockOwner = System.Threading.Thread.CurrentThread.ManagedThreadId;
             m_locked = true;
         }
 
         public void UnLock()
         {
+            m_lockOwner = 0;
             m_dataChanged.Set();
             m_locked = false;
         }
 
         public bool Locked { get { return m_locked; } }
+
+        private volatile int m_lockOwner;
 
         public void Save()
         {
@@ -340,10 +344,10 @@ namespace ElmeVex
                 if (ChannelChangedEvent != null)
                     ChannelChangedEvent(this, m_CurrentChannelIndex);
 
-            // While the caller already holds the lock, state is updated without locking again,
+            // While this thread already holds the lock, state is updated without locking again,
             // because a nested Lock would block on the non-reentrant event.
             if (m_CurrentChannelIndex != OldChannelIndex)
-                UpdateInternalState(!m_locked);
+                UpdateInternalState(m_lockOwner != System.Threading.Thread.CurrentThread.ManagedThreadId);
         }
 
         protected void OnChangeEpg(object sender, EventArgs e)

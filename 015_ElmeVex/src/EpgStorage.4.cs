@@ -62,6 +62,7 @@ namespace ElmeVex
             // mentre l'EPG Screen sta facendo degli aggiornamenti autonomi aspetta che finisca
             m_dataChanged.WaitOne();
 
+            m_lockOwnerThreadId = Thread.CurrentThread.ManagedThreadId;
             m_locked = true;
         }
 
@@ -70,12 +71,15 @@ namespace ElmeVex
         /// </summary>
         public void UnLock()
         {
+            m_lockOwnerThreadId = 0;
             m_dataChanged.Set();
 
             m_locked = false;
         }
 
         public bool Locked { get { return m_locked; } }
+
+        private int m_lockOwnerThreadId;
 
         /// <summary>
         /// Salva l'EPG nel file
@@ -460,9 +464,9 @@ namespace ElmeVex
             }
             if (m_CurrentChannelIndex != oldIndex)
             {
-                // With m_locked set, the caller already holds the lock, so locking again here
+                // When this thread already holds the lock, locking again here
                 // would wait forever.
-                DoCalcActiveNextTelecast(!m_locked);
+                DoCalcActiveNextTelecast(m_lockOwnerThreadId != Thread.CurrentThread.ManagedThreadId);
             }
         }
 
@@ -585,7 +589,10 @@ namespace ElmeVex
                 }
 
                 if (lockActual)
+                {
                     UnLock();
+                    lockActual = false;
+                }
 
                 // Manda eventi
                 if ((ActiveTelecastChanged != null) && (ecd.m_ActiveTelecast != oldActiveTelecast))
@@ -695,7 +702,7 @@ namespace ElmeVex
                 }
                 else
                 {
-                    ch = GetChannelById(ref channel_id, ev.m_TID, ev.m_NID_SourceID);
+                    ch = GetChannelById(ref channel_id, ev.m_NID_SourceID, ev.m_TID);
                     if (ch == null)
                         return; // No channel found for this EPG event, skip
 
