@@ -588,7 +588,7 @@ namespace ElmeVex
         /// </summary>
         public static string ToWeb(String s)
         {
-            return s.Replace("\"", "~Quot;").Replace("&", "~Amp;").Replace("<", "~Lt;").Replace("\r", "<BR>").Replace(">", "~Gt;");
+            return s.Replace("\"", "~Quot;").Replace("&", "~Amp;").Replace("<", "~Lt;").Replace(">", "~Gt;").Replace("\r", "<BR>");
         }
 
         public static String FromWeb(String s)

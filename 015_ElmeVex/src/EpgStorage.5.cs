@@ -223,6 +223,8 @@ namespace ElmeVex
 
     // Lock & Unlock for thread-safe work
     System.Threading.AutoResetEvent m_dataChanged = new System.Threading.AutoResetEvent(true);
+    // Managed thread ID of the thread that holds the lock, or 0 when it is free.
+    volatile int m_lockOwner = 0;
     /// <summary>
     /// The AutoResetEvent starts signalled, so it acts as a binary lock. The first WaitOne passes
     /// and resets it, and any later WaitOne blocks until UnLock. It is not re-entrant: calling Lock
@@ -231,11 +233,13 @@ namespace ElmeVex
     public void Lock()
     {
       m_dataChanged.WaitOne();
+      m_lockOwner = System.Threading.Thread.CurrentThread.ManagedThreadId;
       m_locked = true;
     }
 
     public void UnLock()
     {
+      m_lockOwner = 0;
       m_dataChanged.Set();
       m_locked = false;
     }
@@ -600,7 +604,7 @@ namespace ElmeVex
       }
 
       if (m_CurrentChannelIndex != oldIndex)
-        OnActiveTimer(!m_locked);
+        OnActiveTimer(m_lockOwner != System.Threading.Thread.CurrentThread.ManagedThreadId);
     }
 
     // Called each OnTimerActiveProgram
@@ -913,7 +917,7 @@ namespace ElmeVex
         {
           // Raised synchronously while the lock is still held. A handler that calls Lock would
           // block forever.
-          m_DataChangedEvent(this, new EpgDataChangedEventArgs(index, dataIndex, type, ecd, etd));
+          m_DataChangedEvent(this, new EpgDataChangedEventArgs(m_Channels2.IndexOf(ecd), dataIndex, type, ecd, etd));
         }
       }
       finally
@@ -935,8 +939,8 @@ namespace ElmeVex
       return s.Replace("&", "&amp;")
               .Replace("\"", "&quot;")
               .Replace("<", "&lt;")
-              .Replace("\r\n", "<br />")
-              .Replace(">", "&gt;");
+              .Replace(">", "&gt;")
+              .Replace("\r\n", "<br />");
     }
     public static string FromWeb(string s)
     {
@@ -978,7 +982,7 @@ namespace ElmeVex
               // Date and time text follow the current culture's short date and long time formats.
               sw.WriteLine("      <Date>" + etd.m_Time.ToShortDateString() + "T" + etd.m_Time.ToLongTimeString() + "</Date>");
               sw.WriteLine("      <Duration>" + etd.m_Duration.ToString() + "</Duration>");
-              sw.WriteLine("      <Description>" + ToWeb(etd.Caption) + "|" + ToWeb(etd.Description));
+              sw.WriteLine("      <Description>" + ToWeb(etd.Caption) + "|" + ToWeb(etd.Description) + "</Description>");
               sw.WriteLine("    </Program>");
             }
 
@@ -991,6 +995,7 @@ namespace ElmeVex
       }
       catch (Exception ex)
       {
+        throw;
       }
       finally
       {
@@ -1058,6 +1063,7 @@ namespace ElmeVex
       }
       catch (Exception ex)
       {
+        throw;
       }
       finally
       {
