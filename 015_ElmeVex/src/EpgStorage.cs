@@ -36,6 +36,7 @@ namespace ElmeVex
         public event EpgChannelChangedEvent ChannelChangedEvent;
         public event EpgActiveTelecastChanged ActiveTelecastChanged;
         public event EpgNextTelecastChanged NextTelecastChanged;
+        private volatile int m_lockOwner;
         public Language DefaultLanguage
         {
             get
@@ -65,10 +66,12 @@ namespace ElmeVex
         public void Lock()
         {
             m_dataChanged.WaitOne();
+            m_lockOwner = Thread.CurrentThread.ManagedThreadId;
             m_locked = true;
         }
         public void UnLock()
         {
+            m_lockOwner = 0;
             m_dataChanged.Set();
             m_locked = false;
         }
@@ -118,9 +121,9 @@ namespace ElmeVex
                 }
             }
             if (m_CurrentChannelIndex != prevIndex && ChannelChangedEvent != null) ChannelChangedEvent(this, m_CurrentChannelIndex);
-            // Passes false when the storage is already locked, because locking again would block
-            // on the non-reentrant event.
-            if (m_CurrentChannelIndex != prevIndex) CalcActiveTelecasts(!m_locked);
+            // Passes false when this thread already holds the storage lock, because locking again
+            // would block on the non-reentrant event.
+            if (m_CurrentChannelIndex != prevIndex) CalcActiveTelecasts(m_lockOwner != Thread.CurrentThread.ManagedThreadId);
         }
         protected void OnTimerActiveTelecast(object sender, System.EventArgs e)
         {
@@ -275,11 +278,26 @@ namespace ElmeVex
         }
         public static string FromWeb(string s)
         {
-            return s.Replace("<<", "[«]").Replace(">>", "[»]").Replace("[", "[%#91(15]").Replace("]", "[%#93(15]").Replace("\n", "[%#10(15]");
+            return EncodeMarkers(s);
+        }
+        private static string EncodeMarkers(string s)
+        {
+            StringBuilder sb = new StringBuilder(s.Length);
+            for (int i = 0; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '<' && i + 1 < s.Length && s[i + 1] == '<') { sb.Append("[«]"); i++; }
+                else if (c == '>' && i + 1 < s.Length && s[i + 1] == '>') { sb.Append("[»]"); i++; }
+                else if (c == '[') sb.Append("[%#91(15]");
+                else if (c == ']') sb.Append("[%#93(15]");
+                else if (c == '\n') sb.Append("[%#10(15]");
+                else sb.Append(c);
+            }
+            return sb.ToString();
         }
         public static string FromOnlineTV(string s)
         {
-            return s.Replace("<<", "[«]").Replace(">>", "[»]").Replace("[", "[%#91(15]").Replace("]", "[%#93(15]").Replace("\n", "[%#10(15]");
+            return EncodeMarkers(s);
         }
         public void Export(String fileName, EpgChannelListHelper EpgChannelList)
         {
@@ -356,7 +374,7 @@ namespace ElmeVex
                         // caption are skipped in both loops, so no programme refers to a channel
                         // that was not declared.
                         sw.WriteLine("<channel id=\"{0}\">", i);
-                        sw.WriteLine("<display-name>{0}</display-name>", ToWeb(channel.m_Caption));
+                        sw.WriteLine("<display-name>{0}</display-name>", System.Security.SecurityElement.Escape(ToWeb(channel.m_Caption)));
                         sw.WriteLine("</channel>");
                     }
                 }
@@ -371,9 +389,9 @@ namespace ElmeVex
                             // Start and stop are written in local time.
                             sw.WriteLine("<programme start=\"{1}\" stop=\"{2}\" channel=\"{0}\">", i, XmlTV.WriteTime(td.m_UtcTime.ToLocalTime()), XmlTV.WriteTime(td.m_UtcTime.ToLocalTime() + td.m_Duration));
                             foreach (Language la in td.m_Text.Keys)
-                                sw.WriteLine("<title lang=\"{0}\">{1}</title>", TagsGEDb._m.GetStringValue(la.toUInt32()), ToWeb(((EpgTelecastData.EpgTelecastText)td.m_Text[la]).m_Caption));
+                                sw.WriteLine("<title lang=\"{0}\">{1}</title>", TagsGEDb._m.GetStringValue(la.toUInt32()), System.Security.SecurityElement.Escape(ToWeb(((EpgTelecastData.EpgTelecastText)td.m_Text[la]).m_Caption)));
                             foreach (Language la in td.m_Text.Keys)
-                                sw.WriteLine("<desc lang=\"{0}\">{1}</desc>", TagsGEDb._m.GetStringValue(la.toUInt32()), ToWeb(((EpgTelecastData.EpgTelecastText)td.m_Text[la]).m_Description));
+                                sw.WriteLine("<desc lang=\"{0}\">{1}</desc>", TagsGEDb._m.GetStringValue(la.toUInt32()), System.Security.SecurityElement.Escape(ToWeb(((EpgTelecastData.EpgTelecastText)td.m_Text[la]).m_Description)));
                             sw.WriteLine("</programme>");
                         }
                     }
