@@ -122,6 +122,7 @@ namespace ElmeVex
 															Strings.ElmeVex_EpgChannelData_Popular_culture_traditional_arts,
 															Strings.ElmeVex_EpgChannelData_Literature,
 															Strings.ElmeVex_EpgChannelData_Film_movieexpeprimental_filmmovieforeign_filmmovie,
+															Strings.ElmeVex_EpgChannelData_Film_movieexpeprimental_filmmovieforeign_filmmovie,
 															Strings.ElmeVex_EpgChannelData_Broadcasting_pressPress_broadcasting,
 															Strings.ElmeVex_EpgChannelData_New_mediaNew_media,
 															Strings.ElmeVex_EpgChannelData_Arts_magazinesArts_magazines,
