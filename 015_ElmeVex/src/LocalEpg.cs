@@ -290,16 +290,16 @@ namespace ElmeVex
 							if (s.Length > 14)
 							{
 								string timezone = s.Substring(14).Trim().ToUpper();
-								// The first name that is a prefix of the suffix wins, so the order
-								// of TimeZoneNames decides the match. TimeZoneValues must hold the
+								// The longest name that is a prefix of the suffix wins, and among
+								// names of equal length the earlier one is used. TimeZoneValues must hold the
 								// matching offset at the same index. A suffix that matches no name
 								// must already be a numeric offset.
+								int match = -1;
 								for (int i = 0; i < TimeZoneNames.Length; i++)
-									if (timezone.StartsWith(TimeZoneNames[i]))
-									{
-										timezone = TimeZoneValues[i];
-										break;
-									}
+									if (timezone.StartsWith(TimeZoneNames[i]) && ((match < 0) || (TimeZoneNames[i].Length > TimeZoneNames[match].Length)))
+										match = i;
+								if (match >= 0)
+									timezone = TimeZoneValues[match];
 								int timeTZ = int.Parse(timezone);
 								// Converts [+-]hhmm to hours from the absolute value and then
 								// applies the sign. +0130 parses as 130, giving 1 + 30/60 = 1.5,
