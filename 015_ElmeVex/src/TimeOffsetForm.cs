@@ -208,7 +208,7 @@ namespace ElmeVex
                 Rectangle r = listView1.GetItemRect(itemIndex);
                 if (top == null || listView1.GetItemRect(top.Index).Top <= r.Top)
                 {
-                    Rectangle recordCol = top.SubItems[1].Bounds;
+                    Rectangle recordCol = listView1.Items[itemIndex].SubItems[1].Bounds;
                     recordCol.X += r.X + listView1.Left;
                     recordCol.Y = r.Y + listView1.Top;
                     recordCol.Width += 3;
