@@ -74,7 +74,7 @@ namespace ElmeVex.TvSources
                     list.Add(i.Country);
                 }
                 if (i.Country.ToLower() == country)
-                    find = cb.Items.Count - 1;
+                    find = list.IndexOf(i.Country);
             }
             if (cb.Items.Count > 0 && find >= 0)
                 cb.SelectedIndex = find;
