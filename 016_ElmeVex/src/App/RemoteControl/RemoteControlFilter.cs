@@ -81,7 +81,7 @@ namespace App.RemoteControl {
             if (m.Msg == WM_MOUSEWHEEL && !OnIsKeyUsedByGUI((IntPtr)m.HWnd, false, Keys.None)) {
                 // The wheel delta sits in the high word of WParam; the short cast keeps its sign,
                 // so 0xFF880000 gives -120.
-                dn(false, MouseButtons.None, (short)(((int)m.WParam) >> 16));
+                dn(false, MouseButtons.None, (short)(m.WParam.ToInt64() >> 16));
                 return true;
             }
             if (m.Msg == WM_KEYDOWN) {
