@@ -125,7 +125,7 @@ namespace Hotkeys
                 !OnIsKeyUsedByGUI((IntPtr)(long)m.HWnd, false, Keys.None))
             {
                 // The signed high word of WParam is the wheel delta: 0xFF880000 gives -120.
-                el(false, System.Windows.Forms.MouseButtons.None, (Int16)(((Int32)((System.IntPtr)(long)m.WParam)) >> 16));
+                el(false, System.Windows.Forms.MouseButtons.None, (Int16)(((long)m.WParam) >> 16));
                 return true;
             }
             if (m.Msg == 0x100)

@@ -81,7 +81,7 @@ namespace App.RemoteKeys
 			{
 				// The wheel delta is the high word of WParam, and the short cast keeps its sign,
 				// so 0xFF880000 gives -120.
-				dp(false, MouseButtons.None, ((short)(((uint)(int)m.WParam) >> 16)));
+				dp(false, MouseButtons.None, ((short)(((ulong)(long)m.WParam) >> 16)));
 				return true;
 			}
 
