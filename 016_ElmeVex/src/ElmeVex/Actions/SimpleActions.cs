@@ -553,9 +553,9 @@ namespace ElmeVex.Actions
         {
             {
                 Graph graph = UIApi._m.ActionList_GetCurrentGraph();
-                // Only the graph's ID is checked; a null current graph is not guarded here, unlike
-                // the letterbox and 3D actions.
-                if (graph.ID.IsInvalid)
+                // A missing current graph or an invalid graph ID fails the action, like the
+                // letterbox and 3D actions.
+                if (graph == null || graph.ID.IsInvalid)
                     return false;
 
                 RecordProcessID recordID = null;
@@ -585,11 +585,11 @@ namespace ElmeVex.Actions
 
                 if (!string.IsNullOrEmpty(fn))
                 {
-                    // Deletes every file in the recording's directory whose name starts with the
-                    // recording's base name, so companion files made beside it go too. For
-                    // "C:\rec\news.ts" the pattern is "news*", which also matches an unrelated
-                    // "newsday.ts" in the same folder.
-                    string pattern = Path.GetFileNameWithoutExtension(fn) + "*";
+                    // Deletes every file in the recording's directory whose name is the
+                    // recording's base name followed by an extension, so companion files made
+                    // beside it go too. For "C:\rec\news.ts" the pattern is "news.*", which does
+                    // not match an unrelated "newsday.ts" in the same folder.
+                    string pattern = Path.GetFileNameWithoutExtension(fn) + ".*";
                     foreach (string ms in Directory.GetFiles(Path.GetDirectoryName(fn), pattern))
                     {
                         File.Delete(ms);
