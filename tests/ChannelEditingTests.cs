@@ -211,6 +211,18 @@ namespace ElmeVex.Tests
 			Assert.Equal("http://example.invalid/three.m3u8", picked.Channel.m_Url);
 		}
 
+		// Properties: Apply, then OK with nothing more changed, saves what Apply set.
+		[Fact]
+		public void Properties_OK_after_Apply_saves_the_applied_folder()
+		{
+			Node node = Channel("Sport Live");
+			BaseDlgPanel page = PropertiesFollowingTheList(node, node);
+			((TextBoxModel)page.GetType().GetField("_Folder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).SetUIText("Sport");
+			Assert.True(page.DoCustomButton());
+			Assert.Equal(BaseDlgPanel.EResult.Normal, page.DoSelfOK(false));
+			Assert.Contains("folder=Sport", File.ReadAllText(Path.Combine(m_Dir, "Channels", "channelbase.txt")));
+		}
+
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.
 		[Fact]
 		public void Find_selects_the_first_channel_with_the_text_and_Find_next_the_following_ones_then_from_the_top()

@@ -54,6 +54,8 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
         bool _bIsNew;
 
+        bool _bAppliedChanges;
+
         UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers.ChannelPropertiesGuideLogoHelpers _ChannelPropertiesGuideLogoHelpers;
 
         UIC.UIElementModels.TextBoxModel _Folder;
@@ -409,9 +411,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             if (_PlaybackWayCombobox != null)
             {
-                // This assigns rather than ORs, so it always reports Changed when the combobox
-                // exists and drops earlier bits other than Changed.
-                res = EApplyDialogResult.Changed | _PlaybackWayCombobox.OnOK();
+                res = res | _PlaybackWayCombobox.OnOK();
             }
 
             if (_AllChannels != null)
@@ -531,7 +531,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
                     UIC.PlatformDepended.API.UiSounds.PlayError();
                 }
             }
-            else if (changes != EApplyDialogResult.NoChanged)
+            else if (changes != EApplyDialogResult.NoChanged || _bAppliedChanges)
             {
                 if (_AllChannels != null)
                 {
@@ -573,6 +573,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
         private EApplyDialogResult ApplyOptionsAndSetChannelIfNeed()
         {
             var changes = ApplyOptions();
+            if (changes >= EApplyDialogResult.Changed) _bAppliedChanges = true;
 
 
             if (changes >= EApplyDialogResult.Changed && GraphDescriptionListStorage._m.IsPresentGraphForChannel(_Channel.m_ID, false))

@@ -48,6 +48,8 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
         private bool _bIsNew;
 
+        private bool _bAppliedChanges;
+
         TextBoxModel _CW = null;
 
         private bool _bFolderEnabled = true;
@@ -332,7 +334,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             }
 
             if (_PlaybackWayCombobox != null)
-                re = _PlaybackWayCombobox.OnOK() | EApplyDialogResult.Changed;
+                re = _PlaybackWayCombobox.OnOK() | re;
 
             if (_AllChannels != null)
             {
@@ -434,7 +436,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             else
             {
                 // Existing channels are saved only when something changed.
-                if (re != EApplyDialogResult.NoChanged)
+                if (re != EApplyDialogResult.NoChanged || _bAppliedChanges)
                 {
                     if (_AllChannels != null)
                     {
@@ -470,6 +472,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
             // This relies on the enum ordering, where every Changed value is at least Changed.
             if (re >= EApplyDialogResult.Changed)
             {                
+                _bAppliedChanges = true;
                 // The channel is retuned only if a playback graph already exists for it, so that
                 // the changes take effect.
                 if (CPC.Engines.MultiChannel.GraphDescriptionListStorage._m.IsPresentGraphForChannel(_Channel.m_ID))
