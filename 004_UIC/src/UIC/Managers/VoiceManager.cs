@@ -105,6 +105,7 @@ namespace UIC.Managers
         {
             // Called again to end recognition.
             VoiceToText.Request();
+            if (_InProcess && !_OldMuteValue) Audio._m.bMute = false;
 
             if (GlobalCPC.CpcPlatform != CPC.PlatformID.BROWSER)
             {

@@ -93,9 +93,11 @@ namespace UIC.Managers
         }
         public void Stop()
         {
-            // Stop calls Request again; it does not call a separate stop API. Audio mute is not
-            // restored here.
+            // Stop calls Request again; it does not call a separate stop API. Audio is unmuted
+            // here only if it was unmuted before the request.
             UIC.PlatformDepended.API.VoiceToText.Request();
+            if (_InProcess && !_OldMuteValue)
+                CPC.Engines.Audio._m.bMute = false;
             if (CPC.Customization.GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.ComputerApp)
             {
                 // Requires a prior RequestVoiceToText; otherwise _SearchTextPanelModel is null.
