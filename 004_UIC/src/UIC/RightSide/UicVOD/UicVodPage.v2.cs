@@ -257,7 +257,6 @@ namespace UIC.RightSide.UicVOD
                     if (!string.IsNullOrEmpty(p.Error))
                     {
                         ShowErrorResult(p.Error);
-                        _VodCollectionModel.ApplyList(p.Step, IsFirst, new List<VodNode>());
                         return;
                     }
 

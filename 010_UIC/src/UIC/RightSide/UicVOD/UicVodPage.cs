@@ -252,9 +252,6 @@ namespace UIC.RightSide.UicVOD
                 if (!string.IsNullOrEmpty(p.Error))
                 {
                     ShowErrorResult(p.Error);
-                    // After an error the list is applied again with an empty list, which replaces
-                    // the items ShowErrorResult has just shown.
-                    _VodCollectionModel.ApplyList(p.Step, IsFirst, new System.Collections.Generic.List<VOD.VodNode>());
                 }
                 else
                 {
