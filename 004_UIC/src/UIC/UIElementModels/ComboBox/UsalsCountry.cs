@@ -159,10 +159,9 @@ namespace UIC.UIElementModels.ComboBox
         public void OnCounryChange()
         {
             UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
-            // Cities[0] assumes the selected country has at least one city. An empty country
-            // throws here.
+            // A country with no cities gives an empty city.
             if (c !=null)
-                _CurrentCity = c.Cities[0].Name;
+                _CurrentCity = c.Cities.Count > 0 ? c.Cities[0].Name : "";
             base.UpdateValue();
 
             // Re-runs the city selection so the coordinate boxes follow the new country.

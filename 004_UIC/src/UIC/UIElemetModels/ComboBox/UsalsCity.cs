@@ -121,8 +121,8 @@ namespace UIC.UIElemetModels.ComboBox
             UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
             if (c != null)
             {
-                // Takes the first city; a country with no cities throws here.
-                _CurrentCity = c.Cities[0].Name;
+                // Takes the first city; a country with no cities gives an empty city.
+                _CurrentCity = c.Cities.Count > 0 ? c.Cities[0].Name : "";
             }
             UpdateValue();
             // Fires the change so the coordinate boxes follow the new default city.

@@ -270,15 +270,15 @@ namespace UIC.UIElementModels.ComboBox
     }
     /// <summary>
     /// Selecting a country resets the city to the new country's first city and pushes that city's
-    /// coordinates into the latitude and longitude boxes through OnChanged. Cities[0] assumes the
-    /// country has at least one city; the empty placeholder country used as a fallback may not.
+    /// coordinates into the latitude and longitude boxes through OnChanged. A country with no
+    /// cities, such as the empty placeholder country used as a fallback, gives an empty city.
     /// </summary>
     public void OnCounryChange()
     {
       Providers.Satellite.UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
       if (c != null)
       {
-        _CurrentCity = c.Cities[0].Name;
+        _CurrentCity = c.Cities.Count > 0 ? c.Cities[0].Name : "";
       }
       base.UpdateValue();
 
