@@ -30,7 +30,7 @@ namespace UIC.DialogPanels.ChListDlgPanels
     class ChannelListPropertiesDlgPanel : BaseDlgPanel
     {
         /// <summary>
-        /// Kind of rebuild ApplyOptions needs. A later check overwrites an earlier one rather than
+        /// Kind of rebuild ApplyOptions needs. A later check overwrites an earlier Resort rather than
         /// combining, so Regroup replaces Resort and Recreate replaces Resort.
         /// </summary>
         enum EChangeResult
