@@ -109,7 +109,7 @@ namespace ElmeVex
         {    
             m_LockEventInvoked.WaitOne();
             if (!IsTerminated() && OnFinish != null && m_SyncControl != null)
-                m_SyncControl.SyncController_Invoke(OnFinish, this, r);
+                m_SyncControl.SyncController_BeginInvoke(OnFinish, this, r);
             m_LockEventInvoked.Set();
         }
 
@@ -327,7 +327,7 @@ namespace ElmeVex
                      string remoteFileName = ss[1];
                      string localFileName = m_RootPath + ss[2];
                      if (!IsInsideRoot(localFileName)) continue;
-                     if (Settings.m_LastUpdateTime == DateTime.MinValue || dt > Settings.m_LastUpdateTime)
+                     if (Settings.m_LastUpdateTime == DateTime.MinValue || dt > Settings.m_LastUpdateTime.ToUniversalTime())
                      {                        
                          if (!File.Exists(localFileName) || dt > File.GetLastWriteTime(localFileName).ToUniversalTime() )
                          {//downloadfile
