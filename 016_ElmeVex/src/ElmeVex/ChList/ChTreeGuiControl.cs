@@ -50,7 +50,10 @@ namespace ElmeVex.ChList
             this.Parent = page;
             this.Dock = DockStyle.Fill;
             this.ImageList = GlobalResources.m_ChannelTreeImageList;
-            page.Tag = this;
+            if (page != null)
+            {
+                page.Tag = this;
+            }
             this.AllowDrop = true;
             NodeTextChanged += new ChannelNodeEventHandler(LabelEditEventProc);
             AllowDrop = true;
@@ -69,13 +72,16 @@ namespace ElmeVex.ChList
             CompleteRetriveVirtualChannelNode += new ChannelNodeEventHandler(ChTreeGuiControl_CompleteRetriveVirtualChannelNode);
             UpdateNode += new UpdateChannelInfoEventHandler(ChannelListView_UpdateNode);
             UpdateStyle();
-            KeyPress += new KeyPressEventHandler(m_KeyPressEventHandler);
+            KeyPress += m_KeyPressEventHandler;
             SelectedNodesChanged += m_SelectedNodesChangedEventHandler;
             // Clearing the nodes and setting VirtualSize makes the top-level nodes be requested
             // again through RetriveVirtualChannelNode.
             ClearAndDisposeNodes();
             VirtualSize = m_SourceTree.Nodes.Count;
-            m_Page.Text = m_SourceTree.m_Parameters.m_Caption;
+            if (m_Page != null)
+            {
+                m_Page.Text = m_SourceTree.m_Parameters.m_Caption;
+            }
             if (m_SkinObject != null)
             {
                 SetSkinObject(m_SkinObject);
@@ -618,8 +624,10 @@ namespace ElmeVex.ChList
             Point targetPoint = PointToClient(new Point(e.X, e.Y));
             ChannelNode targetNode = GetNodeAt(targetPoint);
             Node _targetNode = ChTreeGuiControl.GetMyNode(targetNode);
-            // Dropping onto one of the dragged nodes is refused with a beep.
-            if (m_DropList.IndexOf(_targetNode) < 0)
+            List<Node> dragList = (List<Node>)e.Data.GetData(typeof(List<Node>));
+            // Dropping onto one of the dragged nodes, or nodes not dragged from this control, is
+            // refused with a beep.
+            if (dragList != null && dragList == m_DropList && m_DropList.IndexOf(_targetNode) < 0)
             {
                 if (e.Effect == DragDropEffects.Move)
                 {
