@@ -160,7 +160,7 @@ namespace ElmeVex.ChList
             {
                 for (int i = 0; i < m_Channels.Count; i++)
                 {
-                    if (m_Channels[i].m_ID.CompareIDes(id) == 0) // for IP devices from EPG only SID and device.id
+                    if (m_Channels[i].m_ID.m_SID == id.m_SID && m_Channels[i].m_ID.m_DevID.Compare(id.m_DevID) == 0) // for IP devices from EPG only SID and device.id
                     {
                         Channel ret2 = m_Channels[i];
                         m_Channels.RemoveAt(i);
