@@ -287,16 +287,25 @@ namespace ElmeVex.ChList {
                             }
                             if (!string.IsNullOrEmpty(info.EpgAlias))
                             {
-                                int nextItemIndex = -1;
+                                int nextItemIndex = int.MinValue;
+                                Item newItem = new Item {
+                                    m_ChannelID = channel.m_ID,
+                                    m_ChannelName = "",
+                                    EpgAlias = info.EpgAlias,
+                                    m_XmlID = xmlId
+                                };
+                                bool linked = false;
                                 for (Item item = this.FindItemForAlies(xmlId, info.EpgAlias, ref nextItemIndex); item != null; item = this.FindItemForAlies(xmlId, info.EpgAlias, ref nextItemIndex))
                                 {
-                                    item = new Item {
-                                        m_ChannelID = channel.m_ID,
-                                        m_ChannelName = "",
-                                        EpgAlias = info.EpgAlias,
-                                        m_XmlID = xmlId
-                                    };
-                                    list.Add(item);
+                                    if (item.CompareChannels(newItem))
+                                    {
+                                        linked = true;
+                                        break;
+                                    }
+                                }
+                                if (!linked)
+                                {
+                                    list.Add(newItem);
                                 }
                             }
                         }
@@ -402,10 +411,7 @@ namespace ElmeVex.ChList {
             {
                 // The shared search item is reused here as scratch space to split the file prefix
                 // from the alias.
-                if (g_FindItem.m_XmlID == null)
-                {
-                    g_FindItem.m_XmlID = new XmlID("");
-                }
+                g_FindItem.m_XmlID = new XmlID("");
                 g_FindItem.EpgAlias = g_FindItem.m_XmlID.SplitXmlIdAndAlias(EpgAlies);
                 Item item2 = null;
                 foreach (Item item3 in this.m_Items)
@@ -426,6 +432,7 @@ namespace ElmeVex.ChList {
                 else if (item != null)
                 {
                     item.AssignAlias(EpgAlies);
+                    item.m_XmlID.TextID = item2.m_XmlID.TextID;
                     this.m_bSorted = false;
                 }
                 else if (item2.m_ChannelID.m_DevID.m_DllID == 0L)
@@ -437,7 +444,8 @@ namespace ElmeVex.ChList {
                     Item item4 = new Item();
                     item4.AssignChannel(ch.m_ID, ch.m_Caption);
                     item4.EpgAlias = g_FindItem.EpgAlias;
-                    item4.m_XmlID = new XmlID(g_FindItem.m_XmlID.TextID);
+                    item4.m_XmlID = new XmlID("");
+                    item4.m_XmlID.TextID = item2.m_XmlID.TextID;
                     this.m_Items.Add(item4);
                     this.m_bSorted = false;
                 }
@@ -524,11 +532,9 @@ namespace ElmeVex.ChList {
 
             public void AssignAlias(string s)
             {
-                if (this.m_XmlID == null)
-                {
-                    this.m_XmlID = new EpgImportChannelRelations.XmlID("");
-                }
-                this.EpgAlias = this.m_XmlID.SplitXmlIdAndAlias(s);
+                EpgImportChannelRelations.XmlID xmlId = new EpgImportChannelRelations.XmlID("");
+                this.EpgAlias = xmlId.SplitXmlIdAndAlias(s);
+                this.m_XmlID = xmlId;
             }
 
             public void AssignChannel(CChannelID chID, string name)
