@@ -126,13 +126,13 @@ namespace ElmeVex.ExchangeHub
             }
             set
             {
-                // The setter matches on Url instead of Alias. When nothing matches, it takes the
+                // The setter matches on Alias, like the getter. When nothing matches, it takes the
                 // first source with an empty Url. It saves only when a slot was found, so the list
                 // never grows here.
                 int i;
                 for (i = 0; i < m_EpgLinks.Count; i++)
                 {
-                    if (m_EpgLinks[i].Url == AutoUpdateSettings.FILE_XmlTvSource_ALIAS)
+                    if (m_EpgLinks[i].Alias == AutoUpdateSettings.FILE_XmlTvSource_ALIAS)
                     {
                         m_EpgLinks[i] = value;
                         break;
