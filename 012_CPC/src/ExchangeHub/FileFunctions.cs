@@ -28,6 +28,7 @@ namespace ExchangeHub
         internal static bool updateFile2(PclFile tmp_file, PclFile dest_file, System.DateTime time)
         {
             bool res = false;
+            PclFile movedOld = null;
             try {
                 string dir = Path.GetDirectoryName(dest_file.GetLongFileName());
                 if (!Directory.Exists(dir)) {
@@ -47,6 +48,7 @@ namespace ExchangeHub
                             // a rename within one directory.
                             oldFile = dest_file.OpenOtherFileInSameFodler(dest_file.GetShortFileName2() + "_old");
                             dest_file.MoveTo(oldFile);
+                            movedOld = oldFile;
                         }
 
                         bool writed = false;
@@ -102,9 +104,14 @@ namespace ExchangeHub
                 }
 
             } catch (Exception ex) {
-                // An exception after the move to "_old" leaves that copy in place; it is not
-                // restored here.
+                // An exception after the move to "_old" puts that copy back in place.
                 TaskManager._m.m_Log.WriteLine("Update file error! " + dest_file.GetLongFileName() + " - " + ex.ToString());
+                if (movedOld != null && movedOld.IsExists()) {
+                    try {
+                        movedOld.MoveTo(dest_file);
+                    } catch {
+                    }
+                }
             }
             return (res);
         }

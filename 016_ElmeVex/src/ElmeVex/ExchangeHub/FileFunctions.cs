@@ -46,10 +46,12 @@ namespace ElmeVex.ExchangeHub
         internal static bool updateFile2(string tmp_name, string dest_file, DateTime time)
         {
             bool r = false;
+            bool moved = false;
+            Ionic.Zip.ZipFile zip = null;
 
             try
             {
-                Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile(tmp_name);
+                zip = new Ionic.Zip.ZipFile(tmp_name);
                 zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
                 if (zip.Entries.Count == 1)
                 {
@@ -59,6 +61,7 @@ namespace ElmeVex.ExchangeHub
                     {
                         ClearReadOnlyAttributesOfFile(dest_file);
                         File.Move(dest_file, dest_file + "_old");
+                        moved = true;
                     }
                     bool b = false;
                     // CreateNew throws if dest_file still exists.
@@ -93,6 +96,23 @@ namespace ElmeVex.ExchangeHub
             catch
             {
                 TaskManager._m.m_Log.WriteLine("Update file error! " + dest_file);
+                if (moved && File.Exists(dest_file + "_old"))
+                {
+                    try
+                    {
+                        if (File.Exists(dest_file))
+                            File.Delete(dest_file);
+                        File.Move(dest_file + "_old", dest_file);
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                if (zip != null)
+                    zip.Dispose();
             }
             return r;
         }
