@@ -45,7 +45,7 @@ namespace ElmeVex.YouTube
 
 		public bool Search(string text)
 		{
-			return DoLink("videos?{0}&q=" + text);
+			return DoLink("videos?{0}&q=" + text.Replace("{", "{{").Replace("}", "}}"));
 		}
 
 		public bool GetMostRecent()
@@ -368,7 +368,7 @@ namespace ElmeVex.YouTube
 			if (!IsTerminated())
 			{
 				if (OnError != null)
-					m_SyncControl.SyncController_Invoke(OnError, new object[]{this, EventArgs.Empty});
+					m_SyncControl.SyncController_BeginInvoke(OnError, new object[]{this, EventArgs.Empty});
 			}
 
 			m_LockEventInvoked.Set();
@@ -381,7 +381,7 @@ namespace ElmeVex.YouTube
 			if ( !IsTerminated() )
 			{
 				if (OnFinish != null && m_SyncControl!= null)
-					m_SyncControl.SyncController_Invoke(OnFinish, new object[]{this, EventArgs.Empty});
+					m_SyncControl.SyncController_BeginInvoke(OnFinish, new object[]{this, EventArgs.Empty});
 			}
 
 			m_LockEventInvoked.Set();
