@@ -53,6 +53,7 @@ namespace ElmeVex.bc.ExchangeHub
         /// <returns></returns>
         internal static bool updateFile(string tmp_name, string dest_file, DateTime time, string TempDirectory)
         {
+            bool renamedOld = false;
             try
             {
                 // The archive must contain a file with the same name as the destination, which is
@@ -66,6 +67,7 @@ namespace ElmeVex.bc.ExchangeHub
                         // new file is in place. If a leftover "_old" already exists, this move
                         // throws, and any failure returns false.
                         File.Move(dest_file, dest_file + (@"_old"));
+                        renamedOld = true;
                     }
                     File.Move(TempDirectory + (@"\") + Path.GetFileName(dest_file), dest_file);
                     // Sets the timestamp given by the caller, not the extraction time.
@@ -77,7 +79,18 @@ namespace ElmeVex.bc.ExchangeHub
                     return true;
                 }
             }
-            catch { }
+            catch
+            {
+                // Put the original file back if the new one did not take its place.
+                if (renamedOld && !File.Exists(dest_file) && File.Exists(dest_file + "_old"))
+                {
+                    try
+                    {
+                        File.Move(dest_file + "_old", dest_file);
+                    }
+                    catch { }
+                }
+            }
             return false;
         }
         /// <summary>
