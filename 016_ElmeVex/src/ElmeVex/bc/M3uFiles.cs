@@ -464,7 +464,7 @@ namespace ElmeVex.bc
                     if (str2.Length >= 7)
                     {
                         str = str2.Substring(0, 7).ToLower();
-                        if (((str == "udp://@") || (str == "rtp://@")) || (str == "http://"))
+                        if (((str == "udp://@") || (str == "rtp://@")) || (str == "http://") || ((str2.IndexOf("://") > 0) && Uri.CheckSchemeName(str2.Substring(0, str2.IndexOf("://")))))
                         {
                             item.Url = str2;
                             int num3 = item.Url.IndexOf(' ');
