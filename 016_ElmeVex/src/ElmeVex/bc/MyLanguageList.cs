@@ -44,11 +44,13 @@ namespace ElmeVex.bc
                     if (!m_2To3.ContainsKey(id2)) {
                         m_2To3.Add(id2, id3);
                     }
-                    // The first row also wins for each name. "ang" precedes "eng", so the name
-                    // "English" maps back to "ang". The list shows each name once, so picking
-                    // "Czech" after selecting "czh" gives "ces".
+                    // The first row also wins for each name, unless it has no two-letter code and
+                    // a later row does, so the name "English" maps back to "eng", not "ang". The
+                    // list shows each name once, so picking "Czech" after selecting "czh" gives "ces".
                     if (!m_NameTo3.ContainsKey(name)) {
                         m_NameTo3.Add(name, id3);
+                    } else if (id2 != "" && (string)m_3To2[(string)m_NameTo3[name]] == "") {
+                        m_NameTo3[name] = id3;
                     }
                 }
             }
@@ -152,7 +154,7 @@ namespace ElmeVex.bc
 
         /// <summary>
         /// Row order matters: for each two-letter code and each name, the earliest row is the one
-        /// that lookups return.
+        /// that lookups return, except that a name prefers the earliest row with a two-letter code.
         /// </summary>
         string []m_IsoTable = new string[] {
 		"aar", "aa", "Afar",
