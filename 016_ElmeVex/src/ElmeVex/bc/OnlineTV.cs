@@ -143,10 +143,10 @@ namespace ElmeVex.bc
                 // Integer division drops the remainder: 200000 is written as br:195 and read back
                 // as 199680.
                 if (m_Bitrate > 0) list.Add("br:" + (m_Bitrate / 1024).ToString());
-                if (m_bAdult) list.Add("adult");
+                if (m_bAdult) list.Add("adult:1");
                 // The key is spelled desrc, as the parser reads it.
                 if (m_Description.Length > 0) list.Add("desrc:" + OnlineTV.HideSpecialCharsToText(m_Description));
-                if (m_WebSite.Length > 0) list.Add("www:" + m_WebSite);
+                if (m_WebSite.Length > 0) list.Add("web:" + m_WebSite);
                 if (m_Region.Length > 0) list.Add("region:" + m_Region);
                 if (m_Genre.Length > 0) list.Add("genre:" + m_Genre);
                 list.Add("type:" + (m_Type == EChannelType.tSatellite ? "tv" : "radio"));
