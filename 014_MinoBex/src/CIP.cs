@@ -21,8 +21,7 @@ namespace MinoBex {
 		//****************************public area***********************
 		public UInt32 UIntValue {
 			get {
-				UInt32 ret = m_Value;
-				return ret;
+				return m_Value;
 			}
 			set {
 				m_Value = value;

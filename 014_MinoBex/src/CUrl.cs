@@ -99,8 +99,7 @@ namespace MinoBex
 
         public int SizeOfRecordForDebug()
         {
-            int l = m_UrlLen;
-            return l;
+            return m_UrlLen;
         }
 
         unsafe public void CopyFrom(CUrl url)

@@ -10,8 +10,7 @@ namespace MinoBex {
         
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsHardMode() {
-            bool result = Module1.Device_IsHardMode();
-            return result;
+            return Module1.Device_IsHardMode();
         }
         
         [return: MarshalAs(UnmanagedType.U1)]
@@ -29,8 +28,7 @@ namespace MinoBex {
         public static unsafe CDeviceInfo GetCurrentDevice() {
             // Each call wraps a null pointer in a new CDeviceInfo rather than holding a native
             // device object.
-            CDeviceInfo result = new CDeviceInfo(((void*)(System.IntPtr)0));
-            return result;
+            return new CDeviceInfo(((void*)(System.IntPtr)0));
         }
         
         public class CUsalsSettings {
@@ -46,58 +44,49 @@ namespace MinoBex {
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool Goto(int position, int alias) {
-                bool result = Module1.Device_Diseq_Goto(position, alias);
-                return result;
+                return Module1.Device_Diseq_Goto(position, alias);
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool Stop() {
-                bool result = Module1.Device_Diseq_Stop();
-                return result;
+                return Module1.Device_Diseq_Stop();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool Store(int pos) {
-                bool result = Module1.Device_Diseq_Store(pos);
-                return result;
+                return Module1.Device_Diseq_Store(pos);
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool GoEast() {
-                bool result = Module1.Device_Diseq_GoEast();
-                return result;
+                return Module1.Device_Diseq_GoEast();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool GoWest() {
-                bool result = Module1.Device_Diseq_GoWest();
-                return result;
+                return Module1.Device_Diseq_GoWest();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool EastLimit() {
-                bool result = Module1.Device_Diseq_EastLimit();
-                return result;
+                return Module1.Device_Diseq_EastLimit();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool WestLimit() {
-                bool result = Module1.Device_Diseq_WestLimit();
-                return result;
+                return Module1.Device_Diseq_WestLimit();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool ResetLimits() {
-                bool result = Module1.Device_Diseq_ResetLimits();
-                return result;
+                return Module1.Device_Diseq_ResetLimits();
             }
             
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool SetUsalsSettings(MinoBex.Device.CUsalsSettings s) {
                 // Only the three USALS fields are forwarded; a null settings object throws before
                 // the native call.
-                bool result = Module1.Device_Diseq_SetUsalsSettings(s.m_bEnabled, s.m_Latitude, s.m_Longitude);
-                return result;
+                return Module1.Device_Diseq_SetUsalsSettings(s.m_bEnabled, s.m_Latitude, s.m_Longitude);
             }
         }
     }
@@ -136,8 +125,7 @@ namespace MinoBex {
         }
         
         public static int GetMaxWindowCount() {
-            int result = Module1.OSD_Canvas_GetMaxWindowCount();
-            return result;
+            return Module1.OSD_Canvas_GetMaxWindowCount();
         }
         
         public static unsafe void Destroy(long id) {

@@ -57,8 +57,7 @@ namespace MinoBex
         {
             get
             {
-                UInt32 r = m_ID;
-                return r;
+                return m_ID;
                 
             }
             set
@@ -73,17 +72,7 @@ namespace MinoBex
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Compare(CLanguageID v)
         {
-            int num;
-            if (m_ID == v.m_ID)
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool r = (num != 0);
-            return r;
+            return (m_ID == v.m_ID);
         }
     };
 
@@ -108,8 +97,7 @@ namespace MinoBex
                 ach = (Int32)m_ancillary_page_id_MagazineNumber;
             }
 
-            Int32 result = (ach * 100 + (((Int32)m_composition_page_id_PageNumber >> 4) * 10) + ((Int32)m_composition_page_id_PageNumber & 0x000F));
-            return result;
+            return (ach * 100 + (((Int32)m_composition_page_id_PageNumber >> 4) * 10) + ((Int32)m_composition_page_id_PageNumber & 0x000F));
             
         }
 
@@ -131,28 +119,24 @@ namespace MinoBex
 
         public UInt16 GetCaType()
         {
-            UInt16 r = (UInt16)m_ancillary_page_id_MagazineNumber;
-            return r;
+            return (UInt16)m_ancillary_page_id_MagazineNumber;
         }
 
         public UInt16 GetEMM()
         {
-            UInt16 r = (UInt16)m_composition_page_id_PageNumber;
-            return r;
+            return (UInt16)m_composition_page_id_PageNumber;
         }
 
 
         public UInt16 GetECM()
         {
-            UInt16 r = (UInt16)m_Pid;
-            return r;
+            return (UInt16)m_Pid;
         }
 
         public UInt32 GetProviderID()
         {
 
-            UInt32 r = m_LanguageID.UIntValue;
-            return r;
+            return m_LanguageID.UIntValue;
         }
 
 
