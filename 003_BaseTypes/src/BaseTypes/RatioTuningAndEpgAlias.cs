@@ -522,11 +522,11 @@ namespace BaseTypes
             if (index >= 0)
             {
                 alias.m_FileID.ID = s.Substring(0, index);
-                int num2 = s.IndexOf("::", (int)(index + 2));
-                if (num2 > 0)
+                int symbolEnd = s.IndexOf("::", index + 2);
+                if (symbolEnd > 0)
                 {
-                    alias.m_SymbolID = s.Substring((int)(index + 2), (int)((num2 - index) - 2));
-                    alias.m_Name = s.Substring(num2 + 2);
+                    alias.m_SymbolID = s.Substring(index + 2, (symbolEnd - index) - 2);
+                    alias.m_Name = s.Substring(symbolEnd + 2);
                     return alias;
                 }
                 alias.m_Name = s.Substring(index + 2);
