@@ -28,7 +28,7 @@ namespace BaseTypes
                 ushort vt, v;
                 v = Value;
                 vt = (ushort)(v >> 8);
-                if (vt > 0) { val = (float)(float)((ushort)(v & 255)) / (float)(vt); }
+                if (vt > 0) { val = (float)((ushort)(v & 255)) / (float)(vt); }
                 else { val = 0.0f; }
                 return val;
             }
