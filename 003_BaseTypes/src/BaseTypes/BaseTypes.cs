@@ -83,7 +83,7 @@ namespace BaseTypes
         {
             return new DeviceID
             {
-                All = (uint)0
+                All = 0
             };
         }
 
@@ -515,7 +515,7 @@ namespace BaseTypes
             get { return (int)(m_TransponderID & 0x7FFFFFFF); }
             // Frequency occupies bits 0-30. A negative or wider value overwrites polarization and
             // the higher fields.
-            set { m_TransponderID = (UInt64)((m_TransponderID & 0xFFFFFFFF80000000) | (ulong)value); }
+            set { m_TransponderID = (m_TransponderID & 0xFFFFFFFF80000000) | (ulong)value; }
         }
 
         public ushort Position
