@@ -87,7 +87,7 @@ namespace MinoBex
     public string m_M3uUrl = null;
     //---------------------------
     [return: MarshalAs(UnmanagedType.U1)]
-    public bool IsMoreOneItemPressent()
+    public bool IsMoreThanOneItemPresent()
     {
       // Two or more top-level entries always count as more than one item.
       if (m_SubChannels.Count > 1)
@@ -97,11 +97,11 @@ namespace MinoBex
         return false; // особый случай, не определено
 
       // With exactly one top-level entry, the answer depends on how its children branch.
-      return IsMoreOneItemPressent(m_SubChannels[0]);
+      return IsMoreThanOneItemPresent(m_SubChannels[0]);
     }
     //---------------------------
     [return: MarshalAs(UnmanagedType.U1)]
-    private bool IsMoreOneItemPressent(SubChannelUrl c)
+    private bool IsMoreThanOneItemPresent(SubChannelUrl c)
     {
       // Walks down single-child chains; the first level with two or more children gives true.
       for (; ; )

@@ -13,7 +13,7 @@ namespace BaseEngine
 
 		/// <summary>  NET tuner && M3U only:
 		/// the current (selected) item. The item must not has childs, so it isn't NULL only if
-		/// IsMoreOneItemPressent() = false
+		/// IsMoreThanOneItemPresent() = false
 		/// </summary>
 		public AdditionStreamUrl m_Current;
 
@@ -22,19 +22,19 @@ namespace BaseEngine
 
         /// <summary> returns true, if in the tree has one or more items </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		public bool IsMoreOneItemPressent()
+		public bool IsMoreThanOneItemPresent()
 		{
 			// Two or more top-level entries already count as more than one item.
 			if (m_SubChannels.Count > 1) { return true;}
 			if (m_SubChannels.Count == 0) { return false; }
 			// A single top-level entry counts only if its subtree branches somewhere below.
-			return IsMoreOneItemPressent(m_SubChannels[0]);
+			return IsMoreThanOneItemPresent(m_SubChannels[0]);
 
 		}
 
 		/// <summary> true, if in the tree has one or more items </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		private bool IsMoreOneItemPressent(AdditionStreamUrl obj)
+		private bool IsMoreThanOneItemPresent(AdditionStreamUrl obj)
 		{
 			// Follows single-child chains downward; a chain with no branching counts as one item,
 			// however deep it is.
@@ -43,11 +43,11 @@ namespace BaseEngine
 			if (childs.Count == 0) { return false; }
 			// Reads m_Childs again; this is the same list as childs.
 			if (obj.m_Childs.Count > 1) { return true; }
-			return this.IsMoreOneItemPressent(obj.m_Childs[0]);
+			return this.IsMoreThanOneItemPresent(obj.m_Childs[0]);
 		}
 
 		/// <summary>
-		/// The list starts empty, never null, so IsMoreOneItemPressent can read Count without
+		/// The list starts empty, never null, so IsMoreThanOneItemPresent can read Count without
 		/// checking.
 		/// </summary>
 		public AdditionStreamUrlCollection()

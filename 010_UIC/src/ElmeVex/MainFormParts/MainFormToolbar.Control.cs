@@ -230,7 +230,7 @@ namespace ElmeVex.MainFormParts
                 BaseEngine.AdditionStreamUrlCollection subs = Tools.SubChannelsManager.GetSubChannelsAndSameChannelsFromOtherProviders(curCh, GraphID.Current(), null);
                 // The button is enabled only when there is more than one alternative stream to
                 // pick from; a null collection disables it.
-                m_MainForm.ToolButtonSubChannels.Enabled = subs != null && subs.IsMoreOneItemPressent();
+                m_MainForm.ToolButtonSubChannels.Enabled = subs != null && subs.IsMoreThanOneItemPresent();
             }
             else
             {
@@ -262,7 +262,7 @@ namespace ElmeVex.MainFormParts
         /// </summary>
         internal void OnSubChannelStateAsync(BaseEngine.AdditionStreamUrlCollection subs)
         {
-            Sync.UIRunAsync(() => m_MainForm.ToolButtonSubChannels.Enabled = subs.IsMoreOneItemPressent());
+            Sync.UIRunAsync(() => m_MainForm.ToolButtonSubChannels.Enabled = subs.IsMoreThanOneItemPresent());
         }
 
         internal void OnApplyEngineSettings()

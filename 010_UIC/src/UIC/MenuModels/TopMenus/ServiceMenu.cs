@@ -149,7 +149,7 @@ namespace UIC.MenuModels.TopMenus
 				// и в список попадает как минимум одна ссылка для записи, 
 				// то показывается кнопка "Загрузить"
 
-				bool bPossibleDownload = addisionStreams1 != null && addisionStreams1.IsMoreOneItemPressent();
+				bool bPossibleDownload = addisionStreams1 != null && addisionStreams1.IsMoreThanOneItemPresent();
 
 				// The download entry appears when a clip can be recorded or at least one extra
 				// stream can be downloaded.
