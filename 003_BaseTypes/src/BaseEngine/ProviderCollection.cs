@@ -34,16 +34,16 @@ namespace BaseEngine
 
 		/// <summary> true, if in the tree has one or more items </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		private bool IsMoreThanOneItemPresent(AdditionStreamUrl obj)
+		private bool IsMoreThanOneItemPresent(AdditionStreamUrl node)
 		{
 			// Follows single-child chains downward; a chain with no branching counts as one item,
 			// however deep it is.
-			var childs = obj.m_Childs;
+			var childs = node.m_Childs;
 			if (childs == null) { return false; }
 			if (childs.Count == 0) { return false; }
 			// Reads m_Childs again; this is the same list as childs.
-			if (obj.m_Childs.Count > 1) { return true; }
-			return this.IsMoreThanOneItemPresent(obj.m_Childs[0]);
+			if (node.m_Childs.Count > 1) { return true; }
+			return this.IsMoreThanOneItemPresent(node.m_Childs[0]);
 		}
 
 		/// <summary>
