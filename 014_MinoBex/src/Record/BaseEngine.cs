@@ -41,7 +41,7 @@ namespace MinoBex.Record
             // into the same unsigned value.
             m_ID = (long)num;
             long iD;
-            if ((object)graphid != null)
+            if (graphid != null)
             {
                 iD = graphid.GetID();
             }
@@ -61,13 +61,13 @@ namespace MinoBex.Record
 
         public ulong GetAsInt64()
         {
-            return (ulong)(long)this.m_ID;
+            return (ulong)this.m_ID;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool IsSame(BaseEngine.RecordProcessID id)
         {
-            return ((((long)this.m_ID == ((CRecordProcessID)id).m_ID) ? 1 : 0) != 0);
+            return this.m_ID == ((CRecordProcessID)id).m_ID;
         }
     }
 
