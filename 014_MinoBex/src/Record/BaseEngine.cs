@@ -29,28 +29,28 @@ namespace MinoBex.Record
         }
 
         /// <summary>
-        /// If s does not parse as an unsigned number, TryParse leaves num at zero, so the id
+        /// If s does not parse as an unsigned number, TryParse leaves id at zero, so the id
         /// becomes 0. A null graph gives graph id 0.
         /// </summary>
         public CRecordProcessID(CGraph graphid, string s)
         {
-            ulong num;
+            ulong id;
 
-            ulong.TryParse(s, out num);
+            ulong.TryParse(s, out id);
             // Parsed values above long.MaxValue wrap to negative ids. GetAsInt64 turns them back
             // into the same unsigned value.
-            m_ID = (long)num;
-            long iD;
+            m_ID = (long)id;
+            long graphId;
             if (graphid != null)
             {
-                iD = graphid.GetID();
+                graphId = graphid.GetID();
             }
             else
             {
-                iD = 0;
+                graphId = 0;
             }
 
-            m_GraphID = iD;
+            m_GraphID = graphId;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
