@@ -12,7 +12,7 @@ namespace MinoBex.Record
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsAnyRecording()
         {
-            return ((Module1.Record_IsRecording(-1) != 0) ? 1 : 0) != 0;
+            return Module1.Record_IsRecording(-1) != 0;
         }
     }
 }
