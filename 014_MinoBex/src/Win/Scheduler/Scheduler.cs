@@ -111,7 +111,7 @@ namespace Win.Scheduler
       m_PeriodDays = null;
     }
     //-------------------
-    public void Assing(Item sr)
+    public void Assign(Item sr)
     {
       m_UtcStartTime = sr.m_UtcStartTime;
       m_Duration = sr.m_Duration;
