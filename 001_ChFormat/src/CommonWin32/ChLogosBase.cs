@@ -85,21 +85,21 @@ namespace CommonWin32
 						int iofs = (prevoffset >= 0) ? prevoffset : _BaseReader.ReadInt32();
 						int len = _BaseReader.ReadByte();
 						byte[] bb = _BaseReader.ReadBytes(len * 2);
-						int align = 0;
+						int size = 0;
 						if (i + 1 < x.m_ImageCount)
 						{
 							prevoffset = _BaseReader.ReadInt32();
 							// An entry's size is the next entry's offset minus its own: offsets 0
 							// and 1200 give a size of 1200.
-							align = prevoffset - iofs;
+							size = prevoffset - iofs;
 						}
 						else
 						{
 							// The last image runs to the end of the file: file size 5000, image
 							// data at 100 and offset 4000 give 900.
-							align = x.m_FileSize - m_ImagesOffset - iofs;
+							size = x.m_FileSize - m_ImagesOffset - iofs;
 						}
-						AddNewImage(System.Text.Encoding.Unicode.GetString(bb), iofs, align, null);
+						AddNewImage(System.Text.Encoding.Unicode.GetString(bb), iofs, size, null);
 					}
 				}
 			}
