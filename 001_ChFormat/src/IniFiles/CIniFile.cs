@@ -11,10 +11,10 @@ namespace IniFiles
             return (ReadInt(Section, name, def ? 1 : 0) != 0);
         }
 
-        public void WriteBool(string Section, string name, bool def)
+        public void WriteBool(string Section, string name, bool value)
         {
             // Booleans are stored as the integers 1 and 0.
-            WriteInt(Section, name, def ? 1 : 0);
+            WriteInt(Section, name, value ? 1 : 0);
         }
 
         #region private
