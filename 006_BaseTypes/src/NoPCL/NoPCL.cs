@@ -103,7 +103,7 @@ namespace NoPCL
 		void MoveTo( PclFile dest );
 		long GetFileSize();
 		DateTime GetWriteDateTime();
-		PclFile OpenOtherFileInSameFodler(string name);
+		PclFile OpenOtherFileInSameFolder(string name);
 		void ClearReadOnlyAttributes();
 	}
 }

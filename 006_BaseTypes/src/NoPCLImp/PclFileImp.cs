@@ -73,7 +73,7 @@ namespace NoPCLImp
 		}
 		public long GetFileSize() { return new FileInfo(_Path).Length; }
 		public DateTime GetWriteDateTime() { return File.GetLastWriteTime(_Path); }
-		public PclFile OpenOtherFileInSameFodler(string name) { return new PclFileImp(Path.Combine(Path.GetDirectoryName(_Path), name)); }
+		public PclFile OpenOtherFileInSameFolder(string name) { return new PclFileImp(Path.Combine(Path.GetDirectoryName(_Path), name)); }
 		public void ClearReadOnlyAttributes()
 		{
 			FileAttributes a = File.GetAttributes(_Path);

@@ -46,7 +46,7 @@ namespace ExchangeHub
                             dest_file.ClearReadOnlyAttributes();
                             // The old copy sits in the same folder, so the move back on failure is
                             // a rename within one directory.
-                            oldFile = dest_file.OpenOtherFileInSameFodler(dest_file.GetShortFileName2() + "_old");
+                            oldFile = dest_file.OpenOtherFileInSameFolder(dest_file.GetShortFileName2() + "_old");
                             dest_file.MoveTo(oldFile);
                             movedOld = oldFile;
                         }
