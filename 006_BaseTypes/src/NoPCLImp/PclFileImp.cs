@@ -22,7 +22,7 @@ namespace NoPCLImp
 			get { return Path.Combine(Path.GetTempPath(), "ElmeVex"); }
 		}
 
-		public static long GetTempSizeIfPossileForSomeOSs()
+		public static long GetTempSizeIfPossibleForSomeOSs()
 		{
 			long size = 0;
 			try

@@ -291,7 +291,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             AddReportLine(sb, Loc.g.GetString("Logs folder"), fss.Logs);
             AddReportLine(sb, Loc.g.GetString("Record folder"), fss.RecordedFiles);
             AddReportLine(sb, Loc.g.GetString("Timeshift"), fss.TimeshiftFiles);
-            AddReportLine(sb, "Temp", NoPCLImp.PclFileImp.GetTempSizeIfPossileForSomeOSs());
+            AddReportLine(sb, "Temp", NoPCLImp.PclFileImp.GetTempSizeIfPossibleForSomeOSs());
 
             // Trim drops the line break left by the final AppendLine.
             MessageBox.ShowMessageBox("", sb.ToString().Trim(), null, AppWindowsManager.DefaultDialogWindow);
