@@ -25,7 +25,7 @@ namespace DaldeRix.SkinEditor
 		SkinInfo _skinInfo = new SkinInfo();
 		string _skinFileName;
 		bool _needSave;
-		bool _multyMode;
+		bool _multiMode;
 		bool _isOSDMode;
 		SkinObjectCollection _copiedProperties;
 		InfoDialog _infoDialog;
@@ -71,10 +71,10 @@ namespace DaldeRix.SkinEditor
 		/// When set, a new skin covers every form of the application of one kind (GUI or OSD);
 		/// otherwise only the main form.
 		/// </summary>
-		public bool MultyMode
+		public bool MultiMode
 		{
-			get { return _multyMode; }
-			set { _multyMode = value; }
+			get { return _multiMode; }
+			set { _multiMode = value; }
 		}
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace DaldeRix.SkinEditor
 			_appInfo = appInfo;
 			this.statusLabel.Text = _appInfo.FileName;
 			_isOSDMode = false;
-			CreateHosts(_multyMode ? _appInfo.GetForms(false) : new SkinForm[] { _appInfo.MainForm }, new EndNewSkinHandler(EndNewSkin));
+			CreateHosts(_multiMode ? _appInfo.GetForms(false) : new SkinForm[] { _appInfo.MainForm }, new EndNewSkinHandler(EndNewSkin));
 		}
 
 		#endregion
@@ -163,7 +163,7 @@ namespace DaldeRix.SkinEditor
 		SkinForm[] ChooseForms()
 		{
 			_isOSDMode = false;
-			if (!_multyMode || _appInfo.GetForms(true).Length == 0) {
+			if (!_multiMode || _appInfo.GetForms(true).Length == 0) {
 				return new SkinForm[] { _appInfo.MainForm };
 			}
 

@@ -45,7 +45,7 @@ namespace DaldeRix.SkinEditor
 			Application.SetCompatibleTextRenderingDefault(false);
 
 			var form = new MainForm ();
-			form.MultyMode = true;
+			form.MultiMode = true;
 			Application.Run (form);
 			return 0;
 		}
