@@ -61,7 +61,7 @@ namespace MinoBex
                 return false;
             // A leading '?' byte marks the address as encrypted; an empty or null buffer counts as
             // not encrypted.
-            return ((m_pBinUrl[0] == '?') ? true : false);
+            return (m_pBinUrl[0] == '?');
         }
 
         unsafe public String GetIfNotCrypt()
@@ -73,8 +73,7 @@ namespace MinoBex
 
             // new String(sbyte*) reads up to the first zero byte, so the buffer must be
             // zero-terminated within its length.
-            sbyte* url = (sbyte*)m_pBinUrl;
-            return new String(url);
+            return new String((sbyte*)m_pBinUrl);
         }
 
         /// Interface de comparaison de deux flux
@@ -114,8 +113,7 @@ namespace MinoBex
             m_pBinUrl = null;
             if (url.m_pBinUrl == null)
                 return;
-            byte* p = (byte*)Module1.@new((ulong)m_UrlLen);
-            m_pBinUrl = p;
+            m_pBinUrl = (byte*)Module1.@new((ulong)m_UrlLen);
             Module1.memcpy(m_pBinUrl, url.m_pBinUrl, (ulong)m_UrlLen);
         }
 
