@@ -31,7 +31,7 @@ namespace MinoBex
         /// </summary>
         public int GetApiVersionOfWrapper()
         {
-            return (int)171;
+            return 171;
         }
     }
 
