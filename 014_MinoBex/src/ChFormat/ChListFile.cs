@@ -51,7 +51,7 @@ namespace ChFormat
 
             private void qp()
             {
-                if (false || m_pStream != null)
+                if (m_pStream != null)
                 {
                     m_pStream.Dispose();
                 }
@@ -72,7 +72,7 @@ namespace ChFormat
             {
                 if (disposing)
                 {
-                    if (false || m_pStream != null)
+                    if (m_pStream != null)
                     {
                         m_pStream.Dispose();
                     }
