@@ -49,7 +49,7 @@ namespace ChFormat
                 m_pStream = new UnmanagedMemoryStream(m_pBuffer, size, size, FileAccess.ReadWrite);
             }
 
-            private void qp()
+            private void ReleaseBuffer()
             {
                 if (m_pStream != null)
                 {
