@@ -40,9 +40,9 @@ namespace BaseTypes
         /// </summary>
         static public void OnVodTimeShiftUpdate(TimeSpan startTime, DateTime utcStartTime)
         {
-            DateTime t3 = DateTime.UtcNow;
-            DateTime t4 = DateTime.Today;
-            m_TimeShiftDeltaTime = t4.ToUniversalTime() - t3 + startTime;
+            DateTime utcNow = DateTime.UtcNow;
+            DateTime midnight = DateTime.Today;
+            m_TimeShiftDeltaTime = midnight.ToUniversalTime() - utcNow + startTime;
         }
     }
 }
