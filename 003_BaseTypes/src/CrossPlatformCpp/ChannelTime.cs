@@ -49,9 +49,7 @@ namespace CrossPlatformCpp
 
             if (utcProviderStart != DateTime.MinValue)
             {
-                TimeSpan td2 = utcProviderStart - utcEngineStart;
-
-                td += td2;
+                td += utcProviderStart - utcEngineStart;
             }
 
             // Replaces only the channel start offset; the on-demand offset set elsewhere is kept
