@@ -83,8 +83,6 @@ namespace BaseTypes
 
         private void ReleaseText()
         {
-            Boolean bIsString = m_Text is string;
-
             m_Text = null;
         }
 
@@ -95,8 +93,6 @@ namespace BaseTypes
         {
             if (aDisposing)
             {
-                Boolean bIsString = m_Text is string;
-
                 m_Text = null;
             }
         }
