@@ -38,21 +38,21 @@ namespace BaseTypes
         {
             if (g_3ToName != null)
                 return;
-            var n3 = new Dictionary<string, string>();
-            var t2 = new Dictionary<string, string>();
-            var f2 = new Dictionary<string, string>();
-            var nm = new Dictionary<string, string>();
+            var threeToName = new Dictionary<string, string>();
+            var twoToThree = new Dictionary<string, string>();
+            var threeToTwo = new Dictionary<string, string>();
+            var nameToThree = new Dictionary<string, string>();
             foreach (string row in TABLE.Split(';'))
             {
                 string[] r = row.Split(',');
-                n3[r[0]] = r[2];
-                f2[r[0]] = r[1];
+                threeToName[r[0]] = r[2];
+                threeToTwo[r[0]] = r[1];
                 // the first row wins (bibliographic codes stand first)
-                if (!t2.ContainsKey(r[1])) t2[r[1]] = r[0];
-                if (!nm.ContainsKey(r[2])) nm[r[2]] = r[0];
+                if (!twoToThree.ContainsKey(r[1])) twoToThree[r[1]] = r[0];
+                if (!nameToThree.ContainsKey(r[2])) nameToThree[r[2]] = r[0];
             }
-            g_3To2 = f2; g_2To3 = t2; g_NameTo3 = nm;
-            g_3ToName = n3;
+            g_3To2 = threeToTwo; g_2To3 = twoToThree; g_NameTo3 = nameToThree;
+            g_3ToName = threeToName;
         }
 
         public LanguageID(UInt32 v)
