@@ -88,7 +88,7 @@ namespace DaldeRix.SkinEditor
 		/// </summary>
 		public static SkinAppInfo Create(string filename)
 		{
-			Assembly asm = LoadAssemblis(filename);
+			Assembly asm = LoadAssemblies(filename);
 
 			if(asm != null)
 			{
@@ -158,10 +158,10 @@ namespace DaldeRix.SkinEditor
 
 		internal static Assembly LoadApplicationAssemblies(string fileName)
 		{
-            return LoadAssemblis(fileName);
+            return LoadAssemblies(fileName);
 		}
 
-		private static Assembly LoadAssemblis(string filename)
+		private static Assembly LoadAssemblies(string filename)
 		{
 			FileInfo fi = new FileInfo(filename);
 			DirectoryInfo di = fi.Directory;
