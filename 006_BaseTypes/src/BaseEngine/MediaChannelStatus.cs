@@ -5,7 +5,7 @@ namespace BaseEngine
     /// </summary>
     public class MediaChannelStatus
     {
-        public bool m_bTrafficPressent;
+        public bool m_bTrafficPresent;
         public bool m_bCrypted;
         /// <summary> scrambled and no key to descramble it </summary>
         public bool m_bNoKey;

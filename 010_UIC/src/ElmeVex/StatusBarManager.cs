@@ -409,7 +409,7 @@ namespace ElmeVex
 				{
 					int i=StatusBar_ChannelStatus.ImageIndex;
 
-					if(!m.m_bTrafficPressent)
+					if(!m.m_bTrafficPresent)
 						i=-1;
 					else
 					{

@@ -170,7 +170,7 @@ namespace BaseEngine
                 return null;
             return new MediaChannelStatus
             {
-                m_bTrafficPressent = i.Signal != null && i.Signal.m_TrafficCounter > 0,
+                m_bTrafficPresent = i.Signal != null && i.Signal.m_TrafficCounter > 0,
                 m_bCrypted = i.bIsCrypted2,
                 m_bNoKey = i.bNoKey
             };
