@@ -243,8 +243,8 @@ namespace MinoBex
     public bool m_bVideoPresent = false;
     public bool m_bFirstMarkOnChannel = false;
     public bool m_bTimeShiftOverNetModule = false;
-    public long m_ContectSize = 0;
-    public TimeSpan m_ContectDuration = TimeSpan.Zero;
+    public long m_ContentSize = 0;
+    public TimeSpan m_ContentDuration = TimeSpan.Zero;
     public bool m_bIsHtmlLink = false;
     public CGraph m_GraphID;
     public Channel m_Channel = null;
@@ -252,7 +252,7 @@ namespace MinoBex
     public bool IsClip()
     {
       // Any known size or any non-zero duration marks the content as a clip.
-      return ((m_ContectSize > 0) || (m_ContectDuration != TimeSpan.Zero));
+      return ((m_ContentSize > 0) || (m_ContentDuration != TimeSpan.Zero));
     }
 
   }

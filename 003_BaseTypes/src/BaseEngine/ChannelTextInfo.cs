@@ -18,8 +18,8 @@ namespace BaseEngine
 		public bool m_bFirstMarkOnChannel;
 		public bool m_bTimeShiftOverNetModule;
 		
-		public long m_ContectSize = 0;
-		public TimeSpan m_ContectDuration = TimeSpan.Zero;
+		public long m_ContentSize = 0;
+		public TimeSpan m_ContentDuration = TimeSpan.Zero;
 
 		public bool m_bIsHtmlLink = false;
 		public bool m_bNotHttpRedirect = false;
@@ -36,7 +36,7 @@ namespace BaseEngine
 		{
 			// A channel counts as a clip when it has a known size or a known duration; live
 			// channels keep both at zero.
-			return (m_ContectSize != 0) || (m_ContectDuration != TimeSpan.Zero);
+			return (m_ContentSize != 0) || (m_ContentDuration != TimeSpan.Zero);
 		}
 	};
 }
