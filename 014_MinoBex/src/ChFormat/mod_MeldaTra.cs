@@ -87,17 +87,17 @@ namespace MinoBex
 
         public Int32 GetChannelNumber()
         {
-            Int32 ach;
+            Int32 magazine;
             if (m_ancillary_page_id_MagazineNumber == 0)
             {
-                ach = 8;
+                magazine = 8;
             }
             else
             {
-                ach = (Int32)m_ancillary_page_id_MagazineNumber;
+                magazine = (Int32)m_ancillary_page_id_MagazineNumber;
             }
 
-            return (ach * 100 + (((Int32)m_composition_page_id_PageNumber >> 4) * 10) + ((Int32)m_composition_page_id_PageNumber & 0x000F));
+            return (magazine * 100 + (((Int32)m_composition_page_id_PageNumber >> 4) * 10) + ((Int32)m_composition_page_id_PageNumber & 0x000F));
             
         }
 
@@ -105,16 +105,16 @@ namespace MinoBex
         {
             m_composition_page_id_PageNumber = (Int16)((v % 10) + (((v % 100) / 10) << 4));
             v = v / 100;
-            Int32 nac;
+            Int32 magazine;
             if (v == 8)
             {
-                nac = 0;
+                magazine = 0;
             }
             else
             {
-                nac = v;
+                magazine = v;
             }
-            m_ancillary_page_id_MagazineNumber = (Int16)nac;
+            m_ancillary_page_id_MagazineNumber = (Int16)magazine;
         }
 
         public UInt16 GetCaType()
