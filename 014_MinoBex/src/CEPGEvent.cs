@@ -19,7 +19,7 @@ namespace MinoBex
             this.m_Time = DateTime.FromFileTimeUtc(*(Int64*)((byte*)b + 12));
             // Duration field is in 100-nanosecond ticks; dividing by 10,000,000 gives whole
             // seconds, truncating any fraction, e.g. 18,000,000,000 ticks gives 1800 seconds.
-            this.m_Duration = TimeSpan.FromSeconds((*(Int64*)((byte*)b + 20)) / (1000 * 10000));
+            this.m_Duration = TimeSpan.FromSeconds((*(Int64*)((byte*)b + 20)) / TimeSpan.TicksPerSecond);
             this.m_ID.m_SID = (UInt16)(*(Int32*)((byte*)b + 4));
             this.m_ID.m_TID = (UInt16)(*(Int32*)((byte*)b + 8));
         }
