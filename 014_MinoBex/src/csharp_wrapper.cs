@@ -20,7 +20,7 @@ namespace MinoBex {
             // call.
             MinoBex.Engine.m_ShowWindowCounter = (MinoBex.Engine.m_ShowWindowCounter + 1);
             // A null owner window is passed, so the dialog has no parent handle from this side.
-            bool result = Module1.Device_ShowDialog(((HWND__*)(System.IntPtr)0));
+            bool result = Module1.Device_ShowDialog(null);
             MinoBex.Engine.m_ShowWindowCounter = (MinoBex.Engine.m_ShowWindowCounter - 1);
             return result;
         }
@@ -28,7 +28,7 @@ namespace MinoBex {
         public static unsafe CDeviceInfo GetCurrentDevice() {
             // Each call wraps a null pointer in a new CDeviceInfo rather than holding a native
             // device object.
-            return new CDeviceInfo(((void*)(System.IntPtr)0));
+            return new CDeviceInfo(null);
         }
         
         public class CUsalsSettings {
@@ -141,7 +141,7 @@ namespace MinoBex {
             HDC__* hMemDC;
             int overlayId = ((int)(id));
             Module1.OSD_Canvas_BeginDraw(overlayId);
-            hMemDC = Module1.CreateCompatibleDC(((HDC__*)(System.IntPtr)0));
+            hMemDC = Module1.CreateCompatibleDC(null);
             void* hOldImage;
             // GetHbitmap creates a new GDI bitmap handle on each call; it is deleted after drawing.
             System.IntPtr hBitmap = gr.GetHbitmap();
