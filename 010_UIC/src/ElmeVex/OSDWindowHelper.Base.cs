@@ -5,7 +5,7 @@ using CPC.Actions;
 namespace ElmeVex
 {
     /// <summary>
-    /// Showing, hiding and key filtering of the helper's OSD form (see OSDWindowHelper.3.cs).
+    /// Showing, hiding and key filtering of the helper's OSD form (see OSDWindowHelper.FormCreation.cs).
     /// </summary>
     public abstract partial class OSDWindowHelper
     {
