@@ -282,7 +282,7 @@ namespace ElmeVex.OSD2
         }
     }
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSD2/OSD2SubtitlesPanel.2.cs
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSD2/OSD2SubtitlesPanel.Receiver.cs
     class OSD2SubtitlesPanel : BaseSubtitlesReceiverManager
     {
         System.Windows.Forms.Timer _ProgDVBTimer = new System.Windows.Forms.Timer();
