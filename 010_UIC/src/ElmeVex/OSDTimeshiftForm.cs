@@ -7,7 +7,7 @@ using CPC.Engines;
 
 namespace ElmeVex
 {
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDTimeshiftForm.2.cs
+#if DUPLICATE // built from 010_UIC/src/ElmeVex/OSDTimeshiftForm.Form.cs
 	public class OSDTimeshiftForm : ElmeVex.BaseOsdForm
 	{
         private DaldeRix.Skins.TimeshiftTrackBar timeshiftTrackBar1;
