@@ -336,8 +336,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
             str = str.Replace('.', ',');
             // float.Parse throws on text it cannot read. Inside ReadValueFromString that exception
             // is caught and the font becomes null.
-            float g = float.Parse(str, g_NumberFormatInfo);
-            return g;
+            return float.Parse(str, g_NumberFormatInfo);
         }
 
         private Object ReadValueFromString(EType type, string s)
