@@ -29,8 +29,7 @@ namespace ElmeVex.YouTube
         {
             // Drops the first seven characters and turns slashes into underscores so the rest is
             // usable as a file name; URLs of seven or fewer characters give an empty ID.
-            string id = url.Length > 7 ? url.Substring(7).Replace('/', '_') : "";
-            return id;
+            return url.Length > 7 ? url.Substring(7).Replace('/', '_') : "";
         }
 
         public Image GetImage(string id)
