@@ -27,8 +27,7 @@ namespace EPG.UIForms
 			// Minimized or maximized forms report their normal size in RestoreBounds, so the saved
 			// rectangle is always the size the window returns to.
 			Rectangle rc = (form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds);
-			string s = String.Format("{0},{1},{2},{3},{4}", rc.Left, rc.Top, rc.Width, rc.Height, (int)form.WindowState);
-			return s;
+			return String.Format("{0},{1},{2},{3},{4}", rc.Left, rc.Top, rc.Width, rc.Height, (int)form.WindowState);
 		}
     
     public void WriteAddtionFormParam(Form form, String name, String value)
