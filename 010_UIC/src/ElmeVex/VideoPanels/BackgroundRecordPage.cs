@@ -137,7 +137,7 @@ namespace ElmeVex.VideoPanels
             if (st != null)
             {
                 _BackgroundRecordGraghCollection.Remove(st);
-                m_BlackPanel.Controls.Remove((BackGroundChannelStatePanel)(object)st._UiPage);
+                m_BlackPanel.Controls.Remove((BackGroundChannelStatePanel)st._UiPage);
                 if (_BackgroundRecordGraghCollection.Count > 0)
                 {
                     UpdateMinSizeForScroller();
