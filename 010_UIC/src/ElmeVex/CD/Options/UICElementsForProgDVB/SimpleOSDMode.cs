@@ -24,7 +24,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
     /// </summary>
     public override EApplyDialogResult OnOK()
     {
-      var new_val = (bool)this.GetValueFromUI();
+      var new_val = this.GetValueFromUI();
       if (bc.MyCrashManager._m.SimpleOSDMode == new_val)
         return EApplyDialogResult.Nothing;
       else
