@@ -215,7 +215,7 @@ namespace ElmeVex
         #endregion
 
         #region OSDForm Class
-        public virtual void UpdateImformation()
+        public virtual void UpdateInformation()
         {
             UpdateStartedTime();
             if( m_ID != IntPtr.Zero && COSDManager.manager.GetVideoWindow() != null)

@@ -9,7 +9,7 @@ namespace ElmeVex
     {
         BaseAction GetAction();
         void SetAction(BaseAction action);
-        void UpdateImformation();
+        void UpdateInformation();
         bool IsVisible();
     }
 }

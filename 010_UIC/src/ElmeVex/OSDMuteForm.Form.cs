@@ -78,15 +78,15 @@ namespace ElmeVex
         /// </summary>
         private void OSDMuteForm_Load(object sender, EventArgs e)
         {
-            UpdateImformation();
+            UpdateInformation();
         }
 
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             // Index 1 holds "mute_on_active" and index 0 holds "mute_off_active", matching the key
             // names set in InitializeComponent.
             MuteImage.ImageIndex = MinoBex.AV.GetMute() ? 1 : 0;
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
     }
 }

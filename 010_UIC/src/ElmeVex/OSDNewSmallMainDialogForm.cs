@@ -55,7 +55,7 @@ namespace ElmeVex
             }
         }
 
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             // Сначала нужно вызвать это, чтобы обновить пункты меню
             if (m_OsdNewMainDialog != null)
@@ -68,7 +68,7 @@ namespace ElmeVex
                 }
             }
 
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
 
         protected override bool IsSkinThisWindow() { return false; }

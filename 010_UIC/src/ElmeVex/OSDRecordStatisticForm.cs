@@ -38,13 +38,13 @@ namespace ElmeVex
             StopButton.Text = CPC.Loc.g.GetString("Stop");
         }
 
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             FileNameLabel1.Text = StatusBarManager.m_RecFileName;
             SizeLabel5.Text = StatusBarManager.m_RecSize + " " + PLoc.P.GetString("MBytes");
             TimeLabel5.Text = StatusBarManager.m_RecTime;
             DiskSpaceLabel5.Text = StatusBarManager.m_RecSpace + " " + PLoc.P.GetString("MBytes");
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
         private void OSDRecordStatisticForm_Load(object sender, System.EventArgs e)
         {
@@ -52,7 +52,7 @@ namespace ElmeVex
             // refresh timer.
             if (m_bInEditorMode) return;
             this.CloseButton.Select();
-            UpdateImformation();
+            UpdateInformation();
             // The timer keeps the default Interval of 100 ms and ticks on the UI thread.
             timer1.Enabled = true;
         }
@@ -99,7 +99,7 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// Shows the same fields as UpdateImformation, so keep both in step, but it redraws through
+        /// Shows the same fields as UpdateInformation, so keep both in step, but it redraws through
         /// RaiseDrawOSD instead.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)

@@ -22,14 +22,14 @@ namespace ElmeVex
         /// <summary>
         /// Reads the shared timeshift status (HybridTimeShift), so this form holds no state of its own.
         /// </summary>
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             var ts = CPC.Engines.HybridTimeShift._m;
             timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPecent / 100.0);
             // ToLongTimeString follows the current culture, so the text width can vary within the
             // fixed 83-pixel label.
             ClockLabel.Text = ts.CurrentLongTime;
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
 
         private void OSDTimeshiftForm_Load(object sender, EventArgs e)

@@ -20,7 +20,7 @@ namespace ElmeVex
 			InitializeComponent();
 		}
 
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             // BufferUsedInPecent is a percentage, and dividing by 100.0 passes a fraction, so 45
             // becomes 0.45. timer1_Tick pushes the same values and must stay in step.
@@ -31,7 +31,7 @@ namespace ElmeVex
                                                       HybridTimeShift._m.BufferUsedInPecent / 100.0);
             ClockLabel.Text = HybridTimeShift._m.CurrentLongTime;
 
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
 
         private void OSDTimeshiftForm_Load(object sender, EventArgs e)

@@ -31,16 +31,16 @@ namespace ElmeVex
         {
             // Shows the current mute and volume state at once instead of the designer's Value of
             // 0.
-            UpdateImformation();
+            UpdateInformation();
         }
 
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             MuteImage.Checked = CPC.Engines.Settings.CpcEnginesOptions.Mute;
             // The bar's range is 0 to 100, so Volume is expected in that range.
             VolumeProgressBar.Value = CPC.Engines.Settings.CpcEnginesOptions.Volume;
 
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
 
         /// <summary>

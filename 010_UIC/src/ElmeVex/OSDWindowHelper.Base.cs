@@ -37,7 +37,7 @@ namespace ElmeVex
         {
             if (!m_IsFormCreated && !CreateOSDForm()) return;
             var w = m_Form as IOSDWindowPropertiresForHelper;
-            if (w != null) w.UpdateImformation();
+            if (w != null) w.UpdateInformation();
             if (m_Form.Visible) return;
             // An OSD2 window takes its own bounds in the OSD area, measured as the overlay's draw does.
             (m_Form as OSD2.OldRenderingOSDForm)?.RaiseDrawOSD("Show");

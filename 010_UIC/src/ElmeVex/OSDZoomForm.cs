@@ -30,17 +30,17 @@ namespace ElmeVex
         /// 20..400. The base call restarts the auto-hide timer, so each key press keeps the panel
         /// up.
         /// </summary>
-        public override void UpdateImformation()
+        public override void UpdateInformation()
         {
             int zoom = UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetZoom();
             ZoomProgressBar.Text = zoom.ToString() + "%";
             ZoomProgressBar.Value = zoom;
-            base.UpdateImformation();
+            base.UpdateInformation();
         }
 
 
 
-        private void OSDZoomForm_Load(object sender, EventArgs e) { UpdateImformation(); }
+        private void OSDZoomForm_Load(object sender, EventArgs e) { UpdateInformation(); }
 
         /// <summary>
         /// Returns true only for exit. Each arrow press re-reads the graph's zoom and moves it by
@@ -57,7 +57,7 @@ namespace ElmeVex
                 {
                     int zoom = UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetZoom();
                     ActionsHelperFunctions.SetVideoWindowZoom(UIApi._m.ActionList_GetCurrentGraph(), zoom - 1);
-                    UpdateImformation();
+                    UpdateInformation();
                     break;
                 }
                 case BaseAction.EOsdKeys.Up:
@@ -65,7 +65,7 @@ namespace ElmeVex
                 {
                     int zoom = UIApi._m.ActionList_GetCurrentGraph().VideoWindow_GetZoom();
                     ActionsHelperFunctions.SetVideoWindowZoom(UIApi._m.ActionList_GetCurrentGraph(), zoom + 1);
-                    UpdateImformation();
+                    UpdateInformation();
                     break;
                 }
             }
