@@ -51,7 +51,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			HandleDestroyed += new EventHandler(EpgTable_HandleDestroyed);
 		}
         
-		protected virtual void DestoryAllGdiResources()
+		protected virtual void DestroyAllGdiResources()
 		{
             
 		}
@@ -242,7 +242,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		private void EpgTable_HandleDestroyed(object sender, EventArgs e)
 		{
 			// GDI resources are released before unsubscribing, and even if unsubscribing fails.
-			DestoryAllGdiResources();
+			DestroyAllGdiResources();
 			try
 			{
 				UnAssignEventHandlers();

@@ -316,9 +316,9 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			GridPanel.ContextMenuStrip = EventContextMenu;
 		}	   
 
-		protected override void DestoryAllGdiResources()
+		protected override void DestroyAllGdiResources()
 		{
-			GridPanel.DestoryAllGdiResources();			
+			GridPanel.DestroyAllGdiResources();			
 		}
 
 		/// <summary>

@@ -185,7 +185,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			Invalidate();
 		}
 
-		public void DestoryAllGdiResources()
+		public void DestroyAllGdiResources()
 		{
 			if (m_Buffer != null) m_Buffer.Dispose();
 			m_Buffer = null;
@@ -363,7 +363,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		protected override void OnResize(EventArgs eventargs)
 		{
 			base.OnResize(eventargs);
-			DestoryAllGdiResources();
+			DestroyAllGdiResources();
 			Invalidate();
 		}
 		#endregion
@@ -380,7 +380,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			if (sz.Width <= 0 || sz.Height <= 0) return;
 			if (m_Buffer == null || m_Buffer.Size != sz)
 			{
-				DestoryAllGdiResources();
+				DestroyAllGdiResources();
 				m_Buffer = new Bitmap(sz.Width, sz.Height);
 			}
 			using (Graphics g = Graphics.FromImage(m_Buffer)) Draw(g);
@@ -497,7 +497,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			if (disposing)
 			{
 				m_MinuteTimer.Dispose();
-				DestoryAllGdiResources();
+				DestroyAllGdiResources();
 			}
 			base.Dispose(disposing);
 		}
