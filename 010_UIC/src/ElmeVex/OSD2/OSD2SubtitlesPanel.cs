@@ -41,7 +41,7 @@ namespace ElmeVex.OSD2
             // Text always replaces bitmaps. An unchanged text still redraws if bitmaps were just
             // removed, so the text reappears in their place.
             bool existsBitmaps = _Bitmaps.Count > 0;
-            DestoryBitmaps();
+            DestroyBitmaps();
 
             if (lines == _LastLines && !existsBitmaps)
                 return;
@@ -59,7 +59,7 @@ namespace ElmeVex.OSD2
             {
                 // A null or non-ext entry clears the held bitmaps first. An ext entry is added
                 // next to those already shown. Null only clears.
-                if(p == null || !p.ext) DestoryBitmaps();
+                if(p == null || !p.ext) DestroyBitmaps();
                 if (p != null) 
                     _Bitmaps.Add(p);
             }
@@ -70,7 +70,7 @@ namespace ElmeVex.OSD2
         /// This list owns the images. Each is disposed here and its reference cleared, so it must
         /// not be used after removal.
         /// </summary>
-        void DestoryBitmaps()
+        void DestroyBitmaps()
         {
             foreach(var b in _Bitmaps)
             {
@@ -82,7 +82,7 @@ namespace ElmeVex.OSD2
 
         public override void OnDestroy()
         {
-            DestoryBitmaps();
+            DestroyBitmaps();
 
             base.OnDestroy();
         }
