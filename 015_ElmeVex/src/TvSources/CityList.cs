@@ -27,7 +27,7 @@ namespace ElmeVex.TvSources
             /// Latitude and longitude times 1000, parsed with 3 decimals; for example "48.857"
             /// becomes 48857.
             /// </summary>
-            public int Latitide1000;
+            public int Latitude1000;
             public int Longitude1000;
             public string Name;
             public string Country;
@@ -48,7 +48,7 @@ namespace ElmeVex.TvSources
                     {
                         item.Country = s[0];
                         item.Name = s[1];
-                        item.Latitide1000 = (int)Tools.MyStrings.SafeToDouble2(s[2],3);
+                        item.Latitude1000 = (int)Tools.MyStrings.SafeToDouble2(s[2],3);
                         item.Longitude1000 = (int)Tools.MyStrings.SafeToDouble2(s[3],3);
                         m_List.Add(item);
                     }
