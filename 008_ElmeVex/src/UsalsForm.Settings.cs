@@ -14,7 +14,7 @@ namespace ElmeVex
             foreach (Providers.Satellite.UsalaCityList.Country country in new Providers.Satellite.UsalaCityList().Countres)
                 foreach (Providers.Satellite.UsalaCityList.City c in country.Cities)
                 {
-                    m_CityList.Add(new CityInfo { Name = c.Name, Latitide = c.Latitide1000 / 1000.0, Longitude = c.Longitude1000 / 1000.0 });
+                    m_CityList.Add(new CityInfo { Name = c.Name, Latitude = c.Latitide1000 / 1000.0, Longitude = c.Longitude1000 / 1000.0 });
                     CityListComboBox.Items.Add(country.Name + " - " + c.Name);
                 }
             // The site saved last.

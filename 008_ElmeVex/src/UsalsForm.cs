@@ -10,7 +10,7 @@ namespace ElmeVex
         class CityInfo
         {
             public string Name;
-            public double Latitide;
+            public double Latitude;
             public double Longitude;
         };
 
@@ -43,7 +43,7 @@ namespace ElmeVex
             if (CityListComboBox.SelectedIndex > -1)
             {
                 CityInfo cd = (CityInfo)m_CityList[CityListComboBox.SelectedIndex];
-                LatitudeTextBox.Text = cd.Latitide.ToString();
+                LatitudeTextBox.Text = cd.Latitude.ToString();
                 LongitudeTextBox.Text = cd.Longitude.ToString();
             }
         }
