@@ -49,7 +49,7 @@ namespace ElmeVex
             gr.Dispose();
         }
         //return block index if this symbol from psevdo_graphic table else return -1
-        private int DrawPsevdo(int code, Brush back_color, Brush font_color, Graphics gr, RectangleF rect)
+        private int DrawPseudo(int code, Brush back_color, Brush font_color, Graphics gr, RectangleF rect)
         {
             int ret = -1;
             if (((code >= 32) && (code <= 63)) ||
@@ -136,7 +136,7 @@ namespace ElmeVex
             }
 
             string _page = m_LastPage;
-            int psevdo_base = 0xa500;
+            int pseudo_base = 0xa500;
             var font_brush = new SolidBrush(Color.White);
             var back_brush = new SolidBrush(Color.Black);
             var p = new PointF(0, 0);
@@ -228,11 +228,11 @@ namespace ElmeVex
 
                         if (code >= 0x20)
                         {
-                            // Offsets outside DrawPsevdo's two ranges return -1; such a cell shows
+                            // Offsets outside DrawPseudo's two ranges return -1; such a cell shows
                             // only its background and keeps ' ' in the text copy.
-                            if ((code >= psevdo_base) && (code <= (psevdo_base + 0x100)))
+                            if ((code >= pseudo_base) && (code <= (pseudo_base + 0x100)))
                             {
-                                int Psevdo = DrawPsevdo(code - psevdo_base, back_brush, font_brush, gr, rect);
+                                int Psevdo = DrawPseudo(code - pseudo_base, back_brush, font_brush, gr, rect);
                                 m_TextCopyOfPagePsevdo[y, x] = Psevdo;
                             }
                             else
