@@ -232,8 +232,7 @@ namespace ElmeVex
                             // only its background and keeps ' ' in the text copy.
                             if ((code >= pseudo_base) && (code <= (pseudo_base + 0x100)))
                             {
-                                int Psevdo = DrawPseudo(code - pseudo_base, back_brush, font_brush, gr, rect);
-                                m_TextCopyOfPagePsevdo[y, x] = Psevdo;
+                                m_TextCopyOfPagePsevdo[y, x] = DrawPseudo(code - pseudo_base, back_brush, font_brush, gr, rect);
                             }
                             else
                             {
