@@ -17,7 +17,6 @@ namespace ElmeVex.TvSources
         /// </summary>
         private bool IsSame(double v1, double v2)
         {
-            double s = Math.Abs(v1 - v2);
             return Math.Abs(v1 - v2) < 0.1;
         }
 
