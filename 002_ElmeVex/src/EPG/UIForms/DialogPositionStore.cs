@@ -42,12 +42,12 @@ namespace EPG.UIForms
       CommonFunctions.Ini.WriteString(KEY_NAME, form.Name + "_" + name, value.ToString());
     }
 
-    public string ReadAddtionFormParam(Form form, String name, String def_value)
+    public string ReadAdditionFormParam(Form form, String name, String def_value)
     {
       return CommonFunctions.Ini.ReadString(KEY_NAME, form.Name + "_" + name, def_value);
     }
     
-    public int ReadAddtionFormParam(Form form, String name, int def_value)
+    public int ReadAdditionFormParam(Form form, String name, int def_value)
     {
       return SafeToInt(CommonFunctions.Ini.ReadString(KEY_NAME, form.Name + "_" + name, def_value.ToString()));
     }

@@ -59,7 +59,7 @@ namespace ElmeVex.bc
         {
             CMyOptions.ProgDVB_Ini.WriteString(KEY_NAME, GetFormName(form) + "_" + name, value);
         }
-        public string ReadAddtionFormParam(Form form, string name, string def_value)
+        public string ReadAdditionFormParam(Form form, string name, string def_value)
         {
             return CMyOptions.ProgDVB_Ini.ReadString(KEY_NAME, GetFormName(form) + "_" + name, def_value);
         }
@@ -69,7 +69,7 @@ namespace ElmeVex.bc
         public int ReadDipParam(Form form, string name, int def_pixels)
         {
             int dip;
-            if (!int.TryParse(ReadAddtionFormParam(form, name, ""), out dip))
+            if (!int.TryParse(ReadAdditionFormParam(form, name, ""), out dip))
                 return def_pixels;
             return (int)Math.Round(dip * IxroTor.Tools.UiScale.GeometryFactor(form));
         }
