@@ -30,14 +30,14 @@ namespace EPG.UIForms
 			return String.Format("{0},{1},{2},{3},{4}", rc.Left, rc.Top, rc.Width, rc.Height, (int)form.WindowState);
 		}
     
-    public void WriteAddtionFormParam(Form form, String name, String value)
+    public void WriteAdditionFormParam(Form form, String name, String value)
     {
       // Extra values share the "Dialogs" section, keyed as form name, underscore, then the value
       // name.
       CommonFunctions.Ini.WriteString(KEY_NAME, form.Name + "_" + name, value);
     }
 
-    public void WriteAddtionFormParam(Form form, String name, int value)
+    public void WriteAdditionFormParam(Form form, String name, int value)
     {
       CommonFunctions.Ini.WriteString(KEY_NAME, form.Name + "_" + name, value.ToString());
     }

@@ -55,7 +55,7 @@ namespace ElmeVex.bc
                 return ff.GetFormName();
             return f.Name;
         }
-        public void WriteAddtionFormParam(Form form, string name, string value)
+        public void WriteAdditionFormParam(Form form, string name, string value)
         {
             CMyOptions.ProgDVB_Ini.WriteString(KEY_NAME, GetFormName(form) + "_" + name, value);
         }
@@ -75,7 +75,7 @@ namespace ElmeVex.bc
         }
         public void WriteDipParam(Form form, string name, int pixels)
         {
-            WriteAddtionFormParam(form, name, ((int)Math.Round(pixels / IxroTor.Tools.UiScale.GeometryFactor(form))).ToString());
+            WriteAdditionFormParam(form, name, ((int)Math.Round(pixels / IxroTor.Tools.UiScale.GeometryFactor(form))).ToString());
         }
         private void FromLine2(Form form, string line)
         {
