@@ -36,7 +36,7 @@ namespace ElmeVex.YouTube
         {
 			if( string.IsNullOrEmpty(id) )
                 return null;
-            if( !IsImagePressent(id) )
+            if( !IsImagePresent(id) )
                 return null;
             try
             {
@@ -49,7 +49,7 @@ namespace ElmeVex.YouTube
             }
         }
 
-        public bool IsImagePressent(string id)
+        public bool IsImagePresent(string id)
         {
             return File.Exists( GetImageName(id) );
         }

@@ -192,7 +192,7 @@ namespace ElmeVex.YouTube
 				if ( IsTerminated() )
 					break;
 				string id = Logos.GetImgIDfromHref(href);
-				if ( m_Logos.IsImagePressent(id) )
+				if ( m_Logos.IsImagePresent(id) )
 					continue;
 
 				try
