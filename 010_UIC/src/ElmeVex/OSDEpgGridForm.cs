@@ -25,7 +25,7 @@ namespace ElmeVex
         private ElmeVex.UiEpg.EpgRenderers.GridEpgRender GridEpgRender2;
 
         private ElmeVex.UiEpg.EpgRenderers.EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
-        private bool m_bNewDataPressent = false;
+        private bool m_bNewDataPresent = false;
         
     	/// <summary>
     	/// Required designer variable.
@@ -119,15 +119,15 @@ namespace ElmeVex
         /// </summary>
         private void OnUpdateEpgEvent(EpgDataStorage storage, EpgDataChangedEventArgs e)
         {
-            m_bNewDataPressent = true;
+            m_bNewDataPresent = true;
         }
 
         private void refreshTimer_Tick(object sender, System.EventArgs e)
         {
-            if (m_bNewDataPressent)
+            if (m_bNewDataPresent)
             {
                 base.RaiseDrawOSD("timer");
-                m_bNewDataPressent = false;
+                m_bNewDataPresent = false;
             }
         }
 

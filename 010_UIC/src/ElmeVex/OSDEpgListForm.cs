@@ -14,7 +14,7 @@ namespace ElmeVex
 	public class OSDEpgListForm : BaseOsdForm
 	{
 		ElmeVex.UiEpg.EpgRenderers.EPGChannelListHelperParams m_EPGChannelListHelperParams = null;
-		bool m_bNewDataPressent = false;
+		bool m_bNewDataPresent = false;
 
 		#region Event handlers
 		private System.Windows.Forms.Timer refreshTimer;
@@ -65,7 +65,7 @@ namespace ElmeVex
 		/// </summary>
 		private void OnUpdateEpgEvent(EPG.Data.EpgDataStorage storage, EPG.Data.EpgDataChangedEventArgs e)
 		{
-			m_bNewDataPressent = true;
+			m_bNewDataPresent = true;
 		}
 
 		/// <summary>
@@ -74,12 +74,12 @@ namespace ElmeVex
 		/// </summary>
 		private void refreshTimer_Tick(object sender, EventArgs e)
 		{
-			if (m_bNewDataPressent)
+			if (m_bNewDataPresent)
 			{
 				// The flag is cleared after the redraw, so a change arriving during the draw is
 				// picked up on the next tick rather than lost.
 				this.RaiseDrawOSD("timer");
-				m_bNewDataPressent = false;
+				m_bNewDataPresent = false;
 			}
 		}
 
