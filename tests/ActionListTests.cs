@@ -18,7 +18,7 @@ namespace ElmeVex.Tests
 		class NoDialogOsd : IOSDManager
 		{
 			public int Cancels;
-			public bool Actions_IsDialogPressent(COSDManager.EDialogType type) { return false; }
+			public bool Actions_IsDialogPresent(COSDManager.EDialogType type) { return false; }
 			public bool Actions_IsNeedThisKey(COSDManager.EKeys key) { return false; }
 			public bool Actions_ShowVolume(CAction act) { return true; }
 			public bool Actions_ShowTimeShift(CAction act) { return true; }

@@ -27,7 +27,7 @@ namespace ElmeVex
             else w.Show();
         }
 
-        public bool Actions_IsDialogPressent(EDialogType type)
+        public bool Actions_IsDialogPresent(EDialogType type)
         {
             var d = GetDialogForm();
             return d != null && !(type == EDialogType.NotVolume && d == osdVolume);

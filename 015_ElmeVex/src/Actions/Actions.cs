@@ -163,7 +163,7 @@ namespace ElmeVex.Actions
             // With the 10x option on, an empty command and a non-volume dialog on screen, the
             // volume key is redirected to "Up10x" so it moves inside that dialog. A non-empty cmd
             // always changes the volume.
-            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.NotVolume))
+            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.NotVolume))
                 CActionList._m.ExecCmdLine("Up10x");
             else
             {
@@ -199,7 +199,7 @@ namespace ElmeVex.Actions
         {
             // Mirrors CVolumeUpAction: under the same conditions the key is redirected to
             // "Down10x".
-            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.NotVolume))
+            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.NotVolume))
                 CActionList._m.ExecCmdLine("Down10x");
             else
             {

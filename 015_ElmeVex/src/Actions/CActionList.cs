@@ -286,7 +286,7 @@ namespace ElmeVex.Actions
 
                         // first - system osd dialogs
 
-                        if (UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.Any))
+                        if (UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.Any))
 		        {
                                 foreach (CAction w in m_Actions)
 			        {
@@ -424,7 +424,7 @@ namespace ElmeVex.Actions
 
                         // first - system OSD dialogs rcKeys
 
-                        if (UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.Any))
+                        if (UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.Any))
                         {
                                 foreach (CAction w in m_Actions)
                                 {
@@ -742,7 +742,7 @@ namespace ElmeVex.Actions
                                                                         // With no OSD dialog open, Enter first tries to
                                                                         // click the focused channel-list item, and the Enter
                                                                         // binding runs only if nothing was clicked.
-                                                                        if (UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.Any) == false && ChannelList._m.DoClickIfFocused())
+                                                                        if (UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.Any) == false && ChannelList._m.DoClickIfFocused())
                                                                         {
                                                                                 return true;
                                                                         }

@@ -60,7 +60,7 @@ namespace ElmeVex.Actions
 
                         // Refuses to switch while any OSD dialog is open and returns null, so
                         // ExecCmdLine reports 0.
-                        if (UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.Any))
+                        if (UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.Any))
                         {
                                 return null; // protect
                         }

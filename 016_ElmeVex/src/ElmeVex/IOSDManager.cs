@@ -4,7 +4,7 @@ namespace ElmeVex
 {
     public interface IOSDManager
     {
-        bool Actions_IsDialogPressent(COSDManager.EDialogType type);
+        bool Actions_IsDialogPresent(COSDManager.EDialogType type);
         bool Actions_IsNeedThisKey(COSDManager.EKeys key);
         bool Actions_ShowVolume(CAction act);
         bool Actions_ShowTimeShift(CAction act);

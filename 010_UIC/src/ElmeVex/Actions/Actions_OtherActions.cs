@@ -48,7 +48,7 @@ namespace ElmeVex.Actions
             // When the option is on, a bare key press (no string parameter) with a non-volume
             // dialog open pages the dialog up ten items instead of changing volume; a command
             // carrying a string always changes volume.
-            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && String.IsNullOrEmpty(prm.String) && UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.NotVolume))
+            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && String.IsNullOrEmpty(prm.String) && UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.NotVolume))
             {
                 ActionsManager._m.Execute(EAction.EAction_Up10x);
             }
@@ -96,7 +96,7 @@ namespace ElmeVex.Actions
         {
             // Same rule as volume up: a bare key press with a non-volume dialog open becomes a
             // ten-item page down.
-            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && String.IsNullOrEmpty(prm.String) && UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.NotVolume))
+            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && String.IsNullOrEmpty(prm.String) && UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.NotVolume))
             {
                 ActionsManager._m.Execute(EAction.EAction_Down10x);
             }

@@ -42,7 +42,7 @@ namespace ElmeVex.Actions
             // With the option on, no parameter given and a non-volume OSD dialog open, the volume
             // key is redirected to "Down10x" so it moves within that dialog instead of changing
             // volume.
-            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPressent(COSDManager.EDialogType.NotVolume))
+            if (CMyOptions._m.UI.m_bVolumeKeyAsUpDown10x && string.IsNullOrEmpty(cmd) && UIApi.m_pOsdManager.Actions_IsDialogPresent(COSDManager.EDialogType.NotVolume))
                 CActionList._m.ExecCmdLine("Down10x");
             else
             {
