@@ -15,7 +15,7 @@ namespace ElmeVex
     {
         Graph ActionList_GetCurrentGraph();
         Graph ActionList_SetChannel(UIApi.CSetChannelParams p);
-        bool ActionList_IsPressentGraphForChannel(ChannelID id, bool bSetFocusIfFound);
+        bool ActionList_IsPresentGraphForChannel(ChannelID id, bool bSetFocusIfFound);
         IWin32Window ActionList_GetDialogParent();
         ISyncController ActionList_GetSyncController();
         bool ActionList_SetMainWindowMode(EMainFormMode mode);

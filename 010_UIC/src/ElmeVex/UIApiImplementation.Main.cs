@@ -25,7 +25,7 @@ namespace ElmeVex
             return CPC.Engines.Main.GetCurrentGraph();
         }
 
-        public bool ActionList_IsPressentGraphForChannel(ChannelID id, bool bSetFocusIfFound)
+        public bool ActionList_IsPresentGraphForChannel(ChannelID id, bool bSetFocusIfFound)
         {
             var m = CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase;
             return m != null && m.IsPressentGraphForChannel(id, bSetFocusIfFound);

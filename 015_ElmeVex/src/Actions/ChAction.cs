@@ -105,7 +105,7 @@ namespace ElmeVex.Actions
                                         // falls through to the number and name lookup below.
                                         if (ch3.PutFromString(cmd))
                                         {
-                                                if (no_force && UIApi._m.ActionList_IsPressentGraphForChannel(ch3, true))
+                                                if (no_force && UIApi._m.ActionList_IsPresentGraphForChannel(ch3, true))
                                                 {
                                                         Graph gr = UIApi._m.ActionList_GetCurrentGraph();
                                                         return (gr == null) ? GraphID.Invalid() : gr.ID;
@@ -149,7 +149,7 @@ namespace ElmeVex.Actions
 
                                         if (ch != null)
                                         {
-                                                if (no_force && UIApi._m.ActionList_IsPressentGraphForChannel(ch.m_ID, true))
+                                                if (no_force && UIApi._m.ActionList_IsPresentGraphForChannel(ch.m_ID, true))
                                                 {
                                                         Graph gr = UIApi._m.ActionList_GetCurrentGraph();
                                                         return (gr == null) ? GraphID.Invalid() : gr.ID;
