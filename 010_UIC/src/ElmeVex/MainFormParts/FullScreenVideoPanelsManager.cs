@@ -91,7 +91,7 @@ namespace ElmeVex.MainFormParts
                 // Releases mouse capture on the video panel before the cursor is hidden.
                 if (videoPanel != null)
                     videoPanel.Capture = false;
-                if (_MouseCursorVisibleManager.IsMouseCursorVisble)
+                if (_MouseCursorVisibleManager.IsMouseCursorVisible)
                 {
                     Point cp = m_MainForm.PointToClient(mp);
                     _MouseCursorVisibleManager.OnHideTimer();
@@ -126,7 +126,7 @@ namespace ElmeVex.MainFormParts
                 // started, so entering full screen does not pop a panel open.
                 if (m_MainForm.m_MFConfig.bShowPanelsInFullScreen && !m_MainForm.m_MFConfig.IsSamePositionListOnStartOfFullscreen(mp))
                 {
-                    if (_MouseCursorVisibleManager.IsMouseCursorVisble)
+                    if (_MouseCursorVisibleManager.IsMouseCursorVisible)
                     {
                         Form md;
                         Point cp = m_MainForm.PointToClient(mp);
@@ -179,7 +179,7 @@ namespace ElmeVex.MainFormParts
 
                                 if (is_show_nav)
                                 {
-                                    if (_MouseCursorVisibleManager.IsMouseCursorVisble)
+                                    if (_MouseCursorVisibleManager.IsMouseCursorVisible)
                                         IBlackPanelClickOwner_ShowBottom();
                                 }
                                 else
@@ -196,7 +196,7 @@ namespace ElmeVex.MainFormParts
 
                                 if (is_show_up)
                                 {
-                                    if (_MouseCursorVisibleManager.IsMouseCursorVisble)
+                                    if (_MouseCursorVisibleManager.IsMouseCursorVisible)
                                         IBlackPanelClickOwner_ShowTop();
                                 }
                                 else
@@ -218,7 +218,7 @@ namespace ElmeVex.MainFormParts
                                 }
                                 else if (is_show_right)
                                 {
-                                    if (_MouseCursorVisibleManager.IsMouseCursorVisble)
+                                    if (_MouseCursorVisibleManager.IsMouseCursorVisible)
                                         m_MainForm.ShowTopPanel(m_MainForm.m_LeftPanel, DockStyle.Right);
                                 }
                                 else

@@ -22,7 +22,7 @@ namespace ElmeVex.MainFormParts
         /// Tracks our own Show and Hide calls, because Cursor.Show and Cursor.Hide are counted and
         /// unmatched calls would unbalance them.
         /// </summary>
-        internal bool IsMouseCursorVisble = true;
+        internal bool IsMouseCursorVisible = true;
 
         //----
         public MouseCursorVisibleManager()
@@ -38,10 +38,10 @@ namespace ElmeVex.MainFormParts
         //--------------------------------
         public void Hide()
         {
-            if (IsMouseCursorVisble == true)
+            if (IsMouseCursorVisible == true)
             {
                 Cursor.Hide();
-                IsMouseCursorVisble = false;
+                IsMouseCursorVisible = false;
             }
         }
         //--------------------------
@@ -49,10 +49,10 @@ namespace ElmeVex.MainFormParts
         {
             // Showing also restarts the idle countdown, so the cursor stays up for the full delay.
             m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
-            if (IsMouseCursorVisble == false)
+            if (IsMouseCursorVisible == false)
             {
                 Cursor.Show();
-                IsMouseCursorVisble = true;
+                IsMouseCursorVisible = true;
             }
         }
         //---------------------------
