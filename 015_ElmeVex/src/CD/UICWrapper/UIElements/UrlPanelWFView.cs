@@ -26,7 +26,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         CaptionLabel _Caption = new CaptionLabel();
         DescriptionLabel _Description = new DescriptionLabel();
         bool _Visible = true;
-        bool _CaptionVisble = true;
+        bool _CaptionVisible = true;
 
         public UrlPanelWFView(Control place, UrlPanelModel panel)
         {
@@ -173,14 +173,14 @@ namespace ElmeVex.CD.UICWrapper.UIElements
         public void IOptionsUrlPanelView_SetCaption(string caption)
         {
             // An empty caption hides it and moves the edit panel to the top.
-            _Caption.Visible = _CaptionVisble = !string.IsNullOrEmpty(caption);
+            _Caption.Visible = _CaptionVisible = !string.IsNullOrEmpty(caption);
             _Caption.Text = caption;
             UpdateTops();
         }
 
         void UpdateTops()
         {
-            _EditPanel.Top = _CaptionVisble ? _Caption.Height : 0;
+            _EditPanel.Top = _CaptionVisible ? _Caption.Height : 0;
             _Description.Top = _EditPanel.Bottom;
         }
 
@@ -234,7 +234,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
                 _MainLayout.Top = top;
 
             // Hidden caption and description add 0. Example: 15 + 21 + 0 = 36.
-            int height = (_CaptionVisble ? _Caption.Height : 0) + _EditPanel.Height + (string.IsNullOrEmpty(_Description.Text) ? 0 : _Description.Height);
+            int height = (_CaptionVisible ? _Caption.Height : 0) + _EditPanel.Height + (string.IsNullOrEmpty(_Description.Text) ? 0 : _Description.Height);
             _MainLayout.Height = height;
             // Keeps the child tops in line with the caption and description visibility used in the
             // height.
