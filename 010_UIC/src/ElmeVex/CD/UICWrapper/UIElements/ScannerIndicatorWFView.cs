@@ -48,9 +48,9 @@ namespace ElmeVex.CD.UICWrapper.UIElements
             _MainLayout.Visible = v;
         }
 
-        public void SetValue(int value, int lockedOrMinus, bool visble)
+        public void SetValue(int value, int lockedOrMinus, bool visible)
         {
-            _MainLayout.Visible = visble;
+            _MainLayout.Visible = visible;
             _Bar.Value = Math.Max(0, Math.Min(_Bar.Maximum, value));
             _Value.Text = value + "%";
         }
