@@ -149,7 +149,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			m_DefaultLanguageID = id;
 		}
 
-		public virtual void SetZoom(int pesent)
+		public virtual void SetZoom(int percent)
 		{
 
 		}

@@ -399,9 +399,9 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			DescriptionTextBox.RightToLeft = rtl ? RightToLeft.Yes : RightToLeft.No;
 		}
 
-		public override void SetZoom(int pesent)
+		public override void SetZoom(int percent)
         {
-			GridPanel.SetZoom(pesent);
+			GridPanel.SetZoom(percent);
 		}
 
 		public override EpgChannel GetCurrentEpgChannel()

@@ -179,9 +179,9 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		}
 
 		/// <summary>The zoom is a time span (the guide window's 60..500): 100 is the normal time scale, more shows more time; the left edge keeps its time.</summary>
-		public void SetZoom(int pesent)
+		public void SetZoom(int percent)
 		{
-			m_Zoom = Math.Max(10, pesent);
+			m_Zoom = Math.Max(10, percent);
 			Invalidate();
 		}
 
