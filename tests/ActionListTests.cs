@@ -83,17 +83,17 @@ namespace ElmeVex.Tests
 			CActionList._m.Load();
 			CAction mute = CActionList._m.FindByAlias("Mute");
 			mute.m_Key = Keys.F6;
-			mute.m_KbModifer = Keys.Control;
+			mute.m_KbModifier = Keys.Control;
 			mute.m_RcKey = "MuteKey";
 			CActionList._m.Save();
 
 			mute.m_Key = Keys.None;
-			mute.m_KbModifer = Keys.None;
+			mute.m_KbModifier = Keys.None;
 			mute.m_RcKey = "";
 			CActionList._m.Load();
 
 			Assert.Equal(Keys.F6, mute.m_Key);
-			Assert.Equal(Keys.Control, mute.m_KbModifer);
+			Assert.Equal(Keys.Control, mute.m_KbModifier);
 			Assert.Equal("MuteKey", mute.m_RcKey);
 			Assert.Equal((int)Keys.F6, ControlsIni().ReadInt("Mute", "KeyboardKeyCmd", 0));
 		}

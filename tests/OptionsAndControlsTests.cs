@@ -174,7 +174,7 @@ namespace ElmeVex.Tests
 			typeof(CAction).GetField("m_IniFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			CActionList._m.Load();
 			CAction mute = CActionList._m.FindByAlias("Mute");
-			Keys oldKey = mute.m_Key, oldMod = mute.m_KbModifer;
+			Keys oldKey = mute.m_Key, oldMod = mute.m_KbModifier;
 
 			// The key editor the Controls page's "bind keys" opens: Mute's row, "Set key", F7 through
 			// the program's key filter, OK.
@@ -215,7 +215,7 @@ namespace ElmeVex.Tests
 			{
 				t.Dispose();
 				mute.m_Key = oldKey;
-				mute.m_KbModifer = oldMod;
+				mute.m_KbModifier = oldMod;
 				CActionList._m.Save();
 			}
 		}

@@ -57,7 +57,7 @@ namespace ElmeVex
             {
                 CAction a = al.GetActionItem(i);
                 m_Keys[i] = a.m_Key;
-                m_Mods[i] = a.m_KbModifer;
+                m_Mods[i] = a.m_KbModifier;
                 var item = new ListViewItem(new string[] { a.GetCaption(), a.GetKeyboardKeyCaption(), a.m_RcKey, a.GetMouseKeyCaption() });
                 m_List.Items.Add(item);
             }
@@ -117,7 +117,7 @@ namespace ElmeVex
                 {
                     CAction a = al.GetActionItem(i);
                     a.m_Key = m_Keys[i];
-                    a.m_KbModifer = m_Mods[i];
+                    a.m_KbModifier = m_Mods[i];
                 }
                 al.Save();
             }

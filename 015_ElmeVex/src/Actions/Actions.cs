@@ -511,7 +511,7 @@ namespace ElmeVex.Actions
             m_Key = Keys.F11;
             // Shift+F11 and Shift+F12 change parallax; without the modifier these keys would take
             // the bare F11/F12 binding.
-            m_KbModifer = Keys.Shift;
+            m_KbModifier = Keys.Shift;
             m_ActionType = EActionType.Video;
         }
         public override string GetSaveName()
@@ -549,7 +549,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "Parallax-";
             m_Key = Keys.F12;
-            m_KbModifer = Keys.Shift;
+            m_KbModifier = Keys.Shift;
             m_ActionType = EActionType.Video;
         }
         public override string GetSaveName()

@@ -49,7 +49,7 @@ namespace ElmeVex.Actions
                 // m_Actions front to back and takes the first hit, so if two actions share a key
                 // or RC code, the earlier one wins.
                 CreateList();
-                foreach (CAction w in m_Actions) m_DefaultKeys.Add(w.m_Key | w.m_KbModifer);
+                foreach (CAction w in m_Actions) m_DefaultKeys.Add(w.m_Key | w.m_KbModifier);
 
                 // ExecActionByName raises this event through the sync controller, so a named
                 // action ends up in SendRemoteControlKey with byActionName true, on the
@@ -296,7 +296,7 @@ namespace ElmeVex.Actions
                                         // its OSD key, the loop stops and the key goes on to the
                                         // generic pass.
                                         if (w.m_OSDKey != COSDManager.EKeys.None)
-				        if (w.m_Key == key && w.m_KbModifer == modifers)
+				        if (w.m_Key == key && w.m_KbModifier == modifers)
 				        {
                                                 if (w.m_OSDKey != COSDManager.EKeys.None && UIApi.m_pOsdManager.Actions_IsNeedThisKey(w.m_OSDKey))
 					        {
@@ -315,7 +315,7 @@ namespace ElmeVex.Actions
                                 // The generic pass runs even when an OSD dialog is open but did
                                 // not claim the key; handled is set as soon as a binding matches,
                                 // whatever Execute returns.
-                                if (w.m_Key == key && w.m_KbModifer == modifers)
+                                if (w.m_Key == key && w.m_KbModifier == modifers)
                                 {
                                         handled = true;
                                         UILog.Log("Execute action (key):" + w.GetSaveName());

@@ -88,14 +88,14 @@ namespace ElmeVex.Actions
 		static internal Tools.NetIniFile m_IniFile ;
 		public string m_RcKey = "";
 		public Keys m_Key = Keys.None;
-		public Keys m_KbModifer = Keys.None;
+		public Keys m_KbModifier = Keys.None;
 		public COSDManager.EKeys m_OSDKey = COSDManager.EKeys.None;
 		public CMouseKey	m_MouseKey = new CMouseKey();
 		public EActionType m_ActionType = 0;
 
 		public string GetKeyboardKeyCaption()
 		{
-			return KeyToString.GetKeyboardKeyCaption( m_Key ,m_KbModifer );
+			return KeyToString.GetKeyboardKeyCaption( m_Key ,m_KbModifier );
 		}
 
 		public string GetMouseKeyCaption()
@@ -121,7 +121,7 @@ namespace ElmeVex.Actions
 			m_IniFile.WriteInt( GetSaveName() , "KeyboardKeyCmd" ,(int)m_Key );
 			m_IniFile.WriteInt( GetSaveName() , "MouseExKeyCmd" ,(int)m_MouseKey.m_Key );
 			m_IniFile.WriteInt( GetSaveName() , "MouseExKeyParam" ,(int)m_MouseKey.m_Modifiers );
-			m_IniFile.WriteInt( GetSaveName() , "KeyboardModifers" ,(int)m_KbModifer );
+			m_IniFile.WriteInt( GetSaveName() , "KeyboardModifers" ,(int)m_KbModifier );
 		}
 
 		virtual public void Load() {
@@ -131,7 +131,7 @@ namespace ElmeVex.Actions
 			m_Key = (Keys)m_IniFile.ReadInt( GetSaveName() , "KeyboardKeyCmd" ,(int)m_Key );
 			m_MouseKey.m_Key = (CMouseKey.EKeys)m_IniFile.ReadInt( GetSaveName() , "MouseExKeyCmd" ,(int)m_MouseKey.m_Key );
 			m_MouseKey.m_Modifiers = (Keys)m_IniFile.ReadInt( GetSaveName() , "MouseExKeyParam" ,(int)m_MouseKey.m_Modifiers );
-			m_KbModifer = (Keys)m_IniFile.ReadInt( GetSaveName() , "KeyboardModifers" ,(int)m_KbModifer );
+			m_KbModifier = (Keys)m_IniFile.ReadInt( GetSaveName() , "KeyboardModifers" ,(int)m_KbModifier );
 		}
 
 		virtual public object Execute() {

@@ -13,7 +13,7 @@ namespace ElmeVex.Actions
 		public CTogglePIPAction()
 		{
 			m_Key = Keys.D;
-			m_KbModifer = Keys.Control;
+			m_KbModifier = Keys.Control;
 			m_ActionType = EActionType.Service;
         }
 

@@ -366,7 +366,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "Parallax+";
             m_Key = Keys.F11;
-            m_KbModifer = Keys.Shift;
+            m_KbModifier = Keys.Shift;
             m_ActionType = EActionType.ZoomLetterBox;
         }
         public override string GetSaveName()
@@ -406,7 +406,7 @@ namespace ElmeVex.Actions
         {
             m_RcKey = "Parallax-";
             m_Key = Keys.F12;
-            m_KbModifer = Keys.Shift;
+            m_KbModifier = Keys.Shift;
             m_ActionType = EActionType.ZoomLetterBox;
         }
         public override string GetSaveName()
