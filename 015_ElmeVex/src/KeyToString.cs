@@ -65,11 +65,11 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// Modifier bits in keyV are dropped, and only KbModifer supplies the prefixes. The
+        /// Modifier bits in keyV are dropped, and only KbModifier supplies the prefixes. The
         /// prefixes are built inside out, so Ctrl+Shift+A gives "Ctrl Shift A". Keys without a
         /// caption use the enum name.
         /// </summary>
-        static public string GetKeyboardKeyCaption(Keys keyV, Keys KbModifer)
+        static public string GetKeyboardKeyCaption(Keys keyV, Keys KbModifier)
         {
             // Lazy init with no locking. Two threads initialising at once would make Hashtable.Add
             // throw on a duplicate key.
@@ -77,9 +77,9 @@ namespace ElmeVex
             Keys key = keyV & Keys.KeyCode;
             string key_caption = (string)m_KeysCaption[key];
             if (string.IsNullOrEmpty(key_caption)) key_caption = key.ToString();
-            if ((KbModifer & Keys.Shift) != 0) key_caption = "Shift " + key_caption;
-            if ((KbModifer & Keys.Control) != 0) key_caption = "Ctrl " + key_caption;
-            if ((KbModifer & Keys.Alt) != 0) key_caption = "Alt " + key_caption;
+            if ((KbModifier & Keys.Shift) != 0) key_caption = "Shift " + key_caption;
+            if ((KbModifier & Keys.Control) != 0) key_caption = "Ctrl " + key_caption;
+            if ((KbModifier & Keys.Alt) != 0) key_caption = "Alt " + key_caption;
             return key_caption;
         }
     }
