@@ -278,7 +278,7 @@ namespace ElmeVex.Actions
                         // Splits the modifiers from the key code, because actions store them in
                         // separate fields and both must match exactly; Ctrl+X does not fire an
                         // action bound to plain X.
-                        Keys modifers = key & Keys.Modifiers;
+                        Keys modifiers = key & Keys.Modifiers;
 		        key = key & Keys.KeyCode;
 		        // Folds numeric-keypad digits onto the top-row digits, so NumPad5 becomes D5 and
 		        // both rows drive the same bindings.
@@ -296,7 +296,7 @@ namespace ElmeVex.Actions
                                         // its OSD key, the loop stops and the key goes on to the
                                         // generic pass.
                                         if (w.m_OSDKey != COSDManager.EKeys.None)
-				        if (w.m_Key == key && w.m_KbModifier == modifers)
+				        if (w.m_Key == key && w.m_KbModifier == modifiers)
 				        {
                                                 if (w.m_OSDKey != COSDManager.EKeys.None && UIApi.m_pOsdManager.Actions_IsNeedThisKey(w.m_OSDKey))
 					        {
@@ -315,7 +315,7 @@ namespace ElmeVex.Actions
                                 // The generic pass runs even when an OSD dialog is open but did
                                 // not claim the key; handled is set as soon as a binding matches,
                                 // whatever Execute returns.
-                                if (w.m_Key == key && w.m_KbModifier == modifers)
+                                if (w.m_Key == key && w.m_KbModifier == modifiers)
                                 {
                                         handled = true;
                                         UILog.Log("Execute action (key):" + w.GetSaveName());
@@ -325,8 +325,8 @@ namespace ElmeVex.Actions
 
                         // third - the keys of the UIC action list (Space: Pause, media keys), as the UIC window hands them on;
                         // not a default key no binding takes now: the user took it off in Bind keys
-                        if (m_DefaultKeys.Contains(key | modifers)) return false;
-                        handled = UIC.Actions.ActionsManager._m.TryExecuteByKeycode(bc.KeyConvertor.ToCPC(key | modifers), true, CPC.Engines.Main.IsAnyPlayback());
+                        if (m_DefaultKeys.Contains(key | modifiers)) return false;
+                        handled = UIC.Actions.ActionsManager._m.TryExecuteByKeycode(bc.KeyConvertor.ToCPC(key | modifiers), true, CPC.Engines.Main.IsAnyPlayback());
                         return handled;
 		}
                 return false;
@@ -600,11 +600,11 @@ namespace ElmeVex.Actions
                         {
                                 // Reads the live keyboard modifiers, so for example Ctrl+wheel can
                                 // be bound apart from a plain wheel turn.
-                                Keys modifers = Control.ModifierKeys & Keys.Modifiers;
+                                Keys modifiers = Control.ModifierKeys & Keys.Modifiers;
 
                                 foreach (CAction w in m_Actions)
                                 {
-                                        if (w.m_MouseKey.m_Key == m.m_Key && w.m_MouseKey.m_Modifiers == modifers)
+                                        if (w.m_MouseKey.m_Key == m.m_Key && w.m_MouseKey.m_Modifiers == modifiers)
                                         {
                                                 UILog.Log("Execute action (mouse):" + w.GetSaveName());
                                                 w.Execute();
