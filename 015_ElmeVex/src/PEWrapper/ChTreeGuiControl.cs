@@ -27,7 +27,7 @@ namespace ElmeVex.PEWrapper
 
         public ChannelTree m_SourceTree;
         /// <summary>The full tree while a filtered copy is shown (mask mode).</summary>
-        ChannelTree m_OrigenalSourceTree;
+        ChannelTree m_OriginalSourceTree;
         string m_Mask;
         ChannelListViewState m_BeginUpdateViewState;
         readonly List<Node> m_BeginUpdateNodes = new List<Node>();
@@ -63,7 +63,7 @@ namespace ElmeVex.PEWrapper
         /// <summary>Shows the tree (null: nothing); a mask in force is dropped.</summary>
         public void ApplyNewChannelTree(ChannelTree tree)
         {
-            m_OrigenalSourceTree = null;
+            m_OriginalSourceTree = null;
             m_Mask = null;
             m_SourceTree = tree;
             if (tree != null) UpdateStyle();
@@ -312,12 +312,12 @@ namespace ElmeVex.PEWrapper
         public Type GetListType()
         {
             if (m_SourceTree == null) return null;
-            return (m_OrigenalSourceTree ?? m_SourceTree).GetType();
+            return (m_OriginalSourceTree ?? m_SourceTree).GetType();
         }
 
         public bool IsMaskMode()
         {
-            return m_OrigenalSourceTree != null;
+            return m_OriginalSourceTree != null;
         }
 
         /// <summary>
@@ -328,25 +328,25 @@ namespace ElmeVex.PEWrapper
         {
             if (string.IsNullOrEmpty(s))
             {
-                if (m_OrigenalSourceTree != null)
+                if (m_OriginalSourceTree != null)
                 {
                     m_Mask = null;
-                    m_SourceTree = m_OrigenalSourceTree;
-                    m_OrigenalSourceTree = null;
+                    m_SourceTree = m_OriginalSourceTree;
+                    m_OriginalSourceTree = null;
                     TotalRecreate();
                 }
                 return;
             }
             if (m_SourceTree == null || m_Mask == s) return;
-            if (m_OrigenalSourceTree == null)
+            if (m_OriginalSourceTree == null)
             {
-                m_OrigenalSourceTree = m_SourceTree;
+                m_OriginalSourceTree = m_SourceTree;
                 m_SourceTree = new ChannelTree();
-                m_SourceTree.m_Parameters = m_OrigenalSourceTree.m_Parameters;
+                m_SourceTree.m_Parameters = m_OriginalSourceTree.m_Parameters;
             }
             m_Mask = s;
             Node strict = null;
-            m_SourceTree.CopyFrom(m_OrigenalSourceTree, 0, m_Mask, ref strict);
+            m_SourceTree.CopyFrom(m_OriginalSourceTree, 0, m_Mask, ref strict);
             TotalRecreate();
             ExpandAll();
             SelectedNodes = new ChannelNode[0];
