@@ -71,7 +71,7 @@ namespace ElmeVex
             return txt;
         }
 
-        public static RegionInfo m_OrigenalRegion;
+        public static RegionInfo m_OriginalRegion;
 
         public static bool bCommandLinePresent;
     }//class
