@@ -129,7 +129,7 @@ namespace ElmeVex
             // The classic OSDChannelCaptionForm (old engine) is out of the build: both modes use the OSD2 banner.
             OSD2ChannelCaptionWindow osd2wnd = new OSD2ChannelCaptionWindow();
             m_Form = new OldRenderingOSDForm(osd2wnd);
-            osd2wnd.SetOSD2BaseWindowOwnderForm(m_Form as OldRenderingOSDForm);
+            osd2wnd.SetOSD2BaseWindowOwnerForm(m_Form as OldRenderingOSDForm);
             return true;
         }
 

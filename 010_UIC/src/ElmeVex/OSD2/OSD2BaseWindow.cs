@@ -20,7 +20,7 @@ namespace ElmeVex.OSD2
         /// </summary>
         protected IOSD2BaseWindowOwnderForm m_OwnerForm = null;
 
-        public virtual void SetOSD2BaseWindowOwnderForm(IOSD2BaseWindowOwnderForm ownderForm)
+        public virtual void SetOSD2BaseWindowOwnerForm(IOSD2BaseWindowOwnderForm ownderForm)
         {
             m_OwnerForm = ownderForm;
         }
