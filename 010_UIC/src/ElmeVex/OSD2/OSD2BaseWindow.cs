@@ -20,9 +20,9 @@ namespace ElmeVex.OSD2
         /// </summary>
         protected IOSD2BaseWindowOwnderForm m_OwnerForm = null;
 
-        public virtual void SetOSD2BaseWindowOwnerForm(IOSD2BaseWindowOwnderForm ownderForm)
+        public virtual void SetOSD2BaseWindowOwnerForm(IOSD2BaseWindowOwnderForm ownerForm)
         {
-            m_OwnerForm = ownderForm;
+            m_OwnerForm = ownerForm;
         }
 
         /// <summary>
