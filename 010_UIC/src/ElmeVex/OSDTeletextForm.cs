@@ -126,7 +126,7 @@ namespace ElmeVex
             }
         }
 
-        void OnTetelextUpdatePageProc(int page, int subpage, int count)
+        void OnTeletextUpdatePageProc(int page, int subpage, int count)
         {
             if (m_TeletextRender.GetCurrentPageNumber() == page && m_TeletextRender.GetCurrentSubPageNumber() == subpage)
             {

@@ -75,7 +75,7 @@ namespace ElmeVex
 				return;
 			m_LastNumberOfUpdate = last + 1;
 			for (int i = 0; i < pages.Count; i++)
-				OnTetelextUpdatePageProc(pages[i], subpages[i], count);
+				OnTeletextUpdatePageProc(pages[i], subpages[i], count);
 		}
 
 		private void SetPage(int page, int subpage, bool try_subpage)
@@ -117,7 +117,7 @@ namespace ElmeVex
 			this.CountOfPages.Text = "";
 		}
 
-		void OnTetelextUpdatePageProc(int page, int subpage, int count)
+		void OnTeletextUpdatePageProc(int page, int subpage, int count)
 		{
 			// Only an update for the displayed page and subpage triggers a redraw. Other updates
 			// just refresh the status labels.
