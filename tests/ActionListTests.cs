@@ -22,7 +22,7 @@ namespace ElmeVex.Tests
 			public bool Actions_IsNeedThisKey(COSDManager.EKeys key) { return false; }
 			public bool Actions_ShowVolume(CAction act) { return true; }
 			public bool Actions_ShowTimeShift(CAction act) { return true; }
-			public bool Actions_ShowChanneList(CAction act) { return true; }
+			public bool Actions_ShowChannelList(CAction act) { return true; }
 			public bool Actions_ShowEqualizerPanel(CAction act) { return true; }
 			public bool Actions_ShowMainDialog(CAction act) { return true; }
 			public bool Actions_ShowZoom(CAction act) { return true; }

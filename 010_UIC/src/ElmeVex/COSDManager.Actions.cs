@@ -51,7 +51,7 @@ namespace ElmeVex
 
         public bool Actions_ShowVolume(CAction act) { osdVolume.Show(); return true; }
         public bool Actions_ShowTimeShift(CAction act) { osdTimeshift.Show(); return true; }
-        public bool Actions_ShowChanneList(CAction act) { osdChannelList.Show(); return true; }
+        public bool Actions_ShowChannelList(CAction act) { osdChannelList.Show(); return true; }
         public bool Actions_ShowZoom(CAction act) { osdZoom.Show(); return true; }
         public void Actions_Zoom(CAction act) { osdZoom.Show(); }
 

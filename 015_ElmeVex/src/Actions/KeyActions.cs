@@ -47,7 +47,7 @@ namespace ElmeVex.Actions
             switch (CMyOptions._m.UI.m_OkUsing)
             {
                 case EOKUsing.ChannelList:
-                    return UIApi.m_pOsdManager.Actions_ShowChanneList(this);
+                    return UIApi.m_pOsdManager.Actions_ShowChannelList(this);
                 case EOKUsing.Menu:
                     return UIApi.m_pOsdManager.Actions_ShowMainDialog(this);
             }

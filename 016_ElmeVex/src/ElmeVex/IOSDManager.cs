@@ -8,7 +8,7 @@ namespace ElmeVex
         bool Actions_IsNeedThisKey(COSDManager.EKeys key);
         bool Actions_ShowVolume(CAction act);
         bool Actions_ShowTimeShift(CAction act);
-        bool Actions_ShowChanneList(CAction act);
+        bool Actions_ShowChannelList(CAction act);
         bool Actions_ShowEqualizerPanel(CAction act);
         bool Actions_ShowMainDialog(CAction act);
         bool Actions_ShowZoom(CAction act);

@@ -303,7 +303,7 @@ namespace ElmeVex.Actions
             switch (CMyOptions._m.UI.m_OkUsing)
             {
                 case EOKUsing.ChannelList:
-                    prm.BoolResult = UIApi.m_pOsdManager.Actions_ShowChanneList(this);
+                    prm.BoolResult = UIApi.m_pOsdManager.Actions_ShowChannelList(this);
                     break;
                 case EOKUsing.Menu:
                     prm.BoolResult = UIApi.m_pOsdManager.Actions_ShowMainDialog(this);
@@ -474,7 +474,7 @@ namespace ElmeVex.Actions
         }
         public override object Execute(string cmd)
         {
-            return UIApi.m_pOsdManager.Actions_ShowChanneList(this);
+            return UIApi.m_pOsdManager.Actions_ShowChannelList(this);
         }
     }
 }
