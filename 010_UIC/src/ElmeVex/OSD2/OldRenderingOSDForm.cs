@@ -75,18 +75,18 @@ namespace ElmeVex.OSD2
         }
         protected override System.Drawing.Rectangle MeasureFormBounds()
         {
-            int nNewOSDWIndowWidth = 0;
-            int nNewOSDWIndowHeight = 0;
+            int nNewOSDWindowWidth = 0;
+            int nNewOSDWindowHeight = 0;
             Size szMax = GetMaxWindowSize();
             // Falls back to the maximum window size when the configured OSD size cannot be read or
             // scaling to the maximum is requested; the latter is always false here.
-            if (CommonWin32.MeldaTraExtAPI.OSD.GetOSDWindowSize(ref nNewOSDWIndowWidth, ref nNewOSDWIndowHeight) == false ||
+            if (CommonWin32.MeldaTraExtAPI.OSD.GetOSDWindowSize(ref nNewOSDWindowWidth, ref nNewOSDWindowHeight) == false ||
                 IsNeedScaleOSDtoMaxResolution())
             {
-                nNewOSDWIndowWidth = szMax.Width;
-                nNewOSDWIndowHeight = szMax.Height;
+                nNewOSDWindowWidth = szMax.Width;
+                nNewOSDWindowHeight = szMax.Height;
             }
-            Rectangle rcMax = _OSD2Window.MeasureFormBounds(new Size(nNewOSDWIndowWidth, nNewOSDWIndowHeight));
+            Rectangle rcMax = _OSD2Window.MeasureFormBounds(new Size(nNewOSDWindowWidth, nNewOSDWindowHeight));
 
             // The form is moved to the window's own position and the rectangle is returned for
             // sizing.
