@@ -151,7 +151,7 @@ namespace ElmeVex
             try { BaseOsdForm_Load2(); } catch { }
         }
 
-        protected virtual void BeforDrawOSD(Bitmap bmp) { }
+        protected virtual void BeforeDrawOSD(Bitmap bmp) { }
         protected virtual bool IsNeedScaleOSDtoMaxResolution() { return true; }
 
         void BaseOsdForm_DrawOSD(DrawOSDEventArgs e)
@@ -162,7 +162,7 @@ namespace ElmeVex
                 // to the native OSD in their own format; m_bShowedOK holds the last draw's result.
                 if (m_ID != IntPtr.Zero && COSDManager.manager.GetVideoWindow() != null && !COSDManager.manager.bMainWindowStyleChanging)
                 {
-                    BeforDrawOSD(e.Bitmap);
+                    BeforeDrawOSD(e.Bitmap);
                     System.Drawing.Imaging.BitmapData data = e.Bitmap.LockBits(new Rectangle(0, 0, e.Bitmap.Width, e.Bitmap.Height), ImageLockMode.ReadOnly, e.Bitmap.PixelFormat);
                     m_bShowedOK = MeldaTraExtAPI.OSD.Draw2(m_ID, data.Width, data.Height, data.Scan0, Left, Top, IsNeedScaleOSDtoMaxResolution());
                     e.Bitmap.UnlockBits(data);
