@@ -85,14 +85,14 @@ namespace ElmeVex.bc
             if (line != null && parts.Length == 5)
             {
                 Rectangle rect = new Rectangle(MyStrings.SafeToInt(parts[0]), MyStrings.SafeToInt(parts[1]), MyStrings.SafeToInt(parts[2]), MyStrings.SafeToInt(parts[3]));
-                bool sholdSetPosInBounds = false;
+                bool shouldSetPosInBounds = false;
                 // A saved spot that overlaps the full-screen video window is skipped and the form
                 // keeps its default place.
                 if (!MultiDisplay.IsConflictWithSecondScreen(rect))
                 {
-                    sholdSetPosInBounds = MultiDisplay.IsThisRectOnPresentDisplay(rect);
+                    shouldSetPosInBounds = MultiDisplay.IsThisRectOnPresentDisplay(rect);
                 }
-                if (sholdSetPosInBounds)
+                if (shouldSetPosInBounds)
                 {
                     if (form.FormBorderStyle == FormBorderStyle.Sizable || form.FormBorderStyle == FormBorderStyle.SizableToolWindow)
                     {
