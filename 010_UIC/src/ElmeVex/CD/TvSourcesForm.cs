@@ -66,7 +66,7 @@ namespace ElmeVex.CD
             AdvancedModeButton.Text = Loc.g.GetString("Advanced mode");
             toolTip1.SetToolTip(AdvancedModeButton, Loc.g.GetString("TvSourcesAdv2"));
             UpdateAdvancedModeButtonVisible();
-            // Paired with DettachDialog in the FormClosing handler.
+            // Paired with DetachDialog in the FormClosing handler.
             UicDialogsManager._m.AttachDialog(this);
             ((_RightPanel.ModelContext as TvSourcesSettingsDlgPanel)).OnAfterRecreatePanels += OnAfterRecreatePanels;
         }
@@ -278,7 +278,7 @@ namespace ElmeVex.CD
 
         void ProgDVBOptionsForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            UicDialogsManager._m.DettachDialog(this);
+            UicDialogsManager._m.DetachDialog(this);
         }
 
         void OkButton_Click(object sender, System.EventArgs e)

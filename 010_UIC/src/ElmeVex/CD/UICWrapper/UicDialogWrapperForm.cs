@@ -187,7 +187,7 @@ namespace ElmeVex.CD.UICWrapper
 
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
-			UicDialogsManager._m.DettachDialog(this);
+			UicDialogsManager._m.DetachDialog(this);
 			_Imps.PopupDoCloseOnwer2 -= Close;
 			_Host.BeforeDestroy();
 			if (_Window != null)

@@ -220,7 +220,7 @@ namespace ElmeVex.CD.UICWrapper
             // Duplicates are not checked, so attaching twice needs two detaches.
             _Stack.Add(d);
         }
-        public void DettachDialog(IBaseUicDialog d)
+        public void DetachDialog(IBaseUicDialog d)
         {
             // Removing a dialog that was never attached does nothing.
             _Stack.Remove(d);
