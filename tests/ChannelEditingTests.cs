@@ -156,7 +156,7 @@ namespace ElmeVex.Tests
 			if (UIC.PlatformDepended.API.Clipboard == null)
 				UIC.PlatformDepended.API.Clipboard = (UIC.PlatformDepended.IClipboard)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.WinFormsClipboard", true), true);
 			var props = NotModalFormManager._m.SingleChannelProperties;
-			props.ShowChannelProperies(null, Channel("World News"));
+			props.ShowChannelProperties(null, Channel("World News"));
 			props.OnChangeSelectedChannel(Channel("Sport Live"));
 			Form shown = Application.OpenForms.OfType<CD.UICWrapper.UicDialogWrapperForm>().Single();
 			props.OnChangeSelectedChannel(Channel("news 24"));

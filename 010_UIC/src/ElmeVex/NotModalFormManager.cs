@@ -58,7 +58,7 @@ namespace ElmeVex
         {
             var node = tree == null ? null : tree.GetSelectedNode();
             if (node == null || node.Type != global::ChList.Node.EType.CHANEL) return false;
-            _m.SingleChannelProperties.ShowChannelProperies(parent, node);
+            _m.SingleChannelProperties.ShowChannelProperties(parent, node);
             return true;
         }
     }

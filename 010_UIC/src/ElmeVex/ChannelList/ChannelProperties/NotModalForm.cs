@@ -51,7 +51,7 @@ namespace ElmeVex.ChannelProperties
 		}
 
 
-		public void ShowChannelProperies(Form parent, Node ch)
+		public void ShowChannelProperties(Form parent, Node ch)
 		{
 			m_ChannelForCreateForm = ch;
 			InvertShow(parent);
