@@ -29,7 +29,7 @@ namespace ElmeVex
         public static bool g_bCustomORSMode;
 
         internal Customizations.CustomPreset Preset = new Customizations.CustomPreset();
-        public ECusotmMode CusotmMode = ECusotmMode.Normal;
+        public ECusotmMode CustomMode = ECusotmMode.Normal;
         // null: the window keeps its own icon
         public Icon AppIcon;
 

@@ -82,7 +82,7 @@ namespace ElmeVex.Customizations
         public static void SortPositions(List<Providers.Provider> scanPoints)
         {
             // In NDI mode the priority file is ignored and the order is left as given.
-            if (Customization._m.CusotmMode != Customization.ECusotmMode.NDI)
+            if (Customization._m.CustomMode != Customization.ECusotmMode.NDI)
             {
                 PositionsPriority o = new PositionsPriority();
                 o.CustomSortPositions(scanPoints);
