@@ -16,7 +16,7 @@ namespace ElmeVex.MainFormParts
         /// again.
         /// </summary>
         internal const int DELAY_FOR_HIDE_CURSOR_S = 3;
-        internal int m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+        internal int m_HideMouseCounter = DELAY_FOR_HIDE_CURSOR_S;
 
         /// <summary>
         /// Tracks our own Show and Hide calls, because Cursor.Show and Cursor.Hide are counted and
@@ -33,7 +33,7 @@ namespace ElmeVex.MainFormParts
         //-------------------------
         private void ChTreeGuiControl_MouseWheel(object sender, EventArgs e)
         {
-            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+            m_HideMouseCounter = DELAY_FOR_HIDE_CURSOR_S;
         }
         //--------------------------------
         public void Hide()
@@ -48,7 +48,7 @@ namespace ElmeVex.MainFormParts
         public void Show2()
         {
             // Showing also restarts the idle countdown, so the cursor stays up for the full delay.
-            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+            m_HideMouseCounter = DELAY_FOR_HIDE_CURSOR_S;
             if (IsMouseCursorVisible == false)
             {
                 Cursor.Show();
@@ -58,14 +58,14 @@ namespace ElmeVex.MainFormParts
         //---------------------------
         public void ResetHideCounder()
         {
-            m_HideMouseCouner = DELAY_FOR_HIDE_CURSOR_S;
+            m_HideMouseCounter = DELAY_FOR_HIDE_CURSOR_S;
         }
         //-------------------------------
         public void OnHideTimer()
         {
             // Stops at zero so the counter never goes negative.
-            if (m_HideMouseCouner > 0)
-                m_HideMouseCouner--;
+            if (m_HideMouseCounter > 0)
+                m_HideMouseCounter--;
         }
         //-------------------------------
         public bool IsHideByCounter
@@ -73,7 +73,7 @@ namespace ElmeVex.MainFormParts
             get
             {
                 // True once the countdown reaches zero; the caller decides when to hide.
-                return m_HideMouseCouner <= 0;
+                return m_HideMouseCounter <= 0;
             }
         }
     }//end of class
