@@ -56,7 +56,7 @@ namespace ElmeVex.MainFormParts
             }
         }
         //---------------------------
-        public void ResetHideCounder()
+        public void ResetHideCounter()
         {
             m_HideMouseCounter = DELAY_FOR_HIDE_CURSOR_S;
         }
