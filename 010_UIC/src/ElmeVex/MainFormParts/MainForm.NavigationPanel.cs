@@ -54,12 +54,12 @@ namespace ElmeVex.MainFormParts
             };
             // These buttons share the toolbar's handler, which tells them apart by the Tag strings
             // set below; a tag must match what that handler expects.
-            m_MainForm.NavigationLastSectionButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
-            m_MainForm.NavigationNextSectionButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
-            m_MainForm.NavigationPrevSectionButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
-            m_MainForm.NavigationFirstSectionButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
-            m_MainForm.NavigationStopButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
-            m_MainForm.NavigationPauseButton.Click += m_MainForm._MainFormToolBar.TagButtomsClick;
+            m_MainForm.NavigationLastSectionButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
+            m_MainForm.NavigationNextSectionButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
+            m_MainForm.NavigationPrevSectionButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
+            m_MainForm.NavigationFirstSectionButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
+            m_MainForm.NavigationStopButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
+            m_MainForm.NavigationPauseButton.Click += m_MainForm._MainFormToolBar.TagButtonsClick;
             
             // Tags are action keys, not display text; the tooltips below carry the localized
             // captions.

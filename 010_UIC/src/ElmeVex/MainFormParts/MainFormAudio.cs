@@ -28,7 +28,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm = mf;
             // Mute goes through the toolbar's tag handler, which identifies the action by the
             // "Mute" tag set next.
-            m_MainForm.MuteButton.Click += new System.EventHandler(m_MainForm._MainFormToolBar.TagButtomsClick);
+            m_MainForm.MuteButton.Click += new System.EventHandler(m_MainForm._MainFormToolBar.TagButtonsClick);
             m_MainForm.MuteButton.Tag = "Mute";
 
             CpcEnginesOptions.AudioLevelChanged += OnMuteBitmapUpdateProc;

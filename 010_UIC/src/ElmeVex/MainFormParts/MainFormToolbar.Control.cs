@@ -61,8 +61,8 @@ namespace ElmeVex.MainFormParts
             
             m_MainForm.ToolButtonFind.Click += ShowFindChannelDialog;
             m_MainForm.ToolButtonOptions.Click += delegate(object o, EventArgs e) { Menu.SettingsMenu.OptionsMenuHotKeyAction.ShowOptionsDialog(EOptionsPages.OptPage_GENERAL); };
-            m_MainForm.ToolButtonScreenShot.Click += TagButtomsClick;
-            m_MainForm.ToolButtonFullScreen.Click += TagButtomsClick;
+            m_MainForm.ToolButtonScreenShot.Click += TagButtonsClick;
+            m_MainForm.ToolButtonFullScreen.Click += TagButtonsClick;
             m_MainForm.ToolButtonVod.Click += VodToolButton_Click;
             m_MainForm.ToolButtonEpg.Click += ToolButtonEpg_Click;
             m_MainForm.ToolButtonScheduler.Click += schedulerToolStripMenuItem_Click;
@@ -70,13 +70,13 @@ namespace ElmeVex.MainFormParts
             m_MainForm.ToolButtonOpenFile.Click += delegate(object o, EventArgs e) { ElmeVex.Menu.FileMenu.DoOpenFile(); };
             // Split buttons raise ButtonClick for the main part, so the drop-down arrow does not
             // also run the tag action.
-            m_MainForm.ToolButtonNexhChannel.ButtonClick += TagButtomsClick;
-            m_MainForm.ToolButtonWindowed.Click += TagButtomsClick;
-            m_MainForm.ToolButton3D.Click += TagButtomsClick;
-            m_MainForm.ToolButtonPip.Click += TagButtomsClick;
+            m_MainForm.ToolButtonNexhChannel.ButtonClick += TagButtonsClick;
+            m_MainForm.ToolButtonWindowed.Click += TagButtonsClick;
+            m_MainForm.ToolButton3D.Click += TagButtonsClick;
+            m_MainForm.ToolButtonPip.Click += TagButtonsClick;
             m_MainForm.ToolButtonSubtitle.Click += SubtitlesToolbarClick;
-            m_MainForm.ToolButtonRecord.Click += TagButtomsClick;
-            m_MainForm.ToolButtonPrevChannel.ButtonClick += TagButtomsClick;
+            m_MainForm.ToolButtonRecord.Click += TagButtonsClick;
+            m_MainForm.ToolButtonPrevChannel.ButtonClick += TagButtonsClick;
             m_MainForm.ToolButtonMosaic.Click += MosaicToolButton_Click;
             m_MainForm.ToolButtonDiseq.Click += ToolButtonDiseq_Click;
             m_MainForm.ToolButtonSubChannels.ButtonClick += ToolButtonSubChannels_ButtonClick;
@@ -85,7 +85,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm.ToolButtonNexhChannel.DropDownOpening += ToolButtonNexhChannel_DropDownOpening;
 
 
-            // Tooltips and tags are set after subscribing; TagButtomsClick reads the Tag at click
+            // Tooltips and tags are set after subscribing; TagButtonsClick reads the Tag at click
             // time, so the order only matters before the first click.
             SetToolTips();
             SetActionsTags();
@@ -127,7 +127,7 @@ namespace ElmeVex.MainFormParts
         
         /// <summary>
         /// These tags are action aliases passed to ActionsManager.ExecuteByAlias by
-        /// TagButtomsClick; a button without a tag here gets a null alias.
+        /// TagButtonsClick; a button without a tag here gets a null alias.
         /// </summary>
         private void SetActionsTags()
         {
@@ -290,7 +290,7 @@ namespace ElmeVex.MainFormParts
         /// Runs the action named by the sender's Tag. Handles both Button and ToolStripItem
         /// senders; any other sender runs with an empty alias.
         /// </summary>
-        internal void TagButtomsClick(object sender, EventArgs e)
+        internal void TagButtonsClick(object sender, EventArgs e)
         {
             string strTag = "";
             if ( sender is System.Windows.Forms.Button ) strTag = (string)((System.Windows.Forms.Button)sender).Tag;
