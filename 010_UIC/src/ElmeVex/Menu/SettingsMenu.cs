@@ -44,7 +44,7 @@ namespace ElmeVex.Menu
 
 			Channel currentChannel		= BaseEngine.CurrentGraph.GetCurrentChannel();
 			DeviceID currentDeviceID	= ChList.InfoFunctions.GetCurrentDeviceOrDeviceFromCurrentList(currentChannel);
-			Provider currentPrivider	= ProvidersManager._m.FindProviderForDeviceID(currentDeviceID);
+			Provider currentProvider	= ProvidersManager._m.FindProviderForDeviceID(currentDeviceID);
 
 			foreach (ProviderType pt in providersForDeviceOptions)
 			{
