@@ -17,7 +17,7 @@ namespace ElmeVex
 {
   public class OSDNewChannelListForm : BaseOsdForm
   {
-    Random m_RadomForDesign = null;
+    Random m_RandomForDesign = null;
     
     private DaldeRix.Skins.OSDChannelListView ChannelListView;
     private ImageList ChannelTreeImageList;
@@ -81,7 +81,7 @@ namespace ElmeVex
       if ( m_bForDesign == true )
       {
         ChannelListView.VirtualSize = 10;
-        m_RadomForDesign = new Random();
+        m_RandomForDesign = new Random();
       }
 
       m_LastNumberEnter = System.DateTime.MaxValue;
@@ -104,7 +104,7 @@ namespace ElmeVex
           ci.Logo = null;
           ci.Type = ( e.Index % 6 ) + 1;
           ci.Description = "description ...";
-          ci.EpgState = ( m_RadomForDesign.Next( 0, 1 ) == 0 ? m_RadomForDesign.Next( 0, 100 ) : - 1 );
+          ci.EpgState = ( m_RandomForDesign.Next( 0, 1 ) == 0 ? m_RandomForDesign.Next( 0, 100 ) : - 1 );
 
           e.Node = new ChannelNode( ci );
 
