@@ -177,26 +177,26 @@ namespace ElmeVex
 
         if (m_Subtitles != null)
         {
-          int SubititlesCount = 0;
+          int SubtitlesCount = 0;
           for (int i = 0; i < m_Subtitles.Count; i++)
           {
             {
               //Subtitle string and reg in tag common index for language
-              int Index = SubititlesCount;
+              int Index = SubtitlesCount;
               string Language = m_Subtitles[i].Text;
               // Inserting at the running count keeps the tracks ahead of the fixed separator,
               // disable and return nodes. For example, with three tracks, nodes 0–2 are tracks and
               // node 3 is the first separator.
-              MainSubtitlesMenuNode.Nodes.Insert(SubititlesCount, new MenuNode(Language));
-              MainSubtitlesMenuNode.Nodes[Index].Tag = SubititlesCount;
+              MainSubtitlesMenuNode.Nodes.Insert(SubtitlesCount, new MenuNode(Language));
+              MainSubtitlesMenuNode.Nodes[Index].Tag = SubtitlesCount;
               MainSubtitlesMenuNode.Nodes[Index].IsChecked = (i == current);
               // Only the first eight tracks get digits 1–8, because 9 and 0 belong to the fixed
               // nodes. A ninth track gets -1.
-              MainSubtitlesMenuNode.Nodes[Index].Digit = (SubititlesCount + 1) <= 8 ? (SubititlesCount + 1) : -1;
+              MainSubtitlesMenuNode.Nodes[Index].Digit = (SubtitlesCount + 1) <= 8 ? (SubtitlesCount + 1) : -1;
               MainSubtitlesMenuNode.Nodes[Index].Click += SubtitleMenuNodes_Click;
-              SubititlesCount++;
+              SubtitlesCount++;
             }
-            MainSubtitlesMenuNode.IsDisabled = SubititlesCount == 0;
+            MainSubtitlesMenuNode.IsDisabled = SubtitlesCount == 0;
           }
           m_bSubtitlesInited = true;
         }
