@@ -195,7 +195,7 @@ namespace ElmeVex.UiEpg
 		/// <summary>
 		/// Unlike Save, this also writes the ini file to disk.
 		/// </summary>
-		public static void SaveRenderSettins(BaseEpgRender EpgRender)
+		public static void SaveRenderSettings(BaseEpgRender EpgRender)
 		{
 			if (null != EpgRender)
 			{
