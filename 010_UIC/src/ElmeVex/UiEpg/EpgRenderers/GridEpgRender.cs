@@ -373,7 +373,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 		public override void SetDefaultLanguageID(LanguageID id)
         {
 			base.SetDefaultLanguageID(id);
-			GridPanel.RefreshAfterLaguageChanged(id);
+			GridPanel.RefreshAfterLanguageChanged(id);
 			
 			// The RTL check is given a default LanguageID, not m_DefaultLanguageID.
 			LanguageID lid = new LanguageID();

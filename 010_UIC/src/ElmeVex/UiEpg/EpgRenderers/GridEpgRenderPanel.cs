@@ -172,7 +172,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 			Invalidate();
 		}
 
-		public void RefreshAfterLaguageChanged(LanguageID id)
+		public void RefreshAfterLanguageChanged(LanguageID id)
 		{
 			m_Language = id;
 			Invalidate();
