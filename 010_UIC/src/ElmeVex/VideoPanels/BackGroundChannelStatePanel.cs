@@ -115,7 +115,7 @@ namespace ElmeVex.VideoPanels
 			var wnd = AppWindowsManager.CurrentWindow;
 			
 			var list = new UicMenuItemList(wnd);
-			list.AddSubList(CPC.Loc.g.GetString("Ratio"), CreatoratioWithSwitch() );
+			list.AddSubList(CPC.Loc.g.GetString("Ratio"), CreateRatioWithSwitch() );
 			list.AddSubList(CPC.Loc.g.GetString("Options_Audio"), CreateAudioList() );
 
             return list;
@@ -131,7 +131,7 @@ namespace ElmeVex.VideoPanels
 		}
 
 
-		private UicMenuItemList CreatoratioWithSwitch()
+		private UicMenuItemList CreateRatioWithSwitch()
 		{
 			var list = new UicMenuItemList(AppWindowsManager.CurrentWindow);
 			var unknow = BaseTypes.Ratio.Unknow();
