@@ -134,18 +134,18 @@ namespace ElmeVex.VideoPanels
 		private UicMenuItemList CreateRatioWithSwitch()
 		{
 			var list = new UicMenuItemList(AppWindowsManager.CurrentWindow);
-			var unknow = BaseTypes.Ratio.Unknow();
+			var unknown = BaseTypes.Ratio.Unknow();
 			var channel = GetChannel();
-			var currChannelRatio = (channel != null ? channel.m_Ratio : unknow);
+			var currChannelRatio = (channel != null ? channel.m_Ratio : unknown);
 			foreach (var r in Tools.RatioExtension.ListForUI)
 			{
 				var title = r.ToLocSting();
 				// The Unknow entry is the automatic choice. When an automatic ratio is known, it
 				// is shown in brackets after the title.
-				if (r.Value == unknow.Value)
+				if (r.Value == unknown.Value)
 				{
 					var auto = CPC.Engines.Main.CurrentGraph_GetAutoRatio();
-					if (auto.Value != unknow.Value)
+					if (auto.Value != unknown.Value)
 						title += string.Format(" [{0}]", auto.ToLocSting());
 				}
 				list.Add(new UicMenuItem(list.OwnerAppWindow, title, OnRatioClick, r));
