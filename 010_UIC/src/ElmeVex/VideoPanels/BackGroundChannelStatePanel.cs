@@ -267,9 +267,9 @@ namespace ElmeVex.VideoPanels
 			}
 		}
 		//-------------------------------------------------------------------------
-		public void SetFocus(bool in_foucs)
+		public void SetFocus(bool in_focus)
 		{
-			MainCaption.BackColor = in_foucs ? PanelsSkinParams.SelectedBackColor : PanelsSkinParams.BackColor;
+			MainCaption.BackColor = in_focus ? PanelsSkinParams.SelectedBackColor : PanelsSkinParams.BackColor;
 		}
 		//-------------------------------------------------------------------------
 		public bool IsFocused()
