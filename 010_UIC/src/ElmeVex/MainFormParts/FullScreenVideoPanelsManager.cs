@@ -28,7 +28,7 @@ namespace ElmeVex.MainFormParts
             m_MainForm = mainForm;
             // Registers itself as the one global owner for black panel clicks; a later instance
             // replaces this one.
-            BlackPanelHelper.g_BlackPanelClickkOwner = this;
+            BlackPanelHelper.g_BlackPanelClickOwner = this;
         }
 
         internal void OnTimer()

@@ -18,7 +18,7 @@ namespace ElmeVex.VideoPanels
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            var o = BlackPanelHelper.g_BlackPanelClickkOwner;
+            var o = BlackPanelHelper.g_BlackPanelClickOwner;
             if (o != null)
                 o.IBlackPanelClickOwner_OnMouseMove();
         }
@@ -26,7 +26,7 @@ namespace ElmeVex.VideoPanels
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            var o = BlackPanelHelper.g_BlackPanelClickkOwner;
+            var o = BlackPanelHelper.g_BlackPanelClickOwner;
             if (o != null && e.Button == MouseButtons.Left && o.IBlackPanelClickOwner_IsAnyPanelVisible())
                 o.IBlackPanelClickOwner_HideChannelList();
         }
@@ -35,6 +35,6 @@ namespace ElmeVex.VideoPanels
     public static class BlackPanelHelper
     {
         /// <summary>The full-screen panels manager of the main form.</summary>
-        public static BlackPanel.IBlackPanelClickOwner g_BlackPanelClickkOwner;
+        public static BlackPanel.IBlackPanelClickOwner g_BlackPanelClickOwner;
     }
 }
