@@ -272,7 +272,7 @@ namespace ElmeVex
         }
 
         /// <summary>Re-reads the options after the options dialog was closed.</summary>
-        public void AplayAudioVideoSettings(object sender, FormClosedEventArgs e)
+        public void ApplyAudioVideoSettings(object sender, FormClosedEventArgs e)
         {
             _MainFormToolBar?.OnApplyEngineSettings();
             m_MFConfig.ApplyPanels();

@@ -186,7 +186,7 @@ namespace ElmeVex.Menu
 				{
 					// Audio and video settings are applied when the dialog closes, before any
 					// restart request is acted on.
-					pdof.FormClosed += MainForm._m.AplayAudioVideoSettings;
+					pdof.FormClosed += MainForm._m.ApplyAudioVideoSettings;
 					pdof.ShowDialog(UIApi._m.ActionList_GetDialogParent());
 
 					// The restart runs inside the using block, so the form is disposed only
