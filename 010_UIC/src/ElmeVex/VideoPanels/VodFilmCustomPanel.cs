@@ -466,17 +466,17 @@ namespace ElmeVex.VideoPanels
             var wi = (double)Image.Width;
             var he = (double)Image.Height;
 
-            var heii = (double)img_rect.Height;
+            var fit_height = (double)img_rect.Height;
             // The image is fitted inside the slot keeping its aspect ratio. For example, 200x100
             // into 150x90 gives width 180 > 150, so the result is 150x75.
-            var wiii = img_rect.Height * wi / he;
-            if (wiii > img_rect.Width)
+            var fit_width = img_rect.Height * wi / he;
+            if (fit_width > img_rect.Width)
             {
-                wiii = img_rect.Width;
-                heii = img_rect.Width * he / wi;
+                fit_width = img_rect.Width;
+                fit_height = img_rect.Width * he / wi;
             }
-            var deltw = (int)((img_rect.Width - wiii) / 2);
-            var deltt = (int)((img_rect.Height - heii) / 2);
+            var deltw = (int)((img_rect.Width - fit_width) / 2);
+            var deltt = (int)((img_rect.Height - fit_height) / 2);
             // The leftover space is split by a truncated half, so an odd remainder makes the logo
             // 1 px larger. In the example above, 90 - 2*7 = 76 high.
             var logo_rect = Rectangle.FromLTRB(img_rect.Left + deltw, img_rect.Top + deltt, img_rect.Right - deltw, img_rect.Bottom - deltt);
