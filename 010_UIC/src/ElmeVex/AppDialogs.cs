@@ -66,10 +66,10 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// With skipSkinedForts the main form is dropped too if it is a SkinForm, since no
+        /// With skipSkinnedForms the main form is dropped too if it is a SkinForm, since no
         /// exception is made for it here.
         /// </summary>
-        public static List<Form> GetNotOsdForms(bool skipSkinedForts)
+        public static List<Form> GetNotOsdForms(bool skipSkinnedForms)
         {
             List<Form> dialogs = new List<Form>();
             foreach (Form f in Application.OpenForms)
@@ -78,7 +78,7 @@ namespace ElmeVex
                 {
                     continue;
                 }
-                if (skipSkinedForts)
+                if (skipSkinnedForms)
                 {
                     if (f is SkinForm)
                     {
