@@ -16,7 +16,7 @@ namespace ElmeVex.Improvers
         internal static int IMG_WITH_DELTA = 3;
 
         public Color ProgDVBMenuColor;
-        public Color SpliterColor;
+        public Color SplitterColor;
 
         public override void UpdateAfterLoadSkin(MainForm mainForm)
         {
@@ -29,7 +29,7 @@ namespace ElmeVex.Improvers
             // colour assignments below read them.
             Color[] colors = ProgSharedRes.WFBackgroudManager.CreateGradientBackgroundColor(0xff); 
             ProgDVBMenuColor = colors[1];
-            SpliterColor = colors[0];
+            SplitterColor = colors[0];
             
             // The base class runs before the overrides below, so any colours it sets for these
             // controls are replaced here.
@@ -89,7 +89,7 @@ namespace ElmeVex.Improvers
             mainForm.m_ExtControlsPanel.m_ChannelListsNavigator.CurrentListLabel.BorderStyle = BorderStyle.None;
 
             // Splitter
-            mainForm.skinSpliter1.BackColor = SpliterColor;
+            mainForm.skinSpliter1.BackColor = SplitterColor;
             // Sets the navigator's resting colour straight away, because the hover and leave
             // handlers below only run once the mouse has moved over it.
             M_ChannelListsNavigator_MouseLeave(null, null);
@@ -108,7 +108,7 @@ namespace ElmeVex.Improvers
 
         private void M_ChannelListsNavigator_MouseLeave(object sender, System.EventArgs e)
         {
-            MainForm._m.m_ExtControlsPanel.m_ChannelListsNavigator.BackColor = this.SpliterColor;
+            MainForm._m.m_ExtControlsPanel.m_ChannelListsNavigator.BackColor = this.SplitterColor;
         }
 
         private void M_ChannelListsNavigator_MouseHover(object sender, System.EventArgs e)
