@@ -99,9 +99,7 @@ namespace ElmeVex.YouTube
 
 		private bool DoLink(string url)
 		{
-			bool is_stoped = IsAlive();
-
-			if (is_stoped)
+			if (IsAlive())
 				Stop();
 
 		  	m_Url = "http://gdata.youtube.com/feeds/"+url;
