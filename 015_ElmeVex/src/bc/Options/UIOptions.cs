@@ -15,7 +15,7 @@ namespace ElmeVex.bc.Options
     {
         private NetIniFile m_ini;
 
-        public bool m_bСyclicMoving;
+        public bool m_bCyclicMoving;
         public bool m_bAnimation;
         public bool m_bRightMenu;
         public bool m_bSearchChannelsOnlyByNumber;
@@ -204,7 +204,7 @@ namespace ElmeVex.bc.Options
             // SingleClickSelect is applied before ShowHints, so its tooltip side effect uses the
             // old hints state.
             m_bSingleClickChannelSelect = m_ini.ReadBool("Options", "SingleClickSelect", m_bSingleClickChannelSelect);
-            m_bСyclicMoving = m_ini.ReadBool("Options", "CyclicMoving", m_bСyclicMoving);
+            m_bCyclicMoving = m_ini.ReadBool("Options", "CyclicMoving", m_bCyclicMoving);
             m_bAnimation = m_ini.ReadBool("Options", "Animation", m_bAnimation);
             m_bRightMenu = m_ini.ReadBool("Options", "RightMenu", m_bRightMenu);
             m_ScaleDirect = m_ini.ReadInt("Options", "Scale2", m_ScaleDirect);
@@ -249,7 +249,7 @@ namespace ElmeVex.bc.Options
         public void Save(NetIniFile ini)
         {
             m_ini.WriteBool("Options", "SingleClickSelect", m_bSingleClickChannelSelect);
-            m_ini.WriteBool("Options", "CyclicMoving", m_bСyclicMoving);
+            m_ini.WriteBool("Options", "CyclicMoving", m_bCyclicMoving);
             m_ini.WriteBool("Options", "Animation", m_bAnimation);
             m_ini.WriteBool("Options", "RightMenu", m_bRightMenu);
             m_ini.WriteInt("Options", "Scale2", m_ScaleDirect);
@@ -282,7 +282,7 @@ namespace ElmeVex.bc.Options
         public void SetDefault()
         {
             m_bSingleClickChannelSelect = true;
-            m_bСyclicMoving = true;
+            m_bCyclicMoving = true;
             m_bAnimation = true;
             m_bRightMenu = false;
 
