@@ -104,7 +104,7 @@ namespace ElmeVex
             m_NitMode = CPC.Scanner.ENitMode.UseOnlyNitInSpecialCase;
             m_Snapshot.SetDefault();
         }
-        public void Applay()
+        public void Apply()
         {
         }
         static string m_MeldaTraDataPath = "";
