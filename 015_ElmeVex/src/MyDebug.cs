@@ -30,7 +30,7 @@ namespace ElmeVex
         {
             return CMyOptions.ProgDVB_Ini.ReadBool("Debug", "EnableLogs", false);
         }
-        public static string GetLogsDirectoryPathAndRemeveOld(string fname)
+        public static string GetLogsDirectoryPathAndRemoveOld(string fname)
         {
             // The path is resolved once and cached, so the old file named by fname is deleted only
             // on the first call in the process.
@@ -59,7 +59,7 @@ namespace ElmeVex
         {
             // Passing an empty name means the delete step targets the folder path plus a trailing
             // backslash, which File.Exists reports as missing.
-            return NoPCL.API.Owner.Folder_FromPath(GetLogsDirectoryPathAndRemeveOld(""));
+            return NoPCL.API.Owner.Folder_FromPath(GetLogsDirectoryPathAndRemoveOld(""));
         }
         public static bool IsRecoveryEnabled()
         {

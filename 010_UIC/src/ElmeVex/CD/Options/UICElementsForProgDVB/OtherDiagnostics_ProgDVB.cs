@@ -17,9 +17,9 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             // A null or empty path gives an error beep. Exceptions from Process.Start are
             // swallowed, so a failed open gives no feedback.
-            if (!string.IsNullOrEmpty(MyDebug.GetLogsDirectoryPathAndRemeveOld("")))
+            if (!string.IsNullOrEmpty(MyDebug.GetLogsDirectoryPathAndRemoveOld("")))
             {
-                try { System.Diagnostics.Process.Start(MyDebug.GetLogsDirectoryPathAndRemeveOld("")); } catch { }
+                try { System.Diagnostics.Process.Start(MyDebug.GetLogsDirectoryPathAndRemoveOld("")); } catch { }
             }
             else
             {
