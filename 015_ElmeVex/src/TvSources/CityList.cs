@@ -59,7 +59,7 @@ namespace ElmeVex.TvSources
         /// Lists countries once each, in file order, and selects the one that matches ignoring
         /// case; without a match the first entry is selected.
         /// </summary>
-        public void GetCountres(ComboBox cb, string country)
+        public void GetCountries(ComboBox cb, string country)
         {
             cb.Items.Clear();
             int find = 0;
