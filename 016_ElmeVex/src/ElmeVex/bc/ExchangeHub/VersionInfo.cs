@@ -86,7 +86,7 @@ namespace ElmeVex.bc.ExchangeHub
         }
 
         /// <summary>-1, 0 or 1.</summary>
-        public int ComapareTo(VersionInfo v)
+        public int CompareTo(VersionInfo v)
         {
             return this > v ? 1 : this < v ? -1 : 0;
         }

@@ -67,7 +67,7 @@ namespace ProgXTV.Code.Customization.Bridadex
             {
                 ElmeVex.bc.ExchangeHub.VersionInfo nix = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
                 ElmeVex.bc.ExchangeHub.VersionInfo onsite = new ElmeVex.bc.ExchangeHub.VersionInfo(g_LastVersion.LastVersionOnSite);
-                if (!(nix.ComapareTo(onsite) < 0))
+                if (!(nix.CompareTo(onsite) < 0))
                 {
                     // уже были версии которые пользователь проигнорировал или отложил принятие решения
                     // поэтому не будем показывать эту версию
