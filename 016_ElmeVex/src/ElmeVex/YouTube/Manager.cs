@@ -11,7 +11,7 @@ namespace ElmeVex.YouTube
 
 	public class Manager
 	{
-		static int ITEMS_PER_RERQUEST = 25;
+		static int ITEMS_PER_REQUEST = 25;
 		static int TOTAL_MAX_ITEMS = 200;
 
 		public delegate void ReceiveListEventHandler(object sender, bool is_first_part, List<Item> list);
@@ -139,11 +139,11 @@ namespace ElmeVex.YouTube
 
 			bool is_first_part = true;
 			// start-index is 1-based: n = 1, 26, …, 176 gives 8 pages of 25, up to 200 items.
-			for(int n = 1; n <= TOTAL_MAX_ITEMS; n+=ITEMS_PER_RERQUEST)
+			for(int n = 1; n <= TOTAL_MAX_ITEMS; n+=ITEMS_PER_REQUEST)
 			{ 
 				// m_Url holds a {0} slot for paging; for n=26 it gets
 				// "max-results=25&start-index=26".
-				string page_url = string.Format(m_Url, string.Format("max-results={0}&start-index={1}", ITEMS_PER_RERQUEST, n));
+				string page_url = string.Format(m_Url, string.Format("max-results={0}&start-index={1}", ITEMS_PER_REQUEST, n));
 
 				if ( IsTerminated() )
 					break;
