@@ -23,7 +23,7 @@ namespace ElmeVex.YouTube
 
 		List<Item> m_Result = new List<Item>();
 		AutoResetEvent m_LockEventInvoked = new AutoResetEvent(true);
-		ManualResetEvent m_evTermitate = new ManualResetEvent(false);
+		ManualResetEvent m_evTerminate = new ManualResetEvent(false);
 		ManualResetEvent m_evDownloaded = new ManualResetEvent(false);
 		
 		string m_RootPath = "";
@@ -86,7 +86,7 @@ namespace ElmeVex.YouTube
 				// termination is set; later calls then see IsTerminated and skip.
 				m_LockEventInvoked.WaitOne();
 
-				m_evTermitate.Set();
+				m_evTerminate.Set();
 				m_LockEventInvoked.Set();
 				
 				if (m_hThread.IsAlive)
@@ -104,7 +104,7 @@ namespace ElmeVex.YouTube
 
 		  	m_Url = "http://gdata.youtube.com/feeds/"+url;
 			// Must follow Stop, which sets this event.
-			m_evTermitate.Reset();
+			m_evTerminate.Reset();
 			m_hThread = new Thread(UpdaterThread);
 			m_hThread.Priority = ThreadPriority.Normal;
 			m_hThread.Name = "YouTube";
@@ -321,7 +321,7 @@ namespace ElmeVex.YouTube
 				web_cl.Proxy = ProxySettings.Get();
 				web_cl.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(downloadFileDone); 
 				web_cl.DownloadFileAsync(new Uri(url), dest_file);
-				WaitHandle[] evs = {m_evTermitate, m_evDownloaded};
+				WaitHandle[] evs = {m_evTerminate, m_evDownloaded};
 				// Index 0 is termination and index 1 is completion, so termination and the 30 s
 				// timeout return false. DownloadFileCompleted is raised on errors too, so a true
 				// result only means the call ended.
@@ -388,7 +388,7 @@ namespace ElmeVex.YouTube
 		bool IsTerminated()
 		{
 			// A zero-timeout poll; it never blocks.
-			return m_evTermitate.WaitOne(TimeSpan.FromMilliseconds(0), false);
+			return m_evTerminate.WaitOne(TimeSpan.FromMilliseconds(0), false);
 		}
 
 #endregion //event processing
