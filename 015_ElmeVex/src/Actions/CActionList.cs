@@ -125,7 +125,7 @@ namespace ElmeVex.Actions
                 m_Actions.Add(new CStopRecordAction());
                 m_Actions.Add(new CCancelRecordAction());
                 
-                m_Actions.Add(new СSubtitleAction());
+                m_Actions.Add(new CSubtitleAction());
                 m_Actions.Add(new CSubtitleOnOffAction());
                 m_Actions.Add(new СChangeAudioStreamAction());
 

@@ -188,9 +188,9 @@ namespace ElmeVex.Actions
     /// Steps through the channel's streams as a cycle: off, first, second, and so on, then off
     /// again.
     /// </summary>
-    class СSubtitleAction : CAction
+    class CSubtitleAction : CAction
     {
-        public СSubtitleAction()
+        public CSubtitleAction()
             : base()
         {
             m_RcKey = "Subtitles";
