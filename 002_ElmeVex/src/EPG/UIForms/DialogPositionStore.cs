@@ -133,7 +133,7 @@ namespace EPG.UIForms
         }
         else
         {
-          c = c*10 + (int)(ch - '0');
+          c = c*10 + (ch - '0');
         }
       }
       return c*k;
