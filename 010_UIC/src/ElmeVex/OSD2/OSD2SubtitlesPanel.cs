@@ -172,7 +172,7 @@ namespace ElmeVex.OSD2
                     // Box width follows the requested chars per line, not the longest line.
                     float charWidth = gr.MeasureString("WWWWW", f).Width * _CharsPerLine / 5f;
 
-                    int lineHeight = f.Height + (int)(1);
+                    int lineHeight = f.Height + 1;
 
                     float top, left;
                     if (!drawMode)
