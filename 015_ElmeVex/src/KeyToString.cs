@@ -15,8 +15,8 @@ namespace ElmeVex
             m_KeysCaption.Add(Keys.None, " ");
 
             // 48 to 57 are the top-row digit keys (D0 to D9). 96 to 105 are NumPad0 to NumPad9.
-            for (int i = 0; i < 10; i++) m_KeysCaption.Add((Keys)((int)48 + i), i.ToString());
-            for (int i = 0; i < 10; i++) m_KeysCaption.Add((Keys)((int)96 + i), "Num " + i.ToString());
+            for (int i = 0; i < 10; i++) m_KeysCaption.Add(Keys.D0 + i, i.ToString());
+            for (int i = 0; i < 10; i++) m_KeysCaption.Add(Keys.NumPad0 + i, "Num " + i.ToString());
 
             m_KeysCaption.Add(Keys.Back, "Backspace");
             m_KeysCaption.Add(Keys.Escape, "ESC");
