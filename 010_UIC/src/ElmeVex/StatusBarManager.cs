@@ -292,7 +292,7 @@ namespace ElmeVex
 				StatusBar_Quality.Text = lev.ToString() + "%";
 
 				// A negative level or buffering value means it is unknown, so the bar drops to 0.
-				int vaLev = si.m_LevelOrBufferingPercent >= 0 ? (int)si.LevelOrQuality : 0 ;
+				int vaLev = si.m_LevelOrBufferingPercent >= 0 ? si.LevelOrQuality : 0 ;
 
 				StatusBar_Level.Value = vaLev;
 				
