@@ -77,9 +77,9 @@ namespace ElmeVex.Improvers
         {
             // Each call multiplies the current image size by k, so calling this twice on the same
             // button scales the image twice.
-            if (b.Image != null) b.Image = (Image)LoadAndResizeBitmap((Bitmap)b.Image, k);
-            if (b.CheckedImage != null) b.CheckedImage = (Image)LoadAndResizeBitmap((Bitmap)b.CheckedImage, k);
-            if (b.UncheckedImage != null) b.UncheckedImage = (Image)LoadAndResizeBitmap((Bitmap)b.UncheckedImage, k);
+            if (b.Image != null) b.Image = LoadAndResizeBitmap((Bitmap)b.Image, k);
+            if (b.CheckedImage != null) b.CheckedImage = LoadAndResizeBitmap((Bitmap)b.CheckedImage, k);
+            if (b.UncheckedImage != null) b.UncheckedImage = LoadAndResizeBitmap((Bitmap)b.UncheckedImage, k);
         }
 
         static Bitmap LoadAndResizeBitmap(Bitmap sr, double k)
