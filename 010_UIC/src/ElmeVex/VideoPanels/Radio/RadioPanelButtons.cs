@@ -56,7 +56,7 @@ namespace ElmeVex.VideoPanels.Radio
       // Anchored right so the row keeps its distance to the right edge when the panel resizes.
       result.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
       result.TabIndex = index;
-      result.Image = (Image)NoSkinImproverBase.LoadInvertAndResizeBitmap(imgID, ButtonWidth, ButtonWidth, true);
+      result.Image = NoSkinImproverBase.LoadInvertAndResizeBitmap(imgID, ButtonWidth, ButtonWidth, true);
       panel.Controls.Add(result);
       return result;
     }
