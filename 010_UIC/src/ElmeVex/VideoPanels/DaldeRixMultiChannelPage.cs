@@ -17,7 +17,7 @@ namespace ElmeVex.VideoPanels
             m_TabPage.BackColor = PanelsSkinParams.BackColor;
             // The tab page's first control must be the MultiVideoControl, or this cast throws.
             m_MultiVideoControl = (DaldeRix.Skins.MultiVideoControl)m_TabPage.Controls[0];
-            m_MultiVideoControl.ContextMenuStrip = (ContextMenuStrip)m_Manager.m_MainForm.MultiVideoWindowControlContextMenuStrip;
+            m_MultiVideoControl.ContextMenuStrip = m_Manager.m_MainForm.MultiVideoWindowControlContextMenuStrip;
             m_TabPage.Tag = this;
             m_Manager.m_TabControl.TabPages.Add(m_TabPage);
             // The PiP tool button stays checked while this page exists; RemovePage clears it.
