@@ -245,11 +245,11 @@ namespace ElmeVex.PEWrapper
         {
             SkinTabPage stp = new SkinTabPage();
             InitTabPage(stp, tree);
-            this.GetTabControl().TabPages.Add(stp as TabPage);
+            this.GetTabControl().TabPages.Add(stp);
             this.GetTabControl().SizeMode = TabSizeMode.Normal;
             if (select)
             {
-                this.GetTabControl().SelectedTab = stp as TabPage;
+                this.GetTabControl().SelectedTab = stp;
                 // The handler is called directly so the shared tree control is put onto the new
                 // page even when setting SelectedTab raises no event, for example when it was
                 // already selected.
@@ -270,7 +270,7 @@ namespace ElmeVex.PEWrapper
 
         public override bool DoClickIfFocused()
         {
-            ChTreeGuiControl uiControl = GetUITreeControl() as ChTreeGuiControl;
+            ChTreeGuiControl uiControl = GetUITreeControl();
             if (uiControl != null)
             {
                 if (uiControl.Focused)
