@@ -340,7 +340,7 @@ namespace ElmeVex.CD.UICWrapper.UIElements
 
         public UIC.UIElementModels.ISatPositionItemView CreateSatPositionItemView(IGroup group, SatPositionItemModel model)
         {
-            return new SatPositionItemWFView(group.IGroup_GetParent() as Control, model as SatPositionItemModel);
+            return new SatPositionItemWFView(group.IGroup_GetParent() as Control, model);
         }
 
         public IColorSelectorView CreateColorSelectorView(UIC.UIElementModels.ColorSelector.BaseModel model, IGroup place)
