@@ -82,7 +82,7 @@ namespace ElmeVex
             StopButton.Enabled = false;
         }
 
-        private void NetworkResourcesForm_Load(object sender, EventArgs e)
+        private void LocalNetworkSearchForm_Load(object sender, EventArgs e)
         {
             this.AdjustColumnWidths();
         }
@@ -90,12 +90,12 @@ namespace ElmeVex
         /// <summary>
         /// The search starts once the window is visible, so progress is drawn from the first tick.
         /// </summary>
-        private void NetworkResourcesForm_Shown(object sender, EventArgs e)
+        private void LocalNetworkSearchForm_Shown(object sender, EventArgs e)
         {
             this.StartSearch();
         }
 
-        private void NetworkResourcesForm_FormClosed(object sender, FormClosedEventArgs e)
+        private void LocalNetworkSearchForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // The timer is stopped first so that no later Tick reads the scanner after it is
             // disposed.
@@ -759,9 +759,9 @@ namespace ElmeVex
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             Text = "Network resources search";
-            FormClosed += NetworkResourcesForm_FormClosed;
-            Load += NetworkResourcesForm_Load;
-            Shown += NetworkResourcesForm_Shown;
+            FormClosed += LocalNetworkSearchForm_FormClosed;
+            Load += LocalNetworkSearchForm_Load;
+            Shown += LocalNetworkSearchForm_Shown;
             ProgressGroupBox.ResumeLayout(false);
             ProgressGroupBox.PerformLayout();
             ResultsGroupBox.ResumeLayout(false);
