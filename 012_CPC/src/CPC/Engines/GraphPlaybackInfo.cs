@@ -36,17 +36,17 @@ namespace CPC.Engines
             Signal.m_QualityOrMinus = -1;
         }
         //--------------------
-        public static GraphPlaybackInfo LastValue { get { return _LastVaule; } }
+        public static GraphPlaybackInfo LastValue { get { return _LastValue; } }
         //--------------------
         public static void ResetLastValue()
         {
-            _LastVaule = null;
+            _LastValue = null;
         }
 
         //--------------------
         //        static
         //--------------------
-        private static GraphPlaybackInfo _LastVaule = null;
+        private static GraphPlaybackInfo _LastValue = null;
         //---------------------
         public delegate void OnSomeStateChangedHandler();
 
@@ -89,13 +89,13 @@ namespace CPC.Engines
                 // Listeners are told only when the snapshot appears or disappears, or when the
                 // stream-count or playback-mode fields differ. Signal or crypto changes alone do
                 // not raise this event.
-                bool b = (curr == null || _LastVaule == null
-                               || curr.IsMoreOneStream != _LastVaule.IsMoreOneStream || !(curr.EnginePlayBackMode == _LastVaule.EnginePlayBackMode));
+                bool b = (curr == null || _LastValue == null
+                               || curr.IsMoreOneStream != _LastValue.IsMoreOneStream || !(curr.EnginePlayBackMode == _LastValue.EnginePlayBackMode));
 
-                if (curr != null && NoKeyChanged != null && (_LastVaule == null || curr.bNoKey != _LastVaule.bNoKey))
+                if (curr != null && NoKeyChanged != null && (_LastValue == null || curr.bNoKey != _LastValue.bNoKey))
                     NoKeyChanged(curr.bNoKey);
 
-                _LastVaule = curr;
+                _LastValue = curr;
 
                 if (b)
                 {
