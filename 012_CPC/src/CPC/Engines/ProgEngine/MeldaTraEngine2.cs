@@ -41,10 +41,10 @@ namespace CPC.Engines.ProgEngine
         /// The last set-channel arguments are kept so the before-stop callback, which only receives
         /// a graph ID, can pass the new channel and tag to the view.
         /// </summary>
-        private BaseTypes.Channel _LastSetlChannel;
+        private BaseTypes.Channel _LastSetChannel;
         private List<ProviderParams> _LastSetChannelParams;
         private ESetChildChannelMode _LastSetChannelMode;
-        private EChannelPlaybackModeTag _LastForcePlaybackWayt;
+        private EChannelPlaybackModeTag _LastForcePlaybackWay;
         private DateTime _LastUtcStartTime;
         private EChannelPlaybackModeTag _LastSetChannelTag;
 
@@ -148,11 +148,11 @@ namespace CPC.Engines.ProgEngine
         {
             isChannelChanged = false;
 
-            _LastSetlChannel = ch;
+            _LastSetChannel = ch;
             _LastSetChannelParams = pp;
             _LastSetChannelMode = mode;
             _LastUtcStartTime = utcStartTime;
-            _LastForcePlaybackWayt = forcePlaybackWay;
+            _LastForcePlaybackWay = forcePlaybackWay;
 
             var g = GraphID.Invalid();
             if ((ch == null || (string.IsNullOrEmpty(ch.m_Url) && ch.m_ID.m_SID == 0)) && mode == ESetChildChannelMode.Normal)
@@ -286,8 +286,8 @@ namespace CPC.Engines.ProgEngine
 
             if (g != null)
             {
-                g.XtvGraph_BeforeSetChannel(_LastSetlChannel);
-                g._UIPlayerForProgEngineManager.BeforeSetChannel(_LastSetChannelTag, (int)MeldaTraEngine2.g_IDOfSetChannelOperation, _LastSetlChannel);
+                g.XtvGraph_BeforeSetChannel(_LastSetChannel);
+                g._UIPlayerForProgEngineManager.BeforeSetChannel(_LastSetChannelTag, (int)MeldaTraEngine2.g_IDOfSetChannelOperation, _LastSetChannel);
             }
         }
 
