@@ -316,7 +316,7 @@ namespace CPC.Engines.ProgEngine
         /// </summary>
         public virtual void Engine_OnResume()
         {
-            if (_SuspendedWithBackgroudChannel)
+            if (_SuspendedWithBackgroundChannel)
             {
                 this._EnginePlatformApi.OsWrapper.EnAPI_Engine_OnAppState(BaseEngine.EApplicationState.Resume);
             }
@@ -333,7 +333,7 @@ namespace CPC.Engines.ProgEngine
             if (isStillWorkingInBackground)
                 this._EnginePlatformApi.OsWrapper.EnAPI_Engine_OnAppState(BaseEngine.EApplicationState.Suspend);
 
-            _SuspendedWithBackgroudChannel = isStillWorkingInBackground;
+            _SuspendedWithBackgroundChannel = isStillWorkingInBackground;
             _SuspendedWithNormalChannel = !isStillWorkingInBackground;
 
 
@@ -410,6 +410,6 @@ namespace CPC.Engines.ProgEngine
         #endregion
         public static int g_IDOfSetChannelOperation = 0;
         private static bool _SuspendedWithNormalChannel = false;
-        private static bool _SuspendedWithBackgroudChannel = false;
+        private static bool _SuspendedWithBackgroundChannel = false;
     }
 }
