@@ -165,7 +165,7 @@ namespace ChList.Import
 
 
 
-        static string[] SplingOneLineM3u(string line)
+        static string[] SplitOneLineM3u(string line)
         {
             string[] lines = line.Split(new char[] {'#'});
             List<string> sout = new List<string>();
@@ -268,7 +268,7 @@ namespace ChList.Import
             // #EXTM3U and contains #EXTINF later on.
             if (lines.Length == 1 && lines[0].Length > 50 && CfgString.ToLower(lines[0].Substring(0, 7)) == "#extm3u" && lines[0].IndexOf("#EXTINF") > 0)
             {
-                lines = SplingOneLineM3u(lines[0]);
+                lines = SplitOneLineM3u(lines[0]);
             }
 
             // Entries are built up while reading: tag lines fill ch, and a URL line adds it to the
