@@ -263,7 +263,7 @@ namespace EPG.Data
             return list;
         }
 
-        static String GetTempDirecotry()
+        static String GetTempDirectory()
         {
             String pathTemp = Path.GetTempPath();
             if (pathTemp[pathTemp.Length - 1] != Path.DirectorySeparatorChar)
