@@ -17,7 +17,7 @@ namespace CPC.Scanner
             return a.m_ID.m_SID - b.m_ID.m_SID;
         }
 
-        static int SortDvbsByFreqCompate(Channel a, Channel b)
+        static int SortDvbsByFreqCompare(Channel a, Channel b)
         {
             return a.m_ID.m_TransponderID.CompareTo(b.m_ID.m_TransponderID);
         }
@@ -77,7 +77,7 @@ namespace CPC.Scanner
 
             // Sorting by transponder keeps each transponder's channels next to each other, which
             // the grouping loop below needs.
-            list.Sort(SortDvbsByFreqCompate);
+            list.Sort(SortDvbsByFreqCompare);
             List<int> ToDeletefreqList = new List<int>();
             List<Channel> PrevList = new List<Channel>();
             List<Channel> currentList = new List<Channel>();
