@@ -9,7 +9,7 @@ namespace EPG.Data
 {
     class MySafeStreamReaderForXml : StreamReader
     {
-        public int ReadedCouinter = 0;
+        public int ReadCounter = 0;
 
         public MySafeStreamReaderForXml(String fname, Encoding en)
             : base(fname, en)
@@ -73,7 +73,7 @@ namespace EPG.Data
 
         /// <summary>
         /// Control characters, including tab and newline, become spaces so stray bytes in bad feeds
-        /// do not break XML parsing. ReadedCouinter counts characters, not bytes.
+        /// do not break XML parsing. ReadCounter counts characters, not bytes.
         /// </summary>
         public override int Read(char[] buffer, int index, int count)
         {
@@ -85,7 +85,7 @@ namespace EPG.Data
                     buffer[index + k] = (char)32;
                 }
             }
-            ReadedCouinter += c;
+            ReadCounter += c;
             return c;
         }
     }

@@ -117,7 +117,7 @@ namespace EPG.Data {
                         has_data=ParseXmlTV(importList)?m_ResultList:null;
                         long m_after = GC.GetTotalMemory(true);
                         TaskManager._m.m_Log.WriteLine(
-                            string.Format("mem after readXml {0} KB file size {1}KB", (m_after-m_before)>>10,  r_read.ReadedCouinter>>10));
+                            string.Format("mem after readXml {0} KB file size {1}KB", (m_after-m_before)>>10,  r_read.ReadCounter>>10));
                     }
                     // Cleared because m_xml is already disposed by the inner using.
                     m_xml = null;
