@@ -386,7 +386,7 @@ namespace EPG.Data {
                                 break;
                             case "desc":
                                 if (_CurrentTvProgramme != null) {
-                                    this.ReadMultiLanguageElement (_CurrentTvProgramme.Desctiption);
+                                    this.ReadMultiLanguageElement (_CurrentTvProgramme.Description);
                                 }
                                 break;
                             case "category":
@@ -406,7 +406,7 @@ namespace EPG.Data {
                             case "sub-title":
                                 if (_CurrentTvProgramme != null) {
                                     //friendly strings:
-                                    this.ReadMultiLanguageElement (_CurrentTvProgramme.TechnicalDesctiption);
+                                    this.ReadMultiLanguageElement (_CurrentTvProgramme.TechnicalDescription);
                                 }
                                 break;
                             case "date":
@@ -417,7 +417,7 @@ namespace EPG.Data {
                                         // A date is kept only if it parses as an XMLTV time,
                                         // stored under "en" in its original text.
                                         if (this.ReadTime2((string)value) != DateTime.MinValue) {
-                                            _CurrentTvProgramme.TechnicalDesctiption.Add ("en", (string)value);
+                                            _CurrentTvProgramme.TechnicalDescription.Add ("en", (string)value);
                                         }
                                     }
                                     catch (Exception) {
@@ -497,8 +497,8 @@ namespace EPG.Data {
             public DateTime StartTime = DateTime.MinValue;
             public DateTime StopTime = DateTime.MinValue;
             public MultiLanguageString Caption = new MultiLanguageString ();
-            public MultiLanguageString Desctiption = new MultiLanguageString ();
-            public MultiLanguageString TechnicalDesctiption = new MultiLanguageString();
+            public MultiLanguageString Description = new MultiLanguageString ();
+            public MultiLanguageString TechnicalDescription = new MultiLanguageString();
             public XmlTVEvent(XmlTvChannel ch) {
                 ParentChannel = ch;
             }
@@ -531,12 +531,12 @@ namespace EPG.Data {
                 if (title == null) {
                     title = string.Empty;
                 }
-                string shdesc = Desctiption.GetValue(lngID);
+                string shdesc = Description.GetValue(lngID);
                 if (shdesc == null) {
                     shdesc = string.Empty;
                 }
                 BaseTypes.EpgEventText ee;
-                string extdesc = TechnicalDesctiption.GetValue(lngID); //lang may not compare to extended text
+                string extdesc = TechnicalDescription.GetValue(lngID); //lang may not compare to extended text
                 if (extdesc == null) {
                     ee = new BaseTypes.EpgEventText(title, shdesc);
                 }
