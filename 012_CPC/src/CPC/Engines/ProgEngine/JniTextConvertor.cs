@@ -83,7 +83,7 @@ namespace CPC.Engines.ProgEngine
         /// Plugin menu from the engine's list: one item a line, "id TAB caption TAB flags", led by one
         /// TAB per sub-level; flags hold 'c' checked, 'd' disabled, 's' separator.
         /// </summary>
-        public static PluginMenuItem Text2PluginsMenues(string text)
+        public static PluginMenuItem Text2PluginsMenus(string text)
         {
             PluginMenuItem root = new PluginMenuItem();
             root.m_SubItems = new List<PluginMenuItem>();

@@ -383,7 +383,7 @@ namespace CPC.Engines.ProgEngine
         #region plugins
         public PluginMenuItem Plugins_GetMenu()
         {
-            return JniTextConvertor.Text2PluginsMenues(_EnginePlatformApi.OsWrapper.EnAPI_Devices_GetList(EModuleListType.Plugins));
+            return JniTextConvertor.Text2PluginsMenus(_EnginePlatformApi.OsWrapper.EnAPI_Devices_GetList(EModuleListType.Plugins));
         }
 
 
