@@ -66,7 +66,7 @@ namespace ExchangeHub
         }
 
         /// <summary>An empty url means the channel's own url.</summary>
-        public bool IsClipAleadyInProcess(Channel ch, string url)
+        public bool IsClipAlreadyInProcess(Channel ch, string url)
         {
             lock (_Active)
                 return _Active.Exists(t => (!string.IsNullOrEmpty(url) && t.m_Url == url)
@@ -80,7 +80,7 @@ namespace ExchangeHub
                 url = ch.m_Url;
             if (string.IsNullOrEmpty(url) || folder == null)
                 return false;
-            if (IsClipAleadyInProcess(ch, url))
+            if (IsClipAlreadyInProcess(ch, url))
                 return true;
             string name = (ch != null && !string.IsNullOrEmpty(ch.m_Caption) ? ch.m_Caption : "clip") + DateTime.Now.ToString(" yyyy-MM-dd HH-mm-ss");
             foreach (char c in System.IO.Path.GetInvalidFileNameChars())
@@ -107,7 +107,7 @@ namespace ExchangeHub
 
         public static bool DownloadSubChannelClip(Channel ch, AdditionStreamUrl sub)
         {
-            if (_m.IsClipAleadyInProcess(null, sub.m_Url))
+            if (_m.IsClipAlreadyInProcess(null, sub.m_Url))
                 return true;
             return _m.DownloadClip(ch, sub.m_Url, System.IO.Path.GetExtension(sub.m_Url), RecordFolder());
         }
@@ -122,7 +122,7 @@ namespace ExchangeHub
             possibleRecord = pos == null || pos.m_bPossibleRecord;
             if (possibleRecord || ch == null || string.IsNullOrEmpty(ch.m_Url) || ch.m_Url.IndexOf("://") < 0)
                 return false;
-            if (_m.IsClipAleadyInProcess(ch, ""))
+            if (_m.IsClipAlreadyInProcess(ch, ""))
                 return true;
             return _m.DownloadClip(ch, ch.m_Url, System.IO.Path.GetExtension(new Uri(ch.m_Url).AbsolutePath), RecordFolder());
         }

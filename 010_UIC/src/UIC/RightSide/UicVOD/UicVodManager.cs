@@ -350,7 +350,7 @@ namespace UIC.RightSide.UicVOD
             // A clip that is already being downloaded is not queued again. The caption becomes
             // "film caption - file caption or format", or the film caption alone without a file.
             Channel ch = film.GetAsEngineChannel2(VOD.VodProcessor.CurrentSourceDeviceID, node, file);
-            if (ExchangeHub.ClipsDownloadManager._m.IsClipAleadyInProcess(ch, ""))
+            if (ExchangeHub.ClipsDownloadManager._m.IsClipAlreadyInProcess(ch, ""))
                 return false;
 
             ((Channel0)ch).m_Caption = ((VOD.VodBaseItem)film).GetCaption();
