@@ -43,7 +43,7 @@ namespace Providers
 
 		public List<DvbTunerProviderType> GetProvidersForDeviceOptions() { return new List<DvbTunerProviderType>(m_Tuners); }
 		/// <summary>Satellite tuners that have no position set yet.</summary>
-		public List<DvbTunerProviderType> GetNotComplitedTuners()
+		public List<DvbTunerProviderType> GetNotCompletedTuners()
 		{
 			return m_Tuners.Where(t => t.GetTunerType() == ETunerTypes.DVB_S && !t.GetAllChildren().OfType<Lnb>().Any(l => l.GetLnbPositionsList().Count > 0)).ToList();
 		}
@@ -104,7 +104,7 @@ namespace Providers
 		public void StartupInitSettingsAndUpdateProvidersIfNeed_FromStartApplication(ProvidersEngine.MyDialogOwner owner)
 		{
 			UpdateTreeObjects();
-			foreach (var t in GetNotComplitedTuners()) t.ShowBasicDialog(new ProviderType.ShowBasicDialogParams(owner, new ProvidersManager.MyProviderResultAction(null, null)));
+			foreach (var t in GetNotCompletedTuners()) t.ShowBasicDialog(new ProviderType.ShowBasicDialogParams(owner, new ProvidersManager.MyProviderResultAction(null, null)));
 		}
 
 		#region file

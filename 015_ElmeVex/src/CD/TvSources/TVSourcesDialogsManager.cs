@@ -25,7 +25,7 @@ namespace ElmeVex.CD.TvSources
             DiseqTreeComparer comparer = new DiseqTreeComparer();
             if (if_need)
             {
-                if (Providers.TvSourcesManager._m.GetNotComplitedTuners().Count == 0)
+                if (Providers.TvSourcesManager._m.GetNotCompletedTuners().Count == 0)
                 {
                     return false;
                 }
@@ -71,7 +71,7 @@ namespace ElmeVex.CD.TvSources
                 }
 
                 // OK with incomplete tuners shows the error and opens the dialog again.
-                again = dr == DialogResult.OK && Providers.TvSourcesManager._m.GetNotComplitedTuners().Count > 0;
+                again = dr == DialogResult.OK && Providers.TvSourcesManager._m.GetNotCompletedTuners().Count > 0;
             } while (dr == DialogResult.Retry || again);
 
             if (dr == DialogResult.Cancel)
