@@ -17,7 +17,7 @@ namespace Providers
 
 		public override EObjID GetID() { return EObjID.Tuner; }
 		public override string GetCaption() { return DeviceInfo != null && !string.IsNullOrEmpty(DeviceInfo.Name) ? DeviceInfo.Name : base.GetCaption(); }
-		public string GetDesctionForTVSources() { return GetCaption() + " (" + Devices.DeviceInfoWrapper.GetDeviceTypeCaption(GetTunerType()) + ")"; }
+		public string GetDescriptionForTVSources() { return GetCaption() + " (" + Devices.DeviceInfoWrapper.GetDeviceTypeCaption(GetTunerType()) + ")"; }
 
 		public override List<Provider> GetProvidersOfTuner(EGetProvidersType t)
 		{

@@ -57,7 +57,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                 if (DVBTuner != null)
                     if (CPC.Customization.CpcEnginesCustomManager.Current.GetDefault_BoolValue(CPC.Customization.ECpcBool.TvSourceDescriptionShowTunerTypeIfEmpty))
                     {
-                        string s=DVBTuner.GetDesctionForTVSources();
+                        string s=DVBTuner.GetDescriptionForTVSources();
                         if (string.IsNullOrEmpty(s))
                             s=CPC.Loc.GetTunerTypeCaption(((Providers.ProviderType)DVBTuner).GetTunerType());
                         return s;
