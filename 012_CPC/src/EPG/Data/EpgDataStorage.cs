@@ -267,7 +267,7 @@ namespace EPG.Data
         }
 
         /// <summary>The events of the current channel from now on.</summary>
-        public List<EpgEvent> GetEventsForClipRecoring(out Channel ch)
+        public List<EpgEvent> GetEventsForClipRecording(out Channel ch)
         {
             var ret = new List<EpgEvent>();
             var ec = CurrentEpgChannel;
@@ -279,10 +279,10 @@ namespace EPG.Data
                             ret.Add(ev);
             return ret;
         }
-        public List<EpgEvent> GetEventsForClipRecoring()
+        public List<EpgEvent> GetEventsForClipRecording()
         {
             Channel ch;
-            return GetEventsForClipRecoring(out ch);
+            return GetEventsForClipRecording(out ch);
         }
 
         public Hashtable GetLanguageList(List<EpgChannel> list)

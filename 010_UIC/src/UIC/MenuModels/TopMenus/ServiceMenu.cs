@@ -239,7 +239,7 @@ namespace UIC.MenuModels.TopMenus
 
 				// Загружаем список текущих событий
 				List<EPG.Data.EpgEvent> 
-					items = EPG.EpgInstance.MainStorage.GetEventsForClipRecoring(out ch);
+					items = EPG.EpgInstance.MainStorage.GetEventsForClipRecording(out ch);
 
 				// Guide events give a per-event list; without them fixed durations of 5, 15, 30,
 				// 60 and 120 minutes are offered.
