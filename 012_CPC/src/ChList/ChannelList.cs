@@ -144,7 +144,7 @@ namespace ChList
 		}
 
 		public virtual void UpdateUiBeforeDelete(ChannelTree tree) { }
-		public virtual bool IsNeedRegoupChannelTreeAfterImport() { return false; }
+		public virtual bool IsNeedRegroupChannelTreeAfterImport() { return false; }
 		protected virtual void AfterImportChannels() { }
 		/// <summary>A channel logo was downloaded; the view redraws it.</summary>
 		public virtual void OnLogoUpdate(ChannelID id, object tag, string fileNameOrNull) { }
@@ -243,7 +243,7 @@ namespace ChList
 			if (OnAsyncImportChannelButBeforeSave != null) OnAsyncImportChannelButBeforeSave(prms);
 			AddTreesForSources(prms);
 			RecreateDynamicTrees();
-			if (IsNeedRegoupChannelTreeAfterImport())
+			if (IsNeedRegroupChannelTreeAfterImport())
 				foreach (var t in m_Trees) if (t.m_Parameters.GetScanPoints().Count > 0) t.Creator_Regroup(t.m_Parameters.m_GroupType);
 			RefreshChannelLists(prms);
 			AfterImportChannels();

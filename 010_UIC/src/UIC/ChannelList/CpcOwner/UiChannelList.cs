@@ -53,7 +53,7 @@ namespace UIC.ChannelList.CpcOwner
 		{
 		}
 
-		public override bool IsNeedRegoupChannelTreeAfterImport()
+		public override bool IsNeedRegroupChannelTreeAfterImport()
 		{
 			return true;
 		}
