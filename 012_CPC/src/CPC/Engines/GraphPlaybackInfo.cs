@@ -75,7 +75,7 @@ namespace CPC.Engines
             GraphPlaybackInfo curr = null;
 
             // When there is no current graph, the previous snapshot is kept and no event fires.
-            Graph graph = Main.GetCurrentGraphForRedisign();
+            Graph graph = Main.GetCurrentGraphForRedesign();
             if (graph != null)
             {
                 curr = graph.XtvGraph_GetGraphPlaybackInfo(false);

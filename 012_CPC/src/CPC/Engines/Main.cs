@@ -276,7 +276,7 @@ namespace CPC.Engines
             return Engines.Current == null ? null : Engines.Current.Engine_GetCurrentGraph2();
         }
 
-        public static Graph GetCurrentGraphForRedisign()
+        public static Graph GetCurrentGraphForRedesign()
         {
             return GetCurrentGraph();
         }
