@@ -407,7 +407,7 @@ namespace BaseTypes
             m_ScannerTag = EScannerTag.Unknow;
         }
 
-        public void CopyLngStreamsAndCurrentIndexs(Channel channel)
+        public void CopyLngStreamsAndCurrentIndexes(Channel channel)
         {
             if (channel.m_LngStreams == null)
             {

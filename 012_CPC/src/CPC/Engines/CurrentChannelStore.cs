@@ -167,7 +167,7 @@ namespace CPC.Engines
             Channel ch = UI_GetCurrent_Channel();
             if (ch == null || updated == null)
                 return;
-            ch.CopyLngStreamsAndCurrentIndexs(updated);
+            ch.CopyLngStreamsAndCurrentIndexes(updated);
             if (OnUpdateCurrentChannelFields != null)
                 OnUpdateCurrentChannelFields(ch);
         }
