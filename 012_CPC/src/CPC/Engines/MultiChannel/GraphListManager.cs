@@ -39,7 +39,7 @@ namespace CPC.Engines.MultiChannel
             return m_Graphs != null ? m_Graphs.Length : 0;
         }
 
-        public GraphID CurrrentGraph
+        public GraphID CurrentGraph
         {
             get { return this.m_CurrentGraphID; }
         }
@@ -100,7 +100,7 @@ namespace CPC.Engines.MultiChannel
         {
             // With no current graph, no playback graph is searched, even if m_PlaybackGraphs still
             // holds entries.
-            if (CurrrentGraph.IsInvalid)
+            if (CurrentGraph.IsInvalid)
                 return false;
 
             foreach (GraphID g in m_PlaybackGraphs)
@@ -167,7 +167,7 @@ namespace CPC.Engines.MultiChannel
                 return; // PIP не доступен
             }
 
-            GraphID currentGraphID = CurrrentGraph;
+            GraphID currentGraphID = CurrentGraph;
 
             switch (mode)
             {

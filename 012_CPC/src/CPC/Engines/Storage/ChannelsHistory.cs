@@ -514,7 +514,7 @@ namespace CPC.Engines.Storage
             if (Main.IsClosing) return;
 
             // Only the current graph of the multi-channel manager drives resume handling.
-            if (!CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase.CurrrentGraph.Equals(graphID))
+            if (!CPC.Engines.MultiChannel.MultiChannelManagerBase.g_MultiChannelManagerBase.CurrentGraph.Equals(graphID))
 			{
 				return;
 			}
