@@ -49,7 +49,7 @@ namespace EPG.Data
             set { m_ContentFlags = (ushort)((m_ContentFlags & ~MASK_PARENT_CONTROL) | (value & MASK_PARENT_CONTROL)); }
         }
         public bool IsFakeEventForDayHeader { get { return (m_ContentFlags & FLAG_FAKE_DAY_HEADER) != 0; } }
-        public bool IsGeneredForArchive { get { return (m_ContentFlags & FLAG_ARCHIVE) != 0; } }
+        public bool IsGeneratedForArchive { get { return (m_ContentFlags & FLAG_ARCHIVE) != 0; } }
         public bool IsCrypted { get { return (m_ContentFlags & FLAG_CRYPTED) != 0; } }
 
         /// <summary>Genre text for the guide; these events store no genre, so null.</summary>

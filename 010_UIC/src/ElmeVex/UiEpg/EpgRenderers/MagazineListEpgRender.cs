@@ -553,7 +553,7 @@ namespace ElmeVex.UiEpg.EpgRenderers
 					TextRenderer.DrawText(g, local.ToShortTimeString(), EventTimeFont, new Point(r.Left + 4, y + 1), EventTimeFontColor);
 					TextRenderer.DrawText(g, caption, EventCaptionFont, new Rectangle(r.Left + tw, y + 1, textW, capH), EventCaptionFontColor, wrap);
 					if (descH > 0)
-						TextRenderer.DrawText(g, desc, EventDesctiptionFont, new Rectangle(r.Left + tw, y + 1 + capH, textW, descH), ev.IsGeneredForArchive ? EventAdditionDescriptionFontColor : EventDesctiptionFontColor, wrap);
+						TextRenderer.DrawText(g, desc, EventDesctiptionFont, new Rectangle(r.Left + tw, y + 1 + capH, textW, descH), ev.IsGeneratedForArchive ? EventAdditionDescriptionFontColor : EventDesctiptionFontColor, wrap);
 					DrawMarks(g, ch, ev, r);
 					using (var p = new Pen(BorderColor)) g.DrawLine(p, r.Left, r.Bottom - 1, r.Right, r.Bottom - 1);
 					m_EvRects.Add(new KeyValuePair<Rectangle, int>(r, i));

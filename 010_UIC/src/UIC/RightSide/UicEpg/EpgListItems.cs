@@ -52,7 +52,7 @@ namespace UIC.RightSide.UicEpg
 			{
 				return text.Caption;
 			}
-			else if (ev.IsGeneredForArchive)
+			else if (ev.IsGeneratedForArchive)
 				return "            " + Tools.TimeFormat.ShortTimeStringUtc(ev.UtcTimeAsDT);
 
 			string time = Tools.TimeFormat.ShortTimeStringUtcFixedSize(ev.UtcTimeAsDT);
