@@ -69,7 +69,7 @@ namespace ExchangeHub
         }
 
         /// <summary>Drops the queued tasks and cancels the current one, except tasks that save data.</summary>
-        public void StopAllExludeSave()
+        public void StopAllExcludeSave()
         {
             lock (_Queue)
                 _Queue.RemoveAll(t => !(t is AsyncEpgBaseSaving));

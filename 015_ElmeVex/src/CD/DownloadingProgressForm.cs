@@ -56,7 +56,7 @@ namespace ElmeVex.CD
 
         private void CancelButton1_Click(object sender, EventArgs e)
         {
-            TaskManager._m.StopAllExludeSave();
+            TaskManager._m.StopAllExcludeSave();
         }
 
         /// <summary>Queues the tasks and shows their progress; modal waits until they finish or are cancelled.</summary>

@@ -265,7 +265,7 @@ namespace UIC.LifeCycle
 
             CPC.Engines.Main.OnExit();
             // All tasks except saving are stopped, so the EPG save task added below can still run.
-            TaskManager._m.StopAllExludeSave();
+            TaskManager._m.StopAllExcludeSave();
 
             if (EPG.EpgInstance.MainStorage.IsNeedSave())
             {
