@@ -769,7 +769,7 @@ namespace UIC.AppWindows
                 // that was not stopped, and shows its channel info, if there is one.
                 if (!CPC.Engines.Main.IsAnyPlayback())
                 {
-                    var v = CPC.Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
+                    var v = CPC.Engines.CurrentChannelStore.GetLastNotStoppedPlaybackParams();
                     if (v != null && v.IsPlayback)
                     {
                         IUIMainApi_SwitchMode(ELeftSideMode.None, ERightSideMode.NoneExt2, new DialogPanels.DlgPanelInitParams());

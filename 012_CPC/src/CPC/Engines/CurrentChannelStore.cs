@@ -22,7 +22,7 @@ namespace CPC.Engines
         static readonly Dictionary<int, Channel> _Channels = new Dictionary<int, Channel>();
         static GraphID _CurrentGraph = GraphID.Current();
         static SetChannelParams _Current;
-        static SetChannelParams _LastNotStoped;
+        static SetChannelParams _LastNotStopped;
 
         /// <summary> what the current graph was last asked to play; null after a stop </summary>
         public static SetChannelParams CurrentPlaybackChannelParams
@@ -45,9 +45,9 @@ namespace CPC.Engines
             return _Current;
         }
 
-        public static SetChannelParams GetLastNotStopedPlaybackParams()
+        public static SetChannelParams GetLastNotStoppedPlaybackParams()
         {
-            return _LastNotStoped;
+            return _LastNotStopped;
         }
 
         static int Key(GraphID id)
@@ -112,7 +112,7 @@ namespace CPC.Engines
                     _CurrentGraph = graph;
                 _Current = p;
                 if (p != null && p.IsPlayback)
-                    _LastNotStoped = p;
+                    _LastNotStopped = p;
                 if (p != null && p.Channel != null)
                     _Channels[Key(graph)] = p.Channel;
                 else

@@ -65,7 +65,7 @@ namespace UIC.RightSide.Scheduler
 			SchedulerItem it = new SchedulerItem();
 			// default values
 			it.m_UtcStartTime = DateTime.UtcNow;
-			var sp = CPC.Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
+			var sp = CPC.Engines.CurrentChannelStore.GetLastNotStoppedPlaybackParams();
 			it.m_ChannelID = (sp != null && sp.Operation == CPC.Engines.SetChannelParams.EOperation.Play) ? sp.Channel.m_ID : new BaseTypes.ChannelID();
 			it.m_Type = CPC.Scheduler.EType.Record;
 			DlgPanelInitParams ipl = new DlgPanelInitParams();
@@ -79,7 +79,7 @@ namespace UIC.RightSide.Scheduler
 			SchedulerItem it = new SchedulerItem();
 			// default values
 			it.m_UtcStartTime = DateTime.UtcNow;
-			var sp = CPC.Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
+			var sp = CPC.Engines.CurrentChannelStore.GetLastNotStoppedPlaybackParams();
 			it.m_ChannelID = (sp != null && sp.Operation == CPC.Engines.SetChannelParams.EOperation.Play) ? sp.Channel.m_ID : new BaseTypes.ChannelID();
 			it.m_Type = CPC.Scheduler.EType.Reminder;
 			DlgPanelInitParams ipl = new DlgPanelInitParams();

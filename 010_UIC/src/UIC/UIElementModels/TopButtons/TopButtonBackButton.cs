@@ -165,7 +165,7 @@ namespace UIC.UIElementModels.TopButtons
 				if (ret && _ButtonBaseParams.OwnerAppWindow.IsMainMenuNow())
 				{
 					SetChannelParams scp = CPC.Engines.CurrentChannelStore.CurrentPlaybackChannelParams;
-					if (scp == null) scp = CurrentChannelStore.GetLastNotStopedPlaybackParams();
+					if (scp == null) scp = CurrentChannelStore.GetLastNotStoppedPlaybackParams();
 					if (scp == null || !scp.IsPlayback) ret = false;
 				}
 				_bEnabled = !BaseDlgPanel.IsHideBackButton(leftpanel) && (!_ButtonBaseParams.OwnerAppWindow.IsMainMenuNow() || ret || CPC.Customization.Manager.Current.IsForcedVisibleOfBackButton());

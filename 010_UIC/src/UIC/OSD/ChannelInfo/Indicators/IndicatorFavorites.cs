@@ -49,7 +49,7 @@ namespace UIC.OSD.ChannelInfo.Indicators
         /// </summary>
         private bool IsVodFavorites()
         {
-            var p = CPC.Engines.CurrentChannelStore.GetLastNotStopedPlaybackParams();
+            var p = CPC.Engines.CurrentChannelStore.GetLastNotStoppedPlaybackParams();
             if(p == null) return false;
             var vodNode = p.VodNode;
             if(vodNode == null) return false;
