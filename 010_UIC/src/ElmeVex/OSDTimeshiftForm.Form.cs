@@ -25,7 +25,7 @@ namespace ElmeVex
         public override void UpdateInformation()
         {
             var ts = CPC.Engines.HybridTimeShift._m;
-            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPecent / 100.0);
+            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPercent / 100.0);
             // ToLongTimeString follows the current culture, so the text width can vary within the
             // fixed 83-pixel label.
             ClockLabel.Text = ts.CurrentLongTime;
@@ -48,7 +48,7 @@ namespace ElmeVex
         private void timer1_Tick(object sender, EventArgs e)
         {
             var ts = CPC.Engines.HybridTimeShift._m;
-            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPecent / 100.0);
+            timeshiftTrackBar1.SetTimeshiftParametersUtc(ts.UtcBeginTime, ts.UtcEndTime, ts.UtcViewTime, ts.UtcRecordTime, ts.BufferUsedInPercent / 100.0);
             ClockLabel.Text = ts.CurrentLongTime;
             RaiseDrawOSD("timer");
         }

@@ -22,13 +22,13 @@ namespace ElmeVex
 
         public override void UpdateInformation()
         {
-            // BufferUsedInPecent is a percentage, and dividing by 100.0 passes a fraction, so 45
+            // BufferUsedInPercent is a percentage, and dividing by 100.0 passes a fraction, so 45
             // becomes 0.45. timer1_Tick pushes the same values and must stay in step.
             timeshiftTrackBar1.SetTimeshiftParametersUtc(HybridTimeShift._m.UtcBeginTime,
                                                       HybridTimeShift._m.UtcEndTime,
                                                       HybridTimeShift._m.UtcViewTime,
                                                       HybridTimeShift._m.UtcRecordTime,
-                                                      HybridTimeShift._m.BufferUsedInPecent / 100.0);
+                                                      HybridTimeShift._m.BufferUsedInPercent / 100.0);
             ClockLabel.Text = HybridTimeShift._m.CurrentLongTime;
 
             base.UpdateInformation();
@@ -51,7 +51,7 @@ namespace ElmeVex
                                                           HybridTimeShift._m.UtcEndTime,
                                                           HybridTimeShift._m.UtcViewTime,
                                                           HybridTimeShift._m.UtcRecordTime,
-                                                          HybridTimeShift._m.BufferUsedInPecent / 100.0);
+                                                          HybridTimeShift._m.BufferUsedInPercent / 100.0);
             ClockLabel.Text = HybridTimeShift._m.CurrentLongTime;
 
             RaiseDrawOSD("timer");

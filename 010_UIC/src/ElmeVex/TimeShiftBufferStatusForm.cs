@@ -46,7 +46,7 @@ namespace ElmeVex
         void UpdateStatus()
         {
             var ts = HybridTimeShift._m;
-            m_Buffer.Value = Math.Max(0, Math.Min(100, (int)ts.BufferUsedInPecent));
+            m_Buffer.Value = Math.Max(0, Math.Min(100, (int)ts.BufferUsedInPercent));
             m_Bounds.Text = Time(ts.UtcBeginTime) + " - " + Time(ts.UtcEndTime);
             m_Times.Text = ts.CurrentLongTime + (ts.UtcRecordTime == DateTime.MinValue ? "" : " / " + Time(ts.UtcRecordTime));
         }

@@ -139,7 +139,7 @@ namespace ElmeVex.MainFormParts
                 // Buffer usage comes as a percentage and is scaled to 0..1, so 75 becomes 0.75.
                 m_MainForm.NavigationTrackBar.SetTimeshiftParametersUtc(CPC.Engines.HybridTimeShift._m.UtcBeginTime, CPC.Engines.HybridTimeShift._m.UtcEndTime,
                     valueUtc, CPC.Engines.HybridTimeShift._m.UtcRecordTime,
-                    CPC.Engines.HybridTimeShift._m.BufferUsedInPecent / 100.0, CPC.Engines.HybridTimeShift._m.IsFile2);
+                    CPC.Engines.HybridTimeShift._m.BufferUsedInPercent / 100.0, CPC.Engines.HybridTimeShift._m.IsFile2);
 
             }
             else

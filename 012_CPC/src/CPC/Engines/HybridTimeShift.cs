@@ -37,7 +37,7 @@ namespace CPC.Engines
         public DateTime UtcEndTime { get { return _Status.m_UtcEndTime; } }
         public DateTime UtcViewTime { get { return _Status.m_UtcViewTime; } }
         public DateTime UtcRecordTime { get { return _Status.m_UtcRecordTime; } }
-        public float BufferUsedInPecent { get { return _Status.m_BufferUsedPercent; } }
+        public float BufferUsedInPercent { get { return _Status.m_BufferUsedPercent; } }
         public int TimeShiftGeneration { get { return _Status.m_Generation; } }
 
         /// <summary> where the provider's buffer starts, else the buffer begin </summary>

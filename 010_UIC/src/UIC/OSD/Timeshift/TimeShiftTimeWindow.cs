@@ -181,8 +181,8 @@ namespace UIC.OSD.Timeshift
 
 				_UtcBeginTime = hTimeShift.UtcBeginTime;
 				_UtcEndTime = hTimeShift.UtcEndTime;
-				// BufferUsedInPecent is a percentage and is stored as a 0 to 1 fraction.
-				_BufferLevel = hTimeShift.BufferUsedInPecent / 100.0f;
+				// BufferUsedInPercent is a percentage and is stored as a 0 to 1 fraction.
+				_BufferLevel = hTimeShift.BufferUsedInPercent / 100.0f;
 				_UtcLastViewTime = hTimeShift.UtcViewTime;
 			}
 		}
