@@ -192,7 +192,7 @@ namespace ElmeVex.OSD2
                     using (SolidBrush colorBrush = new SolidBrush(Color.FromArgb((int)AVSettings.SubtitlesColor)))
                     {
                         // With the backing box enabled, the outline brush becomes the box fill.
-                        uint outlineColor = AVSettings.bSubtititlesBackRect ? AVSettings.SubtitlesBackRectColorARGB : AVSettings.SubtitlesPerimeterColor;
+                        uint outlineColor = AVSettings.bSubtitlesBackRect ? AVSettings.SubtitlesBackRectColorARGB : AVSettings.SubtitlesPerimeterColor;
                         using (SolidBrush outlineBrush = new SolidBrush(Color.FromArgb((int)outlineColor)))
                         {
                             foreach (string s in lines)
@@ -236,7 +236,7 @@ namespace ElmeVex.OSD2
                 if (pos > prevColorPos)
                 {
                     drawText = text.Substring(prevColorPos, pos - prevColorPos);
-                    if (AVSettings.bSubtititlesBackRect)
+                    if (AVSettings.bSubtitlesBackRect)
                     {
                         SizeF textSize = gr.MeasureString(drawText, font);
                         // Box extends 1 px beyond the text on every side.

@@ -222,9 +222,9 @@ namespace UIC.UIElementModels.CheckBox
         public override EApplyDialogResult OnOK()
         {
             bool v = GetValueFromUI();
-            if ( v != AVSettings.bSubtititlesBackRect )
+            if ( v != AVSettings.bSubtitlesBackRect )
             {
-                AVSettings.bSubtititlesBackRect = v;
+                AVSettings.bSubtitlesBackRect = v;
                 // Besides storing the value, this raises a shared flag that other code reads to
                 // learn that options handled through the helper have changed.
                 AVSettings.g_OptionsHelperChanged = true;
@@ -234,7 +234,7 @@ namespace UIC.UIElementModels.CheckBox
         }
         protected override bool GetValue()
         {
-            return AVSettings.bSubtititlesBackRect;
+            return AVSettings.bSubtitlesBackRect;
         }
         protected override string GetValueName()
         {

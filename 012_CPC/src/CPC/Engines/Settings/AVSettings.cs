@@ -31,7 +31,7 @@ namespace CPC.Engines.Settings
         public static string SubtitlesFont = "Arial";
         public static float SubtitlesScale = 1f;
         public static TimeSpan SubtitlesShowTime = TimeSpan.FromSeconds(5);
-        public static bool bSubtititlesBackRect;
+        public static bool bSubtitlesBackRect;
         /// <summary> 0..1 </summary>
         public static float SubtitlesBackTransparency = 0.5f;
         public static uint SubtitlesColor = 0xFFFFFFFF;
@@ -82,7 +82,7 @@ namespace CPC.Engines.Settings
             SubtitlesFont = ini.ReadString(SECTION, "SubtitlesFont", SubtitlesFont);
             SubtitlesScale = ini.ReadInt(SECTION, "SubtitlesScale", 100) / 100f;
             SubtitlesShowTime = TimeSpan.FromSeconds(ini.ReadInt(SECTION, "SubtitlesShowTime", 5));
-            bSubtititlesBackRect = ini.ReadBool(SECTION, "SubtitlesBackRect", false);
+            bSubtitlesBackRect = ini.ReadBool(SECTION, "SubtitlesBackRect", false);
             SubtitlesBackTransparency = ini.ReadInt(SECTION, "SubtitlesBackTransparency", 50) / 100f;
             bProgDvbOsd2Mode = ini.ReadBool(SECTION, "Osd2Mode", bProgDvbOsd2Mode);
             bMeldaTraOsd2Mode = bProgDvbOsd2Mode;
@@ -113,7 +113,7 @@ namespace CPC.Engines.Settings
                 ini.WriteString(SECTION, "SubtitlesFont", SubtitlesFont);
                 ini.WriteInt(SECTION, "SubtitlesScale", (int)(SubtitlesScale * 100));
                 ini.WriteInt(SECTION, "SubtitlesShowTime", (int)SubtitlesShowTime.TotalSeconds);
-                ini.WriteBool(SECTION, "SubtitlesBackRect", bSubtititlesBackRect);
+                ini.WriteBool(SECTION, "SubtitlesBackRect", bSubtitlesBackRect);
                 ini.WriteInt(SECTION, "SubtitlesBackTransparency", (int)(SubtitlesBackTransparency * 100));
                 g_OptionsHelperChanged = false;
             }
