@@ -439,20 +439,20 @@ namespace UIC.UIElementModels.CheckBox
 		}
 		public override EApplyDialogResult OnOK()
 		{
-			if ( EnginesSettings.TimeShift.m_bUseTimershitEventIfArchive == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
+			if ( EnginesSettings.TimeShift.m_bUseTimeshiftEventIfArchive == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
 			else
 			{
-				EnginesSettings.TimeShift.m_bUseTimershitEventIfArchive = GetValueFromUI();
+				EnginesSettings.TimeShift.m_bUseTimeshiftEventIfArchive = GetValueFromUI();
 				return EApplyDialogResult.ChangedNeedRefreshChannel;
 			}
 		}
         public void UpdateValue( AllSettings s )
         {
-            SetValue( s.TimeShift.m_bUseTimershitEventIfArchive );
+            SetValue( s.TimeShift.m_bUseTimeshiftEventIfArchive );
         }
 		protected override bool GetValue()
 		{
-			return EnginesSettings.TimeShift.m_bUseTimershitEventIfArchive;
+			return EnginesSettings.TimeShift.m_bUseTimeshiftEventIfArchive;
 		}
 		protected override string GetValueName()
 		{

@@ -17,7 +17,7 @@ namespace CPC.Engines.Settings
         public ETimeshiftStoreType m_TsStorageType;
         /// <summary> bytes </summary>
         public long m_TsBufferSize;
-        public bool m_bUseTimershitEventIfArchive;
+        public bool m_bUseTimeshiftEventIfArchive;
         public bool m_bEnableTimeShiftIconsGeneration;
         /// <summary> bytes per second; 0 = no limit </summary>
         public int m_MaxRecordSpeed;
@@ -28,7 +28,7 @@ namespace CPC.Engines.Settings
             m_TsMode = ETimeShiftMode.OneChannel;
             m_TsStorageType = ETimeshiftStoreType.Memory;
             m_TsBufferSize = 512L << 20;
-            m_bUseTimershitEventIfArchive = true;
+            m_bUseTimeshiftEventIfArchive = true;
             m_bEnableTimeShiftIconsGeneration = false;
             m_MaxRecordSpeed = 0;
         }
@@ -40,7 +40,7 @@ namespace CPC.Engines.Settings
             m_TsMode = (ETimeShiftMode)ini.ReadInt(SECTION, "Mode", (int)m_TsMode);
             m_TsStorageType = (ETimeshiftStoreType)ini.ReadInt(SECTION, "StorageType", (int)m_TsStorageType);
             m_TsBufferSize = (long)ini.ReadInt(SECTION, "BufferSizeMB", (int)(m_TsBufferSize >> 20)) << 20;
-            m_bUseTimershitEventIfArchive = ini.ReadBool(SECTION, "UseEventIfArchive", m_bUseTimershitEventIfArchive);
+            m_bUseTimeshiftEventIfArchive = ini.ReadBool(SECTION, "UseEventIfArchive", m_bUseTimeshiftEventIfArchive);
             m_bEnableTimeShiftIconsGeneration = ini.ReadBool(SECTION, "IconsGeneration", false);
             m_MaxRecordSpeed = ini.ReadInt(SECTION, "MaxRecordSpeed", 0);
         }
@@ -52,7 +52,7 @@ namespace CPC.Engines.Settings
             ini.WriteInt(SECTION, "Mode", (int)m_TsMode);
             ini.WriteInt(SECTION, "StorageType", (int)m_TsStorageType);
             ini.WriteInt(SECTION, "BufferSizeMB", (int)(m_TsBufferSize >> 20));
-            ini.WriteBool(SECTION, "UseEventIfArchive", m_bUseTimershitEventIfArchive);
+            ini.WriteBool(SECTION, "UseEventIfArchive", m_bUseTimeshiftEventIfArchive);
             ini.WriteBool(SECTION, "IconsGeneration", m_bEnableTimeShiftIconsGeneration);
             ini.WriteInt(SECTION, "MaxRecordSpeed", m_MaxRecordSpeed);
         }
