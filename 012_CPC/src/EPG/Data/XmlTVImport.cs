@@ -183,7 +183,7 @@ namespace EPG.Data {
                 // Day 31 passes here even for shorter months; the DateTime constructor then throws
                 // and the catch returns MinValue.
                 if (month > 0 && month <= 12 && day > 0 && day <= 31) {
-                    int hour = 0, minute = 0, secund = 0;
+                    int hour = 0, minute = 0, second = 0;
                     // Hour and minute are read only when at least 12 characters are present;
                     // shorter strings give midnight with no zone offset.
                     if (xmlTVTimeStr.Length >= 12) {
@@ -192,10 +192,10 @@ namespace EPG.Data {
                         minute  = int.Parse (xmlTVTimeStr.Substring (10, 2));
 
                         int timeOffsetZonePos = 0;
-                        secund  = 0;
+                        second  = 0;
                         // Seconds are optional; when present the zone starts two characters later.
                         if(xmlTVTimeStr.Length >= 14 && char.IsDigit(xmlTVTimeStr[12])){
-                            secund  = int.Parse (xmlTVTimeStr.Substring (12, 2));
+                            second  = int.Parse (xmlTVTimeStr.Substring (12, 2));
                             timeOffsetZonePos=2;
                         }
                         if (xmlTVTimeStr.Length > 12 + timeOffsetZonePos) {
@@ -225,7 +225,7 @@ namespace EPG.Data {
                         }
                     }
 
-                    DateTime xmlTVDate = new DateTime (year, month, day, hour, minute, secund);
+                    DateTime xmlTVDate = new DateTime (year, month, day, hour, minute, second);
                     xmlTVDate = xmlTVDate.AddHours(- timeOffset);
                     return xmlTVDate;
                 }
