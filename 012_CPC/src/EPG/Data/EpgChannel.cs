@@ -155,21 +155,21 @@ namespace EPG.Data
             if (_LastArchiveList != null)
                 return _LastArchiveList;
             var utcTimeNow = DateTime.UtcNow;
-            var utcArhiveStart = utcTimeNow;
+            var utcArchiveStart = utcTimeNow;
             // Subtracting a very long ArchiveRecordTime can fall below DateTime.MinValue and
             // throw. The start then stays at now, and no timeline is built.
             try
             {
-                utcArhiveStart = utcTimeNow - OrigenalChannel.ArchiveRecordTime;
+                utcArchiveStart = utcTimeNow - OrigenalChannel.ArchiveRecordTime;
             }
             catch
             { }
             // A zero or negative archive time builds nothing. The empty list is returned and is
             // not cached.
-            if (utcTimeNow > utcArhiveStart)
+            if (utcTimeNow > utcArchiveStart)
             {
                 Evs = new EpgEventList();
-                var utcTime = utcArhiveStart;
+                var utcTime = utcArchiveStart;
                 // For example, a 3 hour archive with a 1 hour step gives 3 fake entries, starting
                 // 3h, 2h and 1h ago.
                 while (utcTime < utcTimeNow)
