@@ -118,21 +118,21 @@ namespace CPC.Scheduler
         {
             if (null == m_pCommandPerformance)
                 return;
-            bool isAnyInsanceChenged = false;
+            bool isAnyInstanceChanged = false;
             for (int i = 0; i < m_List.Count; ++i)
             {
                 if (mode == ESchedulerMode.MsScheduler && String.IsNullOrEmpty(m_List[i].m_MsSchedulerID) && !m_List[i].m_bDisabled)
                 {
                     m_pCommandPerformance.AddMsSchedulerJob(m_List[i]);
-                    isAnyInsanceChenged = true;
+                    isAnyInstanceChanged = true;
                 }
                 if (mode != ESchedulerMode.MsScheduler && !String.IsNullOrEmpty(m_List[i].m_MsSchedulerID))
                 {
                     m_pCommandPerformance.DeleteMsSchedulerJob(m_List[i]);
-                    isAnyInsanceChenged = true;
+                    isAnyInstanceChanged = true;
                 }
             }
-            if (isAnyInsanceChenged)
+            if (isAnyInstanceChanged)
                 m_List.Save();
         }
 
