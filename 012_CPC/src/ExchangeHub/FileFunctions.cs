@@ -51,7 +51,7 @@ namespace ExchangeHub
                             movedOld = oldFile;
                         }
 
-                        bool writed = false;
+                        bool written = false;
 
 
                         using (var new_file_stream = dest_file.OpenOrCreateStreamForWrite()) {
@@ -60,7 +60,7 @@ namespace ExchangeHub
                             // single one.
                             foreach (ZipArchiveEntry en in archive.Entries) {
                                 ZipArchiveEntryToStream(en, new_file_stream);
-                                writed = true;
+                                written = true;
                                 break;
                             }
                         }
@@ -71,7 +71,7 @@ namespace ExchangeHub
 
                         // With no data written, the old copy is moved back over the new empty
                         // file.
-                        if (!writed) {
+                        if (!written) {
                             if (oldFile != null) {
                                 oldFile.MoveTo(dest_file);
                             }
