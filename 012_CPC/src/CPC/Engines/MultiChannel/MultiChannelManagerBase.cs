@@ -13,7 +13,7 @@ namespace CPC.Engines.MultiChannel
 
     public interface IMultiChannelCreater
     {
-        IBackgroundRecordPage IMultiChannelCreater_CreateBackgroundRecordPage(MultiChannelManagerBase m, BackgroundPageStatic recStatci);
+        IBackgroundRecordPage IMultiChannelCreater_CreateBackgroundRecordPage(MultiChannelManagerBase m, BackgroundPageStatic recStatic);
 
         IPipPanelsPage IMultiChannelCreater_CreatePipPanelsPage(MultiChannelManagerBase m, PipPanelsPageStatic pipStatic);
 
@@ -43,7 +43,7 @@ namespace CPC.Engines.MultiChannel
             m_BackgroundPageStatic = new BackgroundPageStatic(this);
         }
 
-        public abstract IBackgroundRecordPage IMultiChannelCreater_CreateBackgroundRecordPage(MultiChannelManagerBase m, BackgroundPageStatic recStatci);
+        public abstract IBackgroundRecordPage IMultiChannelCreater_CreateBackgroundRecordPage(MultiChannelManagerBase m, BackgroundPageStatic recStatic);
 
         public abstract IPipPanelsPage IMultiChannelCreater_CreatePipPanelsPage(MultiChannelManagerBase m, PipPanelsPageStatic pipStatic);
 
