@@ -6,7 +6,7 @@ namespace BaseEngine
     /// </summary>
     public interface IMyLayoutInterface
     {
-        void MyLayout2(int l, int t, int r, int b, float zoom, bool focrceUpdate, bool needToForegroundInWPF, int shiftX, int shiftY);
+        void MyLayout2(int l, int t, int r, int b, float zoom, bool forceUpdate, bool needToForegroundInWPF, int shiftX, int shiftY);
         void SetMySurfaceEventsReceiver(IMySurfaceEvents receiver);
 
         IMySurfaceEvents GetMySurfaceEventsReceiver();

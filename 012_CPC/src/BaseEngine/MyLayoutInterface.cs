@@ -21,7 +21,7 @@ namespace BaseEngine
         /// </summary>
         public BaseTypes.Ratio Ratio = BaseTypes.Ratio.Unknow();
 
-        public bool bFocrceUpdate, bNeedToForegroundInWPF;
+        public bool bForceUpdate, bNeedToForegroundInWPF;
 
         public int ShiftX, ShiftY;
 
