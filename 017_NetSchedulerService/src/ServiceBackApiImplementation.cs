@@ -135,7 +135,7 @@ namespace NetSchedulerService
         /// Returns the first folder, then the second, skipping either one if it is null or empty;
         /// with neither set the list is empty.
         /// </summary>
-        public List<string> GetRecordDirectores()
+        public List<string> GetRecordDirectories()
         {
             List<string> list = new List<string>();
             RecordSettings set = EnginesSettings.Record;
@@ -148,7 +148,7 @@ namespace NetSchedulerService
 
         public PclFolder GetRecordDirectoryAndAsk()
         {
-            List<string> list = GetRecordDirectores();
+            List<string> list = GetRecordDirectories();
             // No dialog is shown despite the name: the first configured folder is used, or an
             // empty folder when none is set.
             return (list.Count>0)? NoPCL.API.Owner.Folder_FromPath(list[0]): NoPCL.API.Owner.Folder_Empty();

@@ -311,7 +311,7 @@ namespace UIC
             return CPC.PlatformDepended.FileSystem.GetRecordDirectoryAndAsk();
         }
 
-        public virtual List<string> GetRecordDirectores()
+        public virtual List<string> GetRecordDirectories()
         {
             return new List<string>() { EnginesSettings.Record.RecordPath };
         }

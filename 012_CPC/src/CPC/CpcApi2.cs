@@ -153,7 +153,7 @@ namespace CPC
             void GetForcedDevices(List<DeviceIDWT> forceEnabledList);
 
             string GetRecordDirectoryAndAsk();
-            List<string> GetRecordDirectores();
+            List<string> GetRecordDirectories();
 
             Dictionary<string, string> GetMediaStoreApiFiles();
 
