@@ -158,7 +158,7 @@ namespace UIC
             return CPC.PlatformDepended.AppBilling.CheckAndShowLimitMessage();
         }
 
-        public virtual void Dlg_OnRecordErrorMessag(ERecordResult rr, string fname)
+        public virtual void Dlg_OnRecordErrorMessage(ERecordResult rr, string fname)
         {
             Dialogs.ShowRecordErrorMessage(rr, fname);
         }

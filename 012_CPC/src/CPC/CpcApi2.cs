@@ -89,7 +89,7 @@ namespace CPC
             void IAppMainWindow_SetAppCaption(BaseTypes.Channel ch, string fname);
             bool CheckAndShowLimitMessage(bool dvbfunction);
 
-            void Dlg_OnRecordErrorMessag(BaseEngine.ERecordResult rr, string fname);
+            void Dlg_OnRecordErrorMessage(BaseEngine.ERecordResult rr, string fname);
             void Dlg_SpeedResult(int frames, int durationMS, int scale100ms);
             void Dlg_ErrorText(string error);
             void ShowOptionsAfterError(EOptionsPages page);
