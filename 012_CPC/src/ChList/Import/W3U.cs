@@ -96,8 +96,7 @@ namespace ChList.Import
                 return null;
             }
 
-            List<BaseTypes.Channel> res = CommonImport.ConvertToProgDVBChannels(ChList, pr, prov);
-            return res;
+            return CommonImport.ConvertToProgDVBChannels(ChList, pr, prov);
         }
 
         internal class W3UChannel : BaseImportedChannel
