@@ -144,8 +144,7 @@ namespace ExchangeHub
             }
 
             // The counter always shows 1 as the current position, e.g. "Importing\n[1/3] 40%".
-            string res = string.Format("{0}\n[1/{1}] {2}%", si.CurrentCaption, si.TasksCount, si.Progress100);
-            return res;
+            return string.Format("{0}\n[1/{1}] {2}%", si.CurrentCaption, si.TasksCount, si.Progress100);
         }
 
         #region IProgressDisplay
