@@ -133,7 +133,7 @@ namespace ChList
 			set { _Text = value; }
 		}
 		public object Source { get { return _Object; } set { _Object = value; } }
-		public object SourceNodeOrTag { get { return (object)SourceNode ?? _Object; } }
+		public object SourceNodeOrTag { get { return SourceNode ?? _Object; } }
 		public Node Parent { get { return ParentNodes == null ? null : ParentNodes.Parent; } }
 		public bool IsTopLevel { get { return Parent == null || Parent.Type == EType.TreeRoot; } }
 		public int Index { get { return ParentNodes == null ? -1 : ParentNodes.IndexOf(this); } }

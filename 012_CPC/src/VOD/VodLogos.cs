@@ -22,7 +22,7 @@ namespace VOD
             var f = ExchangeHub.LogosDownloader.GetLocalFileNameForHttp(type, url);
             if (f.IsExists())
                 return f.GetLongFileName();
-            var t = new ExchangeHub.LogosDownloader(type, url, default(BaseTypes.ChannelID), (object)receiver ?? item);
+            var t = new ExchangeHub.LogosDownloader(type, url, default(BaseTypes.ChannelID), receiver ?? item);
             return ExchangeHub.TaskManager._m.AddTasks(new List<ExchangeHub.Task> { t }) ? RESULT_WAITING : RESULT_ERROR;
         }
     }
