@@ -119,10 +119,10 @@ namespace CPC.Engines.ProgEngine
                 {
                     if (this.GetByID(desc.m_GraphID) == null)
                     {
-                        var ggrr = (MeldaTraGraph)ProgEngineWrapperManager.CreateMeldaTraEngineGraph(desc.m_GraphID, _Api.OsWrapper);
+                        var graph = (MeldaTraGraph)ProgEngineWrapperManager.CreateMeldaTraEngineGraph(desc.m_GraphID, _Api.OsWrapper);
                         if (current.Equals(desc.m_GraphID))
                         {
-                            _Current = ggrr;
+                            _Current = graph;
                         }
                     }
                 }
