@@ -710,11 +710,11 @@ namespace ChList.Import
                 if (this.SameNameList != null)
                 {
                     // Extra links with the same name are numbered from 1.
-                    ushort iiid = 1;
+                    ushort linkID = 1;
                     ch.m_AdditionLinks = new List<BaseTypes.AdditionLink>();
                     foreach (var bic in this.SameNameList)
                     {
-                        ch.m_AdditionLinks.Add(new BaseTypes.AdditionLink { m_Url = bic.Url, m_ID = iiid++ });
+                        ch.m_AdditionLinks.Add(new BaseTypes.AdditionLink { m_Url = bic.Url, m_ID = linkID++ });
                     }
                 }
                 else
