@@ -11,7 +11,7 @@ namespace ElmeVex
     {
         void LoadCityList()
         {
-            foreach (Providers.Satellite.UsalaCityList.Country country in new Providers.Satellite.UsalaCityList().Countres)
+            foreach (Providers.Satellite.UsalaCityList.Country country in new Providers.Satellite.UsalaCityList().Countries)
                 foreach (Providers.Satellite.UsalaCityList.City c in country.Cities)
                 {
                     m_CityList.Add(new CityInfo { Name = c.Name, Latitude = c.Latitide1000 / 1000.0, Longitude = c.Longitude1000 / 1000.0 });

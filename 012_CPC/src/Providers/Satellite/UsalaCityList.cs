@@ -20,7 +20,7 @@ namespace Providers.Satellite
 			public City FindCity(string name) { return Cities.FirstOrDefault(c => c.Name == name); }
 		}
 
-		public List<Country> Countres = new List<Country>();
+		public List<Country> Countries = new List<Country>();
 
 		public UsalaCityList()
 		{
@@ -32,11 +32,11 @@ namespace Providers.Satellite
 				int la, lo;
 				if (p.Length < 4 || !int.TryParse(p[2], out la) || !int.TryParse(p[3], out lo)) continue;
 				var c = FindCountry(p[0]);
-				if (c == null) Countres.Add(c = new Country { Name = p[0] });
+				if (c == null) Countries.Add(c = new Country { Name = p[0] });
 				c.Cities.Add(new City { Name = p[1], Latitide1000 = la, Longitude1000 = lo });
 			}
 		}
 
-		public Country FindCountry(string name) { return Countres.FirstOrDefault(c => c.Name == name); }
+		public Country FindCountry(string name) { return Countries.FirstOrDefault(c => c.Name == name); }
 	}
 }

@@ -188,7 +188,7 @@ namespace UIC.UIElementModels.ComboBox
 
     public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)
     {
-      foreach (Providers.Satellite.UsalaCityList.Country c in _UsalsCityList.Countres)
+      foreach (Providers.Satellite.UsalaCityList.Country c in _UsalsCityList.Countries)
       {
         if (c.Name == currentValue)
           current = list.Count;
@@ -202,7 +202,7 @@ namespace UIC.UIElementModels.ComboBox
       // When the UI text matches no country, the first listed country is chosen, or an empty one
       // if the list is empty. The city model is then refreshed either way.
       if (c == null)
-         _CurrentCountry = (_UsalsCityList.Countres.Count>0) ? _UsalsCityList.Countres[0]:new Providers.Satellite.UsalaCityList.Country();
+         _CurrentCountry = (_UsalsCityList.Countries.Count>0) ? _UsalsCityList.Countries[0]:new Providers.Satellite.UsalaCityList.Country();
       else
         _CurrentCountry = c;
       _UsalsCity.OnCounryChange();
