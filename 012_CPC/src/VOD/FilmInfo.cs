@@ -8,7 +8,7 @@ namespace VOD
     public class FilmInfo
     {
         public string _Caption = "";
-        public string OrigenalCaption = "";
+        public string OriginalCaption = "";
         public string ShortDescription = "";
         public string LongDescription = "";
         public string SmallLogoUrl = "";

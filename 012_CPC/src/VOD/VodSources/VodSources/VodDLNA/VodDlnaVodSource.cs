@@ -261,7 +261,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
       if (hideExt) filmCaption = VodCaptionHelper.ApplyHideExt(filmCaption);
 
       film.FilmInfo._Caption = filmCaption;
-      film.FilmInfo.OrigenalCaption = caption;
+      film.FilmInfo.OriginalCaption = caption;
       film.FilmInfo.FileSize = size;
       film.FilmInfo.FileSizeIsApproximate = estimatedSize;
       film.FilmInfo.DurationSec = duration;
