@@ -747,7 +747,7 @@ namespace CPC.Engines.ProgEngine
 		public override string EnAPI_AP_Specter_GetValues(int count, int max) { return null; }
 
 		public override bool EnAPI_SetSettings(string rec, string av, string dvb, string ts, string other, string lng) { return _Preinit; }
-		public override void EnAPI_SetCodecs(int posibility, string codecs, bool bRemuxForOpenMAX, bool bSavePictureFromPreviousChannel) { }
+		public override void EnAPI_SetCodecs(int possibility, string codecs, bool bRemuxForOpenMAX, bool bSavePictureFromPreviousChannel) { }
 		public override string EnAPI_EnumCodecs(string type) { return ""; }
 		public override bool EnAPI_ShowCodecProperties(IntPtr wndHandleOrNull, bool graph, string caption, string id) { return false; }
 		public override EEngineCodecsCaps EnAPI_GetEngineCodecsCaps() { return EEngineCodecsCaps.None; }

@@ -191,7 +191,7 @@ namespace CPC.Engines.ProgEngine
 
     //CPC
     public abstract bool EnAPI_SetSettings(string rec, string av, string dvb, string ts, string other, string lng);
-    public abstract void EnAPI_SetCodecs(int posibility, string codecs, bool bRemuxForOpenMAX, bool bSavePictureFromPreviousChannel);
+    public abstract void EnAPI_SetCodecs(int possibility, string codecs, bool bRemuxForOpenMAX, bool bSavePictureFromPreviousChannel);
     public abstract string EnAPI_EnumCodecs(string type);
     public abstract bool EnAPI_ShowCodecProperties(IntPtr wndHandleOrNull, bool graph, string caption, string id);
     public abstract EEngineCodecsCaps EnAPI_GetEngineCodecsCaps();
