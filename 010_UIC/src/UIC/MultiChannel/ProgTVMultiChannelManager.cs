@@ -79,11 +79,11 @@ namespace UIC.MultiChannel
 		}
 
 		//====================================================
-		public void OnNotEngineSetChannel(bool notZerroChannel)
+		public void OnNotEngineSetChannel(bool notZeroChannel)
 		{
 			// With false nothing is done. With true every panel drops its surface and is rebound
 			// to the current channel without going through the engine.
-			if (notZerroChannel)
+			if (notZeroChannel)
 			{
 				BaseTypes.Channel ch = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel();
 				for (int i = 0; i < _PlaybackPanels.Count; i++)

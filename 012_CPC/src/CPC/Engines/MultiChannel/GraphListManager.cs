@@ -237,9 +237,9 @@ namespace CPC.Engines.MultiChannel
 
         }
 
-        public virtual void OnNotEngineSetChannel(bool notZerroChannel)
+        public virtual void OnNotEngineSetChannel(bool notZeroChannel)
         {
-            GraphID gID = notZerroChannel ? GraphID.MediaPlayerGraphID() : default(GraphID);
+            GraphID gID = notZeroChannel ? GraphID.MediaPlayerGraphID() : default(GraphID);
             RefreshGraphList2(gID);
         }
 
