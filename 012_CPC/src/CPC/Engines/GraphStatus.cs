@@ -435,7 +435,7 @@ namespace CPC.Engines
         public static OnPlayTimePmtParserChannelUpdateHandler OnPlayTimePmtParserChannelUpdate = null;
 
         //------------------
-        public delegate void OnUpdateRecordStateHandler(RecordProcessID graphid, ERecordUpdateType state, String fname, ESchedulerCommand finishComand);
+        public delegate void OnUpdateRecordStateHandler(RecordProcessID graphid, ERecordUpdateType state, String fname, ESchedulerCommand finishCommand);
 
         /// <summary>
         /// Each event has its own lock object; boxed integers give distinct instances to lock on.
@@ -453,7 +453,7 @@ namespace CPC.Engines
             lock (csUpdateRecordState) { UpdateRecordState2 -= p; }
         }
         //---------------------------------
-        public static void DoUpdateRecordState(RecordProcessID id, ERecordUpdateType state, string fname, ESchedulerCommand finishComand)
+        public static void DoUpdateRecordState(RecordProcessID id, ERecordUpdateType state, string fname, ESchedulerCommand finishCommand)
         {
             // Handlers run while the lock is held, so a handler that adds or removes a handler of
             // this same event from another thread would block until it returns.
@@ -461,7 +461,7 @@ namespace CPC.Engines
             {
                 if (UpdateRecordState2 != null)
                 {
-                    UpdateRecordState2(id, state, fname, finishComand);
+                    UpdateRecordState2(id, state, fname, finishCommand);
                 }
             }
         }

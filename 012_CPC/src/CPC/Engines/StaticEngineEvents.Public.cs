@@ -55,7 +55,7 @@ namespace CPC.Engines
             remove { lock (_Announced) _FirstUpdateRecordState -= value; }
         }
 
-        static void OnFirstUpdate(RecordProcessID id, ERecordUpdateType state, string fname, CPC.Scheduler.ESchedulerCommand finishComand)
+        static void OnFirstUpdate(RecordProcessID id, ERecordUpdateType state, string fname, CPC.Scheduler.ESchedulerCommand finishCommand)
         {
             OnUpdateRecordStateHandler h;
             lock (_Announced)
@@ -72,7 +72,7 @@ namespace CPC.Engines
                 h = _FirstUpdateRecordState;
             }
             if (h != null)
-                h(id, state, fname, finishComand);
+                h(id, state, fname, finishCommand);
         }
 
         public delegate void OnPlaybackFinishedHandler(GraphID graphID);

@@ -18,7 +18,7 @@ namespace CPC.Engines.MultiChannel
             StaticEngineEvents.UpdateRecordState_AddEvent(OnUpdateRecordState);
         }
 
-        void OnUpdateRecordState(RecordProcessID id, ERecordUpdateType state, string fname, ESchedulerCommand finishComand)
+        void OnUpdateRecordState(RecordProcessID id, ERecordUpdateType state, string fname, ESchedulerCommand finishCommand)
         {
             if (id == null)
                 return;
