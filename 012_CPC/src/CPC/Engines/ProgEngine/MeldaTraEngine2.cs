@@ -116,7 +116,7 @@ namespace CPC.Engines.ProgEngine
         }
         #endregion
 
-        #region management of list of grpahs
+        #region management of list of graphs
 
         public void OnSelectGraph(GraphID id)
         {
