@@ -703,7 +703,7 @@ namespace ChList.Import
 
                 // The channel id is built from name, URL and group, so changing any of them gives
                 // a new id for the same stream.
-                ch.m_ID.SetIptvID(chID.m_DevID.All, this.Name, this.Url, this.Group == null ? null : this.Group.ID, 0xABCD);
+                ch.m_ID.SetIptvID(chID.m_DevID.All, this.Name, this.Url, this.Group == null ? null : this.Group.ID, BaseTypes.Channel.EMPTY_SID_VALUE);
 
                 ch.m_ID.m_DevID = chID.m_DevID;
 

@@ -106,7 +106,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
                 chn.m_ID.GenTransponderID(file.Url);
                 // Every item gets the same SID, so items are told apart by the transponder ID
                 // generated from the URL.
-                chn.m_ID.m_SID = 0xABCD;
+                chn.m_ID.m_SID = Channel.EMPTY_SID_VALUE;
                 chn.m_TunerType = dev.m_TunerType;
                 chn.m_Caption = string.IsNullOrEmpty(film.FilmInfo._Caption) ? node.GetCaption() : film.FilmInfo._Caption;
                 chn.m_Url = file.Url;
