@@ -96,8 +96,8 @@ namespace CPC.Engines.AP
 			// Band values range from -200 to 200.
 			minValue = -200;
 			Maxvalue = 200;
-			List<short> l = new List<short>(10);
-			for (int i = 0; i < 10; i++)
+			List<short> l = new List<short>(AudioProcessorSettings.BANDS);
+			for (int i = 0; i < AudioProcessorSettings.BANDS; i++)
 				l.Add((short)_Settings.GetEqBand(i));
 			return l;
 		}
