@@ -55,11 +55,11 @@ namespace CPC
                 return;
             PclFolder path = m_LogPath;
 
-            int num = 3;
+            int historyCount = 3;
             try
             {
                 // prev3 is emptied and removed first so renaming prev2 to prev3 does not collide.
-                var last = path.OpenDirInfo("prev" + num);
+                var last = path.OpenDirInfo("prev" + historyCount);
                 if (last != null && last.DirectoryExists())
                 {
                     MyFileFunctions.RemoveAllFilesInDirecotry(last);
@@ -70,7 +70,7 @@ namespace CPC
 
             // Goes from high to low so each rename target is already free; prev1 becomes prev2
             // last.
-            for (int i = num - 1; i > 0; i--)
+            for (int i = historyCount - 1; i > 0; i--)
             {
                 // Each rename has its own try, so one failure does not stop the others.
                 try
@@ -97,8 +97,8 @@ namespace CPC
                     var list = path.GetShortFileNames("*.*");
                     foreach (var p in list)
                     {
-                        var oo = path.OpenFileInfo(p);
-                        oo.MoveTo(newdir.OpenFileInfo(p));
+                        var file = path.OpenFileInfo(p);
+                        file.MoveTo(newdir.OpenFileInfo(p));
                     }
                 }
             }
