@@ -172,7 +172,7 @@ namespace ChList.Import
             foreach (var s in lines)
             {
                 int ind = s.IndexOf("://");
-                string kkk = s;
+                string wholePart = s;
                 if (ind > 0)
                 {
                     ind = s.LastIndexOf(' ', ind);
@@ -180,10 +180,10 @@ namespace ChList.Import
                     {
                         sout.Add("#" + s.Substring(0, ind));
                         sout.Add(s.Substring(ind + 1));
-                        kkk = null;
+                        wholePart = null;
                     }
                 }
-                if (!string.IsNullOrEmpty(kkk)) sout.Add("#" + kkk.Trim());
+                if (!string.IsNullOrEmpty(wholePart)) sout.Add("#" + wholePart.Trim());
             }
             return sout.ToArray();
         }
@@ -387,12 +387,12 @@ namespace ChList.Import
                     if (line.Length >= 11 && CfgString.ToUpper(line.Substring(0, 11)) == "#EXTVLCOPT:")
                     {
                         //#EXTVLCOPT:http-user-agent=Mozilla/5.0 (iPhone; CPU iPhone OS 9_3_5 like Mac OS X) AppleWebKit/601.1 (KHTML, like Gecko) CriOS/47.0.2526.107 Mobile/13G36 Safari/601.1.46
-                        int kk = CfgString.ToLower(line).IndexOf("http-user-agent=");
-                        // A match at position 0 is impossible after the tag, so kk > 0 only rules
+                        int optionPos = CfgString.ToLower(line).IndexOf("http-user-agent=");
+                        // A match at position 0 is impossible after the tag, so optionPos > 0 only rules
                         // out a missing option.
-                        if (kk > 0)
+                        if (optionPos > 0)
                         {
-                            ch.UserAgent = line.Substring(kk + "http-user-agent=".Length).Trim();
+                            ch.UserAgent = line.Substring(optionPos + "http-user-agent=".Length).Trim();
                             //хз когда в квотах а когда нет может быть 
                             if (ch.UserAgent.Length > 1 && ch.UserAgent[0] == '\"' && ch.UserAgent[ch.UserAgent.Length - 1] == '\"')
                             {
@@ -406,10 +406,10 @@ namespace ChList.Import
                         }
                         else
                         {
-                            kk = CfgString.ToLower(line).IndexOf("http-referrer=");
-                            if (kk > 0)
+                            optionPos = CfgString.ToLower(line).IndexOf("http-referrer=");
+                            if (optionPos > 0)
                             {
-                                ch.HttpReferrer = line.Substring(kk + "http-referrer=".Length).Trim(); ;
+                                ch.HttpReferrer = line.Substring(optionPos + "http-referrer=".Length).Trim(); ;
                                 // Unlike the user agent, a single quote at either end is enough
                                 // here and one character is cut from each end.
                                 if (ch.HttpReferrer.Length > 1 && (ch.HttpReferrer[0] == '\"' || ch.HttpReferrer[ch.HttpReferrer.Length - 1] == '\"'))
