@@ -95,7 +95,7 @@ namespace CPC.Engines.MP
     {
     }
 
-    public virtual BaseEngineCP.IEqualizerImplementation GetOrCreaeteEqualizer(bool force, out bool isPossibleNow)
+    public virtual BaseEngineCP.IEqualizerImplementation GetOrCreateEqualizer(bool force, out bool isPossibleNow)
     {
       isPossibleNow = false;
       return null;
@@ -465,7 +465,7 @@ namespace CPC.Engines.MP
     public override BaseEngineCP.IEqualizerImplementation XtvGraph_GetEqualizer(bool force, out bool isPossibleNow)
     {
       lock (this)
-        return _PlayerImp.GetOrCreaeteEqualizer(force, out isPossibleNow);
+        return _PlayerImp.GetOrCreateEqualizer(force, out isPossibleNow);
     }
 
     public override void Graph_SetVolume(float volumeLog, float volumeLine)

@@ -135,7 +135,7 @@ namespace CPC.Engines.MP
         public abstract void intUpdateTimeShiftStatus(ref TimeShiftStatus tss);
         public abstract bool intNavChangePosition(TimeSpan delta_time, int generation);
 
-        public virtual IEqualizerImplementation GetOrCreaeteEqualizer(bool force, out bool isPossibleNow)
+        public virtual IEqualizerImplementation GetOrCreateEqualizer(bool force, out bool isPossibleNow)
         {
             isPossibleNow = false;
             return null;

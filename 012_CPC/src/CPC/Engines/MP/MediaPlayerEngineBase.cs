@@ -445,7 +445,7 @@ namespace CPC.Engines.MP
 		{
             lock (this)
             {
-                return _PlayerImp.GetOrCreaeteEqualizer(force, out isPossibleNow);
+                return _PlayerImp.GetOrCreateEqualizer(force, out isPossibleNow);
             }
 		}
 

@@ -231,7 +231,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             {
                 isPossibleNow = false;
                 // With no player, null is returned and the equalizer is reported as not possible.
-                return _Player == null ? null : _Player.GetOrCreaeteEqualizer(force, out isPossibleNow);
+                return _Player == null ? null : _Player.GetOrCreateEqualizer(force, out isPossibleNow);
             }
         }
 
