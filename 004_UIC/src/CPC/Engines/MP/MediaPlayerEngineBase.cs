@@ -68,7 +68,7 @@ namespace CPC.Engines.MP
 
     public abstract void SetSurface(BaseEngineCP.MySurfaceWrapper s, bool possibleForStartPlayStatus, String debugStr);
     public abstract void MPStop();
-    public abstract void OnDestorySurface();
+    public abstract void OnDestroySurface();
     public abstract BaseEngine.MediaProperties intGetMediaInfo();
     public abstract bool intPause();
     public abstract void intUpdateTimeShiftStatus(ref TimeShiftStatus tss);
@@ -222,7 +222,7 @@ namespace CPC.Engines.MP
     public void ISourceEvents_Destroy()
     {
       lock (this)
-        _PlayerImp.OnDestorySurface();
+        _PlayerImp.OnDestroySurface();
 
       Log.WriteLine("MP.SurfaceDestroyed");
     }

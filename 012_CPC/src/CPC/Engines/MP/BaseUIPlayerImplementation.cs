@@ -128,7 +128,7 @@ namespace CPC.Engines.MP
 
         public abstract void SetSurface(MySurfaceWrapper s, bool possibleForStartPlayStatus, string debugStr);
         public abstract void MPStop();
-        public abstract void OnDestorySurface();
+        public abstract void OnDestroySurface();
 
         public abstract MediaProperties intGetMediaInfo();
         public abstract bool intPause();

@@ -154,7 +154,7 @@ namespace CPC.Engines.MP
 		{
 			lock (this)
 			{
-				_PlayerImp.OnDestorySurface();
+				_PlayerImp.OnDestroySurface();
 			}
 			Log.WriteLine("MP.SurfaceDestroyed");
 		}

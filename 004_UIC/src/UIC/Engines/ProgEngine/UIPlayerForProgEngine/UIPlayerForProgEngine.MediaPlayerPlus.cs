@@ -204,7 +204,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                 {
                     // A null surface tells the player that its surface was destroyed.
                     if (surface == null)
-                        _Player.OnDestorySurface();
+                        _Player.OnDestroySurface();
                     else
                         _Player.SetSurface(surface, false, debugStr);
                 }
