@@ -23,6 +23,6 @@ namespace PritaRio.MultiChannel
             return false;
         }
 
-        public abstract bool IsBackgroudRecord();
+        public abstract bool IsBackgroundRecord();
     }
 }
