@@ -110,62 +110,62 @@ namespace CPC.Scanner
 
             for (int i = 0; i < this.Count; i++)
             {
-                DeliverySystemInfo curdinfo = this[i];
+                DeliverySystemInfo info = this[i];
 
-                string s2 = curdinfo.m_Freq[0].ToString();
+                string line = info.m_Freq[0].ToString();
 
-                switch (curdinfo.m_TunerType)
+                switch (info.m_TunerType)
                 {
                     case ETunerTypes.ATSC:
-                        s2 += ";type:atsc";
+                        line += ";type:atsc";
                         break;
                     case ETunerTypes.DVB_C:
-                        s2 += ";type:DVB_C";
+                        line += ";type:DVB_C";
                         break;
                     case ETunerTypes.DVB_S:
-                        s2 += ";type:DVB_S";
+                        line += ";type:DVB_S";
                         break;
                     case ETunerTypes.DVB_T:
-                        s2 += ";type:DVB_T";
+                        line += ";type:DVB_T";
                         break;
                     case ETunerTypes.IPTV:
-                        s2 += ";type:IPTV";
+                        line += ";type:IPTV";
                         break;
                     case ETunerTypes.ISDB_T:
-                        s2 += ";type:ISDB_T";
+                        line += ";type:ISDB_T";
                         break;
                 }
-                s2 += ";sr:" + curdinfo.m_SymbolRate.ToString();
+                line += ";sr:" + info.m_SymbolRate.ToString();
                 // Polarization, circular and S2/rolloff fields are written only for DVB-S.
-                if (curdinfo.m_TunerType == ETunerTypes.DVB_S)
+                if (info.m_TunerType == ETunerTypes.DVB_S)
                 {
-                    s2 += ";pol:" + (curdinfo.m_IsVertialPolarization ? "V" : "H");
-                    if (curdinfo.m_IsCircual)
-                        s2 += ";circular:1";
-                    if (curdinfo.m_IsDvbS2)
+                    line += ";pol:" + (info.m_IsVertialPolarization ? "V" : "H");
+                    if (info.m_IsCircual)
+                        line += ";circular:1";
+                    if (info.m_IsDvbS2)
                     {
-                        s2 += ";s2:1";
-                        s2 += ";rolloff:" + Values.RollOffAsString(curdinfo.m_RollOff);
+                        line += ";line:1";
+                        line += ";rolloff:" + Values.RollOffAsString(info.m_RollOff);
                     }
                 }
 
-                s2 += ";fec:" + Values.FecAsString(curdinfo.m_FEC);
-                s2 += ";mod:" + Values.ModulationAsString(curdinfo.m_Modulation, false);
-                s2 += ";NID:" + curdinfo.m_NID.ToString();
-                s2 += ";TID:" + curdinfo.m_TID.ToString();
-                s2 += ";pos:" + curdinfo.m_SatPosition.ToString();
+                line += ";fec:" + Values.FecAsString(info.m_FEC);
+                line += ";mod:" + Values.ModulationAsString(info.m_Modulation, false);
+                line += ";NID:" + info.m_NID.ToString();
+                line += ";TID:" + info.m_TID.ToString();
+                line += ";pos:" + info.m_SatPosition.ToString();
 
-                if (curdinfo.m_Freq.Length > 1)
+                if (info.m_Freq.Length > 1)
                 {
-                    s2 += ";ofreq:";
-                    for (int j = 1; j < curdinfo.m_Freq.Length; j++)
+                    line += ";ofreq:";
+                    for (int j = 1; j < info.m_Freq.Length; j++)
                     {
-                        if (j > 1) s2 += ",";
+                        if (j > 1) line += ",";
 
-                        s2 += curdinfo.m_Freq[j].ToString();
+                        line += info.m_Freq[j].ToString();
                     }
                 }
-                lines.Add(s2);
+                lines.Add(line);
             }
 
             File.WriteAllLines(fname, lines.ToArray());
