@@ -51,17 +51,17 @@ namespace ChList.Import
         static string TakeStrParameterLow(string line, string param_name_low)
         {
             string res = "";
-            string s2 = param_name_low + "=";
+            string prefix = param_name_low + "=";
 
 
             // The search runs on a lowercased copy but the value is cut from the original line, so
             // case of the value is kept; this only works while ToLower keeps the string length
             // unchanged. A match at position 0 is ignored, which is fine because every caller
             // passes a line starting with a tag.
-            int ic = Tools.CfgString.ToLower(line).IndexOf(s2);
+            int ic = Tools.CfgString.ToLower(line).IndexOf(prefix);
             if (ic > 0)
             {
-                res = line.Substring(ic + s2.Length);
+                res = line.Substring(ic + prefix.Length);
 
                 //есть вариант когда после параметра есть слеш:tvg-id="Перец;3sat"
                 //но для myiptv это не важно - это для прог
