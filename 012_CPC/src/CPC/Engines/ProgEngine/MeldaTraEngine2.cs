@@ -169,14 +169,14 @@ namespace CPC.Engines.ProgEngine
 
                 // Provider parameter blocks are joined with "||||" and no leading or trailing
                 // separator, for example "A||||B" for two blocks; a null or empty list gives "".
-                string pp2 = "";
+                string jniProviderParamsString = "";
                 if (pp != null)
                     foreach (var p in pp)
                     {
-                        if (pp2 != "")
-                            pp2 += "||||";
+                        if (jniProviderParamsString != "")
+                            jniProviderParamsString += "||||";
 
-                        pp2 += JniTextConvertor.ProviderParamsToJni(p, GetBufferingMSSettings());
+                        jniProviderParamsString += JniTextConvertor.ProviderParamsToJni(p, GetBufferingMSSettings());
                     }
                 string jniAddChannelString = JniTextConvertor.JniFromChannel(ch);
                 // Only the first provider parameter block feeds the extended channel fields; with
@@ -204,7 +204,7 @@ namespace CPC.Engines.ProgEngine
 
                 // The operation counter is incremented before the call, so the before-stop
                 // callback raised during this call reads the ID of this operation.
-                g = _EnginePlatformApi.OsWrapper.EnAPI_SetChannel(graphID, jniAddChannelString, pp2, jniChannelExtFieldsParamsToJni, llutcStartTime, mode, (int)mod, ++g_IDOfSetChannelOperation, out isChannelChanged);
+                g = _EnginePlatformApi.OsWrapper.EnAPI_SetChannel(graphID, jniAddChannelString, jniProviderParamsString, jniChannelExtFieldsParamsToJni, llutcStartTime, mode, (int)mod, ++g_IDOfSetChannelOperation, out isChannelChanged);
             }
             return g;
         }
