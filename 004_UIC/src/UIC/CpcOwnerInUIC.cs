@@ -59,24 +59,24 @@ namespace UIC
         /// </summary>
         public virtual void DoScanProviders(List<Provider> providers)
         {
-            bool flag = false;
-            List<Task> list = new List<Task>();
+            bool anyQueued = false;
+            List<Task> tasks = new List<Task>();
             for (int i = 0; i < providers.Count; i++)
             {
                 // When ScanOrUpdate returns true the work was added to the task list, so the
                 // source is removed. The index steps back so that the next item is not skipped.
-                if (providers[i].ScanOrUpdate(null, list, true))
+                if (providers[i].ScanOrUpdate(null, tasks, true))
                 {
                     providers.RemoveAt(i--);
-                    flag = true;
+                    anyQueued = true;
                 }
             }
             // All queued tasks are handed over in one call, after the loop.
-            TaskManager._m.AddTasks(list);
+            TaskManager._m.AddTasks(tasks);
             // If every source was queued, only iOS switches to the update status panel. If any are
             // left, the search panel opens for the first one. If none started, an error sound
             // plays.
-            if (flag && providers.Count == 0)
+            if (anyQueued && providers.Count == 0)
             {
                 if (GlobalCPC.CpcPlatform == ECpcPlatform.iOS)
                 {
