@@ -432,8 +432,8 @@ namespace CPC.Customization
         public virtual ELetterBox GetDefault_LetterBox() { return ELetterBox.LBM_SuperZoom; }           
         public virtual int GetDefault_FontSize() { return UIC.DisplayState.DisplayFormat2 == UIC.EDisplayFormat.TV2 ? 115 : 100; }
 
-        public virtual int GetDefault_ChannelInfoAutoHideDelay() { return (int)(1000 * 5); }            
-        public virtual int GetDefault_MenuAutoHideDelay() { return (int)(1000 * 8); }
+        public virtual int GetDefault_ChannelInfoAutoHideDelay() { return 1000 * 5; }            
+        public virtual int GetDefault_MenuAutoHideDelay() { return 1000 * 8; }
         public virtual EpgGridSettings.EGuideMode GetDefault_EpgGridMode() { return EpgGridSettings.GetNotCustomDefaultGridMode(); }
         public virtual MyKeycode GetDefault_GuideKey() { return MyKeycode.Guide; }
         public virtual TimeSpan GetEmptyEpgArchiveItemsDuration() { return TimeSpan.FromMinutes(15); }
