@@ -48,7 +48,7 @@ namespace CommonWin32
         }
 
 
-        public static void SentTextOverWMSetText(IntPtr hwnd, string s)
+        public static void SendTextOverWMSetText(IntPtr hwnd, string s)
         {
             // The prefix lets the receiving window tell a forwarded command line from an ordinary
             // title change.
@@ -70,19 +70,19 @@ namespace CommonWin32
 
         public static void SendCommandLineToSecondInstance(string cmdline)
         {
-            var process2 = Process.GetCurrentProcess();
-            var me = process2.MainModule.FileName;
+            var currentProcess = Process.GetCurrentProcess();
+            var me = currentProcess.MainModule.FileName;
             if (string.IsNullOrEmpty(me)) return;
 
             foreach (Process process in Process.GetProcesses())
             {
                 // Comparing process names first avoids opening every process; the full image path
                 // then confirms the same executable.
-                if (process.ProcessName != process2.ProcessName || process.Id == process2.Id) continue;
+                if (process.ProcessName != currentProcess.ProcessName || process.Id == currentProcess.Id) continue;
 
                 if (GetMainModuleFileName(process) == me)
                 { 
-                    SentTextOverWMSetText(process.MainWindowHandle, cmdline);
+                    SendTextOverWMSetText(process.MainWindowHandle, cmdline);
                     // Only the first matching copy receives the command line.
                     break;
                 }
