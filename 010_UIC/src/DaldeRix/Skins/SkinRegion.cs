@@ -48,8 +48,7 @@ namespace DaldeRix.Skins
 
 		public SkinRegion Clone()
 		{
-			SkinRegion r = (SkinRegion)MemberwiseClone();
-			return r;
+			return (SkinRegion)MemberwiseClone();
 		}
 	}
 }
