@@ -63,7 +63,6 @@ namespace CPC.Helpers
 
       if (emi != null)
       {
-        //Session 19092
         if (emi.m_bTSModeTransport && emi.m_VideoPid > 0 && aoi >= EAmountOrInformation.Detailed)
         {
           sb.AppendFormat("#{0} - ", emi.m_VideoPid);
@@ -81,7 +80,6 @@ namespace CPC.Helpers
             case EAmountOrInformation.Detailed:
               sb.AppendFormat("{0}x{1}", emi.m_Width, emi.m_Height);
 
-              //Session 18338
               if (aoi == EAmountOrInformation.Detailed
                 && ((emi.m_WidthAfterCut != emi.m_Width && emi.m_WidthAfterCut != 0)
                     || (emi.m_HeightAfterCut != emi.m_Height && emi.m_HeightAfterCut != 0)))
