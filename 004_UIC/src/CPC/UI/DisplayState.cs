@@ -83,15 +83,15 @@ namespace CPC.UI
         public const bool IsNeedHideNavigation = true;
 		
 		/// <summary>
-		/// One shared collection for the whole UI; IsPortret below forwards to its static flag, so
+		/// One shared collection for the whole UI; IsPortrait below forwards to its static flag, so
 		/// orientation is global rather than per instance.
 		/// </summary>
 		protected static MenuWidthCollection _MenuWidthCollection = new MenuWidthCollection();
 
-        public static bool IsPortret
+        public static bool IsPortrait
         {
-            set { MenuWidthCollection.IsPortret = value; }
-            get { return MenuWidthCollection.IsPortret; }
+            set { MenuWidthCollection.IsPortrait = value; }
+            get { return MenuWidthCollection.IsPortrait; }
         }
 
         public enum EMenuWithMode
@@ -130,14 +130,14 @@ namespace CPC.UI
     internal class MenuWidth
     {
         public DisplayState.EMenuWithMode Mode;
-        public bool IsLarge, IsPortret;
+        public bool IsLarge, IsPortrait;
         public float Value;
 
-        public MenuWidth(DisplayState.EMenuWithMode m, bool large, bool portret, float defValue)
+        public MenuWidth(DisplayState.EMenuWithMode m, bool large, bool portrait, float defValue)
         {
             Mode = m;
             IsLarge = large;
-            IsPortret = portret;
+            IsPortrait = portrait;
             Value = defValue;
         }
 
@@ -148,7 +148,7 @@ namespace CPC.UI
         public string GenIniName()
         {
             string v = IsLarge ? "Large" : "Small";
-            v += IsPortret ? "_Portret" : "_Landscape";
+            v += IsPortrait ? "_Portret" : "_Landscape";
 
             switch (Mode)
             {
@@ -238,7 +238,7 @@ namespace CPC.UI
                 case DisplayState.EMenuWithMode.ExtPanel: return _ExtWidthPanel;
             }
             // Only TV, Epg, Radio and Scheduler reach this line, so index stays within 0 to 15.
-            var index = (int)mode + (IsPortret ? 4 : 0) + (IsLarge ? 8 : 0);
+            var index = (int)mode + (IsPortrait ? 4 : 0) + (IsLarge ? 8 : 0);
             var cg = _List[index];
             return cg.Value;
         }
@@ -263,13 +263,13 @@ namespace CPC.UI
                     // None and NoExtPanel have fixed widths and are never saved.
                     return;
             }
-            var index = (int)mode + (IsPortret ? 4 : 0) + (IsLarge ? 8 : 0);
+            var index = (int)mode + (IsPortrait ? 4 : 0) + (IsLarge ? 8 : 0);
             var cg = _List[index];
             cg.Value = v;
             _Ini.WriteInt("MenuWidth", cg.GenIniName(), (int)(v * MenuSizeStoreKoof));
             return;
         }
-        public static bool IsPortret = false;
+        public static bool IsPortrait = false;
         public static bool IsLarge = false;
 
         public void Load(Tools.NetIniFile ini)
