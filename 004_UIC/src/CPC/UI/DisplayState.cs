@@ -114,10 +114,10 @@ namespace CPC.UI
         /// <summary>
         /// Stays at -1 until something sets it, so -1 means no value has been stored yet.
         /// </summary>
-        protected static float _OrigenalScaledDensity = -1;
-        public static float OrigenalScaledDensity
+        protected static float _OriginalScaledDensity = -1;
+        public static float OriginalScaledDensity
         {
-            get { return _OrigenalScaledDensity; }
+            get { return _OriginalScaledDensity; }
         }
 
         public static bool bIsPossibleForExtWidthPanel = false; //true для стандартных планшетов и TV
