@@ -52,7 +52,7 @@ namespace NetSchedulerService
             // An unknown graph ID gives null, not an exception, so callers must check the result.
             if (graph == null)
                 return null;
-            return Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(graph.GetCurrentChannel(), id, Tools.AdditionStreamUrlManager.EFilter.All);
+            return Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(graph.GetCurrentChannel(), id, Tools.AdditionStreamUrlManager.EFilter.All);
         }
 
         public void AddCustomMetaProviders(List<MetaProvider> list)

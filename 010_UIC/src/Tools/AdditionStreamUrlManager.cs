@@ -30,12 +30,12 @@ namespace Tools
 		/// The channel's sub-streams that pass the filter; m_Current is the one the channel plays.
 		/// </summary>
 		/// <summary> the same, refilling c </summary>
-		public static void GetAdditionStreamUrlCollecttion(Channel ch, GraphID graph, EFilter filter, ref AdditionStreamUrlCollection c)
+		public static void GetAdditionStreamUrlCollection(Channel ch, GraphID graph, EFilter filter, ref AdditionStreamUrlCollection c)
 		{
-			c = GetAdditionStreamUrlCollecttion(ch, graph, filter);
+			c = GetAdditionStreamUrlCollection(ch, graph, filter);
 		}
 
-		public static AdditionStreamUrlCollection GetAdditionStreamUrlCollecttion(Channel ch, GraphID graph, EFilter filter)
+		public static AdditionStreamUrlCollection GetAdditionStreamUrlCollection(Channel ch, GraphID graph, EFilter filter)
 		{
 			AdditionStreamUrlCollection r = new AdditionStreamUrlCollection();
 			if (ch == null || ch.m_AdditionLinks == null || filter == EFilter.None)

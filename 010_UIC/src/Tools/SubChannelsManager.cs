@@ -16,7 +16,7 @@ namespace Tools
 		/// </summary>
 		public static AdditionStreamUrlCollection GetSubChannelsAndSameChannelsFromOtherProviders(Channel ch, GraphID graph, AdditionStreamUrlCollection prev)
 		{
-			AdditionStreamUrlCollection r = AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, graph, AdditionStreamUrlManager.EFilter.All);
+			AdditionStreamUrlCollection r = AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch, graph, AdditionStreamUrlManager.EFilter.All);
 			if (prev == null)
 				return r;
 			prev.m_SubChannels.AddRange(r.m_SubChannels);

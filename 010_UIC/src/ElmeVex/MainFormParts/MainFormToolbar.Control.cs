@@ -358,7 +358,7 @@ namespace ElmeVex.MainFormParts
                 return false;
             // current is an index into streams; that item is checked (subtitles: only while they are on).
             int current; //текущая сохраненная аудиодорожка
-            BaseEngine.AdditionStreamUrlCollection asc = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, GraphID.Current(), Tools.AdditionStreamUrlManager.EFilter.All);
+            BaseEngine.AdditionStreamUrlCollection asc = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch, GraphID.Current(), Tools.AdditionStreamUrlManager.EFilter.All);
             List<BaseEngine.StreamItem> streams = Tools.AudioTypes.GetAllAudioStreamsOfChannel(ch, asc, out current, is_subtitle, false);
             int i2 = 0;
             foreach (BaseEngine.StreamItem pair in streams)

@@ -48,7 +48,7 @@ namespace CPC.Engines
             Tools.AdditionStreamUrlManager.EFilter filter = Tools.AdditionStreamUrlManager.EFilter.All;
 
             {
-                AdditionStreamUrlCollection urlColl = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(currentChannel,
+                AdditionStreamUrlCollection urlColl = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(currentChannel,
                     BaseEngine.GraphID.Current(), filter);
                 if (urlColl != null)
                 {

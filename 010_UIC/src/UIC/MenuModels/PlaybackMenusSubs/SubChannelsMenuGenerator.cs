@@ -156,7 +156,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
             subs = Tools.SubChannelsManager.GetSubChannelsAndSameChannelsFromOtherProviders(ch0, graphID, subs);
             else
             {
-                if (subs == null) subs = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch0, graphID, eFilter);
+                if (subs == null) subs = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch0, graphID, eFilter);
             }
 
             // The menu is cleared before the null check, so a failed lookup leaves it empty.

@@ -142,7 +142,7 @@ namespace UIC.MenuModels.TopMenus
 
 			if (graph != null)
 			{
-				var addisionStreams1 = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch,
+				var addisionStreams1 = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch,
 					graph.ID, Tools.AdditionStreamUrlManager.EFilter.OnlyPossibleDownload);
 
 				// Если записывается только галочка
@@ -158,7 +158,7 @@ namespace UIC.MenuModels.TopMenus
 					var addisionStreams2 = addisionStreams1;
 					// Refills the collection with every stream, not only downloadable ones, before
 					// the submenu is built.
-					Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch,
+					Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch,
 						graph.ID, Tools.AdditionStreamUrlManager.EFilter.All, ref addisionStreams2);
 
 					UicMenuItemList subList = new UicMenuItemList(list.OwnerAppWindow);

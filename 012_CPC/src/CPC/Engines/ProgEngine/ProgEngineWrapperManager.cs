@@ -579,7 +579,7 @@ namespace CPC.Engines.ProgEngine
 
 			Channel ch = this.GetCurrentChannel();
 
-			AdditionStreamUrlCollection c = AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, this.ID, AdditionStreamUrlManager.EFilter.All);
+			AdditionStreamUrlCollection c = AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch, this.ID, AdditionStreamUrlManager.EFilter.All);
 			
 			return AudioTypes.GetAllAudioStreamsOfChannel(ch, c, out current, false, false);
 		}
@@ -590,7 +590,7 @@ namespace CPC.Engines.ProgEngine
 			
 			Channel ch = this.GetCurrentChannel();
 
-			AdditionStreamUrlCollection c = AdditionStreamUrlManager.GetAdditionStreamUrlCollecttion(ch, this.ID, AdditionStreamUrlManager.EFilter.All);
+			AdditionStreamUrlCollection c = AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch, this.ID, AdditionStreamUrlManager.EFilter.All);
 			
 			// The same helper serves subtitles; the first flag switches it from audio tracks to
 			// subtitle tracks.
