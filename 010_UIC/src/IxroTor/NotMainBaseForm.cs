@@ -31,9 +31,6 @@ namespace IxroTor
 		}
 
 		/// <summary>
-		/// Whether the dialog's position and size are stored and restored.
-		/// </summary>
-		/// <summary>
 		/// Gives controls added after start-up the current theme.
 		/// </summary>
 		protected void ApplyThemeToControl(Control c)
@@ -56,6 +53,9 @@ namespace IxroTor
 			get { return Tools.DialogScaler.GetAppliedScale(this); }
 		}
 
+		/// <summary>
+		/// Whether the dialog's position and size are stored and restored.
+		/// </summary>
 		protected virtual bool UseDialogPositionStore
 		{
 			get { return true; }

@@ -26,15 +26,15 @@ namespace Tools
 			FirstVolume,
 		}
 
-		/// <summary>
-		/// The channel's sub-streams that pass the filter; m_Current is the one the channel plays.
-		/// </summary>
-		/// <summary> the same, refilling c </summary>
+		/// <summary> the same as the overload below, refilling c </summary>
 		public static void GetAdditionStreamUrlCollection(Channel ch, GraphID graph, EFilter filter, ref AdditionStreamUrlCollection c)
 		{
 			c = GetAdditionStreamUrlCollection(ch, graph, filter);
 		}
 
+		/// <summary>
+		/// The channel's sub-streams that pass the filter; m_Current is the one the channel plays.
+		/// </summary>
 		public static AdditionStreamUrlCollection GetAdditionStreamUrlCollection(Channel ch, GraphID graph, EFilter filter)
 		{
 			AdditionStreamUrlCollection r = new AdditionStreamUrlCollection();
