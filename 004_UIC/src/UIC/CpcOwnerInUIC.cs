@@ -293,7 +293,7 @@ namespace UIC
 
         public virtual void OnFinishFilePlayback(GraphID graphID)
         {
-            Actions.UICActionsHelperFunctions.DoAfterFinishFilder(graphID);
+            Actions.UICActionsHelperFunctions.DoAfterFinishFile(graphID);
         }
 
         public virtual void AddCustomMetaProviders(List<MetaProvider> list)

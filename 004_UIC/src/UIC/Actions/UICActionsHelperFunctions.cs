@@ -11,7 +11,7 @@ namespace UIC.Actions
         /// Runs when playback reaches the end. It does anything only in file mode (IsFile2), and
         /// then it always returns true.
         /// </summary>
-        public static bool DoAfterFinishFilder(GraphID graphID)
+        public static bool DoAfterFinishFile(GraphID graphID)
         {
             if (HybridTimeShift._m.IsFile2)
             {
