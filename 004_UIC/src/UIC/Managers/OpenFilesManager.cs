@@ -124,10 +124,10 @@ namespace UIC.Managers {
 
 
         public static void OpenFolderWithDialog() {
-            string a = Options.OsIni.ReadString("History", "LastOpenFolder", "");
+            string lastFolder = Options.OsIni.ReadString("History", "LastOpenFolder", "");
 
 
-            UIC.PlatformDepended.API.PlatformDialogs.SelectFolderDialogAsync(a,
+            UIC.PlatformDepended.API.PlatformDialogs.SelectFolderDialogAsync(lastFolder,
                 delegate(string folder) {
                     Options.OsIni.WriteString("History", "LastOpenFolder", folder);
                     List<string> files = new List<string>();
