@@ -152,7 +152,7 @@ namespace UIC.Managers
             {
                 // Clamps to the ColorParameter range before the value is stored and sent to the
                 // engine.
-                value = System.Math.Min(100, System.Math.Max(-100, value));
+                value = System.Math.Min(MAX_VALUE, System.Math.Max(MIN_VALUE, value));
                 CpcEnginesOptions.Brightness = value;
                 EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_SetParam(BaseEngine.GraphID.Current(), CPC.Engines.ProgEngine.IEnginePlatformApi.EVideoParamID.Brightness, value);
                 if (OnChanged != null)
@@ -178,7 +178,7 @@ namespace UIC.Managers
 
             public override void SetValue(int value)
             {
-                value = System.Math.Min(100, System.Math.Max(-100, value));
+                value = System.Math.Min(MAX_VALUE, System.Math.Max(MIN_VALUE, value));
                 CpcEnginesOptions.Contrast = value;
                 EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_SetParam(BaseEngine.GraphID.Current(), CPC.Engines.ProgEngine.IEnginePlatformApi.EVideoParamID.Contrast, value);
                 if (OnChanged != null)
@@ -203,7 +203,7 @@ namespace UIC.Managers
             }
             public override void SetValue(int value)
             {
-                value = System.Math.Min(100, System.Math.Max(-100, value));
+                value = System.Math.Min(MAX_VALUE, System.Math.Max(MIN_VALUE, value));
                 CpcEnginesOptions.Saturation = value;
                 EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_SetParam(BaseEngine.GraphID.Current(), CPC.Engines.ProgEngine.IEnginePlatformApi.EVideoParamID.Saturation, value);
                 if (OnChanged != null)
@@ -228,7 +228,7 @@ namespace UIC.Managers
             }
             public override void SetValue(int value)
             {
-                value = System.Math.Min(100, System.Math.Max(-100, value));
+                value = System.Math.Min(MAX_VALUE, System.Math.Max(MIN_VALUE, value));
                 CpcEnginesOptions.Hue = value;
                 EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_SetParam(BaseEngine.GraphID.Current(), CPC.Engines.ProgEngine.IEnginePlatformApi.EVideoParamID.Hue, value);
                 if (OnChanged != null)
