@@ -117,7 +117,7 @@ namespace UIC.Managers {
 
         internal const int DELAY_TIME = 10; // in sec
 
-        public static bool bEnabledForInctanseOfApp;
+        public static bool bEnabledForInstanceOfApp;
         DateTime _StartMessageTime;
 
         enum EState {
@@ -142,7 +142,7 @@ namespace UIC.Managers {
 #endif
                     // A delay of zero turns the sleep timer off; it also never starts while any
                     // recording is running.
-                    if (bEnabledForInctanseOfApp && TimeToStart.Ticks > 0 && TimeToStart < now - lastEvent) {
+                    if (bEnabledForInstanceOfApp && TimeToStart.Ticks > 0 && TimeToStart < now - lastEvent) {
                         if (!BaseEngine.RecordProcessID.IsAnyRecording()) {
                             _State = EState.Message;
                             _StartMessageTime = now;

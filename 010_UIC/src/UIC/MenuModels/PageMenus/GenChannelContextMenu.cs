@@ -582,10 +582,10 @@ namespace UIC.MenuModels.PageMenus
                 {
                     UicMenuItem mi = new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("Sleeptimer"), () =>
                     {
-                        SleepTimerManager.bEnabledForInctanseOfApp = !SleepTimerManager.bEnabledForInctanseOfApp;
+                        SleepTimerManager.bEnabledForInstanceOfApp = !SleepTimerManager.bEnabledForInstanceOfApp;
                         list.OwnerAppWindow.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.None, RightSide.ERightSideMode.NoChange, new DlgPanelInitParams());
                     });
-                    mi.Checked = SleepTimerManager.bEnabledForInctanseOfApp;
+                    mi.Checked = SleepTimerManager.bEnabledForInstanceOfApp;
                     mi.IsCheckable = true;
                     list.Add(mi);
                 }

@@ -335,10 +335,10 @@ namespace UIC.MenuModels.TopMenus
 
 		private static void SleepTimerClick()
 		{
-			if (UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp == false)
-				UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp = true;
+			if (UIC.Managers.SleepTimerManager.bEnabledForInstanceOfApp == false)
+				UIC.Managers.SleepTimerManager.bEnabledForInstanceOfApp = true;
 			else
-				UIC.Managers.SleepTimerManager.bEnabledForInctanseOfApp = false;
+				UIC.Managers.SleepTimerManager.bEnabledForInstanceOfApp = false;
 		}
 		static void UpdateModuleList(UicMenuItemList list)
 		{
