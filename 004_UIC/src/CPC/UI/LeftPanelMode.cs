@@ -111,7 +111,7 @@ namespace UIC.UIManager
     /// </summary>
     internal class SavedBundleMenuPanelInitParams
     {
-        static MenuPanelInitParams _SavedInitPeram;
+        static MenuPanelInitParams _SavedInitParam;
         
         public static void SaveInstanceState(UIC.UIElementModels.MyBundle state, ELeftPanelMode MenuPanelMode, MenuPanelInitParams p)
         {
@@ -119,7 +119,7 @@ namespace UIC.UIManager
 
             if (p != null)
             {
-                _SavedInitPeram = p;
+                _SavedInitParam = p;
                 if (MenuPanelMode == ELeftPanelMode.Menu)
                 {
                     state.PutInt("MenuMode", (int)p.MenuMode);
@@ -135,9 +135,9 @@ namespace UIC.UIManager
         {
             int MenuPanelMode = state.GetInt("MenuPanelMode", (int)ELeftPanelMode.Menu);
             
-            if (_SavedInitPeram != null)
+            if (_SavedInitParam != null)
             {
-                imps = _SavedInitPeram;
+                imps = _SavedInitParam;
             }
 
             if (MenuPanelMode == (int)ELeftPanelMode.Menu && imps == null) imps = new MenuPanelInitParams();
