@@ -60,13 +60,13 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
 
         private bool SetPlayerType(EUIPlayerType uitype)
         {
-            bool b = _m == null || _m.GetUIPlayerType() != uitype;
-            if (b)
+            bool changed = _m == null || _m.GetUIPlayerType() != uitype;
+            if (changed)
             {
                 if(_m != null) _m.Destroy();
                 CreatePlayer(uitype);
             }
-            return b;
+            return changed;
         }
 
         public virtual void SetVideoPanelInterface(IVideoPanelOfPlayer ipi)
