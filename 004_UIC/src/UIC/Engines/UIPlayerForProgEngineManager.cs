@@ -32,7 +32,7 @@ namespace UIC.Engines
             _m = CPC.CpcApi2.Owner.IMediaPlayerPlusOwner_CreatePlusPlayer(this, uitype);
         }
 
-        public CPC.Engines.MP.BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayr(ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.MediaPlayerOwnerForEngine owner)
+        public CPC.Engines.MP.BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayer(ProgEngine.UIPlayerForProgEngine.MediaPlayerPlus.MediaPlayerOwnerForEngine owner)
         {
             return CPC.CpcApi2.Owner.IMediaPlayerPlusOwner_CreatePlayerImplementation(owner);
         }

@@ -44,7 +44,7 @@ namespace CPC.Engines
             _m = CpcApi2.Owner.IMediaPlayerPlusOwner_CreatePlusPlayer(this, uitype);
         }
         //---------------------------------------------------------
-        public BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayr(MediaPlayerOwnerForEngine owner)
+        public BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayer(MediaPlayerOwnerForEngine owner)
         {
             // The owner supplies the concrete player, so this class does not depend on a specific
             // player implementation.

@@ -17,7 +17,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
     {
         public interface IMediaPlayerPlusOwner
         {
-            BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayr(MediaPlayerOwnerForEngine owner);
+            BaseUIPlayerImplementation IMediaPlayerPlusOwner_CreatePlayer(MediaPlayerOwnerForEngine owner);
         }
 
         public class MediaPlayerOwnerForEngine : BaseUIPlayerImplementation.IMediaPlayerImpOwner
@@ -146,7 +146,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                         if (_Player == null)
                         {
                             _MediaPlayerOwnerForEngine = new MediaPlayerOwnerForEngine(_IMySurfaceEvents);
-                            _Player = _Owner.IMediaPlayerPlusOwner_CreatePlayr(_MediaPlayerOwnerForEngine);
+                            _Player = _Owner.IMediaPlayerPlusOwner_CreatePlayer(_MediaPlayerOwnerForEngine);
                             if (_LastVideoPanelOfPlayer != null)
                                 _Player.intSetVideoPanelInterface(_LastVideoPanelOfPlayer);
 
