@@ -27,7 +27,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             /// Holds the last buffering value sent, or -1 when no buffering is reported. It is
             /// static, so every instance shares it.
             /// </summary>
-            static int _BufferingOrMinux = -1;
+            static int _BufferingOrMinus = -1;
             IMySurfaceEvents _IMySurfaceEvents;
             public MediaPlayerOwnerForEngine(IMySurfaceEvents sev) 
             {
@@ -40,10 +40,10 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                 {
                     // Playback is forwarded only on the first Playback after a start or after
                     // buffering. Repeated Playback states are dropped.
-                    if (state == ENetworkConnectionStatus.Playing && (_bPlayState == false || _BufferingOrMinux >= 0))
+                    if (state == ENetworkConnectionStatus.Playing && (_bPlayState == false || _BufferingOrMinus >= 0))
                     {
                         _bPlayState = true;
-                        _BufferingOrMinux = -1;
+                        _BufferingOrMinus = -1;
                         // -1 tells the platform that buffering has ended.
                         CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(-1);
                     }
@@ -51,9 +51,9 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                 else
                 {
                     // A buffering value is forwarded only when it changes.
-                    if (_BufferingOrMinux != buffering)
+                    if (_BufferingOrMinus != buffering)
                     {
-                        _BufferingOrMinux = buffering;
+                        _BufferingOrMinus = buffering;
                         CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_MediaPlayerPlusPlayState(buffering);
                     }
                 }
@@ -120,10 +120,10 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
             CPC.Engines.Log.WriteLine("------ MediaPlayer + PlayUrl " + (url == null ? "null" : url + (froceStop ? " -force" : "no force")));
             // The mute, unmute, pause and play urls are commands to the current player, not
             // streams to open.
-            bool bMinus = url != null && (url == "mute" || url == "unmute" || url == "pause" || url == "play");
+            bool isCommand = url != null && (url == "mute" || url == "unmute" || url == "pause" || url == "play");
             // A play request from an older channel switch is dropped, so a late url cannot replace
             // the current channel. IDs of zero or less and commands skip this check.
-            if (CPC.Engines.ProgEngine.MeldaTraEngine2.g_IDOfSetChannelOperation != setChannelID && setChannelID > 0 && !bMinus)
+            if (CPC.Engines.ProgEngine.MeldaTraEngine2.g_IDOfSetChannelOperation != setChannelID && setChannelID > 0 && !isCommand)
             {
                 CPC.Engines.Log.WriteLine(string.Format("!!!!!!!!!! Skip play {0} (must be {1}) !!!!!!!!!!!!!!!!!!!! {2}", setChannelID, CPC.Engines.ProgEngine.MeldaTraEngine2.g_IDOfSetChannelOperation,
                     url == null ? "null" : url));
