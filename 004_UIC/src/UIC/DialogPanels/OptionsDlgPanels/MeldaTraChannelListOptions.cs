@@ -102,9 +102,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
     public override EApplyDialogResult ApplyOptions()
     {
-      EApplyDialogResult res = base.ApplyOptions();
-
-      return res;
+      return base.ApplyOptions();
     }
   }
 }
