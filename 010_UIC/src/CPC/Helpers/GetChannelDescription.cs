@@ -473,7 +473,6 @@ namespace CPC.Helpers
       {
         MediaInfoString = ch.m_FormatPack;
 
-        //Сессия 13440
         if (ch.SubStreams != null && ch.SubStreams.m_SubChannelID != 0)
         {
           MediaInfoString = GetCurrentFormatString2(ch);
