@@ -321,9 +321,9 @@ namespace CPC.Helpers
     /// An empty string means no info string: a non-empty descr is returned as is, with nothing
     /// built from emi.
     /// </summary>
-    static string MakeChannelFormatDescription2(string MediaInfoString, string descr, MediaProperties emi, EAmountOrInformation aoi)
+    static string MakeChannelFormatDescription2(string infoString, string descr, MediaProperties emi, EAmountOrInformation aoi)
     {
-      if (MediaInfoString == "") //т.е. нет MediaInfoString
+      if (infoString == "") //т.е. нет infoString
       {
         if (!string.IsNullOrEmpty(descr))
           return descr;
@@ -376,7 +376,7 @@ namespace CPC.Helpers
         string tmp;
 
         //Битрейт
-        tmp = Tools.MediaInfoString.GetValue('b', MediaInfoString);
+        tmp = Tools.MediaInfoString.GetValue('b', infoString);
         if (tmp != null)
         {
           sb.Append(tmp);
@@ -387,7 +387,7 @@ namespace CPC.Helpers
         if (isRadio)
         {
           //Количество каналов
-          string strChannels = Tools.MediaInfoString.GetValue('c', MediaInfoString);
+          string strChannels = Tools.MediaInfoString.GetValue('c', infoString);
           if (strChannels != null)
           {
             // Only mono and stereo are named here; other channel counts are left out.
@@ -411,7 +411,7 @@ namespace CPC.Helpers
           }
           else
           {
-            tmp = Tools.MediaInfoString.GetValue('s', MediaInfoString);
+            tmp = Tools.MediaInfoString.GetValue('s', infoString);
             if (tmp != null)
             {
               if (sb.Length > 0)
@@ -420,7 +420,7 @@ namespace CPC.Helpers
             }
           }
           //4:3
-          tmp = Tools.MediaInfoString.GetValue('r', MediaInfoString);
+          tmp = Tools.MediaInfoString.GetValue('r', infoString);
           if (tmp != null)
           {
             if (sb.Length > 0)
@@ -439,14 +439,14 @@ namespace CPC.Helpers
         }
 
         //Звук
-        tmp = Tools.MediaInfoString.GetValue('a', MediaInfoString);
+        tmp = Tools.MediaInfoString.GetValue('a', infoString);
         if (tmp != null)
         {
           sb.Append("/a");
           sb.Append(tmp);
         }
         //Видео
-        tmp = Tools.MediaInfoString.GetValue('v', MediaInfoString);
+        tmp = Tools.MediaInfoString.GetValue('v', infoString);
         if (tmp != null)
         {
           sb.Append("/v");
@@ -468,18 +468,18 @@ namespace CPC.Helpers
     /// </summary>
     public static string MakeChannelFormatDescription(Channel ch, string descr, MediaProperties emi, EAmountOrInformation aoi)
     {
-      string MediaInfoString = "";
+      string infoString = "";
       if (ch != null)
       {
-        MediaInfoString = ch.m_FormatPack;
+        infoString = ch.m_FormatPack;
 
         if (ch.SubStreams != null && ch.SubStreams.m_SubChannelID != 0)
         {
-          MediaInfoString = GetCurrentFormatString2(ch);
+          infoString = GetCurrentFormatString2(ch);
         }
       }
 
-      return MakeChannelFormatDescription2(MediaInfoString, descr, emi, aoi);
+      return MakeChannelFormatDescription2(infoString, descr, emi, aoi);
     }
 
 
