@@ -503,7 +503,7 @@ namespace ElmeVex
 		{
 			StatusBar_NetworkTrafficStatistic.AddPoint(current);
 			// Points below two thirds of the running average are drawn as bad.
-			StatusBar_NetworkTrafficStatistic.BadPointValue=StatusBar_NetworkTrafficStatistic.GetAvaragePoint()/1.5;
+			StatusBar_NetworkTrafficStatistic.BadPointValue=StatusBar_NetworkTrafficStatistic.GetAveragePoint()/1.5;
 			StatusBar_NetworkTrafficStatistic.Text=middle.ToString()+" kB/s";
 			// The level bar shows the middle rate as a percentage of the graph peak. Example:
 			// middle 300 with peak 600 gives 50. A peak of 0 would throw here.

@@ -46,7 +46,7 @@ namespace DaldeRix.Skins
 			return max;
 		}
 
-		public double GetAvaragePoint()
+		public double GetAveragePoint()
 		{
 			if (_points.Count == 0)
 				return 0;
