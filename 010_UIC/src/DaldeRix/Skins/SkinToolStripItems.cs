@@ -12,7 +12,7 @@ namespace DaldeRix.Skins
 	public class SkinToolStripMenuItem : ToolStripMenuItem, ISkinComponent
 	{
 		/// <summary>Text colour of skinned items that have none of their own.</summary>
-		public static Color g_DefaulForeColor = Color.Empty;
+		public static Color g_DefaultForeColor = Color.Empty;
 
 		public SkinToolStripMenuItem()
 		{

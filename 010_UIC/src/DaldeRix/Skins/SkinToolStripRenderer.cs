@@ -87,7 +87,7 @@ namespace DaldeRix.Skins
 			else if (s != null)
 				c = pressed ? s.ItemPressedTextColor : selected ? s.ItemActiveTextColor : s.ItemNormalTextColor;
 			if (c.IsEmpty && s != null)
-				c = s.ItemNormalTextColor.IsEmpty ? SkinToolStripMenuItem.g_DefaulForeColor : s.ItemNormalTextColor;
+				c = s.ItemNormalTextColor.IsEmpty ? SkinToolStripMenuItem.g_DefaultForeColor : s.ItemNormalTextColor;
 			if (!c.IsEmpty && e.Item.Enabled)
 				e.TextColor = c;
 			base.OnRenderItemText(e);

@@ -147,9 +147,9 @@ namespace ElmeVex.Improvers
             UpdateAllSkinButtons(mainForm);
             UpdateMainMenuScale(mainForm.MainMenu);
             // The default menu fore colour follows the skin's default menu item. Anything that reads
-            // g_DefaulForeColor after this point sees that colour.
+            // g_DefaultForeColor after this point sees that colour.
             if (mainForm.MainMenu.DefaultMenuItem != null)
-                SkinToolStripMenuItem.g_DefaulForeColor = mainForm.MainMenu.DefaultMenuItem.ForeColor;
+                SkinToolStripMenuItem.g_DefaultForeColor = mainForm.MainMenu.DefaultMenuItem.ForeColor;
             switch (Path.GetFileNameWithoutExtension(MainFormSkinOptions.SkinName).ToLower())
             {
                 case "skin1":
