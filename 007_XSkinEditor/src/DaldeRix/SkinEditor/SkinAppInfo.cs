@@ -113,7 +113,7 @@ namespace DaldeRix.SkinEditor
 				SkinForm mainForm;
                 try
                 {
-					mainForm = SkinForm.CreateDefaulteSkinForm(mainSkinFormType, true);
+					mainForm = SkinForm.CreateDefaultSkinForm(mainSkinFormType, true);
 				}
 				catch(SkinFormCreatingException ex)
 				{

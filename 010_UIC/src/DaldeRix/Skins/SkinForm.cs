@@ -53,7 +53,7 @@ namespace DaldeRix.Skins
 		}
 
 		/// <summary>Creates a form of the type, trying the (bool designMode) constructor, then the parameterless one.</summary>
-		public static SkinForm CreateDefaulteSkinForm(Type formType, bool designMode)
+		public static SkinForm CreateDefaultSkinForm(Type formType, bool designMode)
 		{
 			try {
 				ConstructorInfo ci = formType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(bool) }, null);
