@@ -70,7 +70,7 @@ namespace Tools
 		/// <summary>
 		/// Deletes the files of the folder; subfolders stay.
 		/// </summary>
-		public static void RemoveAllFilesInDirecotry(PclFolder folder)
+		public static void RemoveAllFilesInDirectory(PclFolder folder)
 		{
 			foreach (string f in folder.GetShortFileNames("*"))
 				folder.OpenFileInfo(f).DeleteFile();

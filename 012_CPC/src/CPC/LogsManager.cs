@@ -62,7 +62,7 @@ namespace CPC
                 var last = path.OpenDirInfo("prev" + historyCount);
                 if (last != null && last.DirectoryExists())
                 {
-                    MyFileFunctions.RemoveAllFilesInDirecotry(last);
+                    MyFileFunctions.RemoveAllFilesInDirectory(last);
                     last.DeleteDirectory();
                 }
             }
@@ -91,7 +91,7 @@ namespace CPC
                 {
                     // Clears prev1 in case it survived a failed rename, so old and new files do
                     // not mix.
-                    MyFileFunctions.RemoveAllFilesInDirecotry(newdir);
+                    MyFileFunctions.RemoveAllFilesInDirectory(newdir);
                     // Only files at the top level are moved; the prevN subfolders stay where they
                     // are.
                     var list = path.GetShortFileNames("*.*");
