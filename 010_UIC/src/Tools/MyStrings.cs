@@ -119,7 +119,7 @@ namespace Tools
 		/// <summary>
 		/// Cuts the text to at most max characters at a word boundary and adds "...".
 		/// </summary>
-		public static string LimitWithElipsesOnWordBoundary(this string s, int max)
+		public static string LimitWithEllipsisOnWordBoundary(this string s, int max)
 		{
 			if (s == null || s.Length <= max)
 				return s;

@@ -256,7 +256,7 @@ namespace UIC.MenuModels.TopMenus
 						string txtd = txt.Caption + " " + txt.Description;
 						// Caption and description are cut to 80 characters on a word boundary
 						// before technical characters are replaced.
-						txtd = Tools.MyStrings.LimitWithElipsesOnWordBoundary(txtd, 80);
+						txtd = Tools.MyStrings.LimitWithEllipsisOnWordBoundary(txtd, 80);
 						txtd = Tools.MyStrings.ReplaceTechChars(txtd);
 						info = Tools.TimeFormat.ShortTimeStringUtc(ev.UtcTimeAsDT) + string.Format("  ({0:d2}:{1:d2}) - {2}",
 							ev.DurationAsTS.Hours, ev.DurationAsTS.Minutes, txtd);
