@@ -26,7 +26,7 @@ namespace CPC.Customization
         public static bool IsGridChannelListPossible= true;
         public static bool IsEpgGridPossible = true;
         public static bool IsEpgGridTVPossible = true;
-        public static bool IsShareFilesPosssible   = false;
+        public static bool IsShareFilesPossible   = false;
         public static bool bPossibleEditList = true;
         public static bool bPossibleLockOrientation = true;
         public static bool bPossibleEqualizer= true;

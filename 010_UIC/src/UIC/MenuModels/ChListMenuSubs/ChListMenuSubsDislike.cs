@@ -85,7 +85,7 @@ namespace UIC.MenuModels.ChListMenuSubs
             var disliked_nodes = tree != null ? tree.Enums_GetDislikedChannelsNodes() : new List<Node>();
             if (disliked_nodes.Count == 0) return;
 
-            if (GlobalUI.IsShareFilesPosssible)
+            if (GlobalUI.IsShareFilesPossible)
             {
                 b = new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("Share"), delegate
                 {
