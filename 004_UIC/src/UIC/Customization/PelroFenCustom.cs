@@ -230,7 +230,7 @@ namespace UIC.Customization
 
 			#region Actions
 
-		public override UIC.LeftSide.ELeftSideMode GetDevicePropertisPanelID() =>
+		public override UIC.LeftSide.ELeftSideMode GetDevicePropertiesPanelID() =>
 			UIC.LeftSide.ELeftSideMode.OTTProperties;
 
 		public override bool IsForcedVisibleOfBackButton()

@@ -328,7 +328,7 @@ namespace CPC.Customization
             return false;
             }
         // TV sources overrides
-        public virtual ELeftSideMode GetDevicePropertisPanelID() { return ELeftSideMode.None; }
+        public virtual ELeftSideMode GetDevicePropertiesPanelID() { return ELeftSideMode.None; }
         public virtual string GetCustomRegistrationStateOrNull() {return null;}
 
         // about stuff

@@ -46,7 +46,7 @@ namespace CPC.PEWrapper
       if (p != null)
       {
         // A panel ID from the customization manager overrides every type check below.
-        var dsenum = CPC.Customization.Manager.Current.GetDevicePropertisPanelID();
+        var dsenum = CPC.Customization.Manager.Current.GetDevicePropertiesPanelID();
         if (dsenum != ELeftSideMode.None)
           mode = dsenum;
         else

@@ -308,7 +308,7 @@ namespace UIC.Customization
 
         #region Custom Panels
 
-        public override UIC.LeftSide.ELeftSideMode GetDevicePropertisPanelID()
+        public override UIC.LeftSide.ELeftSideMode GetDevicePropertiesPanelID()
         {
             return LeftSide.ELeftSideMode.OTTProperties;
         }
