@@ -845,7 +845,7 @@ namespace ElmeVex
 			recordButton.Enabled = false;
 			
 			// The outgoing render's settings are saved so the new render can load them below.
-			CommonFunctions.SaveRenderSettins( EpgRender, CMyOptions.GetConfigName() );
+			CommonFunctions.SaveRenderSettings( EpgRender, CMyOptions.GetConfigName() );
 			
 			DateTime dateTimeBack = DateTime.MinValue;
 			ChannelID currentChannelID = new ChannelID();
@@ -982,7 +982,7 @@ namespace ElmeVex
 			// Delegates compare by target and method, so this removes the handler added in
 			// EpgForm_Load.
 			EPG.EpgInstance.MainStorage.DataChangedEvent -= new EPG.Data.EpgDataChangedEvent( OnUpdateEpgEvent );
-			CommonFunctions.SaveRenderSettins( EpgRender, CMyOptions.GetConfigName() );
+			CommonFunctions.SaveRenderSettings( EpgRender, CMyOptions.GetConfigName() );
 			SaveData();
 		}
 

@@ -24,7 +24,7 @@ namespace EPG.UIForms
             return configName == ElmeVex.CMyOptions.GetConfigName() && _Ini != null ? _Ini : new Tools.NetIniFile(new NoPCLImp.PclFileImp(configName));
         }
 
-        public static void SaveRenderSettins(BaseEpgRender render, string configName)
+        public static void SaveRenderSettings(BaseEpgRender render, string configName)
         {
             if (render == null)
                 return;
