@@ -10,7 +10,7 @@ namespace ElmeVex
         public static void Translate(Control c)
         {
             if (!string.IsNullOrEmpty(c.Text))
-                c.Text = CPC.Loc.GetStringOrOregenal(c.Text);
+                c.Text = CPC.Loc.GetStringOrOriginal(c.Text);
             foreach (Control child in c.Controls)
                 Translate(child);
         }

@@ -308,7 +308,7 @@ namespace CPC
 			return "#"+s;
 		}
 
-		public static string GetStringOrOregenal(string s)
+		public static string GetStringOrOriginal(string s)
 		{
 			string ss=null;
 			if(m_Map.TryGetValue(s, out ss))

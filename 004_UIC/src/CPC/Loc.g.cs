@@ -57,7 +57,7 @@ namespace CPC
 		/// </summary>
 		public static string GetToolTips(string s)
 		{
-			string r=GetStringOrOregenal(s);
+			string r=GetStringOrOriginal(s);
 			return (r==s) ? "" : r;
 		}
 
@@ -97,7 +97,7 @@ namespace CPC
 		{
 			public static string GetString(string s) { return Loc.GetString(s); }
 			public static string GetStringApp(string s) { return Loc.GetStringApp(s); }
-			public static string GetStringOrOriginal(string s) { return Loc.GetStringOrOregenal(s); }
+			public static string GetStringOrOriginal(string s) { return Loc.GetStringOrOriginal(s); }
 			public static string GetUpgradeToProfessional() { return Loc.GetUpgradeToPro(); }
 
 			public static string CurrentSelectedLocalization
