@@ -8,7 +8,7 @@ namespace CPC
 		/// <summary>
 		/// Language chosen from the region when no language was saved; empty after a saved one.
 		/// </summary>
-		public static string g_InitDefaultRegionWidtoutSettings="";
+		public static string g_InitDefaultRegionWithoutSettings="";
 
 		/// <summary>
 		/// Like Init, but the saved choice comes from the engine options and defLanguage is used
@@ -17,7 +17,7 @@ namespace CPC
 		public static bool InitWithoutUIC(string region, string defLanguage)
 		{
 			g_IsRTL=false;
-			g_InitDefaultRegionWidtoutSettings="";
+			g_InitDefaultRegionWithoutSettings="";
 			string name=CPC.Engines.Settings.CpcEnginesOptions.Localization;
 			if(string.IsNullOrEmpty(name))
 			{
@@ -33,7 +33,7 @@ namespace CPC
 						break;
 					}
 				}
-				g_InitDefaultRegionWidtoutSettings=name;
+				g_InitDefaultRegionWithoutSettings=name;
 			}
 			else if(!name.EndsWith(".txt"))
 				name+=".txt";

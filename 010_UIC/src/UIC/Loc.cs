@@ -33,7 +33,7 @@ namespace UIC
         {
             // Returns false without any refresh when the requested language is already selected.
             if (CPC.Loc.g.CurrentSelectedLocalization == name) return false;
-            if (!string.IsNullOrEmpty(CPC.Loc.g_InitDefaultRegionWidtoutSettings) && CPC.Loc.g_InitDefaultRegionWidtoutSettings != name)
+            if (!string.IsNullOrEmpty(CPC.Loc.g_InitDefaultRegionWithoutSettings) && CPC.Loc.g_InitDefaultRegionWithoutSettings != name)
             {
                 // Choosing the default language is ignored when a default region was applied
                 // without settings and no language was ever saved, so the automatic region stays.
