@@ -771,7 +771,7 @@ namespace ElmeVex
             this.ChannelListView.TabIndex = 0;
             this.ChannelListView.Text = "ChannelListView";
             this.ChannelListView.SelectedNodeChanged += new System.EventHandler(this.ChannelListView_SelectedNodeChanged);
-            this.ChannelListView.RetriveVirtualChannelNode += new DaldeRix.Skins.RetrieveVirtualChannelNodeEventHandler(this.ChannelListView_RetriveVirtualChannelNode);
+            this.ChannelListView.RetrieveVirtualChannelNode += new DaldeRix.Skins.RetrieveVirtualChannelNodeEventHandler(this.ChannelListView_RetriveVirtualChannelNode);
             this.ChannelListView.UpdateNode += new DaldeRix.Skins.UpdateChannelInfoEventHandler(this.ChannelListView_UpdateNode);
             // 
             // ChannelTreeImageList

@@ -43,8 +43,8 @@ namespace ElmeVex.PEWrapper
             NodeTextChanged += LabelEditEventProc;
             NodeMouseClick += ChangeChannelSingleClick;
             NodeMouseDoubleClick += ChangeChannelDblClick;
-            RetriveVirtualChannelNode += ChannelListView_RetriveVirtualChannelNode;
-            CompleteRetriveVirtualChannelNode += ChTreeGuiControl_CompleteRetriveVirtualChannelNode;
+            RetrieveVirtualChannelNode += ChannelListView_RetriveVirtualChannelNode;
+            CompleteRetrieveVirtualChannelNode += ChTreeGuiControl_CompleteRetriveVirtualChannelNode;
             m_CompitedUpdateTimer.Interval = 500;
             m_CompitedUpdateTimer.Tick += (s, e) => { m_CompitedUpdateTimer.Stop(); Invalidate(); };
         }
