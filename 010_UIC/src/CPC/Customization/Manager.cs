@@ -12,7 +12,7 @@ namespace CPC.Customization
         /// </summary>
         public delegate BaseCustom CreateCustomModePro(EProgTVCustomMode mode, out CpcEnginesBaseCustom cpcCustom);
 
-        public static string OrigenalAppName;
+        public static string OriginalAppName;
         public static string OrigenalLongAppName;
         /// <summary>
         /// Standard edition until InitCustomization runs, so calls before startup still get base
@@ -26,7 +26,7 @@ namespace CPC.Customization
         /// </summary>
         public static void InitCustomization(string pkg_name, string appname, string applongname, CreateCustomModePro proc)
             {
-            OrigenalAppName = appname;
+            OriginalAppName = appname;
             OrigenalLongAppName = applongname;
             Current = CreateCurrentIfNeed(pkg_name, appname, proc);
             // Runs on the chosen edition, so an edition that has already called ResetToStdVersion

@@ -215,7 +215,7 @@ namespace UIC.DialogPanels
       
       if ( v >= EApplyDialogResult.NeedRestartApp )
       {
-        String s = Loc.g.GetString("Result_Your_must_restart").Replace( "ProgTV", CPC.Customization.Manager.OrigenalAppName );
+        String s = Loc.g.GetString("Result_Your_must_restart").Replace( "ProgTV", CPC.Customization.Manager.OriginalAppName );
         
         ShortFunctions.MessageBox_Dlg( Loc.g.GetString("Caption_Confirmation"),
           s,

@@ -182,7 +182,7 @@ namespace UIC.MenuModels {
 			switch (menu) {
 				// The main menu caption depends on the platform; the WPF/WinForms build shows the
 				// localized "Main menu".
-				case EMenuMode.MainMenu			: return (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WPF_WinForms) ? g.GetString("Main menu") : Manager.OrigenalAppName;
+				case EMenuMode.MainMenu			: return (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.WPF_WinForms) ? g.GetString("Main menu") : Manager.OriginalAppName;
 				case EMenuMode.TopMainMenu		: return g.GetString("Main menu");
 				case EMenuMode.Ratio: case EMenuMode.ChannelList_RatioForAll: return g.GetString("Ratio");
 				case EMenuMode.EpgGridZoom		: return g.GetString("Zoom");
@@ -254,7 +254,7 @@ namespace UIC.MenuModels {
 				case EMenuMode.ChannelLongPressMenu					: return wnd.ChannelListState.CurrentNode == null ? "" : wnd.ChannelListState.CurrentNode.Text;
 				case EMenuMode.RESERVED_FOR_SUBLIST_IN_PARAM2		: return param.Text;
 			}
-			return Manager.OrigenalAppName;
+			return Manager.OriginalAppName;
 		}
 	}
 }

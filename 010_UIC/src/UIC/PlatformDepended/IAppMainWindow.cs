@@ -11,13 +11,13 @@ namespace UIC.PlatformDepended
         public static string GenAppCaption(Channel? ch, string fname)
         {
             if (ch == null && string.IsNullOrEmpty(fname))
-                return CPC.Customization.Manager.OrigenalAppName;
+                return CPC.Customization.Manager.OriginalAppName;
 
             // A non-empty file name wins over the channel caption.
             if (string.IsNullOrEmpty(fname) && ch != null)
                 fname = ((Channel0)ch).m_Caption;
 
-            return CPC.Customization.Manager.OrigenalAppName + "  [ " + fname + " ]";
+            return CPC.Customization.Manager.OriginalAppName + "  [ " + fname + " ]";
         }
 
         public virtual void IAppMainWindow_SetAppCaption(Channel? ch, string fname)

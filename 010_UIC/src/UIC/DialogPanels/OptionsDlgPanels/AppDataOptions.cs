@@ -274,7 +274,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             // treated as enough there.
             if (CPC.Customization.GlobalCPC.CpcPlatform == ECpcPlatform.win_2000)
             {
-                string info = Loc.g.GetString("Result_Your_must_restart").Replace("ProgTV", Manager.OrigenalAppName);
+                string info = Loc.g.GetString("Result_Your_must_restart").Replace("ProgTV", Manager.OriginalAppName);
                 ShortFunctions.MessageBox_Dlg(Loc.g.GetString("Caption_Confirmation"), info, () => CPC.PlatformDepended.Application.RestartApp(), AppWindowsManager.DefaultDialogWindow);
             }
         }

@@ -135,7 +135,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 // elsewhere the files are removed at once and new config files are used.
                 if ((int)GlobalCPC.CpcPlatform == 516)
                 {
-                    string txt = Loc.g.GetString("Result_Your_must_restart").Replace("ProgTV", Manager.OrigenalAppName);
+                    string txt = Loc.g.GetString("Result_Your_must_restart").Replace("ProgTV", Manager.OriginalAppName);
                     UIC.Helpers.ShortFunctions.MessageBox_Dlg(Loc.g.GetString("Caption_Confirmation"), txt, 
                         () => { 
                               Application.ClearConfigAndRestartMeldaTra();

@@ -34,7 +34,7 @@ namespace UIC.DialogPanels.Other
 				string ver = AppVersion.GetFullVersionString();
 				// Builds whose original name lacks "ProgTV" replace the real version text with the
 				// "Powered by" line unless that flag hides it.
-				if (Manager.OrigenalAppName.IndexOf("ProgTV") < 0)
+				if (Manager.OriginalAppName.IndexOf("ProgTV") < 0)
 				{
 					if (!Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.AboutMe_BasedOnProgTV))
 					{

@@ -89,7 +89,7 @@ namespace UIC.DialogPanels.Other
 
 		public override string GetCaption()
 		{
-			return CPC.Customization.Manager.OrigenalAppName;
+			return CPC.Customization.Manager.OriginalAppName;
 		}
 
 		void TryToFindProgDVB()

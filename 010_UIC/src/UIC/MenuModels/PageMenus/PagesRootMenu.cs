@@ -111,7 +111,7 @@ namespace UIC.MenuModels.PageMenus
 			{
 				if (TaskManager._m.NewVersionNotificator.IsNewVersionAvailable())
 				{
-					list.Add (new UicMenuItem(list.OwnerAppWindow, g.GetString ("Update") + " " + Manager.OrigenalAppName,
+					list.Add (new UicMenuItem(list.OwnerAppWindow, g.GetString ("Update") + " " + Manager.OriginalAppName,
 						() => { Manager.Current.OnVersionFromSiteEvent(TaskManager._m.NewVersionNotificator.GetLastVersionOnSite());}));
 				}
 			}
