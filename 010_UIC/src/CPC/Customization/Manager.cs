@@ -13,7 +13,7 @@ namespace CPC.Customization
         public delegate BaseCustom CreateCustomModePro(EProgTVCustomMode mode, out CpcEnginesBaseCustom cpcCustom);
 
         public static string OriginalAppName;
-        public static string OrigenalLongAppName;
+        public static string OriginalLongAppName;
         /// <summary>
         /// Standard edition until InitCustomization runs, so calls before startup still get base
         /// behavior.
@@ -27,7 +27,7 @@ namespace CPC.Customization
         public static void InitCustomization(string pkg_name, string appname, string applongname, CreateCustomModePro proc)
             {
             OriginalAppName = appname;
-            OrigenalLongAppName = applongname;
+            OriginalLongAppName = applongname;
             Current = CreateCurrentIfNeed(pkg_name, appname, proc);
             // Runs on the chosen edition, so an edition that has already called ResetToStdVersion
             // skips the archive.

@@ -264,7 +264,7 @@ namespace UIC.DialogPanels.Other
 
 		public override string GetCaption()
 		{
-			return Manager.OrigenalLongAppName;
+			return Manager.OriginalLongAppName;
 		}
 
 		/// <summary>

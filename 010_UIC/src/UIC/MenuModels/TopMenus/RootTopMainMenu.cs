@@ -75,7 +75,7 @@ namespace UIC.MenuModels.TopMenus
                     // The app menu is left off iOS and OpenTV, and only shown when UseProgTVMenu
                     // is set; Help is shown instead when it is not.
                     if (ProgTVAppMenu.UseProgTVMenu)
-                        AddMenuToTop(list, CPC.Customization.Manager.OrigenalLongAppName,
+                        AddMenuToTop(list, CPC.Customization.Manager.OriginalLongAppName,
                             delegate()
                             {
                                 return new ProgTVAppMenu().Create(list.OwnerAppWindow);
