@@ -46,9 +46,9 @@ namespace CPC.PEWrapper
       if (p != null)
       {
         // A panel ID from the customization manager overrides every type check below.
-        var dsenum = CPC.Customization.Manager.Current.GetDevicePropertiesPanelID();
-        if (dsenum != ELeftSideMode.None)
-          mode = dsenum;
+        var customPanel = CPC.Customization.Manager.Current.GetDevicePropertiesPanelID();
+        if (customPanel != ELeftSideMode.None)
+          mode = customPanel;
         else
         if (p is Providers.GenUrlIptvProvider)
           mode = ELeftSideMode.IPTV_GenUrl;
