@@ -65,9 +65,9 @@ namespace ProgXTV.Code.Customization.Bridadex
 
             if (g_Count == 0)
             {
-                ElmeVex.bc.ExchangeHub.VersionInfo nix = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
+                ElmeVex.bc.ExchangeHub.VersionInfo lastIgnored = TaskManager._m.NewVersionNotificator.GetLastNotInterestingVersion(false);
                 ElmeVex.bc.ExchangeHub.VersionInfo onsite = new ElmeVex.bc.ExchangeHub.VersionInfo(g_LastVersion.LastVersionOnSite);
-                if (!(nix.CompareTo(onsite) < 0))
+                if (!(lastIgnored.CompareTo(onsite) < 0))
                 {
                     // уже были версии которые пользователь проигнорировал или отложил принятие решения
                     // поэтому не будем показывать эту версию
