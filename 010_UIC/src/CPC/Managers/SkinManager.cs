@@ -94,32 +94,32 @@ namespace CPC.Managers
                 }
         }
 
-        public static bool ImportSkinFromZipStream(System.IO.Stream paramStream, string srZipFile, out string skiNameFile)
+        public static bool ImportSkinFromZipStream(System.IO.Stream paramStream, string srZipFile, out string skinNameFile)
         {
             if (paramStream != null)
             {
                 //импорт из потока
-                return ImportSkinFromZipStream2(paramStream, out skiNameFile);
+                return ImportSkinFromZipStream2(paramStream, out skinNameFile);
             }
             //импорт из файла
             try
             {
                 using (System.IO.FileStream fileStr = new System.IO.FileStream(srZipFile, System.IO.FileMode.Open))
                 {
-                    return ImportSkinFromZipStream2(fileStr, out skiNameFile);
+                    return ImportSkinFromZipStream2(fileStr, out skinNameFile);
                 }
             }
             catch (System.Exception e)
             {
                 UILog.Log(e.ToString());
-                skiNameFile = null;
+                skinNameFile = null;
                 return false;
             }
         }
 
-        public static bool ImportSkinFromZipStream2(System.IO.Stream stream, out string skiNameFile)
+        public static bool ImportSkinFromZipStream2(System.IO.Stream stream, out string skinNameFile)
         {
-            skiNameFile = "";
+            skinNameFile = "";
             bool res = false;
             if (stream != null)
             {
@@ -140,7 +140,7 @@ namespace CPC.Managers
                             string fileExt = System.IO.Path.GetExtension(entry.FullName).ToLower();
                             if (fileExt == ".progtvskin")
                             {
-                                skiNameFile = entry.FullName;
+                                skinNameFile = entry.FullName;
                                 res = true;
                                 break;
                             }
