@@ -107,7 +107,7 @@ namespace PriroRel.PopupDialogs.FileDialogs
             {
                 foreach (string f in files)
                 {
-                    string ext = Path.GetExtension(f).ToString().ToLower();
+                    string ext = Path.GetExtension(f).ToLower();
                     // The extension without its dot is searched anywhere in the lowercased list,
                     // so ".AVI" counts as wanted when the list is "avi;mkv".
                     if (ext.Length > 1 && extList.IndexOf(ext.Substring(1)) >= 0)
