@@ -95,7 +95,7 @@ namespace PriroRel.PopupDialogs.FileDialogs
             }
 
             List<string> filelist = new List<string>();
-            List<string> deinedilelist = new List<string>();
+            List<string> otherFiles = new List<string>();
 
             if (extList != null)
                 extList = extList.ToLower();
@@ -116,16 +116,16 @@ namespace PriroRel.PopupDialogs.FileDialogs
                     }
                     else
                     {
-                        deinedilelist.Add(f);
+                        otherFiles.Add(f);
                     }
                 }
             }
 
             filelist.Sort();
-            deinedilelist.Sort();
+            otherFiles.Sort();
 
             // Wanted files come first and the rest follow, each group sorted on its own.
-            filelist.AddRange(deinedilelist);
+            filelist.AddRange(otherFiles);
             return filelist.ToArray();
         }
     }
