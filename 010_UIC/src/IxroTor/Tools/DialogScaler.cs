@@ -605,7 +605,7 @@ namespace IxroTor.Tools {
             try {
                 // Menus open where the cursor is, so they follow that monitor's DPI rather than
                 // the owner form's. 96 DPI counts as 1.0.
-                return Screen.FromPoint(Cursor.Position).GetDpi() / 96.0;
+                return Screen.FromPoint(Cursor.Position).GetDpi() / (double)UiScale.DesignDpi;
             } catch {
                 return UiScale.SystemDensity;
             }

@@ -340,7 +340,7 @@ namespace IxroTor.Tools
                 {
                     // GetHeight returns device pixels, so it is divided by the screen scale, e.g.
                     // 144 dpi gives 1.5 and 27 px becomes 18 DIP.
-                    double curDpi = g.DpiY / 96.0;
+                    double curDpi = g.DpiY / (double)DesignDpi;
                     if (curDpi <= 0.1) curDpi = 1.0;
                     double actualDip = f.GetHeight(g) / curDpi;
 
