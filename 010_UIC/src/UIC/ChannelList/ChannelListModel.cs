@@ -445,8 +445,7 @@ namespace UIC.ChannelList
 					}
 				}
 			} catch { }
-			bool ret = true;
-			return ret;
+			return true;
 		}
 
 		internal void SetFocusedItem(int index, bool smooth, EEnsureVisibleMode evm)
