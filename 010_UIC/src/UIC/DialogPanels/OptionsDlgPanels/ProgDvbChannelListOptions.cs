@@ -65,8 +65,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 
         public override EApplyDialogResult ApplyOptions()
         {
-            EApplyDialogResult ret = base.ApplyOptions();
-            return ret;
+            return base.ApplyOptions();
         }
     }
 }
