@@ -28,13 +28,11 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                 {
                     case Providers.Devices.ENetProvID.DVB:
                         {
-                            string ss1=Providers.InternetTVProvider.GetCaption(m_DeviceInfo.m_ID.m_ID);
-                            return ss1;
+                            return Providers.InternetTVProvider.GetCaption(m_DeviceInfo.m_ID.m_ID);
                         }
                     case Providers.Devices.ENetProvID.DvbOverSAT_IP:
                         {
-                            string ss2=Providers.SatIpProviderType.stGetCaption();
-                            return ss2;
+                            return Providers.SatIpProviderType.stGetCaption();
                         }
                 }
 
