@@ -94,8 +94,7 @@ namespace UIC
 
         public static string GetVodLinkHint()
         {
-            var ret = Loc.g.GetString("VODLinkHint").Replace("JSON", "JSON, M3U, M3U8");
-            return ret;
+            return Loc.g.GetString("VODLinkHint").Replace("JSON", "JSON, M3U, M3U8");
         }
     }
 
