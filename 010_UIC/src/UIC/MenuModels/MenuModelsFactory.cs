@@ -46,10 +46,8 @@ namespace UIC.MenuModels {
 		/// call.
 		/// </summary>
 		public static UicMenuItemList GetSubList(UicMenuItem sr, Node currentNode, GraphID graphID) {
-			UicMenuItemList uicMenuItemList;
             if (sr.ActionSubMenu == EMenuMode.RESERVED_FOR_SUBLIST_IN_PARAM2) {
-				uicMenuItemList = (UicMenuItemList)sr.PublicParam;
-				return uicMenuItemList;
+				return (UicMenuItemList)sr.PublicParam;
 			} else {
 				int num = -1;
 				DlgPanelInitParams dlgPanelInitParams = new DlgPanelInitParams();
