@@ -34,8 +34,7 @@ namespace UIC.PlatformDepended
         public string? ReadLocalizationTextResource(string name)
         {
             name = Tools.MyFolders.ProgResourcesLoc + System.IO.Path.DirectorySeparatorChar + name;
-            var v0=ReadTextResource(name);
-            return v0;
+            return ReadTextResource(name);
         }
 
         /// <summary>
