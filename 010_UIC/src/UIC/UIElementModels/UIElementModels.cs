@@ -737,8 +737,7 @@ namespace UIC.UIElementModels
         public override List<string> GetItemsList(out int selected)
         {
             selected = -1;
-            List<string> items = new List<string>();
-            return items;
+            return new List<string>();
         }
         /// <summary>
         /// If GetItemsList returns items, a list dialog is shown. Picking the localized "Edit"
