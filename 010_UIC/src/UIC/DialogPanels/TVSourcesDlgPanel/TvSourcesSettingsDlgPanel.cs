@@ -80,10 +80,10 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
 
         internal void SendEnabledList(bool needSetEngine, bool forceRecreateTvSources)
         {
-            bool flag;
-            TvSourcesDialogState._m.SyncDevicesWithEngine(needSetEngine, out flag);
+            bool needRefreshList;
+            TvSourcesDialogState._m.SyncDevicesWithEngine(needSetEngine, out needRefreshList);
             // Rebuilds when either the engine sync reports a change or the caller forces it.
-            if (flag | forceRecreateTvSources) RecreateTvSourcesAndSwitchToSource();
+            if (needRefreshList | forceRecreateTvSources) RecreateTvSourcesAndSwitchToSource();
         }
 
         internal void RecreateTvSourcesAndSwitchToSource()
