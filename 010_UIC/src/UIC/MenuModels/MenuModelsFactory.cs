@@ -49,18 +49,18 @@ namespace UIC.MenuModels {
             if (sr.ActionSubMenu == EMenuMode.RESERVED_FOR_SUBLIST_IN_PARAM2) {
 				return (UicMenuItemList)sr.PublicParam;
 			} else {
-				int num = -1;
+				int currentIndex = -1;
 				DlgPanelInitParams dlgPanelInitParams = new DlgPanelInitParams();
 				// The item's own parameter wins; currentNode is only the fallback context for the
 				// sub-menu builder.
 				dlgPanelInitParams.ObjectParam = ((sr.PublicParam == null) ? currentNode : sr.PublicParam);
 				dlgPanelInitParams.GraphID = graphID;
-				UicMenuItemList result = MenuModelsFactory.CreateMenus3(sr.OwnerAppWindow, sr.ActionSubMenu, dlgPanelInitParams, out num, true);
-				// Builders that do not track a selection leave num at -1, so the bounds check
+				UicMenuItemList result = MenuModelsFactory.CreateMenus3(sr.OwnerAppWindow, sr.ActionSubMenu, dlgPanelInitParams, out currentIndex, true);
+				// Builders that do not track a selection leave currentIndex at -1, so the bounds check
 				// keeps the selection mark off in that case and guards against an index past the
 				// end.
-				if (num >= 0 && num < result.Count) {
-					result[num].MenuLogos = UicMenuItem.EMenuLogos.SelectInd;
+				if (currentIndex >= 0 && currentIndex < result.Count) {
+					result[currentIndex].MenuLogos = UicMenuItem.EMenuLogos.SelectInd;
 				}
 				return result;
 			}
