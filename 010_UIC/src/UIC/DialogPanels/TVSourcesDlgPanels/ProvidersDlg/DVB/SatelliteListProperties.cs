@@ -23,8 +23,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 			var res = Providers.Satellite.TranspondersBase.MuxTablesManager._m.GetSatNames();
 			foreach (var kv in res)
 			{
-				int num = kv.Key;
-				SatPositionItemModel iid = new SatPositionItemModel(this, num, kv.Value, _Lnb.GetAliasForPosition(num));
+				int position = kv.Key;
+				SatPositionItemModel iid = new SatPositionItemModel(this, position, kv.Value, _Lnb.GetAliasForPosition(position));
 				_SatPositionsModels.Add(iid);
 			}
 		}
