@@ -76,7 +76,7 @@ namespace UIC.ChannelList.AppWindowChannelListStates
 
 			// Locks on the owning tree's node lock when there is one. Otherwise it locks a fresh
 			// boxed integer, which excludes no other caller.
-			object gloablLock = (object)folderNodes[0].ParentChannelTree?.csNodes ?? 1;
+			object gloablLock = folderNodes[0].ParentChannelTree?.csNodes ?? 1;
 			lock (gloablLock)
 			{
 				Node node = null;
