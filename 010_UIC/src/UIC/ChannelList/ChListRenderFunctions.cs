@@ -32,7 +32,7 @@ namespace UIC.ChannelList
         }
 
 
-        Channel.FileMetaDataBlock fileMeta = (Channel.FileMetaDataBlock)channel.FileMetaData;
+        Channel.FileMetaDataBlock fileMeta = channel.FileMetaData;
         if (fileMeta != null)
         {
           StringBuilder sb = new StringBuilder();
