@@ -329,7 +329,7 @@ namespace UIC.ChannelList
                     {
                         ChList.ChannelList._m.SelectList(list.Parameters.m_FileName);
 
-                        ChList.Node nodeSelected = UiChListDetectorCurrentNodeInFolder.FindCurrentNode(((ChList.Node)list.RootNode).Nodes, false);
+                        ChList.Node nodeSelected = UiChListDetectorCurrentNodeInFolder.FindCurrentNode(list.RootNode.Nodes, false);
                         if (nodeSelected != null)
                         {
                             Set2(nodeSelected, false);
@@ -503,8 +503,8 @@ namespace UIC.ChannelList
             {
                 // Non-channel nodes get -1, so folders sort before every numbered channel.
                 // Example: folder vs channel 5 gives -1 - 5 = -6.
-                int anum = (a.Type == ChList.Node.EType.Channel) ? ((BaseTypes.Channel)a.Channel).m_ChannelNumber : -1;
-                int bnum = (b.Type == ChList.Node.EType.Channel) ? ((BaseTypes.Channel)b.Channel).m_ChannelNumber : -1;
+                int anum = (a.Type == ChList.Node.EType.Channel) ? a.Channel.m_ChannelNumber : -1;
+                int bnum = (b.Type == ChList.Node.EType.Channel) ? b.Channel.m_ChannelNumber : -1;
 
                 return anum - bnum;
             }
