@@ -134,7 +134,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
 			var rc = _TimeshiftEvenIfArchive.OnOK();
 			// OR-ing the flag results keeps a change reported by either checkbox.
 			if (_TimeshiftForAllMux != null) rc = _TimeshiftForAllMux.OnOK() | rc;
-			if ( (int)rc == 0 &&
+			if ( rc == EApplyDialogResult.NoChanged &&
 				EnginesSettings.TimeShift.m_TsBufferSize == _TimeshiftSizeNumberUpDownPanel.GetUiValue() &&
 				(_TimeshiftFilePathPanel == null || EnginesSettings.TimeShift.m_TsFolder == _TimeshiftFilePathPanel.GetValueFromUI()) &&
 				EnginesSettings.TimeShift.m_TsMode == _TimeshiftModeComboBox.GetCurrentMode() &&
