@@ -57,7 +57,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanel
                     {
                         string s=DVBTuner.GetDescriptionForTVSources();
                         if (string.IsNullOrEmpty(s))
-                            s=CPC.Loc.GetTunerTypeCaption(((Providers.ProviderType)DVBTuner).GetTunerType());
+                            s=CPC.Loc.GetTunerTypeCaption(DVBTuner.GetTunerType());
                         return s;
                     }
                 if (m_DeviceInfo != null && m_DeviceInfo.m_ID.m_ID.IsNetDevice)
