@@ -146,7 +146,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
             var tp = p.Imps != null ? (DvbTunerProvider)p.Imps.Provider : null;
             if(tp!=null)
             {
-                _ProviderType = (DvbTunerProviderType)tp.GetProviderType();
+                _ProviderType = tp.GetProviderType();
             }else
             {
                 _ProviderType = p.Imps != null ? (DvbTunerProviderType)Providers.TvSourcesManager._m.GetTunerForDevice(p.Imps.DeviceID) : null;
