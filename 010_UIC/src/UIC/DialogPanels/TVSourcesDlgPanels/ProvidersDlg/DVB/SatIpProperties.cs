@@ -36,7 +36,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			if (prov != null)
 			{
-				_ProviderType = (Providers.SatIpProviderType)prov.GetProviderType();
+				_ProviderType = prov.GetProviderType();
 			}
 			if (prov != null)
 				_ResultAction = imps.ResultAction;
