@@ -34,7 +34,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             TvSourceItem parent = _Lnb.GetParent();
 
             // The LNB's position among its parent's children is passed as its index.
-            _LnbPropertiesHelper.Init( this, Creator.RootGroup, ETunerTypes.DVB_S, parent, parent.FindObject(_Lnb), (DvbTunerProviderType)_Lnb.GetTuner(), _Lnb);
+            _LnbPropertiesHelper.Init( this, Creator.RootGroup, ETunerTypes.DVB_S, parent, parent.FindObject(_Lnb), _Lnb.GetTuner(), _Lnb);
 
 
             AddCustomModels();
