@@ -58,7 +58,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
                 // search query.
                 if (Tools.MyUrl.IsUrlStrict(new_url_line))
                 {
-                   if(!prov.ProvTryYoutubeList(new_url_line, (SimpleEventHandler)AfterUpdate))
+                   if(!prov.ProvTryYoutubeList(new_url_line, AfterUpdate))
                     {
                         Dialogs.ErrorMessageBox("This is URL format not supported in current version.");
                         // Returning false keeps the dialog open so the user can correct the link.
@@ -67,7 +67,7 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
                 }
                 else
                 {
-                    prov.UpdateToSearchParams(new_url_line, (SimpleEventHandler)AfterUpdate);
+                    prov.UpdateToSearchParams(new_url_line, AfterUpdate);
                 }
 
             }
