@@ -229,8 +229,8 @@ namespace UIC
             _ScreenWidthDip  = (float)rootViewWidth;
             _ScreenHeightDip  = (float)rootViewHeight;
 
-            ScreenWidthPixels = (float)DipToPixels(_ScreenWidthDip);
-            ScreenHeightPixels = (float)DipToPixels(_ScreenHeightDip);
+            ScreenWidthPixels = DipToPixels(_ScreenWidthDip);
+            ScreenHeightPixels = DipToPixels(_ScreenHeightDip);
           
 
             // Orientation is updated before the size class because the phone case depends on
