@@ -198,7 +198,7 @@ namespace UIC.Managers
         /// <summary>
         /// Boxed object used only as a lock target for the timer and for menu visibility updates.
         /// </summary>
-        object _csTimer = (Int32)1;
+        object _csTimer = 1;
 
         UIC.AppWindows.AppWindow OwnerAppWindow;
 
