@@ -163,7 +163,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 
                         // Nodes are removed and the tree saved before any file is touched, so a
                         // failed file delete still leaves the list updated.
-                        tree.DeleteSelectedOrList(disliked_nodes); tree.Save((SortedDictionary<uint, bool>)null);
+                        tree.DeleteSelectedOrList(disliked_nodes); tree.Save(null);
 
                         foreach (var recycled_path in recycled_paths)
                         {
