@@ -142,7 +142,7 @@ namespace UIC.MenuModels.ChListMenuSubs
 					if (node.Type == Node.EType.folder)
 					{
 						MenuPanelItemCopyTo m2 = new MenuPanelItemCopyTo(parent.OwnerAppWindow, IsMove, node);
-						if (((List<ChList.Node>)node.Nodes).Exists(n => n.Type == Node.EType.folder))
+						if (node.Nodes.Exists(n => n.Type == Node.EType.folder))
 							m2.OpeningEventProc += m2.DropDownOpening;
 						m.Add(m2);
 					}
