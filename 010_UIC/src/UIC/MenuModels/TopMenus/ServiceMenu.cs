@@ -36,7 +36,7 @@ namespace UIC.MenuModels.TopMenus
 				string s = Tools.MyFolders.RemoveRecordPathIfNeed(rec.m_FileName);
 				// Clicking an active recording opens its parameters dialog by process ID, not by
 				// file name.
-				UicMenuItem mi = list.AddProcItem(s, (Action)(() => { UIC.Actions.MenuHotKeysActions.UicRecordInfoMenuHotKeyAction.ShowRecordParamsDialog(rec_local.m_RecordProcessID); }));
+				UicMenuItem mi = list.AddProcItem(s, () => { UIC.Actions.MenuHotKeysActions.UicRecordInfoMenuHotKeyAction.ShowRecordParamsDialog(rec_local.m_RecordProcessID); });
 				mi.MenuLogos = UicMenuItem.EMenuLogos.Record;
 			}
 
