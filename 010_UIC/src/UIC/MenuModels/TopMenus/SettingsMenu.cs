@@ -33,7 +33,7 @@ namespace UIC.MenuModels.TopMenus
 				foreach (Providers.ProviderType pt in pss)
 				{
 					Providers.ProviderType pt1 = pt;
-					UicMenuItem mi1 = list.AddProcItem(pt1.GetCaption(), (Action)(() => ShowOptionsDevice(pt1)));
+					UicMenuItem mi1 = list.AddProcItem(pt1.GetCaption(), () => ShowOptionsDevice(pt1));
 					// The provider matching the current device shows the device options hotkey.
 					if (pt.GetDeviceID().Compare(deviceid) == 0)
 					{
