@@ -47,7 +47,7 @@ namespace UIC.MultiChannel
 		{
 			// Falls back to NoneExt2 before any manager is assigned to _m, the same value
 			// LastPanelMode starts with.
-			return _m != null ? (UIC.RightSide.ERightSideMode)_m.LastPanelMode : UIC.RightSide.ERightSideMode.NoneExt2;
+			return _m != null ? _m.LastPanelMode : UIC.RightSide.ERightSideMode.NoneExt2;
 		}
 
 		//====================================================
