@@ -92,7 +92,7 @@ namespace UIC.OSD.ChannelInfo
             var rsm = factory.GetOwnerUicWindow().RightSideManager;
             // Without a right-side manager the window is treated as icons-on-the-right mode, which
             // later picks the radio timeshift indicator.
-            var rightSideMode = (ERightSideMode)(rsm == null ? ERightSideMode.LeftVideoList_RightsIcons : rsm.RightSideMode);
+            var rightSideMode = rsm == null ? ERightSideMode.LeftVideoList_RightsIcons : rsm.RightSideMode;
 
             bool doOptionsButtons = eButtons == EButtons.Options || eButtons == EButtons.All;
             if (doOptionsButtons)
