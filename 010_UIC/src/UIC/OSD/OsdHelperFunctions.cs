@@ -21,8 +21,8 @@ namespace UIC.OSD
             float outWidth = width - inLeftRightOffset * 2;
             float outHeight = height - inBottomOffset * 2;
 
-            t = (float)inBottomOffset;
-            l = (float)inLeftRightOffset;
+            t = inBottomOffset;
+            l = inLeftRightOffset;
 
             b = outHeight - 1.0f + t;
             r = outWidth - 1.0f + l;
