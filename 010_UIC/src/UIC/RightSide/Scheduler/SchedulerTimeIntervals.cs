@@ -46,7 +46,7 @@ namespace UIC.RightSide.Scheduler
 			{
 				if (ch.Node.Type == Node.EType.AV)
 				{
-					list.Add((ch.Node.Channel as Channel).m_ID);
+					list.Add(ch.Node.Channel.m_ID);
 				}
 			}
 
