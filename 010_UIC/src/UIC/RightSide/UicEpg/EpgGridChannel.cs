@@ -183,8 +183,8 @@ namespace UIC.RightSide.UicEpg
 				EpgEventTags t = _Events[i];
 				t.Caption = GetEventGridCaption(t._Event, _LanguageID);
 				// Dp positions are seconds from the grid start times the scale.
-				t.LeftDp = (float)((t._Event.UtcTimeSec - MinDateTimeSec) * ScaleMulDip);
-				t.RightDp = (float)(t.LeftDp + t._Event.DurationSec * ScaleMulDip);
+				t.LeftDp = (t._Event.UtcTimeSec - MinDateTimeSec) * ScaleMulDip;
+				t.RightDp = t.LeftDp + t._Event.DurationSec * ScaleMulDip;
 
 				// Overlapping programmes are clipped to start where the previous ended; one fully
 				// hidden collapses to zero width.
