@@ -301,7 +301,7 @@ namespace UIC.RightSide.UicEpg
                     {
                         // A channel unknown to the storage gets an empty EpgChannel, so the list
                         // still binds to the node.
-                        epgChannel = new EPG.Data.EpgChannel(node.Channel, (EPG.Data.EpgMagazineDevGroup)null);
+                        epgChannel = new EPG.Data.EpgChannel(node.Channel, null);
                     }
                 }
                 hasEvents = epgChannel != null && epgChannel.GetEventsOrArchiveTimeline().Events.Count > 0;
