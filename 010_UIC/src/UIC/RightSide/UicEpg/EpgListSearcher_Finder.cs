@@ -49,7 +49,7 @@ namespace UIC.RightSide.UicEpg
 			{
 				if (n.Type == Node.EType.AV)
 				{
-					EpgChannel epgCh = EpgInstance.MainStorage.FindGlobal((n.Channel as BaseTypes.Channel).m_ID);
+					EpgChannel epgCh = EpgInstance.MainStorage.FindGlobal(n.Channel.m_ID);
 
 					if (epgCh != null)
 					{
