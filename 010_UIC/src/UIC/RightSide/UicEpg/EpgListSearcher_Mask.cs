@@ -88,7 +88,7 @@ namespace UIC.RightSide.UicEpg
 				{
 					if (n.Type == Node.EType.AV)
 					{
-						var epgCh = EpgInstance.MainStorage.FindGlobal((n.Channel as BaseTypes.Channel).m_ID);
+						var epgCh = EpgInstance.MainStorage.FindGlobal(n.Channel.m_ID);
 
 						if (epgCh != null)
 						{
@@ -157,7 +157,7 @@ namespace UIC.RightSide.UicEpg
 
 			if (node != null && node.Type == Node.EType.AV)
 			{
-				_CurrentChannelID = (node.Channel as BaseTypes.Channel).m_ID;
+				_CurrentChannelID = node.Channel.m_ID;
 			}
 			else
 			{
