@@ -353,7 +353,7 @@ namespace UIC.RightSide.UicVOD
             if (ExchangeHub.ClipsDownloadManager._m.IsClipAlreadyInProcess(ch, ""))
                 return false;
 
-            ((Channel0)ch).m_Caption = ((VOD.VodBaseItem)film).GetCaption();
+            ((Channel0)ch).m_Caption = film.GetCaption();
             if (file != null)
                 ((Channel0)ch).m_Caption += " - " + file.GetCaptionOrFormat();
 
