@@ -57,7 +57,7 @@ namespace UIC.Teletext
             g_TeletextVideoPanel._Details = this._Details;
             var ch = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel();
             g_TeletextVideoPanel._Codepages.OnChannel(ch);
-            var codepage = (BaseEngine.TeletextApi.ECodePage)TeletextFunctions.GetCodePageByChannel(ch);
+            var codepage = TeletextFunctions.GetCodePageByChannel(ch);
             _ButtonCodepage.SetCaption(g_TeletextVideoPanel._Codepages.GetCurrentCaption());
         }
 
