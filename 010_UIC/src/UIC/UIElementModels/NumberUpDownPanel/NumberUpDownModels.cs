@@ -224,7 +224,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 				if (v == 100)
 					v = 255;
 				else
-					v = (int)Math.Round((double)v * 255.0 / 100.0);
+					v = (int)Math.Round(v * 255.0 / 100.0);
 				Options.OsdTransparency = v;
 				AppWindows.AppWindowsManager._m.ApplySkinAndTheme();
 			}
@@ -235,7 +235,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 			// Converts the 0..255 platform value to a percent for the spinner. For example 128
 			// gives 128/255*100 = 50.2, which rounds to 50. Going from percent to raw and back can
 			// move by one step of rounding.
-			_Current = (int)Math.Round((double)_Current / 255.0 * 100.0);
+			_Current = (int)Math.Round(_Current / 255.0 * 100.0);
 			_Applied = _Current;
 			SetValue(_Current);
 		}
