@@ -76,8 +76,8 @@ namespace UIC.ChannelList.AppWindowChannelListStates
 
 			// Locks on the owning tree's node lock when there is one. Otherwise it locks a fresh
 			// boxed integer, which excludes no other caller.
-			object gloablLock = folderNodes[0].ParentChannelTree?.csNodes ?? 1;
-			lock (gloablLock)
+			object globalLock = folderNodes[0].ParentChannelTree?.csNodes ?? 1;
+			lock (globalLock)
 			{
 				Node node = null;
 
