@@ -34,7 +34,7 @@ namespace UIC.ChannelList
     }
 
 
-    public void OnChangeLauout(ChannelListViewSetNodesParams.ELogoPresent logoPresent, bool bShowDescriptionPresent)
+    public void OnChangeLayout(ChannelListViewSetNodesParams.ELogoPresent logoPresent, bool bShowDescriptionPresent)
     { 
       _LogoPresentInList = logoPresent;
       _bShowDescriptionPresent = bShowDescriptionPresent;
@@ -107,9 +107,9 @@ namespace UIC.ChannelList
       ERightSideMode mode = wnd.IUIMainApi_VideoPanel_GetMode();
       // Descriptions are considered only when compact style is off or the video panel is NoneExt2;
       // RadioOnTop2 is let through separately below.
-      bool bNoDiscarNeed = !Options.bChListCompactStyle || mode == ERightSideMode.NoneExt2;
+      bool bNoDiscardNeed = !Options.bChListCompactStyle || mode == ERightSideMode.NoneExt2;
 
-      if ( !bNoDiscarNeed && mode != ERightSideMode.RadioOnTop2 )
+      if ( !bNoDiscardNeed && mode != ERightSideMode.RadioOnTop2 )
         return false; // порядком устал. Выглядит уже не очень. Хотя мне изначально нравилась идея Custom-описания
 
       try
