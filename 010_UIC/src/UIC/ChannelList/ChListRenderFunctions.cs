@@ -15,9 +15,9 @@ namespace UIC.ChannelList
 {
   public class ChListRenderFunctions
   {
-    public static string GetChannelDescriptionOrEpg(BaseTypes.Channel channel, out int epgState, bool includeGuideDescription, out bool waitReqeust)
+    public static string GetChannelDescriptionOrEpg(BaseTypes.Channel channel, out int epgState, bool includeGuideDescription, out bool waitRequest)
     {
-      waitReqeust = false;
+      waitRequest = false;
 
       #region MP3
       // Local media uses file tags instead of the guide and reports epgState -1, meaning no
@@ -78,7 +78,7 @@ namespace UIC.ChannelList
       #endregion
 
       if (channel.IsFlag(EChFlags.IsDynamicEpg))
-        waitReqeust = ExchangeHub.EpgInfoDymancDownloader._m.Request(channel);
+        waitRequest = ExchangeHub.EpgInfoDymancDownloader._m.Request(channel);
 
       string st;
       if (!EPG.EpgInstance.MainStorage.GetCurrentStateOfChannel(channel.m_ID, out st, out epgState, false, includeGuideDescription))
