@@ -171,12 +171,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
         private string _Value;
         private object _Tag;
 
-        private DlgPanelInitParams _Paraams;
+        private DlgPanelInitParams _Params;
 
         public RenameDlgPanel(ContextParams p, DlgPanelInitParams ipm)
             : base(p)
         {
-            _Paraams = ipm;
+            _Params = ipm;
             _Value = ipm.Caption;
             _EventAfterText = ipm.RenameEvent;
             _Tag = ipm.ObjectParam;
@@ -206,7 +206,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             // The owner popup is closed before the callback runs; NoClose is returned because
             // closing is handled by that call.
-            _Paraams.PopupDoCloseOnwer2?.Invoke();
+            _Params.PopupDoCloseOnwer2?.Invoke();
 
             _EventAfterText?.Invoke(s, _Tag);
 
