@@ -113,7 +113,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
         }
         public void UpdateValueFromCurrentID()
         {
-            UpdateComoboxs();
+            UpdateComboboxes();
 
             if (m_Current != null)
             {
@@ -121,7 +121,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
                 UpdateDeviceListForID(id);
             }
         }
-        void UpdateComoboxs()
+        void UpdateComboboxes()
         {
             string id = "";
             foreach (string iKey in m_SourceList.Keys)
