@@ -11,7 +11,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
     /// </summary>
     class LibVlcOptionsHelpler
     {
-        LibVlcHardware _LibVlcHadware;
+        LibVlcHardware _LibVlcHardware;
         LibVlcAudioDevice _LibVlcAudioDevice;
 
         public LibVlcOptionsHelpler(BaseDlgPanel context, bool needTopMark)
@@ -21,7 +21,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels.Helpers
                 UIElementModelsViewCreator.Factory.CreateDivLiveView(context.Creator.RootGroup);
                 new LabelModel(context, context.Creator.RootGroup, CPC.Engines.PlaybackModesConsts.LibVLCPlayerName, true, false, false);
             }
-            _LibVlcHadware = new LibVlcHardware(context);
+            _LibVlcHardware = new LibVlcHardware(context);
             _LibVlcAudioDevice = new LibVlcAudioDevice(context);
         }
     }
