@@ -44,7 +44,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
         IDivLineView _Div2;
         IDivLineView _Div3;
         IDivLineView _Div4;
-        SimplePath _ScreenshortPathPanel;        
+        SimplePath _ScreenshotPathPanel;        
         Helpers.MoreOptionsButtonHelper _MoreOptionsButtonHelper;
 
         public RecordOptions(ContextParams cp) : base(cp)
@@ -126,7 +126,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                     // The screenshot path panel exists only for LibVLC; when it is null,
                     // ApplyOptions skips it.
                     if (EnginesSettings.UsedEngine == EnginesSettings.EEngine.LibVlc)
-                        _ScreenshortPathPanel = new SimplePath(this,
+                        _ScreenshotPathPanel = new SimplePath(this,
                             "Screenshots path", EnginesSettings.Record.m_ScreenShortsFolder, "RecSS", "");
                 }
             }
@@ -176,7 +176,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             // unless something does.
             bool bChanged = _RecordPathPanel1 != null && _RecordPathPanel1.GetValueFromUI() != EnginesSettings.Record.RecordPath;
             if (_SecondRecordPathPanel != null) bChanged |= _SecondRecordPathPanel.GetValueFromUI() != EnginesSettings.Record.m_SecondFolder;
-            if (_ScreenshortPathPanel != null) bChanged |= _ScreenshortPathPanel.GetValueFromUI() != EnginesSettings.Record.m_ScreenShortsFolder;
+            if (_ScreenshotPathPanel != null) bChanged |= _ScreenshotPathPanel.GetValueFromUI() != EnginesSettings.Record.m_ScreenShortsFolder;
 
             if (_AndroidMediaStoreRecordFolder != null)
             {
@@ -211,9 +211,9 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             {
                 EnginesSettings.Record.m_SecondFolder = _SecondRecordPathPanel.GetValueFromUI();
             }
-            if (_ScreenshortPathPanel != null)
+            if (_ScreenshotPathPanel != null)
             {
-                EnginesSettings.Record.m_ScreenShortsFolder = _ScreenshortPathPanel.GetValueFromUI();
+                EnginesSettings.Record.m_ScreenShortsFolder = _ScreenshotPathPanel.GetValueFromUI();
             }
 
             if (_AndroidMediaStoreMode != null) _AndroidMediaStoreMode.OnOK();
@@ -260,8 +260,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             if (_Div4 != null) _Div4.IDivLineView_SetVisible(!simple);
 
 
-            if (_ScreenshortPathPanel != null)
-                _ScreenshortPathPanel.SetVisible(!simple);
+            if (_ScreenshotPathPanel != null)
+                _ScreenshotPathPanel.SetVisible(!simple);
 
             if (_MoreOptionsButtonHelper != null) _MoreOptionsButtonHelper.OnSimple(simple);
 
@@ -291,7 +291,7 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             if (_SecondRecordPathPanel != null) _SecondRecordPathPanel.SetVisible(bWindowsFolder && !_bSimpleMode);
             if (_RecordMinFile != null) _RecordMinFile.SetVisible(bWindowsFolder && !_bSimpleMode);
             if (_Div4 != null) _Div4.IDivLineView_SetVisible(bWindowsFolder && !_bSimpleMode);
-            if (_ScreenshortPathPanel != null) _ScreenshortPathPanel.SetVisible(bWindowsFolder && !_bSimpleMode);
+            if (_ScreenshotPathPanel != null) _ScreenshotPathPanel.SetVisible(bWindowsFolder && !_bSimpleMode);
             if (_AndroidUseExternalDialog != null) _AndroidUseExternalDialog.SetVisible(bWindowsFolder && !_bSimpleMode);
         }
 
@@ -301,8 +301,8 @@ namespace UIC.DialogPanels.OptionsDlgPanels
                 _RecordPathPanel1.SetUIValue(s.Record.m_Folder);
             if (_SecondRecordPathPanel != null)
                 _SecondRecordPathPanel.SetUIValue(s.Record.m_SecondFolder);
-            if (_ScreenshortPathPanel != null)
-                _ScreenshortPathPanel.SetUIValue(s.Record.m_ScreenShortsFolder);
+            if (_ScreenshotPathPanel != null)
+                _ScreenshotPathPanel.SetUIValue(s.Record.m_ScreenShortsFolder);
 
             if (_AndroidMediaStoreRecordFolder != null) _AndroidMediaStoreRecordFolder.UpdateValue(s);
 
