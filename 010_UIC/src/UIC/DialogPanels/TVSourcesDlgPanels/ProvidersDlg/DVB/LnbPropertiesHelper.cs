@@ -221,9 +221,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg.DVB
 
 			// This runs even when the controls were never built, so provider parameters are always
 			// reloaded from the tree.
-			List<Providers.Provider> allProduersOfTheTuner = _ProviderType.GetProvidersOfTuner(Providers.EGetProvidersType.AllPortSameTuner);
+			List<Providers.Provider> allProducersOfTheTuner = _ProviderType.GetProvidersOfTuner(Providers.EGetProvidersType.AllPortSameTuner);
 			
-			foreach (Providers.Provider provider in allProduersOfTheTuner)
+			foreach (Providers.Provider provider in allProducersOfTheTuner)
 			{
 				Providers.DvbTunerProvider
 				dt = provider as Providers.DvbTunerProvider;
