@@ -51,12 +51,12 @@ namespace UIC.Helpers
         #region Spectrum
         /// <summary>
         /// Copies newValues into lastValues. When anything changed, it scales the bars so the peak
-        /// fits oregenalMax: with a max of 100 and a peak of 200, every value is halved. Returns
+        /// fits originalMax: with a max of 100 and a peak of 200, every value is halved. Returns
         /// whether anything changed.
         /// </summary>
-        public static bool UpdateSpectrumValues(int [] lastValues, Double [] lastScaledValues, int [] newValues, int oregenalMax)
+        public static bool UpdateSpectrumValues(int [] lastValues, Double [] lastScaledValues, int [] newValues, int originalMax)
         {
-            int max = oregenalMax;            
+            int max = originalMax;            
             // All three arrays must be at least as long as newValues.
             int cnt = newValues.Length;
             bool bChanged = false;
@@ -79,9 +79,9 @@ namespace UIC.Helpers
             if(bChanged)
             {
                 // Values are only scaled down. When everything fits, they are copied unscaled.
-                if(max > oregenalMax )
+                if(max > originalMax )
                 {
-                    float scale = (float)oregenalMax/(float)max;
+                    float scale = (float)originalMax/(float)max;
 
                     for(int i=0; i<cnt; i++)
                     {
