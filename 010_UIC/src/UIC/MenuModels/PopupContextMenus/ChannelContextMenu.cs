@@ -143,8 +143,8 @@ namespace UIC.MenuModels.PopupContextMenus
                         // One call gives both flags. The background flag is used later to enable
                         // "Background record", so it has to be computed before the record branch.
                         bool bPipPossible = false;
-                        bool bBackgroungPossible = false;
-                        bPipPossible = UIC.MultiChannel.MultiChannelManagerBase._mBase.IsPipPossible(ch, out bBackgroungPossible);
+                        bool bBackgroundPossible = false;
+                        bPipPossible = UIC.MultiChannel.MultiChannelManagerBase._mBase.IsPipPossible(ch, out bBackgroundPossible);
 
                         if (!_bPageMode)
                         {
@@ -183,7 +183,7 @@ namespace UIC.MenuModels.PopupContextMenus
                             }
                             else
                             {
-                                res.AddProcItem(Loc.g.GetString("Background record"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.BackgroundRecord, res.OwnerAppWindow)).bEnabled = bBackgroungPossible;
+                                res.AddProcItem(Loc.g.GetString("Background record"), () => RaiseOpenChannel(node, BaseEngine.ESetChildChannelMode.BackgroundRecord, res.OwnerAppWindow)).bEnabled = bBackgroundPossible;
                             }
                         }
 
