@@ -53,8 +53,8 @@ namespace UIC.OSD.ChannelInfo
                 var gs = GraphStatus.g_CurrentStatus;
                 if (gs == null || gs.IsError) return EVisibleState.Gone;
 
-                var wasPlaback = HybridTimeShift._m.IsFileOld || CurrentChannelStore.IsVodPlaybackMode || gs.IsPlaybackOrBufferingOrNone;
-                if (!wasPlaback) return EVisibleState.Gone;
+                var wasPlayback = HybridTimeShift._m.IsFileOld || CurrentChannelStore.IsVodPlaybackMode || gs.IsPlaybackOrBufferingOrNone;
+                if (!wasPlayback) return EVisibleState.Gone;
 
                 // With timeshift off, only pause can appear, and only if the engine can pause.
                 if (!HybridTimeShift._m.Enabled) return HybridTimeShift._m.IsPausePossible ? EVisibleState.OnlyPauseButton : EVisibleState.Gone;
