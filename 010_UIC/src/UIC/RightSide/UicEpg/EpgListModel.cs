@@ -52,7 +52,7 @@ namespace UIC.RightSide.UicEpg
         private EPG.Data.EpgEvent _MenuEvent;
         private BaseTypes.Channel _MenuChannel;
         private ChList.Node _ConstructorParamNode;
-        public bool bDestroing = false;
+        public bool bDestroying = false;
         public IUIKeyEvent UIKeyEvent = null;
         public int _ArchiveBeginUtcSec;
         public int _ArchiveEndUtcSec;
@@ -143,7 +143,7 @@ namespace UIC.RightSide.UicEpg
         
         public void OnBeforeDestroy()
         {
-            this.bDestroing = true;
+            this.bDestroying = true;
             // Cleared before unsubscribing so menus built during teardown no longer reach this
             // list.
             GenEpgContextMenus.EpgUIContextMenuApi = null;
