@@ -137,9 +137,9 @@ out ChannelID resultID, out DateTime resultTime, LanguageID lngID, List<EpgChann
 
 					for (int i = 0; i < targetCnt; i++)
 					{
-						int cycledChannellIndex = cnt > 0 ? (indexChannel + i) % cnt : 0;
+						int cycledChannelIndex = cnt > 0 ? (indexChannel + i) % cnt : 0;
 
-						EpgChannel ec = EpgChannelList[cycledChannellIndex];
+						EpgChannel ec = EpgChannelList[cycledChannelIndex];
 
 						EpgEventList evList = ec.Events;
 
