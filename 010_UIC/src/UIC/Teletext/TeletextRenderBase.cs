@@ -182,7 +182,7 @@ namespace UIC.Teletext
             /// This rewrites the render buffers in place, so it must run after RenderBase and
             /// before anything else reads those cells.
             /// </summary>
-            private void htmlCreateHmtlPage(List<string> text)
+            private void htmlCreateHtmlPage(List<string> text)
             {
                 //prepare
                 for(int i=0;i<MAX_LINE_COUNT;i++)
@@ -285,7 +285,7 @@ namespace UIC.Teletext
                 m_render.RenderBase();
                 if (isHtml)
                 {
-                    htmlCreateHmtlPage(text);
+                    htmlCreateHtmlPage(text);
                 }
                 else
                 {
@@ -343,7 +343,7 @@ namespace UIC.Teletext
 
                         if (isHtml)
                         {
-                            this.htmlCreateHmtlPage(text);
+                            this.htmlCreateHtmlPage(text);
                         }
                         else
                         {
