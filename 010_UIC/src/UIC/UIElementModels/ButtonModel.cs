@@ -39,7 +39,7 @@ namespace UIC.UIElementModels
 			}
 		}
 
-		public virtual string GetSpecialCapion()
+		public virtual string GetSpecialCaption()
 		{
 			return _SpecialCustomCaption;
 		}
