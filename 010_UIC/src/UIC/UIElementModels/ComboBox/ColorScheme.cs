@@ -87,7 +87,7 @@ namespace UIC.UIElementModels.ComboBox
         /// Updates the display only; no options are written and no callback fires, so the two
         /// instances cannot loop.
         /// </summary>
-        private void SetValueFromOtherInctance(Options.EColorScheme eColor)
+        private void SetValueFromOtherInstance(Options.EColorScheme eColor)
         {
             _CurrentValue = eColor;
             UpdateValue();
@@ -113,10 +113,10 @@ namespace UIC.UIElementModels.ComboBox
 
                         // Only one instance needs updating; it is the other one of the pair, if it
                         // still exists.
-                        ColorScheme otherInstsnce = _IsOSD ? _GuiColorScheme : _OsdColorScheme;
-                        if (otherInstsnce != null)
+                        ColorScheme otherInstance = _IsOSD ? _GuiColorScheme : _OsdColorScheme;
+                        if (otherInstance != null)
                         {
-                            otherInstsnce.SetValueFromOtherInctance(p);
+                            otherInstance.SetValueFromOtherInstance(p);
                         }
                     }
                     break;
