@@ -205,7 +205,7 @@ namespace UIC.UIElementModels.ComboBox
          _CurrentCountry = (_UsalsCityList.Countries.Count>0) ? _UsalsCityList.Countries[0]:new Providers.Satellite.UsalaCityList.Country();
       else
         _CurrentCountry = c;
-      _UsalsCity.OnCounryChange();
+      _UsalsCity.OnCountryChange();
       _UsalsCity.UpdateValue();
     }
 
@@ -273,7 +273,7 @@ namespace UIC.UIElementModels.ComboBox
     /// coordinates into the latitude and longitude boxes through OnChanged. A country with no
     /// cities, such as the empty placeholder country used as a fallback, gives an empty city.
     /// </summary>
-    public void OnCounryChange()
+    public void OnCountryChange()
     {
       Providers.Satellite.UsalaCityList.Country c = _UsalsCountry.GetCurrentCountry();
       if (c != null)
