@@ -201,19 +201,19 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 			int v = GetValueFromUI();
 			if (v == GetValue())
 				return EApplyDialogResult.NoChanged;
-			ConverAndSetValue(v);
+			ConvertAndSetValue(v);
 			return EApplyDialogResult.Changed;
 		}
 		protected override void OnChanged(int v)
 		{
-			ConverAndSetValue(v);
+			ConvertAndSetValue(v);
 		}
 		/// <summary>
 		/// Maps the 0..100 percent shown in the UI to the 0..255 scale stored in
 		/// Options.OsdTransparency. The comparison is against _Applied, the percent last written
 		/// here or read when UpdateTransparencyValue last ran, so only a new value is written.
 		/// </summary>
-		void ConverAndSetValue(int v)
+		void ConvertAndSetValue(int v)
 		{
 			if (_Applied != v)
 			{
@@ -1092,17 +1092,17 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 	/// </summary>
 	class BaseModel2 : BaseModel
 	{
-		string _Capption = "";
+		string _Caption = "";
 		int _Min = 0;
 		int _Max = int.MaxValue;
-		int _Vaule = 0;
+		int _Value = 0;
 		public BaseModel2(BaseDlgPanel context, IGroup group, string caption, int current, int min, int max)
 			: base(context, group)
 		{
 			_Min = min;
 			_Max = max;
-			_Vaule = current;
-			_Capption = caption;
+			_Value = current;
+			_Caption = caption;
 			
 			// The fields are assigned before these calls because the caption and value are read
 			// back through the overrides.
@@ -1111,7 +1111,7 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 		}
 		protected override int GetValue()
 		{
-			return _Vaule;
+			return _Value;
 		}
 		protected override int GetMaxValue()
 		{
@@ -1127,11 +1127,11 @@ namespace UIC.UIElementModels.NumberUpDownPanel
 		}
 		protected override string GetValueName()
 		{
-			return _Capption;
+			return _Caption;
 		}
 		protected override string GetCaption(int p)
 		{
-			return _Capption;
+			return _Caption;
 		}
 
 	}
