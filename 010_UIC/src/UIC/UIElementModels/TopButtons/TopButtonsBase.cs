@@ -235,17 +235,17 @@ namespace UIC.UIElementModels.TopButtons
 
 		public void Attach(TopButtonBase button)
 		{
-			bool bOldActiveEsists;
+			bool bOldActiveExists;
 			lock (_Sync)
 			{
 				if (_Items.Contains(button)) return;
 				_Items.Add(button);
-				bOldActiveEsists = _Active != null;
+				bOldActiveExists = _Active != null;
 				// The first button becomes active at once without a callback; later attaches pick
 				// again.
 				if (_Active == null) _Active = button;
 			}
-			if(bOldActiveEsists) UpdateActive();
+			if(bOldActiveExists) UpdateActive();
 		}
 		public void Detach(TopButtonBase button)
 		{
