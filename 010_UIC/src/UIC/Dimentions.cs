@@ -33,7 +33,7 @@ namespace UIC
         public static double VerticalDivForButtons = 4;
         public static double ImageButtonPadding = 6;
         public static double MenuCaptionButtonWidth = 40;
-        public static double PosswordVisibleImageWidth = 24;
+        public static double PasswordVisibleImageWidth = 24;
 
         public static double TextBox2NumberWidth = 40;
         public static double TextBoxShortWidth = 80;

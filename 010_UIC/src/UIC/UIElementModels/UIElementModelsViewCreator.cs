@@ -39,9 +39,9 @@ namespace UIC.UIElementModels
 				case ESetMinWidthIDParam.TextBox2ShortNumber:
 					return Dimentions.TextBox2NumberWidth;
 				case ESetMinWidthIDParam.TextBoxWidthPlusPswImage2:
-					return Dimentions.TextBoxWidth + Dimentions.PosswordVisibleImageWidth;
+					return Dimentions.TextBoxWidth + Dimentions.PasswordVisibleImageWidth;
 				case ESetMinWidthIDParam.TextBoxWidthMinusPswImage:
-					return Dimentions.TextBoxWidth - Dimentions.PosswordVisibleImageWidth;
+					return Dimentions.TextBoxWidth - Dimentions.PasswordVisibleImageWidth;
 				case ESetMinWidthIDParam.TextBox2NumberWidthPlus2MenuCaptionButtonWidth:
 					return Dimentions.TextBox2NumberWidth + 2 * Dimentions.MenuCaptionButtonWidth;
 				case ESetMinWidthIDParam.TextBoxWidthMinus2MenuCaptionButtonWidth:
