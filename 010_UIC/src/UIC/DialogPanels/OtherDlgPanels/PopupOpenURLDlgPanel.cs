@@ -18,7 +18,7 @@ namespace  UIC.DialogPanels.OtherDlgPanels
     /// </summary>
     class PopupOpenURLDlgPanel : BaseDlgPanel
     {
-        UrlPanelModel _UrlPanetl;
+        UrlPanelModel _UrlPanel;
 
         UIElementModels.CheckBox.AddChannelToList _AddChannel;
         TextBoxModel _ChannelCaption;
@@ -31,7 +31,7 @@ namespace  UIC.DialogPanels.OtherDlgPanels
         {
 			string startupMessage = Loc.g.GetString("OpenUrl_ToolTip1");
             _Params = pip;
-			_UrlPanetl = new UrlPanelModel(this, Creator.RootGroup, "", "", startupMessage, "OpenURL", null, null, false, "");
+			_UrlPanel = new UrlPanelModel(this, Creator.RootGroup, "", "", startupMessage, "OpenURL", null, null, false, "");
 
             _AddChannel = new UIElementModels.CheckBox.AddChannelToList(this);
             _ChannelCaption = new TextBoxModel(this, Creator.RootGroup, Loc.g.GetString("ChName"), "no name", "CH_Caption", null);
@@ -61,7 +61,7 @@ namespace  UIC.DialogPanels.OtherDlgPanels
 		public override EResult DoSelfOK(bool isHardwareKey)
 		{
 
-			string url = _UrlPanetl.GetValueFromUI();
+			string url = _UrlPanel.GetValueFromUI();
 
 			// Text-info history is reset only when adding is newly turned on.
 			if (_AddChannel.GetValueFromUI() && ! OpenUrlManager.bAddChannelToList)

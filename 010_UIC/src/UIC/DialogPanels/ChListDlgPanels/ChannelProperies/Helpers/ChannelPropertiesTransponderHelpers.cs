@@ -19,7 +19,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		private Modulation _Modulation;
 		private bool m_bSourceEnabled = true;
 		private bool m_bUrlEnabled = true;
-		private UrlPanelModel _UrlPanetl = null;
+		private UrlPanelModel _UrlPanel = null;
 		private SatPositionItemModel _MIS;
 
 		private bool m_bFreqEnabled = true;
@@ -86,7 +86,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 				case ETunerTypes.MPEG2:
 				case ETunerTypes.OnlineTV:
 				{
-					_UrlPanetl = CreateUrlPanelIfNeed(channel, owner);
+					_UrlPanel = CreateUrlPanelIfNeed(channel, owner);
 					break;
 				}
 
@@ -149,8 +149,8 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 			if (_Source != null)
 				_Source.OnSelectChannel(channel);
 
-			if (_UrlPanetl != null && Channel.IsReadableUrl(channel.m_Url))
-				_UrlPanetl.SetUIValue(channel.m_Url);
+			if (_UrlPanel != null && Channel.IsReadableUrl(channel.m_Url))
+				_UrlPanel.SetUIValue(channel.m_Url);
 
 			if (_Freq != null)
 				_Freq.SetUIText(channel.DVB != null ? channel.DVB.m_Frequency.ToString() : "");
@@ -188,12 +188,12 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 				{
 					bool valueTrue = false;
 
-					if (_UrlPanetl != null)
+					if (_UrlPanel != null)
 					{
 						if (m_bUrlEnabled && (ch.m_Url != currentChannel.m_Url))
 						{
 							// Assigns false to the flag and passes it to SetEnabled in one step.
-							_UrlPanetl.SetEnabled(m_bUrlEnabled = valueTrue);
+							_UrlPanel.SetEnabled(m_bUrlEnabled = valueTrue);
 						}
 					}
 
@@ -263,11 +263,11 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
 		public EApplyDialogResult SetCommonPropertiesToChannel(Channel ch)
 		{
 			EApplyDialogResult applyResult = EApplyDialogResult.NoChanged;
-			if (m_bUrlEnabled && _UrlPanetl != null && Channel.IsReadableUrl(ch.m_Url) && ch.m_Url != _UrlPanetl.GetValueFromUI())
+			if (m_bUrlEnabled && _UrlPanel != null && Channel.IsReadableUrl(ch.m_Url) && ch.m_Url != _UrlPanel.GetValueFromUI())
 			{
 				applyResult = EApplyDialogResult.ChangedNeedRefreshChannel;
 
-				ch.m_Url = _UrlPanetl.GetValueFromUI();
+				ch.m_Url = _UrlPanel.GetValueFromUI();
 
 				CPC.Engines.Storage.InputHistory._m.AddHistory(CPC.Engines.Storage.InputHistory.Aliases.QuickLine,
 				ch.m_Url);
