@@ -22,7 +22,7 @@ namespace UIC.DialogPanels.Other
 		MenuItemModel _NotStrictAutoSet;
 		MenuItemModel _OffsetForAll;
 		MenuItemModel _Reset;
-		MenuItemModel _TimeOffetMode;
+		MenuItemModel _TimeOffsetMode;
 		MenuItemModel _Relations;
 		bool _RelationMode;
 		bool _NotZeroMode;
@@ -35,18 +35,18 @@ namespace UIC.DialogPanels.Other
 			_NotStrictAutoSet = new MenuItemModel(this, 1, new UicMenuItem(OwnerAppWindow, g.GetString("Not strict auto set"), NotStrictAutoSetClick), -1);
 			_OffsetForAll = new MenuItemModel(this, 2, new UicMenuItem(OwnerAppWindow, g.GetString("Offset for all"), OffsetForAllSetClick), -1);
 			_Reset = new MenuItemModel(this, 3, new UicMenuItem(OwnerAppWindow, g.GetString("Relation reset"), ResetClick), -1);
-			_TimeOffetMode = new MenuItemModel(this, 4, new UicMenuItem(OwnerAppWindow, g.GetString("Time offset table"), TimeOffetModeClick), -1);
+			_TimeOffsetMode = new MenuItemModel(this, 4, new UicMenuItem(OwnerAppWindow, g.GetString("Time offset table"), TimeOffsetModeClick), -1);
 			_Relations = new MenuItemModel(this, 5, new UicMenuItem(OwnerAppWindow, g.GetString("Relations table"), RelationsClick), -1);
 
 			_AllList.Add(_StrictAutoSet);
 			_AllList.Add(_NotStrictAutoSet);
 			_AllList.Add(_OffsetForAll);
 			_AllList.Add(_Reset);
-			_AllList.Add(_TimeOffetMode);
+			_AllList.Add(_TimeOffsetMode);
 			_AllList.Add(_Relations);
 			// Starts in relation mode with no tasks, so only the time-offset switch and reset are
 			// visible at first.
-			SetRalationMode(true, false);
+			SetRelationMode(true, false);
 			focusedItem = FindFirstVisibleButton();
 		}
 
@@ -66,11 +66,11 @@ namespace UIC.DialogPanels.Other
 			{
 				// The task state only changes notZero; the current table mode is kept.
 				case AppWindows.EUICSimpleCommands.NoTasks:
-					SetRalationMode(_RelationMode, false);
+					SetRelationMode(_RelationMode, false);
 					return true;
 
 				case AppWindows.EUICSimpleCommands.AnyTasks:
-					SetRalationMode(_RelationMode, true);
+					SetRelationMode(_RelationMode, true);
 					return true;
 
 				case AppWindows.EUICSimpleCommands.BackFocusToMenuPanel:
@@ -132,22 +132,22 @@ namespace UIC.DialogPanels.Other
 		/// The auto-set items need relation mode plus tasks, offset-for-all needs time-offset mode
 		/// plus tasks, and the two switches are mutually exclusive.
 		/// </summary>
-		private void SetRalationMode(bool en, bool notZero)
+		private void SetRelationMode(bool en, bool notZero)
 		{
 			_RelationMode = en;
 			_NotZeroMode = notZero;
 			_StrictAutoSet.SetVisible(en && notZero);
 			_NotStrictAutoSet.SetVisible(en && notZero);
 			_OffsetForAll.SetVisible(!en && notZero);
-			_TimeOffetMode.SetVisible(en);
+			_TimeOffsetMode.SetVisible(en);
 			_Relations.SetVisible(!en);
 			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
 		}
 
-		private void TimeOffetModeClick()
+		private void TimeOffsetModeClick()
 		{
 			OwnerAppWindow.IUIMainApi_SendSimpleCommand(AppWindows.EUICSimpleCommands.Relation_TimeOffset);
-			SetRalationMode(false, _NotZeroMode);
+			SetRelationMode(false, _NotZeroMode);
 			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
 			// After switching, focus moves to the opposite switch, which is now the visible one.
 			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_SetFocus(_AllList.IndexOf(_Relations));
@@ -156,9 +156,9 @@ namespace UIC.DialogPanels.Other
 		private void RelationsClick()
 		{
 			OwnerAppWindow.IUIMainApi_SendSimpleCommand(AppWindows.EUICSimpleCommands.Relation_RelationsMode);
-			SetRalationMode(true, _NotZeroMode);
+			SetRelationMode(true, _NotZeroMode);
 			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_UpdateAfterVisibleChange();
-			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_SetFocus(_AllList.IndexOf(_TimeOffetMode));
+			Creator.LeftMenuPageOwnerApi.ILeftMenuPageOwnerApi_SetFocus(_AllList.IndexOf(_TimeOffsetMode));
 		}
 	}
 }
