@@ -13,7 +13,7 @@ namespace UIC.DialogPanels
 	/// </summary>
 	internal class SavedBundleParams
 	{
-		private static DlgPanelInitParams _SavedInitPeram;
+		private static DlgPanelInitParams _SavedInitParam;
 		public static void SaveInstanceState(MyBundle state, ELeftSideMode MenuPanelMode, DlgPanelInitParams p)
 		{
 			state.PutInt("MenuPanelMode", (int)MenuPanelMode);
@@ -21,7 +21,7 @@ namespace UIC.DialogPanels
 			{
 				// Only the most recent non-null params are kept. A save with null p leaves the
 				// earlier params in place.
-				_SavedInitPeram = p;
+				_SavedInitParam = p;
 				if (MenuPanelMode == ELeftSideMode.Menu)
 				{
 					// MenuMode is written only for the Menu panel, because only that panel is
@@ -34,8 +34,8 @@ namespace UIC.DialogPanels
 		{
 			// An empty bundle restores AboutMe.
 			ELeftSideMode menuMode = (ELeftSideMode)state.GetInt("MenuPanelMode", (int)ELeftSideMode.AboutMe);
-			if (_SavedInitPeram != null)
-				imps = _SavedInitPeram;
+			if (_SavedInitParam != null)
+				imps = _SavedInitParam;
 
 			// When nothing was saved and the caller passes null imps, new params are made for the
 			// Menu mode. When saved params exist, the MenuMode stored in the bundle overwrites
