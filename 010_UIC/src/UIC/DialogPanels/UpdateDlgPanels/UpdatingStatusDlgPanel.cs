@@ -49,7 +49,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
         bool _CancelButtonCache = true;
 
-        bool _LastbIsAnyPrcoessIsPresent = false;
+        bool _LastbIsAnyProcessIsPresent = false;
         public UpdatingStatusDlgPanel(ContextParams cp, DlgPanelInitParams pip)
             : base(cp)
         {
@@ -159,16 +159,16 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         }
 
 
-        void UpdateReportList(List<TaskReport> report, bool bIsAnyPrcoessIsPresent)
+        void UpdateReportList(List<TaskReport> report, bool bIsAnyProcessIsPresent)
         {
             bool bDiff = false;
             if (_LastReports == null && report.Count > 0 || _LastReports != null && _LastReports.Count != report.Count)
                 bDiff = true;
             if(!bDiff)
             {
-                if (_LastbIsAnyPrcoessIsPresent != bIsAnyPrcoessIsPresent)
+                if (_LastbIsAnyProcessIsPresent != bIsAnyProcessIsPresent)
                     bDiff = true;
-                _LastbIsAnyPrcoessIsPresent = bIsAnyPrcoessIsPresent;
+                _LastbIsAnyProcessIsPresent = bIsAnyProcessIsPresent;
 
                 for(int i=1;i< report.Count;i++)
                 {
@@ -186,16 +186,16 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
             Sync.UIRunAsync(() =>
              {
-                 if (_CancelButtonCache != bIsAnyPrcoessIsPresent)
+                 if (_CancelButtonCache != bIsAnyProcessIsPresent)
                  {
-                     _CancelButtonCache = bIsAnyPrcoessIsPresent;
+                     _CancelButtonCache = bIsAnyProcessIsPresent;
                      _ContextParams.Creator.ButtonsControl.SetButtonText(UIC.AppWindows.ELeftSideDialogButton.Cancel, g.GetString(_CancelButtonCache ? "Button_Cancel" : "Close"));
                  }
 
 
                 if (report.Count == 0)
                 {
-                    if(!bIsAnyPrcoessIsPresent)
+                    if(!bIsAnyProcessIsPresent)
                     {
                         ShowReport();
                         LabelModel lmm = new LabelModel(this, _ReportGroup.GetGroup(), g.GetString("EmptyReport"), true, true, false);
