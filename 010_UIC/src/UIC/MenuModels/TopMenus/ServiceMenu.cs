@@ -102,7 +102,7 @@ namespace UIC.MenuModels.TopMenus
 			bool bIsPlaybackCurrent = graph == null || graph.GetMediaChannelStatus() != null;
 			BaseTypes.Channel ch = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel();
 
-			bool bIsRecodingNow = false, bIsPossibleRecordingClip = false, bIsPossibleRecordingNormal = false;
+			bool bIsRecordingNow = false, bIsPossibleRecordingClip = false, bIsPossibleRecordingNormal = false;
 
 			BaseEngine.RecordPossibility rec_possib = null;
 
@@ -111,7 +111,7 @@ namespace UIC.MenuModels.TopMenus
 				rec_possib = graph.GetRecordPossibility();
 				if (rec_possib != null)
 				{
-					bIsRecodingNow = rec_possib.m_bIsRecodingNow;
+					bIsRecordingNow = rec_possib.m_bIsRecodingNow;
 
 					// Takes rec_possib by ref and returns flags; the clip and normal bits are
 					// tested separately.
@@ -127,7 +127,7 @@ namespace UIC.MenuModels.TopMenus
 			if (hotkey != null)
 			{
 				var hk = hotkey.GuiHotKey;
-				if (bIsRecodingNow)
+				if (bIsRecordingNow)
 				{
 					list.AddActionItem(Actions.EAction.StopRecord).Hotkey = hk;
 				}
@@ -135,8 +135,8 @@ namespace UIC.MenuModels.TopMenus
 				{
 					// When a recording is already running the hotkey belongs to Stop, so Start
 					// gets no key and one key is never shown on two items.
-					list.AddActionItem(Actions.EAction.StartRecord).Hotkey = (bIsRecodingNow) ? Actions.MyKeycode.Unknown : hk;
-					if (includeClip) AddRecordClipMenuItem(list, graph, bIsRecodingNow, bIsPlaybackCurrent);
+					list.AddActionItem(Actions.EAction.StartRecord).Hotkey = (bIsRecordingNow) ? Actions.MyKeycode.Unknown : hk;
+					if (includeClip) AddRecordClipMenuItem(list, graph, bIsRecordingNow, bIsPlaybackCurrent);
 				}
 			}
 
