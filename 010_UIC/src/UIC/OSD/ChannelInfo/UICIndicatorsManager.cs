@@ -197,59 +197,59 @@ namespace UIC.OSD.ChannelInfo
         /// </summary>
         private List<IndicatorBase> UpdatePriorityList(bool isFile)
         {
-            List<IndicatorBase> iniBuittonsSource = new List<IndicatorBase>();
+            List<IndicatorBase> iniButtonsSource = new List<IndicatorBase>();
 
-            iniBuittonsSource.Add(_IndicatorPause); // Всегда должен быть первым, т.к. кнопка ради которой затеяно это урезание.
-            iniBuittonsSource.Add(_PlayNextItem);
-            iniBuittonsSource.Add(_PlayPrevItem);
+            iniButtonsSource.Add(_IndicatorPause); // Всегда должен быть первым, т.к. кнопка ради которой затеяно это урезание.
+            iniButtonsSource.Add(_PlayNextItem);
+            iniButtonsSource.Add(_PlayPrevItem);
             // For files, the seek buttons rank high; for live channels they drop near the end and
             // channel-related buttons move up instead.
             if (isFile)
             {
-                iniBuittonsSource.Add(_PlayPlus30SecondsItem);
-                iniBuittonsSource.Add(_PlayMinus30SecondsItem);
+                iniButtonsSource.Add(_PlayPlus30SecondsItem);
+                iniButtonsSource.Add(_PlayMinus30SecondsItem);
             }
-            iniBuittonsSource.Add(_IndicatorStartStopRecord);
+            iniButtonsSource.Add(_IndicatorStartStopRecord);
             if (!isFile)
             {
-                iniBuittonsSource.Add(_IndicatorOpenFiles);
-                iniBuittonsSource.Add(_IndicatorFavorites);
-                iniBuittonsSource.Add(_IndicatorAdult);
-                iniBuittonsSource.Add(_IndicatorArchive);
-                iniBuittonsSource.Add(_IndicatorCrypted);
-                iniBuittonsSource.Add(_IndicatorGuideButton);
+                iniButtonsSource.Add(_IndicatorOpenFiles);
+                iniButtonsSource.Add(_IndicatorFavorites);
+                iniButtonsSource.Add(_IndicatorAdult);
+                iniButtonsSource.Add(_IndicatorArchive);
+                iniButtonsSource.Add(_IndicatorCrypted);
+                iniButtonsSource.Add(_IndicatorGuideButton);
             }
-            iniBuittonsSource.Add(_IndicatorEqualizer);
-            iniBuittonsSource.Add(_IndicatorVideoPlus);
-            iniBuittonsSource.Add(_IndicatorAudioPlus);
-            iniBuittonsSource.Add(_IndicatorSubtitles);
-            iniBuittonsSource.Add(_IndicatorTeletext);
-            iniBuittonsSource.Add(_IndicatorTimeShift);
+            iniButtonsSource.Add(_IndicatorEqualizer);
+            iniButtonsSource.Add(_IndicatorVideoPlus);
+            iniButtonsSource.Add(_IndicatorAudioPlus);
+            iniButtonsSource.Add(_IndicatorSubtitles);
+            iniButtonsSource.Add(_IndicatorTeletext);
+            iniButtonsSource.Add(_IndicatorTimeShift);
             if (!isFile)
             {
-                iniBuittonsSource.Add(_PlayPlus30SecondsItem);
-                iniBuittonsSource.Add(_PlayMinus30SecondsItem);
+                iniButtonsSource.Add(_PlayPlus30SecondsItem);
+                iniButtonsSource.Add(_PlayMinus30SecondsItem);
             }
             if (isFile)
             {
-                iniBuittonsSource.Add(_IndicatorOpenFiles);
-                iniBuittonsSource.Add(_IndicatorFavorites);
+                iniButtonsSource.Add(_IndicatorOpenFiles);
+                iniButtonsSource.Add(_IndicatorFavorites);
             }
-            iniBuittonsSource.Add(_IndicatorDislike);
-            iniBuittonsSource.Add(_IndicatorToggleSpectr);
+            iniButtonsSource.Add(_IndicatorDislike);
+            iniButtonsSource.Add(_IndicatorToggleSpectr);
             if (isFile)
             {
-                iniBuittonsSource.Add(_IndicatorAdult);
-                iniBuittonsSource.Add(_IndicatorArchive);
-                iniBuittonsSource.Add(_IndicatorGuideButton);
-                iniBuittonsSource.Add(_IndicatorCrypted);
-                iniBuittonsSource.Add(_IndicatorToLive);
+                iniButtonsSource.Add(_IndicatorAdult);
+                iniButtonsSource.Add(_IndicatorArchive);
+                iniButtonsSource.Add(_IndicatorGuideButton);
+                iniButtonsSource.Add(_IndicatorCrypted);
+                iniButtonsSource.Add(_IndicatorToLive);
             }
             else
             {
-                iniBuittonsSource.Add(_IndicatorToLive);
+                iniButtonsSource.Add(_IndicatorToLive);
             }
-            return iniBuittonsSource;
+            return iniButtonsSource;
         }
 
         // ---
@@ -364,16 +364,16 @@ namespace UIC.OSD.ChannelInfo
                     p.bSmallButtonLayout = _SmallButtonsMode;
                     var isFile = p.Channel != null && p.Channel.m_TunerType == BaseTypes.ETunerTypes.MPEG2;
 
-                    var iniBuittonsSource = UpdatePriorityList(isFile);
+                    var iniButtonsSource = UpdatePriorityList(isFile);
                     // Every button is first blocked so that GetDivWidth, called inside the loop,
                     // counts only dividers for buttons already placed.
-                    foreach (var b in iniBuittonsSource)
+                    foreach (var b in iniButtonsSource)
                     {
                         if (b != null) b.bAllowForVisible = false;
                     }
 
                     // --- Отображение кнопок
-                    foreach (var b in iniBuittonsSource)
+                    foreach (var b in iniButtonsSource)
                     {
                         if (b == null) continue;
                         b.bAllowForVisible = true;
