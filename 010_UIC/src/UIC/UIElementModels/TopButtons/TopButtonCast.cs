@@ -14,19 +14,19 @@ namespace UIC.UIElementModels.TopButtons
 	public class TopButtonCast : TopButtonBase
 	{
 		private ECastIconState _CastIconState = ECastIconState.Unknow;
-		private bool _Puased = false;
+		private bool _Paused = false;
 
 		public TopButtonCast(IGroup group, TopButtonsParams prms)
 			: base(group, prms)
 		{
-			_Puased = false;
+			_Paused = false;
 			CpcChromecast.CountOfChromecastDevicesChanged += OnUpdateChromecastDevices;
 			UpdateCastState();
 		}
 
         public override void OnDestroy()
         {
-			_Puased = true;
+			_Paused = true;
 			CpcChromecast.CountOfChromecastDevicesChanged -= OnUpdateChromecastDevices;
         }
 
@@ -66,7 +66,7 @@ namespace UIC.UIElementModels.TopButtons
 		private void UpdateCastState()
 		{
 			// After OnDestroy device count events that already started do nothing.
-			if (_Puased) return;
+			if (_Paused) return;
 			ECastIconState NewState = ECastIconState.None;
 			if (Chromecast.AllowedDevicesCount() > 0)
 				NewState = Main.IsChromecast ? ECastIconState.Working : ECastIconState.Allow;
