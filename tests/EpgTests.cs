@@ -98,7 +98,7 @@ namespace ElmeVex.Tests
 		static EpgForm OpenGuideWindow()
 		{
 			var menu = ServiceMenu.Create(AppWindowsManager.MainWindow);
-			menu.Single(i => i.Text == ActionsManager._m.FintByID(EAction.Guide).GetCaption()).RaiseAction(0);
+			menu.Single(i => i.Text == ActionsManager._m.FindByID(EAction.Guide).GetCaption()).RaiseAction(0);
 			return Application.OpenForms.OfType<EpgForm>().Single();
 		}
 

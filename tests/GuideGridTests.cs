@@ -71,7 +71,7 @@ namespace ElmeVexTests
 		[Fact]
 		public void After_an_import_in_the_guide_window_the_grid_shows_the_programme_running_now()
 		{
-			ServiceMenu.Create(AppWindowsManager.MainWindow).Single(i => i.Text == ActionsManager._m.FintByID(EAction.Guide).GetCaption()).RaiseAction(0);
+			ServiceMenu.Create(AppWindowsManager.MainWindow).Single(i => i.Text == ActionsManager._m.FindByID(EAction.Guide).GetCaption()).RaiseAction(0);
 			EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
 			((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
 			((ToolStripMenuItem)typeof(EpgForm).GetField("zoomItem5", Private).GetValue(f)).PerformClick();

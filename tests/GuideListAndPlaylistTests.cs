@@ -78,7 +78,7 @@ namespace ElmeVexTests
 		{
 			Open("");
 			ChannelList._m.SelectList(ChannelList._m.GetTreesList().Single(t => t.GetTreeCaption() == "listview"), false);
-			ServiceMenu.Create(AppWindowsManager.MainWindow).Single(i => i.Text == ActionsManager._m.FintByID(EAction.Guide).GetCaption()).RaiseAction(0);
+			ServiceMenu.Create(AppWindowsManager.MainWindow).Single(i => i.Text == ActionsManager._m.FindByID(EAction.Guide).GetCaption()).RaiseAction(0);
 			EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
 			((RadioButton)typeof(EpgForm).GetField("ListViewButton", Private).GetValue(f)).PerformClick();
 

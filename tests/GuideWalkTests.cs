@@ -116,7 +116,7 @@ namespace ElmeVexTests
 			Assert.Same(ch, CurrentChannelStore.UI_GetCurrent_Channel());
 
 			var menu = ServiceMenu.Create(AppWindowsManager.MainWindow);
-			menu.Single(i => i.Text == ActionsManager._m.FintByID(EAction.Guide).GetCaption()).RaiseAction(0);
+			menu.Single(i => i.Text == ActionsManager._m.FindByID(EAction.Guide).GetCaption()).RaiseAction(0);
 			Assert.Single(Application.OpenForms.OfType<EpgForm>());
 		}
 

@@ -73,7 +73,7 @@ namespace ElmeVexTests
 				menu.Show(0, 0);
 				string[] items = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
 				menu.Close();
-				Assert.Contains(ActionsManager._m.FintByID(EAction.Exit).GetCaption(), items);
+				Assert.Contains(ActionsManager._m.FindByID(EAction.Exit).GetCaption(), items);
 			}
 		}
 

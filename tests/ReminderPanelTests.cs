@@ -74,7 +74,7 @@ namespace ElmeVexTests
 		static EpgForm GuideOnSportTonight(out BaseEpgRender render)
 		{
 			UIC.MenuModels.TopMenus.ServiceMenu.Create(AppWindowsManager.MainWindow)
-				.Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+				.Single(i => i.Text == UIC.Actions.ActionsManager._m.FindByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
 			EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
 			((RadioButton)typeof(EpgForm).GetField("GridViewButton", Private).GetValue(f)).PerformClick();
 			render = (BaseEpgRender)typeof(EpgForm).GetField("EpgRender", Private).GetValue(f);

@@ -225,7 +225,7 @@ namespace ElmeVex.Tests
 			w.SwitchModeHook += hook;
 			try
 			{
-				ServiceMenu.Create(w).Single(i => i.Text == UIC.Actions.ActionsManager._m.FintByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
+				ServiceMenu.Create(w).Single(i => i.Text == UIC.Actions.ActionsManager._m.FindByID(UIC.Actions.EAction.Guide).GetCaption()).RaiseAction(0);
 				EpgForm f = Application.OpenForms.OfType<EpgForm>().Single();
 				BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
 				((RadioButton)typeof(EpgForm).GetField("GridViewButton", field).GetValue(f)).PerformClick();

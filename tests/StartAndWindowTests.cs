@@ -183,7 +183,7 @@ namespace ElmeVexTests
 				UIC.MenuModels.UicMenuItemList view = new UIC.MenuModels.TopMenus.UicViewMenu().Create(AppWindowsManager.CurrentWindow);
 				foreach (var mode in new[] { Tuple.Create(EAction.TvModeWindow, EMainFormMode.TvWindow), Tuple.Create(EAction.AppWindowFullScreen, EMainFormMode.Fullscreen) })
 				{
-					view.Find(i => i.Text == ActionsManager._m.FintByID(mode.Item1).GetCaption()).RaiseAction(0);
+					view.Find(i => i.Text == ActionsManager._m.FindByID(mode.Item1).GetCaption()).RaiseAction(0);
 					Assert.Equal(mode.Item2, UIApi._m.ActionList_GetMainWindowMode());
 				}
 			}

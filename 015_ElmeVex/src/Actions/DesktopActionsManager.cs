@@ -22,7 +22,7 @@ namespace ElmeVex.Actions
             // nor a UIC OSD time window: playback First/Prev/Next/Last run the desktop's navigation actions
             foreach (EAction id in new[] { EAction.TimeShiftStart, EAction.TimeShiftLeft, EAction.TimeShiftRight, EAction.TimeShiftEnd })
             {
-                BaseAction uic = FintByID(id);
+                BaseAction uic = FindByID(id);
                 if (uic != null) Replace(id, CActionList._m.FindByAlias(uic.GetECommandString()));
             }
             foreach (CAction a in CActionList._m.m_Actions)

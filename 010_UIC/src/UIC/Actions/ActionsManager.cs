@@ -790,7 +790,7 @@ namespace UIC.Actions
             return null;
         }
 
-        public BaseAction FintByID(EAction id)
+        public BaseAction FindByID(EAction id)
         {
             foreach (BaseAction a in _ActionsList)
             {

@@ -26,9 +26,9 @@ namespace UIC.Actions
         {
           // The opposite volume action cancels the step made by the first press.
           if (id == EAction.VolumeDown)
-            ActionsManager._m.FintByID(EAction.VolumeUp).Execute(new BaseAction.ExecuteParam(""));
+            ActionsManager._m.FindByID(EAction.VolumeUp).Execute(new BaseAction.ExecuteParam(""));
           else
-            ActionsManager._m.FintByID(EAction.VolumeDown).Execute(new BaseAction.ExecuteParam(""));
+            ActionsManager._m.FindByID(EAction.VolumeDown).Execute(new BaseAction.ExecuteParam(""));
           Do(id);
           return true;
         }

@@ -66,7 +66,7 @@ namespace UIC.MenuModels
         /// </summary>
         public UicMenuItem AddActionItem(EAction id, GraphID graphID)
         {
-            UIC.Actions.BaseAction a = UIC.Actions.ActionsManager._m.FintByID(id);
+            UIC.Actions.BaseAction a = UIC.Actions.ActionsManager._m.FindByID(id);
             if (a != null)
             {
                 UicMenuItem item = new UicMenuItem(this.OwnerAppWindow, a.GetCaption(),
@@ -100,7 +100,7 @@ namespace UIC.MenuModels
             UicMenuItem item = new UicMenuItem(this.OwnerAppWindow, submenu, null);
             if (actionID != UIC.Actions.EAction.None)
             {
-                UIC.Actions.BaseAction a = UIC.Actions.ActionsManager._m.FintByID(actionID);
+                UIC.Actions.BaseAction a = UIC.Actions.ActionsManager._m.FindByID(actionID);
                 if (a != null)
                 {
                     item.Hotkey = a.GuiHotKey;

@@ -91,14 +91,14 @@ namespace UIC.OSD
 						// Down with parameter "1" runs the TimeShiftLeft action with a different
 						// argument than the plain Left key does; in channel-info mode the key is
 						// left unhandled.
-						if (args.bIsDown) Actions.ActionsManager._m.FintByID(Actions.EAction.TimeShiftLeft).Execute(new Actions.BaseAction.ExecuteParam("1"));
+						if (args.bIsDown) Actions.ActionsManager._m.FindByID(Actions.EAction.TimeShiftLeft).Execute(new Actions.BaseAction.ExecuteParam("1"));
 						return true;
 					}
 					break;
 				case Actions.MyKeycode.DpadUp:
 					if (!fromChannelInfo)
 					{
-						if (args.bIsDown) Actions.ActionsManager._m.FintByID(Actions.EAction.TimeShiftRight).Execute(new Actions.BaseAction.ExecuteParam("1"));
+						if (args.bIsDown) Actions.ActionsManager._m.FindByID(Actions.EAction.TimeShiftRight).Execute(new Actions.BaseAction.ExecuteParam("1"));
 						return true;
 					}
 					break;

@@ -45,7 +45,7 @@ namespace UIC.MenuModels.ChListMenuSubs
             it.bEnabled = firstChannel != null && (lc & EListCaps.MarkFavorite) != 0;
 
             it.SetChecked(inList);
-            var action = ActionsManager._m.FintByID(EAction.FavoriteStateSwitch);
+            var action = ActionsManager._m.FindByID(EAction.FavoriteStateSwitch);
             if (action != null) it.Hotkey = action.BindUserKey;
 
             // Page mode opens a separate menu level; otherwise the submenu is built lazily when

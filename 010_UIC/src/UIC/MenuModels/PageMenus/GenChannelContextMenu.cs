@@ -660,7 +660,7 @@ namespace UIC.MenuModels.PageMenus
                 {
                     // The Start item borrows the hotkey of the SwitchRecord toggle action, so the
                     // menu shows the key the user actually presses.
-                    var act = ActionsManager._m.FintByID(EAction.SwitchRecord);
+                    var act = ActionsManager._m.FindByID(EAction.SwitchRecord);
                     if (act != null)
                         list.AddActionItem(EAction.StartRecord, graphID).Hotkey = act.GuiHotKey;
 

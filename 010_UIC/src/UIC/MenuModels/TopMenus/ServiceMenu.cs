@@ -122,7 +122,7 @@ namespace UIC.MenuModels.TopMenus
 				}
 			}
 
-			var hotkey = Actions.ActionsManager._m.FintByID(Actions.EAction.SwitchRecord);
+			var hotkey = Actions.ActionsManager._m.FindByID(Actions.EAction.SwitchRecord);
 			
 			if (hotkey != null)
 			{
