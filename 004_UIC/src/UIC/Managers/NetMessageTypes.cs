@@ -37,8 +37,8 @@ namespace UIC.Managers {
 
             _Text.AddOnClick(
                 delegate() {
-                    if (pip.PopupDoCloseOnwer2 != null) {
-                        pip.PopupDoCloseOnwer2.Invoke();
+                    if (pip.PopupDoCloseOwner2 != null) {
+                        pip.PopupDoCloseOwner2.Invoke();
                     }
                 }
             );
@@ -75,8 +75,8 @@ namespace UIC.Managers {
         }
 
         void OnManagerClose() {
-            if (_Params.PopupDoCloseOnwer2 != null) {
-                _Params.PopupDoCloseOnwer2.Invoke();
+            if (_Params.PopupDoCloseOwner2 != null) {
+                _Params.PopupDoCloseOwner2.Invoke();
             }
         }
 

@@ -354,7 +354,7 @@ namespace UIC.AppWindows
 
                 // Closing the popup also closes the child window created for it. imps must be
                 // non-null on this path.
-                imps.PopupDoCloseOnwer2 += () => AppWindowsManager._m.CloseChildAppWindow2(w); 
+                imps.PopupDoCloseOwner2 += () => AppWindowsManager._m.CloseChildAppWindow2(w); 
         	}
             else
             {

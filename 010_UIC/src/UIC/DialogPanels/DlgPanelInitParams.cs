@@ -53,7 +53,7 @@ namespace UIC.DialogPanels
     public AppWindow OwnerAppWindowForPpopup;
 
     public SimpleEventHandler PopupOKEvent;
-    public SimpleEventHandler PopupDoCloseOnwer2;
+    public SimpleEventHandler PopupDoCloseOwner2;
     public SimpleEventHandler OKCancelForControlPassword;
     public PlatformDepended.IPlatformDialogs.RenameEventHandler RenameEvent;
     /// <summary>

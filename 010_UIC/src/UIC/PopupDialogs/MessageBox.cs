@@ -31,8 +31,8 @@ namespace UIC.PopupDialogs
 				_Text.AddOnClick(
 					() =>
 					{
-						if (pip.PopupDoCloseOnwer2 != null)
-							pip.PopupDoCloseOnwer2();
+						if (pip.PopupDoCloseOwner2 != null)
+							pip.PopupDoCloseOwner2();
 					});
 			}
 		}

@@ -78,7 +78,7 @@ namespace ElmeVex.CD.UICWrapper
 			_Mode = mode;
 			_Imps = imps ?? new DlgPanelInitParams();
 			// popup panels (password, open URL, learn key) close their owner through this
-			_Imps.PopupDoCloseOnwer2 += Close;
+			_Imps.PopupDoCloseOwner2 += Close;
 			Name = "UicDialog_" + mode;
 			StartPosition = FormStartPosition.CenterParent;
 			ShowInTaskbar = false;
@@ -188,7 +188,7 @@ namespace ElmeVex.CD.UICWrapper
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			UicDialogsManager._m.DetachDialog(this);
-			_Imps.PopupDoCloseOnwer2 -= Close;
+			_Imps.PopupDoCloseOwner2 -= Close;
 			_Host.BeforeDestroy();
 			if (_Window != null)
 			{

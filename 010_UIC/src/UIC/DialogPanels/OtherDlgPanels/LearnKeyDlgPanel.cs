@@ -57,7 +57,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			CPC.PlatformDepended.Sync.UIRunAsync(() =>
 				{
 					// The owner popup closes before the key is applied, on the UI thread.
-					if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+					if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 					_BindKeyItemModel.OnLearnRcKey(rckey);
 					UIAfterApplyKey();
 				});
@@ -103,7 +103,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 
 				CPC.PlatformDepended.Sync.UIRunAsync(() =>
 					{
-						if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+						if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 						_BindKeyItemModel.OnLearnKey(key);
 						UIAfterApplyKey();
 					});
@@ -115,7 +115,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 		public override bool OnCancel()
 		{
 			// Cancel, shown as Clear, clears the binding only when an owner popup callback exists.
-			if (_Params.PopupDoCloseOnwer2 != null)
+			if (_Params.PopupDoCloseOwner2 != null)
 				_BindKeyItemModel.OnClear();
 
 

@@ -85,7 +85,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			// callback a second time.
 			_bProcessed = true;
 
-			if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+			if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 
 			if (hz)
 			{

@@ -82,14 +82,14 @@ namespace UIC.DialogPanels.OtherDlgPanels
                 hz = ChListOptions.g_ParentControl.SetPassword(_Password.GetValueFromUI());
             }
 
-            if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+            if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 
             if (hz)
             {
                 if (_EventAfterPassword != null) _EventAfterPassword();
             }
 
-            // Returns NoClose; closing relies on the PopupDoCloseOnwer2 callback, and a wrong
+            // Returns NoClose; closing relies on the PopupDoCloseOwner2 callback, and a wrong
             // password only closes, with no callback.
             return EResult.NoClose;
         }

@@ -74,7 +74,7 @@ namespace  UIC.DialogPanels.OtherDlgPanels
 
 
 			// The popup closes before the open is attempted, so a failure only plays a sound.
-			if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+			if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 
 			if( ! OpenUrlManager.OpenNewChannelFromUrlProgTV(url, _AddChannel.GetValueFromUI(), _ChannelCaption.GetValueFromUI()) )
 			{

@@ -52,8 +52,8 @@ namespace UIC.DialogPanels.UpdateDlgPanels
 
                     Sync.UIRunAsync(() =>
                         {
-                            if (_Params.PopupDoCloseOnwer2 != null)
-                                _Params.PopupDoCloseOnwer2();
+                            if (_Params.PopupDoCloseOwner2 != null)
+                                _Params.PopupDoCloseOwner2();
                         });
                 }
             );

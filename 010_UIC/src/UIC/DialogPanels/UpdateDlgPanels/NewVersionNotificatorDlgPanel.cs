@@ -147,8 +147,8 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         {
             if (GlobalCPC.BetaType != GlobalCPC.EBetaType.Release && GlobalUI.IsGoogleTV)
             {
-                if (_Params.PopupDoCloseOnwer2 != null)
-                    _Params.PopupDoCloseOnwer2();
+                if (_Params.PopupDoCloseOwner2 != null)
+                    _Params.PopupDoCloseOwner2();
                 DownloadApk();
                 return EResult.NoClose;
             }
@@ -160,8 +160,8 @@ namespace UIC.DialogPanels.UpdateDlgPanels
             }
             else // встроенное скачивание
             {
-                if (_Params.PopupDoCloseOnwer2 != null)
-                    _Params.PopupDoCloseOnwer2();
+                if (_Params.PopupDoCloseOwner2 != null)
+                    _Params.PopupDoCloseOwner2();
                 DownloadApk();
                 return EResult.NoClose;
             }

@@ -308,8 +308,8 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         public override bool OnCancel()
         {
             TaskManager._m.CancelCurrentTask();
-            if (_Params.PopupDoCloseOnwer2 != null)
-                _Params.PopupDoCloseOnwer2();
+            if (_Params.PopupDoCloseOwner2 != null)
+                _Params.PopupDoCloseOwner2();
             return true;
         }
 

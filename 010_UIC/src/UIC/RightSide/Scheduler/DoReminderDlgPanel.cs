@@ -82,7 +82,7 @@ namespace UIC.RightSide.Scheduler
 							else
 							{
 								_bWorking = false;
-								if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+								if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 								DoSelfOK(false);
 							}
 						}

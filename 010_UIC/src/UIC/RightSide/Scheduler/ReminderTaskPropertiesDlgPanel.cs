@@ -46,7 +46,7 @@ namespace UIC.RightSide.Scheduler
 		{
 			// The editor closes first; confirmation is posted afterwards so the message box is not
 			// owned by a closing dialog.
-			if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+			if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 			CPC.PlatformDepended.Sync.UIRunAsync(() =>
 			{
 				UIC.PopupDialogs.MessageBox.ShowMessageBox(CPC.Loc.g.GetString("Caption_Confirmation"), CPC.Loc.g.GetString("Do you wish to delete task"),

@@ -53,7 +53,7 @@ namespace UIC.RightSide.Scheduler
 
 		public override bool DoCustomButton()
 		{
-			if (_Params.PopupDoCloseOnwer2 != null) _Params.PopupDoCloseOnwer2();
+			if (_Params.PopupDoCloseOwner2 != null) _Params.PopupDoCloseOwner2();
 			CPC.PlatformDepended.Sync.UIRunAsync(() =>
 			{
 				UIC.PopupDialogs.MessageBox.ShowMessageBox(CPC.Loc.g.GetString("Caption_Confirmation"), CPC.Loc.g.GetString("Do you wish to delete task"),

@@ -206,7 +206,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies
 
             // The owner popup is closed before the callback runs; NoClose is returned because
             // closing is handled by that call.
-            _Params.PopupDoCloseOnwer2?.Invoke();
+            _Params.PopupDoCloseOwner2?.Invoke();
 
             _EventAfterText?.Invoke(s, _Tag);
 
