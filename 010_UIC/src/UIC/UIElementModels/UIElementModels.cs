@@ -339,7 +339,7 @@ namespace UIC.UIElementModels
             _View.SetValue(s);
         }
 
-        public void SetDoneAndNextEventFromKeybaord(SimpleEventHandler ev)
+        public void SetDoneAndNextEventFromKeyboard(SimpleEventHandler ev)
         {
             _View.ITextBox_SetDoneAndNextEventFromKeybaord(ev);
         }

@@ -46,7 +46,7 @@ namespace UIC.DialogPanels.Scanner
 
             cr.Creator.bLastControlInBottom = true;
 
-            _Password.SetDoneAndNextEventFromKeybaord(DoneAndNextEvent);
+            _Password.SetDoneAndNextEventFromKeyboard(DoneAndNextEvent);
         }
 
         public override string GetCaption()

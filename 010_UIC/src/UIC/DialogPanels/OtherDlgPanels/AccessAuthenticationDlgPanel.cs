@@ -67,7 +67,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			// Places the last control, the address label, at the bottom of the panel.
 			cr.Creator.bLastControlInBottom = true;
 
-			_Password.SetDoneAndNextEventFromKeybaord(new SimpleEventHandler(DoneAndNextEvent));
+			_Password.SetDoneAndNextEventFromKeyboard(new SimpleEventHandler(DoneAndNextEvent));
 
 		}
 

@@ -37,7 +37,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			m_Caption = m_Caption.Replace(". ", ".\n");
 
 			_Password = new PasswordModel(this, Creator.RootGroup, PasswordModel.EType.ParentSingle, "", "");
-			_Password.SetDoneAndNextEventFromKeybaord(new SimpleEventHandler(DoneAndNextEvent));
+			_Password.SetDoneAndNextEventFromKeyboard(new SimpleEventHandler(DoneAndNextEvent));
         }
 
         public override string GetCaption()

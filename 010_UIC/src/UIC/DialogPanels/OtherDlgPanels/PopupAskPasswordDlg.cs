@@ -38,7 +38,7 @@ namespace UIC.DialogPanels.OtherDlgPanels
 			caption = caption.Replace(". ", ".\n");
 
             _Password = new PasswordModel(this, Creator.RootGroup, PasswordModel.EType.ParentSingle, "", "");
-			_Password.SetDoneAndNextEventFromKeybaord(new SimpleEventHandler(DoneAndNextEvent));
+			_Password.SetDoneAndNextEventFromKeyboard(new SimpleEventHandler(DoneAndNextEvent));
         }
 
 
