@@ -39,8 +39,8 @@ namespace UIC
 		public static int MaxFontSize = 300;
 		public static int MinFontSize2 = 30;
 		public static int MaxFontSize2 = 300;
-		public static int DeleyForAutomaticOpenFirstChannelInSearchListMS = 3000;
-		public static int DeleyForEnterOneCharByNumberMS = 3000;
+		public static int DelayForAutomaticOpenFirstChannelInSearchListMS = 3000;
+		public static int DelayForEnterOneCharByNumberMS = 3000;
 		public static bool bDisableOfBufferingOSDMessage = true;
 		#region enums
 		public enum EProVersionRegistredState

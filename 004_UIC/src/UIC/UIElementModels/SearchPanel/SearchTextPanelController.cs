@@ -51,7 +51,7 @@ namespace UIC.UIElementModels.SearchPanel
 			_MyTimer = new System.Timers.Timer();
 			// The same interval decides both when a repeated key stops cycling and when the
 			// selected char is released.
-			_MyTimer.Interval = Options.DeleyForEnterOneCharByNumberMS;
+			_MyTimer.Interval = Options.DelayForEnterOneCharByNumberMS;
 			_MyTimer.Elapsed += _MyTimer_Elapsed;
 		}
 
@@ -199,7 +199,7 @@ namespace UIC.UIElementModels.SearchPanel
 					// Cycling needs the same key within the interval and a key with letters; a
 					// digit-only entry always appends.
 					if (_Enabled && args.Key == _lastKey &&
-						((now - _lastTime).TotalMilliseconds <= Options.DeleyForEnterOneCharByNumberMS) &&
+						((now - _lastTime).TotalMilliseconds <= Options.DelayForEnterOneCharByNumberMS) &&
 						(g_DigitKeyLetters[args.Key].Length != 1))
 					{
 						_lastTime = now;
@@ -735,7 +735,7 @@ namespace UIC.UIElementModels.SearchPanel
 		void _MyTimer_Elapsed()
 		{
 			// Waits until the last key press is older than the configured delay.
-			if ((DateTime.UtcNow - _LastPressTime).TotalMilliseconds < Options.DeleyForAutomaticOpenFirstChannelInSearchListMS)
+			if ((DateTime.UtcNow - _LastPressTime).TotalMilliseconds < Options.DelayForAutomaticOpenFirstChannelInSearchListMS)
 				return;
 			Stop();
 		}

@@ -36,7 +36,7 @@ namespace UIC.ChannelList.Search
 			_Enabled = false;
 			UpdateDigitKeyLetters();
 			_MyTimer = new Timer();
-			_MyTimer.Interval = Options.DeleyForEnterOneCharByNumberMS;
+			_MyTimer.Interval = Options.DelayForEnterOneCharByNumberMS;
 			_MyTimer.Elapsed += _MyTimer_Elapsed;
 		}
 		public void EnableCharByNumberMode(bool en)
@@ -165,7 +165,7 @@ namespace UIC.ChannelList.Search
 					// otherwise it cycles the last character.
 					if (_Enabled == false
 						|| args.Key != _lastKey
-						|| (d - _lastTime).TotalMilliseconds > Options.DeleyForEnterOneCharByNumberMS
+						|| (d - _lastTime).TotalMilliseconds > Options.DelayForEnterOneCharByNumberMS
 						|| g_DigitKeyLetters[args.Key].Length == 1)
 					{
 						_lastTime = d;

@@ -45,7 +45,7 @@ namespace UIC.ChannelList.Search
 			// Waits until the configured delay has passed since the last key press before
 			// stopping.
 			if ((DateTime.UtcNow - _LastPressTime).TotalMilliseconds <
-					Options.DeleyForAutomaticOpenFirstChannelInSearchListMS)
+					Options.DelayForAutomaticOpenFirstChannelInSearchListMS)
 				//Прошло очень мало времени, надо еще подождать
 				return;
 			Stop();
