@@ -312,7 +312,7 @@ namespace UIC.Actions.MenuHotKeysActions
       }
       else
       {
-        if (IsGoodForRightSideOpeion())
+        if (IsGoodForRightSideOption())
         {
           BaseAction.ActionsWindow.IUIMainApi_SwitchMode(LeftSide.ELeftSideMode.Menu, RightSide.ERightSideMode.RightOptions2
           , new DialogPanels.DlgPanelInitParams(LeftSide.EMenuMode.OptionsRoot2));
@@ -328,7 +328,7 @@ namespace UIC.Actions.MenuHotKeysActions
     /// <summary>
     /// The right-hand options panel needs Win32 or a display format value of at least 1.
     /// </summary>
-    public static bool IsGoodForRightSideOpeion()
+    public static bool IsGoodForRightSideOption()
     {
       return CPC.Customization.GlobalCPC.IsWin32WindowsCpcPlatform || (int)UIC.DisplayState.DisplayFormat2 >= 1;
     }
