@@ -73,7 +73,7 @@ namespace UIC.RightSide.UicEpg
 		/// </summary>
 		public const int EpgShiftRadiusHours = 23;
 
-		public static string GetEventFullDesriptionForList(EPG.Data.EpgEvent ev, BaseTypes.EpgEventText text)
+		public static string GetEventFullDescriptionForList(EPG.Data.EpgEvent ev, BaseTypes.EpgEventText text)
 		{
 			string s = text.Description;
 

@@ -353,7 +353,7 @@ namespace UIC.RightSide.UicEpg
                     case EClickSource.KeyboardShortOK:
                     case EClickSource.ShortTouch:
                         BaseTypes.EpgEventText text = this._MenuEvent.GetDefaultEpgText(this.LanguageID);
-                        string str = EpgFunctions.GetEventFullDesriptionForList(this._MenuEvent, text).Trim();
+                        string str = EpgFunctions.GetEventFullDescriptionForList(this._MenuEvent, text).Trim();
                         // Events that have started go to playback, with a description box first
                         // when any text exists. Future events open the short dialog menu.
                         if (this._MenuEvent.UtcTimeAsDT <= DateTime.UtcNow)
