@@ -46,7 +46,7 @@ namespace UIC.LeftMenuPages.ProgDVB
             {
                 // The lambda captures this node, so each entry sends its own m_ID. A null caption
                 // becomes an empty string.
-                UicMenuItem ui = list.AddProcItem(plug_tr.m_Caption == null ? "" : plug_tr.m_Caption, () => PluiginsMenuItemClick(plug_tr.m_ID));
+                UicMenuItem ui = list.AddProcItem(plug_tr.m_Caption == null ? "" : plug_tr.m_Caption, () => PluginsMenuItemClick(plug_tr.m_ID));
                 ui.Checked = plug_tr.m_bChecked;
                 ui.bEnabled = !plug_tr.m_bDisabled;
                 if (plug_tr.m_SubItems != null)
@@ -78,7 +78,7 @@ namespace UIC.LeftMenuPages.ProgDVB
         /// The engine is looked up again at click time, so a click does nothing once the current
         /// engine is no longer a ProgDvbEngine2.
         /// </summary>
-        private static void PluiginsMenuItemClick(int id)
+        private static void PluginsMenuItemClick(int id)
         {
             if (id > 0)
             {

@@ -81,7 +81,7 @@ namespace UIC.MenuModels.TopMenus
 				return ;
 			}
 
-			UicMenuItem m0 = list.AddProcItem( (plug_tr.m_Caption == null) ? "" : plug_tr.m_Caption, delegate() { PluiginsMenuItemClick(plug_tr.m_ID); }) ;
+			UicMenuItem m0 = list.AddProcItem( (plug_tr.m_Caption == null) ? "" : plug_tr.m_Caption, delegate() { PluginsMenuItemClick(plug_tr.m_ID); }) ;
 
 			m0.Checked = plug_tr.m_bChecked;
 			m0.bEnabled = ! plug_tr.m_bDisabled;
@@ -105,7 +105,7 @@ namespace UIC.MenuModels.TopMenus
 		/// <summary>
 		/// Ids of zero or less are not sent to the engine.
 		/// </summary>
-		private static void PluiginsMenuItemClick(int id)
+		private static void PluginsMenuItemClick(int id)
 		{
 			if (id > 0)
 			{
