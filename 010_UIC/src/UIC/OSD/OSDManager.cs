@@ -257,7 +257,7 @@ namespace UIC.OSD
             OwnerAppWindow.IUIMainApi_SwitchMode(UIC.LeftSide.ELeftSideMode.None, UIC.RightSide.ERightSideMode.NoChange,
                 new DialogPanels.DlgPanelInitParams(Managers.AnimationManager.EEffect.NoAnimation));
         }
-        public void ShowEqualizarPanel()
+        public void ShowEqualizerPanel()
         {
             if (!IsInited)
                 return;
