@@ -52,7 +52,7 @@ namespace UIC.Layouts
             {
                 // Picture-in-picture needs the caller to ask for it, touch input, and OS support;
                 // it reuses the fullscreen button slot, which TopButtonAndroidPIP exposes.
-                if (needPip && Managers.InputTypeManager.bTouchPressent && PlatformDepended.API.OsPictureInPicture != null && PlatformDepended.API.OsPictureInPicture.IsPossible())
+                if (needPip && Managers.InputTypeManager.bTouchPresent && PlatformDepended.API.OsPictureInPicture != null && PlatformDepended.API.OsPictureInPicture.IsPossible())
                 {
                     topButtons.Add(TopButtonWindowFullscreen = new TopButtonWindowFullscreen(buttonsGroup, btnParams, owner));
                 }

@@ -16,7 +16,7 @@ namespace UIC.Managers
         #region Engine
         
         /// <summary>
-        /// Raised only when bTouchPressent actually changes through its setter, not by
+        /// Raised only when bTouchPresent actually changes through its setter, not by
         /// LoadSettings.
         /// </summary>
         public static NoPCL.SimpleEventHandler TouchPresentChanged;
@@ -25,9 +25,9 @@ namespace UIC.Managers
         protected static bool _bRcPressentDefault = true;
 
         //Как это устройство детектится по умолчанию
-        protected static bool _bRcPressent = false;
-        protected static bool _bTouchPressentDefault = false;
-        protected static bool _bTouchPressent = false;
+        protected static bool _bRcPresent = false;
+        protected static bool _bTouchPresentDefault = false;
+        protected static bool _bTouchPresent = false;
         public enum ETextInputType { HardwareKeyboard, TextByRcNumbers, VirtualKeyboard , OnlyNumbers, Voice}
 
         public static string GetWayCaption(ETextInputType lo)
@@ -87,32 +87,32 @@ namespace UIC.Managers
             get { return _RcKeyboardMode; }
         }
 
-        public static bool bRcPressent
+        public static bool bRcPresent
         {
             set
             {
-                if (_bRcPressent != value)
+                if (_bRcPresent != value)
                 {
                     // Assigns the field inside the write call, so the saved value and the field
                     // always match.
-                    Options.OsIni.WriteBool("Controls", "RcPressent", _bRcPressent = value);
+                    Options.OsIni.WriteBool("Controls", "RcPressent", _bRcPresent = value);
                 }
             }
-            get { return _bRcPressent; }
+            get { return _bRcPresent; }
         }
 
-        public static bool bTouchPressent
+        public static bool bTouchPresent
         {
             set
             {
-                if (_bTouchPressent != value)
+                if (_bTouchPresent != value)
                 {
-                    _bTouchPressent = value;
-                    Options.OsIni.WriteBool("Controls", "bTouchPressent", _bTouchPressent);
+                    _bTouchPresent = value;
+                    Options.OsIni.WriteBool("Controls", "bTouchPressent", _bTouchPresent);
                     if (TouchPresentChanged != null) TouchPresentChanged();
                 }
             }
-            get { return _bTouchPressent; }
+            get { return _bTouchPresent; }
         }
 
         public static void LoadSettings()
@@ -120,9 +120,9 @@ namespace UIC.Managers
             Tools.NetIniFile ini = Options.OsIni;
             // Writes the fields directly, so no change event fires and nothing is written back
             // while loading.
-            _bTouchPressent = ini.ReadBool("Controls", "bTouchPressent", _bTouchPressentDefault);
+            _bTouchPresent = ini.ReadBool("Controls", "bTouchPressent", _bTouchPresentDefault);
             // Ignores _bRcPressentDefault and always defaults to false.
-            _bRcPressent = ini.ReadBool("Controls", "RcPressent", false);
+            _bRcPresent = ini.ReadBool("Controls", "RcPressent", false);
             // A stored integer outside the enum is cast without checks.
             _RcKeyboardMode = (ETextInputType)ini.ReadInt("Controls", "RcKeyboardMode", (int)Manager.Current.GetDefault_RcKeyboardMode());
         }
@@ -130,14 +130,14 @@ namespace UIC.Managers
         public static void OnAnyTouchEvent2(MyKeycode key)
         {
             // Any arrow key switches to remote-control mode once; nothing here switches it back.
-            if (_bRcPressent == false)
+            if (_bRcPresent == false)
             {
                 if (key == MyKeycode.DpadUp ||
                     key == MyKeycode.DpadRight ||
                     key == MyKeycode.DpadLeft ||
                     key == MyKeycode.DpadDown)
                 {
-                    bRcPressent = true;
+                    bRcPresent = true;
                     CPC.UILog.Log("To RC mode.");
                 }
             }
@@ -147,7 +147,7 @@ namespace UIC.Managers
         {
             // Lets the platform update both default flags by reference for the given display
             // format.
-            API.VirtKeyboard.DetectInputType(df, ref _bTouchPressentDefault, ref _bRcPressentDefault);
+            API.VirtKeyboard.DetectInputType(df, ref _bTouchPresentDefault, ref _bRcPressentDefault);
         }
 
         #endregion

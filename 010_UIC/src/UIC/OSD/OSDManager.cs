@@ -179,7 +179,7 @@ namespace UIC.OSD
             }
             else
             {
-                bool oldPosition = OwnerAppWindow.DisplayState.bAllScreenMode && Managers.InputTypeManager.bTouchPressent;
+                bool oldPosition = OwnerAppWindow.DisplayState.bAllScreenMode && Managers.InputTypeManager.bTouchPresent;
                 if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.AMS) oldPosition = false;
                 // Both branches of the ternary give TvChannelInfo_WithToolbar, so oldPosition has
                 // no effect on the mode.
@@ -1264,7 +1264,7 @@ namespace UIC.OSD
                             {
                                 // In this branch m is never TvChannelInfo_Only, so bClockOnly is
                                 // always false and ShowToolBar always asks for ToolBar2.
-                                bool bClockOnly = m == EMode.TvChannelInfo_Only && !UIC.Managers.InputTypeManager.bTouchPressent;
+                                bool bClockOnly = m == EMode.TvChannelInfo_Only && !UIC.Managers.InputTypeManager.bTouchPresent;
                                 ShowToolBar(bClockOnly);
                             }
                         }

@@ -52,7 +52,7 @@ namespace UIC.TopMenu
             // options.
             if (OwnerAppWindow.WindowClassID != AppWindows.MultiAppWindow.EWCID.Main) return true; //  child window(fullscreen) does not need header
             // On Android the header also needs a touch input present.
-            return Options.bShowAppMenuHeader && (UIC.Managers.InputTypeManager.bTouchPressent || GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android);
+            return Options.bShowAppMenuHeader && (UIC.Managers.InputTypeManager.bTouchPresent || GlobalCPC.CpcPlatform != CPC.Customization.ECpcPlatform.Android);
         }
 
         private void StaticEngineEvents_FirstUpdateRecordState(BaseEngine.RecordProcessID graphid, BaseEngine.ERecordUpdateType state, string fname, CPC.Scheduler.ESchedulerCommand finishComand)

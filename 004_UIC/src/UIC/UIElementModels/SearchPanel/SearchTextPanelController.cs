@@ -527,7 +527,7 @@ namespace UIC.UIElementModels.SearchPanel
 			{
 				//кнопка Поиск включает выбранный выше поиск
 				//Есть щас виндовая клава, но не юзаем дпад клавиатуру :(
-				if (VirtKeyboard.IsPresent() && !InputTypeManager.bRcPressent && InputTypeManager.bTouchPressent) //Андройд
+				if (VirtKeyboard.IsPresent() && !InputTypeManager.bRcPresent && InputTypeManager.bTouchPresent) //Андройд
 				{
 					s2 = ESearchMode.NormalChars;
 				}
@@ -660,7 +660,7 @@ namespace UIC.UIElementModels.SearchPanel
 				{
 					// Фокус встали на поисковую строку
 					// Нужно открыть виртуальную клавиатуру
-					if (InputTypeManager.bTouchPressent || __SearchMode != SearchTextPanelController.ESearchMode.RcChannelNumbers)
+					if (InputTypeManager.bTouchPresent || __SearchMode != SearchTextPanelController.ESearchMode.RcChannelNumbers)
 					{
 						this.Panel.SearchText.ShowKeyboard();
 					}

@@ -149,7 +149,7 @@ namespace UIC.ChannelList.Search
     {
       if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Dratetia ) return false;
       if ( CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.ZentevikTv ) return false;
-      return Managers.InputTypeManager.bRcPressent;
+      return Managers.InputTypeManager.bRcPresent;
     }
 
     //---------------------

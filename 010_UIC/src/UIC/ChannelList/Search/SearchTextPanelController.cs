@@ -193,7 +193,7 @@ namespace UIC.ChannelList.Search
 						: SearchState.ESearchMode.NormalChars;
 			if (args.Key == MyKeycode.Search)
 			{
-				if (VirtKeyboard.IsPresent() == true && !InputTypeManager.bRcPressent && InputTypeManager.bTouchPressent)
+				if (VirtKeyboard.IsPresent() == true && !InputTypeManager.bRcPresent && InputTypeManager.bTouchPresent)
 					searchmode = SearchState.ESearchMode.NormalChars;
 
 			}
@@ -314,7 +314,7 @@ namespace UIC.ChannelList.Search
 			{
 				// Inside this branch the mode is NormalChars, so the second condition always
 				// holds.
-				if (InputTypeManager.bTouchPressent || !(__SearchMode == ESearchMode.RcChannelNumbers))
+				if (InputTypeManager.bTouchPresent || !(__SearchMode == ESearchMode.RcChannelNumbers))
 				{
 					Panel.SearchText.ShowKeyboard();
 				}

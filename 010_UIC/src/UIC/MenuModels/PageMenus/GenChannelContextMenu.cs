@@ -376,7 +376,7 @@ namespace UIC.MenuModels.PageMenus
 
                     list.AddSeparatorMark();
 
-                if (InputTypeManager.bRcPressent)
+                if (InputTypeManager.bRcPresent)
                 {
                         UicMenuItem m = list.AddActionItem(EAction.Mute);
                     m.IsCheckable = true;

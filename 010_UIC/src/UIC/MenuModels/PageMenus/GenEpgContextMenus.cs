@@ -286,7 +286,7 @@ namespace UIC.MenuModels.PageMenus
 
             // Search is offered only when a remote control is present and only outside the GUI
             // menu.
-            if (InputTypeManager.bRcPressent && !guimenu)
+            if (InputTypeManager.bRcPresent && !guimenu)
             {
                 list.Add(new UicMenuItem(list.OwnerAppWindow, Loc.g.GetString("EPG_Search"), () =>
                 {

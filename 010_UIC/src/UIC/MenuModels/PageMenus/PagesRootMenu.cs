@@ -313,7 +313,7 @@ namespace UIC.MenuModels.PageMenus
 			if (!list.OwnerAppWindow.PanelsLayout.IsResizePossible())
 				return false;
 
-			if (!InputTypeManager.bRcPressent)
+			if (!InputTypeManager.bRcPresent)
 				return false;
 				
 			if (list.OwnerAppWindow.RightSideManager.RightSideMode == ERightSideMode.RadioOnTop2)

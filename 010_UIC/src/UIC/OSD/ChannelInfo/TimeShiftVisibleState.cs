@@ -32,7 +32,7 @@ namespace UIC.OSD.ChannelInfo
             var rightSideMode = ownerAppWindow.RightSideManager.RightSideMode;
             if (rightSideMode == ERightSideMode.Video2)
             {
-                if (!Managers.InputTypeManager.bTouchPressent) return EVisibleState.Gone;
+                if (!Managers.InputTypeManager.bTouchPresent) return EVisibleState.Gone;
 
                 if (ownerAppWindow.LeftSideManager.LeftSideMode != ELeftSideMode.None) return EVisibleState.Gone;           
 
@@ -59,7 +59,7 @@ namespace UIC.OSD.ChannelInfo
                 // With timeshift off, only pause can appear, and only if the engine can pause.
                 if (!HybridTimeShift._m.Enabled) return HybridTimeShift._m.IsPausePossible ? EVisibleState.OnlyPauseButton : EVisibleState.Gone;
 
-                if (Managers.InputTypeManager.bRcPressent) return EVisibleState.VisibleWithoutKeys; // когда есть кнопки ПДУ, то не имеет смысла отображать клаву
+                if (Managers.InputTypeManager.bRcPresent) return EVisibleState.VisibleWithoutKeys; // когда есть кнопки ПДУ, то не имеет смысла отображать клаву
 
                 return EVisibleState.Visible;
             }

@@ -85,7 +85,7 @@ namespace UIC.OSD.ChannelInfo
             // Dividers, the pause/seek row, favorites and recording are only created for touch
             // input or the SparkPlus platform; otherwise their fields stay null and the priority
             // list skips them.
-            bool needDivs = UIC.Managers.InputTypeManager.bTouchPressent || GlobalCPC.CpcPlatform == ECpcPlatform.cpcCputerSparkPlus;
+            bool needDivs = UIC.Managers.InputTypeManager.bTouchPresent || GlobalCPC.CpcPlatform == ECpcPlatform.cpcCputerSparkPlus;
 
             // ---
 

@@ -710,16 +710,16 @@ namespace UIC.UIElementModels.CheckBox
 		}
         public override EApplyDialogResult OnOK()
         {
-            if ( InputTypeManager.bRcPressent == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
+            if ( InputTypeManager.bRcPresent == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
             else
             {
-                InputTypeManager.bRcPressent = GetValueFromUI();
+                InputTypeManager.bRcPresent = GetValueFromUI();
                 return EApplyDialogResult.Changed;
             }
         }
         protected override bool GetValue()
         {
-            return InputTypeManager.bRcPressent;
+            return InputTypeManager.bRcPresent;
         }
         protected override string GetValueName()
         {
@@ -738,16 +738,16 @@ namespace UIC.UIElementModels.CheckBox
 		}
         public override EApplyDialogResult OnOK()
         {
-            if ( InputTypeManager.bTouchPressent == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
+            if ( InputTypeManager.bTouchPresent == GetValueFromUI() ) return EApplyDialogResult.NoChanged;
             else
             {
-                InputTypeManager.bTouchPressent = GetValueFromUI();
+                InputTypeManager.bTouchPresent = GetValueFromUI();
                 return EApplyDialogResult.Changed;
             }
         }
         protected override bool GetValue()
         {
-            return InputTypeManager.bTouchPressent;
+            return InputTypeManager.bTouchPresent;
         }
         protected override string GetValueName()
         {

@@ -23,7 +23,7 @@ namespace UIC.UIElementModels.TopButtons
 			// Touch only, over the video panel, with full OSD info and without edit mode; the lock
 			// button is also hidden in mobile portrait.
 			_bEnabled =
-				InputTypeManager.bTouchPressent && vm == RightSide.ERightSideMode.Video2 &&
+				InputTypeManager.bTouchPresent && vm == RightSide.ERightSideMode.Video2 &&
 				!_ButtonBaseParams.OwnerAppWindow.DisplayState.bMinimumOsdInfo &&
 				(!isLockButton || !_ButtonBaseParams.OwnerAppWindow.DisplayState.IsMobilePortraitMode) &&
 				!_ButtonBaseParams.OwnerAppWindow.EditModeManager.Enabled;

@@ -76,7 +76,7 @@ namespace UIC.UIElementModels.TopButtons
 					&& Main.IsAnyPlayback();
 				if(!b)
 				{
-					if (InputTypeManager.bTouchPressent)
+					if (InputTypeManager.bTouchPresent)
 					{
 						if (vm == RightSide.ERightSideMode.NoneNone || vm == RightSide.ERightSideMode.EPG_GridNormal || vm == RightSide.ERightSideMode.EPG_GridTV)
 						{
