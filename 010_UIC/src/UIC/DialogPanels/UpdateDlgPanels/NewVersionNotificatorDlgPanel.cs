@@ -30,7 +30,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
         string _Caption;
 
         NewVersionNotificator _NewVersionNotificator = null;
-        private static bool _IsPressent = false;
+        private static bool _IsPresent = false;
 
         ButtonModel _HowDisableNotification = null;
 
@@ -237,16 +237,16 @@ namespace UIC.DialogPanels.UpdateDlgPanels
             base.BeforeDestroy();
 
             _Dlg = null;
-            _IsPressent = false;
+            _IsPresent = false;
         }
 
         public static void Do(VersionParams vp)
         {
             lock (_cs)
             {
-                if (_IsPressent)
+                if (_IsPresent)
                     return;
-                _IsPressent = true;
+                _IsPresent = true;
                 DlgPanelInitParams ip = new DlgPanelInitParams();
                 ip.ObjectParam = vp;
 
