@@ -555,7 +555,7 @@ namespace UIC.MenuModels.PageMenus
 
             if (GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.SysatiaOslo || GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.SysatiaCairo)
             {
-                if (PluginsMenu.IsPressent())
+                if (PluginsMenu.IsPresent())
                 {
                     var plist = PluginsMenu.Create(list.OwnerAppWindow);
 

@@ -76,7 +76,7 @@ namespace UIC.MenuModels.TopMenus
 					}
                     // Plugins are built lazily when the submenu opens, so engine state is read at
                     // that time.
-                    if (PluginsMenu.IsPressent())
+                    if (PluginsMenu.IsPresent())
                         RootTopMainMenu.AddMenuToTop(list, CPC.Loc.g.GetString("Plugins"),
                             delegate () { return PluginsMenu.Create(list.OwnerAppWindow); });
 				}

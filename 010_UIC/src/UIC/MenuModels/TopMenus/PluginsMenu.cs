@@ -61,7 +61,7 @@ namespace UIC.MenuModels.TopMenus
 		/// <summary>
 		/// True only when the engine exposes at least one top-level plugin item.
 		/// </summary>
-		public static bool IsPressent()
+		public static bool IsPresent()
 		{
 			ProgDvbEngine2 eng = CPC.Engines.Main.Engines.Current as CPC.Engines.ProgEngine.ProgDvbEngine2 ;
 			if(eng == null)

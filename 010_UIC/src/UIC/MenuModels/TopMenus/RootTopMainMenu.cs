@@ -139,7 +139,7 @@ namespace UIC.MenuModels.TopMenus
                         delegate() { return ServiceMenu.Create(list.OwnerAppWindow); });
                 }
 
-                if (PluginsMenu.IsPressent())
+                if (PluginsMenu.IsPresent())
                     AddMenuToTop(list, CPC.Loc.g.GetString("Plugins"),
                         delegate() { return PluginsMenu.Create(list.OwnerAppWindow); });
 
