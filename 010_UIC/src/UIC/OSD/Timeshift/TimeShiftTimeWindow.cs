@@ -37,7 +37,7 @@ namespace UIC.OSD.Timeshift
 			set { _State = value ? EState.Touch : EState.Normal; }
 		}
 
-		public bool IsTimeshiftPressent
+		public bool IsTimeshiftPresent
 		{
 			// A timeshift counts as present only when the buffer holds something and spans more
 			// than two MinSteps (6 seconds).
