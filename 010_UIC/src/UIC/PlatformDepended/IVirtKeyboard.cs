@@ -39,10 +39,10 @@ namespace UIC.PlatformDepended
         /// <summary>
         /// Public flag that platforms set; IsPresent returns it unless overridden.
         /// </summary>
-        public bool bIsPressent = false;
+        public bool bIsPresent = false;
         public virtual bool IsPresent()
         {
-            return bIsPressent;
+            return bIsPresent;
         }
 
         public virtual bool IsEventFromVirtualKeyboard(object nativeArg)
