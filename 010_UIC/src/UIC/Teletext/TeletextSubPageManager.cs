@@ -13,7 +13,7 @@ namespace UIC.Teletext
         /// Indices 0 to MAX_SUB_PAGE-1 are used. The two spare slots are also scanned when checking
         /// whether any subpage is present.
         /// </summary>
-        private bool[] m_PressentArray = new bool[MAX_SUB_PAGE + 2];
+        private bool[] m_PresentArray = new bool[MAX_SUB_PAGE + 2];
         private int m_CurrentPage = -1;
         private int m_Value2 = 0;
         private TeletextApi _API;
@@ -40,7 +40,7 @@ namespace UIC.Teletext
             // subpages, so the state keeps the old page.
             if (v != m_CurrentPage)
             {
-                bool[] newArray = (bool[])m_PressentArray.Clone();
+                bool[] newArray = (bool[])m_PresentArray.Clone();
                 if (_API != null)
                 {
                     if (!_API.GetPresentSubPageArray(v, newArray))
@@ -56,7 +56,7 @@ namespace UIC.Teletext
                     }
                 }
                 if (!found) return;
-                newArray.CopyTo(m_PressentArray, 0);
+                newArray.CopyTo(m_PresentArray, 0);
             }
 
             bool useSubpageLogic = m_CurrentPage == v || m_Value2 == subpage;
@@ -69,9 +69,9 @@ namespace UIC.Teletext
 
         public void ResetAfterChangeChannel()
         {
-            for (int i = 0; i < m_PressentArray.Length; i++)
+            for (int i = 0; i < m_PresentArray.Length; i++)
             {
-                m_PressentArray[i] = false;
+                m_PresentArray[i] = false;
             }
 
             UpdatePage();
@@ -90,8 +90,8 @@ namespace UIC.Teletext
                 int subpage = subpages[i];
                 // Subpage numbers at or above MAX_SUB_PAGE are ignored to stay within the array.
                 if (subpage >= MAX_SUB_PAGE) continue;
-                need_update = need_update || !m_PressentArray[subpage];
-                m_PressentArray[subpage] = true;
+                need_update = need_update || !m_PresentArray[subpage];
+                m_PresentArray[subpage] = true;
             }
             if (need_update)
                 UpdatePage();
@@ -99,7 +99,7 @@ namespace UIC.Teletext
 
         public bool IsEnabled(int subpage)
         {
-            return m_PressentArray[subpage];
+            return m_PresentArray[subpage];
         }
 
         public int GetNextSubPage(int direction, int current)
@@ -112,7 +112,7 @@ namespace UIC.Teletext
                 current += direction;
                 int subpage = (MAX_SUB_PAGE + current) % MAX_SUB_PAGE;
 
-                if (subpage >= 0 && m_PressentArray[subpage])
+                if (subpage >= 0 && m_PresentArray[subpage])
                 {
                     return subpage;
                 }
