@@ -181,24 +181,24 @@ namespace UIC.MenuModels.ChListMenuSubs
         /// </summary>
         protected void MarkFavorite(bool oldValue, int bit_index)
         {
-            List<Node> Favoriteds = _MultiFavoritesNodes;
-            for (int i = 0; i < Favoriteds.Count; i++)
+            List<Node> favoriteNodes = _MultiFavoritesNodes;
+            for (int i = 0; i < favoriteNodes.Count; i++)
             {
-                if (Favoriteds[i].Type is not Node.EType.Channel)
+                if (favoriteNodes[i].Type is not Node.EType.Channel)
                 {
-                    Favoriteds.RemoveAt(i--);
+                    favoriteNodes.RemoveAt(i--);
                     continue;
                 }
-                Favoriteds[i].Channel.SetFavorites(bit_index, !oldValue);
+                favoriteNodes[i].Channel.SetFavorites(bit_index, !oldValue);
             }
             // An empty selection only plays the error sound and changes nothing.
-            if (Favoriteds.Count < 1)
+            if (favoriteNodes.Count < 1)
             {
                 API.UiSounds.PlayError();
             }
             else
             {
-                FavoritesTree.stAfterChangeAttr(Favoriteds, bit_index);
+                FavoritesTree.stAfterChangeAttr(favoriteNodes, bit_index);
                 if (OwnerAppWindow.EditModeManager.Enabled) OwnerAppWindow.EditModeManager.Enable(false); // надо выключить, т.к. список меняется и может разрушится курсор
                 MenuPanelFunctions.ShowEpgOrTvChannelList(OwnerAppWindow);
             }
