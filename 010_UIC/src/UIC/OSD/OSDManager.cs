@@ -1246,7 +1246,7 @@ namespace UIC.OSD
                                 HideInfoPanel();
                                 CreateBottomPanelView(m, isManual);
                                 bDoAnimation = true;
-                                SetInfoBarTranserency(false);
+                                SetInfoBarTransparency(false);
                             }
                             else
                             {
@@ -1286,21 +1286,21 @@ namespace UIC.OSD
                     // passed.
                     effect = Managers.AnimationManager.EEffect.Fade;
                     bDoAnimation = true;
-                    SetInfoBarTranserency(false);
+                    SetInfoBarTransparency(false);
                     break;
                 case EMode.GuideInfoForChannelList:
                     HideInfoPanel();
                     HideToolBarToRecordingOrNode();
                     CreateBottomPanelView(m, isManual);
                     bDoAnimation = true;
-                    SetInfoBarTranserency(false);
+                    SetInfoBarTransparency(false);
                     break;
                 case EMode.Zoom_Manual:
                     HideInfoPanel();
                     HideToolBarToRecordingOrNode();
                     CreateBottomPanelView(m, isManual);
                     bDoAnimation = true;
-                    SetInfoBarTranserency(true);
+                    SetInfoBarTransparency(true);
                     break;
                 case EMode.Zoom_auto:
                 case EMode.Volume:
@@ -1309,7 +1309,7 @@ namespace UIC.OSD
                     HideToolBarToRecordingOrNode();
                     CreateBottomPanelView(m, isManual);
                     bDoAnimation = true;
-                    SetInfoBarTranserency(true);
+                    SetInfoBarTransparency(true);
                     // Zoom, volume and brightness appear without animation, because they are shown
                     // repeatedly while the user keeps adjusting the value.
                     effect = Managers.AnimationManager.EEffect.NoAnimation;
@@ -1324,14 +1324,14 @@ namespace UIC.OSD
                     // appears instantly.
                     if (m == EMode.Timeshift_Auto)
                         effect = Managers.AnimationManager.EEffect.NoAnimation;
-                    SetInfoBarTranserency(false);
+                    SetInfoBarTransparency(false);
                     break;
                 case EMode.Equalizer:
                         HideInfoPanel();
                         HideToolBarToRecordingOrNode();
                         CreateBottomPanelView(m, isManual);
                         bDoAnimation = true;
-                        SetInfoBarTranserency(false);
+                        SetInfoBarTransparency(false);
                         break;
                 case EMode.Ads:
                     HideInfoPanel();
@@ -1405,10 +1405,10 @@ namespace UIC.OSD
         {
         }
 
-        protected virtual  void SetToolBarTranserency(bool transp)
+        protected virtual  void SetToolBarTransparency(bool transp)
         {
         }
-        protected virtual void SetInfoBarTranserency(bool transp)
+        protected virtual void SetInfoBarTransparency(bool transp)
         {
         }
 
