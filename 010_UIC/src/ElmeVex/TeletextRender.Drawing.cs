@@ -224,7 +224,7 @@ namespace ElmeVex
                         m_TextCopyOfPage[y, x] = ' ';
                         m_TextCopyOfPageColors[y, x] = (TxtColor)(uint)font_brush.Color.ToArgb();
                         m_TextCopyOfPageBkColors[y, x] = (TxtColor)(uint)back_brush.Color.ToArgb();
-                        m_TextCopyOfPagePsevdo[y, x] = -1;
+                        m_TextCopyOfPagePseudo[y, x] = -1;
 
                         if (code >= 0x20)
                         {
@@ -232,7 +232,7 @@ namespace ElmeVex
                             // only its background and keeps ' ' in the text copy.
                             if ((code >= pseudo_base) && (code <= (pseudo_base + 0x100)))
                             {
-                                m_TextCopyOfPagePsevdo[y, x] = DrawPseudo(code - pseudo_base, back_brush, font_brush, gr, rect);
+                                m_TextCopyOfPagePseudo[y, x] = DrawPseudo(code - pseudo_base, back_brush, font_brush, gr, rect);
                             }
                             else
                             {

@@ -189,12 +189,12 @@ namespace UIC.Teletext
                 {
                     for(int j=0;j<40;j++)
                     {
-                        int ch = m_render.m_TextCopyOfPagePsevdo[i, j];
+                        int ch = m_render.m_TextCopyOfPagePseudo[i, j];
                         // Mosaic value 0 has no lit blocks, so it is treated as a plain space and
                         // can then join a merged run of spaces.
                         if(ch==0) //simple space to not graph
                         {
-                            m_render.m_TextCopyOfPagePsevdo[i, j] = -1;
+                            m_render.m_TextCopyOfPagePseudo[i, j] = -1;
                             m_render.m_TextCopyOfPage[i, j] = ' ';
                         }
                         // Mosaic value 63 has all six blocks lit, so it is drawn as a space with
@@ -202,7 +202,7 @@ namespace UIC.Teletext
                         // solid look.
                         if(ch==63) //\u2588 invert!!!
                         { 
-                            m_render.m_TextCopyOfPagePsevdo[i, j] = -1;
+                            m_render.m_TextCopyOfPagePseudo[i, j] = -1;
                             m_render.m_TextCopyOfPage[i, j] = ' ';
                             TxtColor t= m_render.m_TextCopyOfPageBkColors[i, j];
                             m_render.m_TextCopyOfPageBkColors[i, j]= m_render.m_TextCopyOfPageColors[i, j];
@@ -220,10 +220,10 @@ namespace UIC.Teletext
                     {
                         TxtColor font_Color = m_render.m_TextCopyOfPageColors[i, j];
                         TxtColor back_Color = m_render.m_TextCopyOfPageBkColors[i, j];
-                        int psevdo = m_render.m_TextCopyOfPagePsevdo[i, j];
-                        if (psevdo >= 0)
+                        int pseudo = m_render.m_TextCopyOfPagePseudo[i, j];
+                        if (pseudo >= 0)
                         {
-                            text.Add(this.htmlAddGraphChar(text, m_render.m_TextCopyOfPagePsevdo[i, j], font_Color, back_Color));
+                            text.Add(this.htmlAddGraphChar(text, m_render.m_TextCopyOfPagePseudo[i, j], font_Color, back_Color));
                             continue;
                         }
                         char ch = m_render.m_TextCopyOfPage[i, j];
@@ -236,7 +236,7 @@ namespace UIC.Teletext
                             for (int n1 = j + 1; n1 < 40; n1++)
                             {
                                 if (m_render.m_TextCopyOfPage[i, n1] == ' ' 
-                                    && m_render.m_TextCopyOfPagePsevdo[i, n1] == -1 
+                                    && m_render.m_TextCopyOfPagePseudo[i, n1] == -1 
                                     && m_render.m_TextCopyOfPageColors[i, n1] == font_Color
                                     && m_render.m_TextCopyOfPageBkColors[i, n1]== back_Color)
                                 {
@@ -401,7 +401,7 @@ namespace UIC.Teletext
         public char[,] m_TextCopyOfPage = new char[MAX_LINE_COUNT + 5, 40];
         public TxtColor[,] m_TextCopyOfPageColors = new TxtColor[MAX_LINE_COUNT + 5, 40];
         public TxtColor[,] m_TextCopyOfPageBkColors = new TxtColor[MAX_LINE_COUNT + 5, 40];
-        public int[,] m_TextCopyOfPagePsevdo = new int[MAX_LINE_COUNT + 5, 40];
+        public int[,] m_TextCopyOfPagePseudo = new int[MAX_LINE_COUNT + 5, 40];
 
         public int m_NumberOfUpdate = -1;
 
