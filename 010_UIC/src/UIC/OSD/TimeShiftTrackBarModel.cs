@@ -51,7 +51,7 @@ namespace UIC.OSD
 				case Actions.MyKeycode.Mediafastforward:
 					// Left, Right, Back and the media keys are only taken while the bar is
 					// tracking; otherwise they fall through to other handlers.
-					if (OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrakingMode)
+					if (OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrackingMode)
 					{
 						if (OsdOnKeypressU(args, _bChannelInfoMode))
 						{
@@ -103,13 +103,13 @@ namespace UIC.OSD
 					}
 					break;
 				case Actions.MyKeycode.Back:
-					if (OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrakingMode)
+					if (OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrackingMode)
 					{
 						if (args.bIsDown)
 						{
 							// Back leaves tracking mode without applying the seek, so the cursor
 							// returns to the playing position on the next timer tick.
-							OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrakingMode = false;
+							OwnerAppWindow.OSD.TimeShiftTimeWindow.IsTrackingMode = false;
 							_View.InvalidateFromModel();
 						}
 						return true;

@@ -24,7 +24,7 @@ namespace UIC.OSD.Timeshift
 		}
 		private EState _State;
 
-		public bool IsTrakingMode
+		public bool IsTrackingMode
 		{
 			// Setting this to true has no effect; only Normal can be set through this property.
 			get { return _State != EState.Normal; }
@@ -142,7 +142,7 @@ namespace UIC.OSD.Timeshift
 		public void OnTimer()
 		{
 			// While the user is choosing a position, engine updates must not move the cursor.
-			if (IsTrakingMode || _View == null) return;
+			if (IsTrackingMode || _View == null) return;
 			TakeCurrentTimeShiftValues();
 			if (UpdateCurrentTime(_UtcLastViewTime))
 			{
@@ -204,7 +204,7 @@ namespace UIC.OSD.Timeshift
 			if (Math.Abs((time - oldTime).TotalSeconds) > 0.5)
 			{
 				_UtcCurrentTime = time;
-				if (IsTrakingMode)
+				if (IsTrackingMode)
 				{
 					// While tracking, the window is shifted to centre on the cursor whenever the
 					// cursor leaves it, and the span length is kept.
@@ -239,7 +239,7 @@ namespace UIC.OSD.Timeshift
 							// subscribers may be removed before it runs.
 							if (OnChangedCurrentEpgEventByTimeshiftMoving != null)
 							{
-								OnChangedCurrentEpgEventByTimeshiftMoving(IsTrakingMode ? _UtcCurrentTime : DateTime.MinValue, ev);
+								OnChangedCurrentEpgEventByTimeshiftMoving(IsTrackingMode ? _UtcCurrentTime : DateTime.MinValue, ev);
 							}
 						}
 						catch { }
