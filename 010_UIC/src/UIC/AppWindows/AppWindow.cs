@@ -149,7 +149,7 @@ namespace UIC.AppWindows
                 PanelsLayout.OnMainScreenResize();
 
             if (RightSideManager != null)
-                BackgroudManager_OnChangeMode(RightSideManager.RightSideMode);
+                BackgroundManager_OnChangeMode(RightSideManager.RightSideMode);
 
             UpdateIndManager._m.OnResume();
         }
@@ -252,7 +252,7 @@ namespace UIC.AppWindows
 
         #region right/left bg picture managers
 
-        public virtual void BackgroudManager_OnChangeMode(ERightSideMode mode)
+        public virtual void BackgroundManager_OnChangeMode(ERightSideMode mode)
         {
         }
 
@@ -456,7 +456,7 @@ namespace UIC.AppWindows
             if (rightSideMode != RightSideManager.RightSideMode)
             {
                 changedPanel |= RightSideManager.SetMode(rightSideMode, imps);
-                BackgroudManager_OnChangeMode(RightSideManager.RightSideMode);
+                BackgroundManager_OnChangeMode(RightSideManager.RightSideMode);
             }
 
             // Every applied switch is recorded, including those made while going back through

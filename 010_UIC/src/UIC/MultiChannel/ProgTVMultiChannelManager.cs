@@ -325,7 +325,7 @@ namespace UIC.MultiChannel
 				p.Destroy();
 				if (_PlaybackPanels.Count == 0)
 				{
-					OwnerAppWindow.BackgroudManager_OnChangeMode(OwnerAppWindow.IUIMainApi_VideoPanel_GetMode());
+					OwnerAppWindow.BackgroundManager_OnChangeMode(OwnerAppWindow.IUIMainApi_VideoPanel_GetMode());
 					if (IsTvPlaybackChanged != null) IsTvPlaybackChanged();
 				}
 			}
@@ -343,7 +343,7 @@ namespace UIC.MultiChannel
 						_PlaybackPanels[i].Destroy();
 					}
 					_PlaybackPanels.Clear();
-					OwnerAppWindow.BackgroudManager_OnChangeMode(OwnerAppWindow.IUIMainApi_VideoPanel_GetMode());
+					OwnerAppWindow.BackgroundManager_OnChangeMode(OwnerAppWindow.IUIMainApi_VideoPanel_GetMode());
 					if (IsTvPlaybackChanged != null) IsTvPlaybackChanged();
 				}
 			}
