@@ -49,7 +49,7 @@ namespace UIC.Layouts
             // this layout alive.
             ExpandedButtonPanelForLeftCaptionMenu.g_ExpandedButtonPanelChanged += OSDToolbar_g_LeftButtonsPanelChanged;
 
-            _AllButtons.Add(_UpdatingIndicator = new TopButtonUpdateInd(buttonsGroup, _ButtonBaseParams, TopButtonUpdateInd.AC.OnlyChanels));
+            _AllButtons.Add(_UpdatingIndicator = new TopButtonUpdateInd(buttonsGroup, _ButtonBaseParams, TopButtonUpdateInd.AC.OnlyChannels));
             if (!wnd.DisplayState.IsMobilePortraitMode) _AllButtons.Add(_TopButtonLock = new TopButtonLock(buttonsGroup, _ButtonBaseParams));
             // The description button receives the lock button, which is null in mobile portrait
             // mode.
@@ -184,7 +184,7 @@ namespace UIC.Layouts
                 // The search buttons go first in the OSD toolbar unless RightMenuMode is set, in
                 // which case they are added after the description button (see below).
                 if (!Options.RightMenuMode && _SearchTextPanelController != null) _SearchTextPanelController.Panel.CreateOsdInstanceButtons(gr, _ButtonBaseParams);
-                _OsdToolbarButtons.Add(_OsdToolBarUpdatingIndicator = new TopButtonUpdateInd(gr, _ButtonBaseParams, TopButtonUpdateInd.AC.OnlyChanels | TopButtonUpdateInd.AC.OsdToolbar));
+                _OsdToolbarButtons.Add(_OsdToolBarUpdatingIndicator = new TopButtonUpdateInd(gr, _ButtonBaseParams, TopButtonUpdateInd.AC.OnlyChannels | TopButtonUpdateInd.AC.OsdToolbar));
                 if (!wnd.DisplayState.IsMobilePortraitMode) _OsdToolbarButtons.Add(_OsdToolBarTopButtonLock = new TopButtonLock(gr, _ButtonBaseParams));
                 _OsdToolbarButtons.Add(_OsdToolBarTopButtonRightDescription = new TopButtonRightDescription(gr, _ButtonBaseParams, _OsdToolBarTopButtonLock));
                 if (Options.RightMenuMode && _SearchTextPanelController != null) _SearchTextPanelController.Panel.CreateOsdInstanceButtons(gr, _ButtonBaseParams);

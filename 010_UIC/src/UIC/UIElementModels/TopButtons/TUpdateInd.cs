@@ -8,7 +8,7 @@ namespace UIC.UIElementModels.TopButtons
 		// Owner priority flags; the button with the highest sum shows the indicator.
 		public static class AC
 		{
-			public const int OnlyChanels = 1;
+			public const int OnlyChannels = 1;
 			public const int OsdToolbar = 2;
 		}
 
