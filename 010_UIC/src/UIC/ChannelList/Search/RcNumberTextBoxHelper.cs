@@ -170,10 +170,10 @@ namespace UIC.ChannelList.Search
 					{
 						_lastTime = d;
 						_lastKey = args.Key;
-						// The digit appended is the key code minus 7, which assumes Num0..Num9 are
+						// The digit appended is the key code minus Num0, which assumes Num0..Num9 are
 						// consecutive codes starting at 7; each new key or slow press starts a new
 						// character.
-						var s = SearchText.Text + ((int)args.Key - 7).ToString();
+						var s = SearchText.Text + ((int)args.Key - (int)MyKeycode.Num0).ToString();
 						UpdateText2(s);
 					}
 					else
