@@ -129,7 +129,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
                 sub.m_GuiTag = (int)eFilter;
                 if (eFilter == Tools.AdditionStreamUrlManager.EFilter.DownloadedUrls && sub.m_IsSupportedForPlayback == false && sub.m_Childs == null)
                 {
-                    mi.bEnabled = false; //[for bug #54141]
+                    mi.bEnabled = false;
                 }
 
                 if (sub.m_Childs != null)
@@ -204,7 +204,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
                 {
                     if (ch2 != null)
                     {
-                        Channel chForSave = ProgDvbComponents._m.FindChannel(ch2.m_ID); //special for bug #50485
+                        Channel chForSave = ProgDvbComponents._m.FindChannel(ch2.m_ID);
                         if (chForSave != null)
                         {
                             // A block is created only for a non-zero stream ID, and ID 0 is
