@@ -142,24 +142,24 @@ namespace UIC.MenuModels.TopMenus
 
 			if (graph != null)
 			{
-				var addisionStreams1 = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch,
+				var additionStreams1 = Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch,
 					graph.ID, Tools.AdditionStreamUrlManager.EFilter.OnlyPossibleDownload);
 
 				// Если записывается только галочка
 				// и в список попадает как минимум одна ссылка для записи, 
 				// то показывается кнопка "Загрузить"
 
-				bool bPossibleDownload = addisionStreams1 != null && addisionStreams1.IsMoreThanOneItemPresent();
+				bool bPossibleDownload = additionStreams1 != null && additionStreams1.IsMoreThanOneItemPresent();
 
 				// The download entry appears when a clip can be recorded or at least one extra
 				// stream can be downloaded.
 				if (bIsPossibleRecordingClip || bPossibleDownload)
 				{
-					var addisionStreams2 = addisionStreams1;
+					var additionStreams2 = additionStreams1;
 					// Refills the collection with every stream, not only downloadable ones, before
 					// the submenu is built.
 					Tools.AdditionStreamUrlManager.GetAdditionStreamUrlCollection(ch,
-						graph.ID, Tools.AdditionStreamUrlManager.EFilter.All, ref addisionStreams2);
+						graph.ID, Tools.AdditionStreamUrlManager.EFilter.All, ref additionStreams2);
 
 					UicMenuItemList subList = new UicMenuItemList(list.OwnerAppWindow);
 
