@@ -167,32 +167,32 @@ namespace UIC.Layouts
 					// margin.
 					AreaWidth -= _BackButton != null && _BackButton.IsVisible ? 0 : _ButtonBaseParams._LocalToolBarButtonSize / 2f;
 
-					List<ITopPanelItem> iteams = new List<ITopPanelItem>();
+					List<ITopPanelItem> items = new List<ITopPanelItem>();
 
 					// Items added earlier get width first, so the back button and important
 					// buttons are served before search and window buttons.
-					if (_BackButton != null) iteams.Add(_BackButton);
-					GetImportantButtonsForWidthCheck(iteams);
+					if (_BackButton != null) items.Add(_BackButton);
+					GetImportantButtonsForWidthCheck(items);
 
 					if (_SearchTextPanelController != null)
 					{
 						if (_CaptionController != null && !_CaptionController.bNotSameGroup)
-							iteams.Add(_CaptionController.CaptionModel);
+							items.Add(_CaptionController.CaptionModel);
 
 						if (_SearchTextPanelController.IsSearchMode)
-							iteams.Add(_SearchTextPanelController.Panel.SearchText);
+							items.Add(_SearchTextPanelController.Panel.SearchText);
 
-						iteams.Add(_SearchTextPanelController.Panel.VoiceButton);
-						iteams.Add(_SearchTextPanelController.Panel.ClearOrCloseButton);
-						iteams.Add(_SearchTextPanelController.Panel.SearchButton);
+						items.Add(_SearchTextPanelController.Panel.VoiceButton);
+						items.Add(_SearchTextPanelController.Panel.ClearOrCloseButton);
+						items.Add(_SearchTextPanelController.Panel.SearchButton);
 					}
 
 					if (_WindowButtonsHelper != null)
-						_WindowButtonsHelper.AddTopPanelItems(iteams);
+						_WindowButtonsHelper.AddTopPanelItems(items);
 
-					GetButtonsForWidthCheck(iteams);
+					GetButtonsForWidthCheck(items);
 
-					foreach (ITopPanelItem Item in iteams)
+					foreach (ITopPanelItem Item in items)
 					{
 						if (Item != null)
 						{
