@@ -349,14 +349,14 @@ namespace UIC.AppWindows
                 /// smaller of the class default and the display size. An unlisted class just gets
                 /// the display size.
                 /// </summary>
-                public static UICSize GetDefaultSizeDIP(MultiAppWindow.EWCID id, UICSize displyaSizeDip)
+                public static UICSize GetDefaultSizeDIP(MultiAppWindow.EWCID id, UICSize displaySizeDip)
                 {
-                        UICSize ws = GetDefaultSizeDIPhelper(id, displyaSizeDip);
+                        UICSize ws = GetDefaultSizeDIPhelper(id, displaySizeDip);
 
-                        if(displyaSizeDip.Width < 0)
+                        if(displaySizeDip.Width < 0)
                                 return ws;
 
-                        return new UICSize(Math.Min(displyaSizeDip.Width, ws.Width), Math.Min(displyaSizeDip.Height, ws.Height));
+                        return new UICSize(Math.Min(displaySizeDip.Width, ws.Width), Math.Min(displaySizeDip.Height, ws.Height));
                 }
         }
 }
