@@ -209,13 +209,13 @@ namespace UIC.MenuModels.PageMenus
                         // Archive mode makes SetCurrentChannel record from the channel's archive
                         // at utcTime rather than play it live.
                         scp.SetChildChannelMode = ESetChildChannelMode.Normal;
-                        TimeSpan addtimeBefor = SchedulerOptions.AdditionTime;
+                        TimeSpan addtimeBefore = SchedulerOptions.AdditionTime;
                         // Record two AdditionTime margins, one before and one after the event.
                         // With a 60-minute event and a 5-minute margin the clip lasts 70 minutes.
-                        scp.RecordClipDuration = prm.EpgEvent.DurationAsTS + addtimeBefor + addtimeBefor;
+                        scp.RecordClipDuration = prm.EpgEvent.DurationAsTS + addtimeBefore + addtimeBefore;
                         // Start one margin early so the clip begins before the event. With the
                         // example above, an event at 20:00 is recorded from 19:55.
-                        scp.utcTime = prm.EpgEvent.UtcTimeAsDT - addtimeBefor;
+                        scp.utcTime = prm.EpgEvent.UtcTimeAsDT - addtimeBefore;
                         Main.SetCurrentChannel(scp);
                     }));
                     bNeedSeparator = true;
