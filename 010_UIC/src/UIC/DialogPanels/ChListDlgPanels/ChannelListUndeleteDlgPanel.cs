@@ -74,12 +74,12 @@ namespace UIC.DialogPanels.ChListDlgPanels
 
         class Source : IChNodesSource
         {
-            public List<Node> GetCurrentItems(out Node current, out ChannelTree curentTree)
+            public List<Node> GetCurrentItems(out Node current, out ChannelTree currentTree)
             {
                 // No current node or tree is reported, so the list opens without a preselected
                 // item.
                 current = null;
-                curentTree = null;
+                currentTree = null;
                 return InfoFunctions.GetListForUndelete();
             }
         }
