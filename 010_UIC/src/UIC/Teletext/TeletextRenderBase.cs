@@ -419,7 +419,7 @@ namespace UIC.Teletext
         {
         }
 
-        private void History_Pust(int page, int subpage)
+        private void History_Push(int page, int subpage)
         {
             // Page and subpage are packed into one int as page*100+subpage, which works only while
             // subpage is below 100. For example, 123/4 becomes 12304.
@@ -455,7 +455,7 @@ namespace UIC.Teletext
             // fill up history.
             if(page!= m_CurrentPageNumber || m_CurrentSubPageNumber != subpage)
             {
-                History_Pust(page, subpage);
+                History_Push(page, subpage);
             }
             m_CurrentSubPageNumber = subpage;
             m_CurrentPageNumber = page;
