@@ -66,7 +66,7 @@ namespace UIC.MenuModels.TopMenus
 			// writes this tree even if the current one changes before the dialog closes.
 			if (tree == null) return;
 			
-			PlatformDepended.API.PlatformDialogs.CreateFileDlg(Options.ExportPath, "playlist.m3u", (fname, streamOrNull, fileCaptionm) =>
+			PlatformDepended.API.PlatformDialogs.CreateFileDlg(Options.ExportPath, "playlist.m3u", (fname, streamOrNull, fileCaption) =>
 				{
 					ChList.Import.M3uFormat.ExportToM3u(tree, fname);
 				});
