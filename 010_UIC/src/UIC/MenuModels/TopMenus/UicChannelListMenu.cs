@@ -65,14 +65,14 @@ namespace UIC.MenuModels.TopMenus
 
 		UicMenuItemList SearchChannelsOpeningEventProc(UicMenuItem parent)
 		{
-			return SearchChannelsOpeningHelperc(parent.OwnerAppWindow, Providers.TvSourcesManager._m.GetMenuTree(Providers.MenuTree.EMode.All, true));
+			return SearchChannelsOpeningHelper(parent.OwnerAppWindow, Providers.TvSourcesManager._m.GetMenuTree(Providers.MenuTree.EMode.All, true));
 		}
 
 		/// <summary>
 		/// Recurses into the provider tree: nodes with children become submenus, leaves start a
 		/// scan. An "All" node is preceded by a separator.
 		/// </summary>
-		UicMenuItemList SearchChannelsOpeningHelperc(AppWindow wnd, Providers.MenuTree.Item item)
+		UicMenuItemList SearchChannelsOpeningHelper(AppWindow wnd, Providers.MenuTree.Item item)
 		{
 			var list = new UicMenuItemList(wnd);
 			
@@ -81,7 +81,7 @@ namespace UIC.MenuModels.TopMenus
 				if (ditem.IsAll) list.AddSeparatorMark();
 				if (ditem.Nodes.Count > 0)
 				{
-					list.AddSubList(ditem.GetText(), SearchChannelsOpeningHelperc(wnd, ditem));
+					list.AddSubList(ditem.GetText(), SearchChannelsOpeningHelper(wnd, ditem));
 				}
 				else
 				{
