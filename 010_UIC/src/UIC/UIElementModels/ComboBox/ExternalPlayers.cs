@@ -20,13 +20,13 @@ namespace UIC.UIElementModels.ComboBox
         /// Package selected when the dialog opened, so GetValue keeps reporting the saved choice
         /// while _ValueID follows the UI.
         /// </summary>
-        string _OrigenalID;
+        string _OriginalID;
 
         public ExternalPlayers(BaseDlgPanel context)
             : base(context)
         {
             _PkgToCaption = PlatformDeviceInfo.GetExtPlayersListPkgToCaption(out _ValueID);
-            _OrigenalID = _ValueID;
+            _OriginalID = _ValueID;
 
             CreateView(context);
             SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
@@ -61,8 +61,8 @@ namespace UIC.UIElementModels.ComboBox
 
         protected override string GetValue()
         {
-            if (_PkgToCaption.ContainsKey(_OrigenalID))
-                return _PkgToCaption[_OrigenalID];
+            if (_PkgToCaption.ContainsKey(_OriginalID))
+                return _PkgToCaption[_OriginalID];
             else
                 return "";
         }

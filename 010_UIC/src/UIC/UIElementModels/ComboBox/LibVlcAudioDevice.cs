@@ -13,14 +13,14 @@ namespace UIC.UIElementModels.ComboBox
     internal class LibVlcAudioDevice : BaseModel
     {
         private string _ValueID;
-        private string _OrigenalID;
+        private string _OriginalID;
         private Dictionary<string, string> _Devices = new Dictionary<string, string>();
 
         public LibVlcAudioDevice(BaseDlgPanel context) : base(context)
         {
             // With no LibVlc instance there are no devices, so the control is hidden.
             _Devices = API.LibVlc != null ? API.LibVlc.LibVlc_GetAudioDevices() : new Dictionary<string, string>();
-            _OrigenalID = _ValueID = EnginesSettings.LibVlc.AudioDevice;
+            _OriginalID = _ValueID = EnginesSettings.LibVlc.AudioDevice;
             CreateView(context, null);
             if (_Devices.Count == 0) SetVisible(false);
             SetMinWidthID(ESetMinWidthIDParam.TextBoxWidth);
@@ -30,7 +30,7 @@ namespace UIC.UIElementModels.ComboBox
         {
             // Compares ids, not names. The id changes only via OnChanged; OnOK does not read the
             // UI text.
-            if (_OrigenalID == _ValueID) return EApplyDialogResult.NoChanged;
+            if (_OriginalID == _ValueID) return EApplyDialogResult.NoChanged;
             else 
             {
                 EnginesSettings.LibVlc.AudioDevice = _ValueID;
