@@ -28,7 +28,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
         /// Adult state when the panel was opened or last rebound; a failed password check restores
         /// it.
         /// </summary>
-        bool _OrigenalAdultChannel;
+        bool _OriginalAdultChannel;
         bool _bAdultEnabled = true;
 
         private UIElementModels.CheckBox.BaseModel2 _3D;
@@ -40,7 +40,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
         {
             _Owner = owner;
             _Radio = new UIElementModels.CheckBox.BaseModel2(_Owner, Loc.g.GetString("Radio"), channel.ChannelType == EChannelType.Radio);
-            _Adult = new UIElementModels.CheckBox.BaseModel2(_Owner, Loc.g.GetString("Adult channel"), _OrigenalAdultChannel = ChListOptions.g_ParentControl.IsAdultChannel(channel.m_ID));
+            _Adult = new UIElementModels.CheckBox.BaseModel2(_Owner, Loc.g.GetString("Adult channel"), _OriginalAdultChannel = ChListOptions.g_ParentControl.IsAdultChannel(channel.m_ID));
             if (CPC.Customization.GlobalCPC.Is3DPossible)
             {
                 _3D = new UIElementModels.CheckBox.BaseModel2(_Owner, "3D", BaseTypes.Values.Is3D(channel.m_3DFormat));
@@ -63,7 +63,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
         {
             // Only the adult flag is refreshed; radio, 3D and codepage keep the values of the
             // first channel.
-            _Adult.SetValue(_OrigenalAdultChannel = ChListOptions.g_ParentControl.IsAdultChannel(channel.m_ID));
+            _Adult.SetValue(_OriginalAdultChannel = ChListOptions.g_ParentControl.IsAdultChannel(channel.m_ID));
         }
 
         public void DisableDifferentFields(List<Channel> channels, Channel currentChannel)
@@ -107,13 +107,13 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
         /// </summary>
         void AdultFlagChanged(bool v)
         {
-            if (v != _OrigenalAdultChannel && ChListOptions.g_ParentControl.IsParentControlRequested())
+            if (v != _OriginalAdultChannel && ChListOptions.g_ParentControl.IsParentControlRequested())
             {
                 DlgPanelInitParams ipm = new DlgPanelInitParams();
                 SimpleEventHandler fail = () =>
                 {
                     MessageBox.ShowErrorMessageBox(Loc.g.GetString("Password is incorrect. Access denied"), _Owner.OwnerAppWindow);
-                    _Adult.SetValue(_OrigenalAdultChannel);
+                    _Adult.SetValue(_OriginalAdultChannel);
                 };
 
                 ipm.OKCancelForControlPassword = fail;
