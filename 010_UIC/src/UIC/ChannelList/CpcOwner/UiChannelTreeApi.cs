@@ -14,7 +14,7 @@ namespace UIC.ChannelList.CpcOwner
 		string m_Mask;
 		ChannelTree m_SourceTree { get { return m__SourceTree; } set { m__SourceTree = value; } } ChannelTree m__SourceTree = null;
 		int m_BeginUpdateCounter = 0;
-		ChannelTree m_OrigenalSourceTree = null;
+		ChannelTree m_OriginalSourceTree = null;
 		object m_StateBeforeMask = null;
 
 		public UiChannelTreeApi()
@@ -24,10 +24,10 @@ namespace UIC.ChannelList.CpcOwner
 		{
 			// Same tree again is a no-op, so saved state is not overwritten.
 			if (m_SourceTree == tree) return;
-			if (m_OrigenalSourceTree != null)
+			if (m_OriginalSourceTree != null)
 			{
-				m_OrigenalSourceTree.m_SavedState = m_StateBeforeMask;
-				m_OrigenalSourceTree = null;
+				m_OriginalSourceTree.m_SavedState = m_StateBeforeMask;
+				m_OriginalSourceTree = null;
 				m_StateBeforeMask = null;
 				m_Mask = "";
 			}
@@ -132,11 +132,11 @@ namespace UIC.ChannelList.CpcOwner
 			// Empty mask puts back the unfiltered tree and the state saved when filtering started.
 			if (string.IsNullOrEmpty(s))
 			{
-				if (m_OrigenalSourceTree != null)
+				if (m_OriginalSourceTree != null)
 				{
 					m_Mask = "";
-					m_SourceTree = m_OrigenalSourceTree;
-					m_OrigenalSourceTree = null;
+					m_SourceTree = m_OriginalSourceTree;
+					m_OriginalSourceTree = null;
 					TotalRecreate();
 					if (m_StateBeforeMask != null)
 					{
@@ -149,20 +149,20 @@ namespace UIC.ChannelList.CpcOwner
 			{
 				// The original tree is saved only on the first non-empty mask, so later masks
 				// always filter from the full tree.
-				if (m_OrigenalSourceTree == null)
+				if (m_OriginalSourceTree == null)
 				{
 					m_StateBeforeMask = SaveState();
-					m_OrigenalSourceTree = m_SourceTree;
+					m_OriginalSourceTree = m_SourceTree;
 					//Переместим состояние из старого которе расширенно, в новый.
 					m_SourceTree = new ChannelTree();
-					m_SourceTree.Parameters = m_OrigenalSourceTree.Parameters;
+					m_SourceTree.Parameters = m_OriginalSourceTree.Parameters;
 				}
 				if (m_Mask != s)
 				{
 					m_Mask = s;
 					// Numeric masks filter by channel number (0 when not numeric text), others by
 					// text; strictNode returns the exact match.
-					m_SourceTree.CopyFrom(m_OrigenalSourceTree, onlyNum ? m_Mask.SafeToInt() : 0,
+					m_SourceTree.CopyFrom(m_OriginalSourceTree, onlyNum ? m_Mask.SafeToInt() : 0,
 					onlyNum ? null : m_Mask, ref strictNode);
 					TotalRecreate();
 					SelectCurrentChannel();
