@@ -68,7 +68,7 @@ namespace UIC
 
         protected static Managers.MenuWidthCollection _MenuWidthCollection = new MenuWidthCollection();
     
-        protected  static float _OrigenalScaledDensity = -1.0f;
+        protected  static float _OriginalScaledDensity = -1.0f;
 
         float _ScreenWidthDip;
         public float ScreenWidthDip { get => _ScreenWidthDip; }
@@ -111,7 +111,7 @@ namespace UIC
         }
 
 
-        public static float OrigenalScaledDensity { get => _OrigenalScaledDensity; }
+        public static float OriginalScaledDensity { get => _OriginalScaledDensity; }
         public int DipToPixels(double dips)
         {
             // Adding 0.5 before truncating rounds to the nearest pixel, e.g. 10.3 dips at density
