@@ -304,7 +304,7 @@ namespace UIC.RightSide.UicVOD
             }
         }
         #endregion
-        #region internal functons 
+        #region internal functions 
         internal void OnSearchTextChanged(string txt)
         {
             System.Collections.Generic.List<VOD.VodNode> items = UicVodManager._m.VodProcessor.SearchInReceivedListOrTakeAll(txt);
