@@ -1051,7 +1051,7 @@ namespace UIC.AppWindows
             if (CustomKeyDispatch(key, args.bIsDown))
                 return true;
 
-            bool lintvRks = MultiChannel.ProgTVMultiChannelManager._m.IsPlayback;
+            bool isPlayback = MultiChannel.ProgTVMultiChannelManager._m.IsPlayback;
 
             // With custom audio control, volume keys go to the OS.
             if (CPC.Engines.Audio.ControlType == CPC.Engines.Audio.EControlType.Custom)
@@ -1101,7 +1101,7 @@ namespace UIC.AppWindows
             }
 
             if (!asInSearchMode && !LeftSideManager.IsReserveThisKey(key) && 
-                Actions.ActionsManager._m.TryExecuteByKeycode(key, args.bIsDown, lintvRks))
+                Actions.ActionsManager._m.TryExecuteByKeycode(key, args.bIsDown, isPlayback))
             {
                 if (CPC.Engines.Settings.CpcEnginesOptions.LogEnabled == BaseEngineCP.ELogMode.Verbose)
                     UILog.Log("keys: res=Action");
