@@ -478,7 +478,7 @@ namespace UIC.Teletext
             // The click comes in control DIPs; the render stretches the 40x25 character grid to the
             // control, so the click is scaled back to the grid.
             float width = CharWidthDp * 40;
-            float height = CharHeightDp * 25;
+            float height = CharHeightDp * MAX_LINE_COUNT;
             xdib = xdib * width / ControlWidthDp;
             ydib = ydib * height / ControlHeightDp;
 
