@@ -133,7 +133,7 @@ namespace UIC.MenuModels {
 				case EMenuMode.ChannelList_GroupBy2				: ChListMenuSubsGroup.CreateGroupByMenu				(param, list, ref current, isGUImenu, param.ObjectParam); break;
 				case EMenuMode.ChannelList_LogoStyle			: ChListMenuSubsFunctions.CreateLogoStyleMenu (list, ref current, isGUImenu); break;
 				case EMenuMode.ChannelList_Numbers				: ChListMenuSubsNumbers.CreateNumbersMenu				(param, list, isGUImenu); break;
-				case EMenuMode.ChannelList_RatioForAll			: PlaybackMenusSubsFunctions.Channelist_RatioForAlll	(param, list, ref current); break;
+				case EMenuMode.ChannelList_RatioForAll			: PlaybackMenusSubsFunctions.ChannelList_RatioForAll	(param, list, ref current); break;
 				case EMenuMode.Fake_TvSources					: ChannelListContextMenu.CreateListOfListsContext (list); break;
 				case EMenuMode.ChannelListContext:
 				case EMenuMode.HistoryContext:

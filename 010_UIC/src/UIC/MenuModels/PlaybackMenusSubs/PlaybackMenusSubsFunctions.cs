@@ -186,7 +186,7 @@ namespace UIC.MenuModels.PlaybackMenusSubs
 			MenuPanelFunctions.ShowTvChannelList(wnd);
 		}
 
-		public static void Channelist_RatioForAlll(DlgPanelInitParams imps, UicMenuItemList list, ref int current)
+		public static void ChannelList_RatioForAll(DlgPanelInitParams imps, UicMenuItemList list, ref int current)
 		{
 		    Ratio curr = Ratio.Unknow();
 			bool notSame = false;
