@@ -79,7 +79,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
                 else
                 {
                     if (!GlobalCPC.IsWin32WindowsCpcPlatform)
-                        _HowDisableNotification = new ButtonModel(this, Creator.RootGroup, g.GetString("How to disable of notifications"), "", new EventHandler(OnHowDisableNotifi), false, false);
+                        _HowDisableNotification = new ButtonModel(this, Creator.RootGroup, g.GetString("How to disable of notifications"), "", new EventHandler(OnHowDisableNotification), false, false);
                 }
             }
             else
@@ -131,7 +131,7 @@ namespace UIC.DialogPanels.UpdateDlgPanels
             return g.GetString("Button_Skip"); 
         }
         
-        private void OnHowDisableNotifi(object sender, EventArgs e)
+        private void OnHowDisableNotification(object sender, EventArgs e)
         {
             MessageBox.ShowMessageBox(g.GetString("How to disable of notifications"), g.GetString("How to disable of notifications text"), null, OwnerAppWindow);
         }
