@@ -38,7 +38,7 @@ namespace BaseEngine
         None = 4,
     }
 
-#if DUPLICATE // built from 006_BaseTypes/src/BaseEngineCP/ELogMode.cs (BaseEngineCP.ELogMode)
+#if DUPLICATE // built from src/BaseEngineCP/ELogMode.cs (BaseEngineCP.ELogMode)
     public enum ELogMode
     {
         Disabled = 0,

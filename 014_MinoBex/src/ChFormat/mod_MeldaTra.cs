@@ -18,7 +18,7 @@ namespace ChFormat
 
     };
 
-#if DUPLICATE // built from 001_ChFormat/src/ChFormat/EShowNumbers.cs
+#if DUPLICATE // built from src/ChFormat/EShowNumbers.cs
     public enum EShowNumbers
     {
         None = 0,

@@ -2,7 +2,7 @@ using System;
 
 namespace BaseTypes
 {
-#if DUPLICATE // built from BaseEngine.ProviderParams in 003_BaseTypes/src/BaseTypes/EpgEventAndProviderParams.cs, BaseEngine.TimeShiftStatus in 003_BaseTypes/src/BaseEngine/BaseEngine.cs
+#if DUPLICATE // built from BaseEngine.ProviderParams in src/BaseTypes/EpgEventAndProviderParams.cs, BaseEngine.TimeShiftStatus in src/BaseEngine/BaseEngine.cs
 	public class ProviderParams
 	{
 		public struct DiseqDevice
@@ -125,7 +125,7 @@ namespace BaseTypes
 	}
 #endif
 
-#if DUPLICATE // built from BaseEngine.ProviderParams in 003_BaseTypes/src/BaseTypes/EpgEventAndProviderParams.cs, BaseEngine.TimeShiftStatus in 003_BaseTypes/src/BaseEngine/BaseEngine.cs
+#if DUPLICATE // built from BaseEngine.ProviderParams in src/BaseTypes/EpgEventAndProviderParams.cs, BaseEngine.TimeShiftStatus in src/BaseEngine/BaseEngine.cs
 	public class TimeShiftStatus
 	{
 		public DateTime			m_UtcRecordTime;
@@ -157,7 +157,7 @@ namespace BaseTypes
 	}
 #endif
 
-#if DUPLICATE // built from 003_BaseTypes/src/BaseEngine/BlindScannerParamsStoreIntImplement.cs
+#if DUPLICATE // built from src/BaseEngine/BlindScannerParamsStoreIntImplement.cs
 	public class BlindScannerStepParams
 	{
 		public ProviderParams	m_DiseqTreeItem;
