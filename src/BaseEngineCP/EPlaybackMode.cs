@@ -1,6 +1,6 @@
 namespace BaseEngineCP
 {
-#if DUPLICATE // built from 012_CPC/src/BaseEngine/EngineConsts.cs
+#if DUPLICATE // built from src/BaseEngine/EngineConsts.cs
 public enum EPlaybackMode
 {
   TVChannel = 0,

@@ -1,6 +1,6 @@
 namespace BaseEngineCP
 {
-#if DUPLICATE // built from 012_CPC/src/BaseEngine/EngineConsts.cs
+#if DUPLICATE // built from src/BaseEngine/EngineConsts.cs
 /// <summary>
 /// Update is 0, so the zero default is Update, not Started. RecordStopedFromEngine is raised before
 /// Finished, as its comment says.

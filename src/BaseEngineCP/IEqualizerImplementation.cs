@@ -3,7 +3,7 @@ namespace BaseEngineCP
 using System.Collections.Generic;
 using BaseEngine;
 
-#if DUPLICATE // built from 012_CPC/src/BaseEngine/IEqualizerImplementation.cs
+#if DUPLICATE // built from src/BaseEngine/IEqualizerImplementation.cs
 /// <summary>Управляет фильтром-еквалайзером</summary>
 public interface IEqualizerImplementation
 {
