@@ -77,7 +77,7 @@ namespace ElmeVex
     }//class
 
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/ChannelLogosManagerBC.cs
+#if DUPLICATE // built from src/ElmeVex/ChannelLogosManagerBC.cs
     public class ChannelLogosManagerBC : Tools.ChannelLogosManager
     {
         public ChannelLogosManagerBC() { }

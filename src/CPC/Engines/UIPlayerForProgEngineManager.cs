@@ -1,4 +1,4 @@
-#if DUPLICATE // built from 004_UIC/src/UIC/Engines/UIPlayerForProgEngineManager.cs (UIC.Engines)
+#if DUPLICATE // built from src/UIC/Engines/UIPlayerForProgEngineManager.cs (UIC.Engines)
 using System;
 using BaseTypes;
 using BaseEngine;

@@ -126,7 +126,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 		#endregion
 	}
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class ChWithoutPlayback : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public ChWithoutPlayback(LeftMenuPageModelContext context) : base(context, null) { }
@@ -144,7 +144,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class DualTuner : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public DualTuner(LeftMenuPageModelContext context) : base(context, null) { }
@@ -161,7 +161,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class CloseChannelWhenFile : UIC.UIElementModels.CheckBox.BaseModel
 	{
 		public CloseChannelWhenFile(LeftMenuPageModelContext context):base(context, null){}
@@ -182,7 +182,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/Watch.cs
 	class PipWindowSize : UIC.UIElementModels.NumberUpDownPanel.BaseModel
 	{
 		public PipWindowSize(LeftMenuPageModelContext context)
@@ -209,7 +209,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
 	class VideoRendererHint:UIC.UIElemetModels.LabelModel
 	{
 		public VideoRendererHint(LeftMenuPageModelContext context):
@@ -226,7 +226,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/AdvVideoRenderer.cs
 	class VideoPostProcessorHint : UIC.UIElemetModels.LabelModel
 	{
 		public VideoPostProcessorHint(LeftMenuPageModelContext context) :
@@ -237,7 +237,7 @@ namespace ElmeVex.CD.Options.UICElementsForMeldaTra
 	}
 #endif
 
-#if DUPLICATE // built from 010_UIC/src/ElmeVex/CD/Options/UICElementsForProgDVB/SetParentControlPassword.cs
+#if DUPLICATE // built from src/ElmeVex/CD/Options/UICElementsForProgDVB/SetParentControlPassword.cs
 	class SetParentControlPassword : UIC.UIElemetModels.ButtonModel
 	{
 		public SetParentControlPassword(LeftMenuPageModelContext context) :
