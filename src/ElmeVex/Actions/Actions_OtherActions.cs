@@ -13,7 +13,7 @@ using PritaRio;
 
 namespace ElmeVex.Actions
 {
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     /// <summary>
     /// Volume-up action, bound to the VOL+ remote key and the user and OSD volume-up keys.
     /// </summary>
@@ -63,7 +63,7 @@ namespace ElmeVex.Actions
     };
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     /// <summary>
     /// Volume-down action, the mirror of CVolumeUpAction with the step subtracted.
     /// </summary>
@@ -109,7 +109,7 @@ namespace ElmeVex.Actions
     };
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     /// <summary>
     /// Cycles the letterbox framing: None, 4:3, 16:9, 2.35, then FullScrean only if the renderer
     /// supports it, then back to None.
@@ -273,7 +273,7 @@ namespace ElmeVex.Actions
         }
     };
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/KeyActions.cs (CAction version for CActionList)
+#if DUPLICATE // built from src/ElmeVex/Actions/KeyActions.cs (CAction version for CActionList)
     /// <summary>
     /// The OK key opens either the channel list or the main menu, chosen by the UI option; any
     /// other option value leaves BoolResult untouched.

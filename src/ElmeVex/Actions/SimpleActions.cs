@@ -13,7 +13,7 @@ using Tools;
 
 namespace ElmeVex.Actions
 {
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     /// <summary>
     /// Volume-down action bound to the VOL- remote key, the keyboard volume key and the mouse
     /// wheel; may instead act as a 10x down key inside an open dialog.
@@ -56,7 +56,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CZoomInAction : CAction
     {
         public CZoomInAction()
@@ -94,7 +94,7 @@ namespace ElmeVex.Actions
         }
     }
 #endif
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CZoomOutAction : CAction
     {
         public CZoomOutAction()
@@ -130,7 +130,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CZoomAction : CAction
     {
         public CZoomAction()
@@ -158,7 +158,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CRatioAction : CAction
     {
         public CRatioAction()
@@ -190,7 +190,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CLetterBoxAction : CAction
     {
         public CLetterBoxAction()
@@ -257,7 +257,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class C3DAction : CAction
     {
         public C3DAction()
@@ -308,7 +308,7 @@ namespace ElmeVex.Actions
         }
     }
 #endif
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class C3DSwapLRAction : CAction
     {
         public C3DSwapLRAction()
@@ -358,7 +358,7 @@ namespace ElmeVex.Actions
         }
     }
 #endif
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CParallaxPlusAction : CAction
     {
         public CParallaxPlusAction()
@@ -398,7 +398,7 @@ namespace ElmeVex.Actions
         }
     }
 #endif
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CParallaxMinusAction : CAction
     {
         public CParallaxMinusAction()
@@ -434,7 +434,7 @@ namespace ElmeVex.Actions
         }
     }
 #endif
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CHistoryLastChannelAction : CAction
     {
         public CHistoryLastChannelAction()
@@ -464,7 +464,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CHistoryBackAction : CAction
     {
         public CHistoryBackAction()
@@ -493,7 +493,7 @@ namespace ElmeVex.Actions
     }
 #endif
 
-#if DUPLICATE // built from 015_ElmeVex/src/Actions/Actions.cs
+#if DUPLICATE // built from src/ElmeVex/Actions/Actions.cs
     class CHistoryForwardAction : CAction
     {
         public CHistoryForwardAction()
