@@ -66,7 +66,7 @@ namespace ElmeVex.Tests
 			string here = Path.GetDirectoryName(typeof(SchedulerServiceTests).Assembly.Location);
 			string exe = Path.Combine(here, "NetSchedulerService.exe");
 			if (!File.Exists(exe))
-				exe = Path.Combine(here, "..", "..", "017_NetSchedulerService", "bin", "NetSchedulerService.exe");
+				exe = Path.Combine(here, "..", "..", "NetSchedulerService", "bin", "NetSchedulerService.exe");
 			ProcessStartInfo si = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\" --console");
 			si.UseShellExecute = false;
 			si.RedirectStandardInput = true;
