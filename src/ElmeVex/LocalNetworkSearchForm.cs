@@ -1,208 +1,119 @@
-/*
- * Runs a network scan for SMB, DLNA and SAT>IP resources and shows its progress and results in a
- * grouped list, from which the user picks one to add. The scanner raises progress and resource
- * events, which are re-posted to the UI thread. A 250 ms timer also polls Progress, ItemsVersion
- * and IsRunning, so the view keeps up and notices when the scan ends. _lastItemsVersion and
- * _wasRunning are shared by the event handlers, the timer and StartSearch, which resets them
- * before each scan. A click or Enter on a row routes by kind: DLNA and SAT>IP open the provider
- * dialog at once, while SMB goes through credentials, a share listing limited to 15 seconds and a
- * share picker.
- */
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text;
+using System.ComponentModel;
+using System.Drawing;
 using System.Threading.Tasks;
-using System.Data;
 using System.Windows.Forms;
-
-using VOD.VodSources.VodSources.VodSMB;
+using static CPC.Loc;
+using ElmeVex;
+using ElmeVex.CD.UICWrapper;
+using ElmeVex.PEWrapper;
+using IxroTor;
+using UIC.DialogPanels.Scanner;
 using VOD.NetworkSearch;
+using CPC.PEWrapper;
+using VOD.VodSources.VodSources.VodSMB;
 
 namespace ElmeVex
 {
-    public partial class LocalNetworkSearchForm : IxroTor.NotMainBaseForm
+    /// <summary>
+    /// Window that runs a NetworkResourcesScanner, polls its progress and results on a timer, and
+    /// turns a picked entry into a DLNA, SAT&gt;IP or SMB content source.
+    /// </summary>
+    public class LocalNetworkSearchForm : NotMainBaseForm
     {
-        /// <summary>
-        /// Owned by this form: created in the constructor, then unsubscribed and disposed when the
-        /// form closes.
-        /// </summary>
         private readonly NetworkResourcesScanner _scanner;
-
-        /// <summary>
-        /// Created once and reused; RefreshResults puts each new row into one of these by Kind, and
-        /// a row of any other kind gets no group.
-        /// </summary>
+        private int _lastItemsVersion = -1;
         private ListViewGroup _smbGroup;
         private ListViewGroup _dlnaGroup;
         private ListViewGroup _satIpGroup;
-
-        /// <summary>
-        /// Version of the scanner item list last drawn; -1 makes the next tick refresh whenever the
-        /// scanner reports any other version.
-        /// </summary>
-        private int _lastItemsVersion = -1;
-
-        /// <summary>
-        /// Set by StartSearch and cleared by the timer once IsRunning turns false, so the
-        /// end-of-scan handling in UpdateTimer_Tick runs once per scan.
-        /// </summary>
         private bool _wasRunning;
+        private bool _openingSmb;
+
+        private GroupBox ProgressGroupBox;
+        private Label DlnaCaptionLabel;
+        private ProgressBar DlnaProgressBar;
+        private Label DlnaStatusLabel;
+        private Label SmbCaptionLabel;
+        private ProgressBar SmbProgressBar;
+        private Label SmbStatusLabel;
+        private Label ElapsedCaptionLabel;
+        private Label ElapsedValueLabel;
+        private Label LeftCaptionLabel;
+        private Label LeftValueLabel;
+        private GroupBox ResultsGroupBox;
+        private ListView ResultsListView;
+        private ColumnHeader ResourceColumnHeader;
+        private ColumnHeader AddressColumnHeader;
+        private ColumnHeader DetailsColumnHeader;
+        private Button SearchButton;
+        private Button StopButton;
+        private Button CloseButton;
+        private System.Windows.Forms.Timer UpdateTimer;
+        private IContainer components = null;
 
         public LocalNetworkSearchForm()
         {
-            InitializeComponent();
-            AfterInitializeComponent();
+            this.InitializeComponent();
+            this.AfterInitializeComponent();
 
             _scanner = new NetworkResourcesScanner();
-            _scanner.ProgressChanged += OnScannerProgressChanged;
-            _scanner.ResourcesChanged += OnScannerResourcesChanged;
-
             _smbGroup = new ListViewGroup("SMB", HorizontalAlignment.Left);
             _dlnaGroup = new ListViewGroup("DLNA", HorizontalAlignment.Left);
             _satIpGroup = new ListViewGroup("SAT>IP", HorizontalAlignment.Left);
-
             ResultsListView.Groups.Add(_smbGroup);
             ResultsListView.Groups.Add(_dlnaGroup);
             ResultsListView.Groups.Add(_satIpGroup);
             ResultsListView.ShowGroups = true;
             ResultsListView.ShowItemToolTips = true;
-
-            // Re-fits the Details column on every resize so it keeps filling the remaining width.
-            ResultsListView.Resize += (a, b) => { AdjustColumnWidths(); };
-
+            // Keeps the details column filling the list as it resizes.
+            ResultsListView.Resize += (a, b) => this.AdjustColumnWidths();
             ResultsListView.MouseClick += ResultsListView_MouseClick;
             ResultsListView.KeyDown += ResultsListView_KeyDown;
 
-            // Designer texts are replaced here; the Search button text is set by
-            // UpdateSearchButton, which picks Stop or Update from the scanner state.
-            Text = CPC.Loc.g.GetString("NetworkSearch_Title");
-            ResourceColumnHeader.Text = CPC.Loc.g.GetString("Source");
-            AddressColumnHeader.Text = CPC.Loc.g.GetString("Host");
-            DetailsColumnHeader.Text = CPC.Loc.g.GetString("Information");
-            ElapsedCaptionLabel.Text = CPC.Loc.g.GetString("Scanner_Elapsed");
-            LeftCaptionLabel.Text = CPC.Loc.g.GetString("Scanner_Left");
-            UpdateSearchButton();
+            Text = g.GetString("NetworkSearch_Title");
+            ResourceColumnHeader.Text = g.GetString("Source");
+            AddressColumnHeader.Text = g.GetString("Host");
+            DetailsColumnHeader.Text = g.GetString("Information");
+            ElapsedCaptionLabel.Text = g.GetString("Scanner_Elapsed");
+            LeftCaptionLabel.Text = g.GetString("Scanner_Left");
+
+            SearchButton.Enabled = true;
+            StopButton.Enabled = false;
+        }
+
+        private void LocalNetworkSearchForm_Load(object sender, EventArgs e)
+        {
+            this.AdjustColumnWidths();
         }
 
         /// <summary>
-        /// First fit of the Details column once the form is loaded; later fits come from the list's
-        /// Resize handler.
+        /// The search starts once the window is visible, so progress is drawn from the first tick.
         /// </summary>
-        private void NetworkResourcesForm_Load(object sender, EventArgs e)
+        private void LocalNetworkSearchForm_Shown(object sender, EventArgs e)
         {
-            AdjustColumnWidths();
+            this.StartSearch();
         }
 
-        /// <summary>
-        /// The scan starts on Shown, after the form is on screen, so its first progress and results
-        /// appear in a visible window.
-        /// </summary>
-        private void NetworkResourcesForm_Shown(object sender, EventArgs e)
+        private void LocalNetworkSearchForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            StartSearch();
-        }
-
-        /// <summary>
-        /// Handlers are unhooked before the scanner is disposed so no further event reaches this
-        /// closed form, and the timer is stopped so its Tick cannot read the disposed scanner.
-        /// </summary>
-        private void NetworkResourcesForm_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            _scanner.ProgressChanged -= OnScannerProgressChanged;
-            _scanner.ResourcesChanged -= OnScannerResourcesChanged;
+            // The timer is stopped first so that no later Tick reads the scanner after it is
+            // disposed.
             UpdateTimer.Stop();
             _scanner.Dispose();
         }
 
-        private void OnScannerProgressChanged(object sender, NetworkResourcesProgressEventArgs e)
-        {
-            // Events that arrive after disposal are dropped.
-            if (IsDisposed || Disposing)
-                return;
-            // Off the UI thread the handler re-posts itself and returns; the empty catch swallows
-            // the exception BeginInvoke throws if the window handle goes away between the check
-            // and the call.
-            if (InvokeRequired)
-            {
-                try
-                {
-                    BeginInvoke(new Action<object, NetworkResourcesProgressEventArgs>(OnScannerProgressChanged), sender, e);
-                }
-                catch
-                {
-                }
-                return;
-            }
-
-            ApplyProgress(e);
-            UpdateSearchButton();
-        }
-
-        private void OnScannerResourcesChanged(object sender, NetworkResourcesChangedEventArgs e)
-        {
-            if (IsDisposed || Disposing)
-                return;
-            if (InvokeRequired)
-            {
-                try
-                {
-                    BeginInvoke(new Action<object, NetworkResourcesChangedEventArgs>(OnScannerResourcesChanged), sender, e);
-                }
-                catch
-                {
-                }
-                return;
-            }
-
-            // Recording the version here keeps the next timer tick from rebuilding the same list
-            // again.
-            _lastItemsVersion = e.ItemsVersion;
-            RefreshResults();
-        }
-
-        /// <summary>
-        /// After a Stop, Start clicks are ignored until this moment, 700 ms later. _stopRequested
-        /// keeps the button disabled until the scanner reports that it is no longer running.
-        /// </summary>
-        private DateTime _stopCooldownUntilUtc = DateTime.MinValue;
-        private bool _stopRequested;
-
         private void SearchButton_Click(object sender, EventArgs e)
         {
-            // While running, the button acts as Stop: a Stop at time T sets the limit to T+700 ms,
-            // so a click at T+500 ms returns early and one at T+800 ms calls StartSearch.
-            if (_scanner.IsRunning)
-            {
-                _stopRequested = true;
-                _stopCooldownUntilUtc = DateTime.UtcNow.AddMilliseconds(700);
-                _scanner.Stop();
-                UpdateSearchButton();
-            }
-            else
-            {
-                if (DateTime.UtcNow < _stopCooldownUntilUtc)
-                    return;
-                StartSearch();
-            }
+            this.StartSearch();
         }
 
-        /// <summary>
-        /// Derives the button state from IsRunning and _stopRequested. Running without a stop
-        /// request shows Stop, enabled; running after a stop request shows Stop, disabled; not
-        /// running shows Update, enabled, and clears _stopRequested.
-        /// </summary>
-        private void UpdateSearchButton()
+        private void StopButton_Click(object sender, EventArgs e)
         {
-            if (IsDisposed || Disposing)
-                return;
-            bool scannerRunning = _scanner.IsRunning;
-
-            if (!scannerRunning)
-                _stopRequested = false;
-
-            SearchButton.Text = CPC.Loc.g.GetString(scannerRunning ? "Stop" : "Update");
-            SearchButton.Enabled = !scannerRunning || !_stopRequested;
+            // Only Stop is disabled here. Search is enabled again by the tick once the scanner
+            // reports it is no longer running.
+            _scanner.Stop();
+            StopButton.Enabled = false;
         }
 
         private void CloseButton_Click(object sender, EventArgs e)
@@ -210,13 +121,6 @@ namespace ElmeVex
             Close();
         }
 
-        private bool _openingSmb;
-
-        /// <summary>
-        /// async void because it is an event handler; _openingSmb blocks re-entry while the SMB
-        /// dialogs and the share query are awaited, since the UI thread keeps handling clicks
-        /// during the await.
-        /// </summary>
         private async void ResultsListView_MouseClick(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Left || _openingSmb)
@@ -225,27 +129,32 @@ namespace ElmeVex
             ListViewItem listItem = ResultsListView.GetItemAt(e.X, e.Y);
             if (listItem == null)
                 return;
+
             NetworkResourceItem item = listItem.Tag as NetworkResourceItem;
             if (item == null)
                 return;
-            // DLNA and SAT>IP rows are added without any prompt and the form closes; kinds other
-            // than SMB are ignored.
+
             if (item.Kind == NetworkResourceKind.Dlna)
             {
-                AddDlnaServer(item);
+                this.AddDlnaServer(item);
                 return;
             }
+
             if (item.Kind == NetworkResourceKind.SatIp)
             {
-                AddSatIpServer(item);
+                this.AddSatIpServer(item);
                 return;
             }
+
             if (item.Kind != NetworkResourceKind.Smb)
                 return;
+
+            // Blocks a second click or Return from starting another SMB flow while this one awaits
+            // its dialogs and query.
             _openingSmb = true;
             try
             {
-                await OpenSmbServerAsync(item);
+                await this.OpenSmbServerAsync(item);
             }
             finally
             {
@@ -253,66 +162,59 @@ namespace ElmeVex
             }
         }
 
-        /// <summary>
-        /// Enter on the first selected row follows the same routing as a left click. e.Handled is
-        /// set only for rows it acts on, and the same _openingSmb guard prevents a second SMB flow.
-        /// </summary>
         private async void ResultsListView_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return && !_openingSmb && ResultsListView.SelectedItems.Count > 0)
+            // Return acts on the first selected item only.
+            if (e.KeyCode != Keys.Return || _openingSmb || ResultsListView.SelectedItems.Count == 0)
+                return;
+
+            NetworkResourceItem item = ResultsListView.SelectedItems[0].Tag as NetworkResourceItem;
+            if (item == null)
+                return;
+
+            if (item.Kind == NetworkResourceKind.Dlna)
             {
-                NetworkResourceItem item = ResultsListView.SelectedItems[0].Tag as NetworkResourceItem;
-                if (item == null)
-                    return;
-                if (item.Kind == NetworkResourceKind.Dlna)
-                {
-                    e.Handled = true;
-                    AddDlnaServer(item);
-                    return;
-                }
-                if (item.Kind == NetworkResourceKind.SatIp)
-                {
-                    e.Handled = true;
-                    AddSatIpServer(item);
-                    return;
-                }
-                if (item.Kind != NetworkResourceKind.Smb)
-                    return;
                 e.Handled = true;
-                _openingSmb = true;
-                try
-                {
-                    await OpenSmbServerAsync(item);
-                }
-                finally
-                {
-                    _openingSmb = false;
-                }
+                this.AddDlnaServer(item);
+                return;
+            }
+
+            if (item.Kind == NetworkResourceKind.SatIp)
+            {
+                e.Handled = true;
+                this.AddSatIpServer(item);
+                return;
+            }
+
+            if (item.Kind != NetworkResourceKind.Smb)
+                return;
+
+            e.Handled = true;
+            // Same re-entry guard as the mouse handler.
+            _openingSmb = true;
+            try
+            {
+                await this.OpenSmbServerAsync(item);
+            }
+            finally
+            {
+                _openingSmb = false;
             }
         }
 
-        /// <summary>
-        /// Uses the address when the caption is blank, passes SatIpCap and SatIpM3u through
-        /// unchanged, then closes this form.
-        /// </summary>
         private void AddSatIpServer(NetworkResourceItem item)
         {
-            string caption = string.IsNullOrWhiteSpace(item.Caption) ? item.Address : item.Caption;
-            NetworkProviderDialog.ShowSatIp(item.Address, caption, item.SatIpCap, item.SatIpM3u, new ElmeVex.PEWrapper.DialogOwner(this));
-            Close();
+            // Falls back to the address when the caption is blank or whitespace.
+            string title = string.IsNullOrWhiteSpace(item.Caption) ? item.Address : item.Caption;
+            NetworkProviderDialog.ShowSatIp(item.Address, title, item.SatIpCap, item.SatIpM3u, new DialogOwner(this));
         }
 
         private void AddDlnaServer(NetworkResourceItem item)
         {
-            string caption = string.IsNullOrWhiteSpace(item.Caption) ? item.Address : item.Caption;
-            NetworkProviderDialog.ShowDlna(item.Address, item.ControlUrl, caption, new ElmeVex.PEWrapper.DialogOwner(this));
-            Close();
+            string title = string.IsNullOrWhiteSpace(item.Caption) ? item.Address : item.Caption;
+            NetworkProviderDialog.ShowDlna(item.Address, item.ControlUrl, title, new DialogOwner(this));
         }
 
-        /// <summary>
-        /// Runs the SMB add flow: credentials, share listing, share picker, then provider creation.
-        /// Login and password start empty and are set only by the OnOk callback.
-        /// </summary>
         private async Task OpenSmbServerAsync(NetworkResourceItem item)
         {
             string server = GetSmbServer(item);
@@ -321,46 +223,47 @@ namespace ElmeVex
 
             string login = string.Empty;
             string password = string.Empty;
-            UIC.DialogPanels.Scanner.SmbCredentialsDlgPanel.Params credentialsParams = new UIC.DialogPanels.Scanner.SmbCredentialsDlgPanel.Params()
+
+            SmbCredentialsDlgPanel.Params credentialsParams = new SmbCredentialsDlgPanel.Params
             {
                 Server = server,
                 Login = string.Empty,
                 Password = string.Empty,
-                OnOk = (setLogin, setPassword) =>
+                OnOk = (valueLogin, valuePassword) =>
                 {
-                    login = setLogin;
-                    password = setPassword;
-                }
+                    login = valueLogin;
+                    password = valuePassword;
+                },
             };
-            UIC.DialogPanels.DlgPanelInitParams credentialsImps = new UIC.DialogPanels.DlgPanelInitParams();
-            credentialsImps.ObjectParam = credentialsParams;
-            // Any result other than OK ends the flow with nothing added.
-            if (ElmeVex.CD.UICWrapper.UicDialogsManager._m.ShowDialog(UIC.LeftSide.ELeftSideMode.ScannerSmbCredentials, UIC.RightSide.ERightSideMode.Dialog, credentialsImps) != System.Windows.Forms.DialogResult.OK)
+
+            // The login and password stay empty unless the panel calls OnOk.
+            if (UicDialogsManager._m.ShowDialog(
+                UIC.LeftSide.ELeftSideMode.SmbCredentials,
+                UIC.RightSide.ERightSideMode.Empty,
+                new UIC.DialogPanels.DlgPanelInitParams { ObjectParam = credentialsParams }) != DialogResult.OK)
+            {
                 return;
+            }
 
             string status = null;
-            // The previous cursor is restored in finally, even when the query throws.
-            Cursor previousCursor = this.Cursor;
-            this.Cursor = Cursors.WaitCursor;
+            Cursor previousCursor = Cursor;
+            Cursor = Cursors.WaitCursor;
             List<SmbDiscoveredShare> shares;
             try
             {
-                // ListShares blocks and reports through the ref status, so it runs on a pool
-                // thread. The lambda captures the local status, and the later assignments and
-                // reads use that same variable.
+                // The query runs off the UI thread. A timeout only stops the waiting; the query
+                // task keeps running in the background.
                 Task<List<SmbDiscoveredShare>> queryTask = Task.Run(() => SmbDiscovery.ListShares(server, login, password, ref status));
-                // Waits at most 15 seconds. On timeout the query task is left running and its
-                // result is ignored, and the picker opens with an empty list and a timeout status.
                 Task completed = await Task.WhenAny(queryTask, Task.Delay(TimeSpan.FromSeconds(15)));
+                // If the 15-second delay wins, the share list is left empty and the status is
+                // replaced with the timeout text.
                 if (!ReferenceEquals(completed, queryTask))
                 {
                     shares = null;
-                    status = CPC.Loc.g.GetString("NetworkSearch_Smb_ShareQueryTimeout");
+                    status = g.GetString("NetworkSearch_Smb_ShareQueryTimeout");
                 }
                 else
                 {
-                    // Awaiting the finished task returns its list or rethrows its exception into
-                    // the catch below, whose message becomes the status.
                     shares = await queryTask;
                 }
             }
@@ -371,62 +274,64 @@ namespace ElmeVex
             }
             finally
             {
-                this.Cursor = previousCursor;
+                Cursor = previousCursor;
             }
-            // The form may have closed during the await; stop here rather than open dialogs for a
-            // disposed owner.
+
+            // The form may be closed while the query is awaited, so no further dialog is shown for
+            // a disposed owner.
             if (IsDisposed || Disposing)
+            {
                 return;
-            // A null list from a timeout, an exception or ListShares itself becomes empty, so the
-            // picker always receives a list.
+            }
+
+            // With no shares (timeout or error), the shares dialog still opens so it can show the
+            // status text.
             if (shares == null)
                 shares = new List<SmbDiscoveredShare>();
 
             IList<SmbDiscoveredShare> selectedShares = null;
-            UIC.DialogPanels.Scanner.SmbSharesDlgPanel.Params sharesParams = new UIC.DialogPanels.Scanner.SmbSharesDlgPanel.Params()
+            SmbSharesDlgPanel.Params sharesParams = new SmbSharesDlgPanel.Params
             {
                 Server = server,
                 Login = login,
                 Password = password,
                 Status = status,
                 Shares = shares,
-                OnAdd = (selectedShares1) =>
-                {
-                    selectedShares = selectedShares1;
-                }
+                OnAdd = (value) => selectedShares = value,
             };
-            UIC.DialogPanels.DlgPanelInitParams sharesImps = new UIC.DialogPanels.DlgPanelInitParams();
-            sharesImps.ObjectParam = sharesParams;
-            // OK without an OnAdd call leaves selectedShares null and is treated like cancel.
-            if (ElmeVex.CD.UICWrapper.UicDialogsManager._m.ShowDialog(UIC.LeftSide.ELeftSideMode.ScannerSmbShares, UIC.RightSide.ERightSideMode.Dialog, sharesImps) != System.Windows.Forms.DialogResult.OK || selectedShares == null)
-                return;
 
-            List<VOD.VodSources.VodSources.VodSMB.VodSmbProviderType> addedProviders = new List<VOD.VodSources.VodSources.VodSMB.VodSmbProviderType>();
-            foreach (SmbDiscoveredShare share in selectedShares)
+            // The result must be OK and OnAdd must have been called; otherwise nothing is added.
+            if (UicDialogsManager._m.ShowDialog(
+                UIC.LeftSide.ELeftSideMode.SmbShares,
+                UIC.RightSide.ERightSideMode.Empty,
+                new UIC.DialogPanels.DlgPanelInitParams { ObjectParam = sharesParams }) != DialogResult.OK || selectedShares == null)
             {
-                // Each share is captioned as share and server, for example "Movies (nas1)" for
-                // share Movies on server nas1; a null result from AddShareProvider is skipped.
-                string caption = share.Name + " (" + server + ")";
-                VOD.VodSources.VodSources.VodSMB.VodSmbProviderType providerType = SmbProviderCreator.AddShareProvider(server, share.Name, login, password, caption);
-                if (providerType != null)
-                    addedProviders.Add(providerType);
+                return;
             }
 
-            // One provider opens its own dialog; several only report the count; none shows a
-            // warning and leaves this form open.
+            List<VodSmbProviderType> addedProviders = new List<VodSmbProviderType>();
+            foreach (SmbDiscoveredShare share in selectedShares)
+            {
+                // Caption is share name plus server, for example "Movies (NAS)".
+                string providerCaption = share.Name + " (" + server + ")";
+                VodSmbProviderType provider = SmbProviderCreator.AddShareProvider(server, share.Name, login, password, providerCaption);
+                if (provider != null)
+                    addedProviders.Add(provider);
+            }
+
+            // One new provider opens its own dialog, several are reported by count, and none gives
+            // a warning.
             if (addedProviders.Count == 1)
             {
-                NetworkProviderDialog.ShowSmb(addedProviders[0], new ElmeVex.PEWrapper.DialogOwner(this));
-                Close();
+                NetworkProviderDialog.ShowSmb(addedProviders[0], new DialogOwner(this));
             }
             else if (addedProviders.Count > 0)
             {
-                MessageBox.Show(this, string.Format(CPC.Loc.g.GetString("NetworkSearch_SmbAdded"), addedProviders.Count), "SMB", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Close();
+                MessageBox.Show(this, string.Format(g.GetString("NetworkSearch_SmbAdded"), addedProviders.Count), "SMB", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
-                MessageBox.Show(this, CPC.Loc.g.GetString("NetworkSearch_SmbAddFailed"), "SMB", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, g.GetString("NetworkSearch_SmbAddFailed"), "SMB", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -434,102 +339,85 @@ namespace ElmeVex
         {
             if (!string.IsNullOrWhiteSpace(item.HostName))
                 return item.HostName.Trim();
+
             if (!string.IsNullOrEmpty(item.Key) && item.Key.StartsWith("smb:", StringComparison.OrdinalIgnoreCase))
                 return item.Key.Substring("smb:".Length);
+
             string address = item.Address ?? string.Empty;
             int colonIndex = address.IndexOf(':');
             return colonIndex > 0 ? address.Substring(0, colonIndex) : address;
         }
 
-        /// <summary>
-        /// Does nothing while a scan runs. Resets the drawn version and the stop flag and marks the
-        /// scan as started for the timer. It then draws the current progress and items at once
-        /// rather than waiting for the first tick.
-        /// </summary>
         private void StartSearch()
         {
             if (_scanner.IsRunning)
                 return;
 
+            // -1 makes the next tick redraw the list whatever version the scanner reports, unless
+            // that version is itself -1.
             _lastItemsVersion = -1;
+            // Set before Start so the tick still sees the change to stopped, even if the scan ends
+            // before the first tick.
             _wasRunning = true;
-            _stopRequested = false;
             _scanner.Start();
             UpdateTimer.Enabled = true;
-            UpdateSearchButton();
-            ApplyProgress(_scanner.Progress);
-            RefreshResults();
+            SearchButton.Enabled = false;
+            StopButton.Enabled = true;
+            this.ApplyProgress(_scanner.Progress);
+            this.RefreshResults();
         }
 
         private void UpdateTimer_Tick(object sender, EventArgs e)
         {
-            // Progress is reapplied on every tick, but the list is rebuilt only when ItemsVersion
-            // changes: with 3 drawn and 4 reported, it rebuilds once and records 4.
-            ApplyProgress(_scanner.Progress);
+            this.ApplyProgress(_scanner.Progress);
 
             int itemsVersion = _scanner.ItemsVersion;
             if (itemsVersion != _lastItemsVersion)
             {
                 _lastItemsVersion = itemsVersion;
-                RefreshResults();
+                this.RefreshResults();
             }
 
-            // Runs once after a started scan is seen to stop: it stops polling, resets the button
-            // and draws the final state.
+            // Runs once per scan, when the scanner stops. A final progress and list update catches
+            // changes made after the last tick.
             if (_wasRunning && !_scanner.IsRunning)
             {
                 _wasRunning = false;
                 UpdateTimer.Enabled = false;
-                UpdateSearchButton();
-                ApplyProgress(_scanner.Progress);
-                RefreshResults();
-                // On error, the window title is replaced by the failure text followed by the error
-                // message.
-                if (_scanner.LastError != null)
-                {
-                    Text = CPC.Loc.g.GetString("NetworkSearch_Failed") + " " + _scanner.LastError.Message;
-                }
-                else if (!_stopRequested)
-                {
-                    DlnaProgressBar.Value = DlnaProgressBar.Maximum;
-                    SmbProgressBar.Value = SmbProgressBar.Maximum;
-                }
-                _stopRequested = false;
+                SearchButton.Enabled = true;
+                StopButton.Enabled = false;
+                this.ApplyProgress(_scanner.Progress);
+                this.RefreshResults();
+                Exception lastError = _scanner.LastError;
+                if (lastError != null)
+                    Text = g.GetString("NetworkSearch_Failed") + " " + lastError.Message;
             }
         }
 
-        /// <summary>
-        /// Null progress is ignored. Fractions go through ToPercent to fit the bars' default 0-100
-        /// range, and times go through FormatTime.
-        /// </summary>
         private void ApplyProgress(NetworkResourcesProgressEventArgs progress)
         {
             if (progress == null)
                 return;
 
-            DlnaProgressBar.Value = ToPercent(progress.DlnaFraction);
-            SmbProgressBar.Value = ToPercent(progress.SmbFraction);
+            DlnaProgressBar.Value = this.ToPercent(progress.DlnaFraction);
+            SmbProgressBar.Value = this.ToPercent(progress.SmbFraction);
             DlnaStatusLabel.Text = progress.DlnaStatus;
             SmbStatusLabel.Text = progress.SmbStatus;
-            ElapsedValueLabel.Text = FormatTime(progress.Elapsed);
-            LeftValueLabel.Text = FormatTime(progress.EstimatedLeft);
+            ElapsedValueLabel.Text = this.FormatTime(progress.Elapsed);
+            LeftValueLabel.Text = this.FormatTime(progress.EstimatedLeft);
         }
 
-        /// <summary>
-        /// Rebuilds the whole list from the scanner's current Items between BeginUpdate and
-        /// EndUpdate, so the selection is not kept across refreshes; null fields show as empty
-        /// text.
-        /// </summary>
         private void RefreshResults()
         {
             IReadOnlyList<NetworkResourceItem> items = _scanner.Items;
             int smbCount = 0;
             int dlnaCount = 0;
             int satIpCount = 0;
-
             ResultsListView.BeginUpdate();
             try
             {
+                // The whole list is rebuilt on every version change. An item of any other kind is
+                // still added, but without a group.
                 ResultsListView.Items.Clear();
                 foreach (NetworkResourceItem item in items)
                 {
@@ -538,21 +426,23 @@ namespace ElmeVex
                     listItem.SubItems.Add(item.Details ?? string.Empty);
                     listItem.ToolTipText = BuildToolTip(item);
                     listItem.Tag = item;
-                    if (item.Kind == NetworkResourceKind.Smb)
+
+                    switch (item.Kind)
                     {
-                        listItem.Group = _smbGroup;
-                        smbCount++;
+                        case NetworkResourceKind.Smb:
+                            listItem.Group = _smbGroup;
+                            smbCount++;
+                            break;
+                        case NetworkResourceKind.Dlna:
+                            listItem.Group = _dlnaGroup;
+                            dlnaCount++;
+                            break;
+                        case NetworkResourceKind.SatIp:
+                            listItem.Group = _satIpGroup;
+                            satIpCount++;
+                            break;
                     }
-                    else if (item.Kind == NetworkResourceKind.Dlna)
-                    {
-                        listItem.Group = _dlnaGroup;
-                        dlnaCount++;
-                    }
-                    else if (item.Kind == NetworkResourceKind.SatIp)
-                    {
-                        listItem.Group = _satIpGroup;
-                        satIpCount++;
-                    }
+
                     ResultsListView.Items.Add(listItem);
                 }
             }
@@ -563,8 +453,8 @@ namespace ElmeVex
         }
 
         /// <summary>
-        /// Tooltip lines come from Details split on '|', trimmed, with blanks and repeats dropped:
-        /// "A | B|A|" gives A and B on two lines.
+        /// Details are split on '|', trimmed, and empty parts and repeats are dropped; the rest go
+        /// one per line. For example "a | b|a" gives "a" and "b" on two lines.
         /// </summary>
         private static string BuildToolTip(NetworkResourceItem item)
         {
@@ -578,57 +468,304 @@ namespace ElmeVex
             if (string.IsNullOrWhiteSpace(value))
                 return;
 
-            foreach (string splittedValue in value.Split(new char[] { '|' }))
+            foreach (string part in value.Split(new[] { '|' }))
             {
-                string part = splittedValue.Trim();
-                if (part.Length == 0 || parts.Contains(part))
+                string trimmed = part.Trim();
+                if (trimmed.Length == 0 || parts.Contains(trimmed))
                     continue;
-                parts.Add(part);
+
+                parts.Add(trimmed);
             }
         }
 
-        /// <summary>
-        /// Gives Details the width left after the first two columns, the scrollbar and a 4 pixel
-        /// margin, but at least 80. For example, a client width of 450 with a 17 pixel scrollbar
-        /// leaves 429, and minus 150 and 110 that gives 169. A zero width skips the fit.
-        /// </summary>
         private void AdjustColumnWidths()
         {
-            int width = ResultsListView.ClientSize.Width;
-            if (width <= 0)
+            int clientWidth = ResultsListView.ClientSize.Width;
+            if (clientWidth <= 0)
                 return;
 
-            int totalWidth = width - SystemInformation.VerticalScrollBarWidth - 4;
-            int detailsWidth = totalWidth - ResourceColumnHeader.Width - AddressColumnHeader.Width;
+            // The details column takes the width left after the scrollbar, a 4 px margin and the
+            // other two columns, but never less than 80. For example, a client width of 450 and a
+            // 17 px scrollbar give 429 - 150 - 110 = 169.
+            int availableWidth = clientWidth - SystemInformation.VerticalScrollBarWidth - 4;
+            int detailsWidth = availableWidth - ResourceColumnHeader.Width - AddressColumnHeader.Width;
             if (detailsWidth < 80)
                 detailsWidth = 80;
             DetailsColumnHeader.Width = detailsWidth;
         }
 
         /// <summary>
-        /// Rounds, then clamps to 0-100: 0.456 gives 46, 1.2 gives 100 and -0.1 gives 0.
+        /// Rounds and clamps to 0..100, the range the progress bars accept. For example 0.456 gives
+        /// 46 and 1.2 gives 100.
         /// </summary>
-        private static int ToPercent(double fraction)
+        private int ToPercent(double fraction)
         {
             int value = (int)Math.Round(fraction * 100.0);
-            if (value < 0)
-                return 0;
-            if (value > 100)
-                return 100;
+            if (value < 0) return 0;
+            if (value > 100) return 100;
             return value;
         }
 
         /// <summary>
-        /// Zero or negative shows 00:00. Under an hour it shows mm:ss, so 75 s gives 01:15. From an
-        /// hour up it shows h:mm:ss with unpadded hours, so 3725 s gives 1:02:05.
+        /// Zero or negative gives "00:00". One hour or more gives unpadded hours, for example 3909
+        /// s gives "1:05:09". Less than an hour gives "mm:ss".
         /// </summary>
-        private static string FormatTime(TimeSpan value)
+        private string FormatTime(TimeSpan value)
         {
             if (value <= TimeSpan.Zero)
+            {
                 return "00:00";
+            }
+
             if (value.TotalHours >= 1.0)
+            {
                 return string.Format("{0}:{1:d2}:{2:d2}", (int)value.TotalHours, value.Minutes, value.Seconds);
+            }
+
             return string.Format("{0:d2}:{1:d2}", value.Minutes, value.Seconds);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+            ProgressGroupBox = new GroupBox();
+            DlnaCaptionLabel = new Label();
+            DlnaProgressBar = new ProgressBar();
+            DlnaStatusLabel = new Label();
+            SmbCaptionLabel = new Label();
+            SmbProgressBar = new ProgressBar();
+            SmbStatusLabel = new Label();
+            ElapsedCaptionLabel = new Label();
+            ElapsedValueLabel = new Label();
+            LeftCaptionLabel = new Label();
+            LeftValueLabel = new Label();
+            ResultsGroupBox = new GroupBox();
+            ResultsListView = new ListView();
+            ResourceColumnHeader = new ColumnHeader();
+            AddressColumnHeader = new ColumnHeader();
+            DetailsColumnHeader = new ColumnHeader();
+            SearchButton = new Button();
+            StopButton = new Button();
+            CloseButton = new Button();
+            UpdateTimer = new System.Windows.Forms.Timer(components);
+            ProgressGroupBox.SuspendLayout();
+            ResultsGroupBox.SuspendLayout();
+            SuspendLayout();
+            // 
+            // ProgressGroupBox
+            // 
+            ProgressGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            ProgressGroupBox.Controls.Add(DlnaCaptionLabel);
+            ProgressGroupBox.Controls.Add(DlnaProgressBar);
+            ProgressGroupBox.Controls.Add(DlnaStatusLabel);
+            ProgressGroupBox.Controls.Add(SmbCaptionLabel);
+            ProgressGroupBox.Controls.Add(SmbProgressBar);
+            ProgressGroupBox.Controls.Add(SmbStatusLabel);
+            ProgressGroupBox.Controls.Add(ElapsedCaptionLabel);
+            ProgressGroupBox.Controls.Add(ElapsedValueLabel);
+            ProgressGroupBox.Controls.Add(LeftCaptionLabel);
+            ProgressGroupBox.Controls.Add(LeftValueLabel);
+            ProgressGroupBox.Location = new Point(12, 12);
+            ProgressGroupBox.Name = "ProgressGroupBox";
+            ProgressGroupBox.Size = new Size(280, 296);
+            ProgressGroupBox.TabIndex = 0;
+            ProgressGroupBox.TabStop = false;
+            // 
+            // DlnaCaptionLabel
+            // 
+            DlnaCaptionLabel.AutoSize = true;
+            DlnaCaptionLabel.Location = new Point(6, 25);
+            DlnaCaptionLabel.Name = "DlnaCaptionLabel";
+            DlnaCaptionLabel.Size = new Size(119, 20);
+            DlnaCaptionLabel.TabIndex = 3;
+            DlnaCaptionLabel.Text = "DLNA / SAT>IP";
+            // 
+            // DlnaProgressBar
+            // 
+            DlnaProgressBar.Location = new Point(6, 43);
+            DlnaProgressBar.Name = "DlnaProgressBar";
+            DlnaProgressBar.Size = new Size(256, 12);
+            DlnaProgressBar.TabIndex = 4;
+            // 
+            // DlnaStatusLabel
+            // 
+            DlnaStatusLabel.Location = new Point(6, 59);
+            DlnaStatusLabel.Name = "DlnaStatusLabel";
+            DlnaStatusLabel.Size = new Size(256, 30);
+            DlnaStatusLabel.TabIndex = 5;
+            DlnaStatusLabel.Text = "Waiting";
+            // 
+            // SmbCaptionLabel
+            // 
+            SmbCaptionLabel.AutoSize = true;
+            SmbCaptionLabel.Location = new Point(6, 101);
+            SmbCaptionLabel.Name = "SmbCaptionLabel";
+            SmbCaptionLabel.Size = new Size(44, 20);
+            SmbCaptionLabel.TabIndex = 6;
+            SmbCaptionLabel.Text = "SMB";
+            // 
+            // SmbProgressBar
+            // 
+            SmbProgressBar.Location = new Point(6, 119);
+            SmbProgressBar.Name = "SmbProgressBar";
+            SmbProgressBar.Size = new Size(256, 12);
+            SmbProgressBar.TabIndex = 7;
+            // 
+            // SmbStatusLabel
+            // 
+            SmbStatusLabel.Location = new Point(6, 135);
+            SmbStatusLabel.Name = "SmbStatusLabel";
+            SmbStatusLabel.Size = new Size(256, 42);
+            SmbStatusLabel.TabIndex = 8;
+            SmbStatusLabel.Text = "Waiting";
+            // 
+            // ElapsedCaptionLabel
+            // 
+            ElapsedCaptionLabel.Location = new Point(6, 195);
+            ElapsedCaptionLabel.Name = "ElapsedCaptionLabel";
+            ElapsedCaptionLabel.Size = new Size(90, 13);
+            ElapsedCaptionLabel.TabIndex = 9;
+            ElapsedCaptionLabel.Text = "Elapsed time :";
+            ElapsedCaptionLabel.TextAlign = ContentAlignment.MiddleRight;
+            // 
+            // ElapsedValueLabel
+            // 
+            ElapsedValueLabel.AutoSize = true;
+            ElapsedValueLabel.Location = new Point(102, 195);
+            ElapsedValueLabel.Name = "ElapsedValueLabel";
+            ElapsedValueLabel.Size = new Size(49, 20);
+            ElapsedValueLabel.TabIndex = 10;
+            ElapsedValueLabel.Text = "00:00";
+            // 
+            // LeftCaptionLabel
+            // 
+            LeftCaptionLabel.Location = new Point(6, 217);
+            LeftCaptionLabel.Name = "LeftCaptionLabel";
+            LeftCaptionLabel.Size = new Size(90, 13);
+            LeftCaptionLabel.TabIndex = 11;
+            LeftCaptionLabel.Text = "Time left :";
+            LeftCaptionLabel.TextAlign = ContentAlignment.MiddleRight;
+            // 
+            // LeftValueLabel
+            // 
+            LeftValueLabel.AutoSize = true;
+            LeftValueLabel.Location = new Point(102, 217);
+            LeftValueLabel.Name = "LeftValueLabel";
+            LeftValueLabel.Size = new Size(49, 20);
+            LeftValueLabel.TabIndex = 12;
+            LeftValueLabel.Text = "00:00";
+            // 
+            // ResultsGroupBox
+            // 
+            ResultsGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            ResultsGroupBox.Controls.Add(ResultsListView);
+            ResultsGroupBox.Location = new Point(304, 12);
+            ResultsGroupBox.Name = "ResultsGroupBox";
+            ResultsGroupBox.Size = new Size(474, 297);
+            ResultsGroupBox.TabIndex = 1;
+            ResultsGroupBox.TabStop = false;
+            // 
+            // ResultsListView
+            // 
+            ResultsListView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            ResultsListView.BorderStyle = BorderStyle.FixedSingle;
+            ResultsListView.Columns.AddRange(new ColumnHeader[] { ResourceColumnHeader, AddressColumnHeader, DetailsColumnHeader });
+            ResultsListView.FullRowSelect = true;
+            ResultsListView.HeaderStyle = ColumnHeaderStyle.Nonclickable;
+            ResultsListView.HideSelection = false;
+            ResultsListView.Location = new Point(12, 25);
+            ResultsListView.Name = "ResultsListView";
+            ResultsListView.Size = new Size(450, 254);
+            ResultsListView.TabIndex = 1;
+            ResultsListView.UseCompatibleStateImageBehavior = false;
+            ResultsListView.View = View.Details;
+            // 
+            // ResourceColumnHeader
+            // 
+            ResourceColumnHeader.Text = "Resource";
+            ResourceColumnHeader.Width = 150;
+            // 
+            // AddressColumnHeader
+            // 
+            AddressColumnHeader.Text = "Address";
+            AddressColumnHeader.Width = 110;
+            // 
+            // DetailsColumnHeader
+            // 
+            DetailsColumnHeader.Text = "Details";
+            DetailsColumnHeader.Width = 150;
+            // 
+            // SearchButton
+            // 
+            SearchButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            SearchButton.Location = new Point(551, 315);
+            SearchButton.Name = "SearchButton";
+            SearchButton.Size = new Size(87, 26);
+            SearchButton.TabIndex = 2;
+            SearchButton.Text = "Refresh";
+            SearchButton.UseVisualStyleBackColor = true;
+            SearchButton.Click += SearchButton_Click;
+            // 
+            // StopButton
+            // 
+            StopButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            StopButton.Location = new Point(644, 315);
+            StopButton.Name = "StopButton";
+            StopButton.Size = new Size(68, 26);
+            StopButton.TabIndex = 3;
+            StopButton.Text = "Stop";
+            StopButton.UseVisualStyleBackColor = true;
+            StopButton.Click += StopButton_Click;
+            // 
+            // CloseButton
+            // 
+            CloseButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            CloseButton.DialogResult = DialogResult.Cancel;
+            CloseButton.Location = new Point(718, 315);
+            CloseButton.Name = "CloseButton";
+            CloseButton.Size = new Size(60, 26);
+            CloseButton.TabIndex = 4;
+            CloseButton.Text = "Close";
+            CloseButton.UseVisualStyleBackColor = true;
+            CloseButton.Click += CloseButton_Click;
+            // 
+            // UpdateTimer
+            // 
+            UpdateTimer.Interval = 250;
+            UpdateTimer.Tick += UpdateTimer_Tick;
+            // 
+            // LocalNetworkSearchForm
+            // 
+            CancelButton = CloseButton;
+            ClientSize = new Size(790, 349);
+            Controls.Add(CloseButton);
+            Controls.Add(StopButton);
+            Controls.Add(SearchButton);
+            Controls.Add(ResultsGroupBox);
+            Controls.Add(ProgressGroupBox);
+            Margin = new Padding(7, 7, 7, 7);
+            MaximizeBox = false;
+            Name = "LocalNetworkSearchForm";
+            ShowIcon = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "Network resources search";
+            FormClosed += LocalNetworkSearchForm_FormClosed;
+            Load += LocalNetworkSearchForm_Load;
+            Shown += LocalNetworkSearchForm_Shown;
+            ProgressGroupBox.ResumeLayout(false);
+            ProgressGroupBox.PerformLayout();
+            ResultsGroupBox.ResumeLayout(false);
+            ResumeLayout(false);
         }
     }
 }
