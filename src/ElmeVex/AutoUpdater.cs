@@ -24,9 +24,9 @@ namespace ElmeVex
     {
         #region private fields
 
-        private static string _remoteHistoryFilePath = "http://updates.example/history.txt";
-        private static string _remoteFileListFilePath = "http://updates.example/update_files2/filelist.txt";
-        private static string _updatesBaseUrl = "http://updates.example/update_files2/";
+        private static string _remoteHistoryFilePath = "https://updates.example/history.txt";
+        private static string _remoteFileListFilePath = "https://updates.example/update_files2/filelist.txt";
+        private static string _updatesBaseUrl = "https://updates.example/update_files2/";
 
         private ManualResetEvent m_evTermitate = new ManualResetEvent(false);
         private ManualResetEvent m_evDownloaded = new ManualResetEvent(false);
