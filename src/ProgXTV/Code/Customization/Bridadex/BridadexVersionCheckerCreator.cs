@@ -14,9 +14,9 @@ namespace ProgXTV.Code.Customization.Bridadex
 
         string[] g_Domains =
             {
-            "http://stat1.update.example",
-            "http://stat2.update.example",
-            "http://stat3.update.example"
+            "https://stat1.update.example",
+            "https://stat2.update.example",
+            "https://stat3.update.example"
             };
         VersionParams g_LastVersion;
         HistoryBaseDownloaderTask.NewVersionEventHandler _Ev;

@@ -10,9 +10,9 @@ namespace ProgXTV.Code.Customization.Bridadex
     {
         String[] g_Domains =
         {
-            "http://fra-1.stat.example",
-            "http://spb-1.stat.example",
-            "http://bak-1.stat.example",
+            "https://fra-1.stat.example",
+            "https://spb-1.stat.example",
+            "https://bak-1.stat.example",
         };
         String g_OffserUrl = "/config/update.json";
         String g_Url_pastebin = "https://pastebin.com/raw/2vuGuk8B";
