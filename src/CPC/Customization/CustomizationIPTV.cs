@@ -148,12 +148,12 @@ namespace CPC.Customization
         public override String GetDefault_Update_HistoryUrlOrNull()
         {
             //Show: Upgrade from web-site
-            return "http://nova.vendor.example/xtv.nova.txt";
+            return "https://nova.vendor.example/xtv.nova.txt";
         }
         public override String GetDefault_Update_BaseNameOrNull()
         {
             //Show: Upgrade from web-site
-            return "http://nova.vendor.example/apk/progtv.std.{0}.Nova.apk";
+            return "https://nova.vendor.example/apk/progtv.std.{0}.Nova.apk";
         }
         /// <summary>
         /// Cases not listed fall back to the base profile.

@@ -164,12 +164,12 @@ namespace CPC.Customization
 
         public override string GetDefault_Update_HistoryUrlOrNull()
         {
-            return "http://streamone.example/xtv.streamone.txt";
+            return "https://streamone.example/xtv.streamone.txt";
         }
 
         public override string GetDefault_Update_BaseNameOrNull()
         {
-            return "http://streamone.example/apk/progtv.std.{0}.StreamOne.apk";
+            return "https://streamone.example/apk/progtv.std.{0}.StreamOne.apk";
         }
 
         /// <summary>

@@ -159,7 +159,7 @@ namespace UIC.PopupDialogs
 			string text = CPC.Customization.Manager.Current.GetDefault_Update_BaseNameOrNull();
 			if (text == null)
 			{
-				text = "http://files.example/progtv_android/progtv.beta.{0}.apk";
+				text = "https://files.example/progtv_android/progtv.beta.{0}.apk";
 			}
 			vp.InstallerUrl = string.Format(text, vp.LastVersionOnSite);
 			DialogParams dialogParams = new DialogParams(UIC.AppWindows.AppWindowsManager.MainWindow);
