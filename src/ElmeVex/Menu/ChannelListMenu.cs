@@ -126,8 +126,8 @@ namespace ElmeVex.Menu
 			{
 				if( f.ShowDialog( UIApi._m.ActionList_GetDialogParent() ) == DialogResult.OK )
 				{
-					// Only a confirmed dialog imports; the mode updates existing channels only.
-					ImportChannelsParams ip = new ImportChannelsParams( f.m_ChannelList, ChList.EUpdateChannelsMode.OnlyExisting, true );
+					// Only a confirmed dialog imports; the scanned channels are appended to the base.
+					ImportChannelsParams ip = new ImportChannelsParams( f.m_ChannelList, ChList.EUpdateChannelsMode.UCM_APPEND, true );
 					ChList.ChannelList._m.ImportChannels( ip, false );
 				}
 			}
