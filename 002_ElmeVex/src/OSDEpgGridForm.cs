@@ -54,6 +54,7 @@ namespace ElmeVex
             // scale must already be set.
             epgTable.GoTo(System.DateTime.Now, EpgStorage.Instance.CurrentChannelIndex);
 
+            EpgStorage.Instance.DataChangedEvent += new EpgStorage.EpgDataChangedEvent(OSDEpgGridForm_EpgDataChangedEvent);
             RaiseDrawOSD();
 
             refreshTimer.Start();
@@ -132,6 +133,7 @@ namespace ElmeVex
 
         private void OSDEpgGridForm_Closing(object sender, FormClosingEventArgs e)
         {
+            EpgStorage.Instance.DataChangedEvent -= new EpgStorage.EpgDataChangedEvent(OSDEpgGridForm_EpgDataChangedEvent);
             // This pairs with the Enabled = true set in InitData.
             EpgStorage.Instance.Enabled = false;
         }
