@@ -243,6 +243,26 @@ namespace ElmeVex.Tests
 			Assert.False(COSDManager.manager.osdCaption.IsVisible);
 		}
 
+		// old-style keys, opened with nothing selected: Back has no list to leave, so OK still opens the list picked
+		[Fact]
+		public void With_old_style_keys_Back_in_the_OSD_list_of_lists_keeps_OK_opening_the_list_picked()
+		{
+			Click(B);
+			ChannelList._m.m_UiChannelTree = null;
+			bool old = CMyOptions._m.UI.m_bOldStyleOsdChannelListControl;
+			CMyOptions._m.UI.m_bOldStyleOsdChannelListControl = true;
+			try
+			{
+				Run("ChannelList");
+				var osd = (BaseOsdForm)COSDManager.manager.osdChannelList.Form;
+				osd.SendRcKey(CPC.Actions.BaseAction.EOsdKeys.Escape);
+				osd.SendRcKey(CPC.Actions.BaseAction.EOsdKeys.OK);
+				osd.SendRcKey(CPC.Actions.BaseAction.EOsdKeys.OK);
+				Assert.Equal(A.m_ID, Current());
+			}
+			finally { CMyOptions._m.UI.m_bOldStyleOsdChannelListControl = old; }
+		}
+
 		[Fact]
 		public void OSD_windows_open_over_the_video_panel_and_OSD2_windows_in_their_own_strips_inside_it()
 		{

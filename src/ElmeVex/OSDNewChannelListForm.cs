@@ -396,11 +396,11 @@ namespace ElmeVex
     //-----------------------------------------------------------------
     private void ChangeList( int Step )
     {
-      m_Level = ELevel.Folders;
-
       int CurrentCHListID = ChList.ChannelList._m.GetTreesList().IndexOf( m_CurrentTree );
 
       if ( CurrentCHListID < 0 ) return;
+
+      m_Level = ELevel.Folders;
 
       // Count is added before the modulo so a step of -1 wraps instead of going negative. For
       // example, with 3 lists, (0 - 1 + 3) % 3 = 2. This holds only for steps no smaller than
