@@ -24,9 +24,9 @@ namespace ElmeVex
                                         0x95, 0x96, 0x97, 0xa0, 0xa1, 0xa2, 0xa3, 0xa4, 
                                         0xa5, 0xa6, 0xa7, 0xb0, 0xb1, 0xb2, 0xb3 };
 
-        protected static string[] m_contentStrings = {"Undefiniert", "Movie/Drama Allgemein", "Detektiv/Thriller", "Abenteuer/Western/Krieg", //0
-                                             "Science Fiction/Fantasy/Horror", "Komödie", "Soap/Melodram/Folkloristisch", "Romanze", //4
-                                             "Ernst/klassisch/religiöses Drama ", "Drama mit Volksmusik", "News/Wetter", "News Magazin", //8
+        protected static string[] m_contentStrings = {"Movie/Drama Allgemein", "Detektiv/Thriller", "Abenteuer/Western/Krieg", "Science Fiction/Fantasy/Horror", //0
+                                             "Komödie", "Soap/Melodram/Folkloristisch", "Romanze", "Ernst/klassisch/religiöses Drama ", //4
+                                             "Drama mit Volksmusik", "News allgemein", "News/Wetter", "News Magazin", //8
                                              "Dokumentation", "Diskussion/Interviews/Debatte", "Show/Game Show", "Quiz/Wettbewerb", // c
                                              "Varieté", "Talk Show", "Sport allgemein", "Sportveranstaltung", //10
                                              "Sportmagazin", "Fußball", "Tennis", "Team Sports", //14
