@@ -156,12 +156,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.Helpers
 				ExchangeHub.XmlTvSource xmlSource = (ExchangeHub.XmlTvSource)urlPanel.Tag;
 				if (!String.IsNullOrEmpty(strUrl))
 				{
-					xmlSource.Url = strUrl;
-
-					// This comparison runs right after the assignment, so it never finds a
-					// difference and bNeesUpdate stays false.
 					if (xmlSource.Url != strUrl)
 						bNeesUpdate = true;
+					xmlSource.Url = strUrl;
 
 					string alias = urlPanel.GetEpgAliasValueOrNull();
 					// A null alias leaves the existing alias on the source unchanged.
