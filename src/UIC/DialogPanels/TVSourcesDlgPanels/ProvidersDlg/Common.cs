@@ -87,9 +87,8 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
 		protected override bool ApplyProviderParams()
 		{
 			Providers.XtreamCodesProviderType tp = _Provider.GetProviderType() as Providers.XtreamCodesProviderType;
-			// The result is true when either the login or the password is unchanged, not only when
-			// both are.
-			bool b = (tp.m_Login == _Login.GetValueFromUI()) || (tp.m_Password == _Password.GetValueFromUI());
+			// The result is true when the login or the password changed.
+			bool b = (tp.m_Login != _Login.GetValueFromUI()) || (tp.m_Password != _Password.GetValueFromUI());
 
 			// The new values are always stored, whatever the comparison above returned.
 			tp.m_Login = _Login.GetValueFromUI();
