@@ -663,8 +663,9 @@ namespace UIC.Engines
             }
 
             /// <summary>
-            /// The player is detached under the lock, and the slow stop or destroy is queued to the
-            /// UI thread outside it, so the lock is never held during teardown.
+            /// The player is detached under the lock, and the stop or destroy runs on the UI thread
+            /// outside it, so the lock is never held during teardown; a kept player is stopped before
+            /// this returns, so a later Play is not stopped.
             /// </summary>
             private void StopIfNeed(bool force)
             {
@@ -683,7 +684,7 @@ namespace UIC.Engines
                     if (!force && CPC.Engines.Settings.EnginesSettings.bSavePictureFromPreviousChannel)
                     {
                         _Player = old;
-                        CpcApi2.Owner.Threads_AlwaysAsyncUIRun(delegate
+                        CpcApi2.Owner.Threads_UIRun(delegate
                         {
                             if (old != null)
                             {

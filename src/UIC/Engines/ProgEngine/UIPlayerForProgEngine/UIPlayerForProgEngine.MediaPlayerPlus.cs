@@ -241,8 +241,8 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
         }
 
         /// <summary>
-        /// _Player is cleared under the lock. The old player is stopped or destroyed later,
-        /// asynchronously on the UI thread.
+        /// _Player is cleared under the lock. A kept player is stopped on the UI thread before this
+        /// returns, so a later Play is not stopped; an old player is destroyed later, asynchronously.
         /// </summary>
         private void StopIfNeed(bool force)
         {
@@ -259,7 +259,7 @@ namespace UIC.Engines.ProgEngine.UIPlayerForProgEngine
                 if (!force && CPC.Engines.Settings.EnginesSettings.bSavePictureFromPreviousChannel)
                 {
                     _Player = old;
-                    CPC.CpcApi.Owner.Threads_AlwaysAsyncUIRun(()=> 
+                    CPC.CpcApi.Owner.Threads_UIRun(()=> 
                     {
                         if (old != null)
                         {
