@@ -518,11 +518,10 @@ namespace UIC.Actions
         {
             EAction action = EAction.None;
             if (wnd.DispatchKeyEventBack.DispatchKeyEvent_IsAnyPopupDialog(false)) return false;
-            // In VOD playback both left and right map to timeshift-right, whatever the key and the
-            // option.
+            // In VOD playback left and right seek back and forward, whatever the option.
             if (CurrentChannelStore.IsVodPlaybackMode)
             {
-                action = EAction.TimeShiftRight;
+                action = code == MyKeycode.DpadLeft ? EAction.TimeShiftLeft : EAction.TimeShiftRight;
             }
             else
             {
