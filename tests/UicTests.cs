@@ -215,6 +215,8 @@ namespace ElmeVex.Tests
 			{
 				bool set;
 				state.OnSearchOrNull("12", true, out set);
+				// the channel numbered just so is the exact match that Enter opens
+				Assert.Equal("News", state.SearchStrictNode?.Text);
 				Assert.True(lists.SelectList("second.txt"));
 				state.OnSearchOrNull("", true, out set);
 				Assert.Same(second, lists.GetCurrentTree());

@@ -301,6 +301,7 @@ namespace UIC.ChannelList
                 bool wasSetChannel = ((text == null ? "" : text) != (_SearchText == null ? "" : _SearchText));
                 _SearchText = text;
                 _SearchNumber = onlyNum;
+                if (wasSetChannel) _SearchStrictNode = null;
 
                 // An empty text ends a search only while a search is active; it never leaves
                 // all-channels mode.
@@ -331,7 +332,6 @@ namespace UIC.ChannelList
                 if (ChannelList._m == null) return;
                 if (!SetMask(text, onlyNum)) return;
 
-                _SearchStrictNode = null;
                 if (!string.IsNullOrEmpty(text))
                 {
                     _EditModeManager.Enable(false, null);

@@ -393,6 +393,7 @@ namespace UIC.ChannelList
                 bool changed = (string.IsNullOrEmpty(text) ? "" : text) != (string.IsNullOrEmpty(_SearchText) ? "" : _SearchText);
                 _SearchText = text;
                 _SearchNumber = onlyNum;
+                if (changed) _SearchStrictNode = null;
                 if (string.IsNullOrEmpty(text))
                 {
                     if (__RequestMode == ERequestMode.Search)
@@ -439,7 +440,6 @@ namespace UIC.ChannelList
                 if (!SetMask(text, onlyNum))
                     return;
 
-                _SearchStrictNode = null;
                 if (!string.IsNullOrEmpty(text))
                 {
                     _EditModeManager.Enable(false);

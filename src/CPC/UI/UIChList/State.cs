@@ -355,6 +355,7 @@ namespace CPC.UI.UIChList
 			bool bResult = (String.IsNullOrEmpty(text) ? "" : text) != (String.IsNullOrEmpty(_SearchText) ? "" : _SearchText);
 			_SearchText = text;
 			_SearchNumber = onlyNum;
+			if (bResult) _SearchStrictNode = null;
 
 			if (String.IsNullOrEmpty(text))
 			{
@@ -383,8 +384,6 @@ namespace CPC.UI.UIChList
 
 			if (SetMask(text, onlyNum) == false)
 				return;//точно такая же маска
-
-			_SearchStrictNode = null;
          
 			if (!String.IsNullOrEmpty(text))
 			{
