@@ -179,10 +179,9 @@ namespace ElmeVex
                     // is the text the designer resources applied.
                     strl.Add(string.Format("{0}={1}", m_OutEngHesh[it], it.Text));
                     strl2.Add(it.Name + " = " + m_OutEngHesh[it]);
-                    // Items are routed to htf until the help menu is reached, and to htf2 after
-                    // that. The switch happens inside the item loop of the help menu, so it takes
-                    // effect after that menu's first item. htf feeds MainFormMainMenu.cs and htf2
-                    // feeds MainFormContextMenus.cs.
+                    // Items are routed to htf up to and including the help menu, and to htf2
+                    // after it. htf feeds MainFormMainMenu.cs and htf2 feeds
+                    // MainFormContextMenus.cs.
                     if (bFirst)
                     {
                         // Hashtable.Add throws if two items share a Name, so item names must be
@@ -193,9 +192,9 @@ namespace ElmeVex
                     {
                         htf2.Add(it.Name, m_OutEngHesh[it]);
                     }
-                    if (m == m_HelpMenu)
-                        bFirst = false;
                 }
+                if (m == m_HelpMenu)
+                    bFirst = false;
             }
 
             // Equalizer captions are written with keys prefixed "MF_EqPanel_" plus the value that
