@@ -228,9 +228,13 @@ namespace ElmeVex.CD
             try
             {
                 // Control.Scale multiplies the current bounds, so 1.25 turns a 200-pixel-wide
-                // control into 250; factors within 0.0005 of 1 are skipped.
+                // control into 250; factors within 0.0005 of 1 are skipped. Only the rebuilt
+                // elements are scaled: the host panels stay, and scaling them again would grow
+                // their padding on every call.
                 if (Math.Abs(rel - 1.0) > 0.0005)
-                    panel.Scale(new SizeF((float)rel, (float)rel));
+                    foreach (Control host in panel.Controls)
+                        foreach (Control c in host.Controls)
+                            c.Scale(new SizeF((float)rel, (float)rel));
                 if (Math.Abs(fontK - 1.0) > 0.0005)
                     ScaleFonts(panel, (float)fontK);
             }
