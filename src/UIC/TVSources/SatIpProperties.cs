@@ -38,7 +38,10 @@ namespace UIC.TVSources
         {
             SatIpProvider provSat = (imps == null ? null : (SatIpProvider)imps.Provider);
             if (provSat != null)
+            {
                 _ProviderType = (SatIpProviderType)provSat.GetProviderType();
+                _ResultAction = imps.ResultAction;
+            }
 
             // Only the first satellite tuner's type is checked; an empty or missing table list
             // makes the DVB tables get refreshed before the combo boxes read them.
