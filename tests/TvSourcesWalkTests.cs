@@ -392,6 +392,25 @@ namespace ElmeVexTests
 			}
 		}
 
+		// A new IPTV multicast search source (no band yet) opens its page, and Cancel leaves the
+		// source as it was.
+		[Fact]
+		public void The_multicast_search_page_opens_on_a_new_source_and_Cancel_leaves_it_as_it_was()
+		{
+			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
+			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
+			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
+				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
+			var prov = (BlindSearchIPTVProvider)((IptvProviderType)NetProviders.CreateProviderTypeDeviceID(NetProviders.g_BlindSearchIPTV.m_BaseDeviceID)).m_SingleProvider;
+			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new WF.Panel() }, null);
+			var imps = new UIC.DialogPanels.DlgPanelInitParams { Provider = prov };
+			UIC.DialogPanels.BaseDlgPanel page = UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.BlindSearchParams, imps, null,
+				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
+			page.OnCancel();
+			Assert.Empty(prov.Bands);
+		}
+
 		static IEnumerable<WF.Control> Controls(WF.Control c)
 		{
 			foreach (WF.Control x in c.Controls)

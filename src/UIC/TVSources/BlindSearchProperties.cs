@@ -31,9 +31,9 @@ namespace UIC.TVSources
 			: base (cp, imps)
 		{
 			BlindSearchIPTVProvider lProv = (BlindSearchIPTVProvider)_Provider;
-			// Only the first band is shown and edited; the provider must have at least one band at
-			// this point.
-			Band lParam = lProv.Bands[0];
+			// Only the first band is shown and edited; a new source has no band yet, and its fields
+			// show a new band's values, which ApplyProviderParams adds.
+			Band lParam = lProv.Bands.Count > 0 ? lProv.Bands[0] : new Band();
 
 			_MulticastFrom = new TextBoxModel(this, Creator.RootGroup, g.GetString("Scanner_Blind_FromAddr"), lParam.FromMulticast, "Blind_FromAddr");
 			_MulticastTo = new TextBoxModel(this, Creator.RootGroup, g.GetString("Scanner_Blind_ToAddr"), lParam.ToMulticast, "Blind_ToAddr");

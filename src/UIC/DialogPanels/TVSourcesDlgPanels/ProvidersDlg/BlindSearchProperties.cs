@@ -34,9 +34,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
           :base(cp, imps)
         {
             var provider = _Provider as Providers.BlindSearchIPTVProvider;
-            // Assumes the provider already has at least one band; the constructor indexes it
-            // without the empty check that ApplyProviderParams does.
-            Providers.BlindSearchIPTVProvider.Band band = provider.Bands[0];
+            // A new source has no band yet: its fields show a new band's values, which
+            // ApplyProviderParams adds.
+            Providers.BlindSearchIPTVProvider.Band band = provider.Bands.Count > 0 ? provider.Bands[0] : new Providers.BlindSearchIPTVProvider.Band();
 
             _MulticastFrom = new TextBoxModel(this, Creator.RootGroup, Loc.g.GetString("Scanner_Blind_FromAddr"), band.FromMulticast, "Blind_FromAddr", null);
             _MulticastFrom.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);

@@ -27,9 +27,9 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         public BlindSearchProperties(BaseDlgPanel.ContextParams cp, DlgPanelInitParams imps) : base(cp, imps)
         {
             var provider = _Provider as BlindSearchIPTVProvider;
-            // Reads band zero directly, so the provider must already hold at least one band when
-            // the panel opens.
-            var b = provider.Bands[0];
+            // A new source has no band yet: its fields show a new band's values, which
+            // ApplyProviderParams adds.
+            var b = provider.Bands.Count > 0 ? provider.Bands[0] : new BlindSearchIPTVProvider.Band();
             _MulticastFrom = new TextBoxModel(this, Creator.RootGroup, CPC.Loc.g.GetString("Scanner_Blind_FromAddr"), b.FromMulticast, "Blind_FromAddr");
             _MulticastFrom.SetMinWidthID(ESetMinWidthIDParam.TextBoxLongWidth);
 
