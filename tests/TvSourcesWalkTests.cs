@@ -392,8 +392,8 @@ namespace ElmeVexTests
 			}
 		}
 
-		// A new IPTV multicast search source (no band yet) opens its page, and Cancel leaves the
-		// source as it was.
+		// A new IPTV multicast search source (no band yet) opens its page; an address typed there
+		// and Cancel leave the source as it was.
 		[Fact]
 		public void The_multicast_search_page_opens_on_a_new_source_and_Cancel_leaves_it_as_it_was()
 		{
@@ -407,6 +407,7 @@ namespace ElmeVexTests
 			var imps = new UIC.DialogPanels.DlgPanelInitParams { Provider = prov };
 			UIC.DialogPanels.BaseDlgPanel page = UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.BlindSearchParams, imps, null,
 				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
+			((UIC.UIElementModels.TextBoxModel)page.GetType().GetField("_MulticastFrom", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).SetUIText("239.0.0.9");
 			page.OnCancel();
 			Assert.Empty(prov.Bands);
 		}

@@ -100,20 +100,13 @@ namespace UIC.TVSources
 		*/
 		private void P_TextChanged(TextBoxModel sender)
 		{
-			// The field values are written into the provider on every edit, before any OK, so the
-			// count below reflects the current input.
-			ApplyProviderParams();
-
+			// The count is for the current text of the fields; the provider gets it only at OK or
+			// Scan, so Cancel leaves it as it was.
 			long lSteps = 0;
 			BlindSearchIPTVProvider lP = (BlindSearchIPTVProvider)_Provider;
 
-			foreach (Band lBand in lP.Bands)
-			{
-				// lSteps is overwritten for each band, so the label shows only the result for the
-				// last band.
-				BlindSearchFunctions.IPTV_UpdateStepsValue(null, out lSteps, lBand.FromMulticast, lBand.ToMulticast, lBand.FromPort, lBand.ToPort,
-					MAX_BLIND_STEPS, lP);
-			}
+			BlindSearchFunctions.IPTV_UpdateStepsValue(null, out lSteps, _MulticastFrom.GetValueFromUI(), _MulticastTo.GetValueFromUI(), _PortFrom.GetValueFromUI(), _PortTo.GetValueFromUI(),
+				MAX_BLIND_STEPS, lP);
 
 			if (_StepsFormat == null)
 			{

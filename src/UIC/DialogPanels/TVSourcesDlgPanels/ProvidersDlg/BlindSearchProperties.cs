@@ -93,20 +93,14 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         }
 
         /// <summary>
-        /// Writes the edited values back to the provider before counting, so the label shows the
-        /// count for the current text.
+        /// Counts the steps for the current text of the fields; the provider gets it only at OK or
+        /// Scan, so Cancel leaves it as it was.
         /// </summary>
         private void P_TextChanged(TextBoxModel sender)
         {
-            ApplyProviderParams();
             long cntSteps = 0;
             var provider = _Provider as Providers.BlindSearchIPTVProvider;
-            // cntSteps is an out parameter that each band overwrites, so the label shows only the
-            // last band's count.
-            foreach (var ban in provider.Bands)
-            {
-                BlindSearchFunctions.IPTV_UpdateStepsValue(null, out cntSteps, ban.FromMulticast, ban.ToMulticast, ban.FromPort, ban.ToPort, MAX_BLIND_STEPS, provider);
-            }
+            BlindSearchFunctions.IPTV_UpdateStepsValue(null, out cntSteps, _MulticastFrom.GetValueFromUI(), _MulticastTo.GetValueFromUI(), _PortFrom.GetValueFromUI(), _PortTo.GetValueFromUI(), MAX_BLIND_STEPS, provider);
             if (_StepsFormat == null)
             {
                 _StepsFormat = Loc.g.GetString("Scanner_Blind_Steps request");

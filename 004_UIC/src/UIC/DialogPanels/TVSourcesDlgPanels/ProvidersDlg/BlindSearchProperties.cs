@@ -97,21 +97,14 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
         }
 
         /// <summary>
-        /// Pushes the edited text into the provider first, so the step count always reflects what
-        /// is currently typed.
+        /// Counts the steps for the current text of the fields; the provider gets it only at OK or
+        /// Scan, so Cancel leaves it as it was.
         /// </summary>
         void P_TextChanged(TextBoxModel sender)
         {
-            ApplyProviderParams();
-
             long iSteps = 0;
             var provider = _Provider as BlindSearchIPTVProvider;
-            // iSteps is overwritten on each pass, so with several bands only the last band's count
-            // is displayed.
-            foreach (var b in provider.Bands)
-            {
-                CPC.Scanner.BlindSearchFunctions.IPTV_UpdateStepsValue(null, out iSteps, b.FromMulticast, b.ToMulticast, b.FromPort, b.ToPort, MAX_BLIND_STEPS, provider);
-            }
+            CPC.Scanner.BlindSearchFunctions.IPTV_UpdateStepsValue(null, out iSteps, _MulticastFrom.GetValueFromUI(), _MulticastTo.GetValueFromUI(), _PortFrom.GetValueFromUI(), _PortTo.GetValueFromUI(), MAX_BLIND_STEPS, provider);
 
             // The format is fetched once and cached; a localized string without a {0} placeholder
             // is replaced so string.Format still shows the number.
