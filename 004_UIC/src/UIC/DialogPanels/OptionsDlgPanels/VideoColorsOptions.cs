@@ -66,11 +66,11 @@ namespace UIC.DialogPanels.OptionsDlgPanels
             // Unlike the 3D page, this does not check the renderer source for null, so one must
             // already be registered when the page opens.
             string selectedVideoRendererID = DialogPanels.OptionsDlgPanels.Helpers.VideoRendererIDSource.g_IGetVideoRendererID.IGetVideoRendererID_Get();
-            bool bVideo3DSupported = ((EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(selectedVideoRendererID) & EnAPI_VRenderCaps.SUP_3D) == EnAPI_VRenderCaps.SUP_3D);
+            bool bLightControl = ((EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(selectedVideoRendererID) & BaseEngine.EVideoRenderCaps.LightControl) == BaseEngine.EVideoRenderCaps.LightControl);
 
-            // Colour profiles are enabled only when the renderer has the 3D capability bit.
+            // Colour profiles are enabled only when the renderer reports light control.
             if (_ColorProfiles != null)
-                _ColorProfiles.SetEnabled(bVideo3DSupported);
+                _ColorProfiles.SetEnabled(bLightControl);
         }
 
 
