@@ -397,19 +397,38 @@ namespace ElmeVexTests
 		[Fact]
 		public void The_multicast_search_page_opens_on_a_new_source_and_Cancel_leaves_it_as_it_was()
 		{
+			var prov = (BlindSearchIPTVProvider)((IptvProviderType)NetProviders.CreateProviderTypeDeviceID(NetProviders.g_BlindSearchIPTV.m_BaseDeviceID)).m_SingleProvider;
+			UIC.DialogPanels.BaseDlgPanel page = MulticastSearchPage(prov);
+			((UIC.UIElementModels.TextBoxModel)page.GetType().GetField("_MulticastFrom", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).SetUIText("239.0.0.9");
+			page.OnCancel();
+			Assert.Empty(prov.Bands);
+		}
+
+		// An OTT source's bitrate picker (here on another source page): OK with the bitrate as it
+		// was reports no change.
+		[Fact]
+		public void The_OTT_bitrate_picker_reports_no_change_at_OK_with_the_bitrate_as_it_was()
+		{
+			var ss = new Providers.OTTBase.SessionSettings { m_Bitrate = 2 };
+			ss.m_Bitrates.Add(new Providers.OTTBase.SessionSettings.Bitrate { Caption = "Low", m_Value = 1 });
+			ss.m_Bitrates.Add(new Providers.OTTBase.SessionSettings.Bitrate { Caption = "High", m_Value = 2 });
+			var picker = new UIC.UIElementModels.ComboBox.OttBitrate(MulticastSearchPage(
+				(BlindSearchIPTVProvider)((IptvProviderType)NetProviders.CreateProviderTypeDeviceID(NetProviders.g_BlindSearchIPTV.m_BaseDeviceID)).m_SingleProvider), ss);
+			Assert.Equal(UIC.DialogPanels.EApplyDialogResult.NoChanged, picker.OnOK(ss));
+			Assert.Equal(2, ss.m_Bitrate);
+		}
+
+		static UIC.DialogPanels.BaseDlgPanel MulticastSearchPage(BlindSearchIPTVProvider prov)
+		{
 			if (UIC.AppWindows.AppWindowsManager._m == null) UIC.AppWindows.AppWindowsManager._m = new UIC.AppWindows.AppWindowsManager();
 			if (UIC.AppWindows.AppWindowsManager.MainWindow == null) UIC.AppWindows.AppWindowsManager.MainWindow = new UIC.AppWindows.AppWindow(UIC.AppWindows.MultiAppWindow.EWCID.Main);
 			if (UIC.UIElementModels.UIElementModelsViewCreator.Factory == null)
 				UIC.UIElementModels.UIElementModelsViewCreator.Factory = (UIC.UIElementModels.IUIElementsFactory)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WinFormsUIElementsFactory", true), true);
-			var prov = (BlindSearchIPTVProvider)((IptvProviderType)NetProviders.CreateProviderTypeDeviceID(NetProviders.g_BlindSearchIPTV.m_BaseDeviceID)).m_SingleProvider;
 			var root = (UIC.UIElementModels.IGroup)Activator.CreateInstance(typeof(ElmeVex.MainForm).Assembly.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
 				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new WF.Panel() }, null);
 			var imps = new UIC.DialogPanels.DlgPanelInitParams { Provider = prov };
-			UIC.DialogPanels.BaseDlgPanel page = UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.BlindSearchParams, imps, null,
+			return UIC.DialogPanels.DlgPanelsFactory.Create(new UIC.DialogPanels.DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.BlindSearchParams, imps, null,
 				new UIC.UIElementModels.UIElementModelsViewCreator(root, null, null), UIC.AppWindows.AppWindowsManager.MainWindow, false, 0), imps);
-			((UIC.UIElementModels.TextBoxModel)page.GetType().GetField("_MulticastFrom", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).SetUIText("239.0.0.9");
-			page.OnCancel();
-			Assert.Empty(prov.Bands);
 		}
 
 		static IEnumerable<WF.Control> Controls(WF.Control c)

@@ -87,9 +87,7 @@ namespace UIC.UIElementModels.ComboBox
                             return EApplyDialogResult.ChangedNeedRefreshChannel;
                         }
             }
-            // This path also returns ChangedNeedRefreshChannel, so a channel refresh is requested
-            // even when nothing was matched or changed.
-            return EApplyDialogResult.ChangedNeedRefreshChannel;
+            return EApplyDialogResult.NoChanged;
         }
 
         public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)

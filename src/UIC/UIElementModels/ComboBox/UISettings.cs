@@ -634,9 +634,7 @@ namespace UIC.UIElementModels.ComboBox
           }
         }
       }
-      // Even when nothing matches or the bitrate is unchanged, the result still asks for a channel
-      // refresh, so OK on this picker always restarts the current stream.
-      return EApplyDialogResult.ChangedNeedRefreshChannel;
+      return EApplyDialogResult.NoChanged;
     }
 
     public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)

@@ -75,7 +75,7 @@ namespace UIC.UIElemetModels.ComboBox
                 {
                     if (name == ss.m_Bitrates[i].Caption)
                     {
-                        // Only a different value is written; the result is the same either way.
+                        // Only a different value is written, and only then is a change reported.
                         if (ss.m_Bitrate != ss.m_Bitrates[i].m_Value)
                         {
                             ss.m_Bitrate = ss.m_Bitrates[i].m_Value;
@@ -84,8 +84,7 @@ namespace UIC.UIElemetModels.ComboBox
                     }
                 }
             }
-            // Returned even when nothing changed or no caption matched.
-            return EApplyDialogResult.ChangedNeedRefreshChannel;
+            return EApplyDialogResult.NoChanged;
         }
         public override void OpenPopupMenuHelper(string currentValue, List<string> list, ref int current)
         {
