@@ -58,6 +58,9 @@ namespace UIC.TVSources
                 return;
             }
 
+            if (p.Imps != null)
+                _ResultAction = p.Imps.ResultAction;
+
             // The switch selector and its Options button exist only for positioner tuners; other
             // tuner types leave _DiseqDeviceType and _DiseqOptions null.
             if (_ProviderType.GetTunerType() == ETunerType.MidleWare_DiseqcPositioner)

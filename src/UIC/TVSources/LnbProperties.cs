@@ -31,6 +31,7 @@ namespace UIC.TVSources
 
             // The converter is static, so it is shared by every instance of this page.
             _Lnb = imps !=null? (Lnb)imps.TvSourceItem:null;
+            if (imps != null) _ResultAction = imps.ResultAction;
             
                        
             
