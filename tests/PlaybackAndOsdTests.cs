@@ -241,6 +241,11 @@ namespace ElmeVex.Tests
 			System.Threading.Thread.Sleep(1100);
 			COSDManager.manager.HideExpiredWindows();
 			Assert.False(COSDManager.manager.osdCaption.IsVisible);
+
+			// OK on the record statistic's focused Close button closes it
+			COSDManager.manager.osdRecordStatistic.Show();
+			((BaseOsdForm)COSDManager.manager.osdRecordStatistic.Form).SendRcKey(CPC.Actions.BaseAction.EOsdKeys.OK);
+			Assert.False(COSDManager.manager.osdRecordStatistic.IsVisible);
 		}
 
 		// old-style keys, opened with nothing selected: Back has no list to leave, so OK still opens the list picked

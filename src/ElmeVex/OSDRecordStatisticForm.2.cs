@@ -141,6 +141,7 @@ namespace ElmeVex
             this.CloseButton.TabIndex = 23;
             this.CloseButton.Text = "Close";
             this.CloseButton.UseVisualStyleBackColor = true;
+            this.CloseButton.Click += new System.EventHandler(this.CloseButton_Click);
             // 
             // StopButton
             // 
@@ -264,6 +265,10 @@ namespace ElmeVex
             DiskSpaceLabel5.Text = StatusBarManagerClass.m_RecSpace + "kbytes" + ElmeVex.Strings.GetString(ElmeVex.StringKeys.OSDRecordStatisticForm_0);
 
             RaiseDrawOSD();
+        }
+        private void CloseButton_Click(object sender, EventArgs e)
+        {
+            Close();
         }
         private void StopButton_Click(object sender, EventArgs e)
         {

@@ -144,6 +144,7 @@ namespace ElmeVex
 			this.CloseButton.TabIndex = 23;
 			this.CloseButton.Text = "Minimize";
 			this.CloseButton.UseVisualStyleBackColor = true;
+			this.CloseButton.Click += new System.EventHandler(this.CloseButton_Click);
 			// 
 			// StopButton
 			// 
@@ -262,6 +263,11 @@ namespace ElmeVex
 			this.RaiseDrawOSD();
 		}
 		
+		private void CloseButton_Click(object sender, EventArgs e)
+		{
+			Close();
+		}
+
 		private void StopButton_Click(object sender, EventArgs e)
 		{
 			// Stops recording through the same command path as a keyboard command.

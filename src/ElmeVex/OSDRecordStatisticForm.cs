@@ -111,6 +111,11 @@ namespace ElmeVex
             RaiseDrawOSD("timer");
         }
 
+        private void CloseButton_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
         private void StopButton_Click(object sender, EventArgs e)
         {
             UIC.Actions.ActionsManager._m.Execute(UIC.Actions.EAction.SwitchRecord);
@@ -255,6 +260,7 @@ namespace ElmeVex
             this.CloseButton.TabIndex = 23;
             this.CloseButton.Text = "Close";
             this.CloseButton.UseVisualStyleBackColor = true;
+            this.CloseButton.Click += new System.EventHandler(this.CloseButton_Click);
             // 
             // StopButton
             // 
