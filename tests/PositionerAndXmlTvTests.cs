@@ -312,8 +312,12 @@ namespace ElmeVex.Tests
 					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open)).Text = file;
 					typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(open, new object[] { null, EventArgs.Empty });
 				}, errors, d => d != f && d.Modal && d.GetType().Name != "MessageBoxForm");
+				Field<ToolStripMenuItem>(f, "FilterCurrentTreeFolderItem").PerformClick();
 				Click(f, "importButton");
 				Application.Idle -= box;
+				// the import keeps the guide's channel filter
+				Assert.Equal(UiEpg.EpgRenderers.EChannelsFilter.CurrentFolder, Field<UiEpg.EpgRenderers.EChannelsFilter>(f, "m_lastFilter"));
+				Field<ToolStripMenuItem>(f, "FilterCurrentPageItem").PerformClick();
 				f.Close();
 			}
 			Assert.Empty(errors);

@@ -799,7 +799,8 @@ namespace ElmeVex
 
 		private void OnFilterChange(object sender, EventArgs e)
 		{
-			// Any sender other than the two filter items, including null, selects CurrentPage.
+			// A null sender reapplies the last filter; any sender other than the two filter items selects CurrentPage.
+			if( sender == null ) sender = m_lastFilter == EChannelsFilter.CurrentFolder ? FilterCurrentTreeFolderItem : FilterCurrentPageItem;
 			EChannelsFilter ef = EChannelsFilter.CurrentChannelList;
 			
 			if( sender == FilterCurrentPageItem )
