@@ -365,7 +365,7 @@ namespace ElmeVex
                    // A free tuner can take the other channel, so the recording is kept as it is.
                    if (!isIntersect) break;
                    MessageBox.Show(GlobalGui.Strings.GetString("IntersectMessage") + "\n" + FindEv.ToString(), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                   break;
+                   return;
                }
                isIntersect = DialogResult.Yes == MessageBox.Show(GlobalGui.Strings.GetString("IntersectMessage")+"\n"+FindEv.ToString()+"\n"+GlobalGui.Strings.GetString("Accept"), GlobalGui.Strings.GetString("Error"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                if (!isIntersect) break;
