@@ -224,6 +224,7 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
             : base(context)
         {
             // Passes the starting OSD skin to the OSD settings before any change is made.
+            m_OldSkinFileName = COSDManager.manager.GetOsdSkinName();
             CommonWin32.MeldaTraExtAPI.OSDSettings.g_OptionsHelperOsdSkin = m_OldSkinFileName;
         }
 
