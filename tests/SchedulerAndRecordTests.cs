@@ -293,6 +293,44 @@ namespace ElmeVex.Tests
 			}
 		}
 
+		// CancelRecord@<number> while a manual recording also runs: the chosen recording stops and its
+		// file goes; the manual one keeps running.
+		[Fact]
+		public void Cancelling_a_recording_by_number_stops_that_recording_only()
+		{
+			string dir = NewDir();
+			StartEngine(dir);
+			RuntimeHelpers.RunClassConstructor(typeof(ActionListTests).TypeHandle);
+			IUIApi oldUi = UIApi._m;
+			UIApi._m = (IUIApi)new CurrentGraphUi().GetTransparentProxy();
+			try
+			{
+				string src = Path.Combine(dir, "source.ts");
+				File.WriteAllBytes(src, new byte[188 * 20]);
+				Channel ch = new Channel(new ChannelID { m_DevID = new DeviceID(0, 9), m_SID = 80 });
+				ch.m_Url = new Uri(src).AbsoluteUri;
+				Assert.True(Main.SetCurrentChannel(new SetChannelParams(ch, false)).IsGood);
+				var engine = (CPC.Engines.ProgEngine.StandInEngine)CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper;
+				string manual = engine.EnAPI_Record_ThStart(Main.GetCurrentGraph().ID, Path.Combine(dir, "manual.ts"), true, -1, 0, false);
+				string other = engine.EnAPI_Record_ThStart(Main.GetCurrentGraph().ID, Path.Combine(dir, "other.ts"), false, -1, 0, false);
+				Thread.Sleep(500);
+
+				CActionList._m.ExecCmdLine("CancelRecord@" + other);
+
+				Func<string, bool> stopped = id => (bool)typeof(CPC.Engines.ProgEngine.StandInEngine).GetNestedType("RecordState", BindingFlags.NonPublic).GetField("Stop").GetValue(
+					typeof(CPC.Engines.ProgEngine.StandInEngine).GetMethod("FindRecord", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, new object[] { int.Parse(id) }));
+				Assert.True(stopped(other));
+				Assert.False(stopped(manual));
+				Assert.False(File.Exists(Path.Combine(dir, "other.ts")));
+				Assert.True(File.Exists(Path.Combine(dir, "manual.ts")));
+			}
+			finally
+			{
+				UIApi._m = oldUi;
+				Main.SetCurrentChannel(SetChannelParams.ParamsForStopAll());
+			}
+		}
+
 		// Help > Update with no update source: the update runs its tasks and shows its status; the version
 		// check the program makes has no address to ask (none in this build) and finds nothing.
 		[Fact]

@@ -579,9 +579,10 @@ namespace ElmeVex.Actions
                         fn = r.m_FileName;
                 }
 
-                // Recording is stopped before its files are deleted; the file name must be read
-                // first because the status may no longer be available once the recording ends.
-                CActionList._m.ExecCmdLine("StopRecord");
+                // The chosen recording is stopped before its files are deleted; the file name must be
+                // read first because the status may no longer be available once the recording ends.
+                if (string.IsNullOrEmpty(cmd)) CActionList._m.ExecCmdLine("StopRecord");
+                else { recordID.Stop(); UIApi._m.ActionList_UpdateControlsState(); }
 
                 if (!string.IsNullOrEmpty(fn))
                 {
