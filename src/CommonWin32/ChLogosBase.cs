@@ -214,10 +214,7 @@ namespace CommonWin32
 				byte[] bb = MyStrings.TryGetImageFromStringBase64(ch_name);
 				if (bb != null)
 				{
-					using (MemoryStream xm2 = new MemoryStream(bb))
-					{
-						return Image.FromStream(xm2);
-					}
+					return Image.FromStream(new MemoryStream(bb));
 				}
 				ch_name = ch_name.Trim();
 				string ss = ch_name.ToLower();
@@ -245,14 +242,14 @@ namespace CommonWin32
 				if (_BaseReader == null)
 					return null;
 				_BaseBufferStream.Position = m_ImagesOffset + item.Offset;
-				using (MemoryStream xme = new MemoryStream(item.Size))
-				{
-					byte[] ss = new byte[item.Size];
-					_BaseBufferStream.Read(ss, 0, item.Size);
-					xme.Write(ss, 0, ss.Length);
-					ss = null;
-					return Image.FromStream(xme);
-				}
+				// The image reads from the stream for its whole life, so the stream is not disposed.
+				MemoryStream xme = new MemoryStream(item.Size);
+				byte[] ss = new byte[item.Size];
+				_BaseBufferStream.Read(ss, 0, item.Size);
+				xme.Write(ss, 0, ss.Length);
+				xme.Position = 0;
+				ss = null;
+				return Image.FromStream(xme);
 			}
 			else
 			{
