@@ -25,8 +25,7 @@ namespace ChannelGuide
             for (int i = 0; i < m_TreeList.Count; i++)
             {
                 SkinTabPage stp = new SkinTabPage();
-                // Every loaded tab gets the generic group caption, not the tree's own caption.
-                stp.Text = (string)ResourceKeys.GetTEXT_CHANNELGROUP();
+                stp.Text = m_TreeList[i].m_Parameters.m_Caption;
                 stp.Name = ChannelTabPage.m_TabPageDefaultName;
                 // The page registers itself with the tab page, which is why it is not kept here;
                 // DeleteTree later reads it back from Tag.
