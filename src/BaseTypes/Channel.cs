@@ -264,7 +264,7 @@ namespace BaseTypes
         {
             get
             {
-                return "CHANNEL_DELAYED_URL";
+                return "CHANNEL_NO_ACCESS_URL";
             }
         }
 
