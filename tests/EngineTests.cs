@@ -68,6 +68,9 @@ namespace ElmeVex.Tests
 			Assert.Same(ch, CurrentChannelStore.UI_GetCurrent_Channel());
 			Assert.True(Main.IsAnyPlayback());
 			Assert.Equal(ENetworkConnectionStatus.Playing, Main.CurrentGraph_GetGraphPlaybackInfo().Signal.m_NetworkStatus);
+			// the engine's report of an unsupported channel reaches the graph once
+			var h = (Delegate)typeof(CPC.Engines.ProgEngine.EngineBackApi).GetField("_NotSupportedChannel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi);
+			Assert.Single(h.GetInvocationList(), d => d.Target == graph);
 		}
 
 		[Fact]

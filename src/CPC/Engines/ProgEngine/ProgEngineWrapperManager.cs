@@ -427,8 +427,6 @@ namespace CPC.Engines.ProgEngine
 			StaticEngineEvents.TunerStatusChanged_AddEvent(this.BackApi_TunerStatusChanged);
 
 			//CPC
-			this._EnginePlatformApi._BackApi.NotSupportedChannel_AddEvent(new EngineBackApi.OnNotSupportedChannelHandler(BackApi_NotSupportedChannel));
-
 		  StaticEngineEvents.MediaPropertiesChanged_AddEvent(new StaticEngineEvents.OnMediaPropertiesHandler(BackApi_MediaPropertiesChanged));
 			this._EnginePlatformApi._BackApi.UpdateDynamicUrl_AddEvent(new EngineBackApi.OnUpdateDynamicUrlHandler(BackApi_UpdateDynamicUrl));
 			this._EnginePlatformApi._BackApi.OnPlaybackFinished_AddEvent(new EngineBackApi.OnPlaybackFinishedHandler(BackApi_OnPlaybackFinished));
