@@ -64,7 +64,7 @@ namespace VOD.VodSources.VodSources.VodDLNA
             {
                 return null;
             }
-            var metaProv = new MetaProvider(title, ENetProvID.__VodDlna, ETunerTypes.IPTV)
+            var metaProv = new MetaProvider(title, ENetProvID.VodDlna, ETunerTypes.IPTV)
                 {
                     m_BaseDeviceID = devID
                 };
