@@ -165,7 +165,7 @@ namespace ElmeVex.Tests
 
 		// Properties opened on one channel and kept open while the next one is picked in the list
 		// (the desktop dialog follows the list), as the program does.
-		BaseDlgPanel PropertiesFollowingTheList(Node opened, Node picked)
+		BaseDlgPanel PropertiesFollowingTheList(Node opened, Node picked, List<Node> selected = null)
 		{
 			Assembly app = typeof(MainForm).Assembly;
 			if (UIElementModelsViewCreator.Factory == null)
@@ -174,7 +174,7 @@ namespace ElmeVex.Tests
 				UIC.PlatformDepended.API.Clipboard = (UIC.PlatformDepended.IClipboard)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.WinFormsClipboard", true), true);
 			IGroup root = (IGroup)Activator.CreateInstance(app.GetType("ElmeVex.CD.UICWrapper.UIElements.WFRootGroup", true),
 				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new Panel() }, null);
-			var imps = new DlgPanelInitParams { Node = opened };
+			var imps = new DlgPanelInitParams { ObjectParam = (object)selected ?? opened };
 			BaseDlgPanel page = DlgPanelsFactory.Create(new DlgPanelsFactory.CreateParams(UIC.LeftSide.ELeftSideMode.ChannelProperties, imps, null,
 				new UIElementModelsViewCreator(root, null, null), AppWindowsManager.MainWindow, false, 0), imps);
 			((UIC.DialogPanels.ChListDlgPanels.ChannelProperies.IOnChangeSelectedChannel)page).OnChangeSelectedChannel(picked, false);
@@ -221,6 +221,22 @@ namespace ElmeVex.Tests
 			Assert.True(page.DoCustomButton());
 			Assert.Equal(BaseDlgPanel.EResult.Normal, page.DoSelfOK(false));
 			Assert.Contains("folder=Sport", File.ReadAllText(Path.Combine(m_Dir, "Channels", "channelbase.txt")));
+		}
+
+		// Properties of two analog radio channels with one codepage: the codepage stays editable.
+		[Fact]
+		public void Properties_of_analog_radio_channels_with_one_codepage_keep_the_codepage_editable()
+		{
+			var nodes = new List<Node> { Channel("World News"), Channel("Sport Live") };
+			foreach (Node n in nodes)
+			{
+				n.Channel.m_TunerType = BaseTypes.ETunerTypes.AnalogTV;
+				n.Channel.m_LngStreams = new[] { new BaseTypes.ChannelLngStream { m_StreamType = BaseTypes.EStreamTypes.Audio } };
+				n.Channel.Network = new BaseTypes.Channel.NetworkChannelBlock();
+			}
+			BaseDlgPanel page = PropertiesFollowingTheList(nodes[0], nodes[0], nodes);
+			object flags = page.GetType().GetField("_ChannelPropertiesFlagsHelpers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+			Assert.True((bool)flags.GetType().GetField("_RadioCodepageEnabled", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(flags));
 		}
 
 		// Ctrl+F opens the find window; typed text selects the first match, F3 the next ones, then from the top.

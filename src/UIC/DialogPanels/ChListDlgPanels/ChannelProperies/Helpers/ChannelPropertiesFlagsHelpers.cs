@@ -90,7 +90,7 @@ namespace UIC.DialogPanels.ChListDlgPanels.ChannelProperies.Helpers
                     }
                 }
 
-                if (_RadioCodepageEnabled && _RadioCodepage != null && (!(currentChannel.Network != null && ch.Network != null && _RadioCodepage == null) || ch.Network.m_ItvCodePage != currentChannel.Network.m_ItvCodePage))
+                if (_RadioCodepageEnabled && _RadioCodepage != null && (!(currentChannel.Network != null && ch.Network != null) || ch.Network.m_ItvCodePage != currentChannel.Network.m_ItvCodePage))
                 {
                     _RadioCodepage.SetEnabled(_RadioCodepageEnabled = false);
                 }
