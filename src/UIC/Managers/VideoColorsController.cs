@@ -281,14 +281,14 @@ namespace UIC.Managers
             public void OnResume()
             {
                 // Captures the OS brightness only once. Later resumes keep the first captured
-                // value.
+                // value, and every resume applies the stored app brightness again.
                 if (_ValueBeforeStart == double.MinValue)
                 {
                     _ValueBeforeStart = DisplayPlatformApi.GetBrightness();
-                    if (CpcEnginesOptions.Brightness != 0)
-                    {
-                        DisplayPlatformApi.SetBrightness(ToFloat(CpcEnginesOptions.Brightness));
-                    }
+                }
+                if (CpcEnginesOptions.Brightness != 0)
+                {
+                    DisplayPlatformApi.SetBrightness(ToFloat(CpcEnginesOptions.Brightness));
                 }
             }
         }
