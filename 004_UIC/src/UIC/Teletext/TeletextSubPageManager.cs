@@ -101,8 +101,7 @@ namespace UIC.Teletext {
 				if (this._API != null) {
 					bool ret = this._API.GetPresentPageArray(PageArrayPresent);
 					if (!ret) {
-						// Returns a 0-based offset here, not a page number as on the other paths.
-						return current;
+						return this.m_CurrentPage;
 					}
 				}
 				for (int nn = 899, i = 0; i <= nn; i++) {
