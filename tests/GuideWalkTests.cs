@@ -103,6 +103,18 @@ namespace ElmeVexTests
 			return m_Tree.Enums_GetAllChannelsNodes()[i].Channel;
 		}
 
+		// The Adult action while a channel of the playlist plays: that channel gets its adult mark.
+		[Fact]
+		public void The_adult_action_marks_the_playing_channel()
+		{
+			Channel ch = Channel(0);
+			Main.SetCurrentChannel(new SetChannelParams(ch, false));
+			GraphDescriptionList graphs = Main.Engines.Current.Engine_GetGraphDescriptionList();
+			Main.AddNewGraphsIfNeedAndSelectCurrent(graphs.m_List, graphs.m_CurrentGraph);
+			new UIC.Actions.Items.ToggleAdultFlag().Execute(new UIC.Actions.BaseAction.ExecuteParam(""));
+			Assert.True(ch.IsFlag(EChFlags.AdultChannel));
+		}
+
 		// A double-click on a channel of the playlist plays it; the Service menu then still offers the
 		// guide (only RTSP channels have none), and the item opens the guide window.
 		[Fact]

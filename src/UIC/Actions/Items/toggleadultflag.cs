@@ -47,7 +47,8 @@ namespace UIC.Actions.Items
 
 		public override void Execute(ExecuteParam prm)
 		{
-			SwitchAdultStateAndSave(null, true);
+			BaseTypes.Channel ch = CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel();
+			SwitchAdultStateAndSave(ch == null ? null : TreesManager.FindChannelNodeByChannel(ch), true);
 		}
 
 		/// <summary>
