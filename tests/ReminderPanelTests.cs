@@ -149,6 +149,38 @@ namespace ElmeVexTests
 			}
 		}
 
+		// The guide's Add > Reminder on an event while the other guide channel has a reminder at its start:
+		// the panel opens a new reminder (no Delete), and OK stores it beside the other one.
+		[Fact]
+		public void A_reminder_on_another_channel_at_the_same_start_is_not_the_events_reminder()
+		{
+			var guide = new EpgTests();
+			CPCScheduler._m.Done(); // starts again on the guide's data folder
+			try
+			{
+				BaseEpgRender render;
+				EpgForm f = GuideOnSportTonight(out render);
+				ChannelID id = render.GetCurrentEpgChannel().OrigenalChannel.m_ID;
+				ChannelID other = new[] { "Guide One", "Guide Two" }.Select(c => ChannelList._m.FindBy(0, c).m_ID).First(c => c.CompareIDes(id) != 0);
+				CPCScheduler._m.AddSchedulerItem(new SchedulerItem(EType.Reminder, render.GetCurrentEpgEvent().UtcTimeAsDT) { m_ChannelID = other });
+
+				bool delete = true;
+				WithReminderPanel(panel =>
+				{
+					delete = ((Button)typeof(UicDialogWrapperForm).GetField("_Custom", Private).GetValue(panel)).Visible;
+					OK(panel);
+				}, () => ((ToolStripMenuItem)typeof(EpgForm).GetField("reminderToolStripMenuItem", Private).GetValue(f)).PerformClick());
+
+				Assert.False(delete);
+				Assert.Equal(2, CPCScheduler._m.GetList().Count(i => i.m_Type == EType.Reminder));
+			}
+			finally
+			{
+				CPCScheduler._m.Done();
+				guide.Dispose();
+			}
+		}
+
 		// Service > Scheduler, Set a reminder with no channel playing: the Channel drop-down lists the
 		// channels; the one picked is the reminder's channel after OK.
 		[Fact]

@@ -75,14 +75,14 @@ namespace UIC.Epg
         }
 
         /// <summary>
-        /// Reminders are matched by start time only, within 5 seconds of the event start, not by
-        /// interval.
+        /// Reminders on the kept channels are matched by start time, within 5 seconds of the event
+        /// start.
         /// </summary>
         public SchedulerItem FindReminderTask(EpgEvent ev) 
         {
             foreach (var task in CPCScheduler._m.GetList())
             {
-                if (task.m_Type == EType.Reminder)
+                if (task.m_Type == EType.Reminder && Items.Exists(i => i.Interval.m_ItemID == task.m_ID))
                 {
                     if (Math.Abs((task.m_UtcStartTime - ev.UtcTimeAsDT).TotalSeconds) < 5)
                     {

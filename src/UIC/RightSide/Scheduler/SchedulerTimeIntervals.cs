@@ -119,12 +119,12 @@ namespace UIC.RightSide.Scheduler
 
 			foreach (SchedulerItem s in tasks)
 			{
-				if (s.m_Type == EType.Reminder)
+				if (s.m_Type == EType.Reminder && Items.Exists(i => i.Interval.m_ItemID == s.m_ID))
 				{
 					TimeSpan delta = s.m_UtcStartTime - ev.UtcTimeAsDT;
 
-					// A reminder matches by start time alone, within 5 seconds either way; channel
-					// is not compared.
+					// A reminder on the kept channels matches by start time, within 5 seconds
+					// either way.
 					if (Math.Abs(delta.TotalSeconds) < 5)
 					{
 						return s;

@@ -92,10 +92,9 @@ namespace UIC.RightSide.Scheduler
 		{
 			foreach (var item in CPC.Scheduler.CPCScheduler._m.GetList())
 			{
-				if (item.m_Type == CPC.Scheduler.EType.Reminder)
+				if (item.m_Type == CPC.Scheduler.EType.Reminder && this.Items.Exists(i => i.Interval.m_ItemID == item.m_ID))
 				{
-					// Reminders are matched by start time within 5 seconds, not by channel or by
-					// cached intervals.
+					// Reminders on the cached channels are matched by start time within 5 seconds.
 					if (Math.Abs((item.m_UtcStartTime - ev.UtcTimeAsDT).TotalSeconds) < 5)
 						return item;
 				}
