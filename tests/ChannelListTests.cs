@@ -161,6 +161,21 @@ namespace ElmeVex.Tests
 			Assert.Equal(new[] { "One News", "Two Sport" }, chs.Select(c => c.m_Caption + " " + c.m_Genre));
 		}
 
+		// A channel list page fed by a source that has no list (null) refreshes as an empty list.
+		[Fact]
+		public void A_channel_list_whose_source_gives_no_list_refreshes_as_empty()
+		{
+			Type data = typeof(MainForm).Assembly.GetType("UIC.ChannelList.ChannelListModelData", true);
+			object d = Activator.CreateInstance(data, new object[] { null, null, new NoNodes() });
+			try { Assert.True((bool)data.GetMethod("RefreshList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(d, new object[] { false })); }
+			finally { data.GetMethod("BeforeDestroy").Invoke(d, null); }
+		}
+
+		class NoNodes : UIC.LeftSide.ChListModel.IChNodesSource
+		{
+			public List<Node> GetCurrentItems(out Node current, out ChannelTree currentTree) { current = null; currentTree = null; return null; }
+		}
+
 		/// <summary>The view's selection, as the list control gives it to the edit commands.</summary>
 		class Selection : IUIChannelTree
 		{

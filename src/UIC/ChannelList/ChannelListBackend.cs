@@ -171,10 +171,9 @@ namespace UIC.ChannelList
             ChannelTree currentTree;
             var list = _IChNodesSource.GetCurrentItems(out current, out currentTree);
             // When current is not in the list, the first item becomes selected, 0.
-            var currentNodeInList = list.IndexOf(current);
+            var currentNodeInList = list == null ? -1 : list.IndexOf(current);
 
             int nodeIndex = currentNodeInList >= 0 ? currentNodeInList : 0; //если канала нет, то текущим будет 0-элемент
-            // A null list would already have thrown in the IndexOf call above.
             if (list == null) list = new List<Node>();
             if(list.Count == 0)
             {

@@ -161,9 +161,7 @@ namespace UIC.ChannelList
 			ChannelTree tree;
 			List<ChList.Node> nodes = _IChNodesSource.GetCurrentItems(out currentNode, out tree);
 
-			// The current node is looked up before the null check below, so a null list would
-			// throw here first.
-			int newStartIndex = nodes.IndexOf(currentNode);
+			int newStartIndex = nodes == null ? -1 : nodes.IndexOf(currentNode);
 			int newSelectedIndex = newStartIndex >= 0 ? newStartIndex : 0;
 
 			if (nodes == null)

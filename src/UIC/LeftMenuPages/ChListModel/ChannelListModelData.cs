@@ -184,7 +184,7 @@ namespace UIC.LeftMenuPages.ChListModel
             var nodes = _IChNodesSource.GetCurrentItems(out curNode, out curTree);
             // A current node missing from the list gives focus -1, while selection falls back to
             // 0.
-            int focusIndex = nodes.IndexOf(curNode);
+            int focusIndex = nodes == null ? -1 : nodes.IndexOf(curNode);
             int selectedIndex = focusIndex >= 0 ? focusIndex : 0;
             if (nodes == null)
                 nodes = new List<Node>();

@@ -200,8 +200,7 @@ namespace UIC.LeftSide.ChListModel
             ChList.Node current;
             ChList.ChannelTree curentTree;
             List<ChList.Node> list = _IChNodesSource.GetCurrentItems(out current, out curentTree);
-            // IndexOf runs before the null check, so a null list from the source throws here.
-            int index = list.IndexOf(current);
+            int index = list == null ? -1 : list.IndexOf(current);
             int selected = index >= 0 ? index : 0;
 
             if (list == null)
