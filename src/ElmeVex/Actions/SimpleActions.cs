@@ -581,8 +581,13 @@ namespace ElmeVex.Actions
 
                 // The chosen recording is stopped before its files are deleted; the file name must be
                 // read first because the status may no longer be available once the recording ends.
-                if (string.IsNullOrEmpty(cmd)) CActionList._m.ExecCmdLine("StopRecord");
-                else { recordID.Stop(); UIApi._m.ActionList_UpdateControlsState(); }
+                if (string.IsNullOrEmpty(cmd))
+                    CActionList._m.ExecCmdLine("StopRecord");
+                else
+                {
+                    recordID.Stop();
+                    UIApi._m.ActionList_UpdateControlsState();
+                }
 
                 if (!string.IsNullOrEmpty(fn))
                 {
