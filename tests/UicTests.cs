@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
 using System.Windows.Forms;
 using BaseTypes;
 using ChList;
@@ -298,6 +301,66 @@ namespace ElmeVex.Tests
 			finally
 			{
 				w.DisplayState.IsPortrait = portrait;
+			}
+		}
+
+		/// <summary>The core's host giving only language files: English and Russian, by name with or without .txt.</summary>
+		class LanguageFilesOwner : RealProxy
+		{
+			public LanguageFilesOwner() : base(typeof(CPC.CpcApi.ICpcOwnerApi)) { }
+			public override IMessage Invoke(IMessage msg)
+			{
+				var call = (IMethodCallMessage)msg;
+				object r = null;
+				if (call.MethodName == "CreateStreamWithLocalizationText")
+				{
+					string name = ((string)call.Args[0]).Replace(".txt", "");
+					string text = name == "English" ? "Both=Both\r\nOnly English=Only English\r\n" : name == "Russian" ? "Both=Оба\r\n" : null;
+					r = text == null ? null : new MemoryStream(Encoding.UTF8.GetBytes(text));
+				}
+				return new ReturnMessage(r, null, 0, call.LogicalCallContext, call);
+			}
+		}
+
+		[Fact]
+		public void A_language_chosen_after_English_falls_back_to_English_for_the_keys_it_lacks()
+		{
+			FieldInfo map = typeof(CPC.Loc).GetField("m_Map", BindingFlags.NonPublic | BindingFlags.Static), defMap = typeof(CPC.Loc).GetField("m_DefaultMap", BindingFlags.NonPublic | BindingFlags.Static);
+			var oldMap = new System.Collections.Generic.SortedDictionary<string, string>((System.Collections.Generic.SortedDictionary<string, string>)map.GetValue(null));
+			object oldDefMap = defMap.GetValue(null);
+			var oldOwner = CPC.CpcApi.Owner;
+			var oldGetString = PritaRio.EngineFunctions.GetString;
+			string oldLoc = CPC.Engines.Settings.CpcEnginesOptions._Localization, oldSelected = CPC.Loc.CurrentSelectedLocalization, oldRegion = CPC.Loc.g_InitDefaultRegionWithoutSettings;
+			CPC.CpcApi.Owner = (CPC.CpcApi.ICpcOwnerApi)new LanguageFilesOwner().GetTransparentProxy();
+			try
+			{
+				// English, then Russian, as the options' language box sets them, and as the start loads the saved one
+				CPC.Engines.Settings.CpcEnginesOptions._Localization = "English";
+				CPC.Loc.InitWithoutUIC("", CPC.Loc.DEFAULT_LANG);
+				CPC.Engines.Settings.CpcEnginesOptions._Localization = "Russian";
+				CPC.Loc.InitWithoutUIC("", CPC.Loc.DEFAULT_LANG);
+				Assert.Equal("Оба", CPC.Loc.GetString("Both"));
+				Assert.Equal("Only English", CPC.Loc.GetString("Only English"));
+
+				CPC.Engines.Settings.CpcEnginesOptions._Localization = "English";
+				CPC.Loc.InitWithoutUIC("", CPC.Loc.DEFAULT_LANG);
+				CPC.Engines.Settings.CpcEnginesOptions._Localization = "Russian";
+				CPC.Loc.Init("");
+				Assert.Equal("Оба", CPC.Loc.GetString("Both"));
+				Assert.Equal("Only English", CPC.Loc.GetString("Only English"));
+			}
+			finally
+			{
+				CPC.CpcApi.Owner = oldOwner;
+				PritaRio.EngineFunctions.GetString = oldGetString;
+				CPC.Engines.Settings.CpcEnginesOptions._Localization = oldLoc;
+				CPC.Loc.CurrentSelectedLocalization = oldSelected;
+				CPC.Loc.g_InitDefaultRegionWithoutSettings = oldRegion;
+				CPC.Loc.g_IsRTL = false;
+				var m = (System.Collections.Generic.SortedDictionary<string, string>)map.GetValue(null);
+				m.Clear();
+				foreach (var kv in oldMap) m[kv.Key] = kv.Value;
+				defMap.SetValue(null, oldDefMap);
 			}
 		}
 	}

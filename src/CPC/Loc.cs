@@ -243,10 +243,12 @@ namespace CPC
 
             // Hooks the engine's string lookup to this class so shared code uses the same table.
             PritaRio.EngineFunctions.GetString=new PritaRio.EngineFunctions.GetStringHandler(GetString);
-            // Sharing the map avoids loading English twice; the default map is replaced only when
-            // English itself is loaded here.
+            // Sharing the map avoids loading English twice; another language is loaded over the
+            // main map, so the default map stops sharing it and English is read again on a miss.
             if(name==DEFAULT_LANG)
 				m_DefaultMap=m_Map;
+			else if(m_DefaultMap==m_Map)
+				m_DefaultMap=null;
 			return Load(m_Map, name);
 		}
 

@@ -42,6 +42,8 @@ namespace CPC
 			PritaRio.EngineFunctions.GetString=new PritaRio.EngineFunctions.GetStringHandler(GetString);
 			if(name==DEFAULT_LANG)
 				m_DefaultMap=m_Map;
+			else if(m_DefaultMap==m_Map)
+				m_DefaultMap=null;
 			return Load(m_Map, name);
 		}
 
