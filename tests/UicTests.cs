@@ -363,5 +363,23 @@ namespace ElmeVex.Tests
 				defMap.SetValue(null, oldDefMap);
 			}
 		}
+
+		[Fact]
+		public void The_default_language_id_of_each_interface_language_is_that_languages_code()
+		{
+			string oldSelected = CPC.Loc.CurrentSelectedLocalization, selected;
+			try
+			{
+				foreach (var kv in CPC.Loc.GetItems_All(out selected, ""))
+				{
+					CPC.Loc.CurrentSelectedLocalization = kv.Value;
+					Assert.Equal(kv.Key, CPC.Loc.DefaultLanguageID.GetName());
+				}
+			}
+			finally
+			{
+				CPC.Loc.CurrentSelectedLocalization = oldSelected;
+			}
+		}
 	}
 }

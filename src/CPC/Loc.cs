@@ -63,17 +63,16 @@ namespace CPC
 			m_LngRegionsMaps.Add(new RegionInfo("Greek.txt", "Greek", "el", "gre")); 
 			m_LngRegionsMaps.Add(new RegionInfo("Hebrew.txt", "Hebrew", "he", "heb"));
 			m_LngRegionsMaps.Add(new RegionInfo("Italian.txt", "Italian", "it", "ita")); 
-			m_LngRegionsMaps.Add(new RegionInfo("Lithuanian.txt", "Lithuanian", "lt", "ltu")); 
+			m_LngRegionsMaps.Add(new RegionInfo("Lithuanian.txt", "Lithuanian", "lt", "lit")); 
 			m_LngRegionsMaps.Add(new RegionInfo("Portuguese.txt", "Portuguese", "pt", "por"));
 			m_LngRegionsMaps.Add(new RegionInfo("Russian.txt", "Russian", "ru", "rus")); 
 			m_LngRegionsMaps.Add(new RegionInfo("Serbian.txt", "Serbian", "sr", "srp"));
 			m_LngRegionsMaps.Add(new RegionInfo("Slovak.txt", "Slovak", "sk", "slo"));
-			m_LngRegionsMaps.Add(new RegionInfo("Swedish.txt", "Swedish", "sv", "sve"));
+			m_LngRegionsMaps.Add(new RegionInfo("Swedish.txt", "Swedish", "sv", "swe"));
 			m_LngRegionsMaps.Add(new RegionInfo("Spanish.txt", "Spanish", "es", "spa")); 
-			// Codes are kept exactly as listed; DefaultLanguageID passes the three-letter code on
-			// as is.
-			m_LngRegionsMaps.Add(new RegionInfo("Turkish.txt", "Turkish", "tr", "trk"));
-			m_LngRegionsMaps.Add(new RegionInfo("Ukrainian.txt", "Ukrainian", "uk", "urk")); 
+			// DefaultLanguageID passes the three-letter code on as is.
+			m_LngRegionsMaps.Add(new RegionInfo("Turkish.txt", "Turkish", "tr", "tur"));
+			m_LngRegionsMaps.Add(new RegionInfo("Ukrainian.txt", "Ukrainian", "uk", "ukr")); 
 		}
 
 		public static string Lng2ID
