@@ -1,5 +1,5 @@
 using CPC.Engines.Tuner;
-using CPC.Loc;
+using static CPC.Loc;
 using Providers.Satellite;
 using System.Collections.Generic;
 using System.Text;
