@@ -348,6 +348,8 @@ namespace ElmeVex.Tests
 				CPC.Loc.Init("");
 				Assert.Equal("Оба", CPC.Loc.GetString("Both"));
 				Assert.Equal("Only English", CPC.Loc.GetString("Only English"));
+				// the saved choice, kept without .txt, still names its language
+				Assert.Equal("ru", CPC.Loc.Lng2ID);
 			}
 			finally
 			{

@@ -237,6 +237,8 @@ namespace CPC
 					}
 				}
 			}
+			else if(!name.EndsWith(".txt"))
+				name+=".txt";
 			
 			CurrentSelectedLocalization=name;
 
