@@ -75,12 +75,12 @@ namespace UIC.TVSources
                         {
                             this._Lnb = lnbIfNoPort;
                         }
-                        // When no converter is found, a new one is made and placed on port 0 of
-                        // the parent, whichever port index was asked for.
+                        // When no converter is found, a new one is made and placed on the asked
+                        // port of the parent (port 0 when no port index is given).
                         if (this._Lnb == null)
                         {
                             this._Lnb = new Lnb(this._ParentTvSourceItem);
-                            this._ParentTvSourceItem.SetPort(0, this._Lnb);
+                            this._ParentTvSourceItem.SetPort(Math.Max(_PortIndex, 0), this._Lnb);
                         }
 
                         
