@@ -91,7 +91,7 @@ namespace UIC.DialogPanels.Other
         {
             // The Edit button is offered only on Android and iOS; other platforms keep the base
             // caption.
-            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Platform.EPlatform.Android || CPC.Customization.GlobalCPC.CpcPlatform == CPC.Platform.EPlatform.IOS)
+            if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Customization.ECpcPlatform.Android || CPC.Customization.GlobalCPC.IsAnyIOSPlatform)
             {
                 return CPC.Loc.g.GetString("Edit");
             }
