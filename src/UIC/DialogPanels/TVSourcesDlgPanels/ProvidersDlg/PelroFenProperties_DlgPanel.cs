@@ -76,12 +76,12 @@ namespace UIC.DialogPanels.TVSourcesDlgPanels.ProvidersDlg
             provider._Login = _Login.GetValueFromUI().Trim();
             provider._Password = _Password.GetValueFromUI().Trim();
 
-            // A Stop result from the server or quality choice also counts as a change.
-            if (_Server.OnOK() == UIC.DialogPanels.OptionsPanels.OptionsTextAndMediaPanel.OptionsCheckOKResult.Stop)
+            // A change of the server or quality choice also counts as a change.
+            if (_Server.OnOK() != EApplyDialogResult.NoChanged)
             {
                 bChanged = true;
             }
-            if (_Quality.OnOK() == UIC.DialogPanels.OptionsPanels.OptionsTextAndMediaPanel.OptionsCheckOKResult.Stop)
+            if (_Quality.OnOK() != EApplyDialogResult.NoChanged)
             {
                 bChanged = true;
             }
