@@ -52,10 +52,10 @@ namespace UIC.TVSources
 
             // Server and quality commit their own values; a change in either one makes the result
             // true.
-            if (_Server.OnOK() == UIElementModels.EModify.Changed)
+            if (_Server.OnOK() != UIC.LeftSide.EApplyDialogResult.NoChanged)
                 bRes = true;
 
-            if (_Quality.OnOK() == UIElementModels.EModify.Changed)
+            if (_Quality.OnOK() != UIC.LeftSide.EApplyDialogResult.NoChanged)
                 bRes = true;
 
             return bRes;
