@@ -12,7 +12,7 @@ namespace UIC.LeftMenuPages
     /// </summary>
     class ChannelListHistoryPageModel : ChannelListPageModel
     {
-        public ChannelListHistoryPageModel(Params p) : base(p)
+        public ChannelListHistoryPageModel(CreateParams p, bool bBeforeSearch) : base(p, bBeforeSearch)
         {
         }
 
