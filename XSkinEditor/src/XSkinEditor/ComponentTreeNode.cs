@@ -443,10 +443,10 @@ namespace XSkinEditor
 				if (fileNameAndKey.Length > 1)
 					key = fileNameAndKey[1];
 
-				// A second file with the same leading index, such as "2.png" and "2.a.bmp", makes
-				// Add throw, since both collections need unique indexes.
-				idxAndImgs.Add(idx, image);
-				idxAndKeys.Add(idx, key);
+				// A second file with the same leading index, such as "2.png" and "2.a.bmp", takes
+				// the place of the first, since both collections need unique indexes.
+				idxAndImgs[idx] = image;
+				idxAndKeys[idx] = key;
 			}
 			// When no file in the folder parses as an image with a numeric index, the existing
 			// list is left unchanged instead of being cleared.
