@@ -424,6 +424,39 @@ namespace ElmeVex.Tests
 			}
 		}
 
+		// The skin box shows an empty choice for a skin file that its list lacks; its "..." button still opens the skin browser.
+		[Fact]
+		public void The_skin_boxs_button_opens_the_browser_when_the_current_skin_is_not_listed()
+		{
+			UIApi._m = (IUIApi)new NoParentUi().GetTransparentProxy();
+			Directory.CreateDirectory(Path.Combine(CMyOptions.GetMyRootPath(), "Skins"));
+			string old = UIC.Options.SkinFileName;
+			bool shown = false;
+			var t = new Timer { Interval = 100 };
+			t.Tick += delegate
+			{
+				Form f = Application.OpenForms.OfType<SkinBrowserForm>().FirstOrDefault();
+				if (f == null) return;
+				t.Stop();
+				shown = true;
+				f.Close();
+			};
+			try
+			{
+				UIC.Options.SkinFileName = "Gone.xskin";
+				var box = new CD.Options.UICElementsForProgDVB.ProgDVBSkinComboBox(OpenPanel(ELeftSideMode.Options_ParentControl, new DlgPanelInitParams()));
+				Assert.Equal("", box.GetValueFromUI());
+				t.Start();
+				box.OnOptionsButtonClick();
+				Assert.True(shown);
+			}
+			finally
+			{
+				t.Dispose();
+				UIC.Options.SkinFileName = old;
+			}
+		}
+
 		// Options > Lock orientation: a choice equal to the lock a wide panel (the guide grid) set for the moment is saved.
 		[Fact]
 		public void A_lock_orientation_chosen_while_a_wide_panel_locks_the_screen_the_same_way_is_saved()

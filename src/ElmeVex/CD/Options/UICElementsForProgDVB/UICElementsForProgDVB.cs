@@ -163,8 +163,11 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
         {
             using (SkinBrowserForm dlg = new SkinBrowserForm(IsGui()))
             {
-                // Throws KeyNotFoundException if the shown caption is not in the map.
-                dlg.m_CurrentSkinFileName = m_SkinsMapCaption2File[GetValueFromUI().ToLower()];
+                // A caption that is not in the map, such as the empty one, opens the browser on no
+                // skin.
+                string file;
+                if (m_SkinsMapCaption2File.TryGetValue(GetValueFromUI().ToLower(), out file))
+                    dlg.m_CurrentSkinFileName = file;
                 if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
                 {
                     // The browser may return a file that is not in the list, and then this lookup
