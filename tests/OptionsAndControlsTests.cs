@@ -424,12 +424,15 @@ namespace ElmeVex.Tests
 			}
 		}
 
-		// The skin box shows an empty choice for a skin file that its list lacks; its "..." button still opens the skin browser.
+		// The skin box shows an empty choice for a skin file that its list lacks; its "..." button still opens the skin browser,
+		// and OK on a skin file that the browser lists but the box cannot read keeps the box's choice.
 		[Fact]
 		public void The_skin_boxs_button_opens_the_browser_when_the_current_skin_is_not_listed()
 		{
 			UIApi._m = (IUIApi)new NoParentUi().GetTransparentProxy();
-			Directory.CreateDirectory(Path.Combine(CMyOptions.GetMyRootPath(), "Skins"));
+			string bad = Path.Combine(CMyOptions.GetMyRootPath(), "Skins", "Bad.xskin");
+			Directory.CreateDirectory(Path.GetDirectoryName(bad));
+			File.WriteAllText(bad, "");
 			string old = UIC.Options.SkinFileName;
 			bool shown = false;
 			var t = new Timer { Interval = 100 };
@@ -439,7 +442,9 @@ namespace ElmeVex.Tests
 				if (f == null) return;
 				t.Stop();
 				shown = true;
-				f.Close();
+				ListBox list = f.Controls.OfType<ListBox>().Single();
+				list.SelectedIndex = list.Items.IndexOf("Bad.xskin");
+				((Button)f.AcceptButton).PerformClick();
 			};
 			try
 			{
@@ -449,11 +454,13 @@ namespace ElmeVex.Tests
 				t.Start();
 				box.OnOptionsButtonClick();
 				Assert.True(shown);
+				Assert.Equal("", box.GetValueFromUI());
 			}
 			finally
 			{
 				t.Dispose();
 				UIC.Options.SkinFileName = old;
+				File.Delete(bad);
 			}
 		}
 

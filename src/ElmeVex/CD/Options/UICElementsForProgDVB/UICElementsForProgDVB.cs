@@ -170,10 +170,11 @@ namespace ElmeVex.CD.Options.UICElementsForProgDVB
                     dlg.m_CurrentSkinFileName = file;
                 if (dlg.ShowDialog(UIApi._m.ActionList_GetDialogParent()) == DialogResult.OK)
                 {
-                    // The browser may return a file that is not in the list, and then this lookup
-                    // throws.
-                    string key = m_SkinsMapFile2Caption[dlg.m_CurrentSkinFileName.ToLower()];
-                    SetValue(key);
+                    // The browser may return a file that is not in the list (one that did not
+                    // load, say); then the choice stays as it was.
+                    string key;
+                    if (m_SkinsMapFile2Caption.TryGetValue(dlg.m_CurrentSkinFileName.ToLower(), out key))
+                        SetValue(key);
                 }
                 
             }
