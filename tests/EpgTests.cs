@@ -325,5 +325,22 @@ namespace ElmeVex.Tests
 			Assert.Equal(new DateTime(2026, 1, 2, 12, 30, 0), e.UtcTime);
 			Assert.Equal(TimeSpan.FromMinutes(75), e.Duration);
 		}
+
+		// A guide style preset saved under an id that the user's preset file and the main one also have is the one
+		// loaded back, and is listed under its caption.
+		[Fact]
+		public void A_guide_style_preset_saved_under_an_id_of_the_user_file_is_loaded_back()
+		{
+			File.WriteAllText(Path.Combine(m_Dir, "EpgStyles.txt"), "=grid=Wide=Shipped\nSpaceHeight=7\n");
+			File.WriteAllText(Path.Combine(m_Dir, "EpgStyles.User.txt"), "=grid=Wide\nSpaceHeight=5\n");
+			RParams.Init(Path.Combine(m_Dir, "EpgStyles.txt"));
+			RParams p = RParams.LoadPreset(RParams.EListType.Grid, "Wide", null);
+			p.List.Single().Value = 9;
+			RParams.SavePreset(p, "Wide", "Mine");
+			Assert.Equal(9, RParams.LoadPreset(RParams.EListType.Grid, "Wide", null).List.Single().Value);
+			var grid = new System.Collections.Specialized.StringDictionary();
+			RParams.EnumPresets(grid, new System.Collections.Specialized.StringDictionary());
+			Assert.Equal("Mine", grid["Wide"]);
+		}
 	}
 }

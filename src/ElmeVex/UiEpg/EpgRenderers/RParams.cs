@@ -660,10 +660,10 @@ namespace ElmeVex.UiEpg.EpgRenderers
             gridHash.Clear();
             ListHash.Clear();
 
-            // The user file is read before the main file, so for an id present in both, the main
-            // file's caption is the one that remains in the dictionary.
-            EnumPresetsFile(m_UserFileName, gridHash, ListHash);
+            // The main file is read before the user file, so for an id present in both, the user
+            // file's caption is the one that remains in the dictionary, as LoadPreset prefers it.
             EnumPresetsFile(m_FileName, gridHash, ListHash);
+            EnumPresetsFile(m_UserFileName, gridHash, ListHash);
         }
 
         static public RParams LoadPresetFile(String fname, EListType type, string id, string defID)
@@ -735,13 +735,13 @@ namespace ElmeVex.UiEpg.EpgRenderers
                 text.Insert(0, string.Format("={0}={1}={2}={3}", c, id, theme, caption));
                 text.Add("");
 
-                // All sections from the existing main file are copied after the new one, except
+                // All sections from the existing user file are copied after the new one, except
                 // the section with the same list type, id and theme. That section is dropped until
                 // the next header line is reached, because skip is only recomputed on header
                 // lines.
-                if (File.Exists(m_FileName))
+                if (File.Exists(m_UserFileName))
                 {
-                    string[] arr = File.ReadAllLines(m_FileName);
+                    string[] arr = File.ReadAllLines(m_UserFileName);
                     bool skip = false;
                     foreach (String s in arr)
                     {
@@ -761,8 +761,8 @@ namespace ElmeVex.UiEpg.EpgRenderers
                         }
                     }
                 }
-                // Saving always writes to the main file, never to the user file.
-                File.WriteAllLines(m_FileName, text.ToArray(), new System.Text.UTF8Encoding(false));
+                // Saving writes to the user file, which LoadPreset reads before the main file.
+                File.WriteAllLines(m_UserFileName, text.ToArray(), new System.Text.UTF8Encoding(false));
             }
             catch { }
         }
