@@ -644,6 +644,21 @@ namespace ElmeVex.Tests
 		}
 
 		[Fact]
+		public void Without_OSD2_mode_a_recording_shows_the_classic_record_indicator()
+		{
+			bool old = AVSettings.bProgDvbOsd2Mode;
+			AVSettings.bProgDvbOsd2Mode = false;
+			try {
+				COSDManager.manager.osdRecordInd.Show(null);
+				Assert.IsType<OSDRecordIndForm>(COSDManager.manager.osdRecordInd.Form);
+				Assert.True(COSDManager.manager.osdRecordInd.IsVisible);
+			} finally {
+				COSDManager.manager.osdRecordInd.Hide();
+				AVSettings.bProgDvbOsd2Mode = old;
+			}
+		}
+
+		[Fact]
 		public void The_OSD_main_menu_shows_its_captions_and_opens_on_the_submenu_of_the_calling_action()
 		{
 			Click(A);
